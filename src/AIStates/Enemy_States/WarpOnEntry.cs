@@ -1,0 +1,21 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+
+public class WarpOnEntry : AIStateHelper
+{
+    public Vector3 positionRelativeToPlayer;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnStateEntered()
+    {
+        Vector3 forward = GameManager.Instance.player.transform.forward.WithY(0f).normalized;
+        ai.Teleport(BarbShooter.ValidLiquidFromToPlayer(GameManager.Instance.player, forward * positionRelativeToPlayer.z));
+
+        if (ai is Sparring && ((Sparring)ai).currentSpar is TopodaSpar)
+        {
+            TopodaSpar topodaSpar = (TopodaSpar)((Sparring)ai).currentSpar;
+            topodaSpar.topoda.gameObject.SetActive(false);
+        }
+
+    }
+}

@@ -1,0 +1,146 @@
+using System.Collections;
+using System.Collections.Generic;
+using NaughtyAttributes;
+using UnityEngine;
+
+public class DispatchInteractable : EmoteInteractable
+{
+    public float timeSpawned;
+    public Enemy enemy;
+
+    public string endStateName;
+    public AnimationCurve yCurve;
+    public AnimationCurve yCurveOut;
+    public float preDispatchYield;
+
+    public float enterTime;
+    public float exitTime;
+
+    public override void OnEnable()
+    {
+        base.OnEnable();
+    }
+
+    public override void Interact()
+    {
+        print("I:DC:nteract");
+        timeSpawned = Time.time;
+        upgradesManager.RequestBloodshell();
+        StartCoroutine(DispatchRoutine());
+    }
+
+    public override void UpdateEntityLate()
+    {
+        base.UpdateEntityLate();
+    }
+
+    public override bool showInteractPrompt
+    {
+        get
+        {
+            return interactable;
+        }
+    }
+
+    public override bool interactable
+    {
+        get
+        {
+            string sceneName = upgradesManager.levelManager.GetLevelName();
+            return upgradesManager.CanGetBloodshell(sceneName) && isVisible && base.interactable;
+        }
+    }
+
+    public override INTERACTABLEINPUTTYPE interactType
+    {
+        get
+        {
+            return INTERACTABLEINPUTTYPE.INTERACT;
+        }
+    }
+
+    public virtual void Destroy()
+    {
+        Destroy(gameObject);
+    }
+
+    public void SetEnemy(Character inc)
+    {
+        enemy = (Enemy)inc;
+    }
+
+    public override void AnimationEnd()
+    {
+        NextEnabledUpgradesInteractable();
+
+        base.AnimationEnd();
+    }
+
+    public void DealDispatchDamage()
+    {
+        if (upgradesManager.dispatchToDeathTier2)
+        {
+            if (enemy != null)
+            {
+                HitEvent hitEvent = new HitEvent(enemy, enemy.transform.position, -enemy.transform.forward, 999f);
+                hitEvent.hitstopMode = HitEvent.HitstopMode.NoHitstop;
+                hitEvent.directionalMode = HitEvent.DirectionalMode.FromBehindPrecise;
+                enemy.ProcessHitEvent(hitEvent);
+            }
+        }
+
+        enemy.shakeFeedback.Emph(1.5f);
+
+        if (upgradesManager.dispatchToFull)
+        {
+            FMODSound.PlaySound(FMODSoundName.ev_p_sfx_tool_bloodshell_dispatch, enemy.transform.position);
+        }
+        else
+        {
+            FMODSound.PlaySound(FMODSoundName.ev_p_sfx_tool_bloodshell_dispatch_noUmami, enemy.transform.position);
+        }
+
+        if (upgradesManager.dispatchToFull)
+        {
+            //Consistency with DamageTarget extra healing
+            float mul = TechHolder.Get(TechHolder.TechName.ReverseThirdHit) ? 1.5f : 1f;
+            player.Heal((int)(player.umamiMeter.maxUmami * mul));
+        }
+        else
+        {
+            player.Heal(1);
+        }
+    }
+
+    public IEnumerator DispatchRoutine()
+    {
+        Vector3 realStartPosition = enemy.transform.position;
+        Vector3 realStartRotation = enemy.transform.eulerAngles;
+        Vector3 startPosition = enemy.transform.position + enemy.transform.forward * 1.25f;
+        Vector3 endPosition = enemy.transform.position + enemy.transform.forward * 2f;
+
+        float timeStart = Time.time;
+        enemy.entityRigidbody.velocity = new Vector3(0, enemy.entityRigidbody.velocity.y, 0);
+
+        enemy.anim.Play("Bloodshell_EnterSmall");
+        while (Time.time < enterTime + timeStart)
+        {
+            float t = (Time.time - timeStart) / (enterTime);
+            enemy.transform.position = realStartPosition + (startPosition - realStartPosition) * t + new Vector3(0, yCurve.Evaluate(t), 0);
+            yield return 0;
+        }
+        enemy.transform.position = startPosition;
+
+        DealDispatchDamage();
+        yield return new WaitForSeconds(preDispatchYield);
+
+        enemy.anim.Play(endStateName);
+        timeStart = Time.time;
+        while (Time.time < exitTime + timeStart)
+        {
+            float t = (Time.time - timeStart) / (exitTime);
+            enemy.transform.position = startPosition + (endPosition - startPosition) * t + new Vector3(0, yCurveOut.Evaluate(t), 0);
+            yield return 0;
+        }
+    }
+}

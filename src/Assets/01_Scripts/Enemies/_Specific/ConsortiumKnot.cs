@@ -1,0 +1,94 @@
+using NaughtyAttributes;
+using UnityEngine;
+
+public class ConsortiumKnot : Enemy
+{
+    public bool showHealthBar;
+    public bool showHitEffects;
+    public bool damageableByEnemy;
+    public bool requireLOS;
+
+    public Consortium _c;
+    public Consortium consortium
+    {
+        get
+        {
+            if(_c == null)
+            {
+                _c = FindObjectOfType<Consortium>();
+            }
+            return _c;
+        }
+    }
+
+    public ProgressReaderBase.ChoiceEnum choice;
+
+    public override TEAM team
+    {
+        get
+        {
+            return TEAM.ENEMY;
+        }
+    }
+
+    public override void Awake()
+    {
+        base.Awake();
+    }
+    public override bool canBeFocused
+    {
+        get
+        {
+            return base.canBeFocused && canBeCulled && interactable;
+        }
+    }
+
+    public override void PlayEnemyDeathSound()
+    {
+        
+    }
+
+    public override bool ProcessHitEvent(HitEvent e)
+    {
+        if(!damageableByEnemy && e.hitByTeam == TEAM.ENEMY) return false;
+
+        bool wasHit = base.ProcessHitEvent(e);
+
+        return wasHit;
+    }
+
+    public override bool interactable
+    {
+        get
+        {
+            return base.interactable && consortium != null && consortium.isInPhaseTwo && consortium.levelManager._progressData.TalkedToConsortium() && Character.player != null && Character.player.isAttachedToKnot;
+        }
+    }
+
+    public override bool canBeCulled
+    {
+        get
+        {
+            bool fc = !requireLOS || (focusable && (ForceFocused() || isVisible));
+            
+            return fc && consortium != null && consortium.isInPhaseTwo && consortium.health <= 0f;
+        }
+    }
+
+    public override void OnSetHealth(float health)
+    {
+        if(showHealthBar)
+        {
+            base.OnSetHealth(health);
+            return;
+        }
+    }
+
+    public override bool currentlySpearable
+	{
+		get
+		{
+			return interactable;
+		}
+	}
+}

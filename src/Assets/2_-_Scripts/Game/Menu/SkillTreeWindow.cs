@@ -1,0 +1,110 @@
+using NaughtyAttributes;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+using TMPro;
+
+public class SkillTreeWindow : MenuWindow
+{
+    [BoxGroup("SkillTreeWindow")]
+    public GameObject unlockButton;
+    [BoxGroup("SkillTreeWindow")]
+    public Image unlockButtonFill;
+    [BoxGroup("SkillTreeWindow")]
+    public Color unlockButtonLockedColor;
+    [BoxGroup("SkillTreeWindow")]
+    public Color unlockButtonUnlockedColor;
+    [BoxGroup("SkillTreeWindow")]
+    public CostIcon cost;
+    [BoxGroup("SkillTreeWindow")]
+    public TextMeshProUGUI prompt;
+    [BoxGroup("SkillTreeWindow")]
+    public UIThumbnailWindow thumbnail;
+    [BoxGroup("SkillTreeWindow")]
+    public CurrencyCounter counter;
+    [BoxGroup("SkillTreeWindow")]
+    public bool isDebug;
+
+    public ButtonFlag refundButton;
+    [BoxGroup("SkillTreeWindow")]
+    public bool isStandalone = false;
+    public Menu_MoonSnail moonSnailMenu;
+    public SkillTreeButtonFlag[] buttons;
+
+    [HideInInspector]
+    public bool preventUnlockingSkills = false;
+
+    public void RefreshRefund()
+    {  
+        for (int i = 0; i < buttons.Length; i++)
+        {   
+            buttons[i].refundMode = SkillTreeData.GetData(buttons[i].skillTreeFlag).subsequentPurchases.Length!=0;
+        }
+    }
+    public override MenuWindow OpenWindow()
+    {
+        for (int i = 0; i < buttons.Length; i++)
+        {   
+            buttons[i].refundMode = SkillTreeData.GetData(buttons[i].skillTreeFlag).subsequentPurchases.Length!=0;
+            buttons[i].RefreshAccess();
+        }
+        return base.OpenWindow();
+    }
+    public override void FinishClosing()
+    {
+        for (int i = 0; i < buttons.Length; i++)
+        {   
+            buttons[i].RefreshAccess();
+        }
+        base.FinishClosing();
+    }
+    public void OnEnable()
+    {
+        for (int i = 0; i < buttons.Length; i++)
+        {   
+            if(FlagManager.instance.GetFlag(buttons[i].skillTreeFlag)!=null)
+            {
+                if(SkillTreeData.GetData(buttons[i].skillTreeFlag).subsequentPurchases.Length!=0)
+                {
+                    buttons[i].refundMode = SkillTreeData.GetData(buttons[i].skillTreeFlag).subsequentPurchases.Length!=0;
+                }
+            }
+        }
+        base.OnEnable();
+    }
+
+    [Button]
+    public void CollectButtons()
+    {
+        buttons = GetComponentsInChildren<SkillTreeButtonFlag>(includeInactive:true);
+    }
+    [Button]
+    public void UpdateAllButtonDisplays(bool canSpawn = false)
+    {
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            buttons[i].UpdateDisplay(canSpawn);
+        }
+    }
+    [Button]
+    public void UpdateAllSticks()
+    {
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            buttons[i].UpdateStick();
+        }
+    }
+
+    public void SetThumbnail(SkillTreeData data, bool purchasePrereqsMet)
+    {
+        if (purchasePrereqsMet && !PersistenceManager.instance.HasDoneSkillTreeAction((int)data.purchaseType, data.purchaseID))
+        {
+            thumbnail.SetThumbnailData(data);
+            thumbnail.gameObject.SetActive(true);
+        }
+        else
+        {
+            thumbnail.gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class IdleStateHermitMimic : IdleState
+{
+    public HermitMimic _mimic;
+    public HermitMimic mimic
+    {
+        get
+        {
+            if(!_mimic)
+            {
+                _mimic = GetComponentInParent<HermitMimic>();
+            }
+            return _mimic;
+        }
+    }
+
+    public bool ignoreAudioWhileHiding;
+    public override void TestAudioEventTriggered(AudioAggroEvent audioEvent)
+    {
+        if(ignoreAudioWhileHiding && mimic.hidden)
+        {
+            return;
+        }
+        base.TestAudioEventTriggered(audioEvent);
+    }
+}

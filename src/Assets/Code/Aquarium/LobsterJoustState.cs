@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class LobsterJoustState : MeleeAttackState
+{
+    public float chaseDelay;
+
+    public override bool attackActive { get
+        {
+            float t = Time.time - lastRanPastPlayer;
+            return t >= chaseDelay;
+            }
+    }
+
+    public float decreasedAimSpeed;
+    public float lastRanPastPlayer = -100;
+
+    public override void EnterState()
+    {
+        base.EnterState();
+        lastRanPastPlayer = Time.time;
+    }
+    public override float currentAimSpeed { get
+        {
+            float t = Time.time - lastRanPastPlayer;
+            if (t >= chaseDelay)
+            {
+                return base.currentAimSpeed;
+            }
+            else
+            {
+                return decreasedAimSpeed;
+            }
+        }
+    }
+    public override bool chaseActive => true;
+    public override bool readyToSetBool => attackActive;
+
+    public void Update()
+    {
+        if (enemy.target == null)
+            return;
+
+        // if we're moving past the player / target, then refresh our timer (which requires the aim timer value to pass before attacking)
+        if (((enemy.target.position - enemy.transform.position) - (enemy.target.position - enemy.lastPosition)) != neutralForward)
+            lastRanPastPlayer = Time.time;
+    }
+}

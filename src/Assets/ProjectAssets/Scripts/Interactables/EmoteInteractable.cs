@@ -1,0 +1,59 @@
+using System.Collections;
+using UnityEngine;
+using NaughtyAttributes;
+using MEC;
+using System;
+
+public class EmoteInteractable : InteractableEntity
+{
+    public string stateName;
+    public string clipName;
+
+    public Transform snapTransform;
+
+    public bool isEndless;
+    [ReadOnly]
+    public float waitTime;
+    public bool snapPosition = true;
+    public bool petting;
+    public bool isBench;
+
+    public override bool isEmoteInteractable { get { return true; } }
+    public override bool NeedsUpdate { get => canEndEmote; }
+
+    public override void OnEnable()
+    {
+        base.OnEnable();
+        AccessibilityManager.instance.toggleInput.SetActive(true);
+    }
+
+    #region Animation
+    public override void Interact()
+    {
+        base.Interact();
+        Animate();
+        AnimationComponent.GetComponent<Animator>().SetFloat("animOffset", UnityEngine.Random.Range(0f, 1f));
+    }
+
+    public virtual void AnimationEnd()
+    {
+        AnimationComponent.gameObject.SetActive(false);
+    }
+
+    public virtual void Animate()
+    {
+        if (snapPosition) PlayerController.instance.MoveToPosition(transform.position, stateName, 10f);
+        if (!isEndless) AnimationComponent.SetTrigger(clipName);
+    }
+
+    public IEnumerator ForceCanEndEmote() {
+        yield return new WaitForSeconds(1);
+        canEndEmote = true;
+    }
+    #endregion
+
+    public IEnumerator EnsurePosition() {
+        yield return new WaitForSeconds(.01f);
+        PlayerController.instance.MoveToPosition(transform.position, stateName, 10f);
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class PlayerSpear : MonoBehaviour {
+    public Transform endLoop;
+    public GameObject trail;
+    public Collider coll;
+    public Rotate rotator;
+    public MeshFilter forkMF;
+    public MeshRenderer forkMR;
+
+    public Player player;
+
+
+    // Start is called before the first frame update
+    public void Start() {
+        transform.parent = transform.parent.parent;
+    }
+
+    public void OnDestroy() {
+        if (transform != null && transform.parent != null) transform.parent.parent = transform;
+    }
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class FreezeOnHit : MonoBehaviour
+{
+    public Hitbox hitbox;
+
+    // The freeze on hit was intending to be called by harmable_ex, instead of Hitbox. 
+    // Rather than writing a new hitbox type, this class listens to a normal Hitbox.
+    // Due to this, it needs to subscribe OnEnable and unsubscribe OnDisable to receive hits from the stock Hitbox.cs
+
+    public void OnEnable()
+    {
+        if (hitbox == null)
+        {
+            Debug.LogError("Freeze On Hit Hitbox is null!");
+            return;
+        }
+        hitbox.OnEntityHit += ProcessEntityHit;
+    }
+    public void OnDisable()
+    {
+        if (hitbox == null)
+        {
+            Debug.LogError("Freeze On Hit Hitbox is null!");
+            return;
+        }
+        hitbox.OnEntityHit -= ProcessEntityHit;
+    }
+    public void ProcessEntityHit(HitEvent e)
+    {
+        if (e.victim as KrilHead != null && PlayerController.singleton.stateNum == (int)Character.STATE.BOUNCE)
+        {
+            e.victim.stateTimer = 0;
+            e.victim.hitStun = 10f;
+            e.victim.ApplyEffect(new Freeze(2.5f, .1f));
+        }
+        else if (e.victim as Enemy != null && e.victim.tags.Contains("FrostyImmune") == false)
+        {
+            e.victim.hitStun = 10f;
+            e.victim.ApplyEffect(new Freeze(2.5f, .1f));
+        }
+        
+    }
+
+}

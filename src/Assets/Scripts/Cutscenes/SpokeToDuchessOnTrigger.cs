@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SpokeToDuchessOnTrigger : ProgressReaderBase
+{
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void Trigger()
+    {
+        region.ChangeActive(true);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public override void UpdateState(ProgressData data)
+    {
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class ToggleBasedOnShell : MonoBehaviour
+{
+    public bool activeWhenShelled;
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void Awake()
+    {
+        if (CrabEmoteDetector.currentShell == null)
+        {
+            gameObject.SetActive(true);
+            return;
+        }
+        else
+        {
+            gameObject.SetActive(false);
+            return;
+        }
+    }
+
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void OnEnable()
+    {
+        CrabEmoteDetector.OnShellChange += UpdateStatus;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void OnDestroy()
+    {
+        CrabEmoteDetector.OnShellChange -= UpdateStatus;
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void UpdateStatus(Shell s)
+    {
+        gameObject.SetActive(s == null != activeWhenShelled);
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using FMODUnity;
+using TheWaterfleas;
+using Dreamteck;
+using Dreamteck.Splines;
+using NaughtyAttributes;
+using System.Collections.Generic;
+using FMOD.Studio;
+using UnityEngine;
+
+public class Bumper : BouncyPlatform
+{
+
+    public Transform directionalKnockbackTransform;
+    public bool useRadialKnockback;
+    public static List<Bumper> allBumpers = new List<Bumper>();
+    public string monoSFX;
+    public string spatialSFX;
+
+    public void OnEnable() {
+        if ( allBumpers == null ) {
+            allBumpers = new List<Bumper>();
+        }
+
+        if ( !allBumpers.Contains( this ) ) {
+            allBumpers.Add( this );
+        }
+    }
+
+    public void OnDisable() {
+        if ( allBumpers != null ) {
+            allBumpers.Remove( this );
+        }
+    }
+
+    /// <summary>
+    ///     When this triggers, bounce the character.
+    /// </summary>
+    public override void BounceCharacter( Entity entity ) {
+        if ( entity != null ) {
+            if ( !entity.InIFrames() ) {
+                Bump( entity );
+            }
+        }
+    }
+
+    public Vector3 GetNormal(Entity e) {
+        if ( directionalKnockbackTransform != null && !useRadialKnockback ) {
+            return directionalKnockbackTransform.forward;
+        } else {
+            if ( e.ReturnTransform() ) {
+                return e.transform.position - transform.position;
+            } else {
+                return e.transform.position - transform.position;
+            }
+        }
+    }
+
+    public void Bump( Entity e ) {
+
+        var hitEvent = BounceEvent.GenerateForEnemy( transform.position, GetNormal( e ), hitForce, e, gameObject, EntityFramework.Enemies.Bouncy );
+        if ( useRadialKnockback ) {
+            hitEvent.direction = Vector3.zero;
+        }
+        e.ProcessHitEvent( hitEvent );
+
+        if ( monoSFX != "" && monoSFX != null ) {
+            AudioController.instance.OneShotWithOneSwitch( monoSFX, "type", "mono", gameObject );
+        }
+        if ( spatialSFX != "" && spatialSFX != null ) {
+            AudioController.instance.OneShotWithOneSwitch( spatialSFX, "type", "spatial", gameObject );
+        }
+    }
+    [Button]
+    public void TestSpatial()
+    {
+        AudioController.instance.OneShotWithOneSwitch( spatialSFX, "type", "spatial", gameObject );
+    }
+}

@@ -1,0 +1,10 @@
+public class DodgeHitbox : Hitbox
+{
+    public override bool CanHit(Entity otherEntity)
+    {
+        if(!base.CanHit(otherEntity)) return false;
+        
+        if (enemy.isInvincible) return false;
+        return true;
+    }
+}

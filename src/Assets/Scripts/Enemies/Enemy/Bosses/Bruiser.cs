@@ -1,0 +1,54 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public class Bruiser : Crab
+{
+    public GameObject gunkPuddle;
+    public Transform gunkPuddleSpawnPoint;
+    public float lerpSpeed;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void PhysicsUpdate()
+    {
+        base.PhysicsUpdate();
+        if (base.isTouchingGround && this.useRotation)
+        {
+            ImprovedPlayerController instance = ImprovedPlayerController.instance;
+            if (instance == null || instance.target.hp.isDead)
+            {
+                return;
+            }
+            if (this.currentState == this.attackState || this.currentState == this.chargeState)
+            {
+                Vector3 normalized = new Vector3(instance.transform.position.x - base.transform.position.x, 0f, instance.transform.position.z - base.transform.position.z).normalized;
+                Quaternion rotation = Quaternion.FromToRotation(new Vector3(base.transform.up.x, 0f, base.transform.up.z).normalized, normalized.normalized);
+                Quaternion rotation2 = this.headAndBody.rotation * rotation;
+                this.headAndBody.rotation = Quaternion.Lerp(this.headAndBody.rotation, rotation2, this.lerpSpeed * Time.deltaTime);
+                Vector3 position = base.transform.position + (this.headAndBody.rotation * Vector3.forward).normalized * 1.5f;
+                this.gunkPuddleSpawnPoint.transform.position = position;
+                return;
+            }
+            this.headAndBody.rotation = this.CalculateLookAtPointRotation();
+            Vector3 position2 = base.transform.position + (this.headAndBody.rotation * Vector3.forward).normalized * 1.5f;
+            this.gunkPuddleSpawnPoint.transform.position = position2;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void PlayBlockEffect(HitEvent e)
+    {
+        base.PlayBlockEffect(e);
+        this.SpawnGunkPuddle();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void SpawnGunkPuddle()
+    {
+        Object.Instantiate(this.gunkPuddle, this.gunkPuddleSpawnPoint.transform.position, Quaternion.identity);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Bruiser()
+    {
+    }
+}

@@ -1,0 +1,116 @@
+using System.Collections;
+using System.Collections.Generic;
+using Dreamteck.Splines;
+using UnityEngine;
+using DG.Tweening;
+using NaughtyAttributes;
+
+public class VoltaiToaster : VoltaiAppliance
+{
+    [BoxGroup("Toaster Behavior")]
+    public Transform massager;
+    [BoxGroup("Toaster Behavior")]
+    public Vector3 floatOffset;
+    [BoxGroup("Toaster Behavior")]
+    public float waitBeforeShoot;
+    [BoxGroup("Toaster Behavior")]
+    public float waitAfterShoot;
+    [BoxGroup("Toaster Behavior")]
+    public bool attacking;
+    [BoxGroup("Toaster Behavior")]
+    public Collider mainCollider;
+    [BoxGroup("Toaster Behavior")]
+    public ProjectileEntity toast;
+    [BoxGroup("Toaster Behavior")]
+    public Transform toastSpot1;
+    [BoxGroup("Toaster Behavior")]
+    public Transform toastSpot2;
+    [BoxGroup("Toaster Behavior")]
+    public float toastShotYield1;
+    [BoxGroup("Toaster Behavior")]
+    public float toastShotYield2;
+    [BoxGroup("Toaster Behavior")]
+    public float toastVelocity;
+
+    public int toastsShot;
+
+    public override void Awake()
+    {
+        base.Awake();
+        FloatToIdlePosition();
+    }
+    public override IEnumerator AttackRoutine(Voltai voltai)
+    {
+        attacking = true;
+        yield return new WaitForSeconds(waitBeforeShoot);
+
+        AimAtPlayer();
+
+        SoundByte.PlayOneShotGlobalized("event:/Robin/BossSounds/Voltai_Toaster/Idle_to_Engaged", transform.position);
+        yield return new WaitForSeconds(0.5f);
+        SoundByte.PlayOneShotGlobalized("event:/Robin/BossSounds/Voltai_Toaster/Ready", transform.position);
+        yield return new WaitForSeconds(0.4f);
+
+        toastsShot = 0;
+
+        HapticsManager.LightHaptic();
+
+        while (toastsShot < 2)
+        {
+            if(toastsShot == 0)
+                ShootToast(toastSpot1);
+            else if(toastsShot == 1)
+                ShootToast(toastSpot2);
+
+            yield return new WaitForSeconds(toastShotYield1);
+        }
+
+        yield return new WaitForSeconds(toastShotYield2);
+
+        attacking = false;
+
+        HapticsManager.SoftHaptic();
+
+        yield return new WaitForSeconds(waitAfterShoot);
+
+        voltai.RemoveSubState(this);
+        voltai.inAnimation = false;
+    }
+
+    public IEnumerator ShootRoutine()
+    {
+        yield return new WaitForSeconds(1f);
+                HapticsManager.MediumHaptic();
+        ShootToast(toastSpot1);
+    }
+    public override void Unplug()
+    {
+        voltai.GoToState<VoltaiDeath>();
+    }
+
+    public void ShootToast(Transform toastSpot)
+    {
+        ProjectileEntity t = Instantiate(toast, toastSpot.position, transform.localRotation);
+        t.transform.localRotation = transform.localRotation;
+        t.Init(this.body.hitbox);
+        t.GetComponentInChildren<Rigidbody>().velocity = (PlayerController.instance.OverChestControlNode.position - t.transform.position).normalized * toastVelocity;
+        HapticsManager.LightHaptic();
+        toastsShot++;
+    }
+
+    public void FloatToAttackPosition()
+    {
+        this.transform.DOLocalMove(System.Array.Find(dungeonRoom.floatPoints, f => f.id == floatPoints[0]).spot.transform.position + floatOffset, 1f);
+        this.transform.DORotateQuaternion(Quaternion.LookRotation((PlayerController.instance.OverChestControlNode.position - transform.position).normalized, Vector3.up), 1f);
+    }
+
+    public void FloatToIdlePosition()
+    {
+        this.transform.DOLocalMove(System.Array.Find(dungeonRoom.floatPoints, f => f.id == restPoints[0]).spot.transform.position, 1f);
+    }
+
+    public void AimAtPlayer()
+    {
+		this.transform.rotation = Quaternion.LookRotation((PlayerController.instance.OverChestControlNode.position - transform.position).normalized, Vector3.up);
+    }
+}

@@ -1,0 +1,1239 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using FMODUnity;
+using NaughtyAttributes;
+using RenmeVia;
+using UnityEngine;
+
+public class Entity : MonoBehaviour
+{
+    public enum TEAM
+    { Player, Enemy, Neutral }
+
+    public static List<Entity> ALL_ENTITIES = new List<Entity>();
+
+    //Entities spawned dynamically need a reference to their spawner
+    //This is optional; used in cutscenes/behaviour etc
+    public Entity spawner;
+
+    //whether or not the entity should be culled
+    public bool culled = true;
+
+    //registered colliders so we don't add the same ones twice
+    public HashSet<Collider> registeredColliders;
+
+
+    public static Dictionary<Collider, List<Entity>> CollidersToEntities = new Dictionary<Collider, List<Entity>>();
+
+    List<HitEvent> hitEventCache = new List<HitEvent>();
+    List<HitEvent> damageCache = new List<HitEvent>();
+
+    //MOVEMENT
+    public Vector3 previousPosition;
+
+    //A virtual bool so child classes can define how they need to be updated
+    public virtual bool NeedsUpdate
+    {
+        get { return true; }
+    }
+
+    public HashSet<Collider> collidersAddedToDictionary
+    {
+        get { return registeredColliders; }
+        set { registeredColliders = value; }
+    }
+
+    public Vector3 velocity
+    {
+        get { return rb != null ? rb.velocity : Vector3.zero; }
+        set
+        {
+            if(rb != null)
+                rb.velocity = value;
+        }
+    }
+
+    //CACHING
+    bool obtainedSelfTransform;
+    Transform _cachedSelfTransform;
+
+    //NOTE: EntityView should not access Entity.view or any methods referencing it from Awake() or Start() since the View may not have been subscribed to this instance yet
+    bool _hasView;
+    bool _hasTriedViewGet;
+    EntityView cachedView;
+
+    [BoxGroup("Stats")]
+    [ShowIf("showEntityHealth")]
+    public float startingHealth;
+
+    public List<float> kinematicCache = new List<float>();
+    public float invincibleTime = 0.0f;
+
+    #region Components
+    [HideInInspector]
+    public EnemyHealthBar ehb;
+
+    //Entity health
+    public float _health;
+
+    //components
+    public Rigidbody cachedRigidbody;
+    public bool triedFetchingRigidbody;
+    public Collider[] physicalColliderCache;
+    #endregion
+
+    #region Spear
+    //whether or not the player can spear this
+    public static List<Entity> ALL_SPEAR_TARGETABLES = new List<Entity>();
+
+    public EntityStatusEffects statusFXComponent;
+    public bool statusFXFetchAttempted;
+
+    //Where your spear should try to grab onto the entity
+    [BoxGroup("References")]
+    [SerializeField]
+    public Transform spearPoint;
+
+    //Where projectiles should initially spawn when this entity is shooting them
+    [BoxGroup("References")]
+    [SerializeField]
+    public Transform dispatchPoint;
+    #endregion
+
+
+    //Velocity to use during a knockback effect
+    public Vector3 knockbackThisFrame;
+    public bool paused;
+
+    //whether or not this entity is currently having its spear pulled out
+    public bool spearYanked;
+
+    #region Hit Reactions and Effects
+    public bool processedKnockbackEvent = false;
+    public HitEvent _cbe;
+    public Coroutine activeKnockbackCo;
+    public HashSet<Collider> ignoredColliders;
+    public int baseCollisionLayer;
+    public List<float> intangibleCounters;
+    #endregion
+
+    #region Static Entity Access
+    public static bool TryGetEntityFromCollider(Collider c, out List<Entity> entity)
+    {
+        return (CollidersToEntities.TryGetValue(c, out entity));
+    }
+
+    public virtual void OnDestroy()
+    {
+
+    }
+
+    public static bool TryGetTypedEntityFromCollider<T>(Collider c, out List<T> entities) where T : Entity
+    {
+        entities = new List<T>();
+
+        List<Entity> allEntities;
+        TryGetEntityFromCollider(c, out allEntities);
+
+        if(allEntities != null)
+            foreach(Entity e in allEntities)
+            {
+                T t = null;
+                if(e.TryGetComponent<T>(out t))
+                    entities.Add(t);
+            }
+
+        return entities.Count > 0;
+    }
+    public static bool DoesColliderMapToEntity(Collider coll, Entity toMapTo)
+    {
+        if (Entity.CollidersToEntities.TryGetValue(coll, out var entities))
+        {
+            return entities.Contains(toMapTo);
+        }
+        return false;
+    }
+    [ContextMenu("Debug All Colliders")]
+    void DEBUG_ALL_COLLIDERS()
+    {
+        foreach (KeyValuePair<Collider, List<Entity>> kvp in CollidersToEntities)
+        {
+            Debug.Log(kvp.Key.transform.name);
+        }
+    }
+
+    #endregion
+    #region Update and RefreshEntityChildren()
+    public virtual void AddCollidersToDictionary()
+    {
+        if(collidersAddedToDictionary == null)
+            collidersAddedToDictionary = new HashSet<Collider>();
+
+        foreach (Collider c in GetComponentsInChildren<Collider>())
+        {
+            if (!CollidersToEntities.ContainsKey(c))
+                CollidersToEntities.Add(c, new List<Entity>());
+
+            if (!CollidersToEntities[c].Contains(this))
+                CollidersToEntities[c].Add(this);
+
+            collidersAddedToDictionary.Add(c);
+        }
+    }
+
+    public void RemoveCollidersFromDictionary()
+    {
+        if(collidersAddedToDictionary != null)
+            foreach (Collider c in collidersAddedToDictionary)
+            {
+                if(CollidersToEntities.TryGetValue(c, out var entities))
+                    if(entities.Contains(this))
+                        entities.Remove(this);
+            }
+    }
+
+    //Assign all registered colliders
+    [Button("Assign Colliders")]
+    [ContextMenu("Assign Colliders")]
+    public void AssignColliders()
+    {
+        registeredColliders = new HashSet<Collider>(GetComponentsInChildren<Collider>());
+    }
+    #endregion
+
+    public virtual bool interactable
+    {
+        get
+        {
+            return true;
+        }
+    }
+
+    #region callbacks
+    public virtual void OnEnable()
+    {
+
+    }
+
+    public virtual void OnDisable()
+    {
+
+    }
+    #endregion
+
+    #region spatial
+    public Transform cachedSelfTransform
+    {
+        get
+        {
+            if(!obtainedSelfTransform)
+            {
+                _cachedSelfTransform = transform;
+                obtainedSelfTransform = true;
+            }
+            return _cachedSelfTransform;
+        }
+        set
+        {
+            _cachedSelfTransform = value;
+            obtainedSelfTransform = true;
+        }
+    }
+
+    public virtual bool bouncePlayer { get { return false; } }
+
+    public virtual Entity sourceEntity { get { return null; } }
+    #endregion
+
+    #region View
+    public EntityView _view 
+    { 
+        get
+        { 
+            if(!_hasView && !_hasTriedViewGet)
+                TryViewGet(); 
+            return cachedView; 
+        } 
+        set { cachedView = value; _hasView = true;} 
+    }
+
+    public void TryViewGet()
+    {
+        _hasView = TryGetComponent<EntityView>(out cachedView);
+        _hasTriedViewGet = true;
+    }
+
+    //for public use
+    public EntityView view
+    {
+        get
+        {
+            return _view;
+        }
+    }
+
+    public bool hasView
+    {
+        get 
+        {
+            if(!_hasView)
+                TryViewGet();
+            return _hasView; 
+        }
+    }
+
+    public virtual bool alwaysShowSpearTarget { get { return hasView && view.targetableHitboxRoot != view.transform; } }
+    public virtual bool isUmamiGhost { get { return false; } }
+    #endregion
+
+    public bool isInvincible
+    {
+        get 
+        {
+            return invincibleTime > 0.0f;
+        }
+    }
+
+    #region kinematic utils
+    public void SetKinematic(float length)
+    {
+        kinematicCache.Add(length);
+
+        UpdateKinematicCache();
+    }
+
+    public void StopKinematic()
+    {
+        kinematicCache.Clear();
+
+        UpdateKinematicCache();
+    }
+
+    public void UpdateKinematicCache()
+    {
+        if(_rb != null)
+            _rb.isKinematic = (kinematicCache.Count > 0);
+    }
+    #endregion
+
+    #region InvincibilityUtils
+    public void MakeInvincible(float length)
+    {
+        invincibleTime = Mathf.Max(length, invincibleTime);
+    }
+
+    public void CancelInvincibility()
+    {
+        invincibleTime = 0.0f;
+    }
+
+    //Invincibility step
+    public void UpdateInvincibleTime()
+    {
+        if(isInvincible)
+            invincibleTime -= Time.deltaTime;
+    }
+    #endregion
+
+    #region Spear Utils
+    public virtual bool showEntityHealth { get { return false; } }
+    #endregion
+
+    public virtual float health
+    {
+        get { return _health; }
+        set { SetHealth(value); }
+    }
+
+    public float healthRatio
+    {
+        get { return health / startingHealth; }
+    }
+
+    public Rigidbody _rb 
+    {
+        get
+        {
+            if(!_triedFetchingRigidbody)
+            {
+                TryGetComponent<Rigidbody>(out cachedRigidbody);
+                _triedFetchingRigidbody = true;
+            }
+            return cachedRigidbody;
+        }
+        set { cachedRigidbody = value; } 
+    }
+
+    public Rigidbody rb
+    {
+        get
+        {
+            return _rb;
+        }
+    }
+
+    public bool _triedFetchingRigidbody
+    {
+        get { return triedFetchingRigidbody; }
+        set { triedFetchingRigidbody = value; }
+    }
+
+    public Collider[] _physicalColliders
+    {
+        get
+        {
+            if (physicalColliderCache == null || physicalColliderCache.Length == 0)
+            {
+                Collider[] array = base.GetComponentsInChildren<Collider>();
+                int num = 0;
+
+                for (int i = 0; i < array.Length; i++)
+                {
+                    if (array[i].gameObject.layer != entityIntangibleColliderLayer)
+                    {
+                        num++;
+                    }
+                }
+
+                physicalColliderCache = new Collider[num];
+                int num2 = 0;
+
+                for (int j = 0; j < array.Length; j++)
+                {
+                    if (array[j].gameObject.layer != entityIntangibleColliderLayer)
+                    {
+                        physicalColliderCache[num2] = array[j];
+                        num2++;
+                    }
+                }
+            }
+            return physicalColliderCache;
+        }
+        set
+        {
+            physicalColliderCache = value;
+        }
+    }
+
+    //You can override this (like with Player) to look only for certain colliders like for specific knockback effects
+    public virtual Collider[] physicalColliders
+    {
+        get
+        {
+            return _physicalColliders;
+        }
+    }
+
+    public virtual void Awake()
+    {
+    }
+
+    public virtual void Start()
+    {
+        
+    }
+
+    public virtual bool canBeDamaged
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    public virtual bool canBeGrabbed
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    public bool IsHostile(Entity other)
+    {
+        return other != null && other.team != team;
+    }
+
+    #region Health
+
+    public virtual TEAM team
+    {
+        get
+        {
+            return TEAM.Player;
+        }
+    }
+
+    //May be overridden
+    public virtual void InitializeHealth()
+    {
+        _health = startingHealth;
+    }
+
+    [HideInInspector]
+    public virtual bool dead
+    {
+        get
+        {
+            return health <= 0;
+        }
+    }
+    #endregion
+
+    public EntityStatusEffects _statusFX 
+    {
+        get
+        {
+            return statusFXComponent;
+        }
+        set
+        {
+            statusFXComponent = value;
+        }
+    }
+
+    #region Debug and Utils
+    public EntityStatusEffects statusEffects
+    {
+        get
+        {
+            if(!triedGetStatusFX && _statusFX == null)
+            {
+                triedGetStatusFX = true;
+                _statusFX = GetComponent<EntityStatusEffects>();
+            }
+
+            return _statusFX;
+        }
+    }
+    #endregion
+
+    public bool triedGetStatusFX
+    {
+        get { return statusFXFetchAttempted; }
+        set { statusFXFetchAttempted = value; }
+    }
+
+    public virtual Vector3 GetSpearPoint()
+    {
+        if (spearPoint == null)
+        {
+            return cachedSelfTransform.position;
+        }
+        return spearPoint.position;
+    }
+
+    public virtual Vector2 maxSpearAngle { get { return new Vector2(60.0f, 120.0f); } }
+
+    [ContextMenu("Die")]
+    public void Die()
+    {
+        Die(null);
+    }
+
+    public virtual void Die(HitEvent killEvent)
+    {
+        health = 0;
+
+        if(gettingSpearYanked)
+            StopCoroutine(GetSpearYankedRoutine(null));
+    }
+
+    public virtual void UpdateEntityLate()
+    {
+        ProcessHitPause();
+    }
+
+    public virtual void UpdateEntity()
+    {
+        
+    }
+
+    public virtual void UpdateCutscene()
+    {
+
+    }
+
+    #region PreHit
+    public void ProcessHitPause()
+    {
+        foreach(HitEvent e in damageCache)
+        {
+            if(e.pauseTime > 0.0f)
+            {
+                TimeController.RequestFrameOfPause(e.pauseTime);
+                break;
+            }
+        }
+    }
+    #endregion
+
+    public virtual void GetParried(HitEvent e)
+    {
+        
+    }
+
+    //overriden by child classes
+    public virtual void AnimationTrigger(int index)
+    {
+        
+    }
+
+    public virtual void TakeAffliction(HitEvent.AFFLICTIONTYPE afflictiontype, float amount)
+    {
+        HitEvent e = new HitEvent(null, this, null);
+        e.afflictionAmount = amount;
+        switch(afflictiontype)
+        {
+            case HitEvent.AFFLICTIONTYPE.SPARK:
+                e.sparkAmount = amount;
+                break;
+            case HitEvent.AFFLICTIONTYPE.STICK:
+                e.stickAmount = amount;
+                break;
+        }
+
+        TakeAffliction(e);
+    }
+
+    public virtual void TakeAffliction(HitEvent e)
+    {
+    }
+
+    public virtual void RegisterHitEvent(HitEvent e)
+    {
+        if(e.damage > 0.0f)
+            damageCache.Add(e);
+
+        hitEventCache.Add(e);
+    }
+
+    public IEnumerator WaitFor(float timeToWait, Action runWhile = null, Func<bool> breakCondition = null)
+    {
+        float waitTimer = 0.0f;
+        while(waitTimer < timeToWait && (breakCondition == null || !breakCondition()))
+        {
+            waitTimer += Time.deltaTime;
+            if(runWhile != null)
+                runWhile();
+
+            yield return null;
+        }
+    }
+
+    public static string DamageReadout(HitEvent e)
+    {
+        string output = "Damage: " + System.Math.Round(e.damage,2) + ", Guard: " + System.Math.Round(e.guardAmount,2);
+
+        return output;
+    }
+
+    public IEnumerator WaitForFixed(float timeToWait, Action runWhile = null, Func<bool> breakCondition = null)
+    {
+        float waitTimer = 0.0f;
+        while(waitTimer < timeToWait && (breakCondition == null || !breakCondition()))
+        {
+            waitTimer += Time.fixedDeltaTime;
+            if(runWhile != null)
+                runWhile();
+
+            yield return new WaitForFixedUpdate();
+        }
+    }
+
+    #region Event Utils
+
+    public Vector3 VectorToEntity(Entity e)
+    {
+        Vector3 targetPoint = e.transform.position;
+        targetPoint.y = transform.position.y;
+        return targetPoint - transform.position;
+    }
+    #endregion
+
+    #region Hit reactions
+    public virtual void PreProcessHitEvents()
+    {
+        
+    }
+    public void ProcessHitEvents()
+    {
+        foreach (HitEvent e in hitEventCache)
+        {
+
+            bool validDamage = TakeDamage(e);
+
+
+            if (validDamage && e.source != null && e.source.isPlayer && isEnemy)
+            {
+                Player.GOT_EM_MOMENT_STATIC = true;
+            }
+
+            OnSuccessfulHit(e);
+
+            if(!validDamage)
+            {
+                if (e.hitWeight > HitEvent.hitWeightClear)
+                {
+                    if(!paused && hasView)
+                        view.OnParryPlayerEffect();
+                }
+                else
+                    OnAvoidedDamage(e);
+            }
+        }
+
+        hitEventCache.Clear();
+        damageCache.Clear();
+    }
+
+    //generic
+    public virtual bool HitValid(HitEvent e)
+    {
+        return !(!e.ignoreInvincibilityFrames && e.damage > 0.0f && isInvincible);
+    }
+
+    //callbacks for child classes
+    public virtual void OnSuccessfulHit(HitEvent e)
+    {
+
+    }
+
+    //Callbacks for each Entity Type
+    public virtual bool ProcessHitEvent(HitEvent e)
+    {
+        bool validDamage = false;
+
+        if (HitValid(e))
+        {
+            validDamage = TakeDamage(e);
+
+            OnSuccessfulHit(e);
+
+            ProcessCachedKnockbackSingle();
+
+            if (e.statusEffect > 0.0f && !isPlayer)
+                statusEffects.AddEffect(e.inflictor, e.statusEffect * e.inflictor.inflictionAmount);
+
+            if (e.sourceAttack != null)
+            {
+                if (view != null && view.matChanger)
+                    view.matChanger.Flash(Color.white, 0.15f);
+            
+                ProcessCachedKnockbackSingle();
+
+                if (e.source != null && e.source.isPlayer)
+                    Player.GOT_EM_MOMENT_STATIC = true;
+            }
+        }
+        else
+        {
+            if (e.invincibilityEvent)
+                OnAvoidedDamage(e);
+        }
+
+        return validDamage;
+        
+    }
+    #endregion
+
+    public virtual void GetGrabbed(Transform grabTransform, Transform grabCameraTransform = null)
+    {
+
+    }
+
+    public virtual void GetReleased()
+    {
+
+    }
+
+    [HideInInspector]
+    public bool gettingSpearYanked
+    {
+        get { return spearYanked; }
+        set { spearYanked = value; }
+    }
+
+    public virtual IEnumerator GetSpearYankedRoutine(Player yanker)
+    {
+        yield return null;
+    }
+
+
+    public virtual bool TakeDamage(HitEvent e)
+    {
+        if (isInvincible)
+            return false;
+
+        health -= e.playerDamage;
+
+        ApplyKnockback(e.knockback * e.knockbackScale);
+
+        return true;
+    }
+
+    public virtual void TakeDamage(float damage)
+    {
+        if (isInvincible)
+            return;
+
+        HitEvent e = new HitEvent(null, this, null);
+        e.damage = damage;
+
+        ProcessHitEvent(e);
+    }
+
+    public virtual void Heal(float healAmount, bool force = false)
+    {
+        health += healAmount;
+    }
+
+    public virtual void SetHealth(float healthValue)
+    {
+        if(_health != healthValue)
+            _health = healthValue;
+
+        OnSetHealth(healthValue);
+    }
+
+    public virtual void OnSetHealth(float health)
+    {
+        
+    }
+
+    #region Knockback
+    public virtual void GetKnocked(HitEvent e, bool cancelExistingVelocity = true)
+    {
+        GetKnocked(e.knockback, cancelExistingVelocity);
+    }
+
+    public void GetKnocked(Vector3 vec, bool cancelExistingVelocity = true)
+    {
+        if (cancelExistingVelocity && _rb != null)
+            _rb.velocity = Vector3.zero;
+
+        ApplyKnockback(vec);
+    }
+
+    public HitEvent cachedKnockbackEvent
+    {
+        get 
+        {
+            return _cbe;
+        }
+        set
+        {
+            _cbe = value;
+        }
+    }
+
+    //NOTE: Ensure that this is only called once per hit
+    public IEnumerator ProcessCachedKnockbackSingle()
+    {
+        if(!processedKnockbackEvent)
+        {
+            processedKnockbackEvent = true;
+            yield return ProcessCachedKnockbackRoutine();
+
+            //reset flag
+            processedKnockbackEvent = false;
+        }
+    }
+
+    public IEnumerator ProcessCachedKnockbackRoutine()
+    {
+        if (cachedKnockbackEvent != null)
+        {
+            HitEvent e = cachedKnockbackEvent;
+
+            if (e.source != null && !e.inflictor.ignoreHitStop)
+                TimeController.RequestPause(e.source.hitStop);
+
+            if (e.knockback.magnitude > 0.0f)
+            {
+                float timer = 0.0f;
+                float lengthRatio = 0.25f;
+
+                Vector3 knockbackPerFrame = (e.knockback * e.knockbackScale / (e.knockbackLength * lengthRatio));
+
+                while (true)
+                {
+                    yield return new WaitForFixedUpdate();
+
+                    if(dead)
+                        break;
+
+                    TakeSelfKnockback(e.source, knockbackPerFrame.magnitude, true);
+
+                    timer += Time.fixedDeltaTime;
+
+                    if (timer >= e.knockbackLength)
+                    {
+                        break;
+                    }
+                }
+            }
+        }
+    }
+
+    public virtual void ApplyKnockback(Vector3 knockback)
+    {
+        if (_rb != null)
+        {
+            if (!_rb.isKinematic && _rb.useGravity && !Mathf.Approximately(knockback.y, 0.0f))
+            {
+                if (knockback.y >= 0.0f || !dead)
+                {
+                    _rb.AddExplosionForce(Mathf.Abs(knockback.y), transform.position + Vector3.down, 3.0f, 0.0f, ForceMode.VelocityChange);
+                }
+            }
+            _rb.velocity += new Vector3(knockback.x, 0.0f, knockback.z);
+        }
+
+        knockbackThisFrame = knockback;
+    }
+
+    public virtual void TakeSelfKnockback(Entity otherEntity, float knockbackAmount, bool cancelLunge = false)
+    {
+        if (otherEntity == null)
+            return;
+
+        Vector3 vectorToEntity = VectorToEntity(otherEntity);
+        vectorToEntity.y = 0.0f;
+
+
+        Vector3 knockback = -vectorToEntity * knockbackAmount;
+        if (otherEntity != null)
+        {
+            bool canVerticalKnockback = _rb != null && !_rb.isKinematic && otherEntity.knockbackThisFrame.y < 0.0f && _rb.useGravity;
+
+            if (knockback.magnitude > 0.0f && (!dead || canVerticalKnockback))
+            {
+                knockback = knockback.normalized * knockbackAmount;
+
+                ApplyKnockback(knockback);
+            }
+        }
+    }
+    #endregion
+
+    public virtual Vector3 GetFocusPos(bool useOverride = false)
+    {
+        if(useOverride)
+            return GetCenter();
+        else
+            return transform.position;
+    }
+
+    #region Abstract
+    public virtual Vector3 GetCenter()
+    {
+        return cachedSelfTransform.position;
+    }
+
+    public virtual void GetStunned(HitEvent e)
+    {
+        GetStunned();
+    }
+
+    public virtual void GetInterrupted(HitEvent e)
+    {
+
+    }
+
+    public virtual void GetStunned()
+    {
+
+    }
+
+    public virtual void GetInterrupted()
+    {
+
+    }
+
+    public virtual void GetDowned()
+    {
+
+    }
+    [ContextMenu("GetStunned")]
+    public void GetStunnedDebug()
+    {
+        GetStunned(null);
+    }
+
+    public virtual bool stunned
+    {
+        get { return false; }
+    }
+    #endregion
+
+    #region Collision
+    public void IgnoreCollisions(Entity other, float time = 0.0f)
+    {
+        if (other != null)
+        {
+            StartCoroutine(ResetCollisionIgnoreRoutine(physicalColliders.setify(), other.physicalColliders.setify(), time));
+
+            foreach (Collider c in physicalColliders)
+                foreach (Collider o in other.physicalColliders)
+                {
+                    Physics.IgnoreCollision(c, o);
+                }
+        }
+        else
+            Debug.Log("Cannot ignore collision; other Entity is null");
+    }
+
+    public IEnumerator ResetCollisionIgnoreRoutine(HashSet<Collider> myColliders, HashSet<Collider> theirColliders, float time)
+    {
+        float timer = 0.0f;
+        while(timer < time)
+        {
+            if(!paused)
+                timer += Time.deltaTime;
+
+            yield return null;
+        }
+
+        foreach(Collider c in myColliders)
+            foreach(Collider o in theirColliders)
+            {
+                if(o != null)
+                    Physics.IgnoreCollision(c, o, false);
+            }
+    }
+
+    public void ResetCollisionIgnores()
+    {
+        foreach(Collider c in physicalColliders)
+            foreach(Collider o in ignoredColliders)
+            {
+                Physics.IgnoreCollision(c, o, false);
+            }
+
+        foreach(Collider o in ignoredColliders.setify())
+        {
+            if(o != null)
+                ResetCollisionIgnore(o.GetComponent<Entity>());
+        }
+        ignoredColliders.Clear();
+    }
+
+    public void ResetCollisionIgnore(Entity other)
+    {
+        if(other != null)
+            foreach(Collider c in physicalColliders)
+                foreach(Collider o in other.physicalColliders)
+                {
+                    if(o != null)
+                        Physics.IgnoreCollision(c, o, false);
+                }
+    }
+    #endregion
+
+    #region Utils
+
+    #region Hit Detection and Spear
+    //determines whether or not the spear can hit this entity
+    public bool SpearAngleValid(Vector3 throwerPosition)
+    {
+        Vector2 xzHitVector = new Vector2(transform.position.x - throwerPosition.x, transform.position.z - throwerPosition.z);
+
+        return (Vector2.Angle(xzHitVector.normalized, cachedSelfTransform.forward.xz()) < maxSpearAngle.x) || (Vector2.Angle(-xzHitVector.normalized, cachedSelfTransform.forward.xz()) < maxSpearAngle.y);
+    }
+
+    public void HitInRadius(Vector3 origin, float radius, float damage, float knockback, HITWEIGHT hitWeight, LayerMask mask)
+    {
+        Collider[] hits = Physics.OverlapSphere(origin, radius, mask);
+
+        if(hits.Length > 0)
+        {
+            foreach(Collider c in hits)
+            {
+                HitEvent hitEvent = new HitEvent();
+
+                hitEvent.hitPowerLevel = hitWeight;
+                hitEvent.damage = damage;
+                hitEvent.knockback = c.FindInParents<Entity>().VectorToEntity(this).normalized * knockback;
+
+                if(TryGetEntityFromCollider(c, out var entity))
+                    foreach(Entity e in entity)
+                    {
+                        if(e != null)
+                            e.RegisterHitEvent(hitEvent);
+                    }
+            }
+        }
+    }
+    #endregion
+
+
+    #region Spear Properties
+    public virtual bool currentlySpearable { get { return false; } }
+    public virtual bool forceOutOfSpearRange { get { return false; } }
+    public bool isSpearTargetable
+    {
+        get { return (!currentlySpearable && hasView && (alwaysShowSpearTarget || (spearableType == SpearTech.SPEARHITTYPE.Free))); }
+    }
+
+    public virtual SpearTech.SPEARHITTYPE spearableType { get { return SpearTech.SPEARHITTYPE.None; } }
+    #endregion
+
+    #region Collider Utils
+    public virtual void SetPhysicalCollidersActive(bool active)
+    {
+        foreach(Collider c in physicalColliders)
+        {
+            c.gameObject.layer = active ? baseCollisionLayer : entityIntangibleColliderLayer;
+        }
+    }
+
+    public virtual int entityColliderLayer
+    {
+        get
+        {
+            return LayerName.EntityPhysicalCollider().LayerIndex();
+        }
+    }
+
+    public virtual int entityIntangibleColliderLayer
+    {
+        get
+        {
+            return LayerName.IntangibleCollider().LayerIndex();
+        }
+    }
+
+    public void DisableEntityColliders()
+    {
+        foreach(Collider c in physicalColliders)
+        {
+            c.gameObject.layer = entityIntangibleColliderLayer;
+        }
+    }
+
+    public void EnableEntityColliders()
+    {
+        foreach(Collider c in physicalColliders)
+        {
+            c.gameObject.layer = entityColliderLayer;
+        }
+    }
+
+    #region Tangibility
+    public void MakeIntangible(float time)
+    {
+        if(time > 0.0f)
+        {
+            intangibleCounters.Add(time);
+            UpdateIntangibility();
+        }
+    }
+
+    public void UpdateIntangibility()
+    {
+        DisableEntityColliders();
+
+        foreach(float f in intangibleCounters)
+        {
+            if(f > 0.0f)
+                return;
+        }
+        EnableEntityColliders();
+    }
+    #endregion
+    #endregion
+
+    public virtual void OnAvoidedDamage(HitEvent e)
+    {
+
+    }
+    #endregion
+
+    #region EntityBehaviors Update
+    public virtual void UpdateStatusEffects()
+    {
+    }
+    public static void UpdateAllEntities()
+    {
+        foreach(Entity e in ALL_ENTITIES)
+        {
+            if((!e.culled || Vector3.Distance(e.transform.position, Gameplay.PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
+                e.UpdateEntity();
+        }
+    }
+
+    public static void UpdateAllCutscene()
+    {
+        foreach(Entity e in ALL_ENTITIES)
+        {
+            if((!e.culled || Vector3.Distance(e.transform.position, Gameplay.PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
+            {
+                e.UpdateCutscene();
+            }
+        }
+    }
+    public static void UpdateAllEntitiesLate()
+    {
+        foreach (Entity e in ALL_ENTITIES)
+        {
+            if ((!e.culled || Vector3.Distance(e.transform.position, Gameplay.PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
+            {
+                e.UpdateEntityLate();
+
+                e.ProcessHitEvents();
+            }
+
+            if ((!e.culled || Vector3.Distance(e.transform.position, Gameplay.PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
+            {
+                e.PreProcessHitEvents();
+            }
+
+            if(e.NeedsUpdate && e.gameObject.activeInHierarchy)
+            {
+                e.UpdateStatusEffects();
+            }
+        }
+    }
+    #endregion
+
+    #region Type checks
+    public virtual bool isPlayer
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    public virtual bool isEnemy
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    public virtual bool isRangedAttackEntity
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    public virtual bool TryGetBouncedByBumper(Bumper bumper)
+    {
+        return false;
+    }
+
+    #endregion
+
+    #region debug
+    public static void PEWLOG(string s)
+    {
+        UnityEngine.Debug.Log("PEW: " + s);
+    }
+    #endregion
+}

@@ -1,0 +1,188 @@
+using DG.Tweening;
+using NaughtyAttributes;
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using UnityEngine.Events;
+using Functions = RLUtilities.Functions;
+
+public class InteractableEntity : Entity
+{
+    public enum INTERACTABLEINPUTTYPE
+    {
+        Interact, Attack
+    }
+
+    /// <summary>
+    /// return true if this entity is a shell
+    /// </summary>
+    public virtual bool isShell
+    {
+        get { return false; }
+    }
+
+    public virtual bool isNPC
+    {
+        get { return false; }
+    }
+
+    public virtual bool isEmoteInteractable
+    {
+        get { return false; }
+    }
+
+    public virtual INTERACTABLEINPUTTYPE interactType
+    {
+        get { return INTERACTABLEINPUTTYPE.Interact; }
+    }
+
+    public virtual bool showInteractPrompt
+    {
+        get { return true; }
+    }
+
+    public override bool interactable
+    {
+        get { return enabled && showInteractPrompt && (Functions.InRange(transform.position, GameManager.instance.player.transform.position, Vector3.Distance(GameManager.instance.player.transform.position, GameManager.instance.playerCamera.transform.position) * 2) && (GameManager.instance.player.gc.grounded || GameManager.instance.player.gc.justGrounded)) || interactableDetailed; }
+    }
+
+    /// <summary>
+    /// return true if this interactable should be able to detect when it's within the note prompt's radius, not hinged on grounded-ness or further bool conditions
+    /// </summary>
+    public virtual bool interactableDetailed
+    {
+        get { return false; }
+    }
+
+    public virtual bool showInteractFields
+    {
+        get { return true; }
+    }
+
+    public virtual bool requireFishingGame
+    {
+        get { return false; }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual float GetFishingSuccessTime()
+    {
+        return 0;
+    }
+
+    public virtual bool destroyable
+    {
+        get { return false; }
+    }
+
+    public UnityEvent onInteract;
+
+    public bool showInteractableIndicator;
+    [ReadOnly]
+    public Indicator interactableIndicator;
+
+    [SerializeField]
+    [ShowIf("showInteractFields")]
+    [Localized]
+    public string interactVerb;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void Awake()
+    {
+        base.Awake();
+
+        interactableChange += UpdateInteractableIndicator;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void UpdateEntityLate()
+    {
+        base.UpdateEntityLate();
+
+        if(showInteractableIndicator && interactable && InputManager.instance.canInput)
+        {
+            Indicator.UpdateIndicator(interactableIndicator, new()
+            {
+                enabled = interactable,
+                target = transform,
+                reset = false,
+                iconIndex = 99,
+                nonNull = !GameManager.instance.isReturningToMenu
+            });
+        }
+        else
+        {
+            interactableIndicator?.Disable();
+            if (interactableIndicator != null && !interactableIndicator.gameObject.activeInHierarchy) interactableIndicator = null;
+        }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual string GetInteractVerb()
+    {
+        return interactVerb;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void Interact()
+    {
+        OnInteract();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnInteract()
+    {
+        onInteract.Invoke();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnDisable()
+    {
+        EventManager.instance.onHideActivatableState -= base.HideActivatableUIIcon;
+        EventManager.instance.onShowActivatableState -= base.ShowActivatableUIIcon;
+
+        if(interactableIndicator)
+        {
+            interactableIndicator.Disable();
+        }
+
+        base.OnDisable();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void OnDestroy()
+    {
+        interactableChange -= UpdateInteractableIndicator;
+
+        if (interactableIndicator != null)
+        {
+            interactableIndicator.Disable();
+            if(!applicationQuitting) interactableIndicator = null;
+        }
+
+        base.OnDestroy();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public virtual void UpdateInteractableIndicator()
+    {
+        if(interactableIndicator == null)
+        {
+            if (showInteractableIndicator && interactable)
+            {
+                IndicatorManager.instance.SetIndicatorClosest(SlotManager.CheckIfNotNull<Indicator>(), (i) =>
+                {
+                    if (i.tags.hashSet.Count <= 0)
+                    {
+                        interactableIndicator = (Indicator)i;
+                    }
+                });
+            }
+        }
+        else if(!showInteractableIndicator || !interactable)
+        {
+            interactableIndicator.Disable();
+            interactableIndicator = null;
+        }
+    }
+}

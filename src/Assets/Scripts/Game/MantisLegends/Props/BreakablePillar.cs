@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class BreakablePillar : Entity
+{
+
+    public GameObject brokenPiecesHolder;
+    public Rigidbody[] brokenPieces;
+
+    public string breakSFX;
+
+    public int hits;
+
+    public override bool ProcessHitEvent(HitEvent e)
+    {
+        if (e.damageType == DamageType.HookSend || e.damageType == DamageType.BlinkPunch)
+        {
+            hits++;
+            if (hits != 2)
+            {
+                if (brokenPieces.Length == 0)
+                {
+                    brokenPieces = new Rigidbody[brokenPiecesHolder.transform.childCount];
+                    for (int i = 0; i < brokenPiecesHolder.transform.childCount; i++)
+                    {
+                        brokenPieces[i] = brokenPiecesHolder.transform.GetChild(i).GetComponent<Rigidbody>();
+                    }
+                }
+
+                brokenPiecesHolder.SetActive(true);
+                brokenPiecesHolder.transform.SetParent(null);
+
+                gameObject.SetActive(false);
+            }
+
+            AudioManager.PlayOneShot(breakSFX, transform.position);
+
+
+            return true;
+        }
+
+        return false;
+    }
+}

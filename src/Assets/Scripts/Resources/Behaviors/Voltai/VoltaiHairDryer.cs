@@ -1,0 +1,112 @@
+using System.Collections;
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+
+using NaughtyAttributes;
+using System;
+
+public class VoltaiHairDryer : VoltaiAppliance
+{
+    [BoxGroup("Shoot Behavior")] public float maxTargetingRandomization;
+    [BoxGroup("Shoot Behavior")] public Vector3 aimCorrection;
+    [BoxGroup("Shoot Behavior")] public float waitBeforeShoot;
+    [BoxGroup("Shoot Behavior")] public float waitAfterShoot;
+    [BoxGroup("Shoot Behavior")] public Transform projectileSpawn;
+    [BoxGroup("Shoot Behavior")] public ProjectileEntity projectile;
+    [BoxGroup("Shoot Behavior")] public float projectileSpeed;
+    [BoxGroup("Shoot Behavior")] public ParticleSystem particle;
+    [BoxGroup("Shoot Behavior")] public Vector2 randomShootInterval;
+
+    public Vector2 pivotAimClamp;
+    public AnimationCurve extraHeightCurve;
+
+    public override void Awake()
+    {
+        base.Awake();
+        particle.gameObject.SetActive(false);
+    }
+
+    public override IEnumerator AttackRoutine(Voltai voltai)
+    {
+        this.voltai = voltai;
+        plug.transform.parent = transform;
+        plug.transform.localPosition = Vector3.zero;
+        plug.transform.localScale = Vector3.one;
+        plug.transform.localRotation = Quaternion.Euler(Vector3.zero);
+        plug.anim.SetTrigger("idle");
+        anim.enabled = true;
+
+        anim.speed = 1;
+        yield return null;
+        anim.Play("Usage");
+
+        activeTime = UnityEngine.Random.Range(randomActiveTime.x, randomActiveTime.y);
+        yield return ShootRoutine();
+    }
+
+    public override void Unplug()
+    {
+        base.Unplug();
+    }
+
+    #region Shoot Behavior
+    public IEnumerator ShootRoutine()
+    {
+        FloatToIdlePosition();
+
+        yield return new WaitForSeconds(waitBeforeShoot);
+
+        particle.gameObject.SetActive(true);
+        anim.SetBool("poking", true);
+        particle.Play();
+
+        while (activeTime > 0)
+        {
+            AimAtPlayer();
+
+            Shoot();
+
+            yield return new WaitForSeconds(UnityEngine.Random.Range(randomShootInterval.x, randomShootInterval.y));
+            activeTime -= 0.25f;
+        }
+
+        particle.gameObject.SetActive(false);
+        yield return new WaitForSeconds(waitAfterShoot);
+
+        transform.position = anim.transform.position;
+        anim.transform.localPosition = Vector3.zero;
+
+        anim.enabled = false;
+    }
+
+    public void FloatToIdlePosition()
+    {
+        anim.transform.DOLocalMove(new Vector3(0.5f, 0, 1.5f), 3).SetEase(Ease.OutSine);
+        anim.transform.DOLookAt(GameManager.instance.player.transform.position, 3, AxisConstraint.Y, Vector3.down);
+    }
+
+    public void AimAtPlayer()
+    {
+        anim.transform.LookAt((GameManager.instance.player.transform.position + aimCorrection), Vector3.up);
+    }
+
+    public void Shoot()
+    {
+        var projectileCache = Instantiate(projectile, projectileSpawn.position + (anim.transform.forward), Quaternion.identity);
+        projectileCache.health = 1;
+        projectileCache.destroyOnHardTerrainCollide = true;
+        projectileCache.disableCheckAfterHittingTerrain = true;
+        projectileCache.parryCooldown = 0.5f;
+        projectileCache.maskedObject = LayerMask.NameToLayer("RPGEntityAndWorldTrigger");
+        projectileCache.GetComponent<Entity>().healthbarCanvas.SetActive(false);
+        projectileCache.source = voltai;
+        projectileCache.GetComponent<FollowedByCamera>().target = projectileCache.transform;
+        voltai.Bactiller_cache = projectileCache;
+
+        var gridedEntity = projectileCache.GetComponent<GridedProjectileEntity>();
+        gridedEntity.velocity = anim.transform.up * projectileSpeed;
+        SoundManager.instance.PlaySoundAtMainCameraPoint(voltai.toasterShoot);
+    }
+    #endregion
+}

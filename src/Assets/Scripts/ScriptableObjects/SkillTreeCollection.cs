@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "New SkillTreeCollection", menuName = "Game Data/UI Stuff/SkillTreeCollection")]
+public class SkillTreeCollection : ScriptableObject
+{
+    public SkillTreeData[] skills;
+}

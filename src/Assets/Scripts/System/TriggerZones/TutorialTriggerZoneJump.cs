@@ -1,0 +1,24 @@
+using System.Collections;
+using UnityEngine;
+
+public class TutorialTriggerZoneJump : TriggerZone
+{
+    public TutorialCollection.Tutorials tutorial;
+
+    public override void EnterZone()
+    {
+        if (!entered)
+        {
+            entered = true;
+            if (!PlayerController.singleton.inCutscene && PlayerController.singleton.alive &&
+                PlayerController.singleton.respawning == false)
+            {
+                HUD.singleton.showstopper.Queue(TutorialCollection.GetTutorial(tutorial));
+            } 
+            if (destroyOnEnter)
+            {
+                Destroy(gameObject);
+            }
+        }
+    }
+}

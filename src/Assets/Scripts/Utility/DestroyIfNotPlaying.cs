@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[ExecuteAlways]
+public class DestroyIfNotPlaying : MonoBehaviour
+{
+    public void Update()
+    {
+        if (!Application.isPlaying)
+            Destroy(gameObject);
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class EnemyAggroTrigger : MonoBehaviour
+{
+    public Enemy enemy;
+    public bool disableAfterTrigger;
+
+    public void OnTriggerEnter(Collider coll)
+    {
+        if (enemy != null && coll.CompareTag("Player"))
+        {
+            enemy.TriggerAggro(coll.gameObject);
+            if(disableAfterTrigger)
+                this.gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HideInBuild : MonoBehaviour
+{
+    public void OnEnable()
+    {
+        GetComponentInChildren<Renderer>().enabled = false;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Shortcut for grove bridge.
+/// </summary>
+public class GroveBridgeShortcut : ProgressReaderShortcut
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Shortcut for grove gate.
+/// </summary>
+public class GroveGateShortcut : ProgressReaderShortcut
+{
+}

@@ -1,0 +1,7 @@
+using Cinemachine;
+using FMODUnity;
+using UnityEngine;
+
+public class ActivateUpCurrentOnDeath : MonoBehaviour {
+    public Animator airVentAnimator;
+}

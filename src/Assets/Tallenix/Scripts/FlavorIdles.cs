@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class FlavorIdles : MonoBehaviour {
+    public string[] flavorIdles;
+}

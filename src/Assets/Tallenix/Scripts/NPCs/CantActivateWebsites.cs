@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class WebsiteLink : MonoBehaviour {
+    public string url;
+    public string alternateChineseUrl;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class PostProcessExample : MonoBehaviour {
+    public Material PostProcessMat;
+}

@@ -1,0 +1,38 @@
+using System.Collections;
+using System.Collections.Generic;
+using Menu;
+using NaughtyAttributes;
+using UnityEngine;
+
+public class NPC_Blacksmith : NPC_Shopkeeper
+{
+    public MenuWindow menuPrefab;
+
+    public Menu_Blacksmith OpenMenu()
+    {
+        var window = Instantiate(menuPrefab);
+        var menu = window.GetLinker<Menu_Blacksmith>();
+        menu.npc = this;
+        window.Show(true);
+        return menu;
+    }
+
+    public override void Interact()
+    {
+        switch (currentDialogueIndex)
+        {
+            case "Kong":
+                StartCoroutine(OpenTechniqueShopRoutine());
+                break;
+            default:
+                base.Interact();
+                break;
+        }
+    }
+
+    public IEnumerator OpenTechniqueShopRoutine()
+    {
+        yield return StartCoroutine(Dialogue.DialogueCoroutine(this, currentDialogueIndex));
+        OpenMenu();
+    }
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+
+public class PassengerAllyBehavior : PassengerBehaviour
+{
+    public Entity allyPrefab;
+    public Entity currentAlly;
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    override public void Update()
+    {
+        CrabShellController controller = PlayerController.GetCrabController();
+
+        if (controller)
+        {
+            int target = controller.activePassenger;
+
+            if (Equals(controller.passengers[target], this))
+            {
+
+                if (currentAlly == null)
+                {
+                    SpawnAlly();
+                }
+            }
+            else
+            {
+                TryDestroyAlly();
+            }
+        }
+        else
+        {
+            TryDestroyAlly();
+        }
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void SpawnAlly()
+    {
+        CrabShellController controller = PlayerController.GetCrabController();
+    
+        Vector3 startPosition = controller.transform.position + -11 * controller.movement.direction;
+
+        currentAlly = Instantiate(allyPrefab, startPosition, Quaternion.identity);
+        currentAlly.transform.position = RespectifyPoint(currentAlly.transform.position);
+        
+        currentAlly.EnterActivePlane();
+    }
+
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public void TryDestroyAlly()
+    {
+        if (currentAlly != null)
+        {
+            currentAlly.ExitActivePlane();
+            Destroy(currentAlly.gameObject);
+        }
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    override public void OnRemovedFromShell()
+    {
+        TryDestroyAlly();
+
+        base.OnRemovedFromShell();
+    }
+}

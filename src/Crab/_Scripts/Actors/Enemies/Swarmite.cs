@@ -1,0 +1,145 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using NaughtyAttributes;
+
+public class Swarmite : Crab
+{
+	public Player latchedEntity;
+
+	[BoxGroup("Swarmite")]
+	public float latchDamagePerSecond;
+
+	[BoxGroup("Swarmite")]
+	public float latchSpeedModifier;
+
+	[BoxGroup("Swarmite")]
+	public float detatchCooldownTime;
+
+	public static List<Swarmite> latchedSwarmites = new List<Swarmite>();
+	public UnityEngine.SceneManagement.Scene previousScene;
+	public StatusEffect effect;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void OnSuccessfulHit(HitEvent e)
+	{
+		base.OnSuccessfulHit(e);
+				
+		if (e.hitbox.hitboxTag == HitboxTag.SPEAR)
+		{
+			// Ignore spear hits if we have a latched entity
+			if (latchedEntity != null)
+			{
+				return;
+			}
+			Player p = e.entity as Player;
+
+			if (p != null)
+			{
+				LatchOn(p);
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void UpdateEntity()
+	{
+		base.UpdateEntity();
+
+		if (latchedEntity != null)
+		{
+			// Move between targets, override ai target with latched target on any check
+			if (target != null && target != latchedEntity)
+			{
+				target = null;
+			}
+			
+			
+			if (Vector3.Distance(targetPosition, transform.position) < 0.1f || target == null)
+			{
+				TryState("Attack");
+			}
+			
+			// Turn autospeed off, cause it's causing trouble
+			autoSpeed = false;
+		}
+		else
+		{
+			// Restore autospeed
+			autoSpeed = true;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void Die(HitEvent killEvent)
+	{
+		if (latchedEntity)
+		{
+			latchedEntity.RevertStatus(effect);
+			latchedSwarmites.Remove(this);
+		}
+
+		base.Die(killEvent);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void LatchOn(Player p)
+	{
+		if (p != null && !p.dead)
+		{
+			latchedSwarmites.Add(this);
+			latchedEntity = p;
+			p.SetStatus(effect);
+
+			Vector3 offset = p.cameraController.transform.forward * -8f;
+			offset.y = 0;
+
+			onDamaged = null;
+			
+			Vector3 movePos = p.GetComponent<Collider>().ClosestPoint(transform.position) + offset;
+			Game.instance.onPlayerSpawned += TestPlayerRolled;
+			onDeath += (h) => { Game.instance.onPlayerSpawned -= TestPlayerRolled; };
+
+			p.MoveAndLockBetweenCallback(transform, movePos, "Wrenched Object");
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void DestroyLatchedSwarmites()
+	{
+		for (int i = latchedSwarmites.Count - 1; i >= 0; i--)
+		{
+			latchedSwarmites[i].Die();
+		}
+		latchedSwarmites.Clear();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void TestPlayerRolled()
+	{
+		if (latchedEntity != null && Game.instance.state.currentState.stateName == "Stage_Pause")
+		{
+			if (previousScene != Game.instance.currentScene)
+			{
+				latchedEntity.RevertStatus(effect);				
+				latchedEntity.body.velocity = Vector3.zero;
+				Die();
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public IEnumerator Detatch()
+	{
+		yield return state.WaitForSeconds(0.5f);
+
+		latchedEntity.RevertStatus(effect);
+		latchedSwarmites.Remove(this);
+		latchedEntity = null;
+
+		yield return state.WaitForSeconds(detatchCooldownTime);
+
+		yield break;
+	}
+}

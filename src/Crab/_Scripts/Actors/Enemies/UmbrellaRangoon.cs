@@ -1,0 +1,67 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using NaughtyAttributes;
+public class UmbrellaRangoon : Crab
+{
+    public bool _blocking;
+
+    public bool blocking
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return _blocking;
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      set
+      {
+        _blocking = value;
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public override void UpdateView()
+    {
+    	block = _blocking;
+        defence = _blocking;
+        base.UpdateView();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void RaiseShield()
+    {
+    	blocking = true;
+
+	    Crab fran = RaccoonCrab.GetFranInScene();
+	    if (fran != null)
+	    {
+		    Player p = (Player) Game.instance.player;
+		    p.SetStatus(p.statusSlide, -1);
+	    }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void LowerShield()
+    {
+    	blocking = false;
+
+	    Crab fran = RaccoonCrab.GetFranInScene();
+	    if (fran != null)
+	    {
+		    Player p = (Player) Game.instance.player;
+		    p.RevertStatus(p.statusSlide);
+	    }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void UpdateBlocking()
+    {
+    	bool blocked = nearPlayer && player != null && player.currentAction == Player.Action.Attack;
+		Vector3 relative = transform.InverseTransformPoint(player.transform.position);
+
+    	float angle = relative.y < -0.5f ? 80 : 20;
+		angle = relative.y > 0.5f ? 30 : angle;
+
+    	defence = (blocked && Vector3.Angle(reactorObject.transform.up, player.transform.position - transform.position) <= angle) || blocking;
+    }
+}

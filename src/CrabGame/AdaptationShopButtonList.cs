@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AdaptationShopButtonList : ShopButtonList
+{
+	public TopodaMenu menu;
+}

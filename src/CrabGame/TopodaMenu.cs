@@ -1,0 +1,166 @@
+using DG.Tweening;
+using FMODUnity;
+using UnityEngine;
+
+// Token: 0x02000062 RID: 98
+public class TopodaMenu : MenuWindow
+{
+	// Token: 0x06000424 RID: 1060 RVA: 0x00024836 File Offset: 0x00022A36
+	public override MenuWindow OpenWindow()
+	{
+		this.ConfirmRefundPossible();
+		MenuWindow.SelectButtonStatic(this.refundButton);
+		return base.OpenWindow();
+	}
+
+	// Token: 0x06000425 RID: 1061 RVA: 0x0002485E File Offset: 0x00022A5E
+	public void OpenShop()
+	{
+		this.HardClose();
+		this.ShopMenu.OpenWindow();
+	}
+
+	// Token: 0x06000426 RID: 1062 RVA: 0x00024871 File Offset: 0x00022A71
+	public void CashInWhorls()
+	{
+		if (!this.AnythingToRefund())
+		{
+			this.WhorlFailMenu.OpenWindow();
+			return;
+		}
+		this.HardClose();
+		PlayerManager.AddGlobalInt("DebugRollback", TopodaMenu.RefundAmount, true);
+		this.WhorlSuccessWindow.OpenWindow();
+	}
+
+	// Token: 0x06000427 RID: 1063 RVA: 0x000248A4 File Offset: 0x00022AA4
+	public void TryRefund()
+	{
+		this.ConfirmRefundPossible();
+		TopodaMenu.RefundAmount = this.CollectTotalCrystals();
+		this.refundButton.SetActive(TopodaMenu.RefundAmount > 0);
+		if (TopodaMenu.RefundAmount > 0 && this.tryPrompt)
+		{
+			this.CloseWindow();
+			this.tryPrompt.OpenWindow();
+			return;
+		}
+		PlayerManager.SetGlobalInt("SkillRespecs", 1, true);
+		MenuWindow.SelectButtonStatic(this.refundButton);
+	}
+
+	// Token: 0x06000428 RID: 1064 RVA: 0x0002491C File Offset: 0x00022B1C
+	public void DoRefund()
+	{
+		TopodaMenu.RefundAmount = this.CollectTotalCrystals();
+		this.refundButton.SetActive(false);
+		this.HardClose();
+		this.confirmRefundPrompt.OpenWindow();
+	}
+
+	// Token: 0x06000429 RID: 1065 RVA: 0x00024947 File Offset: 0x00022B47
+	public void ConfirmRefundPossible()
+	{
+		this.refundButton.SetActive(TopodaMenu.RefundAmount > 0 && PlayerManager.GetGlobalInt("SkillRespecs") <= 0);
+		MenuWindow.SelectButtonStatic(this.refundButton);
+	}
+
+	// Token: 0x0600042A RID: 1066 RVA: 0x0002497B File Offset: 0x00022B7B
+	public bool AnythingToRefund()
+	{
+		return TopodaMenu.RefundAmount > 0;
+	}
+
+	// Token: 0x0600042B RID: 1067 RVA: 0x00024988 File Offset: 0x00022B88
+	public void DebugTotalCosts()
+	{
+		int num = 0;
+		int num2 = 0;
+		EggData[] possibleControlledEggs = PossibleEggTypes.instance.possibleControlledEggs;
+		for (int i = 0; i < possibleControlledEggs.Length; i++)
+		{
+			if (!possibleControlledEggs[i].heritageMode)
+			{
+				num += possibleControlledEggs[i].price;
+			}
+		}
+		EggData[] possibleNormalEggs = PossibleEggTypes.instance.possibleNormalEggs;
+		for (int i = 0; i < possibleNormalEggs.Length; i++)
+		{
+			if (!possibleNormalEggs[i].heritageMode)
+			{
+				num += possibleNormalEggs[i].price;
+			}
+		}
+		EggData[] possiblePassiveEggs = PossibleEggTypes.instance.possiblePassiveEggs;
+		for (int i = 0; i < possiblePassiveEggs.Length; i++)
+		{
+			if (!possiblePassiveEggs[i].heritageMode)
+			{
+				num2 += possiblePassiveEggs[i].price;
+			}
+		}
+		Debug.Log("NormalTreeTotal: " + num.ToString());
+		Debug.Log("PassiveTreeTotal: " + num2.ToString());
+	}
+
+	// Token: 0x0600042C RID: 1068 RVA: 0x00024A60 File Offset: 0x00022C60
+	public int CollectTotalCrystals()
+	{
+		int num = 0;
+		EggData[] possibleControlledEggs = PossibleEggTypes.instance.possibleControlledEggs;
+		for (int i = 0; i < possibleControlledEggs.Length; i++)
+		{
+			if (!possibleControlledEggs[i].heritageMode && possibleControlledEggs[i].costPurchased)
+			{
+				num += possibleControlledEggs[i].price;
+			}
+		}
+		EggData[] possibleNormalEggs = PossibleEggTypes.instance.possibleNormalEggs;
+		for (int i = 0; i < possibleNormalEggs.Length; i++)
+		{
+			if (!possibleNormalEggs[i].heritageMode && possibleNormalEggs[i].costPurchased)
+			{
+				num += possibleNormalEggs[i].price;
+			}
+		}
+		return num;
+	}
+
+	// Token: 0x0600042D RID: 1069 RVA: 0x00024AF0 File Offset: 0x00022CF0
+	public void ClearAdaptations()
+	{
+		EggData[] possibleControlledEggs = PossibleEggTypes.instance.possibleControlledEggs;
+		for (int i = 0; i < possibleControlledEggs.Length; i++)
+		{
+			possibleControlledEggs[i].costPurchased = false;
+		}
+		EggData[] possibleNormalEggs = PossibleEggTypes.instance.possibleNormalEggs;
+		for (int i = 0; i < possibleNormalEggs.Length; i++)
+		{
+			possibleNormalEggs[i].costPurchased = false;
+		}
+	}
+
+	[NaughtyAttributes.BoxGroup("Topoda")]
+	public MenuWindow ShopMenu;
+
+	[NaughtyAttributes.BoxGroup("Topoda")]
+	public AdaptationShopButtonList buttonShopList;
+
+	[NaughtyAttributes.BoxGroup("Topoda")]
+	public MenuWindow WhorlSuccessWindow;
+
+	[NaughtyAttributes.BoxGroup("Topoda")]
+	public MenuWindow WhorlFailMenu;
+
+	public static int RefundAmount;
+
+	public ButtonFlag refundButton;
+
+	public YesNoMenuWindow tryPrompt;
+
+	public MenuWindow confirmRefundPrompt;
+
+	public MenuWindow denyRefundPrompt;
+}

@@ -1,0 +1,266 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+using Cinemachine;
+
+using UnityEngine.Rendering.PostProcessing;
+using YarnClasses;
+using FMOD.Studio;
+using FMODUnity;
+using NaughtyAttributes;
+using DG.Tweening;
+using Hashes;
+
+public class DemoManager : MonoBehaviour
+{
+    public bool playDavid;
+    public bool skipIntro;
+    public DemoDialogueSnippet[] dialogueSnippets;
+
+    public static DemoManager instance;
+    [SerializeField]
+    public List<DemoDialogueSnippet> queuedSnippets = new List<DemoDialogueSnippet>();
+    public static List<int> playedClips = new List<int>();
+    [HideInInspector]
+    public static Vector3 respawnPoint = Vector3.zero;
+
+    public Checkpoint[] respawns;
+    public int currentRespawnIndex = 0;
+    public int deathClipIndex;
+
+    public EventInstance currentDavidInstance;
+    public Coroutine currentSnippetsRoutine;
+
+    [Required]
+    public Animator introAnimation;
+    public Transform introAnimationCam;
+    public static bool playedIntro = false;
+
+    public void Awake()
+    {
+        instance = this;
+    }
+
+    public IEnumerator Start()
+    {
+        if (OpenWorldManager.demo && !skipIntro && !playedIntro)
+        {
+            introAnimation.gameObject.SetActive(true);
+            KingCrabController.isControllable = false;
+            playedIntro = true;
+
+            yield return new WaitForFixedUpdate(); // Need to wait here for the camera to be active
+
+            introAnimationCam.transform.position = PlayerCamera.activeCamera.transform.position;
+            introAnimationCam.transform.rotation = PlayerCamera.activeCamera.transform.rotation;
+
+            ThirdPersonCamera.instance.gameObject.SetActive(false);
+
+            yield return new WaitForSeconds(0.5f);
+
+            introAnimation.SetBool("deactivated", true);
+
+            // Free camera
+            introAnimation.enabled = false;
+            yield return new WaitForSeconds(1);
+            
+            introAnimationCam.transform.position = Vector3.Lerp(introAnimationCam.transform.position, ThirdPersonCamera.instance.transform.position, 5 * Time.deltaTime);
+            introAnimationCam.transform.rotation = Quaternion.Lerp(introAnimationCam.transform.rotation, ThirdPersonCamera.instance.transform.rotation, 5 * Time.deltaTime);
+
+            yield return new WaitForSeconds(0.5f);
+
+            Destroy(introAnimation.gameObject, 2);
+
+            ThirdPersonCamera.instance.gameObject.SetActive(true);
+
+            yield return new WaitForSeconds(1.5f);
+
+            yield return new WaitForSeconds(2f);
+
+            ThirdPersonCamera.instance.indicators.gameObject.SetActive(true);
+
+            foreach (Transform child in ThirdPersonCamera.instance.indicators)
+            {
+                if(child.TryGetComponent(out CanvasGroup group)) group.alpha = 0;
+                if (child.TryGetComponent(out CanvasGroupFadeEnabler enabler)) enabler.enabled = false;
+                if(child.TryGetComponent(out CanvasGroupToggle toggle)) toggle.enabled = false;
+            }
+
+            foreach (Collider entity in GameObject.Find("BattleFast1 (1)").GetComponentsInChildren<Collider>(true))
+            {
+                entity.enabled = false;
+            }
+
+            GameObject.Find("FungalLocusts").transform.Find("FungalLocust Animated").transform.Find("Root").gameObject.SetActive(true);
+            
+            yield return new WaitForSeconds(0.5f);
+
+            NetDisplayHandler.instance.GiveNetsTutorial();
+            Grapple.instance.target = GameObject.Find("BattleFast1 (1)").GetComponentInChildren<BigCrystal>();
+            ThirdPersonCamera.instance.forceTarget = GameObject.Find("BattleFast1 (1)").GetComponentInChildren<BigCrystal>().transform;
+
+            yield return new WaitForSeconds(3);
+
+            ThirdPersonCamera.instance.indicators.GetComponentInChildren<CameraBoard>().SetHidden();
+            ThirdPersonCamera.instance.indicators.Find("MapHUDMask").GetComponentInChildren<CanvasGroup>().SetHidden();
+            ThirdPersonCamera.instance.indicators.Find("Lightning Crossfade").GetComponentInChildren<CanvasGroup>().SetHidden();
+            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>()[0].SetHidden(); // Checkpoint Indicator
+
+            ThirdPersonCamera.instance.forceTarget = null;
+            KingCrabController.isControllable = true;
+
+            yield return new WaitForSeconds(5.5f);
+
+            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>()[1].SetHidden(); // New Area Notif
+            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>(true)[2].SetHidden(); // M Key
+
+            Time.timeScale = 1;
+
+            CMPauseAndSelectionMenu.forceLockNextFrame = true;
+
+            DialogueBox.forceNextQueueOnAllConcurrentMessagesFinish = true;
+            DialogueBox.AddConcurrentDialogueMessage("(Clear out this room so you can raise the bridge and continue.)");
+
+            DialogueBox.ForceQueueHideAll();
+
+            while (DialogueBox.IsCurrentlyTyping())
+            {
+                yield return new WaitForEndOfFrame();
+            }
+
+            CMPauseAndSelectionMenu.forceLockNextFrame = true;
+
+            Time.timeScale = 1;
+
+            yield return new WaitForEndOfFrame();
+          
+            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>()[2].SetHidden(); // Lock-On Notif
+            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>()[3].SetHidden(); // Eliminate Notif
+            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>()[4].SetHidden(); // Net Notif
+        }
+    }
+
+    public void Update()
+    {
+
+    }
+
+    public void PlayerDied()
+    {
+        StartCoroutine(PlayerDiedRoutine());
+    }
+
+    public IEnumerator PlayerDiedRoutine()
+    {
+        if (OpenWorldManager.demo)
+        {
+            ThirdPersonCamera.instance.cam.gameObject.SetActive(false);
+
+            AudioManager.instance.PlayMusic("PossibleSuccess");
+            AudioManager.instance.PlayNarration("event:/Dialogue/Friendly NPCs/David/Game Over/GameOver__" + deathClipIndex);
+            deathClipIndex = deathClipIndex.AddWrap(1, 0, 2);
+
+            MeshRenderer r = KingCrabController.instance.ragdoll.meshRenderers["campbellModel"];
+            r.gameObject.SetActive(true);
+
+            DOTween.To(() => 0f, (x) => r.material.SetFloat("_RampTiling", x), 7, 4);
+            DOTween.To(() => KingCrabController.instance.transform.position, (x) => KingCrabController.instance.transform.position = x, new Vector3(KingCrabController.instance.transform.position.x, KingCrabController.instance.transform.position.y + 0.1f, KingCrabController.instance.transform.position.z), 400);
+
+            yield return new WaitForSeconds(10);
+
+            instance.queuedSnippets.Clear();
+
+            RestartDemo();
+        }
+    }
+
+    public void QueueDialogueSnippet(int index, bool force = false)
+    {
+    }
+
+    public void StopAllAudio()
+    {
+        if (currentSnippetsRoutine != null)
+        {
+            instance.queuedSnippets.Clear();
+            StopCoroutine(currentSnippetsRoutine);
+            if (currentDavidInstance.isValid()) FMODUtility.Stop(currentDavidInstance);
+        }
+        
+        AMSEvents.instance.StopEvent("event:/Dialogue/Friendly NPCs/David/Intro/DavidIntroSequence");
+        AMSEvents.instance.StopEvent("event:/Dialogue/Friendly NPCs/David/No D-Pad/Direction1");
+    }
+
+    public void PlaySnippet(DemoDialogueSnippet snippet)
+    {
+        Debug.Log("Playing David Snippet: " + snippet.name);
+
+        EventInstance newDavidInstance = AMSEvents.instance.CreateInstance(snippet.davidAudioName, true);
+
+        currentDavidInstance = newDavidInstance;
+        PlayerDialogueDisplay.instance.currentDavidInstance = newDavidInstance;
+
+        currentDavidInstance.start();
+    }
+
+    public IEnumerator PlaySnippetsRoutine()
+    {
+        if (OpenWorldManager.demo && queuedSnippets.Count > 0)
+        {
+            int loopIndexer = 0;
+            int target = queuedSnippets.Count;
+            for (int i = target; i > 0; i--)
+            {
+                if (playedClips.Count > 0 && playedClips[playedClips.Count-1] == 6) // The replay clip
+                {
+                    playedClips.Add(-1);
+                    queuedSnippets.Clear();
+                    switch (loopIndexer)
+                    {
+                        case 0:
+                            QueueDialogueSnippet(6);
+                            break;
+                            
+                        case 1:
+                            QueueDialogueSnippet(7);
+                            break;
+                    }
+                    loopIndexer++;
+                    target++;
+                    StartCoroutine(PlaySnippetsRoutine());
+
+                    yield break;
+                }
+
+                PlaySnippet(queuedSnippets[0]);
+                playedClips.Add(queuedSnippets[0].clipIndex);
+                queuedSnippets.RemoveRange(0, 1);
+
+                if (queuedSnippets.Count > 0) currentSnippetsRoutine = StartCoroutine(PlaySnippetsRoutine());
+
+                yield return new WaitForEndOfFrame();
+            }yield return new WaitForEndOfFrame();
+        }
+    }
+
+    public static void RestartDemo()
+    {
+        instance.respawns[instance.currentRespawnIndex].SetPlayerToCheckpoint();
+    }
+
+    public void EndDemo()
+    {
+        StartCoroutine(EndDemoRoutine());
+    }
+
+    public IEnumerator EndDemoRoutine()
+    {
+        QueueDialogueSnippet(11, true);
+        KingCrabController.isControllable = false;
+
+        yield return new WaitForSeconds(2);
+
+        Application.Quit();
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class DemoPrompt : MonoBehaviour
+{
+    [TextArea]
+    public string text;
+    
+    public void OnTriggerEnter(Collider coll)
+    {
+        if (coll.transform == KingCrabController.instance.transform)
+        {
+            UIManager.instance.ShowDemoMessage("Demo:\n\n" + text);
+        }
+    }
+
+    public void OnTriggerExit(Collider coll)
+    {
+        if (coll.transform == KingCrabController.instance.transform)
+        {
+            UIManager.instance.HideDemoMessage();
+        }
+    }
+}

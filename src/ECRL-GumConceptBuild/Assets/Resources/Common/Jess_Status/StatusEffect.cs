@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class StatusEffect
+{
+    public List<Entity> affectedEntities = new List<Entity>();
+    public virtual bool stackable { get { return false; } }
+    
+    public override string ToString()
+    {
+        return nameValue;
+    }
+
+    public void Apply(Entity target)
+    {
+
+        if (applied == false)
+        {
+            affectedEntities.Add(target);
+            OnApplied(target);
+            applied = true;
+        } else
+        {
+            Stack(target);
+        }
+        
+        
+    }
+
+    public virtual void Stack(Entity target)
+    {
+        
+    }
+
+    public virtual void Unstack(Entity target)
+    {
+        
+    }
+
+    public void Remove(Entity target)
+    {
+        if(affectedEntities.Contains(target))
+            affectedEntities.Remove(target);
+        if (affectedEntities.Count <= 0)
+        {
+            Destroy();
+        }
+        OnRemoved(target);
+    }
+
+    public virtual void SubscribeToEvents() { }
+    public virtual void UnsubscribeFromEvents() { }
+
+    public virtual void OnApplied(Entity target) { }
+    public virtual void OnRemoved(Entity target) { }
+    public virtual void UpdateEffect(Entity target) { }
+
+    public void InstantiateParticle(Entity target, GameObject particleSystemGO)
+    {
+        GameObject particleSystemInstance = UnityEngine.Object.Instantiate(particleSystemGO) as GameObject;
+        particleSystemInstance.transform.parent = target.gameObject.transform;
+        particleSystem = particleSystemInstance.GetComponent<ParticleSystem>();
+    }
+    public virtual void UpdateTime(Entity target)
+    {
+        if(decayOverTime == true)
+        {
+            decayTime -= Time.deltaTime;
+            if(decayTime <= 0)
+            {
+                Remove(target);
+            }
+        }
+    }
+
+    public virtual void ResetDecayTime()
+    {
+        
+        if (decayOverTime == true)
+        {
+            decayTime = totalDecayTime;
+        }
+    }
+
+    public void Destroy()
+    {
+        destroyed = true;
+    }
+
+    public float percentageRemaining {
+        get
+        {
+            return decayTime / totalDecayTime;
+        }
+    }
+
+    public bool destroyed;
+    public bool decayOverTime;
+    public float totalDecayTime, decayTime;
+    public ParticleSystem particleSystem;
+
+    public string nameValue;
+    public bool applied;
+}

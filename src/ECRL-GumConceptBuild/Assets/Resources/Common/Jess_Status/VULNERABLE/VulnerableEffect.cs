@@ -1,0 +1,57 @@
+using UnityEngine;
+
+public class VulnerableEffect : StatusEffect
+{
+    public Renderer vulnerableRenderer;
+    public SkinnedMeshRenderer vulnerableSMR;
+    public SkinnedMeshRenderer originalSMR;
+
+    public override void SubscribeToEvents()
+    {
+        EventManager.StartListening<HitEvent>(ModifyHitEvent, .1f);
+    }
+
+    public override void UnsubscribeFromEvents()
+    {
+        EventManager.StopListening<HitEvent>(ModifyHitEvent);
+    }
+
+    public void ModifyHitEvent(HitEvent e)
+    {
+        if (affectedEntities.Count > 0 && e.to == affectedEntities[0] && e.gotHit == true)
+        {
+            Debug.Log("vuln applying melt to items");
+            MeltableItem meltableItem;
+ 
+            if (e.to.gameObject.activeInHierarchy && e.to.gameObject.TryGetComponent<MeltableItem>(out meltableItem))
+            {
+                meltableItem.ApplyMelt(e.to);
+            }
+        }
+    }
+    
+    public override void UpdateEffect(Entity target)
+    {
+
+    }
+
+    public override void OnApplied(Entity target)
+    {
+        SubscribeToEvents();
+        GameObject customEffects = CustomEffectsManager.instance.hunterVulnerableEffects.target;
+        if (customEffects != null)
+        {
+            customEffects = UnityEngine.Object.Instantiate(customEffects);
+            vulnerableRenderer = customEffects.GetComponent<Renderer>();
+            vulnerableSMR = vulnerableRenderer as SkinnedMeshRenderer;
+        }
+    }
+
+    public override void OnRemoved(Entity target)
+    {
+        if (vulnerableRenderer != null)
+            vulnerableRenderer.gameObject.SetActive(false);
+        target.statusEffects.Remove(this);
+    }
+
+}

@@ -1,0 +1,52 @@
+using System.Collections;
+using UnityEngine;
+
+public class SludgeTrigger : MonoBehaviour, ILiquidCollider
+{
+    public Sludge effect;
+    public Sludge.SLUDGEDEPTH depth;
+    public float gunkPerSecond;
+    public bool willRemoveFromPlayer;
+    public Coroutine activeCoroutine;
+
+    public IEnumerator RemoveFromPlayerCo()
+    {
+        yield return null;
+        while (gameObject)
+        {
+            Player player = Player.singlePlayer;
+            if (!player.transform.hasChanged && player.transform.position.y < transform.position.y && WorldManager.instance.PositionInMap(player.transform.position) && player.GetComponent<LiquidInteractions>().inGunk)
+            {
+                player.SetSludgeColor(effect.depthColors[(int)depth]);
+                player.TakeDamage((int)(gunkPerSecond * Time.deltaTime));
+            }
+            yield return new WaitForSeconds(.05f);
+        }
+    }
+
+    public void OnEntityEnter(Entity e)
+    {
+        
+        if (e.isPlayer == true)
+        {
+            e.SetSludgeColor(effect.depthColors[(int)depth]);
+
+            if (willRemoveFromPlayer == true && activeCoroutine == null)
+            {
+                activeCoroutine = StartCoroutine(RemoveFromPlayerCo());
+            }
+        }
+    }
+
+    public void OnEntityExit(Entity e) 
+    {
+    }
+
+    public void OnDestroy()
+    {
+        
+        if(activeCoroutine != null)
+            StopCoroutine(activeCoroutine);
+    }
+
+}

@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using FMODUnity;
+using NaughtyAttributes;
+using UnityEngine;
+using UnityEngine.Serialization;
+#pragma warning disable 0649
+
+
+public class Encounter : MonoBehaviour
+{
+    public InteractableEntity interact;
+    public enum EncounterState { NotSetup, Idle, CombatActive, CombatComplete}
+    
+    [Expandable] 
+    public EncounterData encounter;
+
+    public EncounterState currentState = EncounterState.Idle;
+
+    [ReadOnly]public List<Enemy> spawnedEnemies;
+
+    public bool additiveSpawn;
+
+    public bool hasEnemies => spawnedEnemies.Count > 0;
+
+    public void Start()
+    {
+        if (interact == null) { interact = GetComponent<InteractableEntity>(); }
+
+        if (encounter)
+        {
+            LoadEncounter(encounter);
+        }
+    }
+
+    [Button]
+    public void SpawnHere()
+    {
+        print($"Encounter {name}: Checking for Spawns");
+        if(encounter)
+        {
+            print($"Encounter {name}: Spawning Enemies...");
+            if (!additiveSpawn) DespawnEncounter();
+            InitEncounter();
+            StartEncounter();
+        }
+    }
+
+    [Button]
+    [EnableIf(nameof(hasEnemies))]
+    public void SetPositions()
+    {
+        for (int i = 0; i < spawnedEnemies.Count; i++)
+        {
+            if (spawnedEnemies[i] == null)
+            {
+                continue;
+            }
+            spawnedEnemies[i].transform.position = encounter.enemySpawns[i].spawnPosition.position;
+            spawnedEnemies[i].transform.rotation = encounter.enemySpawns[i].spawnPosition.rotation;
+        }
+    }
+
+    // Removing SpawnedEnemies
+    [Button("Clear Encounter")]
+    [EnableIf(nameof(hasEnemies))]
+    public void DespawnEncounter()
+    {
+        for (var i = 0; i < spawnedEnemies.Count; i++) {
+            if (spawnedEnemies[i] != null) {
+                spawnedEnemies[i].OnDeath.RemoveListener(DeathListener);
+                if (Application.isPlaying)
+                {
+                    Destroy(spawnedEnemies[i].gameObject);
+                }
+                else
+                {
+                    DestroyImmediate(spawnedEnemies[i].gameObject);
+                }
+            }
+        }
+        spawnedEnemies.Clear();
+    }
+    
+    // Spawn Enemies at Spawn Points
+    [Button]
+    [EnableIf(nameof(hasEnemies))]
+    public void InitEncounter()
+    {
+        foreach (var enemySpawn in encounter.enemySpawns)
+        {
+            var enemy =
+                Instantiate(enemySpawn.enemyPrefab, enemySpawn.spawnPosition);
+            
+            InitSpawn(enemy,enemySpawn);
+        }
+    }
+
+    // Enemy SetData
+    public void InitSpawn(Enemy spawn, EncounterData.Spawn data)
+    {
+        spawn.RepositionSpawn(data.spawnPosition.position,data.spawnPosition.rotation);
+        
+        spawn.SetEnemyData(data);
+        
+        spawnedEnemies.Add(spawn);
+    }
+    
+    // Initial Encounter
+    [Button]
+    public void StartEncounter()
+    {
+        foreach (var enemySpawn in spawnedEnemies) {
+            if (enemySpawn == null) continue;
+            enemySpawn.brain.SetState("Follow");
+            enemySpawn.OnDeath.AddListener(DeathListener);
+            enemySpawn.IsAlive = true;
+        }
+    }
+
+    // Subscribed to Enemy Death Event throughout runtime
+    public void DeathListener(Enemy e)
+    {
+        spawnedEnemies.Remove(e);
+
+        if (spawnedEnemies.Count <= 0) {
+            EndCombat();
+        }
+    }
+
+    public void EndCombat()
+    {
+        interact.ObjectiveTrigger();
+        print($"Encounter {name}: Complete");
+    }
+
+    public void ReloadEncounter()
+    {
+        DespawnEncounter();
+        InitEncounter();
+        StartEncounter();
+    }
+    
+    // LoadEncounter for Runtime Enemy Behaior
+    public void LoadEncounter(EncounterData data)
+    {
+        if (data.enemySpawns.Length == 0) return;
+        for (var i = 0; i < data.enemySpawns.Length; i++)
+        {
+            if (data.enemySpawns[i].enemyPrefab == null) continue;
+            
+            var encounter = Instantiate(data.enemySpawns[i].enemyPrefab, data.enemySpawns[i].spawnPosition);
+            InitSpawn(encounter,data.enemySpawns[i]);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class InteractReuseable : MonoBehaviour
+{
+    public void Start()
+    {
+    }
+
+    public void Update()
+    {
+        
+    }
+}

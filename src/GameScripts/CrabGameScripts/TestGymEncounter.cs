@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+
+public class TestGymEncounter : Encounter
+{
+    public void Start()
+    {
+    }
+
+    public void Update()
+    {
+    }
+}

@@ -1,0 +1,155 @@
+using UnityEngine;
+using Rewired;
+using FMODUnity;
+using System.Collections.Generic;
+using System.Collections;
+using Unity.Mathematics;
+using NaughtyAttributes;
+using DG.Tweening;
+using UnityEngine.Playables;
+
+public class KeyItem : Item
+{
+    public ProgressReaderBase.ChoiceEnum choice = ProgressReaderBase.ChoiceEnum.Default;
+    public string acquireMusic;
+    public bool destroyIfUnlocked;
+    public string acquireDialogue;
+
+    public override void ObtainItem()
+    {
+        base.ObtainItem();
+
+        if (choice == ProgressReaderBase.ChoiceEnum.None)
+        {
+            if (!ProgressReader.instance.GetItem(itemName))
+            {
+                Unlocked();
+                FMODUnity.RuntimeManager.PlayOneShotAttached("event:/SFX/Collect/CollectItemJelly", gameObject);
+            }
+            else
+            {
+                if (destroyIfUnlocked)
+                {
+                    Destroy();
+                }
+            }
+        }
+        else
+        {
+            if (!ProgressReader.instance.GetItem(itemName))
+            {
+                if (choice == ProgressReaderBase.ChoiceEnum.Default)
+                {
+                    Unlocked();
+                    FMODUnity.RuntimeManager.PlayOneShotAttached("event:/SFX/Collect/CollectItemJelly", gameObject);
+                }
+                else if (choice == ProgressReader.instance.GetChoice(itemName, choice))
+                {
+                    Unlocked();
+                    FMODUnity.RuntimeManager.PlayOneShotAttached("event:/SFX/Collect/CollectItemJelly", gameObject);
+                }
+                else
+                {
+                    Destroy();
+                }
+            }
+            else
+            {
+                ProgressReaderBase.ChoiceEnum currentChoice = ProgressReader.instance.GetChoice(itemName, choice);
+                if ((choice != currentChoice && currentChoice != ProgressReaderBase.ChoiceEnum.Default) || destroyIfUnlocked)
+                {
+                    Destroy();
+                }
+            }
+        }
+    }
+
+    public virtual void Unlocked()
+    {
+        if (choice == ProgressReaderBase.ChoiceEnum.None)
+        {
+            ProgressWriter.instance.SetProgress(itemName, ProgressReaderBase.ChoiceEnum.None, true);
+        }
+        else
+        {
+            ProgressWriter.instance.SetProgress(itemName, choice);
+        }
+    }
+
+    public override void Awake()
+    {
+        InteractableEntity.OnProgressDataLoaded += CheckProgressData;
+
+        base.Awake();
+    }
+
+    public void OnDestroy()
+    {
+        InteractableEntity.OnProgressDataLoaded -= CheckProgressData;
+    }
+
+    public void CheckProgressData(ProgressData data)
+    {
+        if (data.progressType == ProgressData.ProgressType.ITEM_CHECK)
+        {
+            if (ProgressReader.instance.GetItem(data.progressName))
+            {
+                if (data.progressName == itemName)
+                {
+                    if (destroyIfUnlocked)
+                    {
+                        Destroy();
+                    }
+                    else if (choice != ProgressReaderBase.ChoiceEnum.None)
+                    {
+                        if (choice != ProgressReader.instance.GetChoice(itemName, choice))
+                        {
+                            Destroy();
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    public override IEnumerator DelayedPickupRoutine(float visualDelay)
+    {
+        yield return new WaitForSeconds(visualDelay);
+        if (!string.IsNullOrEmpty(acquireMusic))
+        {
+            RuntimeManager.PlayOneShot(acquireMusic);
+        }
+        if (choice == ProgressReaderBase.ChoiceEnum.None)
+        {
+            if (acquireDialogue != "")
+            {
+                DOText(acquireDialogue, speakerName);
+                FindObjectOfType<PlayerStateMachine>().playerState.Dialogue.EndDialogueState();
+            }
+        }
+        else
+        {
+            if (choice == ProgressReaderBase.ChoiceEnum.Default)
+            {
+                DOText(choiceDialogue, speakerName);
+            }
+            else if (choice == ProgressReader.instance.GetChoice(itemName, choice))
+            {
+                DOText(choiceDialogue, speakerName);
+            }
+            else
+            {
+                DOText(destroyDialogue, speakerName);
+            }
+            FindObjectOfType<PlayerStateMachine>().playerState.Dialogue.EndDialogueState();
+        }
+        if (!firstDelayedPickupOnly)
+        {
+            if (FindObjectOfType<PlayerStateMachine>().transform.Find("PivotAnchor/move_me/Moveset/Root/Spine1/Spine2/Spine3/Clavicle_Right/Shoulder_Right/Elbow_Right/Wrist_Right/Weapon_Mounter_Right/Collectible_Prefab") != null)
+            {
+                FindObjectOfType<PlayerStateMachine>(true).transform.Find("PivotAnchor/move_me/Moveset/Root/Spine1/Spine2/Spine3/Clavicle_Right/Shoulder_Right/Elbow_Right/Wrist_Right/Weapon_Mounter_Right/Collectible_Prefab").gameObject.SetActive(false);
+            }
+        }
+        Destroy();
+    }
+}

@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class SaveStateKillableEntity : SaveStateObject
+{
+    // Flag to kill this entity forever, 
+    // or until player overrides progress
+    [SerializeField] public bool killPermanently;
+    
+    // Check if a level is already killed, thus whether to load killed flag or not
+    public bool killedPreviously
+    {
+        get
+        {
+            return ProgressData.data.levels.Get(SaveState.GetSceneName()).boolArray.Get(GetSaveIndex());
+        }
+    }
+
+    // Flag-specific loading method
+    // Checks whether the object has been flagged as an object that will stay dead forever
+    [NaughtyAttributes.Button("Force Load")]
+    public override void LoadFromFile()
+    {
+        if (killPermanently)
+        {
+            if (!killedPreviously)
+            {
+                base.LoadFromFile();
+            }
+        }
+        else
+        {
+            base.LoadFromFile();
+        }
+    }
+}

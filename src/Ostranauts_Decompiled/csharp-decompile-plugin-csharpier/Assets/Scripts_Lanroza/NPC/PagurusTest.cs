@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PagurusTest : MonoBehaviour
+{
+	public Material grass;
+
+	public string s;
+}

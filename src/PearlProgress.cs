@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PearlProgress : ProgressReaderBase
+{
+    public override void UpdateState(ProgressData data)
+    {
+    }
+}

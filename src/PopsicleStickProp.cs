@@ -1,0 +1,45 @@
+using UnityEngine;
+using FMODUnity;
+using System.Collections.Generic;
+using Dreamteck.Splines;
+using DG.Tweening;
+using TMPro;
+using System.Collections;
+using System.Security.Cryptography.X509Certificates;
+
+public class PopsicleStickProp : Entity
+{
+    public float riseDistance;
+    public float riseTime;
+
+    public override bool NeedsUpdate
+    {
+        get
+        {
+            return false;
+        }
+    }
+    public override bool ProcessHitEvent(HitEvent e)
+    {
+        if (e.sourceEntity && e.sourceEntity.team == TEAM.PLAYER && e.hitEventType == HitEvent.HitEventType.MELEE_HIT)
+        {
+            StartCoroutine(Rise(riseTime));
+            TakeDamage(e);
+            return true;
+        }
+        return false;
+    }
+    public IEnumerator Rise(float time)
+    {
+        Vector3 startPos = transform.position;
+        Vector3 endPos = transform.position + new Vector3(0f, 0f, riseDistance);
+        float timeElapsed = 0f;
+        while (timeElapsed < time)
+        {
+        transform.position =  Vector3.Lerp(startPos, endPos, timeElapsed / time);
+        timeElapsed += Time.deltaTime;
+        yield return null;
+        }
+
+    }
+}

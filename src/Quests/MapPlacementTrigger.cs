@@ -1,0 +1,173 @@
+using AudioManager;
+using PersistentValues;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MapPlacementTrigger : InteractableEntity
+{
+    public GameObject flotsamPiece;
+    public GameObject pagurusPiece;
+    public GameObject finalPiece;
+    public Transform vfx;
+    public GameObject[] pieceOrder;
+    public bool placingGrove;
+    public bool placingFlotsam;
+    public bool placingPagurus;
+
+    public override bool interactable
+    {
+        get
+        {
+            return currentlyInteractable && playerHasUnplacedMapPiece;
+        }
+    }
+
+    public override void Interact()
+    {
+        switch(ProgressPoint.currentProgressZone)
+        {
+            case NitroliteParentReader.ProgressionZone.IceBridge:
+                placingFlotsam = true;
+                break;
+            case NitroliteParentReader.ProgressionZone.Crag:
+                placingPagurus = true;
+                break;
+            case NitroliteParentReader.ProgressionZone.Raycaster:
+                placingGrove = true;
+                break;
+        }
+        PlaceNextPiece();
+        StartCoroutine(MapPlacementSceneRoutine());
+    }
+
+    public override void OnEnable()
+    {
+        base.OnEnable();
+
+        if(Persistence.dataLoaded || Persistence.notDataless) 
+            UpdateShownPieces();
+    }
+
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    public void UpdateNextPiece()
+    {
+        if(MapPieceTracker.main.currentMapIndex < pieceOrder.Length - 1)
+            MapPieceTracker.main.currentMapIndex++;
+        else
+            UpdateShownPieces();
+    }
+
+    public void PlaceNextPiece()
+    {
+        if(placingFlotsam && !MapPieceTracker.main.flotsam)
+        {
+            MapPieceTracker.main.flotsam = true;
+            RevealFlotsam();
+        }
+        else if(placingPagurus && !MapPieceTracker.main.pagurus)
+        {
+            MapPieceTracker.main.pagurus = true;
+            RevealPagurus();
+        }
+        else if(placingGrove && !MapPieceTracker.main.grove)
+        {
+            MapPieceTracker.main.grove = true;
+            RevealFinal();
+        }
+    }
+
+    public IEnumerator MapPlacementSceneRoutine()
+    {
+        vfx.gameObject.SetActive(false);
+        ProgressPoint.placedMapPieces++;
+        UpdateNextPiece();
+
+        PauseMenu.isPaused = false;
+
+        GameObject pickup = PlayerPresence.main.GetComponent<FTUEPlayer>().introObject;
+        if(pickup != null)
+            Destroy(GameObject.Find("(FTUE) Map Pickup Intro"));
+
+        yield return new WaitForSecondsRealtime(15f);
+
+        PauseMenu.isPaused = false;
+        AudioDirector.targetEquilibrium = 0;
+        AudioDirector.eq0Count = 2;
+    }
+
+    public void DeactivateInteractable()
+    {
+        currentlyInteractable = false;
+        vfx.gameObject.SetActive(false);
+    }
+
+    public void UpdateShownPieces()
+    {
+        if(MapPieceTracker.main.flotsam) RevealFlotsam();
+        if(MapPieceTracker.main.pagurus) RevealPagurus();
+        if(MapPieceTracker.main.grove) RevealFinal();
+    }
+
+    public static bool playerHasUnplacedMapPiece
+    {
+        get
+        {
+            return ProgressPoint.UnplacedMapPieces() > 0;
+        }
+    }
+
+    public void RevealFlotsam()
+    {
+        StartCoroutine(RevealPiece(flotsamPiece, 1));
+        MapPieceTracker.main.flotsam = true;
+    }
+
+    public void RevealPagurus()
+    {
+        StartCoroutine(RevealPiece(pagurusPiece, 2));
+        MapPieceTracker.main.pagurus = true;
+    }
+
+    public void RevealFinal()
+    {
+        StartCoroutine(RevealPiece(finalPiece, 3));
+        MapPieceTracker.main.grove = true;
+    }
+
+    public IEnumerator RevealPiece(GameObject go, int pieceNumber)
+    {
+        yield return new WaitUntil(() => Persistence.dataLoaded);
+        bool alreadyRevealed = Persistence.playerSave.characterDataDict["MAP"].intDict["mapMode"] >= pieceNumber;
+
+        if(!alreadyRevealed || pieceNumber == 3)
+        {
+            if (pieceNumber == 3)
+            {
+                AudioDirector.targetEquilibrium = 2;
+                AudioDirector.eq2Count = 2;
+                go.SetActive(false);
+            }
+            yield return new WaitUntil(() => Persistence.isLoaded);
+            Persistence.playerSave.GetCharacterDataDict("MAP").GetIntDict("mapMode").SetValue(pieceNumber);
+            Persistence.playerSave.Save();
+            MapManager.main.patchMaterial.SetGlobalInt("_areaDisplay", pieceNumber);
+            MapManager.main.UpdateFloorMaterial();
+            Persistence.main.ProcessDataChanged();
+        }
+        else
+        {
+            yield return new WaitUntil(() => MapManager.main != null);
+            yield return new WaitForSecondsRealtime(0.5f);
+            if (pieceNumber == 3)
+                AudioDirector.targetEquilibrium = 2;
+            yield return new WaitUntil(() => MapManager.main.patchMaterial != null);
+            MapManager.main.patchMaterial.SetGlobalInt("_areaDisplay", pieceNumber);
+            MapManager.main.UpdateFloorMaterial();
+        }
+    }
+}

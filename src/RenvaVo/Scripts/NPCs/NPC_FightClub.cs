@@ -1,0 +1,48 @@
+using System.Collections;
+using Menu;
+using NaughtyAttributes;
+using UnityEngine;
+
+public class NPC_FightClub : NPC
+{
+    public MenuWindow menuPrefab;
+    public Encounter Encounter;
+
+    public void OpenMenu()
+    {
+        if (active == false) return;
+        if (Encounter.ErrorCheckEncounter() != null) return;
+
+        QuestHandler.instance.CheckEncounterQuests(Encounter);
+		
+		var enem0 = Encounter.encounterEnemies[0].GetCharacterReference(false);
+        enem0.gameObject.SetActive(true);
+		
+        var window = Instantiate(menuPrefab);
+        var menu = window.GetLinker<Menu_Encounter>();
+        menu.fighter = Player.i;
+        menu.enemies = Encounter.encounterEnemies;
+        menu.encounter = Encounter;
+
+        window.Show(true);
+    }
+
+    public override void Interact()
+    {
+        switch (currentDialogueIndex)
+        {
+            case "FightClub_Shop":
+                StartCoroutine(OpenFightClubMenuRoutine());
+                break;
+            default:
+                base.Interact();
+                break;
+        }
+    }
+
+    public IEnumerator OpenFightClubMenuRoutine()
+    {
+        yield return StartCoroutine(Dialogue.DialogueCoroutine(this, currentDialogueIndex));
+        OpenMenu();
+    }
+}

@@ -1,0 +1,38 @@
+using NaughtyAttributes;
+using UnityEngine;
+using UnityEngine.Events;
+
+public class TriggerZone : MonoBehaviour
+{
+
+    public bool entered;
+    public bool destroyOnEnter;
+    public UnityEvent eventOnEnter;
+    public UnityEvent eventOnExit;
+
+    public virtual void OnTriggerEnter(Collider coll)
+    {
+        if (coll.transform.parent == PlayerController.singleton.transform)
+        {
+            EnterZone();
+            eventOnEnter?.Invoke();
+        }
+    }
+    public void OnTriggerExit(Collider coll)
+    {
+        if (coll.transform.parent == PlayerController.singleton.transform)
+        {
+            ExitZone();
+            eventOnExit?.Invoke();
+        }
+    }
+
+    public virtual void EnterZone()
+    {
+        
+    }
+    public virtual void ExitZone()
+    {
+        
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class CompassTarget : MonoBehaviour
+{
+    public Sprite sprite;
+    public float maxDistance;
+    public CompassIcon compassIcon;
+
+    public void OnEnable()
+    {
+        if(UIHandler.instance.compassIcon != null)
+        {
+            compassIcon.icon.sprite = sprite;
+
+            compassIcon.target = gameObject;
+            compassIcon.maxTargetDistance = maxDistance;
+        }
+    }
+    public void OnDisable()
+    {
+        if(UIHandler.instance.compassIcon != null)
+        {
+            compassIcon.target = null;
+        }
+    }
+}

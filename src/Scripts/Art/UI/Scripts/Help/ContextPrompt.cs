@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ContextPrompt : MonoBehaviour
+{
+    public RectTransform rectTF;
+    public LocalizedText prompt;
+    public LocalizedText button;
+
+    public void CloseTopWindow()
+    {
+    }
+}

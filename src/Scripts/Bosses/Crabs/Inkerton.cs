@@ -1,0 +1,120 @@
+using Dreamteck.Splines;
+using FMODUnity;
+using UnityEngine;
+
+public class Inkerton : Crab
+{
+    public Transform spawnShellTransform;
+
+    public Shell shellToSpawn;
+
+    public float shellThrowForce;
+
+    public AIState quickShoot;
+
+    public Hitbox quickShootHitbox;
+
+    public BossBanter banter;
+
+    public bool readingDrink = false;
+
+    public bool hasGun = true;
+
+
+    public int materialIndex;
+
+    public GameObject meshRenderer;
+
+    public Material[] partyPooperMaterials;
+
+    public Transform focusBlockSpawnPoint;
+
+    public GameObject focusBlocker;
+
+    public float focusBlockerLifeTime;
+
+    public override bool canBeDamaged
+    {
+        get { return !PelbeLia.Player.gloryKill && state != States.dead; }
+    }
+
+    public override bool canBeFocused
+    {
+        get { return !PelbeLia.Player.gloryKill && state != States.dead; }
+    }
+
+    public override bool currentlySpearable 
+    {
+        get { return state != States.dead && !PelbeLia.Player.gloryKill; }
+    }
+
+    public override void OnDisable()
+    {
+        base.OnDisable();
+        banter.EndBanter();
+        readingDrink = false;
+    }
+
+    public override void Start()
+    {
+        base.Start();
+    }
+
+    public override void UpdateEntity()
+    {
+        base.UpdateEntity();
+
+        if (state == States.dead)
+        {
+            banter.EndBanter();
+        }
+    }
+
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+    }
+
+    public void FishingParry()
+    {
+        if (state == States.dead) return;
+        //Quick shoot
+        currentAIState = quickShoot;
+        awareness = Awareness.FULL;
+
+        quickShootHitbox.gameObject.SetActive(true);
+
+
+        Quaternion toPlayer = Quaternion.LookRotation(PelbeLia.Player.position - position, Vector3.up);
+
+        OverrideRotation(toPlayer, 0.1f);
+
+        PlayAnim(backstabCounterName);
+        quickShootHitbox.Activate();
+    }
+
+    public override void AnimationTrigger(int index)
+    {
+        AnimationTriggerBroadcaster.EventType eventType = (AnimationTriggerBroadcaster.EventType)index;
+
+        if (eventType == AnimationTriggerBroadcaster.EventType.SpawnShell)
+        {
+            SpawnShell();
+        }
+    }
+
+    public void SpawnShell()
+    {
+        Shell newShell = GameObject.Instantiate(shellToSpawn.gameObject, spawnShellTransform.position, Quaternion.LookRotation(PelbeLia.Player.position - transform.position)).GetComponent<Shell>();
+        newShell.startingAggressor = this;
+
+        newShell.rb.velocity = (PelbeLia.Player.position - transform.position).normalized * shellThrowForce;
+        hasGun = false;
+    }
+
+    public void SpawnInkCloud()
+    {
+        RuntimeManager.PlayOneShot("event:/SFX/Attacks/QuickShoot", this.transform.position);
+        isBlocking = true;
+    }
+}

@@ -1,0 +1,127 @@
+using System;
+using FMODUnity;
+using NaughtyAttributes;
+using UnityEngine;
+using static AIState;
+using Random = UnityEngine.Random;
+
+public class Pagurus : Crab
+{
+    [BoxGroup("Pagurus")]
+    public bool skipIntro;
+    [BoxGroup("Pagurus")]
+    public AIState standaloneStartingState;
+
+    public bool bossMusicPlayed = false;
+
+    public static Pagurus instance;
+
+    public bool hidden;
+
+    public float executeHPThreshold;
+
+    public override bool canBeFocused
+    {
+        get { return !BossFightManager.instance.introCutsceneGoing && !PelbeLia.Player.gloryKill; }
+    }
+
+    public override bool canBeDamaged
+    {
+        get { return !BossFightManager.instance.introCutsceneGoing && !PelbeLia.Player.gloryKill && !hidden; }
+    }
+
+    public override bool currentlySpearable
+    {
+        get { return !BossFightManager.instance.introCutsceneGoing && !PelbeLia.Player.gloryKill && !hidden; }
+    }
+
+    public override bool canBeGrabbed
+    {
+        get { return health <= (maxHealth * 0.33f); }
+    }
+
+    public override Entity.TEAM team
+    {
+        get { return _team; }
+    }
+
+    public override void Awake()
+    {
+        base.Awake();
+
+        
+
+
+        if (hidden)
+        {
+            SetColliderMask(Drop);
+            grabPoint.GetComponent<Hurtbox>()?.SetColliderMask(hidden);
+        }
+    }
+
+    public override void DropAggro()
+    {
+        if (aggro)
+        {
+            ChangeState(States.idle);
+        }
+
+        aggro = false;
+    }
+
+    public void Reveal(Vector3 position)
+    {
+        if (!aggro)
+        {
+            TriggerAggro();
+            return;
+        }
+
+        SetColliderMask(Levels.Level);
+        grabPoint.GetComponent<Hurtbox>()?.SetColliderMask(hidden);
+        hidden = false;
+
+
+    }
+
+    public void Hide()
+    {
+        SetColliderMask(Drop);
+        grabPoint.GetComponent<Hurtbox>()?.SetColliderMask(hidden);
+
+        hidden = true;
+    }
+
+    public override bool aggro
+    {
+        get => base.aggro;
+        set
+        {
+            bool s = base.aggro != value;
+
+            base.aggro = value;
+
+            if (hidden && value != false && s)
+            {
+                float startAngle = Vector3.SignedAngle(transform.right, Vector3.forward, Vector3.up);
+
+
+                LeanTween.value(0, 1, 0.5f).setOnUpdate(
+                    
+                    (float f) => {
+
+                        transform.rotation = Quaternion.AngleAxis(Mathf.LerpAngle(startAngle, startAngle + 360, f), Vector3.up);
+
+                    }
+                );
+            }
+        }
+    }
+
+    public override void GrabEntity(Entity e, Transform grabTransform, Transform grabCameraTransform = null)
+    {
+        base.GrabEntity(e, grabTransform, grabCameraTransform);
+
+        PelbeLia.Player.movement.GrabOntoCrab(grabTransform, grabCameraTransform, this, 0.15f, true);
+    }
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class HeikeaFearHitboxEffect : MonoBehaviour
+{
+    public Animator fearHitboxEffect;
+    public bool useAudioLoop = false;
+    public string audioLoop;
+
+    public void OnTriggerEnter(Collider coll)
+    {
+        var playerHitbox = coll.GetComponent<StaticHitbox>();
+        if (playerHitbox != null)
+        {
+            if (playerHitbox.entity.LayerMatch("Player"))
+            {
+                Player player = playerHitbox.entity as Player;
+                if (!player || (player && !player.inFSM(Player.States.Death)))
+                {
+                    EnableEffect(playerHitbox.entity);
+                }
+            }
+        }
+    }
+
+    public void OnTriggerExit(Collider coll)
+    {
+        var playerHitbox = coll.GetComponent<StaticHitbox>();
+        if (playerHitbox != null)
+        {
+            if (playerHitbox.entity.LayerMatch("Player"))
+            {
+                DisableEffect();
+            }
+        }
+    }
+
+    public void OnDisable()
+    {
+        DisableEffect();
+    }
+
+    public void EnableEffect(Entity otherEntity)
+    {
+        if(useAudioLoop)
+            AudioManager.PlayEventAttached(audioLoop, gameObject);
+        else
+        {
+            AudioManager.PlayEvent("sfx_heikea_fear_hitbox_enter");
+        }
+        fearHitboxEffect.Play("FadeIn");
+    }
+
+    public void DisableEffect()
+    {
+        if (useAudioLoop)
+            AudioManager.Stop(gameObject);
+        fearHitboxEffect.Play("FadeOut");
+    }
+}

@@ -1,0 +1,40 @@
+using NaughtyAttributes;
+using UnityEngine;
+
+public class PistolShrimp : Crab
+{
+    [BoxGroup("Shrimp")] public ProjectileEntity arrow;
+    [BoxGroup("Shrimp")] public float bulletSpeed;
+    [BoxGroup("Shrimp")] public Transform bulletSpawnPoint;
+    [BoxGroup("Shrimp")] public float maxAimCorrection;
+    [BoxGroup("Shrimp")] public float hopForce;
+
+
+    public override void AnimationTrigger(int index)
+    {
+        if (state == States.dead) return;
+
+        AnimationTriggerBroadcaster.EventType eventType = (AnimationTriggerBroadcaster.EventType)index;
+
+        if (eventType == AnimationTriggerBroadcaster.EventType.Attack)
+        {
+            ProjectileEntity projectileEntity = (ProjectileEntity)Entity.CreateNewEntity(arrow, newEntity => newEntity.transform.position = bulletSpawnPoint.position);
+
+            projectileEntity.SetTeam(Entity.TEAM.Enemies);
+
+            Quaternion localCorrection = Quaternion.AngleAxis(Random.Range(-maxAimCorrection, maxAimCorrection), transform.up);
+
+            Vector3 distanceForward = Vector3.Normalize(localCorrection * Vector3.Normalize(PelbeLia.Player.position - projectileEntity.transform.position));
+
+            projectileEntity.rb.velocity = (distanceForward * bulletSpeed);
+
+            projectileEntity.transform.forward = (distanceForward);
+
+
+            anim.SetTrigger("Shoot");
+            anim.SetTrigger("Shoot2");
+
+            velocity += transform.forward * -hopForce;
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using NaughtyAttributes;
+using UnityEngine;
+
+/// <summary>
+/// <para>ScriptableObject data asset for a specific collectible item, inherited by things like costumes and stowaways</para>
+/// <para>Has a list on <see cref="InventoryMasterList"/> instance, located at Assets/Game Data/Inventory/Master Item List</para>
+/// </summary>
+public class CollectableItemData : ScriptableObject
+{
+    public enum Rarity { Common, Uncommon, Rare, None }
+    public enum ShowStopperType {
+        FirstTimeOnly, // Only show for the first pickup
+        Always,        // Always show popup
+        Never          // Never show popup
+    }
+    
+    [Localized]
+    [BoxGroup("Collectable"), DisableIf("BlockLOCEdit")]
+    public string displayName; // dont mess with this is the key name for the csv file
+    [Localized]
+    [BoxGroup("Collectable"), DisableIf("BlockLOCEdit")]
+    public string summaryIndex;
+    [BoxGroup("Collectable"), DisableIf("BlockLOCEdit"), TextArea(2, 25), HideInInspector]
+    public string summary; // this isnt used anymore, might be useful in the future, dont know
+    [BoxGroup("Collectable"), DisableIf("BlockLOCEdit"), SerializeField, ShowAssetPreview(64, 64)]
+    public Sprite icon;
+    [HideIf("isBundle")]
+    [BoxGroup("Collectable")]
+    public int max = 1;
+    [BoxGroup("Collectable")] // when this is checked it should become a bundle type of collectable
+    public bool isBundle;
+    [ShowIf("isBundle")]
+    [BoxGroup("Collectable")]
+    public CollectableItemData[] bundledObjects;
+    [BoxGroup("Collectable")]
+    public bool isUnique;
+    [BoxGroup("Collectable")]
+    public ShowStopperType showStopperType;
+    [BoxGroup("Collectable")]
+    public int clipSaleCost;
+    [BoxGroup("Collectable")]
+    public Rarity rarity;
+
+    public virtual bool isStowaway { get { return false; } } // set as true for stowaways to trigger "isequipped" checks
+
+
+    public virtual bool BlockLOCEdit() { return false; }
+
+    public virtual void Obtain() // called when we add this object to our inv
+    {
+    }
+    
+    public virtual string GetSummaryIndex()
+    {
+        return summaryIndex;
+    }
+    public virtual string GetNameIndex()
+    {
+        return displayName;
+    }
+    public virtual string GetLocalizedName()
+    {
+        return GemLocalization.GetAndReplace(displayName);
+    }
+    public virtual string GetLocalizedDesc()
+    {
+        return GemLocalization.GetAndReplace(summaryIndex);
+    }
+
+    public virtual Sprite GetIcon()
+    {
+        return icon;
+    }
+    
+    public InventoryData.InventorySlot GetInventorySlot()
+    {
+        return GameSave.inventory[this];
+    }
+}

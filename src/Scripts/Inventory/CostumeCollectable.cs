@@ -1,0 +1,14 @@
+using NaughtyAttributes;
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Game Data/Inventory/Costume Collectable")]
+public class CostumeCollectable : CollectableItemData
+{
+    public Costume costumeData
+    {
+        get
+        {
+            return GameSave.instance.GetCostume(summaryIndex);
+        }
+    }
+}

@@ -1,0 +1,188 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+using UnityEngine.UI;
+using Rewired;
+using FMODUnity;
+using TMPro;
+using Rewired.UI.ControlMapper;
+using DG.Tweening;
+using UnityEngine.EventSystems;
+using NaughtyAttributes;
+
+public class PauseMenuManager : MenuWindowTabbed {
+
+    [BoxGroup("Pause Menu")]
+    public Color[] menuColors;
+    [BoxGroup("Pause Menu")]
+    public Image panelImage;
+
+    [BoxGroup("Pause Menu")]
+    public Transform starDot;
+    [BoxGroup("Pause Menu")]
+    public DebugPanel debugPanel;
+
+    [BoxGroup("Pause Menu")]
+    public TestGymPanel testGymPanel;
+    public SaveFileButtonFlag saveFileThumbnail;
+
+    [BoxGroup("Pause Menu")]
+    public OptionsMenu options;
+
+    [BoxGroup("Pause Menu")]
+    public TutorialPanel tutorialPanel;
+
+    [BoxGroup("Pause Menu")]
+    public Button guidesButton;
+
+
+    public float sessionTimer;
+
+    [NaughtyAttributes.Button]
+    public void AddDebugPanel() {
+        debugPanel = Instantiate(Resources.Load("Debug") as GameObject, Instance.transform).GetComponent<DebugPanel>();
+        menuChildren.Add(debugPanel);
+        for (int i = 0; i < menuChildren.Count; i++) {
+            MenuWindow window = menuChildren[i];
+            if (window == debugPanel) {
+                index = i;
+                break;
+            }
+        }
+    }
+
+    [NaughtyAttributes.Button]
+    public void RemoveDebugPanel() {
+        menuChildren.Remove(debugPanel);
+        DestroyImmediate(debugPanel.gameObject);
+    }
+
+    [NaughtyAttributes.Button]
+    public void AddGymPanel() {
+        testGymPanel = Instantiate(Resources.Load("Test Gym") as GameObject, Instance.transform).GetComponent<TestGymPanel>();
+        menuChildren.Add(testGymPanel);
+        for (int i = 0; i < menuChildren.Count; i++) {
+            MenuWindow window = menuChildren[i];
+            if (window == testGymPanel) {
+                index = i;
+                break;
+            }
+        }
+    }
+
+    [NaughtyAttributes.Button]
+    public void RemoveGymPanel() {
+        menuChildren.Remove(testGymPanel);
+        DestroyImmediate(testGymPanel.gameObject);
+    }
+
+    public override void Init() {
+        base.Init();
+    }
+
+    public override void Update() {
+        base.Update();
+        if (Debug.isDebugBuild) {
+            if (Input.GetKeyDown(KeyCode.F10))
+                Application.targetFrameRate = Application.targetFrameRate == 144 ? 60 : 144;
+            if (Input.GetKeyDown(KeyCode.F11))
+                Time.timeScale = Time.timeScale == 5f ? 1f : 5f;
+            if (Input.GetKeyDown(KeyCode.F12))
+                Time.timeScale = Time.timeScale == 0.25f ? 1f : 0.25f;
+
+            if ((PlayerHandler.IsPlayingKril() || GameDataStorage.playTestMode == true) && Input.GetKey(DataLookup.lsd.debugKey) || GameDataStorage.debugMode > 0) {
+                if (Input.GetKeyDown(KeyCode.X)) {
+                    debugPanel.gameObject.SetActive(true);
+                    testGymPanel.gameObject.SetActive(true);
+                    Debug.Log("Activating Debug Panel!");
+                }
+                if (Mode1Gameplay.managerInstance && Mode1Gameplay.managerInstance.playTestObject)
+                {
+                    Mode1Gameplay.managerInstance.playTestObject.SetActive(true);
+                }
+                Instance.GetComponent<CanvasGroup>().blocksRaycasts = true;
+                Instance.GetComponent<CanvasGroup>().interactable = true;
+            }
+            else {
+                debugPanel.gameObject.SetActive(false);
+                testGymPanel.gameObject.SetActive(false);
+                if (Mode1Gameplay.managerInstance && Mode1Gameplay.managerInstance.playTestObject)
+                {
+                    Mode1Gameplay.managerInstance.playTestObject.SetActive(false);
+                }
+
+            }
+        }
+
+    }
+
+    public override void UpdateClose() {
+        if (controlMapper && controlMapper.isOpen) {
+            controlMapper.Close(true);
+        }
+        else {
+            sessionTimer = Mathf.Max(0, sessionTimer - Time.fixedDeltaTime);
+            if (sessionTimer <= 0 && tutorialPanel.ValidTutorialExists()) {
+                EventSystem.current.SetSelectedGameObject(tutorialPanel.gameObject);
+                debugPanel.gameObject.SetActive(false);
+                testGymPanel.gameObject.SetActive(false);
+                if (Mode1Gameplay.managerInstance && Mode1Gameplay.managerInstance.playTestObject)
+                {
+                    Mode1Gameplay.managerInstance.playTestObject.SetActive(false);
+                }
+                OpenWindow();
+                GameDataStorage.tutorialPromptOpen = true;
+                tutorialPanel.SetTutorial(tutorialPanel.GetNextValidData(true));
+                tutorialPanel.OpenWindow();
+                return;
+            }
+            base.UpdateClose();
+        }
+    }
+
+    public override MenuWindow OpenWindow() {
+        saveFileThumbnail.UpdateData();
+        return base.OpenWindow();
+    }
+
+    public void SetDebug(bool active) {
+        Debug.Log("Debug mode: " + Debug.isDebugBuild);
+        testGymPanel.gameObject.SetActive(Debug.isDebugBuild && active);
+    }
+
+    public override void FinishClosing() {
+        DataLookup.lsd.name = "Swole Row";
+        DataLookup.lsd.courseLink = DataLookup.LookUpSwoleRow();
+        GameDataStorage.playTestMode = false;
+        foreach (DebugEventButton dev in debugPanel.GetEventButtons())
+        {
+            dev.DeactivateEvent();
+        }
+
+        this.gameObject.SetActive(false);
+        if (Mode1Gameplay.gas)
+            Mode1Gameplay.gas.gasMovementType = GasMovementType.CLOSEFROMBEHIND;
+        base.FinishClosing();
+        PlayerHandler.playerController.EnableInput(false);
+        currentTab = startingTab;
+        UpdateTabs();
+        PlayerHandler.playerController.canMove = true;
+    }
+
+    public override bool closePressed {
+        get {
+            return ReInput.players.GetPlayer(0).GetButtonDown("Menu");
+        }
+    }
+
+
+    #region swingTutorial
+    public override IEnumerator CustomCloseRoutine() {
+        if (GameDataStorage.tutorialPromptOpen == true) {
+            yield break;
+        }
+        yield return base.CustomCloseRoutine();
+    }
+    #endregion
+}

@@ -1,0 +1,152 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
+using Rewired;
+using FMODUnity;
+
+public class StatusPanel : MenuWindow {
+
+    public ShellPopup shellPopup;
+    public GameObject noShellPopup;
+
+    public MenuWindow passengerMenu;
+    public MenuWindow techMenu;
+
+    public PauseMenuManager PauseMenuManager;
+    public Selectable selectOnUpFromPassengers;
+    public Selectable selectOnDownFromTechniques;
+
+
+    public UIThumbnailWindow thumbnail;
+    public StowawayWeightCounter stowawayCounter;
+    public PassengerSlotButtonFlag[] passengerSlots;
+
+    public TechSlotButtonFlag[] techSlots;
+
+
+    public TextMeshProUGUI clipsText;
+    public TextMeshProUGUI umamiCrystalText;
+    public TextMeshProUGUI bloodstarText;
+
+    public TextMeshProUGUI forkUpgradeText;
+
+    public Animator puppetPlayerAnimator;
+    public TextMeshProUGUI lvlText;
+    public TextMeshProUGUI vitText;
+    public TextMeshProUGUI atkText;
+    public TextMeshProUGUI resText;
+    public TextMeshProUGUI defText;
+    public TextMeshProUGUI msgText;
+
+    public PlayerView puppetPlayerView;
+
+    public TextMeshProUGUI stowawaysInactiveWhileNaked;
+
+    public override MenuWindow OpenWindow() {
+        SetStatText();
+        SetKrilThumbnail();
+        SetStowawaySlots();
+        SetTechSlots();
+        UpdateUpgradesText();
+        return base.OpenWindow();
+    }
+
+    public override void Update() {
+        bool isOpen = isOpenWindow;
+        msgText.enabled = !isOpen;
+        base.Update();
+    }
+
+
+    public void SetStatText() {
+        lvlText.text = PlayerHandler.overallLevel.ToString();
+        // it's flavour text, it doesn't matter that it's based on 6 diff stats instead of the true 4
+        atkText.text = PlayerStat.HelperAtk7(PlayerHandler.atk + PlayerHandler.luck).ToString();
+        resText.text = PlayerStat.HelperAtk7(PlayerHandler.res + PlayerHandler.resTech + PlayerHandler.judgement).ToString();
+        defText.text = PlayerStat.HelperAtk7(PlayerHandler.def + PlayerHandler.luck + PlayerHandler.resTech + PlayerHandler.atkTech).ToString();
+        vitText.text = PlayerStat.HelperAtk7((int)(PlayerHandler.maxHp / 5f + PlayerHandler.judgement)).ToString();
+    }
+
+    public void SetStatThumbnail(int x) {
+        switch (x) {
+            case 0: // ATK
+                thumbnail.SetValuesImage(SpriteCollection.GetSprite(DataLookup.LookUpStat("statAtk").spriteName), DataLookup.LookUpStat("statAtk").displayName, DataLookup.LookUpStat("statAtk").GetDescription());
+                break;
+            case 1: // RES
+                thumbnail.SetValuesImage(SpriteCollection.GetSprite(DataLookup.LookUpStat("statRes").spriteName), DataLookup.LookUpStat("statRes").displayName, DataLookup.LookUpStat("statRes").GetDescription());
+                break;
+            case 2: // DEF
+                thumbnail.SetValuesImage(SpriteCollection.GetSprite(DataLookup.LookUpStat("statDef").spriteName), DataLookup.LookUpStat("statDef").displayName, DataLookup.LookUpStat("statDef").GetDescription());
+                break;
+            case 100: // clear
+                thumbnail.SetValues("");
+                break;
+
+        }
+    }
+
+    public void SetKrilThumbnail() {
+        StatData.StatAppearance a = StatData.GetStatAppearanceFromRaceSex(GameDataStorage.krilRace, GameDataStorage.krilSex);
+        puppetPlayerView.UpdateBodyParts(GameDataStorage.krilBodyParts);
+        puppetPlayerView.SetAppearance(a);
+    }
+
+    public void BoopKrilThumbnail() {
+        puppetPlayerAnimator.CrossFade("boop", 0.1f);
+    }
+
+    public void UpdateUpgradesText() {
+        clipsText.text = PlayerHandler.clips.ToString();
+        umamiCrystalText.text = PlayerInventory.GetAmountOfItem(DataLookup.LookUpJunk("umami")).ToString();
+        bloodstarText.text = PlayerInventory.GetAmountOfItem(DataLookup.LookUpJunk("bloodstar")).ToString();
+        forkUpgradeText.text = PlayerHandler.GetForkUpgradeProgress();
+    }
+
+
+    public override void FinishClosing() {
+        isOpenWindow = false;
+        foreach (PassengerSlotButtonFlag slot in passengerSlots) {
+            slot.highlightImage.enabled = false;
+        }
+        base.FinishClosing();
+    }
+
+    public void SetStowawaySlots() {
+        int b = passengerSlots.Length;
+        for (int i = 0; i < b; i++) {
+            StowawayCollectable cap = GameDataStorage.GetCapsuleFromEquipSlot(i);
+            if (cap != null)
+                passengerSlots[i].SetValues(cap.spriteName, i, cap.capsuleName, cap.GetEffect(), cap.rarity);
+            else passengerSlots[i].SetValues(null, i, null, null, 0);
+        }
+        stowawaysInactiveWhileNaked.enabled = false;
+
+        if (PlayerHandler.IsInNakedState()) {
+            foreach (PassengerSlotButtonFlag rss in passengerSlots) {
+                rss.highlightImage.enabled = false;
+                rss.imageFlag.color = new Color32(27, 75, 187, 255);
+                rss.containerFlag.color = new Color32(27, 75, 187, 255);
+                rss.containerPanelFlag.color = new Color32(155, 155, 155, 255);
+                rss.imageFlag.color = new Color32(155, 155, 155, 255);
+            }
+            stowawaysInactiveWhileNaked.enabled = true;
+        }
+        else {
+            foreach (PassengerSlotButtonFlag rss in passengerSlots) {
+                rss.imageFlag.color = new Color32(27, 75, 187, 255);
+                rss.containerFlag.color = new Color32(27, 75, 187, 255);
+                rss.containerPanelFlag.color = new Color32(27, 75, 187, 255);
+                rss.imageFlag.color = new Color32(255, 255, 255, 255);
+            }
+        }
+    }
+
+    public void SetTechSlots() {
+        for (int i = 0; i < 3; i++) {
+            if (MidbossStorage.currentBuild.GetAdaptation(i) != null)
+                techSlots[i].SetValues(MidbossStorage.currentBuild.GetAdaptation(i).spriteName, i);
+            else
+                techSlots[i].SetValues(null, i);
+        }
+    }
+}

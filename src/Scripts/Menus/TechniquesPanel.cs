@@ -1,0 +1,7 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
+using DG.Tweening;
+
+public class TechniquesPanel : MenuElement {
+}

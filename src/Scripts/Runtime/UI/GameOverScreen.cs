@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class GameOverScreen : MonoBehaviour
+{
+    public void Update()
+    {
+
+    }
+
+}

@@ -1,0 +1,15 @@
+using FMODUnity;
+using UnityEngine;
+
+public class ShieldBox : Hurtbox
+{
+	public HITWEIGHT hitWeightToBreak;
+
+	public override bool blocksAttacks
+	{
+		get
+		{
+			return true;
+		}
+	}
+}

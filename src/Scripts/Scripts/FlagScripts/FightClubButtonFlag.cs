@@ -1,0 +1,28 @@
+using FMODUnity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class FightClubButtonFlag : ButtonFlag
+{
+    public FightclubButtonList list;
+    public EncounterData data;
+
+    public void Initialize(FightclubButtonList list, EncounterData data)
+    {
+        this.list = list;
+        this.data = data;
+        this.icon.sprite = data.icon;
+        this.amountText.text = FightclubMenu.GetScorePercent(data);
+    }
+
+    public void Select()
+    {
+        this.list.fightclubMenu.Select(this.data);
+    }
+
+    public void Click()
+    {
+        if (control) FMODUnity.RuntimeManager.PlayOneShot(clickSound, this.transform.position);
+        this.list.fightclubMenu.StartFight(this.data);
+    }
+}

@@ -1,0 +1,68 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public partial class TestGymEncounterManager : MonoBehaviour
+{
+    public Encounter buttonPrefab;
+
+    public void Start()
+    {
+        foreach (string encName in GetProperEncounters())
+        {
+            GameObject go = Instantiate(buttonPrefab.gameObject);
+            go.transform.parent = transform;
+            Encounter enc = go.GetComponent<Encounter>();
+            enc.encounterName = encName;
+            go.name = "Encounter " + encName;
+        }
+    }
+
+    public void Update()
+    {
+        // Down arrow to select next encounter in scene
+        if (Input.GetKeyDown(KeyCode.DownArrow))
+        {
+            if (transform.GetChild(transform.childCount - 1).GetComponent<Encounter>().finishedEncounter)
+            {
+                for (int i = 0; i < transform.childCount; i++)
+                {
+                    if (transform.GetChild(i).GetComponent<Encounter>().finishedEncounter)
+                    {
+                        transform.GetChild(i).gameObject.SetActive(false);
+                        transform.GetChild(i + 1).gameObject.SetActive(true);
+                        Player.MovementState = Encounter._instance.captain.originalMovementState;
+                        EventSystem.current.SetSelectedGameObject(transform.GetChild(i + 1).gameObject);
+                        break;
+                    }
+                }
+            }
+            else
+            {
+                EventSystem.current.SetSelectedGameObject(transform.GetChild(transform.childCount - 1).gameObject);
+            }
+        }
+
+        // Up arrow to select previous encounter in scene
+        if (Input.GetKeyDown(KeyCode.UpArrow))
+        {
+            if (transform.GetChild(0).gameObject.activeSelf)
+            {
+                for (int i = 0; i < transform.childCount; i++)
+                {
+                    if (transform.GetChild(i).GetComponent<Encounter>().finishedEncounter)
+                    {
+                        transform.GetChild(i - 1).gameObject.SetActive(false);
+                        transform.GetChild(i).gameObject.SetActive(true);
+                        Player.MovementState = Encounter._instance.captain.originalMovementState;
+                        EventSystem.current.SetSelectedGameObject(transform.GetChild(i).gameObject);
+                        break;
+                    }
+                }
+            }
+            else
+            {
+                EventSystem.current.SetSelectedGameObject(transform.GetChild(0).gameObject);
+            }
+        }
+    }
+}

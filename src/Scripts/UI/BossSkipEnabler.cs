@@ -1,0 +1,19 @@
+using UnityEngine;
+using NaughtyAttributes;
+
+
+public class BossSkipEnabler : MonoBehaviour
+{
+
+    public void OnTriggerEnter(Collider other) {
+
+        if (other.gameObject.layer == LayerMask.NameToLayer("Player")) {
+
+            UIController.instance.ActivateBossSkip(true);
+
+
+        }
+
+    }
+
+}

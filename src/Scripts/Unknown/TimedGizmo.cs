@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[System.Serializable] 
+public class TimedGizmo
+{
+    public enum Shape { Sphere, Cube }
+
+    public Shape shape { get; set; }
+    public float radius { get; set; }
+    public Vector3 position { get; set; }
+    public Color color { get; set; }
+    public float endTime { get; set; }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+using NaughtyAttributes;
+
+public class Gym : MonoBehaviour
+{
+    public Vector3 knockbackToTest;
+
+    public void OnGUI()
+    {
+    }
+
+    [Button("TestKnockback", EButtonEnableMode.Always)]
+    public void TestKnockback()
+    {
+        Global.instance.player.KnockbackFromVelocity(knockbackToTest);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class storm
+{
+	public static void print( object message )
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Animations.Rigging;
+
+public class PagurusEyeLook : MonoBehaviour
+{
+	public Enemy enemy;
+
+	public MultiAimConstraint headLook;
+
+	public Transform forwardLook;
+}

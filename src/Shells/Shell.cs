@@ -1,0 +1,850 @@
+using System;
+using UnityEngine;
+using NaughtyAttributes;
+using System.Collections;
+using System.Collections.Generic;
+using FMODUnity;
+
+public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
+{
+    public static Shell gunShell;
+    public static List<Shell> allShells = new List<Shell>();
+    public bool housewarmingUsed = false;
+    public const string shellLayerName = "Shells";
+    public bool worn;
+    public bool dontDisableShadowCasting;
+    [ReadOnly] public string prefabName;
+    [SerializeField] [Required()] public ShellStats SHELLSTATS;
+    [HideInInspector] public StatBlock.GameStat shellDefStat;
+    public BoingKit.BoingBones[] bones; //the usual boing bones to make the shell look springy
+    public bool ignoreDefaulthp;
+    public bool notSpearable;
+    [HideInInspector] public bool blockInteraction = false;
+    public Coroutine lowHealthRoutine;
+    public Hitbox shellHitbox;
+
+    public bool isProjectile;
+    public Vector3 projectileVelocity;
+
+    public Vector3? cachedCenterLocal;
+    public Vector3 storedScale = Vector3.zero; //used for shell flipping
+
+    public bool dontResetScaleOnRemoval;
+
+    public override bool isShell => true;
+
+    public override SpearTech.SPEARHITTYPE spearableType => SpearTech.SPEARHITTYPE.Shell;
+
+    public ShellStats stats => SHELLSTATS;
+
+    public override bool interactableDetailed => false;
+
+    public bool canBeSaved
+    {
+        get
+        {
+            if (FindObjectOfType<ShellLab>(true))
+            {
+                return true;
+            }
+
+            return FindObjectOfType<NIdle>(true) == null;
+        }
+    }
+
+    public override bool currentlySpearable => !notSpearable && CurrentlySpearable();
+
+    public override bool interactable => !worn && !blockInteraction;
+
+    public override void Start()
+    {
+        if (gunShell)
+        {
+            team = TEAM.Player;
+            shellDefStat = new StatBlock.GameStat(location: StatBlock.TYPE.PERSONAL, type: StatBlock.STAT.DEFENSE, name: "Def", key: "SHELL", level: 30);
+            return;
+        }
+        //react to player stats updates to reflect any new shell mods if any
+        PlayerStats.playerStatsUpdated += OnPlayerStatsUpdated;
+        //react to the options because we want some settings to carry on the behavior for all shell prefabs
+        OptionsMenu.optionsChanged += OptionsChanged;
+        //we have the first check here to see if any options were adjust since last launch, 
+        //but we also have subscribed this gameobject to the optionsChanged event to get any immediate changes from the options menu while we exist
+        OptionsChanged("noindex");
+
+        if (TryGetComponent<BoingKit.BoingReactorProperties>(out var prop))
+            prop.SetEnabled(OptionsManager.GetSettingState(SETTING.BOING_WOBBLE));
+    }
+
+    public override void OnEnable()
+    {
+        base.OnEnable();
+
+        if (allShells.Contains(this))
+            return;
+
+        allShells.Add(this);
+    }
+    public override void OnDisable()
+    {
+        base.OnDisable();
+
+        if (!allShells.Contains(this))
+            return;
+
+        allShells.Remove(this);
+    }
+
+    public void SetUnderwaterGravity()
+    {
+        Physics.gravity /= 5f;
+        GetComponent<Rigidbody>().drag = 4f;
+        GetComponent<Rigidbody>().angularDrag = 4f;
+    }
+
+    public void SetShine()
+    {
+        SetShine(OptionsManager.GetSettingState(SETTING.MODERN_COLOR_PALLETE) ? 1f : 0f);
+    }
+
+    public void SetShine(float f)
+    {
+        foreach (var rend in renderers)
+        {
+            var block = new MaterialPropertyBlock();
+            rend.GetPropertyBlock(block);
+            block.SetFloat("_Shine", f);
+            rend.SetPropertyBlock(block);
+        }
+    }
+
+    public void OptionsChanged(string index)
+    {
+        if (!OptionsManager.GetSettingState(SETTING.BOING_WOBBLE))
+        {
+            foreach (var bone in bones)
+            {
+                bone.enabled = false;
+            }
+        }
+        else
+        {
+            foreach (var bone in bones)
+            {
+                bone.enabled = true;
+            }
+        }
+
+        if (OptionsManager.GetSettingState(SETTING.MODERN_COLOR_PALLETE))
+            SetShine(1f);
+        else
+            SetShine(0f);
+    }
+    public override string GetInteractVerb()
+    {
+        if (PlayerMonoBehaviour.player.PlayerStates.isInOffworld && stats.weight == ShellStats.WEIGHT.Heavy)
+            return Localization.GetLocalizedString("TAKE_SHELL", "Take {0}");
+        else
+            return "";
+    }
+
+    public override void OnSetHealth(float health)
+    {
+        CheckLowHealth();
+    }
+    public void CheckLowHealth()
+    {
+        if (!isActiveAndEnabled)
+            return;
+
+        if(lowHealthRoutine != null)
+            StopCoroutine(lowHealthRoutine);
+
+        if(currentHealth < target.ratio(STAT.HEALTH, 0.6f) && currentHealth > 0)
+            lowHealthRoutine = StartCoroutine(LowHealthFlashRoutine());
+    }
+
+    public bool isLowHealth => currentHealth < target.ratio(STAT.HEALTH, 0.6f) && currentHealth > 0;
+    public bool isSuperLowHealth => currentHealth < target.ratio(STAT.HEALTH, 0.33f) && currentHealth > 0;
+
+    public IEnumerator LowHealthFlashRoutine()
+    {
+        while (currentHealth > 0)
+        {
+            if (isShowingEntityHealthUI)
+            {
+                float intensity = isSuperLowHealth ? 0.7f : 0.3f;
+
+                if (Time.time % (isSuperLowHealth ? 0.7f : 1f) < 0.3f)
+                {
+                    PlayerPostProcessManager.main.FreezeInnerEdgeGlow(intensity);
+                }
+            }
+
+            yield return null;
+        }
+
+        PlayerPostProcessManager.main.ScaleInnerEdgeGlowPowerTheshholds();
+    }
+
+    public override bool showEntityHealth => isHammer;
+
+    public override void Awake()
+    {
+        base.Awake();
+
+        myRB = GetComponent<Rigidbody>();
+        team = TEAM.Neutral;
+        hitstunable = false;
+        uniqueFlag = true;
+    }
+
+    public override TEAM team
+    {
+        get
+        {
+            if (worn)
+                return TEAM.Player;
+        
+            return base.team;
+        }
+    }
+
+    public void BecomeProjectile(Vector3 velocity)
+    {
+        StartCoroutine(ProjectileRoutine(velocity));
+    }
+
+    public void OnCollisionEnter(Collision coll)
+    {
+        if(isProjectile)
+        {
+            HitEvent projectileImpact = new HitEvent();
+            projectileImpact.hitType = HitEvent.HITTYPE.SHELL;
+            projectileImpact.sourceEntity = this;
+            projectileImpact.targetEntity = this;
+            projectileImpact.hitForce = 0;
+            projectileImpact.hitKnockback = projectileVelocity;
+            projectileImpact.hitPosition = transform.position;
+
+            HitSomething(projectileImpact);
+        }
+    }
+
+    public override Entity sourceEntity => null;
+
+    public IEnumerator ProjectileRoutine(Vector3 velocity)
+    {
+        projectileVelocity = velocity;
+
+        isProjectile = true;
+        Collider col = GetComponent<Collider>();
+        col.enabled = true;
+        var rb = GetComponent<Rigidbody>();
+        rb.isKinematic = false;
+        rb.velocity = velocity;
+        rb.AddTorque(Vector3.Cross(velocity, Vector3.up), ForceMode.VelocityChange);
+
+        float maxSafeTime = 1f;
+        while (maxSafeTime > 0 && rb.velocity.magnitude > 0.01f)
+        {
+            maxSafeTime -= Time.deltaTime;
+
+            yield return new WaitForEndOfFrame();
+        }
+
+        isProjectile = false;
+
+        rb.isKinematic = true;
+        col.enabled = false;
+
+
+    }
+
+    public void TakeHammerDamage(int damage = 10)
+    {
+        //Ignore 0 damage when trying to raycast hit; causes a bunch of audio overlap when that happens!
+        if (damage == 0)
+            return;
+
+        HitEvent hammerHit = new HitEvent();
+        hammerHit.hitType = HitEvent.HITTYPE.SHELL;
+        hammerHit.sourceEntity = PlayerMonoBehaviour.player;
+        hammerHit.targetEntity = this;
+        hammerHit.hitForce = damage;
+        hammerHit.hitKnockback = (transform.position - PlayerMonoBehaviour.player.transform.position).normalized * 7.5f;
+        hammerHit.hitKnockback.y = 0;
+        hammerHit.hitKnockback += Vector3.up * 0.25f;
+        hammerHit.hitKnockback *= 22.5f;
+        hammerHit.hitKnockback *= ConversionUtility.PhysicsObjectMassToMultiplier(300);
+        hammerHit.hitPosition = transform.position;
+
+        TakeDamage(hammerHit);
+    }
+
+    public void TakeSelfInflictedDamage(float damage)
+    {
+        TakeDamage(new HitEvent(DAMAGE.SHELL_BURDEN(damage)).SetHitPosition(transform.position));
+    }
+    public override void TakeDamage(float damage)
+    {
+        TakeSelfInflictedDamage(damage);
+    }
+
+    public override void RegisterHitEvent(HitEvent e)
+    {
+        ShellCollectable hammer = null;
+        
+        bool hammerBroke = false;
+        bool hammerPierce = false;
+
+        if (!isHammer)
+        {
+            Vector3 pointer = e.hitKnockback.normalized;
+
+            if (e.sourceEntity != null)
+                pointer = (e.sourceEntity.transform.position - transform.position).normalized;
+
+            var hits = Physics.RaycastAll(transform.position - (pointer * 5f), pointer, pointer.magnitude * 5, Physics.DefaultRaycastLayers);
+
+            //Sort in distance order
+            Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
+
+            //Entities that were already damaged by this hit
+            List<Entity> alreadyDamagedEntities = new List<Entity>();
+
+            foreach (var hit in hits)
+            {
+                var com = hit.collider.GetComponentInParent<Collectable>();
+                if (com is ShellCollectable shell)
+                {
+                    hammer = shell;
+                }
+
+                var ent = hit.collider.GetComponentInParent<Entity>();
+                if (ent != null && !alreadyDamagedEntities.Contains(ent))
+                {
+                    alreadyDamagedEntities.Add(ent);
+
+                    if (ent.Equals(e.sourceEntity))
+                    {
+                        if (ent.team != TEAM.Player)
+                        {
+                            hammerBroke = true;
+                        }
+                        break;
+                    }
+
+                    if (ent is Shell || ent.isPlayer || ent is Mimic)
+                        continue;
+                    HitEvent copy = new HitEvent(e, PARTS.PHYSICS, true);
+
+                    copy.TripwireContext(name, e);
+
+                    Debug.Log("Shell hit: " + ent.name);
+
+                    if (copy.hitKnockback.magnitude > 5 && !ent.isEnvironment)
+                    {
+                        copy.hitKnockback = copy.hitKnockback.normalized * 5;
+                    }
+
+                    ent.TakeDamage(copy);
+
+                    hammerPierce = true;
+                }
+            }
+
+            if (e.hitForce >= stats.defStat)
+            {
+                var bom = new HitEvent(DAMAGE.SHELL_BURDEN(10));
+                bom.hitPosition = e.hitPosition;
+                PlayerMonoBehaviour.player.TakeDamage(bom);
+            }
+        }
+
+        if (!hammer)
+        {
+            if (FindObjectOfType<ShellLab>(true) != null)
+            {
+                var hig = FindObjectOfType<Hig>(true);
+                if (hig != null)
+                {
+                    mem.TryAddShell(SHELLSTATS);
+                    hig?.AlertNewShell();
+                    ChallengeStuff.main.TryAddShellToInventory(SHELLSTATS);
+                }
+            }
+            else
+            {
+                mem.TryAddShell(SHELLSTATS);
+                ChallengeStuff.main.TryAddShellToInventory(SHELLSTATS);
+            }
+        }
+        else
+        {
+            OnRemove(false);
+
+            if (hammerBroke)
+            {
+                WearDurability(1);
+            }
+            else if (hammerPierce)
+            {
+                WearDurability(0.5f);
+            }
+            else
+            {
+                WearDurability(0.25f);
+            }
+        }
+
+        bool IsHardCollision = e.globalHitForce >= defStat || currentHealth <= e.globalHitForce;
+
+        base.RegisterHitEvent(e);
+
+        if (IsHardCollision && !wasDestroyed)
+        {
+            if (lastDamaged is PlayerMonoBehaviour || (lastDamaged is ShellGun bullet && bullet.initialHit.sourceEntity is PlayerMonoBehaviour) || lastDamaged is ShellOrigin)
+            {
+                Kintsugi();
+            }
+        }
+    }
+
+    public Vector3 AdjustKnockback(Vector3 knockback)
+    {
+        return knockback;
+    }
+    public override Vector3 GetCenter()
+    {
+        //someone is calling this before rb is properly setup, so this is a safety check to avoid a NullRef
+        if (myRB is null)
+            myRB = GetComponent<Rigidbody>();
+
+        return myRB.position;
+    }
+
+    public virtual void OnWear(Transform wearSpot, bool wearAsHammer = false)
+    {
+        enabled = true;
+
+        storedScale = Vector3.zero;
+
+        var collectable = GetComponent<ShellCollectable>();
+
+        collectable.enabled = true;
+        collectable.wear();
+
+        if(wearAsHammer) //decide how the shell should be held if wearAsHammer
+            collectable.DisallowInteractions();
+        
+        BreakBones();
+
+        //See the shell's stats immediately
+        UI_InteractHandler.ConditionalRedetectInteractables();
+
+        PlayerMonoBehaviour.player.PlayerStates.isCrouching = false;
+    }
+
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+
+        if (UI_EntityVisual.main.target == this)
+        {
+            UI_EntityVisual.main.target = null;
+        }
+    }
+
+    public void DiscoverShell()
+    {
+        if (!HasStowawayHint.HasStowaway(SHELLSTATS.shellStowaways))
+            UIBiographyEntry.main.ShowDiscovery(this, SHELLSTATS.shellStowaways[0], null);
+    }
+    public bool IsNewShell()
+    {
+        return !UIStatus.mem.shellSeen.Contains(SHELLSTATS);
+    }
+    public virtual void OnRemove(bool wasHammer = false)
+    {
+        transform.localScale = storedScale == Vector3.zero ? transform.localScale : storedScale;
+        OnDestroy();
+        enabled = false;
+        
+        var collectable = GetComponent<ShellCollectable>();
+        collectable.enabled = false;
+        
+        if(wasHammer)
+            collectable.AllowInteractions();
+
+        RepairBones();
+
+        PlayerMonoBehaviour.player.PlayerStates.isCrouching = false;
+    }
+
+    [Unity.IL2CPP.CompilerServices.Il2CppSetOption(Unity.IL2CPP.CompilerServices.Option.NullChecks, false)]
+    public void SetCulled(bool culled)
+    {
+        if(dontDisableShadowCasting == false)
+        {
+            var gorp = renderers;
+            for (int i = 0; i < gorp.Length; i++)
+            {
+                gorp[i].shadowCastingMode = culled
+                    ? UnityEngine.Rendering.ShadowCastingMode.Off
+                    : UnityEngine.Rendering.ShadowCastingMode.On;
+            }
+        }
+    }
+
+    public override void GetReleased()
+    {
+        base.GetReleased();
+    }
+
+    public void HitSomething(HitEvent e)
+    {
+        if (e.targetEntity == PlayerMonoBehaviour.player)
+            return;
+
+        if (e.targetEntity is Mimic mim && !mim.isMimicShell)
+            return;
+
+        if (isProjectile)
+        {
+            if (e.targetEntity is Shell) //Shell Projectile HITS ANOTHER SHELL: Both Shell Projectiles stop being projectiles
+            {
+                isProjectile = false;
+            }
+            else //Shell Projectile HITS NOT A SHELL: Stop being projectile, activate events, and register the Hit Event
+            {
+                isProjectile = false;
+                SetEventsActive(true);
+                RegisterHitEvent(e);
+            }
+        }
+        else
+        {
+            ModifyPlayerHit(e);
+        }
+    }
+
+    public void SetEventsActive(bool active)
+    {
+        PlayerMonoBehaviourActions actions = PlayerMonoBehaviour.player.PlayerActions;
+        var hitListener = actions.onSuccessfulHit.registry.Find(ModifyPlayerHit);
+        if (hitListener != null)
+            hitListener.priority = HitRegistry<HitEvent>.PRIORITY.MODIFIER;
+        var regenListener = actions.onUmamiRegen.registry.Find(ModifyUmamiRegen);
+        if (regenListener != null)
+            regenListener.priority = HitRegistry<UmamiRegenEvent>.PRIORITY.MODIFIER;
+    }
+
+    public void ModifyPlayerHit(HitEvent e)
+    {
+        switch (e.hitType)
+        {
+            case HitEvent.HITTYPE.PUSH:
+                //Scale knockback with defStat to balance
+                e.hitKnockback *= ConversionUtility.StatToKnockbackImmuneMultiplier(SHELLSTATS.defStat);
+
+                break;
+
+            case HitEvent.HITTYPE.UPPERCUT:
+            case HitEvent.HITTYPE.UPWARDS:
+                break;
+
+            case HitEvent.HITTYPE.HEAVYPUSH:
+                break;
+        }
+    }
+    public void ModifyUmamiRegen(UmamiRegenEvent e)
+    {
+    }
+
+    [HideInInspector] public bool kintsugiTriggered = false;
+    public Shell spawnShellToWearOnDeath;
+    public bool shellCanKintsugi;
+    [HideInInspector] public bool isMimicShell;
+    public float t;
+    public float shellRestInterval;
+
+    public IEnumerator KintsugiRoutine()
+    {
+        for (float f = 0; f < 1f; f += Time.deltaTime)
+        {
+            if (SHELLSTATS.shellMaterial == ShellStats.SHELLMATERIAL.Glass)
+            {
+                yield return new WaitForSeconds(0.05f);
+
+                foreach (var boingBone in bones)
+                {
+                    boingBone.ResetBones(false);
+                }
+
+                yield return new WaitForEndOfFrame();
+                
+                foreach (var boingBone in bones)
+                {
+                    boingBone.ResetBones(false);
+                }
+
+                SetKintsugiGraphicsOn();
+            }
+
+            yield return null;
+        }
+
+        var kint = Instantiate(PlayerStorage.main.prefabs.kintsugiEffect, Camera.main.transform);
+        kint.transform.position = transform.position;
+        kint.transform.rotation = transform.rotation;
+
+        //Play FMOD SFX
+        SFXAttach.PlaySFX(PlayerAudio.main.shellMimicBreak, gameObject);
+
+        if (shellCanKintsugi)
+        {
+            var player = PlayerMonoBehaviour.player;
+            var newShell = spawnShellToWearOnDeath ? Instantiate(spawnShellToWearOnDeath) : PlayerStorage.main.toolset.GetRandomen();
+            newShell.transform.position = player.transform.position;
+            newShell.transform.position += player.transform.up * 0.5f;
+            newShell.transform.position += player.transform.right * 0.25f;
+            newShell.transform.position += player.transform.forward * 0.25f;
+            newShell.transform.rotation = transform.rotation;
+
+            newShell.EnsureSpawnEffectIsPlayed();
+
+            foreach (var boingBone in newShell.bones)
+            {
+                boingBone.ResetBones(false);
+            }
+        }
+
+        isDestroyed = true;
+        Destroy(gameObject);
+    }
+
+    public void SetKintsugiGraphicsOn()
+    {
+        foreach (var boingBone in bones)
+        {
+            boingBone.gameObject.SetActive(false);
+        }
+
+        foreach (var meshRenderer in GetComponentsInChildren<MeshRenderer>(true))
+        {
+            if (meshRenderer.gameObject.name.Contains("_Kintsugi"))
+            {
+                meshRenderer.gameObject.SetActive(true);
+            }
+        }
+    }
+    public override void Die(HitEvent killEvent)
+    {
+        kintsugiTriggered = true;
+
+        if (isMimicShell)
+        {
+            StartCoroutine(KintsugiRoutine());
+
+            return;
+        }
+
+        bool wearing = PlayerMonoBehaviour.player.currentShell == gameObject;
+
+        SpawnShellOnDeath(wearing);
+
+        if (PlayerMonoBehaviour.player.currentShell == gameObject)
+        {
+            PlayerEvents.onRemoveShell.Invoke(null);
+        }
+
+        StartCoroutine(KintsugiRoutine());
+    }
+
+    public void SpawnShellOnDeath(bool wearing)
+    {
+        if (PlayerMonoBehaviour.player.currentShell == gameObject)
+        {
+            PlayerEvents.onRemoveShell.Invoke(null);
+        }
+
+        try
+        {
+            SFXAttach.PlaySFX(PlayerAudio.main.shellBreakBullet, gameObject);
+        }
+        catch
+        {
+            SFXAttach.PlaySFX(PlayerAudio.main.shellbreak, gameObject);
+        }
+
+        List<ShellGun> bullets = new List<ShellGun>();
+
+        foreach (var bone in bones)
+        {
+            if(shellCanKintsugi == false)
+            {
+                GameObject orgir = Instantiate(bone.gameObject);
+
+                orgir.GetComponent<BoingKit.BoingBones>().enabled = false;
+                orgir.GetComponent<Rigidbody>().isKinematic = false;
+                orgir.GetComponent<Rigidbody>().AddForce(transform.position.DirectionTowards(PlayerMonoBehaviour.player.transform.position) * 5000, ForceMode.Acceleration);
+                orgir.GetComponent<Rigidbody>().AddTorque(Vector3.one * 5000 * UnityEngine.Random.Range(-1f, 1f), ForceMode.Acceleration);
+                orgir.transform.parent = AreaManager.instance.transform;
+
+                orgir.AddComponent<Fades>();
+                orgir.GetComponent<ShellGun>().spawnShellToWearOnDeath = spawnShellToWearOnDeath;
+                orgir.layer = LayerMask.NameToLayer("Default");
+
+                Destroy(orgir, 15f);
+
+                var bul = orgir.AddComponent<Bullet>();
+                bul.sourceEntity = this;
+                bul.life = 15f;
+
+                bullets.Add(bul.GetComponentInChildren<ShellGun>());
+
+                if (wearing == false)
+                {
+                    bul.isPlayerBullet = false;
+                }
+            }
+            else
+            {
+
+                bone.ResetBones(false);
+                bone.gameObject.SetActive(false);
+            }
+        }
+
+        if (shellCanKintsugi == false)
+        {
+            foreach (var shell in bullets)
+            {
+                foreach (var otherBullet in bullets)
+                {
+                    if (shell == otherBullet)
+                        continue;
+
+                    shell.IgnoreColsWithCol(otherBullet.col);
+                }
+            }
+        }
+
+        var gob = new GameObject("Breaking");
+        gob.transform.position = transform.position;
+        gob.AddComponent<SFXAttach>().eventID = "event:/Shell/Shell_Break_Into_Shells2";
+        Destroy(gob, 2f);
+    }
+
+    public override void Interact()
+    {
+        if (worn) return;
+
+        if (!AreaManager.inPauseTransition && !DialogueManager.main.active)
+            if (hasRigidbody())
+                if (!blockInteraction)
+                {
+                    PlayerMonoBehaviour.player.TakeShell(gameObject);
+                }
+    }
+
+    public ShellStats.WEIGHT GetRollWeight()
+    {
+        var stats = SHELLSTATS;
+        
+        if (stats.canRoll == false)
+            return ShellStats.WEIGHT.Heavy;
+
+        if (stats.weight == ShellStats.WEIGHT.Heavy)
+        {
+            if (UIStatus.mem.afterMainGoalsFinished)
+            {
+                if (SHELLSTATS.shellMaterial == ShellStats.SHELLMATERIAL.Rubber)
+                {
+                    return ShellStats.WEIGHT.Medium;
+                }
+
+                return ShellStats.WEIGHT.Heavy;
+            }
+
+            return ShellStats.WEIGHT.Medium;
+        }
+
+        if (stats.weight == ShellStats.WEIGHT.Medium)
+        {
+            if (UIStatus.mem.afterMainGoalsFinished && SHELLSTATS.shellMaterial != ShellStats.SHELLMATERIAL.Rubber)
+            {
+                return ShellStats.WEIGHT.Heavy;
+            }
+
+            return ShellStats.WEIGHT.Medium;
+        }
+
+        return stats.weight;
+    }
+
+    [Button()]
+    public void ResetHealth()
+    {
+        currentHealth = isHeavyShell ? target.value(STAT.HEALTH) /3 : target.value(STAT.HEALTH);
+        target.DebugMod(DAMAGE.PIERCING(0));
+    }
+    [Button()]
+    public void DebugSetHealthRatio()
+    {
+        SetHealthRatio(UnityEngine.Random.Range(0f, 1f));
+    }
+    public void SetHealthRatio(float ratio)
+    {
+        target.DebugMod(DAMAGE.PIERCING(target.ratio(STAT.HEALTH, ratio * target.ratio(STAT.HEALTH, 1f))));
+    }
+
+    [Button()]
+    public void CollectBoingBones()
+    {
+        bones = GetComponentsInChildren<BoingKit.BoingBones>();
+    }
+    public override void UpdateEntity()
+    {
+        if (PlayerMonoBehaviour.player == null)
+            return;
+
+        CheckBoingBones(bones.Length);
+
+        if(wasDestroyed)
+        {
+            t += Time.deltaTime;
+            if(t > shellRestInterval)
+            {
+                t = 0;
+                isDestroyed = false;
+            }
+        }
+    }
+
+    public void CheckBoingBones(int length)
+    {
+        if (bones.Length != length)
+        {
+            bones = GetComponentsInChildren<BoingKit.BoingBones>();
+        }
+    }
+
+    public bool CurrentlySpearable()
+    {
+        return (isBeingRemoved == false && (worn == false));
+    }
+
+    public void SetCullByDistanceThresholdPassed(bool distanceThresholdPassed)
+    {
+        SetCulled(distanceThresholdPassed);
+    }
+
+    public Transform GetTransform()
+    {
+        return transform;
+    }
+
+    public bool ShouldBeInCullableList => !worn;
+}

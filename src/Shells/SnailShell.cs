@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SnailShell : Shell
+{
+    public override void Interact()
+    {
+        base.Interact();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EnemyState : AIState
+{
+    public void LookAtAggroTarget()
+    {
+        character.intentionalCharacterStateController.SetFocusTarget(enemy.aggroTarget.character);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GroundedRequirement : AIStateValidityCheck
+{
+    public override bool MeetsRequirement()
+    {
+        return state.enemy.characterController.isGrounded;
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class HPPercentageRequirement : AIStateValidityCheck
+{
+    [Range(0,1f)] public float percentage;
+    public bool requireBelowPercentage;
+
+    public override bool MeetsRequirement()
+    {
+        if (requireBelowPercentage)
+            return state.enemy.health.HP < state.enemy.health.maximumHP * percentage;
+        
+        return state.enemy.health.HP > state.enemy.health.maximumHP * percentage;
+    }
+}

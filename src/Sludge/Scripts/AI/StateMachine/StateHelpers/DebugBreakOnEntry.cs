@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DebugBreakOnEntry : AIStateHelper
+{
+    public override void OnStateEntered()
+    {
+        Debug.Break();
+    }
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.Animations;
+
+public class SetAnimationCullingOnEntry : MonoBehaviour
+{
+    
+    public void Start()
+    {
+        AIState state = GetComponent<AIState>();
+        state.onEntered += () =>
+        {
+            GetComponentInChildren<Animator>().cullingMode = AnimatorCullingMode.AlwaysAnimate;
+        };
+
+        state.onBreak += () =>
+        {
+            GetComponentInChildren<Animator>().cullingMode = AnimatorCullingMode.CullCompletely;
+        };
+    }
+
+    public void Update()
+    {
+        
+    }
+
+}

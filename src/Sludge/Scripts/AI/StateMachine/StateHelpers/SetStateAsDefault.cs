@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SetStateAsDefault : AIStateHelper
+{
+    public void Update()
+    {
+        if (state.LifeformIsDead())
+        {
+            state.enemy.health.resetsCheckpointOnDeath = true;
+            state.enemy.health.resetsLocationOnDeath = false;
+            state.enemy.content.heightMapInteraction.rb.SetKinematicSafe(false);
+            state.enemy.health.noDelay = true;
+        }
+    }
+}

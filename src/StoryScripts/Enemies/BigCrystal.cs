@@ -1,0 +1,75 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BigCrystal : Enemy
+{
+    public GameObject breakParticle;
+    public override bool NeedsUpdate => true;
+    public override bool onGround => true;
+    public override IEnumerator SpawnUmamiCrystalRoutine(Vector3 offset, bool playSFX)
+    {
+        yield return null;
+        offset.y+=1.3f;
+        Vector3 goodUp = Vector3.up;
+        if(cc.rb)
+        {
+            Collider[] colliders = Physics.OverlapSphere(cc.rb.position, 2, LayerMask.GetMask("Ground"));
+            
+            
+            float num = 2f;
+            foreach (Collider collider in colliders)
+            {
+                Vector3 closestPoint = collider.ClosestPoint(cc.rb.position);
+                float dist = Vector3.Distance(closestPoint, cc.rb.position);
+                print("Dist: "+ dist);
+                if(dist < num)
+                {
+                    
+                    Vector3 direction = floorDetect.position + floorMagnitudeOffset*(floorDetect.rotation * -Vector3.up) - closestPoint;
+                    goodUp = -direction;
+                    num = dist;
+                }
+            }
+            
+            offset = goodUp.normalized*1.3f;
+        }
+        base.SpawnUmamiCrystal(offset, goodUp, playSFX);
+    }
+
+    public override SpearTech.SPEARHITTYPE spearableType => SpearTech.SPEARHITTYPE.Empowered;
+
+    public override bool ProcessHitEvent(HitEvent e)
+    {
+        
+
+        if(e.type==HitEvent.HitType.specialItem && !dead)
+        {
+            onHitEvent.TryInvoke(e);
+            GameObject particle = Instantiate(breakParticle,transform.position + transform.up*1.3f,transform.rotation);
+            particle.GetComponent<TimedDestroyer>().timeUntilDestroyed = 1;
+            Die(e);
+            return true;
+        }
+        return false;
+    }
+    
+    public override void PhysicsUpdate()
+    {
+        
+    }
+
+    public override void Die(HitEvent killEvent)
+    {
+        base.Die(killEvent);
+        StartCoroutine(SpawnUmamiCrystalRoutine(transform.up*1.07f,true));
+        Destroy(gameObject);
+    }
+
+    public override bool canBeFocused => false;
+
+    public override bool bouncePlayer => false;
+
+    public override bool aggro { get=>false;set{} }
+    
+}

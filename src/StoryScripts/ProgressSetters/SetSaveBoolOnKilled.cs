@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class SetSaveBoolOnKilled : ProgressSetterBase
+{
+    public Enemy enemy;
+    public void OnEnable()
+    {
+        Enemy.enemyKilledEvent += TestEnemyKilled;
+    }
+    public void OnDisable()
+    {
+        Enemy.enemyKilledEvent -= TestEnemyKilled;
+    }
+    public void TestEnemyKilled(HitEvent e)
+    {
+
+        if (e.targetRoot != enemy) return;
+        if (boolProgress)
+        {
+            boolProgress.Unlock();
+        }
+        if (intProgress)
+        {
+            intProgress.UnlockValue(intValue);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using TMPro;
+public class StringProgress : ProgressReaderBase
+{
+    public override void UpdateState(ProgressData data)
+    {
+        GetComponent<TMP_Text>().text = data.stringValue;
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+// make sure the enemy's angle to the player is near the specified angle before entering this requirement
+public class AngleFromTargetRequirement : AIStateValidityCheck
+{
+    public float preferredAngle;
+    public float maxAngleDifference;
+
+    public override bool MeetsRequirement()
+    {
+        return Character.player != null && Mathf.Abs(Character.player.angle.DAngleBetween(state.enemy.angle)) < maxAngleDifference;
+    }
+}

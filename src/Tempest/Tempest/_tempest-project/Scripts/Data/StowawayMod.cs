@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public struct StowawayMod
+{
+    [UnityEngine.Serialization.FormerlySerializedAs("buffType")] public StowawayModType stowawayModType;
+    public float modValue;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum StowawaySize
+{
+    Basic, //0
+    Plus, //1
+    PlusPlus, //2
+    PlusPlusPlus, //3
+    None = PlusPlusPlus //3
+}

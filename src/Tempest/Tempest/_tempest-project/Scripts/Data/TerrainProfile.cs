@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class TerrainProfile
+{
+    public float pixelError;
+    public Material material;
+}

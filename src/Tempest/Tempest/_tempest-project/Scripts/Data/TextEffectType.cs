@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum TextEffectType
+{
+    Jitter,
+    Sine,
+    Gunk,
+    Umami,
+    MegaJitter,
+    Whorl,
+    Bleached
+}

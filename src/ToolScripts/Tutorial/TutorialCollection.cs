@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "NewTutorialCollection", menuName = "Game Data/UI Stuff/Tutorial Data Collection")]
+public class TutorialCollection : ScriptableObject
+{
+    public TutorialData[] tutorials;
+
+    #region Copytool
+    
+    //DO NOT DELETE THESE!!
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public TutorialData GetPopup(TutorialCollection.Tutorials goal)
+    {
+        return tutorials.FirstOrDefault(i => i.tutorialType == goal);
+    }
+
+    public enum Tutorials
+    {
+        DebugTest,
+        Sword,
+        Dodge,
+        Jump,
+        Climb,
+        String,
+        Block,
+        Peril,
+        BloodStarWhole,
+        UmamiIncrease,
+        BarbedHooks,
+        Camera,
+        Movement,
+        Sprint,
+        DONOTUSE,
+        Float,
+        GetKelpHearts,
+        Heal,
+        Focus,
+        MSS,
+        ShellAbility,
+        Shelleport,
+        LurePouch,
+        CrushPeril,
+        LevelUp,
+
+        #region SKILL
+
+        TechRoyalWave,
+        TechMantisPunch,
+        TechBubbleBullet,
+        TechEelectrocute,
+        TechBobbitTrap,
+        TechUrchinToss,
+        TechSpectralTentacle,
+        TechFiddlersCrescendo,
+        TechFuriousMolt,
+
+        #endregion
+
+        UmamiAttacks,
+        AssistMode,
+        TechSnailSanctum,
+        KillPrawnathan,
+        Roll,
+        ChargeAttack,
+        Skill_Fishing,
+        Skill_Skewer,
+        Skill_Plunge,
+        Skill_Dispatch,
+        Skill_ScrapHammer,
+        Skill_WaveBreaker,
+        Skill_Parry,
+        Skill_Riposte,
+        Skill_SelfRepair,
+        Skill_Kintsugi,
+        Skill_AirDodge,
+        Skill_Skedaddle,
+        Skill_EbbAndFlow,
+        CorpseRun,
+        PoiseBreak,
+        Stowaways,
+        ShellInsurance,
+        ShellWeight,
+
+        Max
+    }
+    //DO NOT DELETE THESE!!
+    
+    #endregion
+}

@@ -1,0 +1,120 @@
+using NaughtyAttributes;
+using UnityEngine;
+using UnityEngine.Serialization;
+using UnityEngine.UI;
+using TMPro;
+
+public class AdaptationButtonFlag : ShopButtonFlag
+{
+    public CostIcon costIcon;
+
+    public AdaptationCollectable adaptationData;
+    public AdaptationShopButtonList adaptationShop;
+
+    public int purchaseCost;
+
+    [ReadOnly]
+    public int levelToPurchase;
+
+    public void Initialize(AdaptationCollectable adaptationData, AdaptationShopButtonList l)
+    {
+        this.adaptationData = adaptationData;
+        this.adaptationShop = l;
+
+        boughtText.text = adaptationData.levelToPurchase.ToString();
+        purchaseCost = adaptationData.cost;
+
+        RefreshButtonUI();
+    }
+
+    public void RefreshButtonUI()
+    {
+        UpdateCost();
+        UpdateLevelDisplay();
+        UpdateAdaptIcon();
+        SetNextAdaptationName();
+
+    }
+
+    public void SetNextAdaptationName()
+    {
+        if (adaptationData.levelToPurchase == 0)
+        {
+            title.text = adaptationData.nextAdaptationTypeName;
+        }
+        else
+        {
+            title.text = adaptationData.upgradedName;
+        }
+    }
+
+    public void UpdateCost()
+    {
+        int shellInt = PlayerController.instance.health == null ? 0 : PlayerController.instance.health.shell.shellInt;
+        costIcon.SetTo(purchaseCost, adaptationShop.inventory.currencyInInventory[shellInt]);
+
+        levelToPurchase = adaptationData.levelToPurchase;
+    }
+
+    public virtual void Select()
+    {
+        adaptationShop.SelectAdaptationButtonFlag(this);
+
+    }
+    public override void PromptPurchase()
+    {
+        //do visual stuff
+        adaptationShop.parent.SetActive(false);
+        adaptationShop.instrumentTable.BringUpPurchaseConfirmation(this);
+        adaptationData.GainIndefiniteExposure(); //when adaptation button is clicked on
+
+
+        /** For the STH Restock Quest **/
+        if (PlayerController.instance.menu != null) PlayerController.instance.menu.inventoryData?.SetQuestProgress(3);
+    }
+
+    public void UpdateLevelDisplay()
+    {
+        boughtText.text = adaptationData.levelToPurchase.ToString();
+    }
+
+    public void UpdateAdaptIcon()
+    {
+        icon.sprite = adaptationData.icon;
+    }
+
+    public override void TryPurchase()
+    {
+        
+        if (CanPurchase()) //does up
+        {
+            if (adaptationData.levelToPurchase == 0)
+            {
+                //is base adaptation.
+                adaptationData.gotInShop = true; //saves direction that the shop has put shells on
+                PlayerController.instance.menu.inventoryData.AddUniqueShellAdaptation(adaptationData);
+            }
+            if (adaptationData.levelToPurchase < 2)
+            {
+
+                //levelUP
+                if (adaptationData.levelToPurchase == 0)
+                {
+                    BeginGain(); //shell gain on first time purchase
+                }
+
+                adaptationData.levelToPurchase += 1; //incriment the level
+                adaptationData.RepresentLevelGained(); //unique for each shell
+
+                adaptationShop.EquipShellAdaptation(this, true);
+                adaptationShop.inventory.RemoveCurrencyFromShell(adaptationData.shell.shellInt, purchaseCost);
+
+                RefreshButtonUI();
+
+            }
+
+            
+
+        }
+    }
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class DeathPit : MonoBehaviour
+{
+    public bool dealDamage = false;
+    public bool playSplashSFX = true, playSplashIntoWater = true;
+
+    public void OnTriggerEnter(Collider coll)
+    {
+        if (coll.gameObject.GetComponent<MoonSnailShell>())
+        {
+            if (dealDamage)
+            {
+                coll.gameObject.GetComponent<MoonSnailShell>().hit.TryHit(1);
+            }
+            else
+            {
+                coll.gameObject.GetComponent<Reboot>().TryReboot();
+            }
+            PlayFX();
+        }
+        if (coll.gameObject.GetComponent<Hazard>())
+        {
+            Destroy(coll.gameObject);
+        }
+        if (coll.gameObject.GetComponent<NPC>() && !(coll.gameObject.GetComponent<NPC>() is Enemy))
+        {
+            Debug.Log(coll.gameObject.name + " is respawning");
+            coll.gameObject.GetComponent<NPC>().Respawn();
+        }
+    }
+
+    public void PlayFX()
+    {
+        if (playSplashSFX)
+        {
+            Sound.PlayOneShot("event:/World/Death Pit Impact");
+        }
+        if (playSplashIntoWater)
+        {
+            Sound.PlayOneShot("event:/World/Death Pit Use");
+        }
+        
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NPCEnemy : NPC
+{
+    [ContextMenu("Enable Aggro")]
+    public virtual void EnableAggro()
+    {
+    }
+}

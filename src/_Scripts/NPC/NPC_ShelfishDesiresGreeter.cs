@@ -1,0 +1,22 @@
+using System.Collections;
+using System.Collections.Generic;
+using Settings;
+using UnityEngine;
+
+public class NPC_ShelfishDesiresGreeter : NPC_Shopkeeper
+{
+    public MenuWindow menuPrefab;
+
+    public void OpenMenu()
+    {
+    }
+
+    public override void Interact()
+    {
+    }
+
+    public IEnumerator OpenShopRoutine()
+    {
+        yield break;
+    }
+}

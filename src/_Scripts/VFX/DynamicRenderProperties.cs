@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class DynamicRenderProperties : RenderProperties
+{
+    // Update is called once per frame
+    public void Update()
+    {
+        SetProperty();
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+public class FearEffect : StatusEffect
+{
+    public float startingFearBlockTime;
+
+    public Player player;
+
+    public override void OnApplied(Entity target)
+    {
+        base.OnApplied(target);
+
+        active = true;
+    }
+
+    public override void OnRemoved(Entity target)
+    {
+        base.OnRemoved(target);
+    }
+}

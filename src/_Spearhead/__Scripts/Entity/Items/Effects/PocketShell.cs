@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class PocketShell : StatusEffect
+{
+    public Player player;
+    public Shell shell;
+
+    public override void OnApplied(Entity target)
+    {
+        base.OnApplied(target);
+
+        shell.eyes.gameObject.SetActive(false);
+        player.pogoController.pogoModel.SetActive(false);
+
+        GameObject newShell = Instantiate(shell.itemSettings.ShellSkin, player.pogoController.parentT);
+        player.collider = newShell.GetComponent<CapsuleCollider>();
+        player.move.MovePlayer();
+
+        newShell.SetActive(true);
+
+        ParticleSystem poofEffect = Instantiate(player.itemDatabase.poofEffectParticle, player.transform.position, Quaternion.identity);
+        poofEffect.Emit(80);
+    }
+
+    public override void UpdateEffect(Entity target)
+    {
+
+    }
+
+    public override void OnRemoved(Entity target)
+    {
+        shell.eyes.gameObject.SetActive(true);
+        player.movementAbility = shell;
+        player.pogoController.pogoModel.SetActive(true);
+        player.collider = player.gameObject.GetComponent<CapsuleCollider>();
+    }
+}
