@@ -83,7 +83,9 @@ public class TutorialCollection : ScriptableObject
         ShellInsurance,
         ShellWeight,
 
-        Max
+        Max,
+        DEFAULT,
+        SWARMITE_INTERACTIONS
     }
     //DO NOT DELETE THESE!!
     

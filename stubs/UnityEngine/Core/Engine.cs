@@ -165,6 +165,7 @@ namespace UnityEngine
                 foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (req != null && go.GetComponent(req) == null) AddComponent(go, req);
             var c = (Component)Activator.CreateInstance(type, true);
+            FillSerialized(c, 0);
             Attach(go, c);
             if (go.m_Live) Activate(c);
             return c;
@@ -501,6 +502,30 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract) return false;
             return IsStandIn(t) || t.IsSerializable;
+        }
+
+        // As Unity's serializer does: serialized strings, arrays, lists and [Serializable] class fields are never null.
+        internal static void FillSerialized(object o, int depth)
+        {
+            if (depth > 7) return;
+            for (var t = o.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            {
+                if (IsStandIn(t) && !t.IsSerializable) continue;
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Serialized(f) || f.GetValue(o) != null || f.FieldType.IsValueType) continue;
+                    var ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(o, "");
+                    else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+                    else if (!typeof(Object).IsAssignableFrom(ft) && SerializableType(ft) && !ft.IsAbstract)
+                    {
+                        var v = NewInstance(ft);
+                        f.SetValue(o, v);
+                        FillSerialized(v, depth + 1);
+                    }
+                }
+            }
         }
 
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map, Type stopAt, int depth = 0)

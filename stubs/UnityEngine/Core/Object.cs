@@ -87,6 +87,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            Engine.FillSerialized(so, 0);
             Engine.WakeAsset(so);
             return so;
         }

@@ -13,6 +13,7 @@ public class HitEvent {
         UMAMI,
         RANGED,
         DETECTION,
+        NONE
     }
     public enum AFFLICTIONTYPE {
         NONE,
@@ -21,7 +22,10 @@ public class HitEvent {
         VENOM,
         HYPNOSIS,
         SCOUR,
-        BLEACH
+        BLEACH,
+        POISON,
+        SPARK,
+        STICK
     }
     #endregion
 

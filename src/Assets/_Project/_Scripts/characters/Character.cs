@@ -35,7 +35,17 @@ public class Character : InteractableEntity
         Stunned,
         Rattled,
         Proned,
-        Dead = 99
+        Dead = 99,
+        Coop,
+        DEFEATED,
+        Dispatching,
+        Frozen,
+        Gibbed,
+        Grabbed,
+        Poise,
+        STUNNED,
+        Spearred,
+        TRANSITION
     }
 
     public enum CHARACTERWEIGHT
@@ -44,7 +54,11 @@ public class Character : InteractableEntity
         Medium,
         Large,
         Colossal,
-        UltraColossal
+        UltraColossal,
+        HEAVY,
+        LARGE,
+        MEDIUM,
+        hard
     }
 
     #region GET LAYERS

@@ -21,7 +21,8 @@ public class PlayerLocationData : ScriptableObject
         WorldPoint,
         AnyPos,
         Zone,
-        Max
+        Max,
+        NotLoaded
     }
 
     [BoxGroup("Player Info")] 

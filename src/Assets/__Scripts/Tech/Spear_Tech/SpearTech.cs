@@ -16,7 +16,15 @@ public partial class SpearTech
         ENEMY,
         SHELL,
         GRAPPLEPOINT,
-        ITEM
+        ITEM,
+        COLLECTABLE,
+        CORPSE,
+        Empowered,
+        Free,
+        GRAPPLE,
+        None,
+        Normal,
+        Shell
     }
     public SPEARHITTYPE currentSpearHitType;
 

@@ -8,5 +8,6 @@ public enum SkillWorldUnlocks
     LurePouch = 400,
     BloodstarLimb = 500,
     OldWorldWhorl = 600,
-    HeartkelpSprout = 600
+    HeartkelpSprout = 600,
+    TrashIsland_All = 700
 }

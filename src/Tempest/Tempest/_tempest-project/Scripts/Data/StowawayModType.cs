@@ -46,5 +46,6 @@ public enum StowawayModType
     AttackSpeed,
     ATKMulti, //41
     HasFredrick, //42
-    Max
+    Max,
+    ___LAST
 }

@@ -6,5 +6,7 @@ public enum StowawaySize
     Plus, //1
     PlusPlus, //2
     PlusPlusPlus, //3
-    None = PlusPlusPlus //3
+    None = PlusPlusPlus, //3
+    Giant, //4
+    Small //5
 }

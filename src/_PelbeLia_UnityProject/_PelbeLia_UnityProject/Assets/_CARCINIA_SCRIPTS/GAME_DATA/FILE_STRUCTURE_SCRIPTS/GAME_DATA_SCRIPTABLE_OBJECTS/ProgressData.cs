@@ -754,6 +754,7 @@ public partial class ProgressData : ScriptableObject
 
         BottleBrusierSeen = 1590,
         BottleBrusierDefeated = 1600,
+        None = -1
 
     }
     public enum ExpiredGroveProgress
@@ -986,5 +987,6 @@ public partial class ProgressData : ScriptableObject
         PointOfNoReturnActive = 50,
         FirthSeen = 90,
         FirthDefeated = 100,
+        EnteredTheVoid = 200
     }
 }

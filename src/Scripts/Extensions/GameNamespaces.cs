@@ -1,0 +1,20 @@
+// Game namespaces that the first commit's files name only in `using` lines; they hold nothing else yet (one marker each so the namespace exists).
+namespace Belvinia { internal static class BelviniaNamespace { } }
+namespace Belvinia.Attributes { internal static class BelviniaAttributesNamespace { } }
+namespace Belvinia.Strings { internal static class BelviniaStringsNamespace { } }
+namespace Feedback { internal static class FeedbackNamespace { } }
+namespace Hashes { internal static class HashesNamespace { } }
+namespace HealthStates { internal static class HealthStatesNamespace { } }
+namespace ItemDatabase { internal static class ItemDatabaseNamespace { } }
+namespace Menu { internal static class MenuNamespace { } }
+namespace Menus.Settings { internal static class MenusSettingsNamespace { } }
+namespace PelbeLia.AggroCamera { internal static class PelbeLiaAggroCameraNamespace { } }
+namespace PelbeLia.VFX { internal static class PelbeLiaVFXNamespace { } }
+namespace PersistentValues { internal static class PersistentValuesNamespace { } }
+namespace RenmeVia { internal static class RenmeViaNamespace { } }
+namespace SceneManagement { internal static class SceneManagementNamespace { } }
+namespace ScriptableData { internal static class ScriptableDataNamespace { } }
+namespace StateMachine { internal static class StateMachineNamespace { } }
+namespace TheWaterfleas { internal static class TheWaterfleasNamespace { } }
+namespace TimelineActions { internal static class TimelineActionsNamespace { } }
+namespace WorldShifting { internal static class WorldShiftingNamespace { } }

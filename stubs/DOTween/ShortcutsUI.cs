@@ -1,0 +1,12 @@
+// Stand-in for DOTween (DG.Tweening): shortcut extensions on uGUI graphics (needs UnityEngine.UI).
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace DG.Tweening
+{
+    public static class ShortcutExtensionsUI
+    {
+        public static Tweener DOColor(this Image target, Color endValue, float duration)
+            => DOTween.To(() => target.color, x => target.color = x, endValue, duration).SetTarget(target);
+    }
+}

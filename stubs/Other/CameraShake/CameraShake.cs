@@ -1,0 +1,13 @@
+// Stand-in for the CameraShake library (CameraShake.CameraShaker, CameraShake.Displacement); the game's copy holds only its interfaces.
+using UnityEngine;
+
+namespace CameraShake
+{
+    public struct Displacement
+    {
+        public Vector3 position;
+        public Vector3 eulerAngles;
+    }
+
+    public class CameraShaker : MonoBehaviour { }
+}

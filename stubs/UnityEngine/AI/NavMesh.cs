@@ -1,0 +1,133 @@
+// Stand-in for the Unity engine (UnityEngine.AI): NavMesh, NavMeshAgent, NavMeshHit, NavMeshPath, NavMeshPathStatus — no baked mesh: static ground is walkable, agents walk straight lines.
+using System.Collections.Generic;
+
+namespace UnityEngine.AI
+{
+    public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
+
+    public struct NavMeshHit
+    {
+        public Vector3 position { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public bool hit { get; set; }
+    }
+
+    public class NavMeshPath
+    {
+        internal Vector3[] points = new Vector3[0];
+        internal NavMeshPathStatus state = NavMeshPathStatus.PathInvalid;
+        public Vector3[] corners => (Vector3[])points.Clone();
+        public NavMeshPathStatus status => state;
+    }
+
+    public static class NavMesh
+    {
+        public const int AllAreas = -1;
+        const float Lift = 0.5f;
+        // The walkable "mesh" is the static solid geometry (no Rigidbody, no CharacterController).
+        static bool Static(Collider c) => c.attachedRigidbody == null && !(c is CharacterController);
+
+        public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+        {
+            var p = sourcePosition; var n = Vector3.up;
+            if (Physics.Cast(sourcePosition + Vector3.up * Lift, Vector3.down, 0f, Mathf.Min(maxDistance, 1000f) + Lift, Physics.DefaultRaycastLayers,
+                    QueryTriggerInteraction.Ignore, Static, out var rh, null)) { p = rh.point; n = rh.normal; }
+            hit = new NavMeshHit { position = p, normal = n, distance = (p - sourcePosition).magnitude, hit = true };
+            return true;
+        }
+
+        public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
+        {
+            var up = Vector3.up * Lift; var d = targetPosition - sourcePosition;
+            if (Physics.Cast(sourcePosition + up, d, 0f, d.magnitude, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore, Static, out var rh, null))
+            {
+                var n = rh.normal; n.y = 0f;
+                hit = new NavMeshHit { position = rh.point - up, normal = n.sqrMagnitude > 1e-8f ? n.normalized : -d.normalized, distance = rh.distance, hit = true };
+                return true;
+            }
+            hit = new NavMeshHit { position = targetPosition, normal = Vector3.zero, distance = d.magnitude, hit = false };
+            return false;
+        }
+
+        static readonly List<NavMeshAgent> agents = new List<NavMeshAgent>();
+        static bool hooked;
+        internal static void Add(NavMeshAgent a)
+        {
+            if (!agents.Contains(a)) agents.Add(a);
+            if (!hooked) { hooked = true; Engine.BeforeUpdate += () => { foreach (var x in agents.ToArray()) if (x != null) x.Tick(Time.deltaTime); }; }
+        }
+        internal static void Remove(NavMeshAgent a) => agents.Remove(a);
+    }
+
+    public class NavMeshAgent : Behaviour
+    {
+        Vector3 dest, simPos; bool pathSet, simInit;
+        public float speed { get; set; } = 3.5f;
+        public float angularSpeed { get; set; } = 120f;
+        public float acceleration { get; set; } = 8f;
+        public float stoppingDistance { get; set; }
+        public int avoidancePriority { get; set; } = 50;
+        public bool updatePosition { get; set; } = true;
+        public bool updateRotation { get; set; } = true;
+        public bool isStopped { get; set; }
+        public Vector3 velocity { get; set; }
+
+        internal override void StandInAttached() { base.StandInAttached(); NavMesh.Add(this); }
+        internal override void StandInDestroyed() { base.StandInDestroyed(); NavMesh.Remove(this); }
+
+        public bool isOnNavMesh => isActiveAndEnabled;
+        public bool hasPath => pathSet;
+        public bool pathPending => false;
+        public NavMeshPathStatus pathStatus => pathSet ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid;
+        public NavMeshPath path => new NavMeshPath { points = pathSet ? new[] { nextPosition, dest } : new Vector3[0], state = pathStatus };
+        public Vector3 destination { get => pathSet ? dest : nextPosition; set => SetDestination(value); }
+        public Vector3 nextPosition
+        {
+            get => updatePosition || !simInit ? transform.position : simPos;
+            set { simPos = value; simInit = true; if (updatePosition) transform.position = value; }
+        }
+        public Vector3 steeringTarget => pathSet ? dest : nextPosition;
+        public float remainingDistance => pathSet ? (dest - nextPosition).magnitude : 0f;
+        public Vector3 desiredVelocity
+        {
+            get
+            {
+                if (!pathSet) return Vector3.zero;
+                var to = dest - nextPosition; float dist = to.magnitude;
+                if (dist <= Mathf.Max(stoppingDistance, 1e-3f)) return Vector3.zero;
+                float s = speed;
+                s = Mathf.Min(s, Mathf.Sqrt(2f * Mathf.Max(acceleration, 0.01f) * (dist - stoppingDistance)));
+                return to / dist * s;
+            }
+        }
+
+        public bool SetDestination(Vector3 target)
+        {
+            if (!isOnNavMesh) return false;
+            dest = target; pathSet = true; return true;
+        }
+        public void ResetPath() => pathSet = false;
+        public bool Warp(Vector3 newPosition)
+        {
+            simPos = newPosition; simInit = true; transform.position = newPosition; velocity = Vector3.zero; return true;
+        }
+        public bool Raycast(Vector3 targetPosition, out NavMeshHit hit) => NavMesh.Raycast(nextPosition, targetPosition, out hit, NavMesh.AllAreas);
+
+        internal void Tick(float dt)
+        {
+            if (dt <= 0f || !isActiveAndEnabled) return;
+            var pos = nextPosition;
+            var want = isStopped ? Vector3.zero : desiredVelocity;
+            var v = Vector3.MoveTowards(velocity, want, Mathf.Max(acceleration, 0f) * dt);
+            var step = v * dt;
+            if (pathSet && !isStopped) { var to = dest - pos; if (step.sqrMagnitude > to.sqrMagnitude) step = to; }
+            velocity = v; pos += step;
+            simPos = pos; simInit = true;
+            if (updatePosition) transform.position = pos;
+            var flat = new Vector3(v.x, 0f, v.z);
+            if (updateRotation && flat.sqrMagnitude > 1e-4f)
+                transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * dt);
+        }
+    }
+}
