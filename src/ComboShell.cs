@@ -8,7 +8,7 @@ public class ComboShell : MonoBehaviour
         var collect = GetComponent<ShellCollectable>();
         if(gameObject.scene.isLoaded)
         {
-            if(PlayerMonoBehaviour.player && DialogueManager.main)
+            if(Player.instance && DialogueManager.main)
             {
                 PreCollectable.Spawn(gameObject, Vector3.zero, collect);
                 Destroy(gameObject);
@@ -18,13 +18,13 @@ public class ComboShell : MonoBehaviour
 
     public void Update()
     {
-        if (PlayerMonoBehaviour.player.comboShell == null)
+        if (Player.instance.comboShell == null)
             return;
         if (SceneCameraManager.instance.activeSceneCamera == null)
-            transform.position = PlayerMonoBehaviour.player.comboShell.transform.position;
+            transform.position = Player.instance.comboShell.transform.position;
         else
             transform.position = SceneCameraManager.instance.activeSceneCamera.transform.position;
 
-        transform.rotation = PlayerMonoBehaviour.player.comboShell.transform.rotation;
+        transform.rotation = Player.instance.comboShell.transform.rotation;
     }
 }

@@ -47,7 +47,7 @@ public class DemoManager : MonoBehaviour
         if (OpenWorldManager.demo && !skipIntro && !playedIntro)
         {
             introAnimation.gameObject.SetActive(true);
-            KingCrabController.isControllable = false;
+            Player.isControllable = false;
             playedIntro = true;
 
             yield return new WaitForFixedUpdate(); // Need to wait here for the camera to be active
@@ -108,7 +108,7 @@ public class DemoManager : MonoBehaviour
             ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>()[0].SetHidden(); // Checkpoint Indicator
 
             ThirdPersonCamera.instance.forceTarget = null;
-            KingCrabController.isControllable = true;
+            Player.isControllable = true;
 
             yield return new WaitForSeconds(5.5f);
 
@@ -161,11 +161,11 @@ public class DemoManager : MonoBehaviour
             AudioManager.instance.PlayNarration("event:/Dialogue/Friendly NPCs/David/Game Over/GameOver__" + deathClipIndex);
             deathClipIndex = deathClipIndex.AddWrap(1, 0, 2);
 
-            MeshRenderer r = KingCrabController.instance.ragdoll.meshRenderers["campbellModel"];
+            MeshRenderer r = Player.instance.ragdoll.meshRenderers["campbellModel"];
             r.gameObject.SetActive(true);
 
             DOTween.To(() => 0f, (x) => r.material.SetFloat("_RampTiling", x), 7, 4);
-            DOTween.To(() => KingCrabController.instance.transform.position, (x) => KingCrabController.instance.transform.position = x, new Vector3(KingCrabController.instance.transform.position.x, KingCrabController.instance.transform.position.y + 0.1f, KingCrabController.instance.transform.position.z), 400);
+            DOTween.To(() => Player.instance.transform.position, (x) => Player.instance.transform.position = x, new Vector3(Player.instance.transform.position.x, Player.instance.transform.position.y + 0.1f, Player.instance.transform.position.z), 400);
 
             yield return new WaitForSeconds(10);
 
@@ -257,7 +257,7 @@ public class DemoManager : MonoBehaviour
     public IEnumerator EndDemoRoutine()
     {
         QueueDialogueSnippet(11, true);
-        KingCrabController.isControllable = false;
+        Player.isControllable = false;
 
         yield return new WaitForSeconds(2);
 

@@ -7,7 +7,7 @@ public class DemoPrompt : MonoBehaviour
     
     public void OnTriggerEnter(Collider coll)
     {
-        if (coll.transform == KingCrabController.instance.transform)
+        if (coll.transform == Player.instance.transform)
         {
             UIManager.instance.ShowDemoMessage("Demo:\n\n" + text);
         }
@@ -15,7 +15,7 @@ public class DemoPrompt : MonoBehaviour
 
     public void OnTriggerExit(Collider coll)
     {
-        if (coll.transform == KingCrabController.instance.transform)
+        if (coll.transform == Player.instance.transform)
         {
             UIManager.instance.HideDemoMessage();
         }

@@ -7,7 +7,7 @@ public class DemoTrigger : MonoBehaviour
     
     public void OnTriggerEnter(Collider coll)
     {
-        if (!played && coll.transform == KingCrabController.instance.transform)
+        if (!played && coll.transform == Player.instance.transform)
         {
             foreach (int i in indices)
             {

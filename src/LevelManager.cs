@@ -24,6 +24,7 @@ public class LevelManager : MonoBehaviour
 
     [BoxGroup("Debug Tools")]
     public bool isLoaded;
+    public bool isLoading;
 
     public PlayerCorpse activeCorpse;
 
@@ -44,11 +45,13 @@ public class LevelManager : MonoBehaviour
         Debug.Log("Unloading and reloading scene: " + currentGameScene);
         int[] thisOne = {activeSection};
         PrepareSectionsForLoad(activeSection, thisOne);
+        UnloadList(sectionsToUnload);
         while(unloaded < sectionsToUnload.Count)
         {
             yield return new WaitForEndOfFrame();
         }
         loaded = 0;
+        LoadList(sectionsToLoad);
         while(loaded < sectionsToLoad.Count)
         {
             yield return new WaitForEndOfFrame();
@@ -74,10 +77,31 @@ public class LevelManager : MonoBehaviour
 
     public WorldData worldData;
 
+    public static LevelManager instance;
+    public static RespawnSpawnPoint activeSpawn;
+    public enum LoadType { Default, SaveFile }
+    public LoadType loadType;
+    public Transform[] customSpawnPoints;
+    public GameObject[] camerasSceneLoad = new GameObject[0];
+    public Vector3 dialogueBoxPosition;
+    public List<Vector3> spawnPointPositions = new List<Vector3>();
+    public int spawnpointIndex;
+
+    public static void SetActiveSpawn(RespawnSpawnPoint spawn)
+    {
+        activeSpawn = spawn;
+    }
+
+    public GameObject GetRunner()
+    {
+        return Player.instance ? Player.instance.gameObject : null;
+    }
+
     public virtual void Awake()
     {
+        instance = this;
         GetLevelData();
-        worldData = new WorldData();
+        worldData = WorldData.globalWorldData;
     }
 
     public void GetLevelData()
@@ -91,7 +115,7 @@ public class LevelManager : MonoBehaviour
     {
         foreach(var loadZone in LoadingZones)
         {
-            loadZone.EnableZone();
+            loadZone.ResetTriggered();
         }
     }
 
@@ -110,10 +134,12 @@ public class LevelManager : MonoBehaviour
 
     public void OnEnable()
     {
+        if (LevelDirector.instance) LevelDirector.instance.AddLevelManager(this);
     }
 
     public void OnDestroy()
     {
+        if (LevelDirector.instance) LevelDirector.instance.RemoveLevelManager(this);
     }
 
     [Button]
@@ -168,14 +194,21 @@ public class LevelManager : MonoBehaviour
 
     public void ReloadGameScenes()
     {
+        isLoaded = true;
+        StartCoroutine(ReloadGameScenesRoutine());
     }
 
     public void UnloadGameScenes()
     {
+        UnloadList(currentSections);
+        currentSections.Clear();
     }
 
     public void LoadGameScenes()
     {
+        LoadList(GetSections(levelData.worldPoints[activeSection].loadSections));
+        EvaluateLoadedSections();
+        isLoaded = true;
     }
 
     public void SetSectionActive(int section, int[] otherSections)
@@ -186,17 +219,21 @@ public class LevelManager : MonoBehaviour
     
     public IEnumerator SetSectionActiveRoutine(int section, int[] otherSections)
     {
+        isLoading = true;
         PrepareSectionsForLoad(section, otherSections);
+        UnloadList(sectionsToUnload);
         while(unloaded < sectionsToUnload.Count)
         {
             yield return new WaitForEndOfFrame();
         }
         loaded = 0;
+        LoadList(sectionsToLoad);
         while(loaded < sectionsToLoad.Count)
         {
             yield return new WaitForEndOfFrame();
         }
         EvaluateLoadedSections();
+        isLoading = false;
     }
 
     public List<LevelData.SectionData> sectionsToLoad;
@@ -240,16 +277,16 @@ public class LevelManager : MonoBehaviour
     {
         for(int i = 0; i < worldPoints.Count; i ++)
         {
-            PrepareSectionsForLoad(i, levelData.spawnPoints[i].loadSections);
+            PrepareSectionsForLoad(i, levelData.worldPoints[i].loadSections);
         }
     }
 
     [Button]
     public void UnloadAll()
     {
-        for(int i = 0; i < levelData.spawnPoints.Count; i ++)
+        for(int i = 0; i < levelData.worldPoints.Count; i ++)
         {
-            var goalSection = CreateGoalSection(i, levelData.spawnPoints[i].loadSections);
+            var goalSection = CreateGoalSection(i, levelData.worldPoints[i].loadSections);
             foreach(var section in goalSection)
             {
 
@@ -281,7 +318,7 @@ public class LevelManager : MonoBehaviour
     {
         currentSections.Clear();
         //get pointer to active section.
-        currentSections = new List<LevelData.SectionData>(GetSections(levelData.spawnPoints[activeSection].loadSections));
+        currentSections = new List<LevelData.SectionData>(GetSections(levelData.worldPoints[activeSection].loadSections));
     }
 
     public void UnloadList(List<LevelData.SectionData> unloads)
@@ -305,8 +342,8 @@ public class LevelManager : MonoBehaviour
     public void SetStartGate(LoadingZone gate)
     {
         startGate = gate;
-        activeSection = gate.levelIndex;
-        var spawnPoint = worldData.globalWorldPoints[gate.levelIndex];
+        activeSection = gate.sectionIndex;
+        var spawnPoint = worldData.globalWorldPoints[gate.sectionIndex];
         var dataIndex = -1;
         for(var i = 0; i < spawnPoint.worldDataIndex.Count; ++i) 
         {
@@ -322,7 +359,7 @@ public class LevelManager : MonoBehaviour
         // spawn where you left off / as if you teleported
         if(!startGate.sameLevel && !startGate.backDoor) 
         {
-            PlayerController.instance.transform.position = data.position - 10f * data.rotation.Forward();
+            Player.instance.transform.position = data.position - 10f * data.rotation.Forward();
             
             CameraController.instance.freelook.transform.position = data.position  - 5f * data.rotation.Forward();
         }

@@ -362,7 +362,7 @@ public class LightController : MonoBehaviour
     {
         var levelManager = FindObjectOfType<LevelManager>();
 
-        if (ambienceInitialized && !currAmbience.InZone(PlayerController.instance?.transform.position))
+        if (ambienceInitialized && !currAmbience.InZone(Player.instance?.transform.position))
             ambienceInitialized = false;
         if (!ambienceInitialized && levelManager.levelData != null)
         {
@@ -439,7 +439,7 @@ public class LightController : MonoBehaviour
 
             snowCamera.targetTexture.width = Screen.width;
             snowCamera.targetTexture.height = Screen.height;
-            if (PlayerController.instance != null) 
+            if (Player.instance != null) 
                 Shader.SetGlobalFloat("outside_viewport", levelManager.level.outsideViewport ? 1f : 0f);
             else 
                 Shader.SetGlobalFloat("outside_viewport", levelManager.level.outsideViewport ? 1f : 0f);
@@ -512,7 +512,7 @@ public class LightController : MonoBehaviour
     {
         var levelManager = FindObjectOfType<LevelManager>();
         RuntimeManager.GetBus("bus:/BGM").getChannelGroup(out ChannelGroup channel);
-        if (reverbZoneInitialized && currReverbZone.scene == levelManager.currentGameScene && currReverbZone.InZone(PlayerController.instance?.transform.position))
+        if (reverbZoneInitialized && currReverbZone.scene == levelManager.currentGameScene && currReverbZone.InZone(Player.instance?.transform.position))
         {
             channel.getDSP(0, out DSP reverb);
             reverb.setBypass(false);
@@ -575,10 +575,10 @@ public class LightController : MonoBehaviour
         while(true)
         {
             anim.enabled = false;
-            yield return new WaitUntil(() => PlayerController.instance != null);
-            yield return new WaitUntil(() => PlayerController.instance.Underwater);
+            yield return new WaitUntil(() => Player.instance != null);
+            yield return new WaitUntil(() => Player.instance.Underwater);
             anim.enabled = true;
-            yield return new WaitUntil(() => PlayerController.instance == null || !PlayerController.instance.Underwater);
+            yield return new WaitUntil(() => Player.instance == null || !Player.instance.Underwater);
         }
     }
 }

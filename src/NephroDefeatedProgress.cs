@@ -6,7 +6,7 @@ public class NephroDefeatedProgress : ProgressReaderBase
     public GameObject after;
     public override void UpdateState(ProgressData data)
     {
-        if (data.boolValue)
+        if (data[ParseChoice(myChoice)].unlocked)
         {
             before.SetActive(false);
             after.SetActive(true);

@@ -51,7 +51,7 @@ public class OpenOceanManager : LevelManager
     {
         if (PagurusController.instance.aggro || PagurusController.instance.joeMove != null) return;
     
-        if (PlayerController.instance.Underwater || PlayerController.instance.grabTransform)
+        if (Player.instance.Underwater || Player.instance.grabTransform)
         {
             PagurusController.instance.transform.position = GetPagurusSpawnPosition();
         }

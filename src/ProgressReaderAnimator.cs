@@ -19,7 +19,7 @@ public class ProgressReaderAnimator : ProgressReaderBase
             AudioCrossFader fader = anim.GetComponent<AudioCrossFader>();
             if (fader)
             {
-                if (data.boolValue)
+                if (data[ParseChoice(myChoice)].unlocked)
                 {
                     fader.OverrideCrossfaederNumber(index);
                 }
@@ -35,7 +35,7 @@ public class ProgressReaderAnimator : ProgressReaderBase
         {
             changeBool = false;
         }
-        if (data.boolValue)
+        if (data[ParseChoice(myChoice)].unlocked)
         {
             SetAnimation(changeBool);
            

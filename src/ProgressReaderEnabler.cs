@@ -8,7 +8,7 @@ public class ProgressReaderEnabler : ProgressReaderBase
     public GameObject[] after;
     public override void UpdateState(ProgressData data)
     {
-        if (data.boolValue)
+        if (data[ParseChoice(myChoice)].unlocked)
         {
             foreach(GameObject g in before)
             {

@@ -4,6 +4,6 @@ public class StringProgress : ProgressReaderBase
 {
     public override void UpdateState(ProgressData data)
     {
-        GetComponent<TMP_Text>().text = data.stringValue;
+        GetComponent<TMP_Text>().text = data[ParseChoice(myChoice)].name;
     }
 }

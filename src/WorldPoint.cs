@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NaughtyAttributes;
 using UnityEngine;
 using UnityEngine.Events;
@@ -8,6 +9,21 @@ public class WorldPoint : MonoBehaviour {
 	public LayerMask layerMask;
 	[BoxGroup("Setup")]
 	public LoadingZone loadingGate;
+	public Vector3 position;
+	public Quaternion rotation;
+	public int[] loadSections = new int[0];
+	public float[] connectedness;
+	//the scenes this point is placed in, and where it stands in each
+	public List<string> worldDataIndex = new List<string>();
+	public List<Pose> worldData = new List<Pose>();
+
+	public WorldPoint() { }
+
+	public WorldPoint(Vector3 position, Quaternion rotation)
+	{
+		this.position = position;
+		this.rotation = rotation;
+	}
 
 	public void Awake()
 	{

@@ -29,12 +29,12 @@ public class Ally : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void WarpToPlayer()
     {
-        Vector3 bestLoc = GameManager.Instance.player.transform.position;
+        Vector3 bestLoc = Player.instance.transform.position;
         Vector2 rand = UnityEngine.Random.insideUnitCircle * 5f;
         Vector3 testPoint = bestLoc + new Vector3(rand.x, 0f, rand.y);
         if (Physics.Raycast(new Vector3(testPoint.x, 200f, testPoint.z), Vector3.down, out RaycastHit hit, 400f, Physics.DefaultRaycastLayers))
         {
-            if (hit.point.y < GameManager.Instance.player.transform.position.y)
+            if (hit.point.y < Player.instance.transform.position.y)
             {
                 return;
             }
@@ -62,7 +62,7 @@ public class Ally : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void TestLongDistance()
     {
-        if (GameManager.Instance.player.currentLiquid == swimToPlayer)
+        if (Player.instance.currentLiquid == swimToPlayer)
         {
             XRObjectSpawner.Instance.ArchiveObject(enemy.gameObject);
             return;
@@ -83,7 +83,7 @@ public class Ally : MonoBehaviour
         if (swimToPlayer) {
             const float waterTop = 1.13f; // hardcodey value
             const float swimSpeed = 3f;
-            float playerUnderwaterDepth = GameManager.Instance.player.cc.waterDepth;
+            float playerUnderwaterDepth = Player.instance.cc.waterDepth;
             if (playerUnderwaterDepth > 0f) {
                 Vector3 swimUpwards = enemy.transform.position + Vector3.up * (playerUnderwaterDepth - waterTop);
                 enemy.cc.velocity = Vector3.zero;

@@ -34,7 +34,7 @@ public class Menu_Blacksmith : MenuWindow
 		{
 			if (this.successWindow)
 			{
-				base.CloseWindow();
+				base.Close();
 				this.successWindow.OpenWindow();
 			}
 			yield break;

@@ -25,7 +25,7 @@ public class Menu_MoonSnail : MenuWindow
 		this.refundButton.SetActive(Menu_MoonSnail.RefundAmount > 0);
 		if (Menu_MoonSnail.RefundAmount > 0 && this.tryPrompt)
 		{
-			this.CloseWindow();
+			this.Close();
 			this.tryPrompt.OpenWindow();
 			return;
 		}
@@ -48,7 +48,7 @@ public class Menu_MoonSnail : MenuWindow
 	{
 		Menu_MoonSnail.RefundAmount = this.CollectTotalCrystals();
 		this.refundButton.SetActive(false);
-		this.CloseWindow();
+		this.Close();
 		this.succeedRefundPrompt.OpenWindow();
 	}
 

@@ -125,9 +125,9 @@ public class PagedButtonList : AutoPopulatedList
 	{
 		if (PlayerInput.Instance.LocalPlayer.GetButtonDown("Right"))
 		{
-			if (MonoBehaviourSingleton<UIManager>.Instance.window)
+			if (base.window)
 			{
-				if (MonoBehaviourSingleton<UIManager>.Instance.window.allowUpDownLeftRight)
+				if (base.window.allowUpDownLeftRight)
 				{
 					this.PageRight();
 				}
@@ -139,9 +139,9 @@ public class PagedButtonList : AutoPopulatedList
 		}
 		if (PlayerInput.Instance.LocalPlayer.GetButtonDown("Left"))
 		{
-			if (MonoBehaviourSingleton<UIManager>.Instance.window)
+			if (base.window)
 			{
-				if (MonoBehaviourSingleton<UIManager>.Instance.window.allowUpDownLeftRight)
+				if (base.window.allowUpDownLeftRight)
 				{
 					this.PageLeft();
 				}
@@ -219,17 +219,17 @@ public class PagedButtonList : AutoPopulatedList
 		yield return null;
 		if (right)
 		{
-			GenericCoroutines.CallMethodOnNextFrame(delegate
+			base.StartCoroutine(GenericCoroutines.CallMethodOnNextFrameRoutine(delegate
 			{
 				this.SelectFurthestLeftInRow(row);
-			});
+			}));
 		}
 		else
 		{
-			GenericCoroutines.CallMethodOnNextFrame(delegate
+			base.StartCoroutine(GenericCoroutines.CallMethodOnNextFrameRoutine(delegate
 			{
 				this.SelectFurthestRightInRow(row);
-			});
+			}));
 		}
 		yield break;
 	}
@@ -251,8 +251,17 @@ public class PagedButtonList : AutoPopulatedList
 		EventSystem.current.SetSelectedGameObject(this.list[this.list.Length - 1].GetComponent<BasicMenuButton>().gameObject);
 	}
 
+	public void ClearExceptions()
+	{
+		this.list = new Selectable[0];
+	}
+
 	// Token: 0x040002F4 RID: 756
 	public int itemsPerPage;
+
+	public int columns = 1;
+
+	public Selectable[] list = new Selectable[0];
 
 	// Token: 0x040002F5 RID: 757
 	public List<Selectable> allListElements;

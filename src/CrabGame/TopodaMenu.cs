@@ -41,7 +41,7 @@ public class TopodaMenu : MenuWindow
 		this.refundButton.SetActive(TopodaMenu.RefundAmount > 0);
 		if (TopodaMenu.RefundAmount > 0 && this.tryPrompt)
 		{
-			this.CloseWindow();
+			this.Close();
 			this.tryPrompt.OpenWindow();
 			return;
 		}

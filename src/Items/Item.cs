@@ -27,7 +27,7 @@ public class Item : InteractableEntity
     {
         get
         {
-            return currentlyInteractable && Player.main.hasControl;
+            return currentlyInteractable && Player.instance.hasControl;
         }
     }
     public override bool currentlySpearable
@@ -335,7 +335,7 @@ public class Item : InteractableEntity
     {
         PlayPickupAnimation();
         yield return new WaitForSeconds(visualDelay);
-        GiveItem(Player.main.gameObject, true);
+        GiveItem(Player.instance.gameObject, true);
         Destroy();
     }
 
@@ -357,7 +357,7 @@ public class Item : InteractableEntity
 
     public virtual void PlayPickupAnimation()
     {
-        StartCoroutine(Player.main.playerController.ItemPickupRoutine(gameObject));
+        StartCoroutine(Player.instance.playerController.ItemPickupRoutine(gameObject));
     }
 
     public virtual void Destroy()
@@ -371,14 +371,14 @@ public class Item : InteractableEntity
 
         if(!hideNotification)
         {
-            switch (Player.main.GetVehicle())
+            switch (Player.instance.GetVehicle())
             {
                 case Player.Vehicle.Submarine:
                     HUDItemNotifier.AddItemPickup(item.icon);
                     break;
 
                 default:
-                    Instantiate(ItemPrefabs.main.ItemCollectedNotification, Player.main.cameraParentHolder);
+                    Instantiate(ItemPrefabs.main.ItemCollectedNotification, Player.instance.cameraParentHolder);
                     break;
             }
         }

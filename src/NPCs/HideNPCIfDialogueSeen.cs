@@ -6,7 +6,7 @@ public class HideNPCIfDialogueSeen : ProgressReaderBase
     
     public void Awake()
     {        
-        UpdateState(ProgressData.currentData);
+        UpdateState(SaveDataMgr.data);
     }
 
     public virtual void OnDestroy()

@@ -146,7 +146,7 @@ public class CutsceneContent : MonoBehaviour
     {
 		if(replacePlayerWithPuppet)
         {
-			if(Player.local != null)
+			if(Player.instance != null)
 				InitializePlayerPuppet();
 		}
 		else if(setCameraOnStart)
@@ -202,9 +202,9 @@ public class CutsceneContent : MonoBehaviour
 			foreach(PlayableBinding poa in director.playableAsset.outputs)
 			{
 				if(poa.streamName == "Telegraph Track")
-					director.SetGenericBinding(poa.sourceObject, Player.local.telegraph.GetComponent<Cutscene_Signal>().board.GetComponent<Animator>());
+					director.SetGenericBinding(poa.sourceObject, Player.instance.telegraph.GetComponent<Cutscene_Signal>().board.GetComponent<Animator>());
 				if(poa.streamName == "Signal Track")
-					director.SetGenericBinding(poa.sourceObject, Player.local.telegraph.GetComponent<Cutscene_Signal>().anim);
+					director.SetGenericBinding(poa.sourceObject, Player.instance.telegraph.GetComponent<Cutscene_Signal>().anim);
 			}
 		}
 		
@@ -332,7 +332,7 @@ public class CutsceneContent : MonoBehaviour
 		skipped = false;
 		
 		if(preventRumble)
-			Player.local.inventory.repeatancy.enabled = false;
+			Player.instance.inventory.repeatancy.enabled = false;
 			
 		if(preventSFX)
 			PlayerSFX.allowCutsceneSFX=false;
@@ -453,64 +453,64 @@ public class CutsceneContent : MonoBehaviour
 
 	public void RumbleSmall()
 	{
-		if(Player.local == null)
+		if(Player.instance == null)
 			return;
 
-		if(Player.local.inventory.repeatancy._gamepad != null)
-			Player.local.inventory.repeatancy._gamepad.SetMotorSpeeds(0.2f, 0.2f);
+		if(Player.instance.inventory.repeatancy._gamepad != null)
+			Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(0.2f, 0.2f);
 
 		DOVirtual.DelayedCall(0.5f, ()=>
 		{
-			if(Player.local == null)
+			if(Player.instance == null)
 			{
 				Debug.Log("Carryeon"); 
 				return;
 			}
 
-			if(Player.local.inventory.repeatancy._gamepad != null)
-				Player.local.inventory.repeatancy._gamepad.SetMotorSpeeds(0, 0);
+			if(Player.instance.inventory.repeatancy._gamepad != null)
+				Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(0, 0);
 		});
 	}
 
 	public void RumbleMedium()
 	{
-		if(Player.local == null)
+		if(Player.instance == null)
 			return;
 
-		if(Player.local.inventory.repeatancy._gamepad != null)
-			Player.local.inventory.repeatancy._gamepad.SetMotorSpeeds(0.5f, 0.5f);
+		if(Player.instance.inventory.repeatancy._gamepad != null)
+			Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(0.5f, 0.5f);
 
 		DOVirtual.DelayedCall(0.5f, ()=>
 		{
-			if(Player.local == null)
+			if(Player.instance == null)
 			{
 				Debug.Log("Carryeon"); 
 				return;
 			}
 
-			if(Player.local.inventory.repeatancy._gamepad != null)
-				Player.local.inventory.repeatancy._gamepad.SetMotorSpeeds(0, 0);
+			if(Player.instance.inventory.repeatancy._gamepad != null)
+				Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(0, 0);
 		});
 	}
 
 	public void RumbleLarge()
 	{
-		if(Player.local == null)
+		if(Player.instance == null)
 			return;
 
-		if(Player.local.inventory.repeatancy._gamepad != null)
-			Player.local.inventory.repeatancy._gamepad.SetMotorSpeeds(1, 1);
+		if(Player.instance.inventory.repeatancy._gamepad != null)
+			Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(1, 1);
 
 		DOVirtual.DelayedCall(0.5f, ()=>
 		{
-			if(Player.local == null)
+			if(Player.instance == null)
 			{
 				Debug.Log("Carryeon"); 
 				return;
 			}
 
-			if(Player.local.inventory.repeatancy._gamepad != null)
-				Player.local.inventory.repeatancy._gamepad.SetMotorSpeeds(0, 0);
+			if(Player.instance.inventory.repeatancy._gamepad != null)
+				Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(0, 0);
 		});
 	}
 
@@ -572,8 +572,8 @@ public class CutsceneContent : MonoBehaviour
 			return;
 		}
 
-		if(Player.local != null)
-			Player.local.activeCutscene = null;
+		if(Player.instance != null)
+			Player.instance.activeCutscene = null;
 		
 		if(PlayerCamera.use != null)
 		{
@@ -682,7 +682,7 @@ public class CutsceneContent : MonoBehaviour
 	#region Scene Functions
 	public void SetPlayerToEndSpot()
 	{
-		Player player = Player.local;
+		Player player = Player.instance;
 
 		if(activePlayerPuppet != null)
 			player = activePlayerPuppet;
@@ -742,7 +742,7 @@ public class CutsceneContent : MonoBehaviour
 	{
         Transform newParent = newParentOnEnd;
         if(newParent == null)
-            newParent = Player.local.root;
+            newParent = Player.instance.root;
 
 		foreach(Transform obj in unParentOnEnd)
 		{
@@ -851,13 +851,13 @@ public class CutsceneContent : MonoBehaviour
 	{
 		if(active)
 		{
-			Player.local.inventory.head.SetLighting(0);
-			Player.local.inventory.body.SetLighting(0);
-			Player.local.inventory.arms.SetLighting(0);
-			Player.local.inventory.legs.SetLighting(0);
+			Player.instance.inventory.head.SetLighting(0);
+			Player.instance.inventory.body.SetLighting(0);
+			Player.instance.inventory.arms.SetLighting(0);
+			Player.instance.inventory.legs.SetLighting(0);
 		}
 		else
-			Player.local.inventory.UpdateInventoryObject();
+			Player.instance.inventory.UpdateInventoryObject();
 	}
 
 	public void SetFog(bool active)

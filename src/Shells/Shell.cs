@@ -142,7 +142,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     }
     public override string GetInteractVerb()
     {
-        if (PlayerMonoBehaviour.player.PlayerStates.isInOffworld && stats.weight == ShellStats.WEIGHT.Heavy)
+        if (Player.instance.PlayerStates.isInOffworld && stats.weight == ShellStats.WEIGHT.Heavy)
             return Localization.GetLocalizedString("TAKE_SHELL", "Take {0}");
         else
             return "";
@@ -269,10 +269,10 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
         HitEvent hammerHit = new HitEvent();
         hammerHit.hitType = HitEvent.HITTYPE.SHELL;
-        hammerHit.sourceEntity = PlayerMonoBehaviour.player;
+        hammerHit.sourceEntity = Player.instance;
         hammerHit.targetEntity = this;
         hammerHit.hitForce = damage;
-        hammerHit.hitKnockback = (transform.position - PlayerMonoBehaviour.player.transform.position).normalized * 7.5f;
+        hammerHit.hitKnockback = (transform.position - Player.instance.transform.position).normalized * 7.5f;
         hammerHit.hitKnockback.y = 0;
         hammerHit.hitKnockback += Vector3.up * 0.25f;
         hammerHit.hitKnockback *= 22.5f;
@@ -358,7 +358,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
             {
                 var bom = new HitEvent(DAMAGE.SHELL_BURDEN(10));
                 bom.hitPosition = e.hitPosition;
-                PlayerMonoBehaviour.player.TakeDamage(bom);
+                Player.instance.TakeDamage(bom);
             }
         }
 
@@ -404,7 +404,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
         if (IsHardCollision && !wasDestroyed)
         {
-            if (lastDamaged is PlayerMonoBehaviour || (lastDamaged is ShellGun bullet && bullet.initialHit.sourceEntity is PlayerMonoBehaviour) || lastDamaged is ShellOrigin)
+            if (lastDamaged is Player || (lastDamaged is ShellGun bullet && bullet.initialHit.sourceEntity is Player) || lastDamaged is ShellOrigin)
             {
                 Kintsugi();
             }
@@ -443,7 +443,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         //See the shell's stats immediately
         UI_InteractHandler.ConditionalRedetectInteractables();
 
-        PlayerMonoBehaviour.player.PlayerStates.isCrouching = false;
+        Player.instance.PlayerStates.isCrouching = false;
     }
 
     public override void OnDestroy()
@@ -479,7 +479,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
         RepairBones();
 
-        PlayerMonoBehaviour.player.PlayerStates.isCrouching = false;
+        Player.instance.PlayerStates.isCrouching = false;
     }
 
     [Unity.IL2CPP.CompilerServices.Il2CppSetOption(Unity.IL2CPP.CompilerServices.Option.NullChecks, false)]
@@ -504,7 +504,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
     public void HitSomething(HitEvent e)
     {
-        if (e.targetEntity == PlayerMonoBehaviour.player)
+        if (e.targetEntity == Player.instance)
             return;
 
         if (e.targetEntity is Mimic mim && !mim.isMimicShell)
@@ -531,7 +531,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
     public void SetEventsActive(bool active)
     {
-        PlayerMonoBehaviourActions actions = PlayerMonoBehaviour.player.PlayerActions;
+        PlayerMonoBehaviourActions actions = Player.instance.PlayerActions;
         var hitListener = actions.onSuccessfulHit.registry.Find(ModifyPlayerHit);
         if (hitListener != null)
             hitListener.priority = HitRegistry<HitEvent>.PRIORITY.MODIFIER;
@@ -604,7 +604,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
         if (shellCanKintsugi)
         {
-            var player = PlayerMonoBehaviour.player;
+            var player = Player.instance;
             var newShell = spawnShellToWearOnDeath ? Instantiate(spawnShellToWearOnDeath) : PlayerStorage.main.toolset.GetRandomen();
             newShell.transform.position = player.transform.position;
             newShell.transform.position += player.transform.up * 0.5f;
@@ -650,11 +650,11 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
             return;
         }
 
-        bool wearing = PlayerMonoBehaviour.player.currentShell == gameObject;
+        bool wearing = Player.instance.currentShell == gameObject;
 
         SpawnShellOnDeath(wearing);
 
-        if (PlayerMonoBehaviour.player.currentShell == gameObject)
+        if (Player.instance.currentShell == gameObject)
         {
             PlayerEvents.onRemoveShell.Invoke(null);
         }
@@ -664,7 +664,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
     public void SpawnShellOnDeath(bool wearing)
     {
-        if (PlayerMonoBehaviour.player.currentShell == gameObject)
+        if (Player.instance.currentShell == gameObject)
         {
             PlayerEvents.onRemoveShell.Invoke(null);
         }
@@ -688,7 +688,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
                 orgir.GetComponent<BoingKit.BoingBones>().enabled = false;
                 orgir.GetComponent<Rigidbody>().isKinematic = false;
-                orgir.GetComponent<Rigidbody>().AddForce(transform.position.DirectionTowards(PlayerMonoBehaviour.player.transform.position) * 5000, ForceMode.Acceleration);
+                orgir.GetComponent<Rigidbody>().AddForce(transform.position.DirectionTowards(Player.instance.transform.position) * 5000, ForceMode.Acceleration);
                 orgir.GetComponent<Rigidbody>().AddTorque(Vector3.one * 5000 * UnityEngine.Random.Range(-1f, 1f), ForceMode.Acceleration);
                 orgir.transform.parent = AreaManager.instance.transform;
 
@@ -745,7 +745,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
             if (hasRigidbody())
                 if (!blockInteraction)
                 {
-                    PlayerMonoBehaviour.player.TakeShell(gameObject);
+                    Player.instance.TakeShell(gameObject);
                 }
     }
 
@@ -807,7 +807,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     }
     public override void UpdateEntity()
     {
-        if (PlayerMonoBehaviour.player == null)
+        if (Player.instance == null)
             return;
 
         CheckBoingBones(bones.Length);

@@ -7,6 +7,8 @@ public class ElectroMagnet : MonoBehaviour
     public float maxForce;
     public Transform magnetForceTarget;
     public List<Collider> colliders;
+    public LayerMask magnetLayerMask;
+    public bool ignoreCol;
     public const float EXTRACAMERADISTANCE = 16;
 
 

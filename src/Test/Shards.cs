@@ -24,7 +24,7 @@ public class Shards : Entity
             return false;
         }
 
-        if (e.source == PlayerController.instance.entity && e.source.playerController.dash.onDash && damageOnHit)
+        if (e.source == Player.instance.entity && e.source.playerController.dash.onDash && damageOnHit)
         { //break through dash
 
             BreakAndDealDamage();
@@ -62,7 +62,7 @@ public class Shards : Entity
         Break();
         if (health.storedDamage > 0)
         {
-            HitEvent e = new HitEvent(PlayerController.instance.entity, null, health.storedDamage, 0, default, 0, null, null, transform.position, null);
+            HitEvent e = new HitEvent(Player.instance.entity, null, health.storedDamage, 0, default, 0, null, null, transform.position, null);
             playerBody.entity.DealPureDamage(e); //deal non-unique damage
         }
     }

@@ -47,18 +47,18 @@ public class ShellDeposit : InteractableEntity
 
     public bool CheckPlayerShell()
     {
-       return PlayerController.instance.entity.health.shell.shellType == shellType.type;
+       return Player.instance.entity.health.shell.shellType == shellType.type;
     }
 
     public void StartPluggingAnimation()
     {
-        PlayerController.instance.HoldPlayerForRespawn(playerPluggingSpot.position, playerPluggingSpot.rotation);
+        Player.instance.HoldPlayerForRespawn(playerPluggingSpot.position, playerPluggingSpot.rotation);
         StartCoroutine(nameof(InsertShellRoutine));
     }
 
     public void InsertShell()
     {
-        PlayerController.instance.health.ChangeShell(null, absolute: true);
+        Player.instance.health.ChangeShell(null, absolute: true);
         fakeShell.SetActive(true);
         
         Activate();
@@ -68,7 +68,7 @@ public class ShellDeposit : InteractableEntity
     {
         float progress = 0;
         float duration = 2.5f;
-        CinemachineCameraBoard c = PlayerController.instance.cameraBoard;
+        CinemachineCameraBoard c = Player.instance.cameraBoard;
         
         while (progress < duration)
         {
@@ -82,7 +82,7 @@ public class ShellDeposit : InteractableEntity
         yield return new WaitForSeconds(cameraWaitTime);
 
         c.ReturnToNormal();
-        PlayerController.instance.ResetHoldTimer();
+        Player.instance.ResetHoldTimer();
 
         SaveLoadManager.instance.progressDataBoolDict[choice].SetValue(1);
 

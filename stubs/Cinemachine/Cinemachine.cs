@@ -72,6 +72,8 @@ namespace Cinemachine
         public virtual Transform Follow { get => m_Follow; set => m_Follow = value; }
         public GameObject VirtualCameraGameObject => this == null ? null : gameObject;
         public bool IsValid => this != null;
+        // False makes the next update cut to the target instead of damping there (this stand-in has no damping).
+        public virtual bool PreviousStateIsValid { get; set; } = true;
 
         protected virtual void OnEnable() { s_Enabled.Remove(this); s_Enabled.Add(this); activationStamp = ++s_Stamp; }
         protected virtual void OnDisable() { s_Enabled.Remove(this); }

@@ -30,6 +30,30 @@ namespace Unity.Jobs
     }
 }
 
+namespace UnityEngine
+{
+    // Casts run when scheduled (see JobHandle).
+    public struct RaycastCommand
+    {
+        public Vector3 from, direction;
+        public float distance;
+        public int layerMask, maxHits;
+        public RaycastCommand(Vector3 from, Vector3 direction, float distance = float.MaxValue, int layerMask = Physics.DefaultRaycastLayers, int maxHits = 1)
+        { this.from = from; this.direction = direction; this.distance = distance; this.layerMask = layerMask; this.maxHits = maxHits; }
+
+        public static Unity.Jobs.JobHandle ScheduleBatch(Unity.Collections.NativeArray<RaycastCommand> commands, Unity.Collections.NativeArray<RaycastHit> results, int minCommandsPerJob, Unity.Jobs.JobHandle dependsOn = default)
+        {
+            for (int i = 0; i < commands.Length; i++)
+            {
+                RaycastCommand c = commands[i];
+                Physics.Raycast(c.from, c.direction, out RaycastHit hit, c.distance, c.layerMask);
+                results[i] = hit;
+            }
+            return default;
+        }
+    }
+}
+
 namespace UnityEngine.Jobs
 {
     public struct TransformAccess

@@ -104,7 +104,7 @@ public class RolandBallState : EnemyState
         roland.movementPattern.enabled = false;
         TimeManager.Instance.SetTimeScaleOverride(0.25f, blendTime: 0.25f, ID: ID);
         roland.damage.enabled = false;
-        roland.ball.bounce.entityToIgnoreCollisionsWith = GameManager.Instance.player.nodeLayers;
+        roland.ball.bounce.entityToIgnoreCollisionsWith = Player.instance.nodeLayers;
 
         anim.PlayAnimationByName(initialAnimationTrigger);
         anim.plainAnimancer.AnimState.SetNormalizedTime(0f);
@@ -184,7 +184,7 @@ public class RolandBallState : EnemyState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SelectTargetBumper(Vector3 forward, float maxAngle = -1f)
     {
-        targetBumper = GameManager.Instance.player.nearestBumpers.FirstValid(bumper => {
+        targetBumper = Player.instance.nearestBumpers.FirstValid(bumper => {
             if (bumper.pad.stepOn == false)
                 return false;
             if (!CanTargetBumper(bumper))
@@ -196,7 +196,7 @@ public class RolandBallState : EnemyState
         });
 
         if (targetBumper == null)
-            targetBumper = GameManager.Instance.player.nearestBumpers.FirstValid(
+            targetBumper = Player.instance.nearestBumpers.FirstValid(
                 bumper => bumper.pad.stepOn && CanTargetBumper(bumper));
     }
 

@@ -8,8 +8,8 @@ public class WarpOnEntry : AIStateHelper
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnStateEntered()
     {
-        Vector3 forward = GameManager.Instance.player.transform.forward.WithY(0f).normalized;
-        ai.Teleport(BarbShooter.ValidLiquidFromToPlayer(GameManager.Instance.player, forward * positionRelativeToPlayer.z));
+        Vector3 forward = Player.instance.transform.forward.WithY(0f).normalized;
+        ai.Teleport(BarbShooter.ValidLiquidFromToPlayer(Player.instance, forward * positionRelativeToPlayer.z));
 
         if (ai is Sparring && ((Sparring)ai).currentSpar is TopodaSpar)
         {

@@ -109,6 +109,36 @@ public class Entity : MonoBehaviour
     //whether or not this entity is currently having its spear pulled out
     public bool spearYanked;
 
+    public float hitStop;
+    public float timeOfLastPersistentHit;
+    public float damageTakenThisTimeout;
+    public HashSet<StaticHitbox> hitboxes = new HashSet<StaticHitbox>();
+    public static Dictionary<Entity, bool> isParriedEvent = new Dictionary<Entity, bool>();
+    public static Vector3 PLAYER_POSITION => Player.instance != null ? Player.instance.transform.position : Vector3.zero;
+    public Rigidbody body => rb;
+    public float currentHealth => health;
+    public StatBlock stats = new StatBlock();
+    public Action<Vector3> onRelease;
+    public Action<object> onBroadcast;
+
+    //sends an event to whatever listens on this entity
+    public void Broadcast(object message)
+    {
+        onBroadcast?.Invoke(message);
+    }
+
+    public virtual void EnterHitPause(float time, bool freezeAnimator = true, bool freezePhysics = false, bool visualOnly = false, bool delayable = true)
+    {
+        StartCoroutine(HitPauseRoutine(time));
+    }
+
+    IEnumerator HitPauseRoutine(float time)
+    {
+        paused = true;
+        yield return new WaitForSecondsRealtime(time);
+        paused = false;
+    }
+
     #region Hit Reactions and Effects
     public bool processedKnockbackEvent = false;
     public HitEvent _cbe;
@@ -126,7 +156,8 @@ public class Entity : MonoBehaviour
 
     public virtual void OnDestroy()
     {
-
+        ALL_ENTITIES.Remove(this);
+        RemoveCollidersFromDictionary();
     }
 
     public static bool TryGetTypedEntityFromCollider<T>(Collider c, out List<T> entities) where T : Entity
@@ -213,12 +244,13 @@ public class Entity : MonoBehaviour
     #region callbacks
     public virtual void OnEnable()
     {
-
+        if (!ALL_ENTITIES.Contains(this))
+            ALL_ENTITIES.Add(this);
     }
 
     public virtual void OnDisable()
     {
-
+        ALL_ENTITIES.Remove(this);
     }
     #endregion
 
@@ -286,6 +318,8 @@ public class Entity : MonoBehaviour
     public virtual bool alwaysShowSpearTarget { get { return hasView && view.targetableHitboxRoot != view.transform; } }
     public virtual bool isUmamiGhost { get { return false; } }
     #endregion
+
+    public bool invulnerable => isInvincible;
 
     public bool isInvincible
     {
@@ -427,6 +461,8 @@ public class Entity : MonoBehaviour
 
     public virtual void Awake()
     {
+        AddCollidersToDictionary();
+        EntityUpdater.Ensure();
     }
 
     public virtual void Start()
@@ -471,7 +507,7 @@ public class Entity : MonoBehaviour
         _health = startingHealth;
     }
 
-    [HideInInspector]
+    [field: HideInInspector]
     public virtual bool dead
     {
         get
@@ -583,7 +619,7 @@ public class Entity : MonoBehaviour
     public virtual void TakeAffliction(HitEvent.AFFLICTIONTYPE afflictiontype, float amount)
     {
         HitEvent e = new HitEvent(null, this, null);
-        e.afflictionAmount = amount;
+        e.afflictionDamage = amount;
         switch(afflictiontype)
         {
             case HitEvent.AFFLICTIONTYPE.SPARK:
@@ -662,7 +698,7 @@ public class Entity : MonoBehaviour
         foreach (HitEvent e in hitEventCache)
         {
 
-            bool validDamage = TakeDamage(e);
+            bool validDamage = ProcessHitEvent(e);
 
 
             if (validDamage && e.source != null && e.source.isPlayer && isEnemy)
@@ -713,13 +749,13 @@ public class Entity : MonoBehaviour
 
             ProcessCachedKnockbackSingle();
 
-            if (e.statusEffect > 0.0f && !isPlayer)
-                statusEffects.AddEffect(e.inflictor, e.statusEffect * e.inflictor.inflictionAmount);
+            if (e.afflictionDamage > 0.0f && !isPlayer && statusEffects != null)
+                statusEffects.AddEffect(e.afflictionType, e.afflictionDamage * (e.afflictionMulti > 0.0f ? e.afflictionMulti : 1.0f));
 
-            if (e.sourceAttack != null)
+            if (e.hitbox != null)
             {
-                if (view != null && view.matChanger)
-                    view.matChanger.Flash(Color.white, 0.15f);
+                if (view != null)
+                    view.Flash(Color.white, 0.15f);
             
                 ProcessCachedKnockbackSingle();
 
@@ -748,7 +784,7 @@ public class Entity : MonoBehaviour
 
     }
 
-    [HideInInspector]
+    [field: HideInInspector]
     public bool gettingSpearYanked
     {
         get { return spearYanked; }
@@ -766,7 +802,7 @@ public class Entity : MonoBehaviour
         if (isInvincible)
             return false;
 
-        health -= e.playerDamage;
+        health -= e.damage;
 
         ApplyKnockback(e.knockback * e.knockbackScale);
 
@@ -847,7 +883,7 @@ public class Entity : MonoBehaviour
         {
             HitEvent e = cachedKnockbackEvent;
 
-            if (e.source != null && !e.inflictor.ignoreHitStop)
+            if (e.source != null && (e.hitbox == null || !e.hitbox.skipHitPause))
                 TimeController.RequestPause(e.source.hitStop);
 
             if (e.knockback.magnitude > 0.0f)
@@ -1053,7 +1089,8 @@ public class Entity : MonoBehaviour
             {
                 HitEvent hitEvent = new HitEvent();
 
-                hitEvent.hitPowerLevel = hitWeight;
+                hitEvent.source = this;
+                hitEvent.hitWeight = hitWeight;
                 hitEvent.damage = damage;
                 hitEvent.knockback = c.FindInParents<Entity>().VectorToEntity(this).normalized * knockback;
 
@@ -1078,6 +1115,10 @@ public class Entity : MonoBehaviour
     }
 
     public virtual SpearTech.SPEARHITTYPE spearableType { get { return SpearTech.SPEARHITTYPE.None; } }
+    public Collider collider => physicalColliders.Length > 0 ? physicalColliders[0] : GetComponentInChildren<Collider>();
+    public string label => name;
+    public virtual bool HasLineOfSight => !forceOutOfSpearRange;
+    public bool IsOfEntityGroup(EntityGroup group) => group == EntityGroup.Targetable && spearableType != SpearTech.SPEARHITTYPE.None && spearableType != SpearTech.SPEARHITTYPE.NONE && !forceOutOfSpearRange;
     #endregion
 
     #region Collider Utils
@@ -1093,7 +1134,7 @@ public class Entity : MonoBehaviour
     {
         get
         {
-            return LayerName.EntityPhysicalCollider().LayerIndex();
+            return LayerMask.NameToLayer("EntityPhysicalCollider");
         }
     }
 
@@ -1101,7 +1142,7 @@ public class Entity : MonoBehaviour
     {
         get
         {
-            return LayerName.IntangibleCollider().LayerIndex();
+            return LayerMask.NameToLayer("IntangibleCollider");
         }
     }
 
@@ -1159,7 +1200,7 @@ public class Entity : MonoBehaviour
     {
         foreach(Entity e in ALL_ENTITIES)
         {
-            if((!e.culled || Vector3.Distance(e.transform.position, Gameplay.PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
+            if((!e.culled || Vector3.Distance(e.transform.position, PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
                 e.UpdateEntity();
         }
     }
@@ -1168,7 +1209,7 @@ public class Entity : MonoBehaviour
     {
         foreach(Entity e in ALL_ENTITIES)
         {
-            if((!e.culled || Vector3.Distance(e.transform.position, Gameplay.PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
+            if((!e.culled || Vector3.Distance(e.transform.position, PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
             {
                 e.UpdateCutscene();
             }
@@ -1178,14 +1219,14 @@ public class Entity : MonoBehaviour
     {
         foreach (Entity e in ALL_ENTITIES)
         {
-            if ((!e.culled || Vector3.Distance(e.transform.position, Gameplay.PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
+            if ((!e.culled || Vector3.Distance(e.transform.position, PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
             {
                 e.UpdateEntityLate();
 
                 e.ProcessHitEvents();
             }
 
-            if ((!e.culled || Vector3.Distance(e.transform.position, Gameplay.PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
+            if ((!e.culled || Vector3.Distance(e.transform.position, PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
             {
                 e.PreProcessHitEvents();
             }
@@ -1236,4 +1277,30 @@ public class Entity : MonoBehaviour
         UnityEngine.Debug.Log("PEW: " + s);
     }
     #endregion
+
+    //drives the entity and hitbox updates from the engine loop
+    public class EntityUpdater : MonoBehaviour
+    {
+        static EntityUpdater instance;
+
+        public static void Ensure()
+        {
+            if (instance == null)
+            {
+                instance = new GameObject("EntityUpdater").AddComponent<EntityUpdater>();
+                DontDestroyOnLoad(instance.gameObject);
+            }
+        }
+
+        void Update()
+        {
+            UpdateAllEntities();
+        }
+
+        void LateUpdate()
+        {
+            UpdateAllEntitiesLate();
+            StaticHitbox.UpdateAllStaticHitboxes();
+        }
+    }
 }

@@ -10,6 +10,9 @@ using Random = System.Random;
 
 
 public static class Util {
+    public static void SafeInvoke<T>(this Action<T> action, T arg) {
+        action?.Invoke(arg);
+    }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static float SumList(List<float> list) {
         float result = 0;

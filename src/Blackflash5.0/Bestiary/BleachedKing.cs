@@ -90,7 +90,7 @@ public class BleachedKing : Crab {
     public override void SetRelativeFocusCameraTarget(){
         base.SetRelativeFocusCameraTarget();
 
-        CameraController.inst.SetRelativeTargetOffset(new Vector3(-1.5f, 3f, 0f), () => moltedKing.isDead);
+        CameraController.instance.SetRelativeTargetOffset(new Vector3(-1.5f, 3f, 0f), () => moltedKing.isDead);
     }
 
     public void SpawnBubbleDir(float dir = 1){

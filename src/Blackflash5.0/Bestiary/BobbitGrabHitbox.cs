@@ -6,7 +6,7 @@ public class BobbitGrabHitbox : Hitbox {
         base.ActivateGrab(grabbedEntity, forceStealShell);
 
         grabbedEntity.transform.parent = null;
-        grabCameraParent.position = grabbedEntity.body.GetPointOnEntity(transform.position);
+        grabCameraParent.position = grabbedEntity.body.ClosestPointOnBounds(transform.position);
         grabCameraParent.rotation = grabbedEntity.transform.rotation;
         grabbedEntity.transform.parent = grabCameraParent;
     }

@@ -82,6 +82,8 @@ public class PlayerView : EntityView
 	[BoxGroup("Ragdoll")]
 	public Ragdoll ragdoll;
 
+	public Vector3 aproach => player != null ? player.InputDirection : Vector3.zero;
+
 	public Player player
 	{
 		get

@@ -51,15 +51,15 @@ public class StairDetector : MonoBehaviour
     {
         if (transform == null) return false;
         if (GameManager.instance == null) return false;
-        if (GameManager.instance.currentPlayerView == null) return false;
-        if (GameManager.instance.activePlayer == null) return false;
+        if (Player.instance.pv == null) return false;
+        if (Player.instance == null) return false;
 
-        if (Vector3.Angle(transform.forward, GameManager.instance.currentPlayerView.aproach) > 45) return false;
+        if (Vector3.Angle(transform.forward, Player.instance.pv.aproach) > 45) return false;
 
         forwardCastHighOrigin = transform.position + transform.forward * raiseRate * lastOnStairs;
-        forwardCastHighEnd = forwardCastHighOrigin + transform.forward + (GameManager.instance.currentPlayerView.aproach) * .5f;
+        forwardCastHighEnd = forwardCastHighOrigin + transform.forward + (Player.instance.pv.aproach) * .5f;
 
-        var forwardCastHigh = Physics.Raycast(forwardCastHighOrigin, transform.forward + (GameManager.instance.currentPlayerView.aproach) * .5f, out RaycastHit forwardCastHit, maxStairDistance);
+        var forwardCastHigh = Physics.Raycast(forwardCastHighOrigin, transform.forward + (Player.instance.pv.aproach) * .5f, out RaycastHit forwardCastHit, maxStairDistance);
         forwardHitHigh = forwardCastHigh;
         if (forwardCastHigh) forwardCastHitLow = forwardCastHit;
         if (forwardCastHigh && !forwardCastHit.collider.isTrigger && Vector3.Angle(transform.forward, forwardCastHit.normal) > 90) return false;

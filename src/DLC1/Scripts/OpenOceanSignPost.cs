@@ -73,13 +73,13 @@ public class OpenOceanSignPost : MonoBehaviour
     public bool PlayerSafe()
     {
         const int safetyRadius = 20;
-        return (MainCharacter.pos - (Vector3)this.pathPosition).magnitude <= safetyRadius;
+        return (Player.pos - (Vector3)this.pathPosition).magnitude <= safetyRadius;
     }
 
     public bool PlayerOnPath()
     {
         const int safetyRadius = 100;
-        return Dist(MainCharacter.instance.transform.position) <= safetyRadius;
+        return Dist(Player.instance.transform.position) <= safetyRadius;
 
         float Dist(Vector3 entityPos)
         {
@@ -90,6 +90,6 @@ public class OpenOceanSignPost : MonoBehaviour
     }
     public bool PlayerInRadius()
     {
-        return (MainCharacter.pos - (Vector3)this.pathPosition).magnitude <= this.pathRadius;
+        return (Player.pos - (Vector3)this.pathPosition).magnitude <= this.pathRadius;
     }
 }

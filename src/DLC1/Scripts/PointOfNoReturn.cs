@@ -25,7 +25,7 @@ public class PointOfNoReturn : TriggerZone
             angle.z = 0;
             resetPlayerPosition.eulerAngles = angle;
 
-            UnityEngine.Transform player = MainCharacter.instance.transform;
+            UnityEngine.Transform player = Player.instance.transform;
             player.position = resetPlayerPosition.position;
             player.rotation = resetPlayerPosition.rotation;
             

@@ -82,7 +82,7 @@ public class RespawnSpawnPoint : MonoBehaviour
 
     public void Respawn()
     {
-        var data = new MainCharacter.RespawnData(worldPos, MainCharacter.instance.transform.right);
+        var data = new Player.RespawnData(worldPos, Player.instance.transform.right);
         Level.Respawn(data);
     }
 
@@ -118,7 +118,7 @@ public class RespawnSpawnPoint : MonoBehaviour
     public void IfYes()
     {
         Debug.Log(name + ": Save Point checkpoint now ACTIVE in current level.");
-        var data = new MainCharacter.RespawnData(MainCharacter.instance.transform.position);
+        var data = new Player.RespawnData(Player.instance.transform.position);
         Level.DefaultNextRespawnData = data;
 
         gameObject.SetActive(false);
@@ -204,7 +204,7 @@ public class RespawnSpawnPoint : MonoBehaviour
             if (Physics.Raycast(worldPos + new Vector3(0, 0.1f, 0), -Vector3.up, out var hit, 0.1f, layerMask))
             {
                 var pos = hit.point + new Vector3(0,1,0);
-                MainCharacter.instance.transform.position = pos;
+                Player.instance.transform.position = pos;
                 worldPos = pos;
                 activePoint.worldPos = pos;
             }
@@ -213,8 +213,8 @@ public class RespawnSpawnPoint : MonoBehaviour
                 Debug.Log("Failed");
             }
 
-            MainCharacter.instance.transform.right = forward;
-            MainCharacter.instance.facingForward = forward;
+            Player.instance.transform.right = forward;
+            Player.instance.facingForward = forward;
             if (CameraController.instance)
             CameraController.instance.LookBehind(true);
         }

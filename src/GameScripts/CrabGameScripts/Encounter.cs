@@ -68,7 +68,7 @@ public class Encounter : MonoBehaviour
     {
         for (var i = 0; i < spawnedEnemies.Count; i++) {
             if (spawnedEnemies[i] != null) {
-                spawnedEnemies[i].OnDeath.RemoveListener(DeathListener);
+                spawnedEnemies[i].DeathEvent.RemoveListener(DeathListener);
                 if (Application.isPlaying)
                 {
                     Destroy(spawnedEnemies[i].gameObject);
@@ -90,7 +90,7 @@ public class Encounter : MonoBehaviour
         foreach (var enemySpawn in encounter.enemySpawns)
         {
             var enemy =
-                Instantiate(enemySpawn.enemyPrefab, enemySpawn.spawnPosition);
+                Instantiate(enemySpawn.enemyPrefab, enemySpawn.spawnPosition.position, enemySpawn.spawnPosition.rotation);
             
             InitSpawn(enemy,enemySpawn);
         }
@@ -112,8 +112,8 @@ public class Encounter : MonoBehaviour
     {
         foreach (var enemySpawn in spawnedEnemies) {
             if (enemySpawn == null) continue;
-            enemySpawn.brain.SetState("Follow");
-            enemySpawn.OnDeath.AddListener(DeathListener);
+            enemySpawn.SetState("Follow");
+            enemySpawn.DeathEvent.AddListener(DeathListener);
             enemySpawn.IsAlive = true;
         }
     }
@@ -149,7 +149,7 @@ public class Encounter : MonoBehaviour
         {
             if (data.enemySpawns[i].enemyPrefab == null) continue;
             
-            var encounter = Instantiate(data.enemySpawns[i].enemyPrefab, data.enemySpawns[i].spawnPosition);
+            var encounter = Instantiate(data.enemySpawns[i].enemyPrefab, data.enemySpawns[i].spawnPosition.position, data.enemySpawns[i].spawnPosition.rotation);
             InitSpawn(encounter,data.enemySpawns[i]);
         }
     }

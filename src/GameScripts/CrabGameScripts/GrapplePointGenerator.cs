@@ -25,7 +25,7 @@ public class GrapplePointGenerator : MonoBehaviour
         {
             var vertex = vertices[i];
             var newObj = new GameObject();
-            var glp = newObj.AddComponent<GrapplePointLocater>();
+            var glp = newObj.AddComponent<GrapplePointEntity>();
             glp.transform.parent = nettingMf.gameObject.transform;
             glp.transform.localPosition = vertex;
         }

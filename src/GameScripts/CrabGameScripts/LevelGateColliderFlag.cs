@@ -28,8 +28,8 @@ public class LevelGateColliderFlag : MonoBehaviour
     {
         if (collider.CompareTag("Player"))
         {
-            if(GameManager.instance && GameManager.instance.currentLevel != null) {
-                ZoneManager.instance.SetCurrentSection(GameManager.instance.currentLevel.zoneData);
+            if(GameManager.instance && Level.instance != null) {
+                ZoneManager.instance.SetCurrentSection(Level.instance.zoneData);
             } else {
                 ZoneManager.instance.SetCurrentSection(0);
             }

@@ -60,7 +60,7 @@ public class NoClipCam : MonoBehaviour
 
     public void Awake()
     {
-        input = CrabController._instance.activeController.input;
+        input = Player.instance.activeController.input;
     }
 
     [Button]
@@ -104,26 +104,26 @@ public class NoClipCam : MonoBehaviour
     {
         if (noClipOn)
         {
-            CrabController._instance.TogglePlayerActive(false);
+            Player.instance.TogglePlayerActive(false);
             Cursor.lockState = CursorLockMode.Locked;
-            CrabController._instance.activeController.noClip = true;
+            Player.instance.activeController.noClip = true;
         }
         else {
-            CrabController._instance.TogglePlayerActive(true);
+            Player.instance.TogglePlayerActive(true);
             switch (krilMode) {
                 case KrilMode.SnapToCam:
-                    CrabController._instance.transform.position = transform.position;
+                    Player.instance.transform.position = transform.position;
                     break;
                 case KrilMode.On:
                     break;
                 case KrilMode.Off:
                 default:
-                    CrabController._instance.transform.position = krilOffset.position;
-                    CrabController._instance.transform.rotation = krilOffset.rotation;
+                    Player.instance.transform.position = krilOffset.position;
+                    Player.instance.transform.rotation = krilOffset.rotation;
                     break;
             }
             Cursor.lockState = CursorLockMode.Confined;
-            CrabController._instance.activeController.noClip = false;
+            Player.instance.activeController.noClip = false;
         }
     }
 
@@ -140,7 +140,7 @@ public class NoClipCam : MonoBehaviour
         if (!active) return;
 
         if (input == null) {
-            input = CrabController._instance.activeController.input;
+            input = Player.instance.activeController.input;
             return;
         }
 

@@ -44,7 +44,7 @@ public partial class NoClipOrbitCam : MonoBehaviour
     public void Update()
     {
         if (input == null) {
-            _input = CrabController._instance.activeController.input;
+            _input = Player.instance.activeController.input;
             return;
         }
         

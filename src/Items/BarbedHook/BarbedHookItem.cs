@@ -13,7 +13,7 @@ public class BarbedHookItem : Item
             InventoryHUD.Instance.visualizedItem.gameObject.SetActive(true);
             InventoryHUD.Instance.visualizedItem.items = InventoryHUD.Instance.targets;
             InventoryHUD.Instance.visualizedItem.ChangeItemVisibility(ItemID);
-            if (GameManager.Instance.player.playerStateFlags.inWater)
+            if (Player.instance.playerStateFlags.inWater)
             {
                 InventoryHUD.Instance.visualizedItem.ShakeObject(
                     InventoryHUD.Instance.visualizedItem.targetedItem

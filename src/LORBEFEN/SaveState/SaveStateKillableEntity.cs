@@ -11,7 +11,7 @@ public class SaveStateKillableEntity : SaveStateObject
     {
         get
         {
-            return ProgressData.data.levels.Get(SaveState.GetSceneName()).boolArray.Get(GetSaveIndex());
+            return SaveDataMgr.data.levels.Get(SaveState.GetSceneName()).boolArray.Get(GetSaveIndex());
         }
     }
 

@@ -36,11 +36,11 @@ public class SaveStateObject : SaveStateID
 
     public virtual void SaveToFile()
     {
-        var saveData = ProgressData.data.levels.Get(SaveState.GetSceneName());
+        var saveData = SaveDataMgr.data.levels.Get(SaveState.GetSceneName());
         if (saveData == null)
         {
-            ProgressData.data.levels.values.Add(new ProgressData.LevelData(SaveState.GetSceneName()));
-            saveData = ProgressData.data.levels.Get(SaveState.GetSceneName());
+            SaveDataMgr.data.levels.values.Add(new ProgressData.LevelData(SaveState.GetSceneName()));
+            saveData = SaveDataMgr.data.levels.Get(SaveState.GetSceneName());
         }
         
         var saveIndex = GetSaveIndex();
@@ -56,12 +56,12 @@ public class SaveStateObject : SaveStateID
         state = 0;
 
         //Hold up.. load the state.
-        if (!ProgressData.data.levels.Contains(SaveState.GetSceneName()))
+        if (!SaveDataMgr.data.levels.Contains(SaveState.GetSceneName()))
         {
-            ProgressData.data.levels.Add(new ProgressData.LevelData(SaveState.GetSceneName()));
+            SaveDataMgr.data.levels.Add(new ProgressData.LevelData(SaveState.GetSceneName()));
         }
 
-        var data = ProgressData.data.levels.Get(SaveState.GetSceneName());
+        var data = SaveDataMgr.data.levels.Get(SaveState.GetSceneName());
 
         var saveIndex = GetSaveIndex();
         if (data.intArray.Contains(saveIndex))

@@ -91,6 +91,6 @@ public class SetSaveBoolZone : TriggerZone
 
 	public override void EnterZone()
     {
-		SaveBool.Create(ParseChoice(choice), setUnlocked).Enable();
+		SaveDataMgr.SetProgress(ParseChoice(choice), setUnlocked);
     }
 }

@@ -14,7 +14,7 @@ public class MoonHermitSpawnCrystalBehavior : StateMachineBehaviour
 
         if(tick >= crystalInterval)
         {
-            mimic.SpawnCrystalRoutine();
+            mimic.SummonCrystal(mimic.transform.TransformPoint(crystalOffset));
             tick = 0f;
         }
     }

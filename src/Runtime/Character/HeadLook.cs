@@ -20,7 +20,7 @@ public class HeadLook : MonoBehaviour
             return;
         }
         
-        float distance = Vector3.Distance(enemy.transform.position, PlayerController.singleton.transform.position);
+        float distance = Vector3.Distance(enemy.transform.position, Player.instance.transform.position);
 
         if(distance > enemy.playerAggroRange + 5)
         {

@@ -12,7 +12,7 @@ public class TriggerZone : MonoBehaviour
 
     public virtual void OnTriggerEnter(Collider coll)
     {
-        if (coll.transform.parent == PlayerController.singleton.transform)
+        if (coll.transform.parent == Player.instance.transform)
         {
             EnterZone();
             eventOnEnter?.Invoke();
@@ -20,7 +20,7 @@ public class TriggerZone : MonoBehaviour
     }
     public void OnTriggerExit(Collider coll)
     {
-        if (coll.transform.parent == PlayerController.singleton.transform)
+        if (coll.transform.parent == Player.instance.transform)
         {
             ExitZone();
             eventOnExit?.Invoke();

@@ -26,7 +26,7 @@ public class RolandIntroEvents : MonoBehaviour
 
         roland.anim.speed = 3.5f;
         roland.SetAggro(1);
-        roland.targetEntity = Player.main;
+        roland.targetEntity = Player.instance;
 
         yield return new WaitForSeconds(0.4f);
         Sting.Get("RolandRoar");

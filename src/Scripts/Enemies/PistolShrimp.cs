@@ -24,7 +24,7 @@ public class PistolShrimp : Crab
 
             Quaternion localCorrection = Quaternion.AngleAxis(Random.Range(-maxAimCorrection, maxAimCorrection), transform.up);
 
-            Vector3 distanceForward = Vector3.Normalize(localCorrection * Vector3.Normalize(PelbeLia.Player.position - projectileEntity.transform.position));
+            Vector3 distanceForward = Vector3.Normalize(localCorrection * Vector3.Normalize(Player.position - projectileEntity.transform.position));
 
             projectileEntity.rb.velocity = (distanceForward * bulletSpeed);
 

@@ -4,6 +4,11 @@ using UnityEngine;
 // 2D plane of Physics2D (x, y), with z dropped when flattening and 0 when unflattening.
 public static class VectorExtensions
 {
+    public static Vector3 Forward(this Quaternion q)
+    {
+        return q * Vector3.forward;
+    }
+
     public static Vector3 WithY(this Vector3 v, float y)
     {
         return new Vector3(v.x, y, v.z);

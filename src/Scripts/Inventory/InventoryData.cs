@@ -288,10 +288,10 @@ public partial class InventoryData : ScriptableObject
     public void SetupEquippedUmamiTech()
     {
         Debug.Log("SetupEquippedUmamiTech");
-        AttackSlot slot0 = PlayerController.instance.attackController.slots[0];
+        AttackSlot slot0 = Player.instance.attackController.slots[0];
         slot0.SimpleClear();
 
-        AttackSlot slot1 = PlayerController.instance.attackController.slots[1];
+        AttackSlot slot1 = Player.instance.attackController.slots[1];
         slot1.SimpleClear();
 
         InventorySlot newInvSlot = GetInventorySlotByName(umamiAttacks, equippedUmamiAttackA);
@@ -1029,12 +1029,12 @@ public partial class InventoryData : ScriptableObject
 
         InventorySlot newInvSlot = GetInventorySlotByName(umamiAttacks, equippedUmamiAttackA);
         MSS_Slot newSlotAssetA = newInvSlot?.LookupItem() as MSS_Slot;
-        AttackSlot slot0 = PlayerController.instance.attackController.slots[0];
+        AttackSlot slot0 = Player.instance.attackController.slots[0];
         slot0.attackUp = newSlotAssetA != null ? newSlotAssetA.slotUpgrade : null;
 
         newInvSlot = GetInventorySlotByName(umamiAttacks, equippedUmamiAttackB);
         MSS_Slot newSlotAsset = newInvSlot?.LookupItem() as MSS_Slot;
-        AttackSlot slot1 = PlayerController.instance.attackController.slots[1];
+        AttackSlot slot1 = Player.instance.attackController.slots[1];
         slot1.attackUp = newSlotAsset != null ? newSlotAsset.slotUpgrade : null;
     }
 
@@ -1052,12 +1052,12 @@ public partial class InventoryData : ScriptableObject
 
         InventorySlot newInvSlot = GetInventorySlotByName(umamiAttacks, equippedUmamiAttackA);
         MSS_Slot newSlotAssetA = newInvSlot?.LookupItem() as MSS_Slot;
-        AttackSlot slot0 = PlayerController.instance.attackController.slots[0];
+        AttackSlot slot0 = Player.instance.attackController.slots[0];
         slot0.attackUp = newSlotAssetA != null ? newSlotAssetA.slotUpgrade : null;
 
         newInvSlot = GetInventorySlotByName(umamiAttacks, equippedUmamiAttackB);
         MSS_Slot newSlotAsset = newInvSlot?.LookupItem() as MSS_Slot;
-        AttackSlot slot1 = PlayerController.instance.attackController.slots[1];
+        AttackSlot slot1 = Player.instance.attackController.slots[1];
         slot1.attackUp = newSlotAsset != null ? newSlotAsset.slotUpgrade : null;
 
         Debug.Log("GO_DISABLE:1 " + umamiAttacks.Count);
@@ -1103,7 +1103,7 @@ public partial class InventoryData : ScriptableObject
     /// </summary>
     [Button]
     public void AlignInventoryToStats() {
-        PlayerController pc = PlayerController.instance;
+        Player pc = Player.instance;
 
         // HP bonus & player health
         if (pc.currentHealthLevel > Mathf.Max(stats.hpTier, 1) && listenToStatUpgradesOnValueChanged) {
@@ -1232,34 +1232,34 @@ public partial class InventoryData : ScriptableObject
         }
 
         // Heartkelp capacity bonus
-        if (Mathf.Max(PlayerController.instance.heartkelpLevel, 1) > Mathf.Max(stats.HeartkelpCapTier, 1) && listenToStatUpgradesOnValueChanged) {
-            PlayerController.instance.heartkelpLevel = Mathf.Max(stats.HeartkelpCapTier, 1);
+        if (Mathf.Max(Player.instance.heartkelpLevel, 1) > Mathf.Max(stats.HeartkelpCapTier, 1) && listenToStatUpgradesOnValueChanged) {
+            Player.instance.heartkelpLevel = Mathf.Max(stats.HeartkelpCapTier, 1);
         } else {
-            stats.HeartkelpCapTier = Mathf.Max(PlayerController.instance.heartkelpLevel, 1);
+            stats.HeartkelpCapTier = Mathf.Max(Player.instance.heartkelpLevel, 1);
         }
         if (heartkelpUpgrades != null) {
             heartkelpUpgrades.amount = Mathf.Clamp(stats.HeartkelpCapTier - 1, 0, heartkelpUpgrades.LookupItem().max);
-            PlayerController.instance.SetHeartkelpMax();
+            Player.instance.SetHeartkelpMax();
         } else {
             Debug.LogError("InventoryData.cs: UpgradesSlot 'Max Heartkelp' in Save_Inventory is null. Max Heartkelp adjustment has not been made.");
         }
 
         // Umami Crystal Capacity bonus
-        if (Mathf.Max(PlayerController.instance.umamiLevel, 1) > Mathf.Max(stats.umamiCapTier, 1) && listenToStatUpgradesOnValueChanged) {
-            PlayerController.instance.umamiLevel = Mathf.Max(stats.umamiCapTier, 1);
+        if (Mathf.Max(Player.instance.umamiLevel, 1) > Mathf.Max(stats.umamiCapTier, 1) && listenToStatUpgradesOnValueChanged) {
+            Player.instance.umamiLevel = Mathf.Max(stats.umamiCapTier, 1);
         } else {
-            stats.umamiCapTier = Mathf.Max(PlayerController.instance.umamiLevel, 1);
+            stats.umamiCapTier = Mathf.Max(Player.instance.umamiLevel, 1);
         }
         if (umamiUpgrades != null) {
             umamiUpgrades.amount = Mathf.Clamp(stats.umamiCapTier - 1, 0, umamiUpgrades.LookupItem().max);
-            PlayerController.instance.SetUmamiMax();
+            Player.instance.SetUmamiMax();
         } else {
             Debug.LogError("InventoryData.cs: UpgradesSlot 'Max Umami Crystal' in Save_Inventory is null. Max Umami Crystal adjustment has not been made.");
         }
 
         // HP bonus & player health
-        int storedPlayerHealth = PlayerController.instance.currentHealthLevel;
-        PlayerController.instance.currentHealthLevel = Mathf.Max(stats.hpTier, 1);
+        int storedPlayerHealth = Player.instance.currentHealthLevel;
+        Player.instance.currentHealthLevel = Mathf.Max(stats.hpTier, 1);
         if (healthUpgrades != null) {
             healthUpgrades.amount = Mathf.Clamp(stats.hpTier - 1, 0, healthUpgrades.LookupItem().max);
             whorlsSlot.amount = 0;
@@ -1280,10 +1280,10 @@ public partial class InventoryData : ScriptableObject
         }
 
         // Fork bonus
-        PlayerController.instance.forkLevel = Mathf.Max(stats.forkTier, 1);
+        Player.instance.forkLevel = Mathf.Max(stats.forkTier, 1);
         if (forkUpgrades != null) {
             forkUpgrades.amount = Mathf.Clamp(stats.forkTier - 1, 0, forkUpgrades.LookupItem().max);
-            PlayerController.instance.SetupForks();
+            Player.instance.SetupForks();
         } else {
             Debug.LogError("InventoryData.cs: UpgradesSlot 'Fork' in Save_Inventory is null. Fork number adjustment has not been made.");
         }
@@ -1291,25 +1291,25 @@ public partial class InventoryData : ScriptableObject
 
         // Barbed Hook
         int bhCountInt = Mathf.RoundToInt(stats.barbedHookCarryTier * (7.0f/5.0f));
-        PlayerController.instance.barbedHookLevel = Mathf.Max(bhCountInt, 1);
+        Player.instance.barbedHookLevel = Mathf.Max(bhCountInt, 1);
         if (barbedHookUpgrades != null) {
             barbedHookUpgrades.amount = Mathf.Clamp(bhCountInt - 1, 0, barbedHookUpgrades.LookupItem().max);
         } else {
             Debug.LogError("InventoryData.cs: UpgradesSlot 'Barbed Hook' in Save_Inventory is null. Barbed Hook number adjustment has not been made.");
         }
 
-        PlayerController.instance.SetHeartkelpMax();
-        PlayerController.instance.SetUmamiMax();
+        Player.instance.SetHeartkelpMax();
+        Player.instance.SetUmamiMax();
 
-        float scaleFactor = storedPlayerHealth == 0 ? (float)PlayerController.instance.currentSegments / (float)1 : (float)PlayerController.instance.currentSegments / (float)storedPlayerHealth;
-        PlayerController.instance.ModifyAllHealth((int)Mathf.Round(scaleFactor * PlayerController.instance.currentSegments));
+        float scaleFactor = storedPlayerHealth == 0 ? (float)Player.instance.currentSegments / (float)1 : (float)Player.instance.currentSegments / (float)storedPlayerHealth;
+        Player.instance.ModifyAllHealth((int)Mathf.Round(scaleFactor * Player.instance.currentSegments));
     }
     
     [Button]
     public void MaxStowawayTraining()
     {
         GameSave game = GameSave.instance;
-        Inventory inv = PlayerController.instance.inventoryController;
+        Inventory inv = Player.instance.inventoryController;
         
         inv.UpdateStowawayExperience(Inventory.StowawayType.hpUp, game.HpTrainUpPerBattle * 25);
         inv.UpdateStowawayExperience(Inventory.StowawayType.attackUp, game.AttackTrainUpPerBattle * 25);

@@ -46,7 +46,7 @@ public class ShellCollectable : CollectableItemData
             {
                 Debug.Log($"Setting current stealthController to {this.displayName}");
                 Shell _sh = shell.GetComponent<Shell>();
-                PlayerController.instance.stealthController.currentShell = shell.GetComponentInChildren<ShellObject>();
+                Player.instance.stealthController.currentShell = shell.GetComponentInChildren<ShellObject>();
 
                 // Prevent shell from being broken if player has it insured.
                 if (slot.LookupItem() is ShellCollectable cShell && cShell.rarity > Rarity.None)
@@ -74,7 +74,7 @@ public class ShellCollectable : CollectableItemData
                     _sh.cData.amountInsured = 0;
                 }
 
-                Debug.Log($"Current Shell Stats: {PlayerController.instance.stealthController.currentShell.currentHealth}, {PlayerController.instance.stealthController.currentShell.maxHealth}, {PlayerController.instance.stealthController.currentShell.curDamage.value}");
+                Debug.Log($"Current Shell Stats: {Player.instance.stealthController.currentShell.currentHealth}, {Player.instance.stealthController.currentShell.maxHealth}, {Player.instance.stealthController.currentShell.curDamage.value}");
 
                 return shell.GetComponent<Shell>();
             }

@@ -16,9 +16,9 @@ using TMPro;
 using Cinemachine;
 using static InventorySystemUI;
 using System.IO;
-using static GoalSlot;
+using static InventoryData;
 using UnityEngine.Events;
-using static MSSPromptMachine;
+using static MSSMenuManager;
 using Steamworks;
 using UnityEngine.EventSystems;
 using Unity.Collections;
@@ -26,7 +26,7 @@ using Unity.Jobs;
 using Unity.Profiling;
 using UnityEngine.Jobs;
 using Newtonsoft.Json.Serialization;
-using static LoadZone;
+using static LoadingZone;
 using Random = UnityEngine.Random;
 using ReadOnlyAttribute = NaughtyAttributes.ReadOnlyAttribute;
 using System.Runtime.CompilerServices;
@@ -43,6 +43,7 @@ using Unity.Mathematics;
 
 public class GameManager : MonoBehaviour
 {
+	public bool fishingUnlocked;
 	#region boxGroup debug
 	[BoxGroup("Save File")]
 	[InfoBox("Control of this has been moved to the LevelSwapper Window", EInfoBoxType.Normal)]
@@ -59,6 +60,9 @@ public class GameManager : MonoBehaviour
 	public GameObject playerPrefab;
 	[Foldout("Refs")]
 	public Vector3 debug_RespawnPosition;
+	public WorldData worldData;
+	public bool overworldLoading;
+	public static bool Rt_respawnFromFell;
 
 	[Foldout("Refs"), Required, EnableIf(nameof(mssCollectionNull))]
 	public MSSCollection mssCollection;
@@ -71,6 +75,15 @@ public class GameManager : MonoBehaviour
 
 	[Foldout("Debug Info")]
 	public float modifiedTimeScale;
+
+	[Foldout("Enemies")]
+	public float poiseBreakTime;
+	[Foldout("Enemies")]
+	public float startingPoise;
+	[Foldout("Enemies")]
+	public LayerMask lmask_Default, lmask_EnemyVisionBlock;
+	public static int LayerMask_InteractableEnemy => LayerMask.NameToLayer("Enemy");
+	public static int LayerNumber_EnemiesIntangible => LayerMask.NameToLayer("EnemiesIntangible");
 
 	[Foldout("Refs"), Required, EnableIf(nameof(assetCollectionNull))]
 	public AssetListCollection assetCollection;
@@ -103,6 +116,10 @@ public class GameManager : MonoBehaviour
 	public const string unscaledTimeString = "UnscaledTime";
 
 	public bool faded;
+
+	// overlay layers (tutorial prompts...) that a seen tutorial hides
+	public GameObject[] toggledLayers;
+	public void ToggleLayers(bool active) { foreach (var layer in toggledLayers) layer.SetActive(active); }
 
 
 	public SteamManager steamManager;
@@ -248,9 +265,9 @@ public class GameManager : MonoBehaviour
 
 	public void SubscribeToEvents()
 	{
-		_events.CutsceneRequested += OnCutsceneRequested;
-		_events.OnCutsceneEnd += OnExitCutscene;
-		_events.CutsceneInterupted += OnExitCutscene;
+		_events.OnCutsceneStarted += OnCutsceneRequested;
+		_events.OnCutsceneEnded += OnExitCutscene;
+		_events.OnCutsceneSkipped += OnExitCutscene;
 
 		_events.OnPlayerCreated += VacuumBroomModeCheck;
 		OptionsManager.onDemoModeChange += VacuumBroomModeCheck;
@@ -258,9 +275,9 @@ public class GameManager : MonoBehaviour
 
 	public void UnsubscribeFromEvents()
 	{
-		_events.CutsceneRequested -= OnCutsceneRequested;
-		_events.OnCutsceneEnd -= OnExitCutscene;
-		_events.CutsceneInterupted -= OnExitCutscene;
+		_events.OnCutsceneStarted -= OnCutsceneRequested;
+		_events.OnCutsceneEnded -= OnExitCutscene;
+		_events.OnCutsceneSkipped -= OnExitCutscene;
 
 		_events.OnPlayerCreated -= VacuumBroomModeCheck;
 		OptionsManager.onDemoModeChange -= VacuumBroomModeCheck;
@@ -494,7 +511,7 @@ public class GameManager : MonoBehaviour
 	[ContextMenu("Init Save File")]
 	public void InitSaveFile()
 	{
-		lastCrabfile = new CrabFile();
+		lastCrabfile = new CrabFile(true);
 		lastCrabfile.name = "New";
 		lastCrabfile.lastSaveTime = DateTime.Now;
 		lastCrabfile.currLocation = PROGLocationManager.HUB_AREA; //New save >> go to the hub!
@@ -698,9 +715,9 @@ public class GameManager : MonoBehaviour
 			saveFailedWarningWindow.textBody.text = "Save Failed!\nConflicting File Information Detected: \n" + message + "\nAdvise disconnecting from internet if gameplay issues persist. " +
 				"\nIf you still wish to save this file, please select destination again.  Unable to save safely.";
 		}
-		UIReferences.instance.menuWindowManager.RequestWindow(saveFailedWarningWindow);
+		UIReferences.instance.menuWindowManager.SpawnWindowNoRef(saveFailedWarningWindow);
 
-		while (UIReferences.instance.menuWindowManager.isAWindowOpen || UIReferences.instance.menuWindowManager.hasInputLock)
+		while (UIReferences.instance.menuWindowManager.windowOpen || UIReferences.instance.menuWindowManager.windowBlockingInput)
 		{
 			yield return null;
 		}
@@ -789,7 +806,7 @@ public class GameManager : MonoBehaviour
 		{
 			return;
 		}
-		if (godMode != active || PlayerMovement.Instance._controller.isKinematic != active)
+		if (godMode != active || Player.instance._controller.isKinematic != active)
 		{
 			ToggleConsoleMode();
 
@@ -868,26 +885,26 @@ public class GameManager : MonoBehaviour
 			return;
 		}
 
-		PlayerMovement.Instance.isNoClipMode = !PlayerMovement.Instance.isNoClipMode;
+		Player.instance.isNoClipMode = !Player.instance.isNoClipMode;
 
 		if (activeNoClipCam == null)
 		{
 			InitNoClip();
 		}
 
-		if (PlayerMovement.Instance.isNoClipMode && sessionStarted)
+		if (Player.instance.isNoClipMode && sessionStarted)
 		{
 			PlayerData.Instance.AlterNoClipCount(1);
 		}
 
-		PlayerMovement.Instance.InitNoClipMode();
-		PlayerMovement.Instance.GetComponent<KrillInteractablesDetector>().TriggerNoclipperRestriction(PlayerMovement.Instance.isNoClipMode);
+		Player.instance.InitNoClipMode();
+		Player.instance.GetComponent<KrillInteractablesDetector>().TriggerNoclipperRestriction(Player.instance.isNoClipMode);
 
-		activeNoClipCam.isActive = PlayerMovement.Instance.isNoClipMode;
+		activeNoClipCam.isActive = Player.instance.isNoClipMode;
 
 		if (GraveYardShader.instance != null)
 		{
-			GraveYardShader.instance.isActive = PlayerMovement.Instance.isNoClipMode;
+			GraveYardShader.instance.isActive = Player.instance.isNoClipMode;
 		}
 
 	}
@@ -1011,7 +1028,7 @@ public class GameManager : MonoBehaviour
 		AssignShellFromSave();
 		AssignHammerFromSave();
 
-		activeCrabfile.triggerType = CrabController.TriggerType.None;
+		activeCrabfile.triggerType = Player.TriggerType.None;
 		PlayMusicAfterDelay.shouldUpdate = false;
 
 		//set this as our an ongoing OgData session
@@ -1046,9 +1063,9 @@ public class GameManager : MonoBehaviour
 		{
 			if (shell.shellName == activeCrabfile.currShellName)
 			{
-				PlayerMovement.Instance.Controller.currentShell = shell;
-				PlayerMovement.Instance.Controller.snailSprite.color = shell.playerColor;
-				PlayerMovement.Instance.Controller.fullSizePlayerSprite.color = shell.playerColor;
+				Player.instance.Controller.currentShell = shell;
+				Player.instance.Controller.snailSprite.color = shell.playerColor;
+				Player.instance.Controller.fullSizePlayerSprite.color = shell.playerColor;
 				CameraController.instance.DashDistance = shell.fishingPole;
 				break;
 			}
@@ -1106,7 +1123,7 @@ public class GameManager : MonoBehaviour
 	#region Timestop Fucntion
 	public void UpdateItemRaycasts()
 	{
-		if (menuWindowManager.uiIsActive) return;//if we are in a menu, all we should worry about is rendering UI.
+		if (menuWindowManager.windowOpen) return;//if we are in a menu, all we should worry about is rendering UI.
 	}
 
 	public bool IsPaused()
@@ -1124,7 +1141,7 @@ public class GameManager : MonoBehaviour
 				return;
 		}
 
-		if (PlayerMovement.Instance.Controller.inBubbleScale)
+		if (Player.instance.Controller.inBubbleScale)
 		{
 			modifiedTimeScale = 0.5f;
 			Time.timeScale = 0.5f;
@@ -1181,7 +1198,7 @@ public class GameManager : MonoBehaviour
 
 	public void ToggleKinematic()
 	{
-		PlayerMovement.Instance.GetComponent<CharacterController>().isKinematic = !PlayerMovement.Instance.GetComponent<CharacterController>().isKinematic;
+		Player.instance.GetComponent<CharacterController>().isKinematic = !Player.instance.GetComponent<CharacterController>().isKinematic;
 	}
 
 	public void ToggleCursor()
@@ -1299,8 +1316,8 @@ public class GameManager : MonoBehaviour
 	public IEnumerator PlayerDiedRoutine()
 	{
 		// grab movement reference
-		Lifecycle lc = PlayerMovement.Instance.ComponentsController.GetComponentInParent<Lifecycle>();
-		PlayerMovement motor = lc.GetComponentInChildren<PlayerMovement>();
+		Lifecycle lc = Player.instance.ComponentsController.GetComponentInParent<Lifecycle>();
+		Player motor = lc.GetComponentInChildren<Player>();
 
 		// disable input and movement
 		motor.canvasGroup.interactable = false;
@@ -1349,7 +1366,7 @@ public class GameManager : MonoBehaviour
 			CheckpointController.instance.checkpointTimer = 25;
 			CheckpointController.instance.playDeathText();
 			CameraController.instance.DisableSnailCamera();
-			PlayerMovement.Instance.ComponentsController.stepSoundPlayer.enabled = false;
+			Player.instance.ComponentsController.stepSoundPlayer.enabled = false;
 
 			//Stop player mode music to avoid song abuse
 			SetInteriorParameter(3);
@@ -1389,7 +1406,7 @@ public class GameManager : MonoBehaviour
 			hand.cycler.rightButtonEvent.Invoke(); //fixes some visual errors
 		}
 
-		var deathSound = PlayerMovement.Instance.Controller.soundController;
+		var deathSound = Player.instance.Controller.soundController;
 
 		if (deathSound != null)
 		{
@@ -1400,8 +1417,8 @@ public class GameManager : MonoBehaviour
 	public IEnumerator RespawnTutorialRoutine()
 	{
 		// grab movement reference
-		Lifecycle lc = PlayerMovement.Instance.ComponentsController.GetComponentInParent<Lifecycle>();
-		PlayerMovement motor = lc.GetComponentInChildren<PlayerMovement>();
+		Lifecycle lc = Player.instance.ComponentsController.GetComponentInParent<Lifecycle>();
+		Player motor = lc.GetComponentInChildren<Player>();
 		// disable input movement
 		motor.canvasGroup.interactable = false;
 		InputManager.EnableInput();
@@ -1411,12 +1428,12 @@ public class GameManager : MonoBehaviour
 		yield return new WaitForSeconds(0.05f);
 
 
-		PlayerMovement.Instance.SetInputLock(true);
+		Player.instance.SetInputLock(true);
 		StartCoroutine(deathPulse());
 		CheckpointController.instance.checkpointTimer = 25;
 		CheckpointController.instance.playDeathText();
 		CameraController.instance.DisableSnailCamera();
-		PlayerMovement.Instance.ComponentsController.stepSoundPlayer.enabled = false;
+		Player.instance.ComponentsController.stepSoundPlayer.enabled = false;
 		SetInteriorParameter(3);
 		CheckpointController.instance.StartPlayerDeadTutorial();
 		MoveToLatestCheckpoint();
@@ -1424,12 +1441,12 @@ public class GameManager : MonoBehaviour
 
 	public IEnumerator RespawnPlayer()
 	{
-		PlayerMovement.Instance.ComponentsController.smallCloudParticleSystem.Stop();
-		PlayerMovement.Instance.ComponentsController.smallCloudParticleSystem.Clear();
+		Player.instance.ComponentsController.smallCloudParticleSystem.Stop();
+		Player.instance.ComponentsController.smallCloudParticleSystem.Clear();
 
 		// grab movement reference
-		Lifecycle lc = PlayerMovement.Instance.ComponentsController.GetComponentInParent<Lifecycle>();
-		PlayerMovement motor = lc.GetComponentInChildren<PlayerMovement>();
+		Lifecycle lc = Player.instance.ComponentsController.GetComponentInParent<Lifecycle>();
+		Player motor = lc.GetComponentInChildren<Player>();
 		// disable input movement
 		motor.canvasGroup.interactable = false;
 		InputManager.EnableInput();
@@ -1443,16 +1460,16 @@ public class GameManager : MonoBehaviour
 
 		yield return new WaitForSecondsRealtime(UnityEngine.Random.Range(0.75f, 2));
 
-		PlayerMovement.Instance.SetInputLock(true);
+		Player.instance.SetInputLock(true);
 		StartCoroutine(deathPulse());
 		CheckpointController.instance.checkpointTimer = 20;
 		CheckpointController.instance.playDeathText();
 		CameraController.instance.DisableSnailCamera();
-		PlayerMovement.Instance.ComponentsController.stepSoundPlayer.enabled = false;
+		Player.instance.ComponentsController.stepSoundPlayer.enabled = false;
 		SetInteriorParameter(3);
 		CheckpointController.instance.StartPlayerDead();
 		MoveToLatestCheckpoint();
-		AffectorHolder.ActionEffect(AffectorValueType.RespawnZone, this.GetComponent<CrabController>());
+		AffectorHolder.ActionEffect(AffectorValueType.RespawnZone, this.GetComponent<Player>());
 	}
 
 	public void UnpauseMusicAfterRespawn()
@@ -1512,10 +1529,10 @@ public class GameManager : MonoBehaviour
 			menuWindowManager.PopTempFreeze();
 		}
 
-		PlayerMovement.Instance.animatorController.animator.SetBool("ChosenToCarry", false);
+		Player.instance.animatorController.animator.SetBool("ChosenToCarry", false);
 
 		//Pause until the player has landed on the ground.
-		yield return new WaitUntil(() => PlayerMovement.Instance.Controller.isGrounded);
+		yield return new WaitUntil(() => Player.instance.Controller.isGrounded);
 		//wait for one frame for safety auto lock timer
 		yield return new WaitForEndOfFrame();
 
@@ -1526,7 +1543,7 @@ public class GameManager : MonoBehaviour
 			playerSpire.ReleaseLauncher();
 		}
 
-		PlayerMovement.Instance.inputLocked = false;
+		Player.instance.inputLocked = false;
 	}
 
 	public void Respawn_Debug()
@@ -1542,7 +1559,7 @@ public class GameManager : MonoBehaviour
 
 		SpawnData respawnData = default;
 		respawnData.spawnPoint = debug_RespawnPosition;
-		respawnData.spawnForward = Vector3.ProjectOnPlane(Camera.main.transform.forward, -PlayerMovement.Instance.Controller.gravityStrength);
+		respawnData.spawnForward = Vector3.ProjectOnPlane(Camera.main.transform.forward, -Player.instance.Controller.gravityStrength);
 
 		// Handle player respawn
 		CleanUpRespawnData();
@@ -1565,7 +1582,7 @@ public class GameManager : MonoBehaviour
 			}
 			else
 			{
-				debug_RespawnPosition = PlayerMovement.Instance.transform.position;
+				debug_RespawnPosition = Player.instance.transform.position;
 			}
 		}
 		else
@@ -1694,21 +1711,24 @@ public class GameManager : MonoBehaviour
 		Camera.main.GetComponent<AmplifyColorBase>().enabled = true;
 		Camera.main.GetComponent<AmplifyColorBase>().NormalBlend(0, 1);
 
-		PlayerMovement.Instance.Controller.soundController.SetDefaultTrigger("StillCrab");
-		PlayerMovement.Instance.ComponentsController.stepSoundPlayer.enabled = true;
+		Player.instance.Controller.soundController.SetDefaultTrigger("StillCrab");
+		Player.instance.ComponentsController.stepSoundPlayer.enabled = true;
 
 		StudioEventEmitter.ClearGlobalValueStates(); //clear value states so global values don't carry over.
 
 		SoundtrackManager.i?.SnapToEndState();
 
 		InventorySystemUI.currentRoot = null;
+
+		player = spawn.GetComponent<Player>();
+		_events.OnPlayerCreated?.Invoke();
 	}
 
 	public void EnsureSnapLook()
 	{
 		// Configure Post Spawn co ordinates
 		//Cast the player dash, so we can get the shell pivot correctly. 
-		var playerDash = PlayerMovement.Instance.ComponentsController.componentsContainer.GetComponentInChildren<playerDash>();
+		var playerDash = Player.instance.ComponentsController.componentsContainer.GetComponentInChildren<playerDash>();
 		playerDash.transform.position = playerDash.shellPivot.position;
 		CameraController.instance.cameraTarget = null;
 
@@ -1799,7 +1819,7 @@ public class GameManager : MonoBehaviour
 			{
 				res.mss.SetCurrentPanel(lowestI.index);
 				PROGLocationManager.CollectPlace(120);
-				AffectorHolder.ActionEffect(AffectorValueType.DeepChannel, PlayerMovement.Instance.ComponentsController);
+				AffectorHolder.ActionEffect(AffectorValueType.DeepChannel, Player.instance.ComponentsController);
 			}
 			catch (ArgumentOutOfRangeException e)
 			{
@@ -1835,12 +1855,14 @@ public class GameManager : MonoBehaviour
 		public Vector3 spawnPoint;
 		public Vector3 spawnForward;
 		public MoonSnailShell mss;
+		public PCI_VCam.JUMP_STATE jumpState;
 
 		public SpawnData(Vector3 point, MoonSnailShell shell, Vector3 FDir)
 		{
 			spawnPoint = point;
 			spawnForward = FDir;
 			mss = shell;
+			jumpState = PCI_VCam.JUMP_STATE.none;
 		}
 	}
 
@@ -2053,7 +2075,7 @@ public class GameManager : MonoBehaviour
 
 	public void InitEditorLookups()
 	{
-		if (CrabController.platformController == null || CrabController.platformController.inputDevice == null)
+		if (Player.platformController == null || Player.platformController.inputDevice == null)
 		{
 			return;
 		}
@@ -2075,14 +2097,14 @@ public class GameManager : MonoBehaviour
 	public void PauseGame(bool active)
 	{
 		//Pause bubble
-		if (isBubbled || active && (furnitureEffect || CrabController.drillZoom || respawning))
+		if (isBubbled || active && (furnitureEffect || Player.drillZoom || respawning))
 		{
 			active = false;
 		}
 
-		if (CrabController.platformController != null)
+		if (Player.platformController != null)
 		{
-			CrabController.platformController.pauseDebounce = active;
+			Player.platformController.pauseDebounce = active;
 		}
 
 		// pause the view
@@ -2097,9 +2119,9 @@ public class GameManager : MonoBehaviour
 				UnityEngine.Time.timeScale = 0;
 			}
 
-			if (CrabController.drillZoom)
+			if (Player.drillZoom)
 			{
-				CrabController.drillZoom = false;
+				Player.drillZoom = false;
 				CameraController.instance.RemoveForcedLensEffect("drill");
 			}
 			Cursor.visible = true;
@@ -2115,12 +2137,12 @@ public class GameManager : MonoBehaviour
 			Cursor.visible = OptionsManager.editMode;
 		}
 
-		if (GAMEPAD.handheldcursor && CrabController.instance != null)
+		if (GAMEPAD.handheldcursor && Player.instance != null)
 		{
-			bool onlyUseGameViewpinputs = CrabController.instance.onlyUseGameViewpinputs;
-			CrabController.instance.onlyUseGameViewpinputs = true;
-			CrabController.instance.shouldCheckMouseRaycast = !OptionsManager.main.viewMapScreen;
-			CrabController.instance.onlyUseGameViewpinputs = paused || onlyUseGameViewpinputs;
+			bool onlyUseGameViewpinputs = Player.instance.onlyUseGameViewpinputs;
+			Player.instance.onlyUseGameViewpinputs = true;
+			Player.instance.shouldCheckMouseRaycast = !OptionsManager.main.viewMapScreen;
+			Player.instance.onlyUseGameViewpinputs = paused || onlyUseGameViewpinputs;
 		}
 		else
 		{
@@ -2167,17 +2189,17 @@ public class GameManager : MonoBehaviour
 	public IEnumerator CreditsRoutine()
 	{
 		//Put the player into a locked state
-		PlayerMovement.Instance.canvasGroup.interactable = false;
+		Player.instance.canvasGroup.interactable = false;
 		PauseGame(false);
 
 		//Teleport the player to the top of the tower
 		yield return new WaitForEndOfFrame();
 
-		PlayerMovement.Instance.transform.position = credits.transform.position;
+		Player.instance.transform.position = credits.transform.position;
 
-		while (PlayerMovement.Instance.Controller.isGrounded == false)
+		while (Player.instance.Controller.isGrounded == false)
 		{
-			PlayerMovement.Instance.transform.position = credits.transform.position;
+			Player.instance.transform.position = credits.transform.position;
 			yield return new WaitForEndOfFrame();
 		}
 
@@ -2247,7 +2269,7 @@ public class GameManager : MonoBehaviour
 
 	public void SetRumble(float intensity)
 	{
-		Player player = ControlsManager.player;
+		Rewired.Player player = ControlsManager.player;
 
 		if (player is null)
 		{
@@ -2373,4 +2395,94 @@ public class GameManager : MonoBehaviour
 	public bool musicPausedViaPause = false;
 
 	public GameObject credits;
+
+	public Player player;
+	public enum GamePhase { Title, PostLevelLoad, Game }
+	public GamePhase gamePhase = GamePhase.Title;
+	public SpawnData respawnData;
+	public GUIManager menuWindowManager => GUIManager.instance;
+	public TimeManager timeManager;
+	public FusePuzzleUI fusePuzzleUI = new FusePuzzleUI();
+	public bool furnitureEffect, darkDepthsActive, dialogueEnabled, forceUnpause, fromZipper, isBubbled, keystroke, respawning, updatePreviewGroup, usedByInvSystem, inCutscene;
+	public CursorLockMode cachedLockMode = CursorLockMode.None;
+	Coroutine godmodeRoutine, cursorRoutine;
+
+	public static float GetTimeScale() => instance.IsPaused() ? 0 : Time.timeScale;
+
+	public void StartInit()
+	{
+		UpdateDoD();
+		InitSaveFile();
+	}
+
+	public void DebugModeChecks()
+	{
+		if (DevKeyDown(KeyCode.F1)) ToggleGodmode();
+		if (DevKeyDown(KeyCode.F2)) ToggleNoClipMode();
+		if (DevKeyDown(KeyCode.F3)) ToggleCursor();
+	}
+
+	public void ToggleConsoleMode()
+	{
+		devConsoleVisible = !devConsoleVisible;
+		ToggleDebugMode();
+	}
+
+	public IEnumerator SetGodmodeAfterASecond()
+	{
+		yield return new WaitForSecondsRealtime(1);
+		SetGodmode();
+	}
+
+	public IEnumerator SetCursorAfterASecond()
+	{
+		yield return new WaitForSecondsRealtime(1);
+		UpdateMouseState();
+		cursorRoutine = null;
+	}
+
+	public void OnCutsceneRequested(CutsceneContent content)
+	{
+		inCutscene = true;
+		if (slowMoActive) EndSlowMo();
+		ResetRumble();
+	}
+
+	public void OnExitCutscene() => OnExitCutscene(null);
+	public void OnExitCutscene(CutsceneContent content)
+	{
+		inCutscene = false;
+		UpdateTimeScale();
+	}
+
+	public void VacuumBroomModeCheck()
+	{
+		BroomStrokes.enabled = OptionsManager.instance != null && OptionsManager.instance.demoModeEnabled;
+	}
+
+	public IEnumerator deathPulse()
+	{
+		for (float t = 0; t < 1; t += Time.unscaledDeltaTime)
+		{
+			SetRumble(1 - t);
+			yield return null;
+		}
+		SetRumble(0);
+	}
+
+	public void MoveToLatestCheckpoint()
+	{
+		StartCoroutine(Respawn_Proper());
+	}
+
+	public void NewUnpauseMusic()
+	{
+		musicPausedViaPause = false;
+		SoundtrackManager.i?.PauseChannels(false);
+	}
+
+	public void SetInteriorParameter(int value)
+	{
+		RuntimeManager.StudioSystem.setParameterByName("Interior", value);
+	}
 }

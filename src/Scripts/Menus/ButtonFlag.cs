@@ -26,6 +26,8 @@ public class ButtonFlag : MonoBehaviour, ISelectHandler, IPointerEnterHandler {
     [ShowIf("playPushSound")]
     [BoxGroup("Sounds")]
     public string pushSound;
+    [BoxGroup("Sounds")]
+    public string clickSound;
 
     [BoxGroup("Label")]
     public TextMeshProUGUI label;
@@ -35,6 +37,16 @@ public class ButtonFlag : MonoBehaviour, ISelectHandler, IPointerEnterHandler {
     public bool blockControllerSelect;
 
     public int frameEnabled;
+
+    public bool clicked;
+
+    // The button's window has the input: it is on top and menu input isn't blocked.
+    public bool control {
+        get {
+            MenuWindow w = GetComponentInParent<MenuWindow>();
+            return !F.menuInputBlocked && (w == null || w.isOnTop);
+        }
+    }
 
     public static Dictionary<Selectable, ButtonFlag> SELECTABLETOBUTTONFLAG = new Dictionary<Selectable, ButtonFlag>();
 
@@ -104,6 +116,7 @@ public class ButtonFlag : MonoBehaviour, ISelectHandler, IPointerEnterHandler {
     public virtual void OnClick(bool ignoreSounds) {
         if (Time.frameCount - frameEnabled <= 1)
             return;
+        clicked = true;
         onClick.Invoke();
 
 

@@ -52,9 +52,9 @@ public class CostIcon : MonoBehaviour {
         get {
             switch (costType) {
                 case CostType.clips:
-                    return PlayerHandler.clips >= amount;
+                    return Player.instance.clips >= amount;
                 case CostType.umami:
-                    return PlayerHandler.higherUp >= amount;
+                    return Player.instance.higherUp >= amount;
                 case CostType.item:
                     return PlayerInventory.GetAmountOfItem(item) >= amount;
             }

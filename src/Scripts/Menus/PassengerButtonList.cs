@@ -105,7 +105,7 @@ public class PassengerButtonList : PagedButtonList {
             buttonList.Add(capsuleButton.button);
             frameArray.Add(capsuleButton);
 
-            if (PlayerHandler.IsPlayingKril() == false) {
+            if (Player.instance.IsPlayingKril() == false) {
                 capsuleButton.noPurchaseHighlight.color = Color.white;
             }
             else capsuleButton.noPurchaseHighlight.color = ButtonList.nullColor;

@@ -91,7 +91,7 @@ public class PauseMenuManager : MenuWindowTabbed {
             if (Input.GetKeyDown(KeyCode.F12))
                 Time.timeScale = Time.timeScale == 0.25f ? 1f : 0.25f;
 
-            if ((PlayerHandler.IsPlayingKril() || GameDataStorage.playTestMode == true) && Input.GetKey(DataLookup.lsd.debugKey) || GameDataStorage.debugMode > 0) {
+            if ((Player.instance.IsPlayingKril() || GameDataStorage.playTestMode == true) && Input.GetKey(DataLookup.lsd.debugKey) || GameDataStorage.debugMode > 0) {
                 if (Input.GetKeyDown(KeyCode.X)) {
                     debugPanel.gameObject.SetActive(true);
                     testGymPanel.gameObject.SetActive(true);
@@ -164,10 +164,10 @@ public class PauseMenuManager : MenuWindowTabbed {
         if (Mode1Gameplay.gas)
             Mode1Gameplay.gas.gasMovementType = GasMovementType.CLOSEFROMBEHIND;
         base.FinishClosing();
-        PlayerHandler.playerController.EnableInput(false);
+        Player.instance.playerController.EnableInput(false);
         currentTab = startingTab;
         UpdateTabs();
-        PlayerHandler.playerController.canMove = true;
+        Player.instance.playerController.canMove = true;
     }
 
     public override bool closePressed {

@@ -52,19 +52,19 @@ public class StatusPanel : MenuWindow {
     }
 
     public override void Update() {
-        bool isOpen = isOpenWindow;
+        bool isOpen = windowActive;
         msgText.enabled = !isOpen;
         base.Update();
     }
 
 
     public void SetStatText() {
-        lvlText.text = PlayerHandler.overallLevel.ToString();
+        lvlText.text = Player.instance.overallLevel.ToString();
         // it's flavour text, it doesn't matter that it's based on 6 diff stats instead of the true 4
-        atkText.text = PlayerStat.HelperAtk7(PlayerHandler.atk + PlayerHandler.luck).ToString();
-        resText.text = PlayerStat.HelperAtk7(PlayerHandler.res + PlayerHandler.resTech + PlayerHandler.judgement).ToString();
-        defText.text = PlayerStat.HelperAtk7(PlayerHandler.def + PlayerHandler.luck + PlayerHandler.resTech + PlayerHandler.atkTech).ToString();
-        vitText.text = PlayerStat.HelperAtk7((int)(PlayerHandler.maxHp / 5f + PlayerHandler.judgement)).ToString();
+        atkText.text = PlayerStat.HelperAtk7(Player.instance.atk + Player.instance.luck).ToString();
+        resText.text = PlayerStat.HelperAtk7(Player.instance.res + Player.instance.resTech + Player.instance.judgement).ToString();
+        defText.text = PlayerStat.HelperAtk7(Player.instance.def + Player.instance.luck + Player.instance.resTech + Player.instance.atkTech).ToString();
+        vitText.text = PlayerStat.HelperAtk7((int)(Player.instance.maxHp / 5f + Player.instance.judgement)).ToString();
     }
 
     public void SetStatThumbnail(int x) {
@@ -96,15 +96,15 @@ public class StatusPanel : MenuWindow {
     }
 
     public void UpdateUpgradesText() {
-        clipsText.text = PlayerHandler.clips.ToString();
+        clipsText.text = Player.instance.clips.ToString();
         umamiCrystalText.text = PlayerInventory.GetAmountOfItem(DataLookup.LookUpJunk("umami")).ToString();
         bloodstarText.text = PlayerInventory.GetAmountOfItem(DataLookup.LookUpJunk("bloodstar")).ToString();
-        forkUpgradeText.text = PlayerHandler.GetForkUpgradeProgress();
+        forkUpgradeText.text = Player.instance.GetForkUpgradeProgress();
     }
 
 
     public override void FinishClosing() {
-        isOpenWindow = false;
+        windowActive = false;
         foreach (PassengerSlotButtonFlag slot in passengerSlots) {
             slot.highlightImage.enabled = false;
         }
@@ -121,7 +121,7 @@ public class StatusPanel : MenuWindow {
         }
         stowawaysInactiveWhileNaked.enabled = false;
 
-        if (PlayerHandler.IsInNakedState()) {
+        if (Player.instance.IsInNakedState()) {
             foreach (PassengerSlotButtonFlag rss in passengerSlots) {
                 rss.highlightImage.enabled = false;
                 rss.imageFlag.color = new Color32(27, 75, 187, 255);

@@ -28,7 +28,7 @@ public class TestGymPanel : MenuWindow {
     }
 
     public void OpenFightclubMenu() {
-        PlayerHandler.playerUI.OpenFightclubMenu(DataLookup.LookUpMidBoss("enging"));
+        Player.instance.playerUI.OpenFightclubMenu(DataLookup.LookUpMidBoss("enging"));
     }
 
     public void RespawnLastEncounter() {

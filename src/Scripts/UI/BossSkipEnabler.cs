@@ -9,7 +9,7 @@ public class BossSkipEnabler : MonoBehaviour
 
         if (other.gameObject.layer == LayerMask.NameToLayer("Player")) {
 
-            UIController.instance.ActivateBossSkip(true);
+            HUDManager.enableBossSkip = true;
 
 
         }

@@ -10,4 +10,9 @@ public class TimedGizmo
     public Vector3 position { get; set; }
     public Color color { get; set; }
     public float endTime { get; set; }
+
+    public TimedGizmo(Shape shape, Vector3 position, float radius, Color color, float time)
+    {
+        this.shape = shape; this.position = position; this.radius = radius; this.color = color; endTime = Time.time + time;
+    }
 }

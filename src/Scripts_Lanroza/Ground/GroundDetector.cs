@@ -3,6 +3,7 @@ using NaughtyAttributes;
 using Unity.Collections;
 using Unity.Jobs;
 using UnityEngine;
+using ReadOnly = NaughtyAttributes.ReadOnlyAttribute;
 
 public class GroundDetector : MonoBehaviour
 {
@@ -95,4 +96,66 @@ public class GroundDetector : MonoBehaviour
 	public List<ILiquidCollider> currentLiquidColliders;
 
 	public List<ILiquidCollider> newLiquidColliders;
+
+	public bool grounded => overlap;
+
+	public Transform selfTransform
+	{
+		get
+		{
+			if (!lookedForCachedSelfTransform) { cachedSelfTransform = transform; lookedForCachedSelfTransform = true; }
+			return cachedSelfTransform;
+		}
+	}
+
+	public void Awake()
+	{
+		if (cachedCharacter == null) cachedCharacter = GetComponentInParent<Character>();
+		_pc = cachedCharacter != null ? cachedCharacter.GetComponentsInChildren<Collider>() : new Collider[0];
+		currentLiquidColliders = new List<ILiquidCollider>();
+		newLiquidColliders = new List<ILiquidCollider>();
+	}
+
+	public void FixedUpdate()
+	{
+		Vector3 origin = selfTransform.position + selfTransform.rotation * offset;
+		if (testGround)
+		{
+			previousGroundObject = groundObject;
+			terrainSphereResult = Physics.OverlapSphere(origin, radius, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore);
+			_overlapCurrent = false;
+			foreach (Collider c in terrainSphereResult)
+				if (System.Array.IndexOf(_pc, c) < 0) { _overlapCurrent = true; groundObject = c.gameObject; break; }
+			overlap = _overlapCurrent;
+			if (!overlap) groundObject = null;
+			else
+			{
+				groundLayer = groundObject.layer;
+				groundTag = groundObject.tag;
+			}
+			if (Physics.Raycast(origin + Vector3.up * radius, Vector3.down, out hitInfo, radius * 3f, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore) && System.Array.IndexOf(_pc, hitInfo.collider) < 0)
+			{
+				groundNormal = hitInfo.normal;
+				groundHeight = hitInfo.point.y;
+			}
+			else groundNormal = Vector3.up;
+			if (debugPrints && groundObject != previousGroundObject) Debug.Log(name + " ground: " + (groundObject != null ? groundObject.name : "none"));
+		}
+		if (testWater) UpdateLiquids(origin);
+	}
+
+	public void UpdateLiquids(Vector3 origin)
+	{
+		newLiquidColliders.Clear();
+		waterColliders = Physics.OverlapSphere(origin, radius, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Collide);
+		foreach (Collider c in waterColliders)
+			if (c.isTrigger && c.TryGetComponent(out ILiquidCollider liquid) && !newLiquidColliders.Contains(liquid)) newLiquidColliders.Add(liquid);
+		foreach (ILiquidCollider l in newLiquidColliders)
+			if (!currentLiquidColliders.Contains(l)) l.OnEntityEnter(cachedCharacter);
+		foreach (ILiquidCollider l in currentLiquidColliders)
+			if (!newLiquidColliders.Contains(l)) l.OnEntityExit(cachedCharacter);
+		List<ILiquidCollider> swap = currentLiquidColliders;
+		currentLiquidColliders = newLiquidColliders;
+		newLiquidColliders = swap;
+	}
 }

@@ -7,6 +7,28 @@ public class TutorialCollection : ScriptableObject
 {
     public TutorialData[] tutorials;
 
+    public void OnEnable()
+    {
+        if (tutorials == null) return;
+        foreach (TutorialData d in tutorials)
+            if (d && !TutorialData.database.Contains(d)) TutorialData.database.Add(d);
+    }
+
+    public static TutorialData GetTutorial(Tutorials goal)
+    {
+        return TutorialData.database.FirstOrDefault(i => i.tutorialType == goal);
+    }
+
+    public static bool SeenTutorial(Tutorials goal)
+    {
+        return GetTutorial(goal).unlocked;
+    }
+
+    public static bool HasUnread(Tutorials goal)
+    {
+        return !SeenTutorial(goal);
+    }
+
     #region Copytool
     
     //DO NOT DELETE THESE!!

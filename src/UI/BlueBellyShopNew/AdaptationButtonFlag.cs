@@ -50,7 +50,7 @@ public class AdaptationButtonFlag : ShopButtonFlag
 
     public void UpdateCost()
     {
-        int shellInt = PlayerController.instance.health == null ? 0 : PlayerController.instance.health.shell.shellInt;
+        int shellInt = Player.instance.health == null ? 0 : Player.instance.health.shell.shellInt;
         costIcon.SetTo(purchaseCost, adaptationShop.inventory.currencyInInventory[shellInt]);
 
         levelToPurchase = adaptationData.levelToPurchase;
@@ -70,7 +70,7 @@ public class AdaptationButtonFlag : ShopButtonFlag
 
 
         /** For the STH Restock Quest **/
-        if (PlayerController.instance.menu != null) PlayerController.instance.menu.inventoryData?.SetQuestProgress(3);
+        if (Player.instance.menu != null) Player.instance.menu.inventoryData?.SetQuestProgress(3);
     }
 
     public void UpdateLevelDisplay()
@@ -92,7 +92,7 @@ public class AdaptationButtonFlag : ShopButtonFlag
             {
                 //is base adaptation.
                 adaptationData.gotInShop = true; //saves direction that the shop has put shells on
-                PlayerController.instance.menu.inventoryData.AddUniqueShellAdaptation(adaptationData);
+                Player.instance.menu.inventoryData.AddUniqueShellAdaptation(adaptationData);
             }
             if (adaptationData.levelToPurchase < 2)
             {

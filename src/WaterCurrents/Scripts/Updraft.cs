@@ -12,26 +12,26 @@ public class Updraft : MonoBehaviour
 
     public void OnTriggerStay(Collider other)
     {
-        if (other.transform.parent == PlayerController.singleton.transform)
+        if (other.transform.parent == Player.instance.transform)
         {
             timeInCurrent += Time.deltaTime;
             currentForce = maxForce * forceIncreaseCurve.Evaluate(timeInCurrent);
-            PlayerController.singleton.state.Update(PlayerController.singleton, timeInCurrent, Time.fixedDeltaTime/timeInCurrent);
-            PlayerController.singleton.motor.UpdatePosition(currentForce * Vector3.up * Time.fixedDeltaTime, Time.fixedDeltaTime);
-            if (PlayerController.singleton.clothGothic)
+            Player.instance.state.Update(Player.instance, timeInCurrent, Time.fixedDeltaTime/timeInCurrent);
+            Player.instance.motor.UpdatePosition(currentForce * Vector3.up * Time.fixedDeltaTime, Time.fixedDeltaTime);
+            if (Player.instance.clothGothic)
             {
                 int ticker = (int)((timeInCurrent + 0.05f) % 10);
 
                 switch (ticker)
                 {
                     case 0:
-                        PlayerController.singleton.clothGothic.clothSolver.randomAcceleration =
+                        Player.instance.clothGothic.clothSolver.randomAcceleration =
                             new Vector3(Random.Range(clothRandomVisualForce * -1, clothRandomVisualForce),
                                 clothVisualForce,
                                 Random.Range(clothRandomVisualForce * -1, clothRandomVisualForce));
                         break;
                     default:
-                        PlayerController.singleton.clothGothic.clothSolver.randomAcceleration = Vector3.zero;
+                        Player.instance.clothGothic.clothSolver.randomAcceleration = Vector3.zero;
                         break;
                 }
             }

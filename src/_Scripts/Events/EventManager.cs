@@ -34,6 +34,11 @@ public class EventManager : MonoBehaviour
 	// I use System.Action for delegates that don't take parameters
 	public Action OnPlayerDied; // when the player dies, this happens instead of needing an accessor method since the player is a persistent object
 	public Action OnPlayerRespawned; // this one too for that matter
+	public Action OnPlayerCreated;
+	public Action<bool> OnGodmodeToggle = delegate { };
+	public static Action e_EnteringGameScene, e_ExitingGameScene;
+	public Action<float> OnCrabHit = delegate { };
+	public Action<(bool resumed, bool paused)> OnPauseToggle;
 
 	public void Awake() {
 		if(instance != null) { // if an instance of this class already exists

@@ -37,6 +37,9 @@ public class AssetListCollection : ScriptableObject
 	public ItemTracking[] itemTracking;
 
 	public UmamiTracking totalUmamiCrystals;
+
+	public AdaptationCollectable tripwireCollectable, directedTarCollectable, hardPlatesCollectable, crippleWebCollectable,
+		speedBubblesCollectable, hedgeHopCollectable, longJumpCollectable;
 	
 	public static AssetListCollection instance
 	{

@@ -18,7 +18,7 @@ namespace UnityEngine
         public static bool QuitRequested { get; internal set; }
         public static string PersistentDataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CrabGame");
 
-        internal static readonly List<WeakReference<Object>> s_Objects = new List<WeakReference<Object>>();
+        internal static readonly List<Object> s_Objects = new List<Object>();
         static readonly List<MonoBehaviour> s_Live = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         static readonly List<(float at, Action act, object owner, string name, float repeat)> s_Timers = new List<(float, Action, object, string, float)>();
@@ -30,11 +30,11 @@ namespace UnityEngine
         {
             get
             {
-                s_Objects.RemoveAll(w => !w.TryGetTarget(out var o) || o.m_Destroyed);
-                return s_Objects.Select(w => w.TryGetTarget(out var o) ? o : null).Where(o => o is not null).ToArray();
+                s_Objects.RemoveAll(o => o.m_Destroyed);
+                return s_Objects.ToArray();
             }
         }
-        internal static void Register(Object o) => s_Objects.Add(new WeakReference<Object>(o));
+        internal static void Register(Object o) => s_Objects.Add(o);
 
         // ---- the program's start: frames, keys, resources, scenes, prefabs ----
         public static void PressKey(KeyCode key) => Input.Press(key);

@@ -137,7 +137,7 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName) => buttonName switch { "Jump" => GetKeyDown(KeyCode.Space), "Submit" => GetKeyDown(KeyCode.Return), "Cancel" => GetKeyDown(KeyCode.Escape), _ => false };
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, PS4 = 25, XboxOne = 27, Switch = 32, GameCoreXboxSeries = 36, GameCoreXboxOne = 37, PS5 = 38 }
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, PS4 = 25, XboxOne = 27, Switch = 32, GameCoreXboxSeries = 36, GameCoreXboxOne = 37, PS5 = 38, WindowsServer = 46, OSXServer = 47 }
     public enum SystemLanguage { Chinese = 6, English = 10, French = 14, German = 15, Italian = 21, Japanese = 22, Korean = 23, Portuguese = 28, Russian = 30, Spanish = 34, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
     public static class Application
@@ -256,5 +256,52 @@ namespace UnityEngine
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, s_Settings);
         public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, s_Settings);
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
+    }
+
+    public static class ScreenCapture
+    {
+        public static readonly List<string> captured = new List<string>();
+        public static void CaptureScreenshot(string filename) => captured.Add(filename);
+    }
+
+    public static class StackTraceUtility
+    {
+        public static string ExtractStackTrace() => Environment.StackTrace;
+    }
+
+    public static class ColorUtility
+    {
+        public static bool TryParseHtmlString(string s, out Color color)
+        {
+            color = default;
+            if (string.IsNullOrEmpty(s) || s[0] != '#') return false;
+            string h = s.Substring(1);
+            if (h.Length == 3 || h.Length == 4) h = string.Concat(h.Select(c => new string(c, 2)));
+            if ((h.Length != 6 && h.Length != 8) || !uint.TryParse(h, System.Globalization.NumberStyles.HexNumber, null, out uint v)) return false;
+            if (h.Length == 6) v = (v << 8) | 0xFF;
+            color = new Color((v >> 24) / 255f, ((v >> 16) & 0xFF) / 255f, ((v >> 8) & 0xFF) / 255f, (v & 0xFF) / 255f);
+            return true;
+        }
+    }
+}
+
+namespace Unity.Profiling
+{
+    public struct ProfilerMarker
+    {
+        public readonly string name;
+        public ProfilerMarker(string name) { this.name = name; }
+        internal static readonly System.Collections.Generic.Dictionary<string, int> open = new System.Collections.Generic.Dictionary<string, int>();
+        public void Begin() => open[name] = open.GetValueOrDefault(name) + 1;
+        public void End() => open[name] = System.Math.Max(0, open.GetValueOrDefault(name) - 1);
+    }
+}
+
+namespace UnityEngine.Profiling
+{
+    public static class Profiler
+    {
+        public static void BeginSample(string name) => new Unity.Profiling.ProfilerMarker(name).Begin();
+        public static void EndSample() { }
     }
 }

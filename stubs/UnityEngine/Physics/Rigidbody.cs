@@ -61,6 +61,12 @@ namespace UnityEngine
             AddForce((d.sqrMagnitude > 1e-10f ? d.normalized : Vector3.up) * f, mode);
         }
         public void MovePosition(Vector3 position) => movePos = position;
+        public Vector3 ClosestPointOnBounds(Vector3 position)
+        {
+            Bounds? b = null;
+            foreach (var c in GetComponentsInChildren<Collider>()) if (c.attachedRigidbody == this) { if (b is Bounds x) { x.Encapsulate(c.bounds); b = x; } else b = c.bounds; }
+            return b is Bounds bb ? bb.ClosestPoint(position) : this.position;
+        }
         public void MoveRotation(Quaternion rot) => moveRot = rot;
         public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
         public void WakeUp() => sleeping = false;

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -14,6 +15,14 @@ public class HitEvent {
         RANGED,
         DETECTION,
         NONE
+    }
+    public enum HITTYPE {
+        HITTER,
+        SHELL,
+        PUSH,
+        HEAVYPUSH,
+        UPPERCUT,
+        UPWARDS
     }
     public enum AFFLICTIONTYPE {
         NONE,
@@ -79,7 +88,63 @@ public class HitEvent {
     [SerializeField] public HitboxTag hitboxTag;
     [SerializeField] public float damageCap;
     [SerializeField] public float _extraDamage;
+    public float knockbackScale = 1f;
+    public float knockbackLength = 0.2f;
+    public float knockbackY;
+    public Vector3 knockbackDirection;
+    public Vector3 knockbackFromPosition;
+    public float poiseDamage;
+    public float pauseTime;
+    public float guardAmount;
+    public float sparkAmount;
+    public float stickAmount;
+    public bool ignoreInvincibilityFrames;
+    public bool invincibilityEvent;
+    public bool blocked;
+    public bool counterBack;
+    public bool deathblocked;
+    public bool freezePlayer;
+    public bool cannotPoiseBreak;
+    public bool requireFDirectionCheck = true;
+    public float impactZoom;
+    public HITTYPE hitType;
+    public static readonly HITWEIGHT hitWeightClear = HITWEIGHT.NONE;
+    public bool isCounterBack => counterBack;
     #endregion
+
+    public HitEvent() {
+        timeCreated = Time.time;
+        frameCreated = Time.frameCount;
+        hitValid = true;
+    }
+
+    public HitEvent(Entity source, Entity target, StaticHitbox hitbox) : this() {
+        this.source = source;
+        this.target = target;
+        this.hitbox = hitbox;
+        if (hitbox != null) {
+            damageType = hitbox.damageType;
+            hitWeight = hitbox.hitWeightData;
+            hitboxTag = hitbox.hitboxTag;
+            afflictionType = hitbox.afflictionType;
+            afflictionDamage = hitbox.afflictionDamage;
+            pauseTime = hitbox.skipHitPause || source == null ? 0f : source.hitStop;
+            ProcessCreationEvents();
+        }
+    }
+
+    public HitEvent(StaticHitbox hitbox) : this(hitbox != null ? hitbox.entity : null, null, hitbox) { }
+
+    public HitEvent(HitEvent other) {
+        foreach (FieldInfo f in typeof(HitEvent).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            f.SetValue(this, f.GetValue(other));
+    }
+
+    public HitEvent(Entity target, Vector3 contactPoint, Vector3 knockback, float damage) : this(null, target, null) {
+        this.contactPoint = contactPoint;
+        this.knockback = knockback;
+        this.damage = damage;
+    }
 
 
     #region METHODS
@@ -113,7 +178,7 @@ public class HitEvent {
             _dm += 75f;
         }
 
-        if (hitbox.crushing) {
+        if (hitbox.isCrushing) {
             statDamageMultiplierMod += 0.5f;
             extraPoise += 25f;
         }
@@ -132,9 +197,9 @@ public class HitEvent {
             damageMultiplier += source.stats.damageMultiplier.value;
             baseDamageAdditive += source.stats.baseDamageAdditive.value;
 
-            if (source is PlayerEntity playerInfo) {
+            if (source is Player playerInfo) {
                 if (hitbox.visual == StaticHitbox.VISUAL.METER) {
-                    damageMultiplier += Mathf.Clamp(hitboxTag.meterCharge * 0.1f, 0f, 1f) * 0.25f;
+                    damageMultiplier += Mathf.Clamp(playerInfo.umami * 0.1f, 0f, 1f) * 0.25f;
                 }
             }
         }
@@ -163,7 +228,7 @@ public class HitEvent {
     
     
     #region Player Accessibles
-    public bool isWeakPoint { [MethodImpl(MethodImplOptions.NoInlining)] get => hitbox.weakPoint; }
+    public bool isWeakPoint { [MethodImpl(MethodImplOptions.NoInlining)] get => hitbox != null && hitbox.weakPoint; }
     /// <summary>
     /// Caps the potential damage of the current Hitevent, useful for stopping high damage swings from damaging the screenshake too much.
     /// </summary>
@@ -174,25 +239,33 @@ public class HitEvent {
     /// This is used to directly set or modify the base damage of the event. Should ONLY be used when trying to make the damagegold bonus more noticable and intuitive.
     /// </summary>
     public float baseDamage { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
-    public float damage { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-    public string hitEventID { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-    public bool parryable { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-    public bool crushing { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+    public float damage {
+        [MethodImpl(MethodImplOptions.NoInlining)] get {
+            float d = (baseDamage + baseDamageAdditive) * (1f + damageMultiplier) + _extraDamage;
+            return damageCap > 0f ? Mathf.Min(d, damageCap) : d;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)] set => baseDamage = value;
+    }
+    public string hitEventID { [MethodImpl(MethodImplOptions.NoInlining)] get => frameCreated + "_" + (source ? source.name : "") + "_" + (target ? target.name : ""); }
+    public bool parryable { [MethodImpl(MethodImplOptions.NoInlining)] get => hitbox != null && hitbox.parryable; }
+    public bool crushing { [MethodImpl(MethodImplOptions.NoInlining)] get => hitbox != null && hitbox.isCrushing; }
     /// <summary>
     /// This is only currently used for the shell defender upgrade, but is useful for knowing if the source of the damage is a shell (and not
     /// a coral, as an example). Only set this if you are very sure the thing damaging the enemies is the player, or an aggorb of some kind.
     /// </summary>
-    public int bonusShellDamage { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+    public int bonusShellDamage { [MethodImpl(MethodImplOptions.NoInlining)] get => hitbox != null ? hitbox.bonusShellDamage : 0; }
     /// <summary>
     /// Whether or not this was created by the player OR a player-allied entity (aggorbs, shell defenders, etc....)
     /// </summary>
-    public bool createdByPlayer { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-    public bool blockedByShield { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+    public bool createdByPlayer { [MethodImpl(MethodImplOptions.NoInlining)] get => source != null && source.team == Entity.TEAM.Player; }
+    public bool blockedByShield { [MethodImpl(MethodImplOptions.NoInlining)] get => blocked; }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public float GetPoiseDamage()
     {
-        return 0;
+        if (poiseDamageOverride > 0)
+            return poiseDamageOverride;
+        return (poiseDamage + extraPoise) * (poiseMulti > 0f ? poiseMulti : 1f);
     }
     #endregion
 }

@@ -18,7 +18,7 @@ public class IdleStateHermitMimic : IdleState
     public bool ignoreAudioWhileHiding;
     public override void TestAudioEventTriggered(AudioAggroEvent audioEvent)
     {
-        if(ignoreAudioWhileHiding && mimic.hidden)
+        if(ignoreAudioWhileHiding && mimic.hiding)
         {
             return;
         }

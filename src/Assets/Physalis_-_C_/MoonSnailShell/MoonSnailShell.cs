@@ -63,6 +63,22 @@ public class MoonSnailShell : InteractableEntity
 
     public static List<MoonSnailShell> currentShells;
 
+    public enum ShellType { NORMAL }
+    public ShellType typeOfShell;
+    public int mssNumber;
+    public string nameID;
+
+    public MoonSnailShell() { }
+
+    public WorldPoint worldPoint;
+
+    //the record of a shell the player was placed at in a level
+    public MoonSnailShell(PlayerLocationData location, WorldPoint worldPoint)
+    {
+        mssNumber = location.mssIndex;
+        this.worldPoint = worldPoint;
+    }
+
     [HideInInspector]
     public override string GetInteractVerb()
     {
@@ -235,7 +251,7 @@ public class MoonSnailShell : InteractableEntity
 
         yield return TeleportHere();
 
-        if (mssCollectable.level == Level.level1_Tutorial)
+        if (mssCollectable.level is Level.level1_Tutorial)
         {
             Transform t = AreaK.TryGetAreaTransform(AreaK.AreaName.Ice);
             if (t != null && t.gameObject.activeInHierarchy == false)

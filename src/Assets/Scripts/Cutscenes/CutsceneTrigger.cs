@@ -149,7 +149,7 @@ public class CutsceneTrigger : MonoBehaviour
         {
             
             if (
-               (preventTriggerIfPlayerControlsInactive == false || (Player.main && Player.main.playerControlsActive == true)) &&
+               (preventTriggerIfPlayerControlsInactive == false || (Player.instance && Player.instance.playerControlsActive == true)) &&
                (checkProgressOnTrigger == false || CutsceneManager.Instance.CheckProgressCutscene(dialogueIndex) == true)
                )
             {

@@ -85,7 +85,7 @@ public class IntroCutscene : MonoBehaviour
                 SceneLinker.Vis.SetVisits("LoanShark", 0);
                 SceneLinker.Vis.SetVisits("Bingus Village", 0);
 
-                Shell newShell = Instantiate(shellPrefab, Player.main.transform.position + Player.main.transform.forward * 2 - Player.main.transform.up, Player.main.transform.rotation);
+                Shell newShell = Instantiate(shellPrefab, Player.instance.transform.position + Player.instance.transform.forward * 2 - Player.instance.transform.up, Player.instance.transform.rotation);
                 newShell.transform.localScale = Vector3.one * 0.007f;
                 newShell.name = "Shell" + (CrabEmoteDetector.playerShells.Count - 1);
 

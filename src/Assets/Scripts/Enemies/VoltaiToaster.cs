@@ -93,7 +93,7 @@ public class VoltaiToaster : VoltaiAppliance
         ProjectileEntity t = Instantiate(toast, toastSpot.position, transform.localRotation);
         t.transform.localRotation = transform.localRotation;
         t.Init(this.body.hitbox);
-        t.GetComponentInChildren<Rigidbody>().velocity = (PlayerController.instance.OverChestControlNode.position - t.transform.position).normalized * toastVelocity;
+        t.GetComponentInChildren<Rigidbody>().velocity = (Player.instance.OverChestControlNode.position - t.transform.position).normalized * toastVelocity;
         HapticsManager.LightHaptic();
         toastsShot++;
     }
@@ -101,7 +101,7 @@ public class VoltaiToaster : VoltaiAppliance
     public void FloatToAttackPosition()
     {
         this.transform.DOLocalMove(System.Array.Find(dungeonRoom.floatPoints, f => f.id == floatPoints[0]).spot.transform.position + floatOffset, 1f);
-        this.transform.DORotateQuaternion(Quaternion.LookRotation((PlayerController.instance.OverChestControlNode.position - transform.position).normalized, Vector3.up), 1f);
+        this.transform.DORotateQuaternion(Quaternion.LookRotation((Player.instance.OverChestControlNode.position - transform.position).normalized, Vector3.up), 1f);
     }
 
     public void FloatToIdlePosition()
@@ -111,6 +111,6 @@ public class VoltaiToaster : VoltaiAppliance
 
     public void AimAtPlayer()
     {
-		this.transform.rotation = Quaternion.LookRotation((PlayerController.instance.OverChestControlNode.position - transform.position).normalized, Vector3.up);
+		this.transform.rotation = Quaternion.LookRotation((Player.instance.OverChestControlNode.position - transform.position).normalized, Vector3.up);
     }
 }

@@ -24,12 +24,12 @@ public class Wizard : Character
 		
 	}
 
-	public Character aggroTarget => PlayerController.instance.overChestControl;
+	public Character aggroTarget => Player.instance.overChestControl;
 
     public void Update()
 	{
         if (Time.deltaTime == 0) return;
-        lookVector = Vector3.Lerp(lookVector, PlayerController.instance.OverChestControlNode.position - transform.position, lookRate);
+        lookVector = Vector3.Lerp(lookVector, Player.instance.OverChestControlNode.position - transform.position, lookRate);
         lookVector.y = 0;
 
 		//Check if we overshot our destination
@@ -64,7 +64,7 @@ public class Wizard : Character
 	{
 		get
 		{
-			return (PlayerController.instance.mainBodyController.GetPosition() - transform.position).normalized;
+			return (Player.instance.mainBodyController.GetPosition() - transform.position).normalized;
 		}
 	}
 
@@ -229,7 +229,7 @@ public class Wizard : Character
 		{
 			body.enabled = false;
 		}
-		PlayerController.instance.lockOnController.RemoveCharacter(this);
+		Player.instance.lockOnController.RemoveCharacter(this);
         
 		GoneDeadBehavior_HR();
 		anim.Play("exp");

@@ -41,19 +41,19 @@ public class PlayerCorpse : InteractableEntity {
     public string[] layersForSurface;                                // which layers can a corpse 'fall on'? we can add an override to this if this is ever expanded
 
     public override SpearTech.SPEARHITTYPE spearableType => SpearTech.SPEARHITTYPE.CORPSE;
-    public override bool currentlySpearable => Player.main.currentLevel == this.levelParent;
+    public override bool currentlySpearable => Player.instance.currentLevel == this.levelParent;
 
     public void AddToSpearTargetableList() {
-        Player.main.spearThrowingTargets.Add(this);
+        Player.instance.spearThrowingTargets.Add(this);
     }
     public void RemoveFromSpearTargetableList() {
-        Player.main.spearThrowingTargets.Remove(this);
+        Player.instance.spearThrowingTargets.Remove(this);
     }
     public static void Init() {
-        Init(Player.main.transform.position.DirectionTo(-Player.main.transform.position.normalized * 1000f) * 100f,
-            Player.main.shell.name,
-            Player.main.currentHealth,
-            Player.main.storedBreads);
+        Init(Player.instance.transform.position.DirectionTo(-Player.instance.transform.position.normalized * 1000f) * 100f,
+            Player.instance.shell.name,
+            Player.instance.currentHealth,
+            Player.instance.storedBreads);
     }
     public static string[] AssignRandomStowaway() {
         if (currentCorpse != null) {
@@ -109,8 +109,8 @@ public class PlayerCorpse : InteractableEntity {
 
 
         PlayerCorpse corpse = obj.AddComponent<PlayerCorpse>();
-        corpse.transform.parent = LevelManager.main.currentLevel.transform;
-        corpse.levelParent = LevelManager.main.currentLevel;
+        corpse.transform.parent = LevelManager.instance.level.transform;
+        corpse.levelParent = LevelManager.instance.level;
 
         currentCorpse = corpse;
 
@@ -146,7 +146,7 @@ public class PlayerCorpse : InteractableEntity {
         gameObject.layer = 10;
 
         var animator = gameObject.AddComponent<Animator>();
-        animator.runtimeAnimatorController = Player.main.animator.runtimeAnimatorController;
+        animator.runtimeAnimatorController = Player.instance.animator.runtimeAnimatorController;
         animator.updateMode = AnimatorUpdateMode.UnscaledTime;
         animator.layersAffectMassCenter = false;
         animator.applyRootMotion = false;
@@ -158,7 +158,7 @@ public class PlayerCorpse : InteractableEntity {
         asc.autoFindRelevantValues = false;
         asc.hideAxisShear = 0.1f;
         asc.bobAxisShear = 0.15f;
-        this.name = $"{Player.main.shell.name} corpse";
+        this.name = $"{Player.instance.shell.name} corpse";
     }
     [Button]
     public void SnapToSurface() {
@@ -173,22 +173,22 @@ public class PlayerCorpse : InteractableEntity {
     }
     public override void Interact() {
         base.Interact();
-        var takeResult = Player.main.CanTakeCorpse();
+        var takeResult = Player.instance.CanTakeCorpse();
         if (!takeResult.Item1) {
             MessageDisplay.main.AddMessage(takeResult.Item2);
         }
         else {
-            Player.main.TakeCorpse();
+            Player.instance.TakeCorpse();
             Vanish();
         }
     }
     public void Vanish() {
         AudioManager.main.PlayDestructibleSound(FMODStudio.FMODEvents.instance.destructiblePickup, transform, 0f);
-        var t = Player.main.transform.position;
+        var t = Player.instance.transform.position;
         transform.DOMove(new Vector3(t.x, t.y, 0f), .15f).SetEase(Ease.InCubic).OnComplete(() => {
-            if (breadClips > 0) Player.main.storedBreads++;
+            if (breadClips > 0) Player.instance.storedBreads++;
             if (this.stowaways.Length == 0 || this.stowaways == null) ;
-            else Player.main.inventory.Add(Collectable.GetCollectableByName(this.stowaways[UnityEngine.Random.Range(0, this.stowaways.Length)]));
+            else Player.instance.inventory.Add(Collectable.GetCollectableByName(this.stowaways[UnityEngine.Random.Range(0, this.stowaways.Length)]));
             Destroy(this.gameObject);
         });
     }

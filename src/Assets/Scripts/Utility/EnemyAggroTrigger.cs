@@ -9,7 +9,7 @@ public class EnemyAggroTrigger : MonoBehaviour
     {
         if (enemy != null && coll.CompareTag("Player"))
         {
-            enemy.TriggerAggro(coll.gameObject);
+            enemy.Aggro();
             if(disableAfterTrigger)
                 this.gameObject.SetActive(false);
         }

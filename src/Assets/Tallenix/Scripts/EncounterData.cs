@@ -6,13 +6,14 @@ using UnityEngine;
 public class EncounterData : ScriptableObject {
     public string displayName;
     [TextArea(2, 5)] public string description;
-    [SerializeField] public List<Spawn> spawns;
+    [SerializeField] public Spawn[] enemySpawns;
 
     [Serializable]
     public class Spawn {
-        public Enemy enemy;
+        public Enemy enemyPrefab;
         public Vector3 position;
         public Vector3 eulerRotation;
+        public Pose spawnPosition => new Pose(position, Quaternion.Euler(eulerRotation));
         public EnemyState startingState;
         public GameObject[] dropsOnDeath;
         public bool hideOnStart;

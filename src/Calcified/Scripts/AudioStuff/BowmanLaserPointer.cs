@@ -30,8 +30,8 @@ public class BowmanLaserPointer : MonoBehaviour
 
     public void LateUpdate()
     {
-	    dir = bowman.laserPointer.forward;
-	    if (Physics.Raycast(bowman.laserPointer.position, bowman.laserPointer.forward, out hitInfo, 9999, ~4352))
+	    dir = laserPointer.forward;
+	    if (Physics.Raycast(laserPointer.position, laserPointer.forward, out hitInfo, 9999, ~4352))
 	    {
 		    laser.transform.position = hitInfo.point;
 

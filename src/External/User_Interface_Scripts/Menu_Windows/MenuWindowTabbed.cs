@@ -3,6 +3,7 @@ using NaughtyAttributes;
 using UnityEngine;
 using Belvinia;
 using UnityEngine.UI;
+using Rewired;
 
 public class MenuWindowTabbed : MenuWindow {
     [BoxGroup("Tabbed Menu")]
@@ -109,10 +110,10 @@ public class MenuWindowTabbed : MenuWindow {
         if (closePressed) {
             Close(true);
         } else {
-            if (RInput.GetButtonDown(tabLeftAction)) {
+            if (ReInput.players.GetPlayer(0).GetButtonDown(tabLeftAction)) {
                 TabLeft();
             }
-            else if (RInput.GetButtonDown(tabRightAction)) {
+            else if (ReInput.players.GetPlayer(0).GetButtonDown(tabRightAction)) {
                 TabRight();
             }
         }

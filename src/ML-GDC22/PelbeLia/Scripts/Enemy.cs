@@ -9,7 +9,7 @@ using UnityEngine.Events;
 using Debug = UnityEngine.Debug;
 using SceneManagement;
 using NaughtyAttributes;
-using SpearTech;
+using static SpearTech;
 using PelbeLia.Enemies;
 using Random = UnityEngine.Random;
 
@@ -34,9 +34,9 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             if (hasTargetOverride)
                 return _newTarget;
             else if (isAlly)
-                return GM.player;
+                return Player.instance;
             else
-                return GM.player;
+                return Player.instance;
         }
     }
     
@@ -71,7 +71,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public virtual float moveForce => 200;
 
-    public float rotateSpeed => isAlly ? GM.player.stats.actionStats.cursorTargetingSpeed : 4800f;
+    public float rotateSpeed => isAlly ? Player.instance.stats.actionStats.cursorTargetingSpeed : 4800f;
 
     public virtual float aggroRadius => 20f;
 
@@ -107,7 +107,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     [ReadOnly]
     public bool preventAggro = false;
 
-    public virtual bool withinAggroRadius => GM.instance ? Vector3.Distance(transform.position, GM.player.transform.position) < aggroRadius : true;
+    public virtual bool withinAggroRadius => GameManager.instance ? Vector3.Distance(transform.position, Player.instance.transform.position) < aggroRadius : true;
 
     [ReadOnly]
     [BoxGroup("Movement")]
@@ -170,13 +170,13 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     [EnableIf("overrideUmamiDrop")]
     public int overrideUmamiValue = 1; 
 
-    public int umamiDrops => overrideUmamiDrop ? overrideUmamiValue :stats.umamiGhost.umamiDropAmount;
+    public int umamiDrops => overrideUmamiDrop ? overrideUmamiValue :stats.umamiDrops;
 
     public bool skipUmamiEmission;
 
-    public Vector2 clips => stats.drops.clips;
+    public Vector2 clips => stats.clipDrops;
 
-    public override bool requireFishingGame => stats.behavior.requireFishingGame;
+    public override bool requireFishingGame => stats.requireFishingGame;
 
     public virtual float fallDeathDistance => -stats.behavior.fallDeathDistance;
     public bool _hasTriedEnemyViewGet;
@@ -225,6 +225,8 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     public override void Start()
     {
         base.Start();
+        if (p_startingState != null && _currentAIState == null)
+            TransitionStates(null, p_startingState);
     }
 
     public virtual void SpawnEnemyHealthBar()
@@ -242,7 +244,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     /// </summary>
     public bool _aggro;
 
-    public UnityEvent<Enemy> DeathEvent;
+    public UnityEvent<Enemy> DeathEvent = new UnityEvent<Enemy>();
 
     [HideInInspector]
     public Boss bossScript;
@@ -267,6 +269,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             }
 
             _aggro = value;
+            aggroStateChanged?.Invoke(this);
 
             if (!_aggro && !isBoss)
             {
@@ -326,7 +329,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     public Vector3 relativeFocusCameraTarget;
     public virtual void SetRelativeFocusCameraTarget()
     {
-        relativeFocusCameraTarget = transform.position - GM.player.transform.position;
+        relativeFocusCameraTarget = transform.position - Player.instance.transform.position;
     }
 
     [Button]
@@ -340,7 +343,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public override bool serializeWeight => true;
 
-    public override bool showEntityHealth => base.showEntityHealth && GM.instance && GameSettings.s.enemyHealthBars && DenDen.instance;
+    public override bool showEntityHealth => base.showEntityHealth && GameManager.instance && UserSettings.GetBool("EnemyHealthBars") && DenDen.instance;
 
     
 
@@ -527,7 +530,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
         lastFellHeight = transform.position.y;
 
-        if (GM.instance)
+        if (GameManager.instance)
         {
             GameManager.instance.cameraManager.GroundPound(0.025f, 3.0f);
         }
@@ -539,33 +542,33 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             Die();
         }
 
-        Footstool dummyFootstool = new Footstool(GM.player);
-        GM.player.AddSpearPoint(dummyFootstool);
-        GM.player.currentLoadedTarget = dummyFootstool;
+        Footstool dummyFootstool = new Footstool(Player.instance);
+        Player.instance.AddSpearPoint(dummyFootstool);
+        Player.instance.currentLoadedTarget = dummyFootstool;
         ModelColor green = new ModelColor(Color.green);
         if (distanceFromGround > 32)
         {
-            StartCoroutine(GM.player.BreakFallCoroutine(3f, 2f, 1.5f, green));
+            StartCoroutine(Player.instance.BreakFallCoroutine(3f, 2f, 1.5f, green));
         }
         else if (distanceFromGround > 24)
         {
-            StartCoroutine(GM.player.BreakFallCoroutine(2.5f, 2f, 1.2f, green));
+            StartCoroutine(Player.instance.BreakFallCoroutine(2.5f, 2f, 1.2f, green));
         }
         else if (distanceFromGround > 16)
         {
-            StartCoroutine(GM.player.BreakFallCoroutine(2f, 2f, 1f, green));
+            StartCoroutine(Player.instance.BreakFallCoroutine(2f, 2f, 1f, green));
         }
         else if (distanceFromGround > 8)
         {
-            StartCoroutine(GM.player.BreakFallCoroutine(1.5f, 2f, 0.5f, green));
+            StartCoroutine(Player.instance.BreakFallCoroutine(1.5f, 2f, 0.5f, green));
         }
         else if (distanceFromGround > 4)
         {
-            StartCoroutine(GM.player.BreakFallCoroutine(1f, 1.2f, 0.2f, green));
+            StartCoroutine(Player.instance.BreakFallCoroutine(1f, 1.2f, 0.2f, green));
         }
         else if (distanceFromGround > 2)
         {
-            StartCoroutine(GM.player.BreakFallCoroutine(0.5f, 0.5f, 0.1f, green));
+            StartCoroutine(Player.instance.BreakFallCoroutine(0.5f, 0.5f, 0.1f, green));
         }
     }
 
@@ -643,7 +646,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         state = CHARACTERSTATE.Grabbed;
 
         Vector3 dirFromPlayer = (this.transform.position - (yanker.transform.position - Vector3.up * this.controller.height * 0.5f));
-        float distance = spearYankDistance * Mathf.Clamp(1f / (this.transform.position - GM.player.transform.position).magnitude, 1, 1f);
+        float distance = spearYankDistance * Mathf.Clamp(1f / (this.transform.position - Player.instance.transform.position).magnitude, 1, 1f);
         Vector3 desiredPosition = this.transform.position + dirFromPlayer.normalized * distance;
         
         if (stats.behavior.airborneSpearYanked)
@@ -696,7 +699,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
             yield return new WaitForSeconds(0.15f);
 
-            this.transform.LookAt(GM.player.transform.position);
+            this.transform.LookAt(Player.instance.transform.position);
 
             distance = (this.transform.position - desiredPosition).magnitude;
 
@@ -716,13 +719,13 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         Tween t2 = DOVirtual.Float(0, 0, 0.3f, delegate {
             if (!this.destroyMe)
             {
-                transform.forward = (GM.player.focusPos - transform.position).XZ().normalized;
+                transform.forward = (Player.instance.focusPos - transform.position).XZ().normalized;
             }
         });
         t2.Play();
         toKill.Add(t2);
 
-        while (GM.player.spear.state == Spear.SpearState.Retracting)
+        while (Player.instance.spear.state == PlayerSpear.SpearState.Retracting)
         {
             yield return null;
         }
@@ -733,11 +736,11 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         }
         if (!destroyMe)
         {
-            transform.forward = GM.player.transform.forward;
+            transform.forward = Player.instance.transform.forward;
             this.agent.enabled = true;
             this.controller.enabled = true;
 
-            currentLoadedTarget = GM.player;
+            currentLoadedTarget = Player.instance;
             Destroy(balloon);
 
             isAirborneEnemyControlled = false;
@@ -791,7 +794,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         {
             if (isAlly)
             {
-                return (GM.enemies.GetClosestCrabTransform(transform.position + aggroTargetOffset, 5, false) ?? transform).position;
+                return (GetClosestCrabTransform(transform.position + aggroTargetOffset, 5, false) ?? transform).position;
             }
             else if (newTarget)
                 return FetchOwnerFocus(this);
@@ -823,7 +826,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     public Vector3 cachedAggroTargetPosition;
     public float lastCachedAggroTargetPosition;
     public virtual Vector3 vectorToAggroTarget => aggroTargetPosition - spearPos;
-    public override Character aggroTarget => attackTargetOverride ?? newTarget ?? GM.player;
+    public override Character aggroTarget => attackTargetOverride ?? newTarget ?? Player.instance;
 
     public override TEAM team => isAlly ? TEAM.Player : TEAM.Enemy;
 
@@ -923,7 +926,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
                 Collider[] collidingWith = Physics.OverlapCapsule(transform.position - Vector3.up * 0.5f, transform.position + Vector3.up * 0.5f, Mathf.Clamp(maxDistance * 0.5f, 0.01f, maxDistance * 0.5f), GameManager.instance.lmask_Default, QueryTriggerInteraction.Ignore);
                 foreach (Collider c in collidingWith)
                 {
-                    if (c && GM.enemies.Contains(c.GetComponentInParent<Enemy>()))
+                    if (c && allEnemies.Contains(c.GetComponentInParent<Enemy>()))
                     {
                         mightBeCollidingWithEnemy = true;
                         break;
@@ -972,7 +975,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
                 Vector3 cornerPeekDirection = ((_lastKnownPositionOfAggroTarget + Vector3.up * 0.75f) - raycastHit.point).normalized;
 
-                if (Vector3.Distance(raycastHit.point, GM.player.transform.position) > 5 && Vector3.Angle(cornerPeekDirection, raycastHit.normal) <= Mathf.Lerp(120, 90, Mathf.Deg2Rad * Vector3.Distance(raycastHit.point, GM.player.transform.position - Vector3.up * 0.75f)))
+                if (Vector3.Distance(raycastHit.point, Player.instance.transform.position) > 5 && Vector3.Angle(cornerPeekDirection, raycastHit.normal) <= Mathf.Lerp(120, 90, Mathf.Deg2Rad * Vector3.Distance(raycastHit.point, Player.instance.transform.position - Vector3.up * 0.75f)))
                 {
                     cornerPeekTarget = raycastHit.point + cornerPeekDirection * cornerPeekDistance;
                 }
@@ -1035,7 +1038,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         }
         else if (hasFocusTarget)
         {
-            Vector3 target = (focusEnabled) ? GM.player.focusPos : forceAimAtTarget ? aggroTargetPosition - 1.35f * transform.up : aggroTargetPosition - 1.35f * Vector3.up;
+            Vector3 target = (focusEnabled) ? Player.instance.focusPos : forceAimAtTarget ? aggroTargetPosition - 1.35f * transform.up : aggroTargetPosition - 1.35f * Vector3.up;
             if (Mathf.Max(_drag, Mathf.Max(-_drag)) > 0)
             {
                 //We want to face the direction we're heading, but tilted down by some amount
@@ -1044,11 +1047,11 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
                 if (!lookLocked && Vector3.Angle(new Vector3(dest0.x, 0, dest0.z), distance) < 160f)
                 {
-                    target = Vector3.Lerp(GM.player.focusPos, base.transform.position + (Quaternion.LookRotation(_rb.velocity.XZ().normalized) * Vector3.down + Quaternion.LookRotation(_rb.velocity.XZ().normalized) * (Vector3.forward.XZ() * 10)), _rb.velocity.magnitude / 15);
+                    target = Vector3.Lerp(Player.instance.focusPos, base.transform.position + (Quaternion.LookRotation(_rb.velocity.XZ().normalized) * Vector3.down + Quaternion.LookRotation(_rb.velocity.XZ().normalized) * (Vector3.forward.XZ() * 10)), _rb.velocity.magnitude / 15);
                 }
                 else
                 {
-                    target = GM.player.focusPos;
+                    target = Player.instance.focusPos;
                 }
             }
 
@@ -1236,7 +1239,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             poiseMultiplier = -1f,
             hitSFX = "player/blocks/nobloodexplode",
             origin = transform.position,
-            hitter = GM.player
+            hitter = Player.instance
         };
         Die(e);
     }
@@ -1250,7 +1253,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             type = HitEvent.Type.Kill,
             hitSFX = "player/blocks/nobloodexplode",
             origin = transform.position,
-            hitter = GM.player
+            hitter = Player.instance
         });
         Die();
     }
@@ -1264,7 +1267,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             type = HitEvent.Type.Kill,
             hitSFX = "player/blocks/nobloodexplode",
             origin = transform.position,
-            hitter = GM.player
+            hitter = Player.instance
         });
     }
 
@@ -1272,7 +1275,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     public void ForceDeath()
     {
         GetDowned();
-        GetParried(new HitEvent() { dmg = maxHP * 2, type = HitEvent.Type.Ground, hitter = GM.player });
+        GetParried(new HitEvent() { dmg = maxHP * 2, type = HitEvent.Type.Ground, hitter = Player.instance });
         allDrops.ForEach(d => d.Invoke());
         Die();
     }
@@ -1286,6 +1289,9 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             return;
 
         deadInner = true;
+        base.Die(killEvent);
+        state = CHARACTERSTATE.Dead;
+        DeathEvent.Invoke(this);
 
         allDrops.ForEach(d => d.Invoke());
         Freeze(0.1f);
@@ -1381,7 +1387,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public virtual IEnumerator SpawnDropsRoutine(float delayOverride = -1)
     {
-        if (destroyMe) yield break;
+        if (destroyMe || !canSpawnDrops) yield break;
 
         yield return new WaitForEndOfFrame();
 
@@ -1409,9 +1415,9 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     {
         int clips;
         if (stats.drops.randomDropClips)
-            clips = (int)UnityEngine.Random.Range(stats.drops.clips.x, stats.drops.clips.y);
+            clips = (int)UnityEngine.Random.Range(stats.clipDrops.x, stats.clipDrops.y);
         else
-            clips = (int)stats.drops.clips.x;
+            clips = (int)stats.clipDrops.x;
         return clips;
     }
 
@@ -1491,7 +1497,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public virtual void DropHat()
     {
-        if (this as Boss)
+        if (isBoss)
         {
             return;
         }
@@ -1515,7 +1521,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public void HideOnDeath()
     {
-        if (this as Boss)
+        if (isBoss)
         {
             return;
         }
@@ -1529,7 +1535,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public void DisableHat()
     {
-        if (this as Boss)
+        if (isBoss)
         {
             return;
         }
@@ -1663,7 +1669,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             poiseMultiplier = -2,
             hitSFX = DEFAULT_MATERIAL_IMPACT_SFX,
             origin = transform.position,
-            hitter = GM.player
+            hitter = Player.instance
         });
     }
 
@@ -1675,12 +1681,12 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public virtual void PlayBlockEffect(HitEvent e)
     {
-        GM.player.OnSuccessfulHit();
+        Player.instance.OnSuccessfulHit();
         GameObject debris = GameObject.Instantiate(GameParticles.instance.laserParticles, e.origin, Quaternion.LookRotation(-forward.XZ()));
         debris.transform.forward = -forward.XZ();
         StartCoroutine(KillAfter(debris, 3));
         GameParticles.ColorParticles(debris, GameParticles.instance.tangerineSparkle);
-        GameManager.instance.cameraManager.JumpZoomSFX(Mathf.Clamp(40 / (transform.position - GM.player.transform.position).magnitude, 0, 10), 0.5f);
+        GameManager.instance.cameraManager.JumpZoomSFX(Mathf.Clamp(40 / (transform.position - Player.instance.transform.position).magnitude, 0, 10), 0.5f);
     }
 
     public static float GetDamageShakeAmount(HitEvent e)
@@ -1705,7 +1711,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         if (state == CHARACTERSTATE.Dead)
             return false;
 
-        if (GM.player.parriedThisFrame)
+        if (Player.instance.parriedThisFrame)
             e.poiseMultiplier = 0;
         return base.ProcessHitEvent(e);
     }
@@ -1713,14 +1719,14 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     //Returns true if the hit event's hitter is the target of this crab (should be used for oneShot attacks)
     public bool IsTargetCrab(HitEvent e)
     {
-        return e.hitter == GM.player.aggroTarget && GM.player.directional != Directional.Backward && GM.player.pelbeLia == this;
+        return e.hitter == Player.instance.aggroTarget && Player.instance.directional != Directional.Backward && Player.instance.pelbeLia == this;
     }
     
     public void PlayDamagedSound(HitEvent e, int comboIndex = 0)
     {
         if (IsTargetCrab(e))
         {
-            FMODUnity.RuntimeManager.StudioSystem.setParameterByName("Comboing", GM.player.directional == Directional.Forward ? 1 : 0);
+            FMODUnity.RuntimeManager.StudioSystem.setParameterByName("Comboing", Player.instance.directional == Directional.Forward ? 1 : 0);
 
             if (e.type == HitEvent.Type.Charge)
             {
@@ -1829,7 +1835,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             state = CHARACTERSTATE.Poise;
             canTakePoiseDamage = false;
             currentPoise = 0;
-            knockbackDirection = (transform.position - GM.player.transform.position).FlattenZ().normalized * Mathf.Min(stats.behavior.knockbackMagnitudeLimit, 30);
+            knockbackDirection = (transform.position - Player.instance.transform.position).FlattenZ().normalized * Mathf.Min(stats.behavior.knockbackMagnitudeLimit, 30);
             StartCoroutine(PoiseBreakCoolDown(3));
         }
     }
@@ -1975,6 +1981,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
         allEnemies.Remove(this);
         activeEnemies.Remove(this);
+        entityDestroyed?.Invoke(this);
     }
 
     public void WarpToAggroTarget(float radius)
@@ -2033,7 +2040,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
                 materials[i] = isUmamiGhost && (i == 1 || materials.Length == 1) ? stats.inactiveUmamiGhostMaterial : stats.GetActiveAllyMaterial(i);
                 Material material = materials[i];
                 if (material)
-                    materials[i].SetVector("_PlayerPosition", GM.player.transform.position);
+                    materials[i].SetVector("_PlayerPosition", Player.instance.transform.position);
             }
 
             enemyRenderer.sharedMaterials = materials;
@@ -2058,7 +2065,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         {
             healthbarTransform?.gameObject.SetActive(false);
         }
-        else if (GameSettings.s.enemyHealthBars)
+        else if (UserSettings.GetBool("EnemyHealthBars"))
         {
             healthbarTransform?.gameObject.SetActive(true);
         }

@@ -120,9 +120,9 @@ public class PlayerStats : ScriptableObject
     {
         switch(weight)
         {
-            case ShellStats.WEIGHT.LIGHT:   return knockbackThresholdLight;
-            case ShellStats.WEIGHT.MEDIUM:  return knockbackThresholdMed;
-            case ShellStats.WEIGHT.HEAVY:   return knockbackThresholdHeavy;
+            case ShellStats.WEIGHT.Light:   return knockbackThresholdLight;
+            case ShellStats.WEIGHT.Medium:  return knockbackThresholdMed;
+            case ShellStats.WEIGHT.Heavy:   return knockbackThresholdHeavy;
         }
         return 0;
     }

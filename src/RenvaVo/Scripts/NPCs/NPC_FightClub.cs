@@ -19,12 +19,12 @@ public class NPC_FightClub : NPC
         enem0.gameObject.SetActive(true);
 		
         var window = Instantiate(menuPrefab);
-        var menu = window.GetLinker<Menu_Encounter>();
-        menu.fighter = Player.i;
+        var menu = window.GetComponentInChildren<Menu_Encounter>();
+        menu.fighter = Player.instance;
         menu.enemies = Encounter.encounterEnemies;
         menu.encounter = Encounter;
 
-        window.Show(true);
+        window.OpenWindow();
     }
 
     public override void Interact()

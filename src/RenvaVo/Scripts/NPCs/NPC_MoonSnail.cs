@@ -45,7 +45,7 @@ public class NPC_MoonSnail : NPC_Shopkeeper
 
     public void ZapPlayer()
     {
-        Player.i.canUseShell++;
+        Player.instance.canUseShell++;
         SaveManager.AutoSave();
         ActivateGameEvent(speakerID);
     }
@@ -69,13 +69,13 @@ public class NPC_MoonSnail : NPC_Shopkeeper
 		if (isGhost) { Destroy(gameObject); return; }
 
         var window = Instantiate(promptMenu, Canvas_UI.instance.transform);
-        var menu = window.GetLinker<Menu_Confirmation>();
-        var oldCost = EatingShell_Head.ShellPriceByInt(Player.i.canUseShell);
+        var menu = window.GetComponentInChildren<Menu_Confirmation>();
+        var oldCost = EatingShell_Head.ShellPriceByInt(Player.instance.canUseShell);
         var costToggle = menu.costToggle.GetComponent<CostToggle>();
         costToggle.lastCost = oldCost;
         costToggle.UpdateEntry(ShopListing.Currency.rawShell);
        
-        if (Player.i.canUseShell >= 4 && promptMenu != null)
+        if (Player.instance.canUseShell >= 4 && promptMenu != null)
         {
             menu.onTakePin += inter => {
                 PinDismiss();
@@ -84,17 +84,17 @@ public class NPC_MoonSnail : NPC_Shopkeeper
         }
         else if (promptMenu != null)
         {
-            if (Player.i.wallet < oldCost)
+            if (Player.instance.wallet < oldCost)
             {
                 costToggle.SetColor(Color.red);
             }
 
             menu.onYes += inter => {
-				if(Player.i.wallet >= oldCost)
+				if(Player.instance.wallet >= oldCost)
                 StartCoroutine(OpenTechniqueShopRoutine());
             };
         }
-        window.Show(true);
+        window.OpenWindow();
         
     }
 
@@ -107,7 +107,7 @@ public class NPC_MoonSnail : NPC_Shopkeeper
                 break;
             case "Catcoon_ShellTutorial":
                 base.Interact();
-                if (Player.i.manifestDendrite < (uint)EatingShell_Player.SpellType.Return)
+                if (Player.instance.manifestDendrite < (uint)EatingShell_Player.SpellType.Return)
                     UnlockShelleport();
                 break;
             case "Catcoon_ShellTutorial_Yes":

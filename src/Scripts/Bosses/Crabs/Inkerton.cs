@@ -35,17 +35,17 @@ public class Inkerton : Crab
 
     public override bool canBeDamaged
     {
-        get { return !PelbeLia.Player.gloryKill && state != States.dead; }
+        get { return !Player.gloryKill && state != States.dead; }
     }
 
     public override bool canBeFocused
     {
-        get { return !PelbeLia.Player.gloryKill && state != States.dead; }
+        get { return !Player.gloryKill && state != States.dead; }
     }
 
     public override bool currentlySpearable 
     {
-        get { return state != States.dead && !PelbeLia.Player.gloryKill; }
+        get { return state != States.dead && !Player.gloryKill; }
     }
 
     public override void OnDisable()
@@ -85,7 +85,7 @@ public class Inkerton : Crab
         quickShootHitbox.gameObject.SetActive(true);
 
 
-        Quaternion toPlayer = Quaternion.LookRotation(PelbeLia.Player.position - position, Vector3.up);
+        Quaternion toPlayer = Quaternion.LookRotation(Player.position - position, Vector3.up);
 
         OverrideRotation(toPlayer, 0.1f);
 
@@ -105,10 +105,10 @@ public class Inkerton : Crab
 
     public void SpawnShell()
     {
-        Shell newShell = GameObject.Instantiate(shellToSpawn.gameObject, spawnShellTransform.position, Quaternion.LookRotation(PelbeLia.Player.position - transform.position)).GetComponent<Shell>();
+        Shell newShell = GameObject.Instantiate(shellToSpawn.gameObject, spawnShellTransform.position, Quaternion.LookRotation(Player.position - transform.position)).GetComponent<Shell>();
         newShell.startingAggressor = this;
 
-        newShell.rb.velocity = (PelbeLia.Player.position - transform.position).normalized * shellThrowForce;
+        newShell.rb.velocity = (Player.position - transform.position).normalized * shellThrowForce;
         hasGun = false;
     }
 

@@ -58,15 +58,15 @@ public class Lobster : Crab
             runParameter = 0.5f;
         }
 
-        if (!BossFightManager.instance.isBossFight && aggro && input.GetButton("Focus") && Vector3.Distance(PelbeLia.Player.transform.position, this.transform.position) > 1.4f)
+        if (!BossFightManager.instance.isBossFight && aggro && input.GetButton("Focus") && Vector3.Distance(Player.transform.position, this.transform.position) > 1.4f)
         {
             Vector3 forwardVel = Vector3.zero;
-            Vector3 toCrab = PelbeLia.Player.transform.position - this.transform.position;
+            Vector3 toCrab = Player.transform.position - this.transform.position;
             if (Vector3.Dot(toCrab.normalized, transform.forward) > 0.7f)
             {
-                forwardVel = Vector3.ProjectOnPlane(PelbeLia.Player.fwdInput_raw * PelbeLia.Player.maxChaseSpeed, toCrab);
+                forwardVel = Vector3.ProjectOnPlane(Player.fwdInput_raw * Player.maxChaseSpeed, toCrab);
             }
-            transform.position = Vector3.Lerp(transform.position, PelbeLia.Player.transform.position - Vector3.Normalize(toCrab) * 0.75f + forwardVel * Time.deltaTime, 2 * Time.deltaTime);
+            transform.position = Vector3.Lerp(transform.position, Player.transform.position - Vector3.Normalize(toCrab) * 0.75f + forwardVel * Time.deltaTime, 2 * Time.deltaTime);
             targetVector = Vector3.zero;
         }
     }

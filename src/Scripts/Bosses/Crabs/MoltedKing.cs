@@ -15,17 +15,17 @@ public class MoltedKing : Crab
 
     public override bool canBeFocused
     {
-        get { return !BossFightManager.instance.introCutsceneGoing && !PelbeLia.Player.gloryKill; }
+        get { return !BossFightManager.instance.introCutsceneGoing && !Player.gloryKill; }
     }
 
     public override bool currentlySpearable
     {
-        get { return !BossFightManager.instance.introCutsceneGoing && !PelbeLia.Player.gloryKill; }
+        get { return !BossFightManager.instance.introCutsceneGoing && !Player.gloryKill; }
     }
 
     public override bool canBeDamaged
     {
-        get { return !BossFightManager.instance.introCutsceneGoing && !PelbeLia.Player.gloryKill; }
+        get { return !BossFightManager.instance.introCutsceneGoing && !Player.gloryKill; }
     }
 
     public void ActivateMoltedKing()
@@ -40,13 +40,13 @@ public class MoltedKing : Crab
         bossFight.name = "The Meatiest Bit";
         bossFight.setup = (() =>
         {
-            PelbeLia.Player.DisableWaypointSphere();
+            Player.DisableWaypointSphere();
             spline = GameObject.FindGameObjectWithTag("RocketFight").GetComponent<AISplineController>();
 
         });
         bossFight.onVictory = (() =>
         {
-            PelbeLia.Player.EnableWaypointSphere();
+            Player.EnableWaypointSphere();
         });
         BossFightManager.instance.queuedBossFight = bossFight;
 
@@ -55,13 +55,13 @@ public class MoltedKing : Crab
         bossFight2.name = "The Meatiest Bit";
         bossFight2.setup = (() =>
         {
-            PelbeLia.Player.DisableWaypointSphere();
+            Player.DisableWaypointSphere();
             spline = GameObject.FindGameObjectWithTag("RocketFight2").GetComponent<AISplineController>();
 
         });
         bossFight2.onVictory = (() =>
         {
-            PelbeLia.Player.EnableWaypointSphere();
+            Player.EnableWaypointSphere();
         });
         BossFightManager.instance.queuedBossFight2 = bossFight2;
     }
@@ -71,7 +71,7 @@ public class MoltedKing : Crab
     {
         base.GrabEntity(e, grabTransform, grabCameraTransform);
 
-        PelbeLia.Player.movement.GrabOntoCrab(grabTransform, grabCameraTransform, this, 0.14f, false);
+        Player.movement.GrabOntoCrab(grabTransform, grabCameraTransform, this, 0.14f, false);
     }
 
     public void StartBossfightVisuals()

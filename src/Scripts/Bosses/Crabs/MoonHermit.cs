@@ -24,7 +24,7 @@ public class MoonHermit : HermitMimic
 
     public override bool canBeFocused
     {
-        get { return !isHolding && !isDeflatting && !FadeOut.instance.fading && !PelbeLia.Player.gloryKill && (Vector3.Distance(transform.position, cam.transform.position) >= 3f || blocking); }
+        get { return !isHolding && !isDeflatting && !FadeOut.instance.fading && !Player.gloryKill && (Vector3.Distance(transform.position, cam.transform.position) >= 3f || blocking); }
     }
 
     public override void Awake()
@@ -86,17 +86,17 @@ public class MoonHermit : HermitMimic
     }
     public IEnumerator EnterShellRoutine()
     {
-        if (Vector3.Distance(PelbeLia.Player.transform.position, transform.position) < 0.75f)
+        if (Vector3.Distance(Player.transform.position, transform.position) < 0.75f)
         {
-            float distance = Vector3.Distance(PelbeLia.Player.transform.position, transform.position);
+            float distance = Vector3.Distance(Player.transform.position, transform.position);
 
-            Vector3 fromDir = PelbeLia.Player.transform.position - transform.position;
+            Vector3 fromDir = Player.transform.position - transform.position;
 
-            Vector3 targetPos = PelbeLia.Player.transform.position - fromDir.normalized * (distance - 0.75f);
+            Vector3 targetPos = Player.transform.position - fromDir.normalized * (distance - 0.75f);
 
             LeanTween.value(0, 1, 0.15f).setOnUpdate((v) =>
             {
-                PelbeLia.Player.transform.position = Vector3.Lerp(PelbeLia.Player.transform.position, targetPos, v * Time.deltaTime * 2);
+                Player.transform.position = Vector3.Lerp(Player.transform.position, targetPos, v * Time.deltaTime * 2);
 
             });
         }
@@ -119,7 +119,7 @@ public class MoonHermit : HermitMimic
 
         interacted = true;
 
-        PelbeLia.Player.updateUIToLockOnTarget(this);
+        Player.updateUIToLockOnTarget(this);
 
         ai.OverrideState(AIState.Starting);
 
@@ -156,10 +156,10 @@ public class MoonHermit : HermitMimic
 
     public override void UpdateBlocking()
     {
-        if (Vector3.Dot((PelbeLia.Player.transform.position - transform.position).normalized, transform.forward) > 0.8f)
+        if (Vector3.Dot((Player.transform.position - transform.position).normalized, transform.forward) > 0.8f)
         {
             blocking = true;
-            if (PelbeLia.Player.controlsDisabled)
+            if (Player.controlsDisabled)
             {
                 joints[3].forwardTransform.forward = (FlatPlayerAttachPosition(joints[3].forwardTransform) - joints[3].forwardTransform.position).normalized;
                 joints[2].forwardTransform.forward = (FlatPlayerAttachPosition(joints[2].forwardTransform) - joints[2].forwardTransform.position).normalized;
@@ -168,10 +168,10 @@ public class MoonHermit : HermitMimic
             }
             else
             {
-                joints[3].forwardTransform.forward = (PelbeLia.Player.transform.position - joints[3].forwardTransform.position).normalized;
-                joints[2].forwardTransform.forward = (PelbeLia.Player.transform.position - joints[2].forwardTransform.position).normalized;
-                joints[1].forwardTransform.forward = (PelbeLia.Player.transform.position - joints[1].forwardTransform.position).normalized;
-                joints[0].forwardTransform.forward = (PelbeLia.Player.transform.position - joints[0].forwardTransform.position).normalized;
+                joints[3].forwardTransform.forward = (Player.transform.position - joints[3].forwardTransform.position).normalized;
+                joints[2].forwardTransform.forward = (Player.transform.position - joints[2].forwardTransform.position).normalized;
+                joints[1].forwardTransform.forward = (Player.transform.position - joints[1].forwardTransform.position).normalized;
+                joints[0].forwardTransform.forward = (Player.transform.position - joints[0].forwardTransform.position).normalized;
             }
 
             DebugDrawer.Arrow(joints[3].forwardTransform.position, joints[3].forwardTransform.forward, 0, prims: 2f);

@@ -22,17 +22,17 @@ public class Pagurus : Crab
 
     public override bool canBeFocused
     {
-        get { return !BossFightManager.instance.introCutsceneGoing && !PelbeLia.Player.gloryKill; }
+        get { return !BossFightManager.instance.introCutsceneGoing && !Player.gloryKill; }
     }
 
     public override bool canBeDamaged
     {
-        get { return !BossFightManager.instance.introCutsceneGoing && !PelbeLia.Player.gloryKill && !hidden; }
+        get { return !BossFightManager.instance.introCutsceneGoing && !Player.gloryKill && !hidden; }
     }
 
     public override bool currentlySpearable
     {
-        get { return !BossFightManager.instance.introCutsceneGoing && !PelbeLia.Player.gloryKill && !hidden; }
+        get { return !BossFightManager.instance.introCutsceneGoing && !Player.gloryKill && !hidden; }
     }
 
     public override bool canBeGrabbed
@@ -122,6 +122,6 @@ public class Pagurus : Crab
     {
         base.GrabEntity(e, grabTransform, grabCameraTransform);
 
-        PelbeLia.Player.movement.GrabOntoCrab(grabTransform, grabCameraTransform, this, 0.15f, true);
+        Player.movement.GrabOntoCrab(grabTransform, grabCameraTransform, this, 0.15f, true);
     }
 }

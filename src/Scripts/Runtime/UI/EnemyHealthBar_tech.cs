@@ -143,7 +143,7 @@ public class EnemyHealthBar : UIBar
     {
         if (enemy.dead == false)
         {
-            if (Entity.player.IsRidingMount()) gameObject.SetActive(false);
+            if (Player.instance.IsRidingMount()) gameObject.SetActive(false);
 
             debugText.text = Round(enemy.stats.health / enemy.stats.maxHealth * 100, 10).ToString();
 
@@ -152,11 +152,11 @@ public class EnemyHealthBar : UIBar
             if (enemy.attackSystem.currentlyPoiseBroken && poiseBreakImage.gameObject.activeSelf == false) PoiseBreak();
             else if (enemy.attackSystem.currentlyPoiseBroken == false && poiseBreakImage.gameObject.activeSelf) EndPoiseBreak();
 
-            if (!gameObject.activeSelf && VectorMath.SquaredDistance(Entity.player.transform.position, rect.transform.position) < cullDistance * cullDistance)
+            if (!gameObject.activeSelf && VectorMath.SquaredDistance(Player.instance.transform.position, rect.transform.position) < cullDistance * cullDistance)
             {
                 gameObject.SetActive(true);
             }
-            else if (gameObject.activeSelf && VectorMath.SquaredDistance(Entity.player.transform.position, rect.transform.position) >= cullDistance * cullDistance)
+            else if (gameObject.activeSelf && VectorMath.SquaredDistance(Player.instance.transform.position, rect.transform.position) >= cullDistance * cullDistance)
             {
                 gameObject.SetActive(false);
             }

@@ -264,7 +264,7 @@ public partial class FishingUI : MonoBehaviour
         gameTimeStarted = Time.time;
 
         EnemyStats enemyStats = this.enemyStats;
-        if (enemyStats.aggroBehaviorFish == AggroBehaviorFish.Poisson) yield return new WaitForSeconds(1f / (1f + Entity.player.stats.totalWisdom()));
+        if (enemyStats.aggroBehaviorFish == AggroBehaviorFish.Poisson) yield return new WaitForSeconds(1f / (1f + Player.instance.stats.totalWisdom()));
 
         UpdatePotentialThrowTargets();
 
@@ -441,7 +441,7 @@ public partial class FishingUI : MonoBehaviour
             }
             else if (gameTimeStarted + timeBeforeScoreStarts < Time.time && closeEnough)
             {
-                currentSuccessPercentage += 1.0f / (succeedingSpeedMod != 0 ? 10.0f : 1.0f) / (enemyStats.Evaporation + Entity.player.stats.songbirdLevel + 1);
+                currentSuccessPercentage += 1.0f / (succeedingSpeedMod != 0 ? 10.0f : 1.0f) / (enemyStats.Evaporation + Player.instance.stats.songbirdLevel + 1);
                 if (pullingFish && ReInput.players.GetPlayer(ReInput.mapping.DefaultRewiredPlayerIds[0]).GetAxisRaw("MinigameReduce") == 0)
                 {
                     currentFailurePercentage += 3.0f;

@@ -200,10 +200,10 @@ public partial class GUIManager : MonoBehaviour
 
 		for(int i = 0; i < menuWindowStack.Count; ++i)
 		{
-			windowForcingPause |= menuWindowStack[i].forceGamePause;
-			windowBlockingInput |= menuWindowStack[i].blockInput;
-			windowHidingUI |= menuWindowStack[i].hideUI;
-			windowShowingMouse |= menuWindowStack[i].showMouse;
+			windowForcingPause |= menuWindowStack[i].pauseWhileOpen;
+			windowBlockingInput |= menuWindowStack[i].blockInputWhileOpen;
+			windowHidingUI |= menuWindowStack[i].hideUIWhileOpen;
+			windowShowingMouse |= menuWindowStack[i].showMouseWhileOpen;
 		}
 
 		//refactored from on window start/on window end, so that this uses the updated values even if we close/open other windows that modify this stuff
@@ -228,7 +228,7 @@ public partial class GUIManager : MonoBehaviour
 
 	public void CloseAllAbove(MenuWindow window, List<MenuWindow> ignore=null)
 	{
-		window = window ? window : menuWindowStack.Find(x => x.on);
+		window = window ? window : menuWindowStack.Find(x => x.windowActive);
 		if(window)
 		{
 			for(int i=menuWindowStack.Count-1; i >= menuWindowStack.IndexOf(window); --i)
@@ -300,7 +300,7 @@ public partial class GUIManager : MonoBehaviour
 			//	set selection but only if we're using controller
 			if(controllerInUse && (forceSelect || window.defaultSelectableOnTop))
 			{
-				SetSelectedObject(window.GetDefaultSelectableObject());
+				SetSelectedObject(window.GetStartingSelectedObject()?.gameObject);
 			}
 		}
 	}
@@ -435,7 +435,7 @@ public partial class GUIManager : MonoBehaviour
 
 	public void SetNoClipMode(bool status)
 	{
-		PlayerPuppet.instance.SetPhysicsMode( status ? PlayerPuppet.PhysicsMode.NOCLIP : PlayerPuppet.PhysicsMode.NORMAL  );
+		Player.instance.SetPhysicsMode( status ? Player.PhysicsMode.NOCLIP : Player.PhysicsMode.NORMAL  );
 	}
 
 
@@ -507,7 +507,7 @@ public partial class GUIManager : MonoBehaviour
 		}
 		else
 		{
-			PlayerPuppet.instance.UpdateWaterPP(false);
+			Player.instance.UpdateWaterPP(false);
 			HUD.AddSlotAs(MoonShellPower.instance.itemSlot, MoonShellPower.instance.itemSlot.defaults.borderColor, null);
 		}
 	}
@@ -531,25 +531,25 @@ public partial class GUIManager : MonoBehaviour
 		if(MainCameraRigController.instance.currentTargetController == CameraTargetOption.FISH) {
 			HUD.fishTutorial.FishActive();
 		}
-		battle.UpdateHealthBar(PlayerPuppet.instance.health.bar, PlayerPuppet.instance.health.displayHP);
+		battle.UpdateHealthBar(Player.instance.health.bar, Player.instance.health.displayHP);
 
 		#region Update Glide Gradient
-        glideMeter.color = !inMoonSnailShell ? Color.white : PlayerPuppet.instance.pState == PlayerPuppet.PlayerState.Glide ? glideMeterColor.Evaluate(Mathf.Clamp(PlayerPuppet.instance.pv.velocity.y / PlayerPuppet.instance.wallide.maximumFallSpeed, 0, 1)) : glideMeterUpdraftColor;
-		glideMeter.color = PlayerPuppet.instance.walliding ? Color.white : glideMeter.color;
+        glideMeter.color = !inMoonSnailShell ? Color.white : Player.instance.pState == Player.PlayerState.Glide ? glideMeterColor.Evaluate(Mathf.Clamp(Player.instance.pv.velocity.y / Player.instance.wallide.maximumFallSpeed, 0, 1)) : glideMeterUpdraftColor;
+		glideMeter.color = Player.instance.walliding ? Color.white : glideMeter.color;
 		#endregion
 
 		#region Update Players
-		if(PlayerPuppet.playerDying)
+		if(Player.playerDying)
 		{
 			DeathTimerController.instance.canvas.enabled = true;
 			DeathTimerController.instance.parent.SetActive(true);
 			DeathTimerController.instance.UpdateTimerUI();
 			if(DeathTimerController.instance.timer <= 0) {
-				if(PlayerPuppet.playerDying)
+				if(Player.playerDying)
 				{
 					if(!gameOverScreen)
 						GameOver();
-					PlayerPuppet.instance.health.UpdateBar(0);
+					Player.instance.health.UpdateBar(0);
 				}
 			}
 		}else{
@@ -585,12 +585,12 @@ public partial class GUIManager : MonoBehaviour
 	{
 		get
 		{
-			Entity fishingTarget = PlayerPuppet.instance.fisherman.fishingTargetOverride;
-			return fishingTarget == null || !fishingTarget.gameObject.activeInHierarchy ? PlayerPuppet.instance.fisherman.plugged ? PlayerPuppet.instance.fisherman.pluggedBarb.targetPlayer : PlayerPuppet.instance.procedures.interactableScanner.currentDetectedEntity : fishingTarget;
+			Entity fishingTarget = Player.instance.fisherman.fishingTargetOverride;
+			return fishingTarget == null || !fishingTarget.gameObject.activeInHierarchy ? Player.instance.fisherman.plugged ? Player.instance.fisherman.pluggedBarb.targetPlayer : Player.instance.procedures.interactableScanner.currentDetectedEntity : fishingTarget;
 		}
 		set
 		{
-			PlayerPuppet.instance.fisherman.fishingTargetOverride = value;
+			Player.instance.fisherman.fishingTargetOverride = value;
 		}
 	}
 
@@ -598,7 +598,7 @@ public partial class GUIManager : MonoBehaviour
 	{
 		get
 		{
-			return currentFishingTarget && currentFishingTarget.isActiveAndEnabled ? currentFishingTarget.fishHook.feetPosition : PlayerPuppet.instance.fisherman.transform.position + MainCameraRigController.instance.planarTransform.forward + Vector3.up * 5;
+			return currentFishingTarget && currentFishingTarget.isActiveAndEnabled ? currentFishingTarget.fishHook.feetPosition : Player.instance.fisherman.transform.position + MainCameraRigController.instance.planarTransform.forward + Vector3.up * 5;
 		}
 	}
 
@@ -606,13 +606,13 @@ public partial class GUIManager : MonoBehaviour
 	{
 		Entity newEntity = null;
 
-        newEntity = PlayerPuppet.instance.procedures.interactableScanner.currentDetectedEntity;
+        newEntity = Player.instance.procedures.interactableScanner.currentDetectedEntity;
         if(newEntity == null)
-            newEntity = PlayerPuppet.instance.fisherman.throwTargetOverride;
+            newEntity = Player.instance.fisherman.throwTargetOverride;
 
 		if(newEntity != currentFishingTarget)
 		{
-			U.SetAnimatorTrigger(PlayerPuppet.instance.ap._anim, "pullOut");
+			U.SetAnimatorTrigger(Player.instance.ap._anim, "pullOut");
 
 			InteractableEntity previousEntity = currentFishingTarget as InteractableEntity;
 			fishingUI = previousEntity ? previousEntity.fishingUI : null;
@@ -667,8 +667,8 @@ public partial class GUIManager : MonoBehaviour
 	public void LateUpdate()
 	{
 		// GLIDE!
-		if(PlayerPuppet.instance.pState == PlayerPuppet.PlayerState.Glide) 
-			SetGlideMeter(Mathf.Clamp(PlayerPuppet.instance.pv.position.y - PlayerPuppet.instance.glideStartHeight, 0, PlayerPuppet.instance.wallide.maxGlideHeight) / PlayerPuppet.instance.wallide.maxGlideHeight);
+		if(Player.instance.pState == Player.PlayerState.Glide) 
+			SetGlideMeter(Mathf.Clamp(Player.instance.pv.position.y - Player.instance.glideStartHeight, 0, Player.instance.wallide.maxGlideHeight) / Player.instance.wallide.maxGlideHeight);
 	}
 
 	public void SetGlideMeter(float f, bool descending=false)
@@ -837,7 +837,7 @@ public partial class GUIManager : MonoBehaviour
 	//DEBUG
 	public void PrintAttackKey()
 	{
-		Debug.Log(input.GetPlayer(0).GetButtonDown((int)PlayerPuppet.InputActions.ATTACK));
+		Debug.Log(input.GetPlayer(0).GetButtonDown((int)Player.InputActions.ATTACK));
 	}
 	#endregion
 

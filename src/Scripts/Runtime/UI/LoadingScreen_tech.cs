@@ -153,6 +153,9 @@ public partial class LoadingScreen : MonoBehaviour
         anim.Play("Hide");
         blockingAudio = false;
     }
+
+    public static void DisplayScreen() => instance.StartLoading();
+    public static void RemoveScreen() => instance.FinishLoading();
     
     public virtual IEnumerator LoadingRoutine(IEnumerator[] processes, bool save, Action runAfter, float delay)
     {

@@ -51,9 +51,9 @@ public class Hitbox : StaticHitbox
             //Stop also, against terrain only!
             if (coll.transform.root.gameObject.layer == LayerMask.NameToLayer("Terrain"))
             {
-                if (hitEvent.damageData.attackState == Entity.AttackState.Special)
+                if (attacker is Character c && c._chargingUmamiAttack)
                 {
-                    attacker.FailSpecial();
+                    attacker.GetInterrupted();
                 }
             }
         }
@@ -62,6 +62,6 @@ public class Hitbox : StaticHitbox
 
     public virtual void OnTriggerStay(Collider coll)
     {
-        attacker.statusEffects.OnStayInHitbox(coll);
+        if (isPersistentHitbox) OnTriggerEnter(coll);
     }
 }

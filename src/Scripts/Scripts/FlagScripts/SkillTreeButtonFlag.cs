@@ -201,7 +201,7 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
                 ConversableCharacter.dialogueQueue.Clear();
                 if (dialogue.addToSkillTree && !SkillTreeWindow.hasUnlockDialogBeenAdded)
                 {
-                    dialogue.overrideNonTalkingPlayer = CrabController.instance.transform;
+                    dialogue.overrideNonTalkingPlayer = Player.instance.transform;
                     Fishbowlable.AddFishbowlMember(this.gameObject, dialogue);
                     SkillTreeWindow.hasUnlockDialogBeenAdded = true;
                 }

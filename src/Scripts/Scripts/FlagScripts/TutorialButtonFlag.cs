@@ -18,13 +18,13 @@ public class TutorialButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
     public void SetTutorialSelect()
     {
         if(!this.control) return;
-        this.panel.SetSelectionIndex(this.index);
+        this.panel.SetTutorial(this.index);
     }
 
     public void SetTutorialEnter()
     {
         if(!this.control) return;
         if (!EventSystem.current.alreadySelecting)
-            this.panel.SetSelectionIndex(this.index);
+            this.panel.SetTutorial(this.index);
     }
 }

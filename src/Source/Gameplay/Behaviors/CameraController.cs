@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Cinemachine;
 using CameraShake;
-using PelbeLia.Player;
+using static Player;
 using NaughtyAttributes;
 using PelbeLia.VFX;
 using PelbeLia.AggroCamera;
@@ -29,6 +29,14 @@ public class CameraController : MonoBehaviour
     public class SlowZoomInstance
     {
         public float amount = 0f;
+        public CameraController owner;
+
+        public void Exit(float delay, float time, bool instant)
+        {
+            if (owner == null) return;
+            if (instant) owner.slowZoomInstances.Remove(this);
+            else DOTween.To(() => amount, x => amount = x, 0f, time).SetDelay(delay).OnComplete(() => owner.slowZoomInstances.Remove(this));
+        }
     }
 
     public class CoroutineLog
@@ -216,4 +224,98 @@ public class CameraController : MonoBehaviour
     public float currentSlowZoom = 0f;
     public List<SlowZoomInstance> slowZoomInstances = new List<SlowZoomInstance>();
     public PostProcessExample waterDropsPP;
+
+    public static CameraController instance => _i;
+    public Transform cameraTarget;
+    public bool furniture, solveOffscreenTarget;
+    public Vector3 centerCastPosition, DynamicRotation, relativeTargetOffset;
+    public float shakeTime, shakeStrength;
+
+    public void Awake()
+    {
+        _i = this;
+        _cachedCamera = GetComponent<Camera>() ?? Camera.main;
+        _isInitialized = true;
+    }
+
+    public void LateUpdate()
+    {
+        Player p = Player.instance;
+        if (DEBUG_disableCameraControl || debugLockCamera || p == null || settings == null) return;
+        Transform target = targetOverride != null ? targetOverride : cameraTarget != null ? cameraTarget : p.transform;
+        if (_state == CameraState.TrackingPlayer && p.input != null)
+        {
+            Vector2 axis = p.input.GetCameraAxis();
+            _followPitchYaw += new Vector2(-axis.y * settings.BasePitchGain, axis.x * settings.BaseYawGain) * Time.deltaTime;
+            _followPitchYaw.x = Mathf.Clamp(_followPitchYaw.x, -settings.maxLookDownAngle, settings.maxLookUpAngle);
+        }
+        currentSlowZoomTarget = 0f;
+        foreach (SlowZoomInstance z in slowZoomInstances) currentSlowZoomTarget += z.amount;
+        currentSlowZoom = Mathf.MoveTowards(currentSlowZoom, currentSlowZoomTarget, Time.deltaTime);
+        Quaternion rot = Quaternion.Euler(_followPitchYaw.x, _followPitchYaw.y, 0f);
+        Vector3 pivot = target.position + Vector3.up * settings.trackingVerticalOffset + rot * relativeTargetOffset;
+        float dist = settings.maxZoom * Mathf.Clamp01(1f - currentSlowZoom);
+        if (Physics.SphereCast(pivot, trackingSphereRadius, rot * Vector3.back, out RaycastHit hit, dist, wallMask)) dist = hit.distance;
+        _lastTrackedPosition = pivot;
+        Vector3 position = Vector3.Lerp(transform.position, pivot - rot * Vector3.forward * dist, settings.TrackingSmoothingTime > 0f ? Time.deltaTime / settings.TrackingSmoothingTime : 1f);
+        if (shakeTime > 0f)
+        {
+            shakeTime -= Time.deltaTime;
+            position += Random.insideUnitSphere * shakeStrength * settings.shakeMultiplier;
+        }
+        transform.SetPositionAndRotation(position, rot);
+        UpdateApplied?.Invoke();
+    }
+
+    public SlowZoomInstance EnterSlowZoom2D(float delay, float amount, float time)
+    {
+        SlowZoomInstance zoom = new SlowZoomInstance { owner = this };
+        slowZoomInstances.Add(zoom);
+        DOTween.To(() => zoom.amount, x => zoom.amount = x, amount, time).SetDelay(delay);
+        return zoom;
+    }
+
+    public void ScreenShake(float strength, float time = 0.25f)
+    {
+        shakeStrength = Mathf.Max(strength, shakeTime > 0f ? shakeStrength : 0f);
+        shakeTime = Mathf.Max(shakeTime, time);
+    }
+
+    public void AddCameraShake(float strength) => ScreenShake(strength);
+
+    public static void Shake(float strength, Vector3 position, float delay)
+    {
+        if (_i == null) return;
+        float falloff = _i.settings != null && _i.settings.proximityShakeFalloff != null ? _i.settings.proximityShakeFalloff.Evaluate(Vector3.Distance(position, _i.transform.position)) : 1f;
+        _i.ScreenShake(strength * falloff);
+    }
+
+    public void LookBehind(bool instant)
+    {
+        Player p = Player.instance;
+        if (p == null) return;
+        _followPitchYaw.y = p.transform.eulerAngles.y;
+        if (instant) LateUpdate();
+    }
+
+    public void LookAtTarget(Vector3 point, float time, bool keepPitch, bool instant)
+    {
+        Quaternion look = Quaternion.LookRotation(point - transform.position);
+        _followPitchYaw = new Vector2(keepPitch ? _followPitchYaw.x : look.eulerAngles.x, look.eulerAngles.y);
+        if (instant) LateUpdate();
+    }
+
+    public void SetRelativeTargetOffset(Vector3 offset, System.Func<bool> until)
+    {
+        relativeTargetOffset = offset;
+        StartCoroutine(ResetOffsetWhen(until));
+    }
+
+    System.Collections.IEnumerator ResetOffsetWhen(System.Func<bool> until)
+    {
+        yield return new WaitUntil(until);
+        relativeTargetOffset = Vector3.zero;
+    }
+
+    public void AdjustYOffset(float y) => relativeTargetOffset.y = y - _lastTrackedPosition.y;
 }

@@ -33,7 +33,7 @@ public class ChumInteractable : MonoBehaviour
         {
             if(Time.time >= timeStarted + delayBeforeZoop)
             {
-                rb.AddForce((-transform.position + Entity.player.transform.position).normalized * zoopForce);
+                rb.AddForce((-transform.position + Player.instance.transform.position).normalized * zoopForce);
                 rb.angularVelocity = new Vector3(0, 0, zoopRotateSpeed);
                 rb.useGravity = false;
             }
@@ -44,7 +44,7 @@ public class ChumInteractable : MonoBehaviour
     {
         timeStarted = 1000000000000;
 
-        if (interacted || (Entity.player != null && Entity.player.umamiMeter.umami + Entity.player.umamiMeter.reservedUmami >= (int)((float)Entity.player.umamiMeter.maxUmami * 0.999f)))
+        if (interacted || (Player.instance != null && Player.instance.umamiMeter.umami + Player.instance.umamiMeter.reservedUmami >= (int)((float)Player.instance.umamiMeter.maxUmami * 0.999f)))
         {
             Interact();
             return;
@@ -66,7 +66,7 @@ public class ChumInteractable : MonoBehaviour
 	{
 		if (interacted && other.GetComponentInParent<Player>())
 		{
-            Player.i.Heal(umamiRechargeTier);
+            Player.instance.Heal(umamiRechargeTier);
             Destroy(gameObject);
         }
 	}

@@ -68,7 +68,7 @@ public class EnemyView : EntityView
         Timing.KillCoroutines(gameObject);
 
         Controller.SelfAsEnemy.enabled = true;
-        EntityAsCrab.transform.position = PlayerController.instance.transform.position;
+        EntityAsCrab.transform.position = Player.instance.transform.position;
 
         Destroy(EntityAsCrab.gameObject, 2);
     }
@@ -136,7 +136,7 @@ public class EnemyView : EntityView
 
     public void WarpToAggroTarget(float radius)
     {
-        EntityAsCrab.transform.position = new Vector2(PlayerController.instance.transform.position.x + UnityEngine.Random.Range(-radius, radius), PlayerController.instance.transform.position.y + UnityEngine.Random.Range(-radius, radius));
+        EntityAsCrab.transform.position = new Vector2(Player.instance.transform.position.x + UnityEngine.Random.Range(-radius, radius), Player.instance.transform.position.y + UnityEngine.Random.Range(-radius, radius));
         EntityAsCrab.transform.rotation = Quaternion.identity;
     }
 
@@ -149,10 +149,10 @@ public class EnemyView : EntityView
     public void BreakFocus()
     {
         if (BattleManager.instance.CurrentTurnState == BattleManager.TurnState.Player)
-            PlayerController.instance.SelfAsEnemy.TrackBreakFocus(transform.position);
+            Player.instance.SelfAsEnemy.TrackBreakFocus(transform.position);
 
         Controller.SelfAsEnemy.TurnOff();
-        PlayerController.instance.EndFocus();
+        Player.instance.EndFocus();
     }
 
     public void TakeDamage(int amt)

@@ -42,7 +42,7 @@ public class EmoteInteractable : InteractableEntity
 
     public virtual void Animate()
     {
-        if (snapPosition) PlayerController.instance.MoveToPosition(transform.position, stateName, 10f);
+        if (snapPosition) Player.instance.MoveToPosition(transform.position, stateName, 10f);
         if (!isEndless) AnimationComponent.SetTrigger(clipName);
     }
 
@@ -54,6 +54,6 @@ public class EmoteInteractable : InteractableEntity
 
     public IEnumerator EnsurePosition() {
         yield return new WaitForSeconds(.01f);
-        PlayerController.instance.MoveToPosition(transform.position, stateName, 10f);
+        Player.instance.MoveToPosition(transform.position, stateName, 10f);
     }
 }

@@ -28,7 +28,7 @@ public class PlayerAttackBehavior : CharacterAttackBehavior {
     public override float customMoveSpeed => customMoveSpeedWhileAttacking;
     public Player player {
         get {
-            if (!_player) _player = Player.main;
+            if (!_player) _player = Player.instance;
             return _player;
         }
         set {

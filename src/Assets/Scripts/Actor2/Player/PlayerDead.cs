@@ -7,7 +7,7 @@ public class PlayerDead : MonoBehaviour {
     // Start is called before the first frame update
     public Player p;
     public void Start() {
-        p = Player.main;
+        p = Player.instance;
     }
 
     // Update is called once per frame

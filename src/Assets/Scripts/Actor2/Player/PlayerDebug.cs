@@ -5,7 +5,7 @@ public class PlayerDebug : MonoBehaviour {
     public Player _p;
     public Player player {
         get {
-            if (_p == null) _p = Player.main;
+            if (_p == null) _p = Player.instance;
             return _p;
         }
     }
@@ -65,7 +65,7 @@ public class PlayerDebug : MonoBehaviour {
         drinking = player._drinking;
         grabbingItem = player._grabbingItem;
         controlsLocked = player.controlsLocked;
-        inputEnabled = Player.main.UnityButtonInput.enabled;
+        inputEnabled = Player.instance.UnityButtonInput.enabled;
 
         hasBufferedAction = player._bufferedAction.active;
         bufferedActionType = player._bufferedAction.bufType;

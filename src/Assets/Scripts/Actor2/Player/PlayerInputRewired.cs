@@ -14,6 +14,12 @@ public class PlayerInputRewired : PlayerInput {
     public Vector2 _cameraAxis;
     public int _frameLastPolledCameraAxis;
 
+    public override void Awake() {
+        base.Awake();
+        controller = LocalPlayer;
+        enabled = true;
+    }
+
     public float GetHorizontalAxis() {
         return enabled ? controller.GetAxis(HString) : 0f;
     }

@@ -1,6 +1,8 @@
 using UnityEngine;
 
 public class PlayerSpear : MonoBehaviour {
+    public enum SpearState { Held, Thrown, Latched, Retracting }
+    public SpearState state;
     public Transform endLoop;
     public GameObject trail;
     public Collider coll;

@@ -28,7 +28,7 @@ public class FreezeOnHit : MonoBehaviour
     }
     public void ProcessEntityHit(HitEvent e)
     {
-        if (e.victim as KrilHead != null && PlayerController.singleton.stateNum == (int)Character.STATE.BOUNCE)
+        if (e.victim as KrilHead != null && Player.instance.stateNum == (int)Character.STATE.BOUNCE)
         {
             e.victim.stateTimer = 0;
             e.victim.hitStun = 10f;

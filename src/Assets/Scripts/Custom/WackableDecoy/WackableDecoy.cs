@@ -100,8 +100,8 @@ public class WackableDecoy : Character
         {
             piece.Splode();
         }
-        (PlayerController.singleton.motor as PlayerMotor).propulsionForce = (PlayerController.singleton.motor as PlayerMotor).bounceVelocity * 3;
-        PlayerController.singleton.stateTimer = 0;
+        (Player.instance.motor as PlayerMotor).propulsionForce = (Player.instance.motor as PlayerMotor).bounceVelocity * 3;
+        Player.instance.stateTimer = 0;
         dead = true;
         AnimationCurve newCurve = new AnimationCurve();
         newCurve.keys = new Keyframe[3] {

@@ -19,25 +19,25 @@ public class Crab : Enemy
 	public void OnDrawGizmos()
 	{
 		Gizmos.color = Color.green;
-		Gizmos.DrawSphere(navAgent.steeringTarget, 0.15f);
+		Gizmos.DrawSphere(agent.steeringTarget, 0.15f);
 
 		// Draw path
 		Gizmos.color = Color.yellow;
 
-		for (var index = 0; index < navAgent.path.corners.Length - 1; index++)
+		for (var index = 0; index < agent.path.corners.Length - 1; index++)
 		{
 			if (debugPathfinding)
 			{
-				Gizmos.DrawCube(navAgent.path.corners[index + 1], new Vector3(0.5f, 2f, 0.5f));
+				Gizmos.DrawCube(agent.path.corners[index + 1], new Vector3(0.5f, 2f, 0.5f));
 			}
 
-			Gizmos.DrawLine(navAgent.path.corners[index], navAgent.path.corners[index + 1]);
+			Gizmos.DrawLine(agent.path.corners[index], agent.path.corners[index + 1]);
 		}
 
 		Gizmos.color = Color.red;
 
-		Gizmos.DrawLine(_navigationDestination + Vector3.up * 50f, _navigationDestination - Vector3.up * 50f);
-		Gizmos.DrawLine(_navigationDestination + Vector3.left * 50f, _navigationDestination - Vector3.left * 50f);
+		Gizmos.DrawLine(agent.destination + Vector3.up * 50f, agent.destination - Vector3.up * 50f);
+		Gizmos.DrawLine(agent.destination + Vector3.left * 50f, agent.destination - Vector3.left * 50f);
 	}
 
 	public override void Start()
@@ -50,27 +50,27 @@ public class Crab : Enemy
 	{
 		base.UpdateNavigation();
 		
-		_legController.animateLegs = true;
+		_legController.active = true;
 	}
 
 	public override void UpdateGravityDead()
 	{
 		base.UpdateGravityDead();
-		_legController.legParent.localPosition = Vector3.zero;
+		_legController.body.localPosition = Vector3.zero;
 
-		_wasFriction ??= c.material.dynamicFriction > 0f;
-		c.material = GameData.i.fallProneMat;
+		_wasFriction ??= enemyCollider.material.dynamicFriction > 0f;
+		enemyCollider.material = GlobalSettings.settings.noFrictionMaterial;
 
 	}
 
 	public override void UpdateGravity()
 	{
 		base.UpdateGravity();
-		_legController.legParent.localPosition = Vector3.zero;
+		_legController.body.localPosition = Vector3.zero;
 
-		_wasFriction ??= c.material.dynamicFriction > 0f;
-		c.material = GameData.i.fallProneMat;
-		c.sharedMaterial = GameData.i.fallProneMat;
+		_wasFriction ??= enemyCollider.material.dynamicFriction > 0f;
+		enemyCollider.material = GlobalSettings.settings.noFrictionMaterial;
+		enemyCollider.sharedMaterial = GlobalSettings.settings.noFrictionMaterial;
 	}
 
 	public bool? wasFrictionState;
@@ -84,26 +84,55 @@ public class Crab : Enemy
 	public override void UpdateMovement()
 	{
 		base.UpdateMovement();
-		if (!hostile)
+		if (!aggro)
 		{
 			_wasFriction = true;
 		}
 		
-		if (!forceFacePlayer &&! droppedAggro && entityTarget.entity != null && !entityTarget.entity.isPassive)
+		if (!forceAimAtTarget &&! droppedAggro && aggroTarget != null && !aggroTarget.dead)
 		{
-			if ((attackState != null && attackState.casting) 
-				|| ((attackState == null || attackState.casting == false) && onCooldown))
+			if ((currentAttackBehavior != null && !currentAttackBehavior.blocksLook) 
+				|| (currentAttackBehavior == null && attacking))
 			{
-				Vector3 relativePos0 = entityTarget.entity.t.position - headT.position;
+				Vector3 relativePos0 = aggroTarget.transform.position - GetFocusPos();
 				Quaternion rot = Quaternion.FromToRotation(Vector3.forward, relativePos0);
 				FaceAngle(rot);
 			}
 		}
 	}
 
+	public void FaceAngle(Quaternion rot)
+	{
+		Vector3 fwd = (rot * Vector3.forward)._YToZero();
+		if (fwd != Vector3.zero) transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(fwd), rotateSpeed * aimSpeedMultiplier * Time.deltaTime);
+	}
+
+	public void PhysicsJump(Vector3 force)
+	{
+		rb.AddForce(force, ForceMode.Impulse);
+	}
+
+	public event System.Action<Enemy> aggroStateChanged;
+
+	public override bool aggro
+	{
+		get => base.aggro;
+		set
+		{
+			bool was = base.aggro;
+			base.aggro = value;
+			if (was != base.aggro) aggroStateChanged?.Invoke(this);
+		}
+	}
+
+	public virtual void BreakAI()
+	{
+		if (_currentAIState != null) _currentAIState.Break();
+	}
+
 	public Shell GetWornShell()
 	{
-		return attachedShell as Shell;
+		return GetComponentInChildren<Shell>();
 	}
 
 	public override void DropAggro()
@@ -124,12 +153,12 @@ public class Crab : Enemy
 	public override void UpdateFacing()
 	{
 		base.UpdateFacing();
-		_legController.animateLegs = true;
+		_legController.active = true;
 	}
 	
 	public override bool ProcessHitEvent(HitEvent e)
 	{
-		if (e.attacker is Poseidon wiz && wiz.isInvincible) return false;
+		if (e.source is Wizard wiz && wiz.isInvincible) return false;
 		return base.ProcessHitEvent(e);
 	}
 }

@@ -120,15 +120,15 @@ public class LevelDirector : MonoBehaviour
         {
 			CrabDebug.Log("start scene load");
 			ops.Add(SceneManager.UnloadSceneAsync("SafeZone"));
-			ops.Add(SceneManager.UnloadSceneAsync(location.level.levelData[location.levelIndex].title));
+			ops.Add(SceneManager.UnloadSceneAsync(location.currentLevel.levelData[currentLevelData.levelIndex].title));
 			ops.Add(SceneManager.LoadSceneAsync("Player_overlay", LoadSceneMode.Additive));
-			ops.Add(SceneManager.LoadSceneAsync(location.level.levelData[location.levelIndex].gym.playerMainScene, LoadSceneMode.Additive));
-            if (!location.level.levelData[location.levelIndex].gym.mergedGym)
+			ops.Add(SceneManager.LoadSceneAsync(location.currentLevel.levelData[currentLevelData.levelIndex].gym.playerMainScene, LoadSceneMode.Additive));
+            if (!location.currentLevel.levelData[currentLevelData.levelIndex].gym.mergedGym)
             {
-				SceneManager.LoadSceneAsync(location.level.levelData[location.levelIndex].gym.sections[location.mainSection].sceneName, LoadSceneMode.Additive);
-                for (int i = 0; i < location.extraSections.Count; i++)
+				SceneManager.LoadSceneAsync(location.currentLevel.levelData[currentLevelData.levelIndex].gym.sections[location.activeSection].sceneName, LoadSceneMode.Additive);
+                for (int i = 0; i < location.extraSections.Length; i++)
                 {
-					SceneManager.LoadSceneAsync(location.level.levelData[location.levelIndex].gym.sections[location.extraSections[i]].sceneName, LoadSceneMode.Additive);
+					SceneManager.LoadSceneAsync(location.currentLevel.levelData[currentLevelData.levelIndex].gym.sections[location.extraSections[i]].sceneName, LoadSceneMode.Additive);
 				}
             }
             else
@@ -148,20 +148,20 @@ public class LevelDirector : MonoBehaviour
 		}
 
 		LevelManager levelManager = levelManagers[0];
-		levelManager.dialogueBoxPosition = location.level.levelData[location.levelIndex].gym.dialoguePositions[location.mainSection];
+		levelManager.dialogueBoxPosition = location.currentLevel.levelData[currentLevelData.levelIndex].gym.dialoguePositions[location.activeSection];
 		GameObject runner = levelManager.GetRunner();
 		if (levelManagers.Count > 1)
         {
             if (runner != null)
             {
 				runner.transform.SetParent(levelManager.transform);
-				runner.transform.position = location.playerPosition;
+				runner.transform.position = location.spawnPos;
 			}
             else
             {
-				levelManager.spawnPointPositions[location.spawnpoint] = location.playerPosition;
+				levelManager.spawnPointPositions[location.worldIndex] = location.spawnPos;
 			}
-			levelManager.spawnpointIndex = location.spawnpoint;
+			levelManager.spawnpointIndex = location.worldIndex;
 			CrabDebug.Log("load level data");
 			LoadLevelManager(worldData.currentLevelData);
 			levelManagers[1].GetRunner().transform.SetParent(levelManagers[1].transform);
@@ -173,13 +173,13 @@ public class LevelDirector : MonoBehaviour
 			if (runner != null)
 			{
 				levelManager.GetRunner().transform.SetParent(levelManagers[0].transform);
-				levelManager.GetRunner().transform.position = location.playerPosition;
+				levelManager.GetRunner().transform.position = location.spawnPos;
 			}
 			else
 			{
-				levelManagers[0].spawnPointPositions[location.spawnpoint] = location.playerPosition;
+				levelManagers[0].spawnPointPositions[location.worldIndex] = location.spawnPos;
 			}
-			levelManagers[0].spawnpointIndex = location.spawnpoint;
+			levelManagers[0].spawnpointIndex = location.worldIndex;
 		}
 	}
     public void SetLevel(Level choice)
@@ -205,9 +205,9 @@ public class LevelDirector : MonoBehaviour
 	public void LoadLevelManager(LevelData dest)
     {
 		LevelManager incoming = Instantiate(loadedLevel.levelTransition, Vector3.zero, Quaternion.identity).GetComponent<LevelManager>();
-		incoming.dialogueBoxPosition = worldData.currentLevelData.playerLocation.level.levelData[currentLevelData.levelIndex].gym.dialoguePositions[worldData.currentLevelData.mainSection];
+		incoming.dialogueBoxPosition = worldData.currentLevelData.playerLocation.currentLevel.levelData[currentLevelData.levelIndex].gym.dialoguePositions[worldData.currentLevelData.mainSection];
 		incoming.spawnpointIndex = incoming.spawnPointPositions.Count - 1;
-		incoming.GetRunner().transform.position = worldData.currentLevelData.playerLocation.playerPosition;
+		incoming.GetRunner().transform.position = worldData.currentLevelData.playerLocation.spawnPos;
     }
     public void AddLevelManager(LevelManager incoming)
     {
@@ -305,7 +305,7 @@ public class LevelDirector : MonoBehaviour
 
     public static void SetPlayerPosition(Vector3 goalPos, Vector3 goalRot = new Vector3())
 	{
-		Transform pos = instance.levelManagers[0].spawnPoints[instance.levelManagers[0].spawnpointIndex].transform;
+		Transform pos = instance.levelManagers[0].worldPoints[instance.levelManagers[0].spawnpointIndex].transform;
 		pos.transform.position = goalPos;
         if (goalRot != Vector3.zero)
         {
@@ -323,7 +323,7 @@ public class LevelDirector : MonoBehaviour
 
     public void SetPlayerPosition(WorldPoint worldPoint)
     {
-	    Transform pos = instance.levelManagers[0].spawnPoints[instance.levelManagers[0].spawnpointIndex].transform;
+	    Transform pos = instance.levelManagers[0].worldPoints[instance.levelManagers[0].spawnpointIndex].transform;
 	    pos.transform.position = worldPoint.position;
 	    pos.transform.rotation = worldPoint.rotation;
     }
@@ -339,20 +339,20 @@ public class LevelDirector : MonoBehaviour
 
 	public void ChangeLevel(Level newLevel)
     {
-		worldData.currentLevelData.playerLocation.level = newLevel;
+		worldData.currentLevelData.playerLocation.currentLevel = newLevel;
 		StartCoroutine(LoadMains(loadedLevel));
     }
 
 	public static IEnumerator SwapLevelRoutine(Level destination, int worldIndex)
 	{
-		instance.currentLevelData.playerLocation.level = destination;
+		instance.currentLevelData.playerLocation.currentLevel = destination;
 		instance.currentLevelData.worldIndex = worldIndex;
 		instance.currentLevelData.levelIndex = 0;
         instance.currentLevelData.mainSection = destination.levelData[0].gym.group * 22 + destination.levelData[0].gym.mainIndex;
 		instance.currentLevelData.extraSections = destination.levelData[0].gym.GetSectionList();
 		instance.currentLevelData.useFreezePoint = false;
         GameObject runner = instance.levelManagers[0].GetRunner();
-        PlayerController pc = runner.GetComponent<PlayerController>();
+        Player pc = runner.GetComponent<Player>();
 		FMODUnity.RuntimeManager.InitializationTime = Time.time;
 		MusicDirector.instance.waterSource = destination.levelMusic.waterSource;
 		MusicDirector.instance.worldIndex = worldIndex;
@@ -377,7 +377,7 @@ public class LevelDirector : MonoBehaviour
 	public static WorldPoint GetLastWorldPoint()
 	{
 		LevelManager manager = LevelDirector.instance.levelManagers[0];
-		Transform transformTest = manager.spawnPoints[manager.spawnpointIndex].transform;
+		Transform transformTest = manager.worldPoints[manager.spawnpointIndex].transform;
 		return new WorldPoint(transformTest.position, transformTest.rotation);
 	}
 
@@ -407,10 +407,10 @@ public class LevelDirector : MonoBehaviour
 	public IEnumerator LoadMains(Level goalLevel)
 	{
 		LevelManager manager = LevelDirector.instance.levelManagers[0];
-		Transform transformTest = manager.spawnPoints[manager.spawnpointIndex].transform;
+		Transform transformTest = manager.worldPoints[manager.spawnpointIndex].transform;
 
-		worldData.currentLevelData.playerLocation.position = transformTest.position;
-		worldData.currentLevelData.playerLocation.rotation = transformTest.rotation;
+		worldData.currentLevelData.playerLocation.spawnPos = transformTest.position;
+		worldData.currentLevelData.playerLocation.spawnFDir = transformTest.forward;
 
 		WorldPoint worldPoint = new WorldPoint(transformTest.position, transformTest.rotation);
 		loadedMoonSnailShell.Add(new MoonSnailShell(worldData.currentLevelData.playerLocation, worldPoint));
@@ -418,7 +418,7 @@ public class LevelDirector : MonoBehaviour
 	    var gymMgr = worldData.currentLevelData.worldIndex == 2
 		    ? goalLevel.levelData[currentLevelData.levelIndex].gym
 		    : InGameGym.instance;
-	    string loadMain = gymMgr.gymWorld.world == 2 ? goalLevel.levelTransition.name : worldData.currentLevelData.playerLocation.level.levelData[worldData.currentLevelData.levelIndex].title;
+	    string loadMain = gymMgr.gymWorld.world == 2 ? goalLevel.levelTransition.name : worldData.currentLevelData.playerLocation.currentLevel.levelData[worldData.currentLevelData.levelIndex].title;
 		string gymMain;
 
 		List<string> loadSubs = new List<string>();
@@ -445,10 +445,10 @@ public class LevelDirector : MonoBehaviour
 				loadSubs.Add(gymMgr.sections[i].sceneName);
 			}
 		}
-		loadSubs.Add(worldData.currentLevelData.playerLocation.level.levelData[worldData.currentLevelData.levelIndex].gym.playerMainScene);
+		loadSubs.Add(worldData.currentLevelData.playerLocation.currentLevel.levelData[worldData.currentLevelData.levelIndex].gym.playerMainScene);
 
         LevelManager levelManager = levelManagers[0];
-		levelManager.dialogueBoxPosition = worldData.currentLevelData.playerLocation.level.levelData[worldData.currentLevelData.levelIndex].gym.dialoguePositions[worldData.currentLevelData.mainSection];
+		levelManager.dialogueBoxPosition = worldData.currentLevelData.playerLocation.currentLevel.levelData[worldData.currentLevelData.levelIndex].gym.dialoguePositions[worldData.currentLevelData.mainSection];
 		PlayerCamManager camManager = PlayerCamManager.Instance(levelManager);
 
 		List<AsyncOperation> opsToLoad = new List<AsyncOperation>();

@@ -50,8 +50,8 @@ public class SwarmiteInteractionTriggerZone : TriggerZone
         if (!playingInteraction)
         {
             playingInteraction = true;
-            if (!PlayerController.singleton.inCutscene && PlayerController.singleton.alive &&
-                PlayerController.singleton.respawning == false)
+            if (!Player.instance.inCutscene && Player.instance.alive &&
+                Player.instance.respawning == false)
             {
                 entered = true;
                 StartCoroutine(ForceKrilToEncampmentSpot());
@@ -107,16 +107,16 @@ public class SwarmiteInteractionTriggerZone : TriggerZone
             {
                 instantiatedShaders = shaderHandler.transform;
                 shaderHandler.playerAttractor.attractive = false;
-                shaderHandler.transform.SetParent(PlayerController.singleton.transform);
+                shaderHandler.transform.SetParent(Player.instance.transform);
                 shaderHandler.transform.localPosition = Vector3.zero;
                 shaderHandler.transform.localEulerAngles = Vector3.zero;
                 shaderHandler.InitShaders();
             }
             
             cutsceneContent.gameObject.SetActive(true);
-            PlayerController.singleton.SetState(new BindState(0));
-            PlayerController.singleton.stateNum = (int) Character.STATE.BIND;
-            PlayerController.singleton.stateTimer = 0;
+            Player.instance.SetState(new BindState(0));
+            Player.instance.stateNum = (int) Character.STATE.BIND;
+            Player.instance.stateTimer = 0;
             SwarmiteInteractionTriggerZone.playingInteraction = false;
             NemmaMusic.singleton.AllHands();
             wakeUpAS.transform.position = cutsceneContent.position;
@@ -126,8 +126,8 @@ public class SwarmiteInteractionTriggerZone : TriggerZone
             yield return null;
             if (instantiatedShaders != null)
             {
-                instantiatedShaders.position = PlayerController.singleton.transform.position;
-                instantiatedShaders.eulerAngles = PlayerController.singleton.transform.eulerAngles;
+                instantiatedShaders.position = Player.instance.transform.position;
+                instantiatedShaders.eulerAngles = Player.instance.transform.eulerAngles;
                 instantiatedShaders.localScale = Vector3.zero;
                 instantiatedShaders.DOScale(1, 0.5f);
             }

@@ -38,8 +38,8 @@ public class TutorialTriggerZone : TriggerZone
         if (!entered)
         {
             entered = true;
-            if (!PlayerController.singleton.inCutscene && PlayerController.singleton.alive &&
-                PlayerController.singleton.respawning == false)
+            if (!Player.instance.inCutscene && Player.instance.alive &&
+                Player.instance.respawning == false)
             {
                 StartCoroutine(DisplayTutorialRoutine());
             } 

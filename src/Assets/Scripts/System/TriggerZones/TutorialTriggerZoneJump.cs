@@ -10,8 +10,8 @@ public class TutorialTriggerZoneJump : TriggerZone
         if (!entered)
         {
             entered = true;
-            if (!PlayerController.singleton.inCutscene && PlayerController.singleton.alive &&
-                PlayerController.singleton.respawning == false)
+            if (!Player.instance.inCutscene && Player.instance.alive &&
+                Player.instance.respawning == false)
             {
                 HUD.singleton.showstopper.Queue(TutorialCollection.GetTutorial(tutorial));
             } 

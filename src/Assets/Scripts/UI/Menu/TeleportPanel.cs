@@ -42,6 +42,20 @@ public class TeleportPanel : MenuWindow
     public static string queuedChatter;
 
     public List<ShopDataBase> shopsToNotify;
+    public MSSZoneButton[] buttonsInUse = new MSSZoneButton[(int)ZoneSelection.MAX];
+    public bool willHaveOffLevelWarning;
+
+    public void SelectZone(int zone)
+    {
+        currentSelection = (ZoneSelection)zone;
+    }
+
+    //moves the player to the shell of the selection
+    public void Teleport()
+    {
+        MoonSnailShell shell = LevelManager.instance.moonSnailShells.Find(x => x.mssNumber == (int)currentSelection);
+        Player.instance.transform.position = shell.playerSpawnTransform.position;
+    }
 
     [Serializable]
     public class MssHistory

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NaughtyAttributes;
 using Cinemachine;
 using UnityEngine;
@@ -16,6 +17,15 @@ public class UnlockableData : ScriptableObject
 
     [HideInInspector]
     public List<SkillWorldUnlocks> worldSkillLT;
+
+    [Serializable]
+    public class UmamiSlot
+    {
+        public string name;
+    }
+
+    // the umami techniques equipped, by name ("" = empty slot)
+    public UmamiSlot[] umamiSlots;
 
     public Dictionary<SkillTreeUnlocks, TreeSkill> skillTreeDict;
     public Dictionary<SkillWorldUnlocks, WorldSkill> worldSkillDict;
@@ -143,13 +153,13 @@ public class UnlockableData : ScriptableObject
 
         for (int i = 0; i < array.Length; i++)
         {
-            if (PersistenceManager.instance.LoadedUnlockableData[(SkillTreeUnlocks)array.GetValue(i)].complete)
+            if (CrabFile.current.unlocks[(SkillTreeUnlocks)array.GetValue(i)].complete)
                 return true;
         }
 
         for (int i = 0; i < array2.Length; i++)
         {
-            if (PersistenceManager.instance.LoadedUnlockableData[(SkillWorldUnlocks)array2.GetValue(i)].complete)
+            if (CrabFile.current.unlocks[(SkillWorldUnlocks)array2.GetValue(i)].complete)
                 return true;
         }
 
@@ -159,6 +169,24 @@ public class UnlockableData : ScriptableObject
     [Button]
     public void Init()
     {
+    }
+
+    /// <summary> A new game's skills: every skill once, none unlocked. </summary>
+    public void NewGame()
+    {
+        skills = ((SkillTreeUnlocks[])Enum.GetValues(typeof(SkillTreeUnlocks))).Distinct().Select(e => new TreeSkill(e)).ToList();
+        worldSkills = ((SkillWorldUnlocks[])Enum.GetValues(typeof(SkillWorldUnlocks))).Distinct().Select(e => new WorldSkill(e)).ToList();
+        AssignNames();
+        skillLT = skills.Select(x => x.id).ToList();
+        worldSkillLT = worldSkills.Select(x => x.id).ToList();
+        RebuildDictionaries();
+    }
+
+    public void RebuildDictionaries()
+    {
+        skillTreeDict = new Dictionary<SkillTreeUnlocks, TreeSkill>();
+        worldSkillDict = new Dictionary<SkillWorldUnlocks, WorldSkill>();
+        RegenerateDictionaries();
     }
 
     public void CreateLT()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NaughtyAttributes;
 using UnityEngine;
 
@@ -13,6 +14,17 @@ public class WorldData : ScriptableObject
 	public LevelData unfathom;
 	public LevelData bleachedCity;
 	public LevelData trashIsland;
+
+	public List<World> worlds = new List<World>();
+	public LevelData currentLevelData;
+	public List<LevelData.SectionData> globalSections = new List<LevelData.SectionData>();
+	public List<WorldPoint> globalWorldPoints = new List<WorldPoint>();
+
+	[System.Serializable]
+	public class World
+	{
+		public Level worldChoice;
+	}
 
 	//the assumed static instance of all the relevant gameflow info
 	public static WorldData _worldData;

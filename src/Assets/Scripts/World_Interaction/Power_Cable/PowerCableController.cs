@@ -23,7 +23,7 @@ public class PowerCableController : ProgressReaderBase {
         mr.material.SetFloat( "_Flow_Act", 1f );
         mr.material.SetFloat( "_Flow_Intensity", 0f );
 
-        UpdateState( ProgressData.CurrentData );
+        UpdateState( SaveDataMgr.data );
 
 
     }

@@ -217,4 +217,175 @@ public class Character : InteractableEntity
     public EnemyScaler _scaler;
 
     #endregion
+
+    #region State
+
+    public virtual CHARACTERSTATE state
+    {
+        get { return _state; }
+        set { _state = value; }
+    }
+
+    public virtual bool attacking
+    {
+        get { return _attacking; }
+        set { _attacking = value; }
+    }
+
+    public virtual CHARACTERWEIGHT weight => characterWeight;
+    public virtual bool serializeWeight => false;
+    public virtual bool prioritizeGroundRaycast => false;
+    public virtual bool avoidGunkInPathfinding => false;
+    public virtual float poiseBreakTime => _miniStunTime;
+    public virtual Character aggroTarget => null;
+    public virtual bool physicsEnabled => enabled && gameObject.activeInHierarchy;
+    public override bool stunned => _stunned;
+    public Rigidbody entityRigidbody => rb;
+    public float parryableFor;
+
+    public virtual bool onGround
+    {
+        get
+        {
+            if (groundDetector != null)
+                return groundDetector.overlap;
+            if (Time.time - lastRaycasted > Time.fixedDeltaTime)
+            {
+                lastRaycasted = Time.time;
+                raycastGroundResult = Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, out raycastHit, 0.3f);
+            }
+            return raycastGroundResult;
+        }
+    }
+
+    #endregion
+
+    #region Update
+
+    public override void UpdateEntity()
+    {
+        base.UpdateEntity();
+        TestStunEnd();
+        UpdateMovement();
+        if (physicsEnabled)
+            PhysicsUpdate();
+    }
+
+    public virtual void UpdateMovement()
+    {
+        if (_lookVector != Vector3.zero && state == CHARACTERSTATE.Normal)
+            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(_lookVector), currentLookSmoothRate > 0.0f ? currentLookSmoothRate * Time.deltaTime : 1.0f);
+    }
+
+    public virtual void PhysicsUpdate()
+    {
+        UpdateLunge();
+        UpdateDrag();
+    }
+
+    public virtual void UpdateDrag()
+    {
+        if (rb == null || rb.isKinematic)
+            return;
+        Vector3 v = rb.velocity;
+        float xz = Mathf.Clamp01(1.0f - dragXZ * Time.deltaTime);
+        float y = Mathf.Clamp01(1.0f - dragY * Time.deltaTime);
+        rb.velocity = new Vector3(v.x * xz, v.y * y, v.z * xz);
+    }
+
+    //starts a lunge of currentLungeDistance along currentLungeVector
+    public virtual void InitLunge()
+    {
+        previousLungePosition = transform.position;
+        previousLungeForward = transform.forward;
+        lungeDirection = currentLungeVector.normalized;
+        lungeTargetPosition = transform.position + lungeDirection * currentLungeDistance;
+        lungeBlocked = false;
+        wasLunging = true;
+    }
+
+    public virtual void UpdateLunge()
+    {
+        if (!wasLunging)
+            return;
+
+        Vector3 toTarget = lungeTargetPosition - transform.position;
+        toTarget.y = 0.0f;
+        float step = currentLungeDistance * Time.deltaTime * 4.0f;
+        if (lungeBlocked || toTarget.magnitude <= step)
+        {
+            wasLunging = false;
+            return;
+        }
+
+        Transform t = lungeTransform != null ? lungeTransform : transform;
+        t.position += toTarget.normalized * step;
+        previousLungePosition = transform.position;
+    }
+
+    public virtual void OnCollisionStay(Collision coll)
+    {
+        if (wasLunging && coll.contacts.Length > 0 && Vector3.Dot(coll.contacts[0].normal, lungeDirection) < -0.5f)
+            lungeBlocked = true;
+    }
+
+    #endregion
+
+    #region Stun, Grab and Damage
+
+    public override void GetStunned(HitEvent e)
+    {
+        lastStunned = Time.time;
+        stunEndTime = Time.time + Mathf.Max(poiseBreakTime, 0.1f);
+        _stunned = true;
+        state = CHARACTERSTATE.Stunned;
+        attacking = false;
+        if (hitboxes != null)
+            foreach (StaticHitbox h in hitboxes)
+                if (h != null && !h.activateWhenStunned)
+                    h.hitboxEnabled = false;
+    }
+
+    public virtual void TestStunEnd()
+    {
+        if (_stunned && Time.time >= stunEndTime)
+        {
+            _stunned = false;
+            if (state == CHARACTERSTATE.Stunned)
+                state = CHARACTERSTATE.Normal;
+        }
+    }
+
+    public virtual void TryPlayImpactSound(HitEvent e)
+    {
+        if (hasView && view.SFXOrigin != null && !string.IsNullOrEmpty(e.hitbox != null ? e.hitbox.impactSoundOverride : null))
+            FMODUnity.RuntimeManager.PlayOneShot(e.hitbox.impactSoundOverride, view.SFXOrigin.position);
+    }
+
+    public override bool TakeDamage(HitEvent e)
+    {
+        bool valid = base.TakeDamage(e);
+        if (valid)
+        {
+            TryPlayImpactSound(e);
+            if (dead)
+                Die(e);
+        }
+        return valid;
+    }
+
+    public virtual void GrabEntity(Entity e, Transform grabTransform, Transform grabCameraTransform = null)
+    {
+        grabbedEntity = e;
+        e.GetGrabbed(grabTransform, grabCameraTransform);
+    }
+
+    public void StopGrab()
+    {
+        if (grabbedEntity != null)
+            grabbedEntity.GetReleased();
+        grabbedEntity = null;
+    }
+
+    #endregion
 }

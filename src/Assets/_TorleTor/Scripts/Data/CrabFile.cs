@@ -70,12 +70,74 @@ public class CrabFile : ScriptableObject
         
     }
 
+    public CrabFile(bool isNewGame)
+    {
+        this.isNewGame = isNewGame;
+    }
+
+    [NonSerialized]
+    public bool isNewGame;
+
+    // run state GameManager keeps in the file (location, shell/hammer, debug flags, session timing)
+    [Serializable] public class RecentSave { public string lastLocation; }
+    [Serializable] public class TimeAttack
+    {
+        public bool isOn, refreshData;
+        public float levelInfluence;
+        public bool isRefreshData() => refreshData;
+        public void SetRefreshData(bool refresh) => refreshData = refresh;
+        public void GetNewLevelInfluenceData(CrabFile file) => levelInfluence = file.timeInRun;
+    }
+    public string currLocation, currWorld, savePathExtra, timeStarted, lastControllerGUID, currShellName = "None", currHammerName = "None";
+    public bool isNew, isActive, isAlive = true, debugModeOn, isInGodmode;
+    public float timeInRun, engagementStart;
+    public DateTime lastSaveTime;
+    public Vector3 lastPosition;
+    public List<GameObject> npcInTransit = new List<GameObject>();
+    public RecentSave mostRecentSave = new RecentSave();
+    public TimeAttack timeAttack = new TimeAttack();
+    public Player.TriggerType triggerType;
+    // -1: the file on disk agrees with the active one; 1: it was saved later elsewhere; 0: it is older
+    public int CompareCrabdata()
+    {
+        CrabFile active = GameManager.instance.activeCrabfile;
+        if (active == null || active == this || lastSaveTime <= active.lastSaveTime) return -1;
+        return mostRecentSave.lastLocation != active.currLocation ? 1 : 0;
+    }
+
+    // the file this was read from or last written to
+    [NonSerialized]
+    public string filePath;
+
+    public void NewGameInitial()
+    {
+        unlocks = CreateInstance<UnlockableData>();
+        unlocks.NewGame();
+        progressData = CreateInstance<ProgressData>();
+        progressData.NewGame();
+        progressData.version = VERSION;
+        inventoryData = CreateInstance<InventoryData>();
+        locationData = CreateInstance<PlayerLocationData>();
+        locationData.Init();
+        storeData = CreateInstance<StoreSaveData>();
+        assistTable = new Dictionary<string, int>(assistPresetEasy);
+        Init();
+        Load();
+    }
+
+    // makes this the active file and lets the scene's readers read it
+    public void Load()
+    {
+        AssignToActiveGameManager();
+        SaveDataMgr.NotifyLoaded(this);
+    }
+
     public static CrabFile current
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         get
         {
-            return GameManager.active.currentFile;
+            return GameManager.instance.activeCrabfile;
         }
     }
 
@@ -141,7 +203,7 @@ public class CrabFile : ScriptableObject
         if (!current.progressData.tutorials.tutorialTable.ContainsKey(index)) return;
         current.progressData.tutorials.tutorialTable[index] = 1;
 
-        GameManager.current.ToggleLayers(false);
+        GameManager.instance.ToggleLayers(false);
 
         if (ExplorationCanvas.current != null)
         {
@@ -369,9 +431,9 @@ public class CrabFile : ScriptableObject
     [Button()]
     public void AssignToActiveGameManager()
     {
-        if (GameManager.active != null)
+        if (GameManager.instance != null)
         {
-            GameManager.active.currentFile = this;
+            GameManager.instance.activeCrabfile = this;
         }
         else
         {
@@ -391,19 +453,19 @@ public class CrabFile : ScriptableObject
         switch (adaptation)
         {
             case Adaptation.Tripwire:
-                return AssetListCollection.current.tripwireCollectable;
+                return AssetListCollection.instance.tripwireCollectable;
             case Adaptation.DirectedTar:
-                return AssetListCollection.current.directedTarCollectable;
+                return AssetListCollection.instance.directedTarCollectable;
             case Adaptation.HardPlates:
-                return AssetListCollection.current.hardPlatesCollectable;
+                return AssetListCollection.instance.hardPlatesCollectable;
             case Adaptation.CrippleWeb:
-                return AssetListCollection.current.crippleWebCollectable;
+                return AssetListCollection.instance.crippleWebCollectable;
             case Adaptation.SpeedBubbles:
-                return AssetListCollection.current.speedBubblesCollectable;
+                return AssetListCollection.instance.speedBubblesCollectable;
             case Adaptation.HedgeHop:
-                return AssetListCollection.current.hedgeHopCollectable;
+                return AssetListCollection.instance.hedgeHopCollectable;
             case Adaptation.LongJump:
-                return AssetListCollection.current.longJumpCollectable;
+                return AssetListCollection.instance.longJumpCollectable;
         }
         return null;
     }
@@ -429,7 +491,7 @@ public class CrabFile : ScriptableObject
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void FinishPatch(int slot)
     {
-        GameManager.active.SaveGame(slot, 0, false);
+        SaveDataMgr.Save(this, slot);
     }
 
     // Update Save File Handling

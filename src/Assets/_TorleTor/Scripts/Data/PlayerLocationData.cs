@@ -128,7 +128,7 @@ public class PlayerLocationData : ScriptableObject
                 InputManager.instance.IncrementStat("stat_the_close_ones", 1);
                 FMODUnity.RuntimeManager.PlayOneShot("event:/Achievement", Camera.main.transform.position, InputManager.current.generalVolume);
 
-                GameManager.active.steamAchievementsList.CallStatAchievement();
+                GameManager.instance.steamAchievementsList.CallStatAchievement();
             }
         }
 
@@ -172,6 +172,7 @@ public class PlayerLocationData : ScriptableObject
 
     [BoxGroup("Player Spawn Info")]
     public bool setSectionActive;
+    public bool playerAid;
 
     public FileAnalytics analytics;
 
@@ -253,7 +254,7 @@ public class PlayerLocationData : ScriptableObject
 
     public bool IsMSSIndexValid()
     {
-        return Mathf.Min(GameManager.active.mssList.Count - 1, GameManager.active.game_MSSList.Count - 1) >= mssIndex;
+        return Mathf.Min(GameManager.instance.mssList.Count - 1, GameManager.instance.game_MSSList.Count - 1) >= mssIndex;
     }
 
     public void SetLocationToStart()
@@ -266,7 +267,7 @@ public class PlayerLocationData : ScriptableObject
 
         spawnIn = SpawnIn.MSS;
 
-        currentLevel = GameManager.current.first;
+        currentLevel = GameManager.instance.first;
         worldIndex = 0;
         mssIndex = 0;
     }
@@ -280,9 +281,9 @@ public class PlayerLocationData : ScriptableObject
     public void SetSpawnerMSS(Level newLevel, int newMssIndex)
     {
 
-        extraSections = GameManager.current.activeSection.otherRooms.Select(x => x.worldPos[1]).ToArray();
+        extraSections = GameManager.instance.activeSection.otherRooms.Select(x => x.worldPos[1]).ToArray();
 
-        var helper = GameManager.current.activeSection.mssHelper;
+        var helper = GameManager.instance.activeSection.mssHelper;
 
         if (helper != null) {
             Debug.Log($"SET SPAWNER MSS (NEW) == NInactiveNsectionsName: {helper.NinactiveNsectionsName}, counter: {helper.MssRelativePos[1]}");
@@ -300,12 +301,12 @@ public class PlayerLocationData : ScriptableObject
         if (helper != null) {
             activeSection = helper.MssRelativePos[1];
         } else {
-            activeSection = GameManager.current.activeSection.worldPos[1];
+            activeSection = GameManager.instance.activeSection.worldPos[1];
         }
 
         spawnIn = SpawnIn.MSS;
 
-        spawnFDir = (Vector3)PlayerController.currentCrab.movement.direction;
+        spawnFDir = (Vector3)Player.instance.movement.direction;
 
         SetSpawnInformation();
     }
@@ -362,20 +363,20 @@ public class PlayerLocationData : ScriptableObject
 
     public static void CollectPlaceInWorld()
     {
-        var locationData = PlayerController.currentCrab.locationData;
+        var locationData = Player.instance.locationData;
 
-        var healthComponent = PlayerController.currentCrab.health;
+        var healthComponent = Player.instance.health;
 
         healthComponent.partialHitpoints = 1.0f;
 
         // For Progress File Analytics
-        var progressData = GameManager.current.currentFile.progressData;
+        var progressData = GameManager.instance.activeCrabfile.progressData;
 
         progressData.TotalPlayTime += Time.time - progressData.TimeAtLastCheckPoint;
 
-        PlayerCheckPoint checkPoint = PlayerController.currentCrab.isBehaviourActive(typeof(PlayerCheckPoint))
-            ? PlayerController.currentCrab.currentCheckPoint
-            : PlayerController.lastCheckPoint;
+        PlayerCheckPoint checkPoint = Player.instance.isBehaviourActive(typeof(PlayerCheckPoint))
+            ? Player.instance.currentCheckPoint
+            : Player.lastCheckPoint;
 
         // Set level
         locationData.currentLevel = checkPoint.level;
@@ -386,7 +387,7 @@ public class PlayerLocationData : ScriptableObject
         locationData.useMoonJellyport = checkPoint.useMoonJellyport;
         if (locationData.useMoonJellyport)
         {
-            checkPoint = PlayerController.lastCheckPoint;
+            checkPoint = Player.lastCheckPoint;
             locationData.spawnPos = checkPoint.transform.position;
         }
 
@@ -394,16 +395,16 @@ public class PlayerLocationData : ScriptableObject
         {
             locationData.SetSpawnerMSS(checkPoint.level, checkPoint.mssIndex);
 
-            locationData.analytics.lastSlotSavedIn = GameManager.active.currentSaveSlot;
+            locationData.analytics.lastSlotSavedIn = GameManager.instance.saveSlot;
 
-            locationData.analytics.totalPlayTime = GameManager.current.currentFile.progressData.TotalPlayTime;
+            locationData.analytics.totalPlayTime = GameManager.instance.activeCrabfile.progressData.TotalPlayTime;
 
             locationData.analytics.totalPlayTimeLong = CrabFile.current.progressData.totalPlayTimeLong +
                                                        PersistantPlaytimer.GetInstance().GetTimeOpen();
 
             locationData.analytics.clipsTotal = CrabFile.current.inventoryData.inventory[22];
 
-            locationData.analytics.UmamiCrystalsTotal = GameManager.current.UmamiCrystalTracking;
+            locationData.analytics.UmamiCrystalsTotal = GameManager.instance.UmamiCrystalTracking;
 
             DateTime now = DateTime.UtcNow;
 
@@ -427,18 +428,18 @@ public class PlayerLocationData : ScriptableObject
 
     public static void SaveShell()
     {
-        var behavior = PlayerController.currentCrab;
+        var behavior = Player.instance;
 
-        CrabFile.current.locationData.shellID = (string)GameManager.current.shellAssets[behavior.shell.type];
+        CrabFile.current.locationData.shellID = (string)GameManager.instance.shellAssets[behavior.shell.type];
 
         CrabFile.current.locationData.shellHealth = behavior.health.hitPoints;
     }
 
     public static void SaveHammer()
     {
-        var behavior = PlayerController.currentCrab;
+        var behavior = Player.instance;
 
-        CrabFile.current.locationData.hammerID = (string)GameManager.current.hammerAssets[behavior.hammer.type];
+        CrabFile.current.locationData.hammerID = (string)GameManager.instance.hammerAssets[behavior.hammer.type];
 
         CrabFile.current.locationData.hammerHp = behavior.hammer.currentHp;
     }
@@ -464,7 +465,7 @@ public class PlayerLocationData : ScriptableObject
 
         if (hammerID != string.Empty)
         {
-            hammer = Instantiate(GameManager.active.hammerLibrary[hammerID].gameObject).GetComponent<CrabHammerController>();
+            hammer = Instantiate(GameManager.instance.hammerLibrary[hammerID].gameObject).GetComponent<CrabHammerController>();
 
             // Assign equipped ability
             for (int i = 0; i < CrabFile.current.unlocks.umamiSlots.Length; i++)
@@ -481,11 +482,11 @@ public class PlayerLocationData : ScriptableObject
                     continue; 
                 }
 
-                if (GameManager.active.umamiLibrary.ContainsKey(umamiSlot.name))
+                if (GameManager.instance.umamiLibrary.ContainsKey(umamiSlot.name))
                 {
 
                     Debug.Log($"Ability -{umamiSlot.name}- set for slot #{i}");
-                    hammer.abilities[i] = GameManager.active.umamiLibrary[umamiSlot.name];
+                    hammer.abilities[i] = GameManager.instance.umamiLibrary[umamiSlot.name];
                 }
             }
                         
@@ -506,7 +507,7 @@ public class PlayerLocationData : ScriptableObject
 
         if (shellID != string.Empty)
         {
-            shell = Instantiate(GameManager.active.shellLibrary[shellID]).GetComponent<CrabShellController>();
+            shell = Instantiate(GameManager.instance.shellLibrary[shellID]).GetComponent<CrabShellController>();
 
             yield return null;
 
@@ -525,8 +526,8 @@ public class PlayerLocationData : ScriptableObject
         {
             if (corpseData.shellName != string.Empty)
             {
-                CrabFile.current.locationData.corpseData.shell = GameManager.current.shellMakerHelper.shellLibrary[corpseData.shellName];
-                CrabFile.current.locationData.corpseData.weapon = GameManager.current.shellMakerHelper.weaponLibrary[corpseData.weaponName];
+                CrabFile.current.locationData.corpseData.shell = GameManager.instance.shellMakerHelper.shellLibrary[corpseData.shellName];
+                CrabFile.current.locationData.corpseData.weapon = GameManager.instance.shellMakerHelper.weaponLibrary[corpseData.weaponName];
 
                 CrabFile.current.locationData.corpseData.corpseHealth = corpseData.corpseHealth;
             }
@@ -576,7 +577,7 @@ public class PlayerLocationData : ScriptableObject
 
     [Button]
     public void TestAnyPos() {
-        Level skappoLevel = GameManager.current.levelLibrary[3];
+        Level skappoLevel = GameManager.instance.levelLibrary[3];
 
         SubRegion randomSubRegion = skappoLevel.subRegions[UnityEngine.Random.Range(0, skappoLevel.subRegions.Count)];
 

@@ -318,7 +318,7 @@ public partial class SpearTech
                 {
                     currentSpearHitType = SPEARHITTYPE.ENEMY;
                 }
-                else if (targetable.GetType() == typeof(GrapplePoint))
+                else if (targetable.GetType() == typeof(GrapplePointEntity))
                 {
                     currentSpearHitType = SPEARHITTYPE.GRAPPLEPOINT;
                 }
@@ -397,7 +397,7 @@ public partial class SpearTech
                     enemy.StopCoroutine(enemy.flinchCoroutine);
                     enemy.isFlinching = false;
                 }
-                else if (enemy is Crawler && player.characterstatus.airborne
+                else if (enemy is Crawler && !player.onGround
                     || enemy.isThrowable)
                 {
                     return true;
@@ -412,19 +412,19 @@ public partial class SpearTech
         {
             var shell = _entity as Shell;
 
-            if (player.sheller.equippedShell != null && player.sheller.equippedShell == shell)
+            if (player.shell != null && player.shell == shell)
             {
                 return false;
             }
 
-            if (player.sheller.carriedShell != null && player.sheller.carriedShell == shell)
+            if (player.carriedShell != null && player.carriedShell == shell)
             {
                 return false;
             }
         }
-        else if (_entity is GrapplePoint)
+        else if (_entity is GrapplePointEntity)
         {
-            var gp = _entity as GrapplePoint;
+            var gp = _entity as GrapplePointEntity;
 
             if (gp.IsBeingUsed)
             {

@@ -278,7 +278,7 @@ public partial class StaticHitbox : MonoBehaviour
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		get
 		{
-			if (Entity.Player != null)
+			if (Player.instance != null)
 			{
 				return damageData;
 			}
@@ -309,9 +309,9 @@ public partial class StaticHitbox : MonoBehaviour
 		set
 		{
 			// can't enable if you're stunned, so don't, if activateWhenStunned
-			if (value == true && !activateWhenStunned && entity != null && entity.state != null)
+			if (value == true && !activateWhenStunned && entity != null && entity.stunned)
 			{
-				if (entity.state.stateName.Contains("Stunned"))
+				if (entity.stunned)
 				{
 					return;
 				}
@@ -489,7 +489,7 @@ public partial class StaticHitbox : MonoBehaviour
 		if (knockbackDirection == Vector3.zero)
 		{
 			// straight out from the entity by default, in the direction we're facing
-			knockbackLocalOffset = transform.rotation * Vector3.right * (entity.directionX < 0 ? -1 : 1);
+			knockbackLocalOffset = transform.rotation * Vector3.right * (entity.transform.forward.x < 0 ? -1 : 1);
 		}
 		
 
@@ -517,17 +517,17 @@ public partial class StaticHitbox : MonoBehaviour
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public virtual void ConfirmHit(HitEvent e)
 	{
-		if (((1 << e.entity.gameObject.layer) & collider.includeLayers) == 0)
+		if (((1 << e.target.gameObject.layer) & collider.includeLayers) == 0)
 		{
 			return;
 		}
 
-		e.knockback = scaledKnockback;
+		e.knockback = GetKnockbackVector(e.target.transform.position).normalized * scaledKnockback;
 		e.knockbackY = knockbackYData;
 		e.damage = scaledDamage;
 		e.hitbox = this;
 		e.hitboxTag = this.hitboxTag;
-		e.knockbackFromPosition = knockBackFromCenter ? entity.body.position : entity.destinationPoint.position;
+		e.knockbackFromPosition = knockBackFromCenter ? entity.body.position : entity.GetCenter();
 
 		//	If this is a block event, then the knockback is reversed, so we add, instead of subtract, the knockbackDirection
 		if (e.blocked)
@@ -547,7 +547,7 @@ public partial class StaticHitbox : MonoBehaviour
 				e.hitWeight = (HITWEIGHT)Mathf.Max((int)hitWeightData - 1, 0);
 			}
 
-			if (e.damage >= e.entity.currentHealth)
+			if (e.damage >= e.target.currentHealth)
 			{
 				e.deathblocked = true;
 			}
@@ -556,19 +556,19 @@ public partial class StaticHitbox : MonoBehaviour
 		{
 			e.knockbackDirection = (transform.rotation * e.knockbackDirection) - knockbackDirection;
 			e.hitWeight = hitWeightData;
-			Player p = e.receiverEntity as Player;
+			Player p = e.target as Player;
 
 			if (p != null)
 			{
-				if (e.damage >= e.entity.currentHealth && p.TryAddDeathBlocked())
+				if (e.damage >= e.target.currentHealth && p.blocking)
 				{
 					e.deathblocked = true;
 
-					p.SetAction(Player.Action.SHIELD_HOLD);
-					p.state.ChangeState("DeathBlock");
+					p.blocking = true;
+					p.MakeInvincible(0.15f);
 					e.freezePlayer = false;
-					entity.EnterHitPause(0.15f, true, false, true);
-					Game.instance.EnterFrameCounter("Player_DeathBlock", 4);
+					TimeController.RequestPause(0.15f);
+					TimeController.RequestFrameOfPause(4 * Time.fixedDeltaTime);
 
 				}
 				e.poiseDamage *= 0.6f;
@@ -577,14 +577,14 @@ public partial class StaticHitbox : MonoBehaviour
 				e.knockbackY *= 0.15f;
 
 				// Make sure they're facing the source of the hitbox
-				p.facingRight = e.hitbox.transform.position.x > p.transform.position.x;
+				p.transform.forward = (e.hitbox.transform.position - p.transform.position).XZ().normalized;
 			}
 			else
 			{
 				e.poiseDamage *= 0.5f;
 			}
 
-			e.health -= Player.GetHazardTypeDamage(entity.GetComponent<BasicEnemy>(), false);
+			e.damage -= p != null ? p.def : 0;
 
 			if (e.damage > 0)
 			{
@@ -597,7 +597,7 @@ public partial class StaticHitbox : MonoBehaviour
 			e.poiseDamage = poiseDamageOverride;
 		}
 
-		if (e.counterBack && e.hitWeight < HITWEIGHT.KNOCKBACK && e.receiverEntity is Player)
+		if (e.counterBack && e.hitWeight < HITWEIGHT.KNOCKBACK && e.target is Player)
 		{
 			// The player should not be receiving a counter back unless they are grabbed
 			Debug.LogWarning("Player received a counterback while not grabbed");
@@ -617,7 +617,7 @@ public partial class StaticHitbox : MonoBehaviour
 		if (!hitEntities.ContainsKey(e)) {
 			e.hitboxes.Add(this);
 		}
-		hitEntities[e] = Game.instance.time;
+		hitEntities[e] = Time.time;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -637,7 +637,7 @@ public partial class StaticHitbox : MonoBehaviour
 	{
 		foreach (var kvp in hitEntities)
 		{
-			if (Game.instance.time > kvp.Value + 1 / timeBetweenHits)
+			if (Time.time > kvp.Value + 1 / timeBetweenHits)
 			{
 				kvp.Key.hitboxes.Remove(this);
 			}
@@ -649,15 +649,15 @@ public partial class StaticHitbox : MonoBehaviour
 	{
 		if (grabTransform != null)
 		{		
-			grabbedEntity.MoveAndLockToTransform(grabTransform);
+			grabbedEntity.GetGrabbed(grabTransform, grabCameraTransform);
 		}
 
 		if (grabCameraTransform != null)
 		{
-			grabbedEntity.cameraController.AdjustYOffset(grabCameraTransform.position.y);
+			(grabbedEntity as Player)?.cameraController.AdjustYOffset(grabCameraTransform.position.y);
 		}
 
-		grabbedEntity.EnterHitPause(82.0f, delayable: false);
+		grabbedEntity.EnterHitPause(82.0f * Time.fixedDeltaTime);
 
 		// Do nothing if the grabbed entity is not a player
 		if (!grabbedEntity.GetType().IsAssignableFrom(typeof(Player)))
@@ -669,11 +669,11 @@ public partial class StaticHitbox : MonoBehaviour
 		bool shellHit = false;
 		Vector3 grabDirection = Vector3.right;
 		HitEvent grabHit = new HitEvent(this);
-		grabHit.knockback = knockback; // base damage with which to apply shell calculations
+		grabHit.knockback = GetKnockbackVector(grabbedEntity.transform.position).normalized * knockback; // base damage with which to apply shell calculations
 		grabHit.damage = scaledDamage;
-		grabHit.knockbackFromPosition = knockBackFromCenter ? entity.body.position : entity.destinationPoint.position;
+		grabHit.knockbackFromPosition = knockBackFromCenter ? entity.body.position : entity.GetCenter();
 		bool isPlayerCutscene = grabbedEntity is Player player && player.isInCutscene;
-		if (grabbedEntity.hasShell && (!isPlayerCutscene && (this.canGrabShells || forceStealShell)))
+		if ((grabbedEntity as Player)?.shell != null && (!isPlayerCutscene && (this.canGrabShells || forceStealShell)))
 		{
 			// shell health decrimented when enemy does grab move
 
@@ -686,42 +686,42 @@ public partial class StaticHitbox : MonoBehaviour
 			HitEvent shellHitKillHealth = new HitEvent(grabHit)
 			{
 				// uncancelable kill
-				health = grabbedEntity.health,
-				poiseDamage = Game.instance.crush.poiseDamage,
+				damage = grabbedEntity.health,
+				poiseDamage = poiseDamageOverride,
 				hitWeight = HITWEIGHT.STUNNED,
 				requireFDirectionCheck = false,
 				knockbackDirection = grabDirection
 			};
-			grabbedEntity.ProcessHit(shellHitKillHealth);
+			grabbedEntity.RegisterHitEvent(shellHitKillHealth);
 			// then do proper grab hit with the new max shell health, by adding half the max health, subtracting the shell damage multiplier bonus
-			grabHit.health = (grabbedEntity.currentHealth / 2) - Game.instance.damageMultiplierOnShellBreak;
-			grabHit.knockback = knockback;
+			grabHit.damage = (grabbedEntity.currentHealth / 2) - bonusShellDamage;
+			grabHit.knockback = GetKnockbackVector(grabbedEntity.transform.position).normalized * knockback;
 			grabHit.poiseDamage = 0;
 			grabHit.hitWeight = HITWEIGHT.GRABBED;
 			grabHit.knockbackDirection = grabDirection;
-			grabbedEntity.ProcessHit(grabHit);
+			grabbedEntity.RegisterHitEvent(grabHit);
 
-			Game.instance.TriggerShellBreak();
-			grabbedEntity.ShellBreak();
+			grabbedEntity.GetStunned(grabHit);
+			((Player)grabbedEntity).shell.Die(grabHit);
 		}
 		else
 		{
-			grabHit.receiverEntity = grabbedEntity;
+			grabHit.target = grabbedEntity;
 			grabHit.poiseDamage = 0;
-			grabHit.health = grabbedEntity.currentHealth;
+			grabHit.damage = grabbedEntity.currentHealth;
 			grabHit.hitWeight = HITWEIGHT.GRABBED;
 			grabDirection = (grabbedEntity.transform.position - transform.position).x >= 0 ? Vector3.right : Vector3.left;
 			grabDirection = (grabDirection + transform.right).normalized;
 
 			// normal grab health decrimented
 			grabHit.knockbackDirection = grabDirection;
-			grabbedEntity.ProcessHit(grabHit);
+			grabbedEntity.RegisterHitEvent(grabHit);
 		}
 
 
 		if (grabbedEntity is Player player2)
 		{
-			player2.LockAndSetActiveGrab(this, grabDirection);
+			entity.GetComponent<Character>()?.GrabEntity(player2, grabTransform, grabCameraTransform);
 		}
 	}
 
@@ -736,9 +736,9 @@ public partial class StaticHitbox : MonoBehaviour
 		}
 
 		// Check for stunned states 
-		if (!activateWhenStunned && entity != null && entity.state != null)
+		if (!activateWhenStunned && entity != null && entity.stunned)
 		{
-			if (entity.state.stateName.Contains("Stunned"))
+			if (entity.stunned)
 			{
 				this.hitboxEnabled = false;
 				return;
@@ -772,7 +772,7 @@ public partial class StaticHitbox : MonoBehaviour
 			return;
 		}
 
-		Entity e = coll.GetComponent<Entity>();
+		Entity e = coll.GetComponentInParent<Entity>();
 		if (e != null)
 		{
 			if (!isGrab)
@@ -780,11 +780,11 @@ public partial class StaticHitbox : MonoBehaviour
 				// can't "hit" already-dead enemies, just kick or grab them
 				if (isPersistentHitbox && e.dead) return;
 
-				bool hitSuccess = !e.invulnerable && HitEntity(e);
+				bool hitSuccess = !e.invulnerable && !HitEntity(e) && RegisterHit(e);
 
-				if (hitSuccess && isPersistentHitbox && Game.instance.time > e.timeOfLastPersistentHit + 1 / timeBetweenHits)
+				if (hitSuccess && isPersistentHitbox && Time.time > e.timeOfLastPersistentHit + 1 / timeBetweenHits)
 				{
-					e.timeOfLastPersistentHit = Game.instance.time;
+					e.timeOfLastPersistentHit = Time.time;
 				}
 			}
 		}
@@ -811,14 +811,14 @@ public partial class StaticHitbox : MonoBehaviour
 		// enabled, and precisely the right frame we're expected to frame_counter == 1, which we expect to be HitEvent
 		if (DEBUGTRIGGERENTER)
 		{
-			Debug.Log(Game.instance.skipFrame + " " + Game.instance.frame + " test1"
-			          + " " + System.Enum.GetName(typeof(FrameCounter.Counter), FrameCounter.Counter.Hitspark)
-			          + " " + Game.instance.frameCounters[(int)FrameCounter.Counter.Hitspark].enabled
-			          + " " + Game.instance.frameCounters[(int)FrameCounter.Counter.Hitspark].frames);
+			Debug.Log(Time.frameCount + " test1"
+			          + " " + "Hitspark"
+			          + " " + (Time.timeScale == 0.0f)
+			          + " " + Time.frameCount);
 		}
 
-		if (Game.instance.frameCounters[(int)FrameCounter.Counter.Hitspark].enabled
-		    && Game.instance.frameCounters[(int)FrameCounter.Counter.Hitspark].frames == 1)
+		if (Time.timeScale == 0.0f
+		    && hitEntities.ContainsKey(otherEntity))
 		{
 			return false;
 		}
@@ -843,6 +843,6 @@ public partial class StaticHitbox : MonoBehaviour
 			return 0;
 		}
 
-		return p.isSuperPoised ? Game.instance.player.poisePlushieDamageMultiplier : Game.instance.poiseDamageCurve.Evaluate(p.poise / p.maxPoise);
+		return p.isSuperPoised ? Player.instance.poisePlushieDamageMultiplier : p.poise / p.maxPoise;
 	}
 }

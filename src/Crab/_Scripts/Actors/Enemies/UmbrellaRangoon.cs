@@ -35,7 +35,7 @@ public class UmbrellaRangoon : Crab
 	    Crab fran = RaccoonCrab.GetFranInScene();
 	    if (fran != null)
 	    {
-		    Player p = (Player) Game.instance.player;
+		    Player p = (Player) Player.instance;
 		    p.SetStatus(p.statusSlide, -1);
 	    }
     }
@@ -48,7 +48,7 @@ public class UmbrellaRangoon : Crab
 	    Crab fran = RaccoonCrab.GetFranInScene();
 	    if (fran != null)
 	    {
-		    Player p = (Player) Game.instance.player;
+		    Player p = (Player) Player.instance;
 		    p.RevertStatus(p.statusSlide);
 	    }
     }

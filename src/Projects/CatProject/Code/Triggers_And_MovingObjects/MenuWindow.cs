@@ -6,6 +6,8 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using NaughtyAttributes;
 using UnityEngine.Events;
+using FMODUnity;
+using Rewired;
 
 public class MenuElement : MonoBehaviour {
     public MenuWindow _w;
@@ -90,6 +92,16 @@ public class MenuWindow : MonoBehaviour {
 
     [BoxGroup("Window attributes")]
     public bool forceSelectOnClose;
+    [BoxGroup("Window attributes")]
+    public bool neverHideCursor;
+    [BoxGroup("Window attributes")]
+    public bool defaultSelectableOnTop = true;
+    [BoxGroup("Window attributes")]
+    public bool allowUpDownLeftRight = true;
+    [BoxGroup("Window attributes")]
+    public bool blurGameplay;
+    [BoxGroup("Window attributes"), ShowIf("blurGameplay")]
+    public float blurGameplayWeight = 1;
 
     [BoxGroup("Juice")]
     public string openAnimation;
@@ -218,6 +230,10 @@ public class MenuWindow : MonoBehaviour {
         return _startingSelectedObject;
     }
 
+    public static void SelectButtonStatic(Component button) {
+        EventSystem.current.SetSelectedGameObject(button.gameObject);
+    }
+
     public void SetStartingSelectedObject(Selectable choice) {
         if (startingSelectedElement != null) {
             startingSelectedElement.SetStartingSelectedObject(choice);
@@ -255,11 +271,11 @@ public class MenuWindow : MonoBehaviour {
     }
 
     public void PlayOpenSound() {
-        AudioManager.PlaySound(openSound, false);
+        RuntimeManager.PlayOneShot(openSound);
     }
 
     public void PlayCloseSound() {
-           AudioManager.PlaySound(closeSound, false);
+           RuntimeManager.PlayOneShot(closeSound);
     }
 
     public void PutOnTop() {
@@ -287,7 +303,9 @@ public class MenuWindow : MonoBehaviour {
     }
 
     public virtual void Update() {
-        
+        UpdateTopStatus();
+        UpdateInput();
+        UpdateClose();
     }
 
     public virtual void UpdatePreviousSelectedObject() {
@@ -358,7 +376,7 @@ public class MenuWindow : MonoBehaviour {
 
     public virtual bool closePressed {
         get {
-            var finalValue = isOnTop && ((RInput.GetButtonDown("Cancel") && !preventManualClosing));
+            var finalValue = isOnTop && ((ReInput.players.GetPlayer(0).GetButtonDown("Cancel") && !preventManualClosing));
             return finalValue;
         }
     }
@@ -390,7 +408,7 @@ public class MenuWindow : MonoBehaviour {
 
         canvas.enabled = true;
         
-        while(F.LearnedPauseAfterUse && LevelManager.runtime.pauseMenu.windowActive) {
+        while(F.LearnedPauseAfterUse && F.pauseMenu.windowActive) {
             yield return null;
         }
     }
@@ -424,7 +442,7 @@ public class MenuWindow : MonoBehaviour {
         if (!forceSelectOnClose) {
             SelectPreviousObject();
         }
-        LevelManager.runtime.windowManager.ConsiderPlaceableStates();
+        F.ConsiderPlaceableStates();
         if (previousWindow != null) {
             previousWindow.TryOpenPrevious();
         }
@@ -464,7 +482,7 @@ public class MenuWindow : MonoBehaviour {
             SelectPreviousObject();
         }
         
-        LevelManager.runtime.windowManager.ConsiderPlaceableStates();
+        F.ConsiderPlaceableStates();
     }
     
     public void RunDialogue(string index) {
@@ -477,7 +495,7 @@ public class MenuWindow : MonoBehaviour {
             yield return null;
         }
         
-        var s = LevelManager.runtime.narrativeManager;
+        var s = DialogueManager.instance;
         s.RunDialogueIndex(index);
         while (s.dialogueIsRunning) {
             yield return null;

@@ -13,7 +13,7 @@ public class UUIDList : ScriptableObject
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         get
         {
-            return DataLinks.instance.uuidList;
+            return _instance;
         }
     }
 

@@ -232,7 +232,7 @@ public class PrayaDubia : Crab
 		for (int i = 0; i < 8; i++)
 		{
 			float delay = 1f;
-			if (Application.isEditor && GameManager.instance.player.machineGun.godMode)
+			if (Application.isEditor && Player.instance.machineGun.godMode)
 			{
 				delay = 0.1f;
 			}
@@ -327,16 +327,16 @@ public class PrayaDubia : Crab
 			Debug.LogError(ex.ToString(), this);
 			return;
 		}
-		Vector3 aimDirection = (GameManager.instance.player.climbable.GetAttachPoint() - medusabombSpawnTF.position).normalized;
+		Vector3 aimDirection = (Player.instance.climbable.GetAttachPoint() - medusabombSpawnTF.position).normalized;
 		Vector3 velocity = aimDirection * (medusabombSpeed * Random.Range(1f, 1.2f));
 		projectileAimable.Init(null, velocity, aimDirection, velocityRange, medusaBombAngleVariance, HIT.BLUE1, false, 0f);
 	}
 
 	public void SpawnOrbitalLaser()
 	{
-		if (GameManager.instance.player.currentlyGrounded)
+		if (Player.instance.currentlyGrounded)
 		{
-			Vector3 targetPos = GameManager.instance.player.climbable.GetAttachPoint();
+			Vector3 targetPos = Player.instance.climbable.GetAttachPoint();
 			targetPos += new Vector3(Random.Range(-orbitalLaserSpawnRadius, orbitalLaserSpawnRadius), 0f, Random.Range(-orbitalLaserSpawnRadius, orbitalLaserSpawnRadius));
 			OrbitalLaser laser = EntityPool.GetOrAdd(orbitalLaser.gameObject, targetPos, transform.rotation).GetComponent<OrbitalLaser>();
 			laser.owner = null;

@@ -76,14 +76,14 @@ public class SilenceBrandCrab : Crab
             Ray ray = new Ray(laserRaycastTransform.position, laserRaycastTransform.forward);
             Vector3 point = ray.GetPoint(4f);
             NavMeshHit hit;
-            bool wallHit = NavMesh.Raycast(GameManager.instance.player.transform.position, point, out hit, -1);
+            bool wallHit = NavMesh.Raycast(Player.instance.transform.position, point, out hit, -1);
             if (wallHit || !NavMesh.Raycast(point, NavmeshFormation.instance.transform.position, out hit, -1))
             {
                 Paths.MovePosition(agent, point, 12f);
                 animator.SetFloat(AnimParam.WalkingT, 0);
             }
             
-            Vector3 to = GameManager.instance.player.transform.position + (velocity / Time.deltaTime) * 0.2f;
+            Vector3 to = Player.instance.transform.position + (velocity / Time.deltaTime) * 0.2f;
             to = new Vector3(to.x, beamAimTransform.position.y, to.z);
             Vector3 from = new Vector3(beamAimForwardTransform.forward.x, 0, beamAimForwardTransform.forward.z);
             float aimAngle = Vector3.SignedAngle(from, to - beamAimTransform.position, Vector3.up);
@@ -124,7 +124,7 @@ public class SilenceBrandCrab : Crab
                 beamR.GetComponentInChildren<Beam>().targetDistance = 50f;
                 beamL.GetComponentInChildren<Beam>().targetDistance = 50f;
             }
-            Paths.RotateTowards(base.transform, GameManager.instance.player.transform.position - transform.position, 1f, Vector3.up);
+            Paths.RotateTowards(base.transform, Player.instance.transform.position - transform.position, 1f, Vector3.up);
         }
         else
         {
@@ -221,7 +221,7 @@ public class SilenceBrandCrab : Crab
 
     public void PointAtPlayer()
     {
-        Vector3 to = GameManager.instance.player.transform.position - beamAimTransform.position;
+        Vector3 to = Player.instance.transform.position - beamAimTransform.position;
         to = new Vector3(to.x, 0f, to.z);
         Vector3 from = new Vector3(beamAimTransform.forward.x, 0f, beamAimTransform.forward.z);
         float angle = Vector3.SignedAngle(from, to, Vector3.up);

@@ -14,14 +14,14 @@ public class EnterStateAtHPPercentage : AIStateHelper
 
         if (previousState == null)
         {
-            int indexOfCurrentState = state.owningMachine.states.IndexOf(state) - 1;
+            int indexOfCurrentState = state.enemy.states.IndexOf(state) - 1;
 
-            if (indexOfCurrentState >= state.owningMachine.states.Count)
+            if (indexOfCurrentState >= state.enemy.states.Count)
                 return;
             if (indexOfCurrentState < 0)
                 return;
 
-            previousState = state.owningMachine.states[indexOfCurrentState];
+            previousState = state.enemy.states[indexOfCurrentState];
         }
         
         if (previousState == null)
@@ -30,10 +30,10 @@ public class EnterStateAtHPPercentage : AIStateHelper
         if(previousState.enabled == false)   
             return;
 
-        if (character.health.HP < character.health.maximumHP * percentage)
+        if (character.healthRatio < percentage)
         {
-            state.owningMachine.ChangeState(previousState);
-            character.isInvincible = makeInvincible;
+            state.enemy.TransitionStates(state.enemy.activeAIState, previousState);
+            character.MakeInvincible(makeInvincible);
         }
     }
 }

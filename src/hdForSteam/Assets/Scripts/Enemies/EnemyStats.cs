@@ -178,6 +178,127 @@ public class EnemyStats : ScriptableObject
         NONE = 100,
     }
 
+    [BoxGroup("Behavior")]
+    public Behavior behavior;
+    [BoxGroup("Movement")]
+    public Movement movement;
+    [BoxGroup("Drops")]
+    public Drops drops;
+    [BoxGroup("Sounds")]
+    public Sounds sounds;
+    [BoxGroup("States")]
+    public States states;
+    [BoxGroup("Effects")]
+    public Effects effects;
+    [BoxGroup("Umami Ghost")]
+    public UmamiGhost umamiGhost;
+    [BoxGroup("Materials")]
+    public Material[] sharedMaterials;
+    [BoxGroup("Materials")]
+    public Material[] activeAllyMaterials;
+    [BoxGroup("Materials")]
+    public Material inactiveUmamiGhostMaterial;
+
+    [System.Serializable]
+    public class Behavior
+    {
+        public bool hasPoiseBar;
+        public float poiseMax;
+        public float poiseRegenSpeed;
+        public float onPoiseDamageRegenDelay;
+        public float knockbackMagnitudeLimit;
+        public float timeForgetAggroTarget;
+        public float secondsUntilAlerted;
+        public float secondsUntilYouCanClickFish;
+        public float fallDeathDistance;
+        public float maxLeashAngle;
+        public bool canAimTowardSpawn;
+        public bool canTurnTowardOutOfBounds;
+        public bool airborneSpearYanked;
+        public Hook hook;
+        public Spiral spiral;
+    }
+
+    [System.Serializable]
+    public class Hook
+    {
+        public bool hookStrafe;
+        public float hookForwardMagnitude;
+        public float hookStrafeMagnitude;
+    }
+
+    [System.Serializable]
+    public class Spiral
+    {
+        public bool spiraling;
+    }
+
+    [System.Serializable]
+    public class Movement
+    {
+        public float defaultMoveSpeed;
+        public float patrolMoveSpeed;
+        public float speedMultiplier = 1;
+    }
+
+    [System.Serializable]
+    public class Drops
+    {
+        public bool randomDropClips;
+    }
+
+    [System.Serializable]
+    public class Sounds
+    {
+        public string sfxDeath;
+        public string sfxBeingAttacked;
+        public string sfxBeingChargedAttacked;
+        public string sfxBeingAttackedNotPrey;
+        public string impactSound;
+    }
+
+    [System.Serializable]
+    public class States
+    {
+        public AnimationClip poiseBreakClip;
+    }
+
+    [System.Serializable]
+    public class Effects
+    {
+        public SSVisuals ssVisuals;
+    }
+
+    [System.Serializable]
+    public class SSVisuals
+    {
+        public Color bubbleColor;
+    }
+
+    [System.Serializable]
+    public class UmamiGhost
+    {
+        public bool hasUmami;
+        public GameObject geodeToUse;
+        public float dropFMODVolume;
+        public float dropFMODPitch;
+        public int specialUmamiRendererIndex;
+        public int specialUmamiRendererAmount;
+        public Material specialMaterial;
+        public Color innerColor;
+        public Color largeMonsterColor;
+    }
+
+    public float GetSpeedMulti()
+    {
+        return movement.speedMultiplier;
+    }
+
+    public Material GetActiveAllyMaterial(int index)
+    {
+        return activeAllyMaterials[index];
+    }
+
     public float GetPoiseBreakTime()
     {
         if (overridePoiseBreakTime) return poiseBreakTimeOverride;

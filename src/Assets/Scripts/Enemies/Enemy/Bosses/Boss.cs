@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using DG.Tweening;
 using NaughtyAttributes;
 using UnityEngine;
+using UnityEngine.Events;
 
 [RequireComponent(typeof(Enemy))]
 public partial class Boss : MonoBehaviour
@@ -157,8 +158,8 @@ public partial class Boss : MonoBehaviour
     {
         if (this.enemy != null)
         {
-            this.enemy.hp.entityDied -= this.TestEnemyDied;
-            this.enemy.aggroStateChanged -= this.TestAggroTriggered;
+            this.enemy.DeathEvent?.RemoveListener(this.TestEnemyDied);
+            this.onAggroTriggered -= this.TestAggroTriggered;
             this.enemy.entityDestroyed -= this.TestEnemyDestroyed;
         }
         this.DisableFogWall();
@@ -168,7 +169,8 @@ public partial class Boss : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Update()
     {
-        if (this.enemy.aggroState == Enemy.AggroState.Aggroed)
+        this.TestAggroChanged();
+        if (this.enemy.aggro)
         {
             if (!this.spawnedFogWall)
             {
@@ -178,7 +180,7 @@ public partial class Boss : MonoBehaviour
                 this.AddActiveBoss();
                 if (!this.stopAreaMusic)
                 {
-                    MusicMan.instance.SetState(MusicMan.State.BossBattle, 0.5f, 0f);
+                    AudioManager.StopAreaMusic();
                 }
                 this.StartMusic();
                 this.TrySpawnHealthBar();
@@ -201,9 +203,9 @@ public partial class Boss : MonoBehaviour
             {
                 if (this.canDeAggro)
                 {
-                    MusicMan.instance.nextState = MusicMan.State.Main;
-                    RunHandler.DePressurize();
-                    MusicMan.instance.area1Amb.Unsubmerged(1f, 0f);
+                    AudioManager.StopCombatMusic();
+                    Boss.currentExtraDistance = 0f;
+                    AudioManager.SetMusicPaused(false);
                     this.DisableFogWall();
                     this.RemoveActiveBoss();
                 }
@@ -213,7 +215,7 @@ public partial class Boss : MonoBehaviour
                     {
                         this.bossAggroed = false;
                     }
-                    this.enemy.Respawn();
+                    this.enemy.aggro = false;
                 }
             }
             this.spawnedFogWall = false;
@@ -230,15 +232,15 @@ public partial class Boss : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Start()
     {
-        this.enemy.hp.entityDied += this.TestEnemyDied;
-        this.enemy.aggroStateChanged += this.TestAggroTriggered;
+        (this.enemy.DeathEvent ??= new UnityEvent<Enemy>()).AddListener(this.TestEnemyDied);
+        this.onAggroTriggered += this.TestAggroTriggered;
         this.enemy.entityDestroyed += this.TestEnemyDestroyed;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual void TestAggroTriggered(Enemy e)
     {
-        if (e.aggroState == Enemy.AggroState.Aggroed && !this.skipCutscene)
+        if (e.aggro && !this.skipCutscene)
         {
             this.ActivateFogWall();
         }
@@ -249,7 +251,7 @@ public partial class Boss : MonoBehaviour
     {
         if (!this.dontStopMusicOnDeath)
         {
-            MusicMan.instance.Play(this.musicEvent, false, false);
+            AudioManager.StartCombatMusic(this.musicEvent);
         }
     }
 
@@ -286,7 +288,7 @@ public partial class Boss : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void TestDeAggro()
     {
-        if (Vector3.Distance(ImprovedPlayerController.instance.transform.position, this.enemy.transform.position) > 10f)
+        if (Vector3.Distance(Player.instance.transform.position, this.enemy.transform.position) > 10f)
         {
             this.spawnedFogWall = false;
         }
@@ -295,24 +297,24 @@ public partial class Boss : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void TrySpawnHealthBar()
     {
-        if (Achievements.instance != null && this.hasAchievement)
+        if (this.hasAchievement)
         {
-            SteamAchievements.SetAchievement("BossFight");
+            Steamworks.SteamUserStats.SetAchievement("BossFight");
         }
-        if (this.spawnHealthBarAutomatically && !this.enemy.hp.undyingMode && !Toolbox.instance.inDebugConsole)
+        if (this.spawnHealthBarAutomatically && this.enemy.GetComponent<MinimumEnemyHealth>() == null && GUIManager.instance != null)
         {
-            BossHealthbar.Spawn(this.bossName, "", this.enemy.id);
+            GUIManager.instance.HUD.SpawnBossHealthBar(this.enemy);
         }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void DeAggro()
     {
-        this.enemy.RemoveAggro();
+        this.enemy.aggro = false;
         Boss.currentExtraDistance = 0f;
-        if (StaticSceneTransitionUI.instance == null)
+        if (LoadingScreen.instance == null || !LoadingScreen.instance._loading)
         {
-            MusicMan.instance.SetState(MusicMan.State.Main, 0.5f, 5f);
+            AudioManager.StopCombatMusic();
         }
         this.spawnedFogWall = false;
         this.bossAggroed = false;
@@ -325,12 +327,12 @@ public partial class Boss : MonoBehaviour
         yield return new WaitForSeconds(this.delayBeforePollutionScoured);
         if (this.fogWall == null && this.preExistingFogwall == null)
         {
-            if (SceneGraph.instance != null)
+            if (BossFightManager.instance != null)
             {
-                SceneGraph.instance.HandleSceneCompleted();
+                BossFightManager.instance.DefeatBoss();
             }
             this.DeAggro();
-            MusicMan.instance.SetState(MusicMan.State.Main, 0f, 0f);
+            AudioManager.StopCombatMusic(FMOD.Studio.STOP_MODE.IMMEDIATE);
         }
     }
 
@@ -353,24 +355,14 @@ public partial class Boss : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public virtual IEnumerator DieVisualsRoutine()
     {
-        if (MusicMan.instance.ambOverride)
+        if (AudioManager.ambienceInstance.isValid())
         {
-            MusicMan.instance.ambOverride = false;
-            TimelineParameterController timelineParameterController = MusicMan.instance.ambA as TimelineParameterController;
-            if (timelineParameterController != null)
-            {
-                timelineParameterController.SetGlobalBool("2DAmbienceState", false);
-            }
-            TimelineParameterController timelineParameterController2 = MusicMan.instance.ambB as TimelineParameterController;
-            if (timelineParameterController2 != null)
-            {
-                timelineParameterController2.SetGlobalBool("2DAmbienceState", false);
-            }
+            AudioManager.ambienceInstance.setParameterByName("2DAmbienceState", 0f);
         }
         yield return new WaitForSeconds(this.delayBeforeVisuals);
-        if (this.stopAreaMusic && MusicMan.instance != null)
+        if (this.stopAreaMusic)
         {
-            MusicMan.instance.area1Amb.Stop();
+            AudioManager.StopAmbience();
         }
         this.StartVisuals();
     }
@@ -381,26 +373,26 @@ public partial class Boss : MonoBehaviour
         bool banksLoaded = (FMODUnity.RuntimeManager.StudioSystem.getBankCount(out int num) == FMOD.RESULT.OK && num != 0);
         if (banksLoaded)
         {
-            MusicMan.instance.Play(this.musicEvent, false, false);
+            AudioManager.StartCombatMusic(this.musicEvent);
         }
         yield return null;
         yield return new WaitForSeconds(this.delayBeforeDeathVO);
-        if (banksLoaded && MusicMan.instance != null)
+        if (banksLoaded && this.enemy.GetComponent<BossBanter>() != null)
         {
-            VOHandler.PlayLocalizedFightCompleteVO();
+            this.enemy.GetComponent<BossBanter>().TestBossDied(null);
         }
         yield return new WaitForSeconds(this.delayBeforeDrops - this.delayBeforeDeathVO);
         if (!this.spawnDropsAfterChatter)
         {
-            DropItemsOnDeath component = this.enemy.GetComponent<DropItemsOnDeath>();
+            Enemy component = this.enemy;
             if (component != null)
             {
-                component.DropItems();
+                component.SpawnDrops();
             }
         }
         if (this.deathVOIndex != "")
         {
-            this.StartCoroutine(VOHandler.PlaySpecificFightVO(this.deathVOIndex, this.musicEvent));
+            this.PlayFightVO(this.deathVOIndex);
         }
         yield return new WaitForSeconds(this.delayBeforePollutionScoured);
         if (this.showPreChatterDrops)
@@ -411,17 +403,17 @@ public partial class Boss : MonoBehaviour
         {
             if (this.spawnDropsAfterChatter)
             {
-                DropItemsOnDeath component2 = this.enemy.GetComponent<DropItemsOnDeath>();
+                Enemy component2 = this.enemy;
                 if (component2 != null)
                 {
-                    component2.DropItems();
+                    component2.SpawnDrops();
                 }
             }
             yield return new WaitForSeconds(this.delayBeforeEnablingInteract);
-            this.enemy.entityModelCollider.HandleDisableEntity();
+            this.enemy.DisableEntityColliders();
             if (this.showDefeatText)
             {
-                MasterAchievementHandler.FightCompleted(this.enemy.id);
+                Steamworks.SteamUserStats.SetAchievement(this.bossName);
             }
             yield return new WaitForEndOfFrame();
             if (!this.maintainFogWallOnEnd)
@@ -430,38 +422,37 @@ public partial class Boss : MonoBehaviour
             }
             if (!this.skipHealingPlayerOnDeath)
             {
-                ImprovedPlayerController.GetCurrent().HealFull();
+                Player.instance.HealFull();
             }
             this.StartCoroutine(this.SaveProgress());
-            if ((!(this.overrideDeathBehavior & this.showPreChatterDrops) || (this.showPreChatterDrops && this.showPostChatterDrops)) && ImprovedPlayerController.instance != null)
+            if ((!(this.overrideDeathBehavior & this.showPreChatterDrops) || (this.showPreChatterDrops && this.showPostChatterDrops)) && Player.instance != null)
             {
-                ImprovedPlayerController.instance.candidateStateApplicator.EnableTransitions();
+                Player.instance.controlsLocked = false;
             }
-            EnemyDeathRunSave.Start();
-            StaticSceneTransitionUI staticSceneTransitionUI = OfflineTransitionUI.GetCurrent();
-            if (staticSceneTransitionUI == null)
+            this.enemy.SetSaveDataOnDeath();
+            BossFightManager staticSceneTransitionUI = BossFightManager.instance;
+            if (staticSceneTransitionUI != null)
             {
-                staticSceneTransitionUI = RunHandler.GetCurrent();
+                staticSceneTransitionUI.DefeatBoss();
             }
-            staticSceneTransitionUI.StartBossDrops();
             if (!this.canDeAggro && this.fogWall != null)
             {
-                this.StartCoroutine(DustMote.PushAway(this.fogWall.position, 100f, 18f));
+                this.fogWall.GetComponent<FogWall>().StopExtrude();
             }
             yield break;
         }
         yield return new WaitForSeconds(this.delayBeforePostDeathChatter - this.delayBeforePollutionScoured);
         if (!this.spawnDropsAfterChatter)
         {
-            DropItemsOnDeath component3 = this.enemy.GetComponent<DropItemsOnDeath>();
+            Enemy component3 = this.enemy;
             if (component3 != null)
             {
-                component3.DropItems();
+                component3.SpawnDrops();
             }
         }
         if (this.postDeathChatterIndex != "")
         {
-            this.StartCoroutine(VOHandler.PlaySpecificFightVO(this.postDeathChatterIndex, this.musicEvent));
+            this.PlayFightVO(this.postDeathChatterIndex);
         }
         yield return new WaitForSeconds(this.delayBeforeEnablingInteract);
         if (this.showPreChatterDrops)
@@ -470,16 +461,16 @@ public partial class Boss : MonoBehaviour
         }
         if (this.spawnDropsAfterChatter)
         {
-            DropItemsOnDeath component4 = this.enemy.GetComponent<DropItemsOnDeath>();
+            Enemy component4 = this.enemy;
             if (component4 != null)
             {
-                component4.DropItems();
+                component4.SpawnDrops();
             }
         }
         yield return new WaitForEndOfFrame();
-        if (ImprovedPlayerController.instance != null)
+        if (Player.instance != null)
         {
-            ImprovedPlayerController.instance.candidateStateApplicator.EnableTransitions();
+            Player.instance.controlsLocked = false;
         }
     }
 

@@ -45,7 +45,7 @@ public class BottleBruiser : Crab
         {
             if (Achievements.instance != null)
             {
-                ImprovedPlayerController.GetCurrent().meleeNotify.KillData++;
+                Player.instance.meleeNotify.KillData++;
             }
             if (MusicMan.instance != null)
             {

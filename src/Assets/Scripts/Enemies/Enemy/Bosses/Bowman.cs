@@ -20,6 +20,9 @@ public class Bowman : Crab
     public float maxAimCorrection;
 
     [BoxGroup("Bowman")]
+    public AIState volleyState;
+
+    [BoxGroup("Bowman")]
     public float hopForce;
 
     [BoxGroup("Bowman")]
@@ -59,8 +62,8 @@ public class Bowman : Crab
             return;
         }
         ProjectileEntity projectileEntity = Object.Instantiate(this.arrow, this.arrowSpawnPoint.position, Quaternion.identity);
-        Vector3 alignmentDirection = this.target.hp.model.bounds.center - this.arrowSpawnPoint.position + new Vector3(Random.Range(-this.maxAimCorrection, this.maxAimCorrection), Random.Range(-this.maxAimCorrection, this.maxAimCorrection), Random.Range(-this.maxAimCorrection, this.maxAimCorrection));
-        Entity.StartAligningVelocityWithRotation(projectileEntity, Quaternion.FromToRotation(Vector3.forward, alignmentDirection), 0.1f);
-        projectileEntity.Fire(projectileEntity.transform.forward * (this.enemy.attackState.inVolley ? this.arrowSpeedVolley : this.arrowSpeed));
+        Vector3 alignmentDirection = this.aggroTarget.GetCenter() - this.arrowSpawnPoint.position + new Vector3(Random.Range(-this.maxAimCorrection, this.maxAimCorrection), Random.Range(-this.maxAimCorrection, this.maxAimCorrection), Random.Range(-this.maxAimCorrection, this.maxAimCorrection));
+        projectileEntity.transform.rotation = Quaternion.FromToRotation(Vector3.forward, alignmentDirection);
+        projectileEntity.Launch(this, projectileEntity.transform.forward * (this._currentAIState == this.volleyState ? this.arrowSpeedVolley : this.arrowSpeed));
     }
 }

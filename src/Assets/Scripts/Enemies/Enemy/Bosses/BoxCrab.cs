@@ -15,13 +15,13 @@ public partial class BoxCrab : Crab
     public override void Start()
     {
         base.Start();
-        this.enemy.aggroStateChanged += delegate(Enemy enemy)
+        this.aggroStateChanged += delegate(Enemy enemy)
         {
-            if (enemy.aggroState == Enemy.AggroState.Aggroed)
+            if (enemy.aggro)
             {
                 this.rushHitbox.SetActive(true);
             }
-            if (enemy.aggroState == Enemy.AggroState.Passive)
+            if (!enemy.aggro)
             {
                 this.rushHitbox.SetActive(false);
             }
@@ -31,7 +31,7 @@ public partial class BoxCrab : Crab
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnCollisionEnter(Collision coll)
     {
-        if (base.transform.position.y < ImprovedPlayerController.instance.transform.position.y)
+        if (base.transform.position.y < Player.instance.transform.position.y)
         {
             return;
         }
@@ -53,9 +53,9 @@ public partial class BoxCrab : Crab
     public override void BreakAI()
     {
         base.BreakAI();
-        if (this.currentState == this.attackState)
+        if (this._currentAIState == this.rushState)
         {
-            this.currentState.Exit();
+            this._currentAIState.ExitState();
         }
     }
 

@@ -13,7 +13,7 @@ public class Bruiser : Crab
         base.PhysicsUpdate();
         if (base.isTouchingGround && this.useRotation)
         {
-            ImprovedPlayerController instance = ImprovedPlayerController.instance;
+            ImprovedPlayerController instance = Player.instance;
             if (instance == null || instance.target.hp.isDead)
             {
                 return;

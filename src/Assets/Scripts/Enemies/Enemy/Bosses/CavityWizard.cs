@@ -24,7 +24,7 @@ public class CavityWizard : GroundedWizard
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void LookAtPlayer()
     {
-        Vector3 eulerAngles = Quaternion.LookRotation((ImprovedPlayerController.instance.transform.position - base.transform.position).normalized).eulerAngles;
+        Vector3 eulerAngles = Quaternion.LookRotation((Player.instance.transform.position - base.transform.position).normalized).eulerAngles;
         this.lookAtRotation = new Vector3(eulerAngles.x - 90f, base.transform.eulerAngles.y, eulerAngles.z);
     }
 

@@ -35,6 +35,8 @@ public class GrapplePointEntity : Entity
 
     public static List<GrapplePointEntity> AllGrapplePoints = new List<GrapplePointEntity>();
 
+    public bool IsBeingUsed => Player.instance != null && Player.instance.isGrappling && Player.instance.spearTech.currentSpearTarget == this;
+
     /// <summary>
     /// The initial speed the grapple point uses when launching the player.
     /// </summary>
@@ -42,7 +44,7 @@ public class GrapplePointEntity : Entity
     {
         get
         {
-            return overrideLaunchSpeed ? launchSpeedOverride : GameManager.instance.player.jumpStrength;
+            return overrideLaunchSpeed ? launchSpeedOverride : Player.instance.jumpStrength;
         }
     }
 
@@ -50,7 +52,7 @@ public class GrapplePointEntity : Entity
     {
         get
         {
-            return overrideMaxVerticalTargetingDistance ? maxVerticalTargetingDistanceOverride : GameManager.instance.player.maxVerticalTargetingDistance;
+            return overrideMaxVerticalTargetingDistance ? maxVerticalTargetingDistanceOverride : Player.instance.maxVerticalTargetingDistance;
         }
     }
 
@@ -58,7 +60,7 @@ public class GrapplePointEntity : Entity
     {
         get
         {
-            return overrideSwingCurve ? swingCurveOverride : GameManager.instance.player.swingCurve;
+            return overrideSwingCurve ? swingCurveOverride : Player.instance.swingCurve;
         }
     }
 
@@ -66,7 +68,7 @@ public class GrapplePointEntity : Entity
     {
         get
         {
-            return GameManager.instance.player.airMinDescent;
+            return Player.instance.airMinDescent;
         }
     }
 

@@ -23,7 +23,7 @@ public class HouseOfCards : Entity
         if(other.TryGetComponent<Hurtbox>(out Hurtbox hurtbox))
         {
             if(hb.data.lethal && LevelManager.instance.shellManager.currentShellType == ShellClass.DefaultShellVariables.itemTypes.KNIGHT
-                && hurtbox.handler.GetType() == typeof(Player) && GameManager.instance.player.attacking && !GameManager.instance.player.crouching)
+                && hurtbox.handler.GetType() == typeof(Player) && Player.instance.attacking && !Player.instance.crouching)
             {
                 foreach(Rigidbody card in cards)
                 {
@@ -43,14 +43,14 @@ public class HouseOfCards : Entity
 
                 item.gameObject.SetActive(true);
 
-                GameManager.instance.player.attacking = false;
+                Player.instance.attacking = false;
 
                 if(!LevelManager.instance.isLoading)
                 {
                     CameraController.instance.AddCameraShake(cameraShake);
-                    PlayerSFXManager.instance.PlaySfx(hitType.AIRHIT, GameManager.instance.player.impactTransform.position);
-                    PlayerSFXManager.instance.PlaySfx(hitType.IMPACT, GameManager.instance.player.impactTransform.position);
-                    PlayerSFXManager.instance.PlaySfx(PlayerSFXManager.sfxType.HURTLANDING, GameManager.instance.player.impactTransform.position);
+                    PlayerSFXManager.instance.PlaySfx(hitType.AIRHIT, Player.instance.impactTransform.position);
+                    PlayerSFXManager.instance.PlaySfx(hitType.IMPACT, Player.instance.impactTransform.position);
+                    PlayerSFXManager.instance.PlaySfx(PlayerSFXManager.sfxType.HURTLANDING, Player.instance.impactTransform.position);
 
                 }
             }

@@ -22,6 +22,6 @@ public class IgnoreShellCollision : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void IgnoreShells()
     {
-        Physics.IgnoreCollision(entity.gameObject, GameManager.instance.player.shell.gameObject, true);
+        Physics.IgnoreCollision(entity.gameObject, Player.instance.shell.gameObject, true);
     }
 }

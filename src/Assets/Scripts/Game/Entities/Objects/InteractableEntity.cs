@@ -43,7 +43,7 @@ public class InteractableEntity : Entity
 
     public override bool interactable
     {
-        get { return enabled && showInteractPrompt && (Functions.InRange(transform.position, GameManager.instance.player.transform.position, Vector3.Distance(GameManager.instance.player.transform.position, GameManager.instance.playerCamera.transform.position) * 2) && (GameManager.instance.player.gc.grounded || GameManager.instance.player.gc.justGrounded)) || interactableDetailed; }
+        get { return enabled && showInteractPrompt && (Functions.InRange(transform.position, Player.instance.transform.position, Vector3.Distance(Player.instance.transform.position, GameManager.instance.playerCamera.transform.position) * 2) && (Player.instance.gc.grounded || Player.instance.gc.justGrounded)) || interactableDetailed; }
     }
 
     /// <summary>

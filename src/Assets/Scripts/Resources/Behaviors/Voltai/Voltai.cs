@@ -464,7 +464,7 @@ public class Voltai : Enemy
 
     public void SpawnRing()
     {
-        ringSpawnRotator.LookAt(GameManager.instance.player.transform.position, Vector3.up);
+        ringSpawnRotator.LookAt(Player.instance.transform.position, Vector3.up);
         var ringCache = Instantiate(ring, ringSpawnPosition.position, ringSpawnRotator.rotation).GetComponent<ProjectileEntity>();
         ringCache.maskedObject = LayerMask.NameToLayer("RPGTrigger");
         ringCache.source = this;
@@ -523,7 +523,7 @@ public class Voltai : Enemy
             return false;
         }
 
-        if (e.source is Player && (e.actions.longAxe && e.actions.longAxe.action == GameManager.instance.player.actions.longAXE.pray || voltaiEventSystem.reactAction == GameManager.instance.player.actions.longAXE.parry || e.asweat != null && e.asweat.action == GameManager.instance.player.actions.longAXE.pray || !damageable))
+        if (e.source is Player && (e.actions.longAxe && e.actions.longAxe.action == Player.instance.actions.longAXE.pray || voltaiEventSystem.reactAction == Player.instance.actions.longAXE.parry || e.asweat != null && e.asweat.action == Player.instance.actions.longAXE.pray || !damageable))
         {
             voltaiEventSystem.DoReaction(e.point);
             return false;

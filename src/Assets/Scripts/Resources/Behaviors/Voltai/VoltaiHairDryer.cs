@@ -83,12 +83,12 @@ public class VoltaiHairDryer : VoltaiAppliance
     public void FloatToIdlePosition()
     {
         anim.transform.DOLocalMove(new Vector3(0.5f, 0, 1.5f), 3).SetEase(Ease.OutSine);
-        anim.transform.DOLookAt(GameManager.instance.player.transform.position, 3, AxisConstraint.Y, Vector3.down);
+        anim.transform.DOLookAt(Player.instance.transform.position, 3, AxisConstraint.Y, Vector3.down);
     }
 
     public void AimAtPlayer()
     {
-        anim.transform.LookAt((GameManager.instance.player.transform.position + aimCorrection), Vector3.up);
+        anim.transform.LookAt((Player.instance.transform.position + aimCorrection), Vector3.up);
     }
 
     public void Shoot()

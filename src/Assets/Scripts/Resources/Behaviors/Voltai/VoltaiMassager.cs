@@ -122,7 +122,7 @@ public class VoltaiMassager : VoltaiAppliance
 
     public void AimAtPlayer()
     {
-        massager.up = (GameManager.instance.player.transform.position + new Vector3(0, -5, 0) - floatOffset - massager.position).normalized;
+        massager.up = (Player.instance.transform.position + new Vector3(0, -5, 0) - floatOffset - massager.position).normalized;
 
         massager.rotation = Quaternion.Euler(new Vector3(massager.rotation.eulerAngles.x, massager.rotation.eulerAngles.y + 180, massager.rotation.eulerAngles.z));
     }

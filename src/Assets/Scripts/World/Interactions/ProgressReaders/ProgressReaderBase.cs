@@ -22,6 +22,12 @@ public class ProgressReaderBase : ReaderBase
 
     public bool delayActivate;
 
+    public ProgressBool boolProgress;
+
+    // crossfade the animator's audio to track index when the flag is set
+    public bool manageAudio;
+    public int index;
+
     public override bool overrideChoiceValues => false;
 
 

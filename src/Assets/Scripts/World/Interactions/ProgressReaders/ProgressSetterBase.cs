@@ -13,10 +13,16 @@ public class ProgressSetterBase : MonoBehaviour
 
     public ChoiceEnum choice;
 
+    // the flag or counter a subclass sets, and the counter's value
+    public ProgressBool boolProgress;
+    public ProgressInt intProgress;
+    public int intValue;
+
     public virtual void SetProgress()
     {
         //can be overwritten in child classes if need further logic
         //This very primitive progressSetterBase is meant for small use cases like when having to manually unlock doors
+        SaveDataMgr.SetProgress(ParseChoice(choice), true);
     }
 
     public void Awake()
@@ -24,9 +30,9 @@ public class ProgressSetterBase : MonoBehaviour
         if (setUnlocked)
         {
             //could also just return, but this is more flexible!
-            if (SaveDataMgr.data.IsUnlocked(progressData.myProgress))
+            if (SaveDataMgr.data[ParseChoice(choice)].unlocked)
             {
-                SaveDataMgr.data.regionDataMap[progressData.myProgress.region].progress = progressData.myProgress.progress;
+                SaveDataMgr.SetProgress(ParseChoice(choice), true);
                 SaveDataMgr.SaveGameData();
             }
             else

@@ -25,7 +25,7 @@ public class UnlockReaderBase : ReaderBase
 
     public virtual void UpdateState(UnlockableData data)
     {
-        if (data.test == choice.unlockableFlag)
+        if (data[choice].unlocked)
             IsUnlocked();
         else
             IsNotUnlocked();

@@ -176,7 +176,7 @@ public class NPC : Character, ICullable
                 continue;
             }
 
-            var dist = Vector3.Distance(allNPCs[i].transform.position, Player.i.physicsGB.transform.position);
+            var dist = Vector3.Distance(allNPCs[i].transform.position, Player.instance.physicsGB.transform.position);
             if (dist > closestDist)
             {
                 continue;
@@ -253,7 +253,7 @@ public class NPC : Character, ICullable
         {
             eyeTracker.headStrength = headLook.weight;
             eyeTracker.headTarget = Vector3.Lerp(eyeTracker.headTarget, lookTarget.position, 3f * Time.deltaTime);
-            headLook.weight = Mathf.Lerp(headLook.weight, Vector3.Distance(headLook.transform.position, Player.i.Head.transform.position) < lookRadius ? Quaternion.Angle(Head.rotation, Quaternion.LookRotation(lookTarget.position - Head.position, Vector3.up)) < 120f ? 1f : 0f : 0f, (blockControls ? 8f : 3f) * Time.deltaTime);
+            headLook.weight = Mathf.Lerp(headLook.weight, Vector3.Distance(headLook.transform.position, Player.instance.Head.transform.position) < lookRadius ? Quaternion.Angle(Head.rotation, Quaternion.LookRotation(lookTarget.position - Head.position, Vector3.up)) < 120f ? 1f : 0f : 0f, (blockControls ? 8f : 3f) * Time.deltaTime);
         }
     }
 
@@ -288,7 +288,7 @@ public class NPC : Character, ICullable
         if (eyeTracker != null)
         {
             eyeTracker.blinkStrength = 0;
-            eyeTracker.targetTransform = Player.i.mouthTransform;
+            eyeTracker.targetTransform = Player.instance.mouthTransform;
         }
         gameObject.SetActive(true);
         Dialogue.instance.onDialogueStarted.AddListenerOnce(ProgressCheck);
@@ -376,7 +376,7 @@ public class NPC : Character, ICullable
             return;
         }
 
-        var player = Player.i.Head;
+        var player = Player.instance.Head;
 
         Vector3 direction = (player.position - Head.position).normalized;
         Quaternion lookRotation = Quaternion.LookRotation(direction);
@@ -388,7 +388,7 @@ public class NPC : Character, ICullable
     {
         var inFront = GameManager.GameManager.InFrontOfPlayer(transform.position);
         var posCheck = inFront == null;
-        if ((Player.i.InputDirection != Vector3.zero && posCheck) || Dialogue.instance.menuOpen)
+        if ((Player.instance.InputDirection != Vector3.zero && posCheck) || Dialogue.instance.menuOpen)
         {
             return;
         }

@@ -11,9 +11,9 @@ public class NPC_Blacksmith : NPC_Shopkeeper
     public Menu_Blacksmith OpenMenu()
     {
         var window = Instantiate(menuPrefab);
-        var menu = window.GetLinker<Menu_Blacksmith>();
+        var menu = window.GetComponentInChildren<Menu_Blacksmith>();
         menu.npc = this;
-        window.Show(true);
+        window.OpenWindow();
         return menu;
     }
 

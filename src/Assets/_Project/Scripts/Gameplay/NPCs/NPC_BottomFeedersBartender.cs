@@ -14,9 +14,9 @@ public class NPC_BottomFeedersBartender : NPC_Shopkeeper
     {
         if(active == false) return;
         var window = Instantiate(menuPrefab);
-        var menu = window.GetLinker<Menu_BottomFeedersBartender>();
+        var menu = window.GetComponentInChildren<Menu_BottomFeedersBartender>();
         menu.npc = this;
-        window.Show(true);
+        window.OpenWindow();
     }
 
     public override void Interact()

@@ -8,7 +8,7 @@ public class PassengerAllyBehavior : PassengerBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     override public void Update()
     {
-        CrabShellController controller = PlayerController.GetCrabController();
+        CrabShellController controller = Player.instance;
 
         if (controller)
         {
@@ -36,7 +36,7 @@ public class PassengerAllyBehavior : PassengerBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SpawnAlly()
     {
-        CrabShellController controller = PlayerController.GetCrabController();
+        CrabShellController controller = Player.instance;
     
         Vector3 startPosition = controller.transform.position + -11 * controller.movement.direction;
 

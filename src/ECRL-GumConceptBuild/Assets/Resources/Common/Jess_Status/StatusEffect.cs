@@ -1,8 +1,40 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class StatusEffect
+public class StatusEffect : ScriptableObject
 {
+    public static class Labels
+    {
+        public const string Unstackable = "Unstackable";
+    }
+
+    [SerializeField] string _label;
+    public string label => string.IsNullOrEmpty(_label) ? GetType().Name : _label;
+    public bool countsTowardsInventory = true;
+    public float floatingTimer;
+    public bool decayEarly;
+    public int displayCount;
+    public float secondsTillDecay => decayTime;
+    public int frameTillDecay => Mathf.CeilToInt(decayTime / Time.fixedDeltaTime);
+    public bool finite => decayOverTime;
+
+    public StatusEffect() { }
+
+    public StatusEffect(string name, float time = 0.0f, bool finite = true)
+    {
+        nameValue = name;
+        _label = name;
+        totalDecayTime = decayTime = time;
+        decayOverTime = finite && time > 0.0f;
+    }
+
+    public void AssignTime()
+    {
+        ResetDecayTime();
+    }
+
+    public virtual void OnTimeReset(Entity target) { }
+
     public List<Entity> affectedEntities = new List<Entity>();
     public virtual bool stackable { get { return false; } }
     
@@ -29,7 +61,7 @@ public class StatusEffect
 
     public virtual void Stack(Entity target)
     {
-        
+        displayCount++;
     }
 
     public virtual void Unstack(Entity target)
@@ -68,7 +100,7 @@ public class StatusEffect
             decayTime -= Time.deltaTime;
             if(decayTime <= 0)
             {
-                Remove(target);
+                target.statusEffects.RemoveStatusEffect(this);
             }
         }
     }

@@ -14,7 +14,7 @@ public class SludgeTrigger : MonoBehaviour, ILiquidCollider
         yield return null;
         while (gameObject)
         {
-            Player player = Player.singlePlayer;
+            Player player = Player.instance;
             if (!player.transform.hasChanged && player.transform.position.y < transform.position.y && WorldManager.instance.PositionInMap(player.transform.position) && player.GetComponent<LiquidInteractions>().inGunk)
             {
                 player.SetSludgeColor(effect.depthColors[(int)depth]);

@@ -24,7 +24,7 @@ public class CompassIcon : MonoBehaviour
             return;
         }
 
-        if(target == gameObject || (maxTargetDistance > 0 && Vector3.Distance(GameplayManager.instance.player.transform.position, target.transform.position) > maxTargetDistance))
+        if(target == gameObject || (maxTargetDistance > 0 && Vector3.Distance(Player.instance.transform.position, target.transform.position) > maxTargetDistance))
         {
             icon.color = new Color(1, 1, 1, 0);
             return;

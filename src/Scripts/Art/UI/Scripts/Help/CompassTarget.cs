@@ -8,7 +8,7 @@ public class CompassTarget : MonoBehaviour
 
     public void OnEnable()
     {
-        if(UIHandler.instance.compassIcon != null)
+        if(compassIcon != null)
         {
             compassIcon.icon.sprite = sprite;
 
@@ -18,7 +18,7 @@ public class CompassTarget : MonoBehaviour
     }
     public void OnDisable()
     {
-        if(UIHandler.instance.compassIcon != null)
+        if(compassIcon != null)
         {
             compassIcon.target = null;
         }

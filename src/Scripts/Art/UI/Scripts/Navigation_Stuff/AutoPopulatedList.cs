@@ -6,7 +6,7 @@ using TMPro;
 public class AutoPopulatedList : ButtonList
 {
     public UIThumbnailWindow thumbnail;
-    public ButtonFlag buttonPrefab;
+    public ButtonFlag buttonPrefab, emptyButtonPrefab;
 
     public GameObject nothingHereObject;
 

@@ -202,13 +202,13 @@ public partial class StartScreen : MonoBehaviour
         Debug.Log("LAST AUTO PATH: " + lastSlotPath_Auto);
 
 
-        if(System.IO.File.Exists(lastSlotPath_Manual + ".crabFile"))
+        if(System.IO.File.Exists(lastSlotPath_Manual))
         {
             result = lastSlotPath_Manual;
         }
         else 
         {
-            if(System.IO.File.Exists(lastSlotPath_Auto + ".crabFile"))
+            if(System.IO.File.Exists(lastSlotPath_Auto))
             {
                 result = lastSlotPath_Auto;
             }
@@ -228,7 +228,7 @@ public partial class StartScreen : MonoBehaviour
 
     public void OptionsButton()
     {
-        startWindow.blockInput = true;
+        startWindow.blockInputWhileOpen = true;
         optionsWindow.canvas.gameObject.SetActive(true);
     }
 
@@ -251,7 +251,7 @@ public partial class StartScreen : MonoBehaviour
         for(int i = 0; i < files.Length; i++)
         {
             CrabFile presetFile = files[i];
-            var spawnedPresetButton = Instantiate(presetButton, presetWindow.firstSelected.transform.parent);
+            var spawnedPresetButton = Instantiate(presetButton, presetWindow._startingSelectedObject.transform.parent);
             spawnedPresetButton.GetComponentInChildren<TextMeshProUGUI>().text = nameOverrides[i];
             spawnedPresetButton.GetComponent<Button>().onClick.AddListener(() => PlayGameWithFile(presetFile));
             spawnedPresetButton.gameObject.SetActive(true);
@@ -288,7 +288,7 @@ public partial class StartScreen : MonoBehaviour
     public void PlayGameWithFile(CrabFile file, bool isNewGame)
     {
         if(!isNewGame) {
-            savemenu.blockInput = true;
+            savemenu.blockInputWhileOpen = true;
         }
 
 

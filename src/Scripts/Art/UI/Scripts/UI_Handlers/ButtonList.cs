@@ -76,7 +76,7 @@ public class ButtonList : MenuElement
             }
         }
           
-        IntRefreshList();
+        EnableInit();
 
     }
 
@@ -105,12 +105,12 @@ public class ButtonList : MenuElement
     {
         base.Select();
 
-        if(firstSelected == null)
+        if(_startingSelectedObject == null)
         {
-            firstSelected = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>();
+            _startingSelectedObject = EventSystem.current.currentSelectedGameObject.GetComponent<Selectable>();
         }
-        EventSystem.current.SetSelectedGameObject(firstSelected.gameObject);
-        return firstSelected;
+        EventSystem.current.SetSelectedGameObject(_startingSelectedObject.gameObject);
+        return _startingSelectedObject;
     }
 
     public GameObject FindFirstActive()
@@ -144,23 +144,23 @@ public class ButtonList : MenuElement
 
     public virtual void InitializeSelection()
     {
-        if(firstSelected != null && (firstSelected.gameObject.activeInHierarchy == false || firstSelected.interactable == false))
+        if(_startingSelectedObject != null && (_startingSelectedObject.gameObject.activeInHierarchy == false || _startingSelectedObject.interactable == false))
         {
-            firstSelected = null;
+            _startingSelectedObject = null;
         }  
           
-        if(firstSelected == null)
+        if(_startingSelectedObject == null)
         {
             if(useFirstActive)
             {
                 var firstActiveObject = FindFirstActive();
                 if(firstActiveObject != null)
-                    firstSelected = firstActiveObject.GetComponent<Selectable>();
+                    _startingSelectedObject = firstActiveObject.GetComponent<Selectable>();
             }
         }
-        if(firstSelected == null)
+        if(_startingSelectedObject == null)
         {
-            firstSelected = (listElements.FirstOrDefault(ElementValid));
+            _startingSelectedObject = (listElements.FirstOrDefault(ElementValid));
         }
     }
 

@@ -8,6 +8,12 @@ public class TutorialData : ScriptableObject
 {
    
     public TutorialCollection.Tutorials tutorialType;
+    public tutorialCategory tutorialCategory;
+
+    // Every tutorial of the loaded collections; unlocked once shown (then listed in the tutorial panel), completed once done.
+    public static List<TutorialData> database = new List<TutorialData>();
+    [System.NonSerialized] public bool unlocked;
+    [System.NonSerialized] public bool completed;
     [Localized] public string title;
     [Localized] public string copy;
     public bool hasSidePrompt;
@@ -32,8 +38,8 @@ public class TutorialData : ScriptableObject
     public void ActivatePopUp()
     {
         518.say(copy);
-        SoundManagerScript.instance?.PlayGainNewToolItemSFX();
-        StatManager.instance.UnpauseGame();
+        FMODUnity.RuntimeManager.PlayOneShot("event:/SFX/UI/UI_Proceed");
+        Time.timeScale = 1f;
     }
     
     public string postCompletionChatter;
@@ -79,3 +85,5 @@ public class TutorialData : ScriptableObject
         }
     }
 }
+
+public enum tutorialCategory { TUTORIAL, OPTIONAL }

@@ -5,8 +5,8 @@ public class DistanceFromTargetRequirement : AIStateValidityCheck
     public float minDistance;
     public float maxDistance;
 
-    public float scaledMinDistance => minDistance * state.owningMachine.owningEnemy.transform.lossyScale.x;
-    public float scaledMaxDistance => maxDistance * state.owningMachine.owningEnemy.transform.lossyScale.x;
+    public float scaledMinDistance => minDistance * state.enemy.transform.lossyScale.x;
+    public float scaledMaxDistance => maxDistance * state.enemy.transform.lossyScale.x;
     
     public override bool MeetsRequirement()
     {
@@ -22,10 +22,10 @@ public class DistanceFromTargetRequirement : AIStateValidityCheck
         Gizmos.color = Color.blue;
         if (MeetsRequirement())
             Gizmos.color = Color.magenta;
-        Gizmos.DrawWireSphere(state.enemy.targettingTarget.position, scaledMinDistance);
+        Gizmos.DrawWireSphere(state.enemy.aggroTarget.transform.position, scaledMinDistance);
         Gizmos.color = Color.red;
         if (MeetsRequirement())
             Gizmos.color = Color.magenta;
-        Gizmos.DrawWireSphere(state.enemy.targettingTarget.position, scaledMaxDistance);
+        Gizmos.DrawWireSphere(state.enemy.aggroTarget.transform.position, scaledMaxDistance);
     }
 }

@@ -7,6 +7,6 @@ public class FrogFishHiddenRequirement : AIStateValidityCheck
 
     public override bool MeetsRequirement()
     {
-        return frogFish.isHidden == requireHidden;
+        return frogFish.hidden == requireHidden;
     }
 }

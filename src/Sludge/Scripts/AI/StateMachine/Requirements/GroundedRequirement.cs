@@ -4,6 +4,6 @@ public class GroundedRequirement : AIStateValidityCheck
 {
     public override bool MeetsRequirement()
     {
-        return state.enemy.characterController.isGrounded;
+        return state.enemy.controller.isGrounded;
     }
 }

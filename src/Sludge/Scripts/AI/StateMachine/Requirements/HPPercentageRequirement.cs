@@ -8,8 +8,8 @@ public class HPPercentageRequirement : AIStateValidityCheck
     public override bool MeetsRequirement()
     {
         if (requireBelowPercentage)
-            return state.enemy.health.HP < state.enemy.health.maximumHP * percentage;
+            return state.enemy.healthRatio < percentage;
         
-        return state.enemy.health.HP > state.enemy.health.maximumHP * percentage;
+        return state.enemy.healthRatio > percentage;
     }
 }

@@ -1,9 +1,28 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class AIStateHelper : MonoBehaviour
 {
+    public enum CURVEMODE
+    {
+        Linear,
+        Exponential
+    }
+
+    // pooled helpers, reused by AIState.TryRepelEnemies
+    public static List<AIStateHelper> helpers = new List<AIStateHelper>();
+    public static AIStateHelper _aiStateHelperPrefab;
+    public static AIStateHelper aiStateHelperPrefab => _aiStateHelperPrefab ? _aiStateHelperPrefab : _aiStateHelperPrefab = new GameObject("AIStateHelper").AddComponent<AIStateHelper>();
+
     public Character character;
     public AIState state;
+    public Enemy e;
+    public Enemy enemy => e ? e : e = GetComponentInParent<Enemy>();
+    public CURVEMODE curveMode;
+    public AnimationCurve updateCurve;
+    public float updateCurveMultiplier = 1;
+    public bool lookFree = true;
+    public float timeEnteredState => state.timeEnteredState;
 
     public virtual void OnEnable()
     {
@@ -12,7 +31,7 @@ public class AIStateHelper : MonoBehaviour
 
         if (state != null)
         {
-            state.onEntered += OnStateEntered;
+            state.OnStateEntered += OnStateEntered;
         }
     }
 
@@ -20,7 +39,7 @@ public class AIStateHelper : MonoBehaviour
     {
         if (state != null)
         {
-            state.onEntered -= OnStateEntered;
+            state.OnStateEntered -= OnStateEntered;
         }
     }
 

@@ -18,7 +18,7 @@ public class InvokeIfInState : AIStateHelper
             if (ran)
                 return;
             
-            if (state.owningMachine.currentState == state)
+            if (state.enemy.activeAIState == state)
             {
                 ran = true;
                 state.enemy.animationEvents.Trigger(methodToInvoke);

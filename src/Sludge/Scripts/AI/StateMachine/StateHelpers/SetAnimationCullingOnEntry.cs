@@ -7,7 +7,7 @@ public class SetAnimationCullingOnEntry : MonoBehaviour
     public void Start()
     {
         AIState state = GetComponent<AIState>();
-        state.onEntered += () =>
+        state.OnStateEntered += () =>
         {
             GetComponentInChildren<Animator>().cullingMode = AnimatorCullingMode.AlwaysAnimate;
         };

@@ -4,7 +4,7 @@ public class SetStateAsDefault : AIStateHelper
 {
     public void Update()
     {
-        if (state.LifeformIsDead())
+        if (state.character.dead)
         {
             state.enemy.health.resetsCheckpointOnDeath = true;
             state.enemy.health.resetsLocationOnDeath = false;

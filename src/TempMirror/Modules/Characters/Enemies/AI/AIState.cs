@@ -23,7 +23,7 @@ public class AIState : MonoBehaviour
     public bool triedGetCharacter;
     
     public Character _c;
-    [HideInInspector]
+    [field: HideInInspector]
     public virtual Character character
     {
         get
@@ -157,7 +157,7 @@ public class AIState : MonoBehaviour
             enemy.animator.SetFloat("Recovered", 1f);
 
             enemy.manualMiniStunTime = 0f;
-            enemy.navMeshAgent.isStopped = false;
+            enemy.agent.isStopped = false;
         }
     }
 
@@ -392,8 +392,11 @@ public class AIState : MonoBehaviour
         OnBreak();
     }
     
+    public event StateEnteredDel onBreak;
+
     public virtual void OnBreak()
     {
+        onBreak?.Invoke();
     }
 
     public static void TryRepelEnemies(Enemy enemy, Vector2 repelRadiusMinMax, Vector2 repelForceMinMax)
@@ -402,9 +405,9 @@ public class AIState : MonoBehaviour
         UnityEngine.Debug.Log($"Trying to repel from {chaseStates.Length} enemies, lets check their states. Contains itself? {chaseStates.Contains(enemy.chaseState)} {chaseStates.ToArrayString("", " -- ", "\n")}");
         foreach (ChaseState cs in chaseStates)
         {
-            UnityEngine.Debug.Log(cs.enemy + " might be repelling? " + $"[chaseState {(cs.chaseState == null ? "Null" : cs.chaseState.ToString())} --- cs == enemy {(cs == enemy)} --- cs position {cs.transform.position} --- cs position flattened {cs.transform.position.DFlatten()}] {(cs.chaseState && cs != enemy && cs.transform.position.DFlatten() != Vector2.zero ? "TRUE" : "FALSE")}");
+            UnityEngine.Debug.Log(cs.enemy + " might be repelling? " + $"[chaseState {(cs == null ? "Null" : cs.ToString())} --- cs == enemy {(cs == enemy)} --- cs position {cs.transform.position} --- cs position flattened {cs.transform.position.DFlatten()}] {(cs && cs != enemy && cs.transform.position.DFlatten() != Vector2.zero ? "TRUE" : "FALSE")}");
 
-            if (cs.chaseState && cs.enemy != enemy && cs.transform.position.DFlatten() != Vector2.zero)
+            if (cs && cs.enemy != enemy && cs.transform.position.DFlatten() != Vector2.zero)
             {
                 Vector2 enemyPos = enemy.transform.position.DFlatten();
                 Vector2 thisStatePos = cs.transform.position.DFlatten();
@@ -426,8 +429,8 @@ public class AIState : MonoBehaviour
                         repelHelper = Instantiate(AIStateHelper.aiStateHelperPrefab);
                     }
                     repelHelper.curveMode = AIStateHelper.CURVEMODE.Exponential;
-                    repelHelper.transform.SetParent(cs.chaseState.transform.parent);
-                    repelHelper.transform.position = cs.chaseState.transform.position;
+                    repelHelper.transform.SetParent(cs.transform.parent);
+                    repelHelper.transform.position = cs.transform.position;
                     repelHelper.transform.rotation = Quaternion.identity;
                     repelHelper.e = enemy;
                     repelHelper.updateCurve = AnimationCurve.EaseInOut(0f, 0f, 1f, 1f);
@@ -435,7 +438,7 @@ public class AIState : MonoBehaviour
                     repelHelper.updateCurveMultiplier = 1;
                     repelHelper.lookFree = false;
 
-                    float t = Mathf.Lerp(repelForceMinMax.x, repelForceMinMax.y, cs.offset.magnitude / Mathf.Lerp(cs.repelRadiusMinMax.x, cs.repelRadiusMinMax.y, cs.character.tension));
+                    float t = Mathf.Lerp(repelForceMinMax.x, repelForceMinMax.y, offset.magnitude / Mathf.Lerp(cs.repelRadiusMinMax.x, cs.repelRadiusMinMax.y, cs.character.tension));
                     repelHelper.enemy.manualMiniStunBufferTime = 3f;
                     Vector3 offsetVector = (-offsetNorm.DUnflatten() * t);
                     repelHelper.transform.localPosition = offsetVector;

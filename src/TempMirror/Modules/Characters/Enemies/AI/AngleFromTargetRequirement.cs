@@ -8,6 +8,6 @@ public class AngleFromTargetRequirement : AIStateValidityCheck
 
     public override bool MeetsRequirement()
     {
-        return Character.player != null && Mathf.Abs(Character.player.angle.DAngleBetween(state.enemy.angle)) < maxAngleDifference;
+        return Player.instance != null && Mathf.Abs(Player.instance.angle.DAngleBetween(state.enemy.angle)) < maxAngleDifference;
     }
 }

@@ -5,6 +5,12 @@ public class CooldownRequirement : AIStateValidityCheck
     public float cooldown;
     public float currentCooldown;
 
+    // restart the cooldown each time the state is entered
+    public void Start()
+    {
+        state.OnStateEntered += () => currentCooldown = cooldown;
+    }
+
     // count down the cooldown
     public void Update()
     {

@@ -51,8 +51,13 @@ public class EntityStatusEffects : MonoBehaviour
         ClearAllStatusEffects();
     }
 
+    public StatBlock.GameStat strength = new StatBlock.GameStat(name: "Strength");
+
     public void Awake()
     {
+        if (entity == null)
+            entity = GetComponent<Entity>();
+
         if (SteamManager.Initialized)
         {
             SteamUserStats.SetStat("SUCCESS_continuous_play", 0);
@@ -146,6 +151,30 @@ public class EntityStatusEffects : MonoBehaviour
         e.OnApplied(entity);
 
         return e;
+    }
+
+    //an affliction dealt by a hit becomes its status effect, lasting as long as the affliction is strong
+    public StatusEffect AddEffect(HitEvent.AFFLICTIONTYPE type, float amount)
+    {
+        Type effectType = type switch
+        {
+            HitEvent.AFFLICTIONTYPE.FEAR => typeof(FearEffect),
+            HitEvent.AFFLICTIONTYPE.GUNK => typeof(GunkEffect),
+            HitEvent.AFFLICTIONTYPE.HYPNOSIS => typeof(HypnosisEffect),
+            HitEvent.AFFLICTIONTYPE.SCOUR => typeof(ScourEffect),
+            HitEvent.AFFLICTIONTYPE.BLEACH => typeof(BleachEffect),
+            _ => null
+        };
+
+        if (effectType == null)
+            return null;
+
+        StatusEffect template = (StatusEffect)ScriptableObject.CreateInstance(effectType);
+        template.totalDecayTime = amount;
+        template.decayOverTime = true;
+        StatusEffect added = AddStatusEffect(template);
+        Destroy(template);
+        return added;
     }
 
     public string PrintEffects()

@@ -13,9 +13,9 @@ public class AtopConsortiumRequirement : AIStateValidityCheck {
     public override bool MeetsRequirement() {
 
         if (requireNotAtopActually) {
-            return (((consortium.bounceable as Entity).entity as Player).GetComponent<Consortium>().atopActually == false);
+            return consortium.playerAtop == false;
         } else {
-            if (((consortium.bounceable as Entity).entity as Player).GetComponent<Consortium>().atopActually)
+            if (consortium.playerAtop)
                 return true;
             else return false;
         }

@@ -41,9 +41,9 @@ public class Explosion : Entity
         }
         else
         {
-            if (Player.local)
+            if (Player.instance)
             {
-                Vector3 distFromPlayer = Player.local.Center - transform.position;
+                Vector3 distFromPlayer = Player.instance.Center - transform.position;
                 float dist = distFromPlayer.magnitude;
                 if (dist < 40)
                 {
@@ -105,9 +105,9 @@ public class Explosion : Entity
             }
         }
         else if(!pooled){
-            if (Player.local)
+            if (Player.instance)
             {
-                Vector3 distFromPlayer = Player.local.Center - transform.position;
+                Vector3 distFromPlayer = Player.instance.Center - transform.position;
                 float dist = distFromPlayer.magnitude;
                 if (dist < 40)
                 {

@@ -1,0 +1,10 @@
+public enum HITWEIGHT
+{
+    NONE,
+    LIGHT,
+    MEDIUM,
+    HEAVY,
+    KNOCKBACK,
+    STUNNED,
+    GRABBED
+}

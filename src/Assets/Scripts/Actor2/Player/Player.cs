@@ -1,0 +1,342 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Player : Character
+{
+    public enum PlayerState { Normal, Glide, Climb, Swim, Dead }
+    public enum PhysicsMode { NORMAL, NOCLIP }
+    public enum InputActions { MOVE_HORIZONTAL, MOVE_VERTICAL, JUMP, ATTACK }
+
+    public static Player instance;
+    public static bool GOT_EM_MOMENT_STATIC;
+    public static bool gloryKill;
+    public static bool isControllable = true;
+    public static bool playerDying;
+    public static bool cutsceneContentsHidden;
+    public static Transform lastCheckPoint;
+    public static List<Player> list = new List<Player>();
+    public static bool controlsDisabled => instance == null || !instance.hasControl;
+    public static Vector3 pos => instance.transform.position;
+    public static Vector3 position => instance.transform.position;
+    public static Vector3 GetPlayerChestPosition() => instance.Center;
+    public static Vector3 GetPlayerHeadPosition() => instance.Head != null ? instance.Head.position : instance.Center + instance.transform.up * instance.playerHeight * 0.5f;
+
+    [Header("References")]
+    public PlayerStats playerStats;
+    public PlayerInputRewired input;
+    public new Collider collider;
+    public Animator animator;
+    public CameraController cameraController;
+    public Transform Head, targetTransform, impactTransform, mouthTransform, OverChestControlNode, cameraParentHolder, root, spearHandVisual, grabTransform;
+    public ClimbDetector climbDetector;
+    public StairDetector stairDetector;
+    public GrabRadius grabRadius;
+
+    [Header("Spear")]
+    public LayerMask lineOfSightLayerMask = ~0;
+    public bool printRaycastDebug;
+    public float playerHeight = 1f;
+    public RaycastHit currentRaycastHit;
+    public PlayerSpear currentSpear;
+    public SpearTech spearTech;
+    public bool throwingSpear, retractingSpear, isGrappling, spearFishing;
+    public List<Entity> spearThrowingTargets = new List<Entity>();
+
+    [Header("State")]
+    public PlayerState pState;
+    public PhysicsMode physicsMode;
+    public Shell shell, carriedShell;
+    public GameObject currentShell;
+    public ComboShell comboShell;
+    public Shell movementAbility;
+    public int canUseShell;
+    public bool controlsLocked, inputLocked, inCutscene, respawning, isNoClipMode, Underwater, isSwimming, walliding, emoting, interrupted;
+    public bool blocking, nakedBlocking, swappingShell, canBlock = true, _drinking, _grabbingItem, inDodge, stepbackDodge, dodgeInvincibility;
+    public bool isAttacking, beingSoftDamage, _alertLocationDefault, dontSetChain, hasHeldThing, hasEgg, hasHackysack, crouching, parriedThisFrame;
+    public bool shouldCheckMouseRaycast, onlyUseGameViewpinputs, isMouseKeyboard, wasStartedInCollider, damagedByConsumableHitData, unparrionable, isSuperPoised;
+    public float umami, corruption, poise, maxPoise = 100f, poisePlushieDamageMultiplier = 1f, bleachTime, bleachLinger, blendTime = 0.1f, climbingMotionRate = 1f, glideStartHeight, stateTimer;
+    public int forkType, forkLevel, barbedHookLevel, umamiLevel, heartkelpLevel, heartkelpUnlocked, currentHealthLevel, side, blocksCount, wallet, clips, powerLevel, stateNum;
+    public int atk, def, res, resTech, atkTech, luck, judgement, higherUp, overallLevel;
+    public Vector3 InputDirection;
+    public Vector3 facingForward;
+    public Transform currentCheckPoint;
+
+    public readonly Dictionary<string, StatusEffect> receivedStatusEffects = new Dictionary<string, StatusEffect>();
+
+    float lastJumpTime = float.NegativeInfinity;
+    float dodgeEndTime, lastDodgeTime = float.NegativeInfinity;
+
+    public override bool isPlayer { get { return true; } }
+    public override TEAM team { get { return TEAM.Player; } }
+    public override bool canBeDamaged { get { return !dodgeInvincibility && !isNoClipMode; } }
+    public override bool canBeGrabbed { get { return !dead; } }
+
+    public bool alive => !dead;
+    public bool attacking => isAttacking || _attacking;
+    public bool controlLocked => controlsLocked;
+    public bool isInCutscene => inCutscene;
+    public bool hasControl => isControllable && !controlsLocked && !inputLocked && !inCutscene && !dead;
+    public bool playerControlsActive => hasControl;
+    public bool currentlyGrounded => onGround;
+    public PlayerSpear spear => currentSpear;
+    public Entity entity => this;
+    public PlayerView pv => GetView();
+    public PlayerInputRewired UnityButtonInput => input;
+    public float maxSpearDistance => playerStats.maxSpearRange;
+    public LayerMask selectionLayerMask => playerStats.spearHitMask;
+    public float jumpStrength => playerStats.grapplePointLaunchSpeed;
+    public float airMinDescent => playerStats.minGrapplePointDescent;
+    public float maxVerticalTargetingDistance => playerStats.maxGrapplePointVerticalTargetingDistance;
+    public AnimationCurve swingCurve => playerStats.grapplePointSwingCurve;
+    public Vector3 Center => collider != null ? collider.bounds.center : transform.position + transform.up * playerHeight * 0.5f;
+    public int currentSegments => Mathf.CeilToInt(health);
+    public float maxHp => startingHealth;
+
+    public override void Awake()
+    {
+        base.Awake();
+        instance = this;
+        list.Add(this);
+        if (collider == null) collider = GetComponent<Collider>();
+        if (input == null) input = GetComponent<PlayerInputRewired>();
+        if (groundDetector == null) groundDetector = GetComponentInChildren<GroundDetector>();
+        if (ledgeDetector == null) ledgeDetector = GetComponentInChildren<LedgeDetector>();
+        if (climbDetector == null) climbDetector = GetComponentInChildren<ClimbDetector>();
+        if (stairDetector == null) stairDetector = GetComponentInChildren<StairDetector>();
+        if (animator == null) animator = GetComponentInChildren<Animator>();
+        if (grabRadius != null) grabRadius.player = this;
+        if (spearTech == null) spearTech = new SpearTech();
+        spearTech.player = this;
+        InitializeHealth();
+    }
+
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+        list.Remove(this);
+        if (instance == this) instance = null;
+    }
+
+    public PlayerView GetView() => view as PlayerView;
+
+    public Camera GetCurrentCamera() => Camera.main;
+
+    public override void UpdateMovement()
+    {
+        UpdateInvincibleTime();
+        if (!hasControl || input == null) { InputDirection = Vector3.zero; return; }
+        Vector2 axis = input.GetMovementAxisController();
+        Camera cam = GetCurrentCamera();
+        Vector3 fwd = cam != null ? Vector3.ProjectOnPlane(cam.transform.forward, Vector3.up).normalized : Vector3.forward;
+        Vector3 right = cam != null ? Vector3.ProjectOnPlane(cam.transform.right, Vector3.up).normalized : Vector3.right;
+        InputDirection = Vector3.ClampMagnitude(fwd * axis.y + right * axis.x, 1f);
+        if (input.JumpPressed()) Jump();
+        if (input.DodgePressed()) Dodge();
+        blocking = canBlock && input.BlockHeld();
+        nakedBlocking = blocking && shell == null;
+        if (input.FirePressed() && !isAttacking && !inDodge) TryHeavyAttack();
+    }
+
+    public void FixedUpdate()
+    {
+        if (rb == null || physicsMode == PhysicsMode.NOCLIP || dead) return;
+        if (inDodge)
+        {
+            if (Time.time >= dodgeEndTime) { inDodge = dodgeInvincibility = stepbackDodge = false; }
+            return;
+        }
+        float accel = onGround ? playerStats.walkAccelerationRate : playerStats.walkAccelerationRateAir;
+        if (blocking) accel *= playerStats.blockAccelerationMultiplier;
+        if (_drinking) accel = playerStats.walkAccelerationRateDrinking;
+        bool sprinting = input != null && input.SprintHeld() && onGround;
+        if (sprinting) accel += playerStats.sprintAccelerationRate;
+        rb.AddForce(InputDirection * accel, ForceMode.Acceleration);
+        Vector3 v = rb.velocity;
+        Vector3 flat = new Vector3(v.x, 0f, v.z);
+        float drag = onGround ? (InputDirection == Vector3.zero ? playerStats.groundDragStatic : playerStats.groundDragMoving) : playerStats.airDrag;
+        flat *= Mathf.Clamp01(1f - drag * Time.fixedDeltaTime);
+        if (!onGround && flat.magnitude > playerStats.maxAirControlVelocity && playerStats.maxAirControlVelocity > 0f) flat = flat.normalized * playerStats.maxAirControlVelocity;
+        if (playerStats.velocityHardCap > 0f) flat = Vector3.ClampMagnitude(flat, playerStats.velocityHardCap);
+        rb.velocity = new Vector3(flat.x, v.y, flat.z);
+        if (!onGround && !rb.useGravity) rb.AddForce(Vector3.down * playerStats.gravity, ForceMode.Acceleration);
+        if (flat.sqrMagnitude > 0.01f && InputDirection != Vector3.zero && !blocking)
+        {
+            facingForward = InputDirection.normalized;
+            transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(facingForward, Vector3.up), (sprinting ? playerStats.viewLerpRateSprinting : playerStats.viewLerpRateWalking) * Time.fixedDeltaTime);
+        }
+    }
+
+    public void Jump()
+    {
+        if (!hasControl || rb == null || (!onGround && !climbing) || Time.time - lastJumpTime < playerStats.timeBetwenJumps) return;
+        lastJumpTime = Time.time;
+        Vector3 v = rb.velocity;
+        rb.velocity = new Vector3(v.x, 0f, v.z);
+        rb.AddForce((climbing ? playerStats.wallJumpForce : playerStats.jumpForce) * Vector3.up, ForceMode.VelocityChange);
+        climbing = false;
+        if (animator != null) animator.SetTrigger("Jump");
+    }
+
+    public void Dodge()
+    {
+        if (!hasControl || rb == null || inDodge || Time.time - lastDodgeTime < playerStats.dodgeCooldown) return;
+        lastDodgeTime = Time.time;
+        stepbackDodge = InputDirection == Vector3.zero;
+        Vector3 dir = stepbackDodge ? -transform.forward : InputDirection.normalized;
+        bool air = !onGround;
+        float speed = stepbackDodge ? playerStats.stepbackDodgeStats.initDodgeSpeed : air ? playerStats.initDodgeSpeedAir : playerStats.initDodgeSpeedMed;
+        float time = stepbackDodge ? playerStats.stepbackDodgeStats.dodgeForceTime : air ? playerStats.dodgeForceTimeAir : playerStats.dodgeForceTimeMed;
+        int frames = stepbackDodge ? playerStats.stepbackDodgeStats.dodgeInvincibilityFrames : playerStats.dodgeInvincibilityFramesMed;
+        rb.velocity = dir * speed + (air ? Vector3.up * playerStats.airDodgeUpwardForce : Vector3.zero);
+        inDodge = true;
+        dodgeInvincibility = frames > 0;
+        MakeInvincible(frames * Time.fixedDeltaTime);
+        dodgeEndTime = Time.time + time;
+        if (animator != null) animator.SetTrigger("Dodge");
+    }
+
+    public void TryHeavyAttack()
+    {
+        if (!hasControl) return;
+        isAttacking = true;
+        if (animator != null) animator.SetTrigger("Attack");
+        StartCoroutine(EndAttackRoutine());
+    }
+
+    IEnumerator EndAttackRoutine()
+    {
+        yield return WaitFor(0.4f);
+        isAttacking = false;
+    }
+
+    public bool IsVelocityForward() => rb != null && Vector3.Dot(rb.velocity, transform.forward) > 0f;
+
+    public void SetMomentum(float momentum)
+    {
+        if (rb != null) rb.velocity = transform.forward * momentum + Vector3.up * rb.velocity.y;
+    }
+
+    public void SetInputLock(bool locked)
+    {
+        inputLocked = locked;
+        if (locked) InputDirection = Vector3.zero;
+    }
+
+    public void TogglePlayerActive(bool active)
+    {
+        controlsLocked = !active;
+        if (rb != null) rb.isKinematic = !active;
+        if (animator != null) animator.enabled = active;
+    }
+
+    public void SetPhysicsMode(PhysicsMode mode)
+    {
+        physicsMode = mode;
+        isNoClipMode = mode == PhysicsMode.NOCLIP;
+        if (rb != null) { rb.isKinematic = isNoClipMode; rb.useGravity = !isNoClipMode; }
+        foreach (Collider c in physicalColliders) c.enabled = !isNoClipMode;
+    }
+
+    public void InitNoClipMode() => SetPhysicsMode(isNoClipMode ? PhysicsMode.NORMAL : PhysicsMode.NOCLIP);
+
+    public void MoveToPosition(Vector3 target, string stateName, float speed) => StartCoroutine(MoveToPositionRoutine(target, stateName, speed));
+
+    IEnumerator MoveToPositionRoutine(Vector3 target, string stateName, float speed)
+    {
+        SetInputLock(true);
+        if (animator != null && !string.IsNullOrEmpty(stateName)) animator.Play(stateName);
+        while ((transform.position - target).sqrMagnitude > 0.0025f)
+        {
+            transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
+            yield return null;
+        }
+        SetInputLock(false);
+    }
+
+    public void HoldPlayerForRespawn(Vector3 position, Quaternion rotation)
+    {
+        respawning = true;
+        transform.SetPositionAndRotation(position, rotation);
+        if (rb != null) rb.velocity = Vector3.zero;
+        SetInputLock(true);
+    }
+
+    public void HealFull() => Heal(startingHealth - health, true);
+
+    public override void Heal(float healAmount, bool force = false)
+    {
+        health = Mathf.Min(health + healAmount, startingHealth);
+    }
+
+    public void ModifyAllHealth(int segments)
+    {
+        startingHealth = segments;
+        health = Mathf.Min(health, startingHealth);
+    }
+
+    public override void Die(HitEvent killEvent)
+    {
+        base.Die(killEvent);
+        playerDying = true;
+        pState = PlayerState.Dead;
+        SetInputLock(true);
+    }
+
+    public override void InitializeHealth()
+    {
+        base.InitializeHealth();
+        playerDying = false;
+    }
+
+    public void ReceiveStatusEffect(string source, StatusEffect effect)
+    {
+        receivedStatusEffects[source] = effect;
+        effect.Apply(this);
+    }
+
+    public void RemoveStatusEffect(string status)
+    {
+        var keys = new List<string>();
+        foreach (var kv in receivedStatusEffects)
+            if (kv.Key == status || HasTag(kv.Value, status)) keys.Add(kv.Key);
+        foreach (string k in keys) receivedStatusEffects.Remove(k);
+    }
+
+    public bool HasStatus(string status)
+    {
+        foreach (var kv in receivedStatusEffects)
+            if (kv.Key == status || HasTag(kv.Value, status)) return true;
+        return false;
+    }
+
+    static bool HasTag(StatusEffect e, string tag)
+    {
+        foreach (string s in (e.ToString() ?? "").Split(','))
+            if (string.Equals(s.Trim(), tag, StringComparison.OrdinalIgnoreCase)) return true;
+        return false;
+    }
+
+    public void ChangeUmami(float amount) => umami = Mathf.Max(0f, umami + amount);
+
+    public void ChangeCorruption(float amount) => corruption = Mathf.Max(0f, corruption + amount);
+
+    public void CancelCorruptionChange() => StopCoroutine(nameof(ChangeCorruption));
+
+    public bool IsInNakedState() => shell == null;
+
+    public bool InputLastActiveMouseAndKeyboard() => input != null && input.controller != null && input.controller.controllers.GetLastActiveControllerType() != Rewired.ControllerType.Joystick;
+
+    public void TakeShell(GameObject shellObject)
+    {
+        currentShell = shellObject;
+        shell = shellObject != null ? shellObject.GetComponent<Shell>() : null;
+    }
+
+    public void SetupForks()
+    {
+        forkType = Mathf.Max(0, forkLevel - 1);
+        if (pv != null) pv.UpdateFork();
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+
+public class BossFight
+{
+    public string name;
+    public Action setup;
+    public Action onVictory;
+}
+
+public class BossFightManager : MonoBehaviour
+{
+    public static BossFightManager instance;
+
+    public float bossRadiusMultipler = 1f;
+    public bool introCutsceneGoing;
+    public BossFight currentBossFight;
+    public BossFight queuedBossFight;
+    public BossFight queuedBossFight2;
+
+    public bool isBossFight => currentBossFight != null || Boss.currentActiveBosses.Count > 0;
+
+    public void Awake()
+    {
+        instance = this;
+    }
+
+    public void StartBossFight(BossFight fight)
+    {
+        currentBossFight = fight;
+        fight.setup?.Invoke();
+    }
+
+    public void DefeatBoss()
+    {
+        BossFight won = currentBossFight;
+        currentBossFight = null;
+        won?.onVictory?.Invoke();
+        if (queuedBossFight != null)
+        {
+            BossFight next = queuedBossFight;
+            queuedBossFight = queuedBossFight2;
+            queuedBossFight2 = null;
+            StartBossFight(next);
+        }
+    }
+}

@@ -1,0 +1,4 @@
+public static class CrabTimer
+{
+    public static float crabTime;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Stackable : MonoBehaviour
+{
+    public float mass = 1;
+}

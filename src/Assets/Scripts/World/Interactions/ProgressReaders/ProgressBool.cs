@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// A progress flag an object sets: the setters and readers beside it unlock it.
+/// </summary>
+public class ProgressBool : MonoBehaviour
+{
+    public ProgressReaderBase.ChoiceEnum choice;
+
+    public string progressKey => ProgressReaderBase.ParseChoice(choice).ToString();
+
+    public bool unlocked => SaveDataMgr.data[ProgressReaderBase.ParseChoice(choice)].unlocked;
+
+    public void Unlock()
+    {
+        SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(choice), true);
+    }
+}

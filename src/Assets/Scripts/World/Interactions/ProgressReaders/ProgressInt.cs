@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// A progress counter kept in the save's value table under progressKey.
+/// </summary>
+public class ProgressInt : MonoBehaviour
+{
+    public string progressKey;
+
+    public void UnlockValue(int value)
+    {
+        CrabFile.current.SetInt(progressKey, value);
+    }
+}

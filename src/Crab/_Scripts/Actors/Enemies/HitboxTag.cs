@@ -1,0 +1,6 @@
+[System.Flags]
+public enum HitboxTag
+{
+    NONE = 0,
+    SPEAR = 1
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections;
+
+public static class GenericCoroutines
+{
+	public static IEnumerator CallMethodOnNextFrameRoutine(Action method)
+	{
+		yield return null;
+		method();
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public partial class Notification
+{
+	public float displayTime = 3f;
+
+	public void DisplaySmall(NotificationData newData)
+	{
+		this.Show(newData, this.smallName, this.smallAmount, this.smallIcon);
+	}
+
+	public void DisplayBig(NotificationData newData)
+	{
+		this.Show(newData, this.bigName, this.bigAmount, this.bigIcon);
+		this.prompt.SetActive(true);
+	}
+
+	public void Show(NotificationData newData, LocalizedText nameText, TMPro.TextMeshProUGUI amountText, UnityEngine.UI.Image icon)
+	{
+		this.mostRecentData = newData;
+		base.gameObject.SetActive(true);
+		nameText.SetText(newData.name);
+		amountText.text = (newData.amount > 1) ? ("x" + newData.amount) : "";
+		icon.sprite = newData.iconSprite;
+		icon.enabled = (newData.iconSprite != null);
+		this.bg.color = (newData.isStowaway ? this.passengerNotificationColor : this.defaultNotificationColor);
+		this.anim.SetBool("Open", true);
+	}
+
+	// Shown notifications stay displayTime seconds, then the next queued one shows.
+	public void Update()
+	{
+		if (this.dismissed)
+		{
+			return;
+		}
+		this.timeDisplayed += Time.unscaledDeltaTime;
+		if (this.timeDisplayed >= this.displayTime)
+		{
+			this.Dismiss();
+			if (this.queuedNotifs.Count > 0)
+			{
+				this.Display(this.queuedNotifs.Dequeue());
+			}
+		}
+	}
+}

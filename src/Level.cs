@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Level : MonoBehaviour
+{
+    public const Level none = null, NoLevel = null;
+
+    //the level the player is in
+    public static Level instance;
+    public static Player.RespawnData DefaultNextRespawnData;
+    public static List<Shell> trackedShells = new List<Shell>();
+    public static List<InteractableEntity> trackedItems = new List<InteractableEntity>();
+
+    public string levelName;
+    //the section the level's gates belong to
+    public int zoneData;
+    public LevelData[] levelData;
+    public GameObject levelTransition;
+    public LevelMusic levelMusic;
+
+    [System.Serializable]
+    public class LevelMusic
+    {
+        public string waterSource;
+    }
+
+    public void Awake()
+    {
+        instance = this;
+    }
+
+    public static int PopulateLevelTracking(List<Shell> shells, List<InteractableEntity> items)
+    {
+        trackedShells.AddRange(shells);
+        trackedItems.AddRange(items);
+        return trackedShells.Count + trackedItems.Count;
+    }
+
+    public static void Respawn(Player.RespawnData data)
+    {
+        DefaultNextRespawnData = data;
+        GameManager.instance.PlayerDied();
+    }
+
+    public class Shallows : Level { }
+    public class NewCarcinia : Level { }
+    public class OpenOcean : Level { }
+    public class ExpiredGrove : Level { }
+    public class Scuttleport : Level { }
+    public class Unfathom : Level { }
+    public class PinBarge : Level { }
+    public class BleachedCity : Level { }
+    public class TrashIsland : Level { }
+    public class level1_Tutorial : Level { }
+    public class level2_Spire : Level { }
+    public class level3_Water : Level { }
+    public class level4_Judgement : Level { }
+    public class level5_Evil : Level { }
+    public class level6_End : Level { }
+}
+
+public class Beach : Level { }
+public class Endless : Level { }

@@ -1,0 +1,12 @@
+using UnityEngine.SceneManagement;
+
+// the scene the game session started in
+public static class OriginSceneID
+{
+    public static string originScene;
+
+    public static string GetOriginSceneID()
+    {
+        return originScene ??= SceneManager.GetActiveScene().name;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class SceneTracker : MonoBehaviour
+{
+    public static SceneTracker sceneSingleton;
+    public static bool sceneActive => sceneSingleton && sceneSingleton.isActiveAndEnabled;
+
+    public void Awake()
+    {
+        sceneSingleton = this;
+    }
+}

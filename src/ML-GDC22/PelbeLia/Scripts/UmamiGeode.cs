@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UmamiGeode : MonoBehaviour
+{
+    public float dropVolume;
+    public float dropPitch;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class octo_hook_script : MonoBehaviour
+{
+    public void destroy()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,13 @@
+using Rewired;
+using UnityEngine;
+
+public class ControlsManager : MonoBehaviour
+{
+	public static ControlsManager instance;
+	public static Rewired.Player player => ReInput.players.GetPlayer(0);
+
+	public void Awake()
+	{
+		instance = this;
+	}
+}

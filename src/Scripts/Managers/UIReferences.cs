@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIReferences : MonoBehaviour
+{
+	public static UIReferences instance;
+
+	public Image blackImage;
+	public GameObject compassUI;
+	public GameObject godmodeText;
+	public ControlsTutorialTextController controlsTutorialText;
+	public SaveIndicatorController saveIndicatorController;
+	public GUIManager menuWindowManager => GUIManager.instance;
+
+	public void Awake()
+	{
+		instance = this;
+	}
+}

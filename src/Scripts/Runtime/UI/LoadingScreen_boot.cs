@@ -1,0 +1,20 @@
+using System.Collections;
+using UnityEngine;
+
+public partial class LoadingScreen
+{
+    public static LoadingScreen instance;
+    public string trainStationTag = "";
+}
+
+public class TriggerSaveData : MonoBehaviour
+{
+    public Vector3 trainExitPosition;
+
+    public IEnumerator RestorePlayerFromTrain()
+    {
+        yield return null;
+        Player.instance.transform.position = trainExitPosition;
+        LoadScene.playerIsOnTrain = false;
+    }
+}

@@ -1,0 +1,6 @@
+public interface ILiquidCollider
+{
+	void OnEntityEnter(Entity e);
+
+	void OnEntityExit(Entity e);
+}
