@@ -9,7 +9,7 @@ using UnityEngine;
 public class Entity : MonoBehaviour
 {
     public enum TEAM
-    { Player, Enemy, Neutral }
+    { Player, Enemy, Neutral, SHELL, BOTH, VOID }
 
     public static List<Entity> ALL_ENTITIES = new List<Entity>();
 
@@ -239,6 +239,20 @@ public class Entity : MonoBehaviour
         {
             return true;
         }
+    }
+
+    //raised when interactable flips; checked in UpdateEntityLate
+    public Action interactableChange;
+    bool lastInteractable;
+    public static bool applicationQuitting;
+    public bool activatableUIIconHidden;
+
+    public void HideActivatableUIIcon() { activatableUIIconHidden = true; }
+    public void ShowActivatableUIIcon() { activatableUIIconHidden = false; }
+
+    void OnApplicationQuit()
+    {
+        applicationQuitting = true;
     }
 
     #region callbacks
@@ -579,6 +593,12 @@ public class Entity : MonoBehaviour
     public virtual void UpdateEntityLate()
     {
         ProcessHitPause();
+
+        if (interactableChange != null && interactable != lastInteractable)
+        {
+            lastInteractable = !lastInteractable;
+            interactableChange();
+        }
     }
 
     public virtual void UpdateEntity()

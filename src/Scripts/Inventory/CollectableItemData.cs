@@ -13,6 +13,7 @@ public class CollectableItemData : ScriptableObject
         Always,        // Always show popup
         Never          // Never show popup
     }
+    public enum CollectGroupMode { Stack, CollectOnce }
     
     [Localized]
     [BoxGroup("Collectable"), DisableIf("BlockLOCEdit")]
@@ -40,6 +41,10 @@ public class CollectableItemData : ScriptableObject
     public int clipSaleCost;
     [BoxGroup("Collectable")]
     public Rarity rarity;
+    [BoxGroup("Collectable")]
+    public CollectGroupMode groupMode;
+
+    public string uniqueID => displayName;
 
     public virtual bool isStowaway { get { return false; } } // set as true for stowaways to trigger "isequipped" checks
 
@@ -74,6 +79,6 @@ public class CollectableItemData : ScriptableObject
     
     public InventoryData.InventorySlot GetInventorySlot()
     {
-        return GameSave.inventory[this];
+        return CrabFile.current.inventoryData[this];
     }
 }

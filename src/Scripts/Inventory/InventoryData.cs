@@ -108,11 +108,11 @@ public partial class InventoryData : ScriptableObject
     // -------------------------------------------------------
     [OnValueChanged("AlignInventoryToStats")]
     public StatUpgrades stats;
-    public Wallet wallet;
+    public Wallet wallet = new Wallet();
 
     
     [BoxGroup("Inventory"), SerializeField]
-    public List<InventorySlot> inventory;
+    public List<InventorySlot> inventory = new List<InventorySlot>();
     [BoxGroup("Inventory Data"), NonSerialized] public List<InventorySlot> umamiAttacks;
     [BoxGroup("Inventory Data"), NonSerialized] public List<InventorySlot> passengers;
     [BoxGroup("Inventory Data"), NonSerialized] public List<InventorySlot> junk;
@@ -191,18 +191,18 @@ public partial class InventoryData : ScriptableObject
     }
     public void InspectorChangeSlot0()
     {
-        GameSave.inventory.equippedUmamiAttackA = equippedUmamiAttackA;
+        CrabFile.current.inventoryData.equippedUmamiAttackA = equippedUmamiAttackA;
         SetupEquippedUmamiTech();
     }
     public void InspectorChangeSlot1()
     {
-        GameSave.inventory.equippedUmamiAttackB = equippedUmamiAttackB;
+        CrabFile.current.inventoryData.equippedUmamiAttackB = equippedUmamiAttackB;
         SetupEquippedUmamiTech();
     }
     
     public static StowawayCollectable LookupEquippedStowaway(int slot)
     {
-        return LookupItem(GameSave.instance.inventory.equippedStowaways[slot]) as StowawayCollectable;
+        return LookupItem(CrabFile.current.inventoryData.equippedStowaways[slot]) as StowawayCollectable;
     }
     
     [Button]
@@ -601,8 +601,8 @@ public partial class InventoryData : ScriptableObject
             {
                 StowawayCollectable stowaway = item as StowawayCollectable;
                 if (stowaway != null &&
-                    (stowaway.commonUncommon == CollectableItemData.Rarity.Common ||
-                     stowaway.commonUncommon == CollectableItemData.Rarity.Uncommon))
+                    (stowaway.rarity == CollectableItemData.Rarity.Common ||
+                     stowaway.rarity == CollectableItemData.Rarity.Uncommon))
                 {
                     slot.name = commonOrder[passengerIteratorat].displayName;
                 }

@@ -39,14 +39,17 @@ public class PauseMenuManager : MenuWindowTabbed {
 
     public float sessionTimer;
 
+    // The menu button went down this frame (read by GUIManager.UpdatePause).
+    public static bool pausePressed;
+
     [NaughtyAttributes.Button]
     public void AddDebugPanel() {
-        debugPanel = Instantiate(Resources.Load("Debug") as GameObject, Instance.transform).GetComponent<DebugPanel>();
-        menuChildren.Add(debugPanel);
-        for (int i = 0; i < menuChildren.Count; i++) {
-            MenuWindow window = menuChildren[i];
+        debugPanel = Instantiate(Resources.Load("Debug") as GameObject, transform).GetComponent<DebugPanel>();
+        tabs.Add(debugPanel);
+        for (int i = 0; i < tabs.Count; i++) {
+            MenuWindow window = tabs[i];
             if (window == debugPanel) {
-                index = i;
+                currentTabIndex = i;
                 break;
             }
         }
@@ -54,18 +57,18 @@ public class PauseMenuManager : MenuWindowTabbed {
 
     [NaughtyAttributes.Button]
     public void RemoveDebugPanel() {
-        menuChildren.Remove(debugPanel);
+        tabs.Remove(debugPanel);
         DestroyImmediate(debugPanel.gameObject);
     }
 
     [NaughtyAttributes.Button]
     public void AddGymPanel() {
-        testGymPanel = Instantiate(Resources.Load("Test Gym") as GameObject, Instance.transform).GetComponent<TestGymPanel>();
-        menuChildren.Add(testGymPanel);
-        for (int i = 0; i < menuChildren.Count; i++) {
-            MenuWindow window = menuChildren[i];
+        testGymPanel = Instantiate(Resources.Load("Test Gym") as GameObject, transform).GetComponent<TestGymPanel>();
+        tabs.Add(testGymPanel);
+        for (int i = 0; i < tabs.Count; i++) {
+            MenuWindow window = tabs[i];
             if (window == testGymPanel) {
-                index = i;
+                currentTabIndex = i;
                 break;
             }
         }
@@ -73,7 +76,7 @@ public class PauseMenuManager : MenuWindowTabbed {
 
     [NaughtyAttributes.Button]
     public void RemoveGymPanel() {
-        menuChildren.Remove(testGymPanel);
+        tabs.Remove(testGymPanel);
         DestroyImmediate(testGymPanel.gameObject);
     }
 
@@ -101,8 +104,8 @@ public class PauseMenuManager : MenuWindowTabbed {
                 {
                     Mode1Gameplay.managerInstance.playTestObject.SetActive(true);
                 }
-                Instance.GetComponent<CanvasGroup>().blocksRaycasts = true;
-                Instance.GetComponent<CanvasGroup>().interactable = true;
+                GetComponent<CanvasGroup>().blocksRaycasts = true;
+                GetComponent<CanvasGroup>().interactable = true;
             }
             else {
                 debugPanel.gameObject.SetActive(false);
@@ -165,8 +168,8 @@ public class PauseMenuManager : MenuWindowTabbed {
             Mode1Gameplay.gas.gasMovementType = GasMovementType.CLOSEFROMBEHIND;
         base.FinishClosing();
         Player.instance.playerController.EnableInput(false);
-        currentTab = startingTab;
-        UpdateTabs();
+        currentTabIndex = startingTabIndex;
+        UpdateTabControls();
         Player.instance.playerController.canMove = true;
     }
 

@@ -93,4 +93,16 @@ namespace UnityEngine
         }
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
     }
+
+    // A text file asset (csv, json...): its text and bytes.
+    public class TextAsset : Object
+    {
+        readonly string m_Text;
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { m_Text = text ?? ""; }
+        public string text => m_Text;
+        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(m_Text);
+        public long dataSize => bytes.Length;
+        public override string ToString() => m_Text;
+    }
 }

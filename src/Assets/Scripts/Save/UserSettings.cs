@@ -34,11 +34,11 @@ public class UserSettings
     /// the value 0 or 1, stores the bool val...
     /// a value of -1 implies a key exits for another version of the app, but is invalid for this version
     /// </summary>
-    public Dictionary<string,int> valueTable;
+    public Dictionary<string,int> valueTable = new Dictionary<string, int>();
 
-    public Dictionary<string, string> controllerMapTable;
+    public Dictionary<string, string> controllerMapTable = new Dictionary<string, string>();
 
-    public static string MAINPATH;
+    public static string MAINPATH = Application.persistentDataPath + "/settings.dat";
     public static string REWIREDPATH;
 
     public static int[] validResolutionWidths;
@@ -71,7 +71,7 @@ public class UserSettings
     /// hopefully the lowest performing option we need to process...
     /// references a different cached value set, as we know if Stereo Enabled at startup, and can thus save a few cylces when querrying this value.
     /// </summary>
-    public static bool stereoEnabled { get { return Settings.current.stereoRenderSetting == "On"; } }
+    public static bool stereoEnabled { get { return GetBool(SettingsOptionsStruct.stereoRender.stringIndex); } }
 
     public static bool AnyTrue()
     {
@@ -103,7 +103,7 @@ public class UserSettings
         if (_defaults == null)
             LoadUserSettings();
 
-        if (!FileMgr.FileExists(REWIREDPATH))
+        if (!File.Exists(REWIREDPATH))
         {
             if (RewiredConfigLoader.configDataLoaded)
                 RewiredConfigLoader.ResetControllerMapToFactory();
@@ -111,14 +111,14 @@ public class UserSettings
 
         defaults.valueTable = new Dictionary<string, int>(current.valueTable);
         defaults.controllerMapTable = new Dictionary<string, string>(current.controllerMapTable);
-        DebugMgr.Instance.Log("Loaded Default Settings File");
+        Debug.Log("Loaded Default Settings File");
     }
 
     public static void DebugOptionsState()
     {
         foreach (var item in current.valueTable)
         {
-            DebugMgr.Instance.Log($"{item.Key} : {item.Value}");
+            Debug.Log($"{item.Key} : {item.Value}");
         }
     }
 
@@ -126,7 +126,7 @@ public class UserSettings
     {
         foreach (var item in defaults.valueTable)
         {
-            DebugMgr.Instance.Log($"{item.Key} : {item.Value}");
+            Debug.Log($"{item.Key} : {item.Value}");
         }
     }
 
@@ -165,12 +165,12 @@ public class UserSettings
 
     public static string GetRewiredData(string index)
     {
-        return controllerMapping.GetData(index);
+        return RewiredConfigLoader.GetData(index);
     }
 
     public static void SetRewiredData(string index, string value)
     {
-        controllerMapping.SetData(index, value);
+        RewiredConfigLoader.SetData(index, value);
     }
 
     public static bool HasRewiredData(string key)
@@ -191,12 +191,12 @@ public class UserSettings
         string localLang = Application.systemLanguage.ToString();
         SaveDataMgr.generationLanguageName = localLang;
 
-        List<Language> languages = Localizer.GetLanguageList();
+        var languages = LocalizationManager.GetLanguageList();
         foreach (var item in languages)
         {
-            if (item.name == localLang)
+            if (item.ToString() == localLang)
             {
-                Localizer.SetCurrentLanguage(localLang);
+                LocalizationManager.SetCurrentLanguage(localLang);
                 break;
             }
         }
@@ -218,7 +218,7 @@ public class UserSettings
         //now point settings back to where it was loaded from
         LoadUserSettings();
 
-        controllerMapping.ResetConfig();
+        RewiredConfigLoader.ResetConfig();
     }
 
     public static void SaveSettingsToFile()
@@ -243,7 +243,7 @@ public class UserSettings
     public static void LoadUserSettings(bool loadRewired = true)
     {
         //check if file exits on disk
-        if (FileMgr.FileExists(MAINPATH))
+        if (File.Exists(MAINPATH))
         {
             _current = new UserSettings();
 
@@ -272,7 +272,7 @@ public class UserSettings
         //clear any prior validity checks, regenerate and run controlMap
         if (Application.platform == RuntimePlatform.WindowsPlayer)
         {
-            controllerMapping.ResetConfig();
+            RewiredConfigLoader.ResetConfig();
         }
     }
 
@@ -366,7 +366,7 @@ public class UserSettings
         //overwrite valuetable
         current.valueTable = new Dictionary<string,int>(defaults.valueTable);
         ApplySettings(effectResolution: true);
-        controllerMapping.PreventRewiredLoad();
+        RewiredConfigLoader.PreventRewiredLoad();
         //Save settings to file
         UserSettings.SaveSettingsToFile();
     }
@@ -496,7 +496,7 @@ public class UserSettings
     public static void SetResolution()
     {
         UserSettings settings = UserSettings.current;
-        int currentResolutionChoice = SettingsOptionsStruct.displayResolution.h.GetCurrentIndex();
+        int currentResolutionChoice = SettingsOptionsStruct.displayResolution.GetCurrentIndex();
 
         if (UserSettings.validResolutionWidths == null || UserSettings.validResolutionHeights == null)
         {
@@ -566,7 +566,7 @@ public class UserSettings
 
     public static void SetVSync()
     {
-        int vSyncChoice = SettingsOptionsStruct.aspectRatio.h.GetCurrentIndex();
+        int vSyncChoice = SettingsOptionsStruct.aspectRatio.GetCurrentIndex();
 
         if (UserSettings.validResolutionWidths == null || UserSettings.validResolutionHeights == null)
             return;
@@ -584,14 +584,14 @@ public class UserSettings
                 break;
 
             default:
-                DebugMgr.Instance.LogWarning($"Invalid VSync setting: {vSyncChoice}");
+                Debug.LogWarning($"Invalid VSync setting: {vSyncChoice}");
                 break;
         }
     }
 
     public static void SetFramerateCap()
     {
-        int choice = SettingsOptionsStruct.frameRateCap.h.GetCurrentIndex();
+        int choice = SettingsOptionsStruct.frameRateCap.GetCurrentIndex();
 
         if (UserSettings.validResolutionWidths == null || UserSettings.validResolutionHeights == null)
             return;
@@ -608,7 +608,7 @@ public class UserSettings
                 Application.targetFrameRate = 60;
                 break;
             default:
-                DebugMgr.Instance.LogWarning($"Invalid Framerate setting: {choice}");
+                Debug.LogWarning($"Invalid Framerate setting: {choice}");
                 break;
         }
     }
@@ -617,7 +617,7 @@ public class UserSettings
     public static void SetDisplayMode()
     {
         UserSettings settings = UserSettings.current;
-        int windowChoice = SettingsOptionsStruct.displayMode.h.GetCurrentIndex();
+        int windowChoice = SettingsOptionsStruct.displayMode.GetCurrentIndex();
 
         switch ((DisplayOptions)settings.valueTable["dis"])
         {
@@ -631,7 +631,7 @@ public class UserSettings
                 Screen.fullScreenMode = FullScreenMode.FullScreenWindow;
                 break;
             default:
-                DebugMgr.Instance.LogWarning($"Invalid Display Mode setting: {windowChoice}");
+                Debug.LogWarning($"Invalid Display Mode setting: {windowChoice}");
                 break;
         }
     }

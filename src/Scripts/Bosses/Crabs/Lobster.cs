@@ -64,7 +64,7 @@ public class Lobster : Crab
             Vector3 toCrab = Player.transform.position - this.transform.position;
             if (Vector3.Dot(toCrab.normalized, transform.forward) > 0.7f)
             {
-                forwardVel = Vector3.ProjectOnPlane(Player.fwdInput_raw * Player.maxChaseSpeed, toCrab);
+                forwardVel = Vector3.ProjectOnPlane(Player.instance.InputDirection * Player.maxChaseSpeed, toCrab);
             }
             transform.position = Vector3.Lerp(transform.position, Player.transform.position - Vector3.Normalize(toCrab) * 0.75f + forwardVel * Time.deltaTime, 2 * Time.deltaTime);
             targetVector = Vector3.zero;

@@ -342,7 +342,7 @@ public class HermitMimic : Crab
 
     public void PreThrowTrigger()
     {
-        TrySummonCrystal(Player.current.transform.position);
+        TrySummonCrystal(Player.instance.transform.position);
     }
 
     public void TrySummonCrystal(Vector3 point)

@@ -834,6 +834,21 @@ public partial class GUIManager : MonoBehaviour
 	#endregion
 
 	#region PauseMenu
+	public bool anyButtonPressedThisFrame;
+
+	// The menu button opens the pause menu when no other window is open; the pause menu closes itself on it.
+	public void UpdatePause()
+	{
+		F.pauseMenu = pauseMenu;
+		PauseMenuManager.pausePressed = uiInputPlayer.GetButtonDown("Menu");
+		if (PauseMenuManager.pausePressed && !pauseMenu.windowActive && !windowOpen)
+		{
+			pauseMenu.gameObject.SetActive(true);
+			pauseMenu.OpenWindow();
+		}
+		isPaused = pauseMenu.windowActive;
+	}
+
 	//DEBUG
 	public void PrintAttackKey()
 	{

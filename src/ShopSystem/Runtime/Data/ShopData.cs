@@ -13,6 +13,7 @@ public class ShopData : ShopDataBase
 	public ShopData Replicate()
 	{
 		ShopData output = CreateInstance<ShopData>();
+		output.shopID = shopID;
         output.items = new List<ShopItem>();
         foreach (var item in items)
         {

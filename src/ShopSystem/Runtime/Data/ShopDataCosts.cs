@@ -39,7 +39,7 @@ public class Cost
             {
                 for (int i = 0; i < itemCost.Length; ++i)
                 {
-                    if (JunkCollectablesUIScript.instance.numInventory[itemCost[i].itemData.arrayIndex] < itemCost[i].amount)
+                    if (CrabFile.current.inventoryData.GetAmount(itemCost[i].itemData) < itemCost[i].amount)
                     {
                         return false;
                     }
@@ -61,7 +61,7 @@ public class Cost
         StatManager.instance.AdjustStat(StatManager.StatType.UMAMI_BALANCE_BOX, -clipCost, true);
         for (int i = 0; i < itemCost.Length; ++i)
         {
-            JunkCollectablesUIScript.instance.UseUpJunkItem(itemCost[i].itemData, itemCost[i].amount);
+            CrabFile.current.inventoryData.AdjustAmount(itemCost[i].itemData, -itemCost[i].amount);
         }
 
         return true;

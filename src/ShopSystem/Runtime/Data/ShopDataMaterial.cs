@@ -29,7 +29,7 @@ public class ShopItem
         {
             if (costArray != null)
             {
-                if (GameData.instance.boolDict.v.TryGetValue(item.uniqueID, out bool alreadyOwned) && alreadyOwned)
+                if (CrabFile.current.inventoryData.HasItem(item))
                 {
                     return null;
                 }

@@ -62,6 +62,9 @@ public class Player : Character
     public Vector3 InputDirection;
     public Vector3 facingForward;
     public Transform currentCheckPoint;
+    public GameObject model;
+    public Entity focusTarget;
+    public bool _prone, stole;
 
     public readonly Dictionary<string, StatusEffect> receivedStatusEffects = new Dictionary<string, StatusEffect>();
 
@@ -83,6 +86,9 @@ public class Player : Character
     public PlayerSpear spear => currentSpear;
     public Entity entity => this;
     public PlayerView pv => GetView();
+    public EntityStatusEffects entityStatusEffects => statusEffects;
+    public Vector3 focusPos => focusTarget != null ? focusTarget.GetFocusPos(true) : GetFocusPos(true);
+    public Transform playerTr => transform;
     public PlayerInputRewired UnityButtonInput => input;
     public float maxSpearDistance => playerStats.maxSpearRange;
     public LayerMask selectionLayerMask => playerStats.spearHitMask;
@@ -132,6 +138,9 @@ public class Player : Character
         Vector3 fwd = cam != null ? Vector3.ProjectOnPlane(cam.transform.forward, Vector3.up).normalized : Vector3.forward;
         Vector3 right = cam != null ? Vector3.ProjectOnPlane(cam.transform.right, Vector3.up).normalized : Vector3.right;
         InputDirection = Vector3.ClampMagnitude(fwd * axis.y + right * axis.x, 1f);
+        spearTech.currentSpearTargetResult = input.FocusHeld() && spearHandVisual != null ? spearTech.UpdatePotentialSpearTargetable() : null;
+        if (input.FocusPressed()) SetLockOnActive(true, false);
+        else if (!input.FocusHeld() && focusTarget != null) EndFocus();
         if (input.JumpPressed()) Jump();
         if (input.DodgePressed()) Dodge();
         blocking = canBlock && input.BlockHeld();
@@ -216,6 +225,22 @@ public class Player : Character
     public void SetMomentum(float momentum)
     {
         if (rb != null) rb.velocity = transform.forward * momentum + Vector3.up * rb.velocity.y;
+    }
+
+    public void EndFocus()
+    {
+        focusTarget = null;
+        if (cameraController != null && cameraController._state == CameraController.CameraState.Focusing) cameraController._state = CameraController.CameraState.TrackingPlayer;
+    }
+
+    public void SetLockOnActive(bool active, bool instant)
+    {
+        if (!active) EndFocus();
+        else if (spearTech.currentSpearTarget != null)
+        {
+            focusTarget = spearTech.currentSpearTarget;
+            if (cameraController != null) cameraController._state = CameraController.CameraState.Focusing;
+        }
     }
 
     public void SetInputLock(bool locked)

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Serialization;
 
 [CreateAssetMenu(menuName = "Game Data/StoreSaveData")]
-public class StoreSaveData : ScriptableObject
+public partial class StoreSaveData : ScriptableObject
 {
     public enum ShopID
     {
@@ -16,7 +16,7 @@ public class StoreSaveData : ScriptableObject
         Max
     }
 
-    public SaveShopData[] shopLists;
+    public SaveShopData[] shopLists = SaveShopData.CreateNewArray();
 
     [Button]
 	public void Init()
@@ -50,7 +50,7 @@ public class StoreSaveData : ScriptableObject
         [FormerlySerializedAs("storeID")]
         [Label("TEST")]
         public ShopID shopId;
-        public List<SaleData> sales;
+        public List<SaleData> sales = new List<SaleData>();
 
         public static SaveShopData[] CreateNewArray()
         {

@@ -16,6 +16,11 @@ public class DropData : ScriptableObject
 
 	public ItemDrop[] dropTable;
 
+	/// <summary>
+	/// Whether the dropped items despawn once the player leaves their scene
+	/// </summary>
+	public bool despawnOnLeavingScene;
+
 	#endregion
 
 	#region Methods

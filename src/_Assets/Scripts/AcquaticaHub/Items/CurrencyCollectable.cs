@@ -7,7 +7,7 @@ public class CurrencyCollectable : Collectable
 
     public override void OnCollect()
     {
-        InventoryData.me.AcquireCurrency(amount, currencyType);
+        CrabFile.current.inventoryData.wallet.AddCurrency(currencyType, amount);
         base.OnCollect();
     }
 }

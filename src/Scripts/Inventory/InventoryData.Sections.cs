@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Random = UnityEngine.Random;
+
+// The other half of InventoryData: the inventory's sections, its named upgrade slots and the stowaway shuffle.
+public partial class InventoryData
+{
+    public partial class InventorySlot
+    {
+        public InventorySlot() { }
+
+        public InventorySlot(CollectableItemData data)
+        {
+            itemData = data;
+            name = data != null ? data.displayName : null;
+        }
+
+        public CollectableItemData item
+        {
+            get { return LookupItem(); }
+            set { itemData = value; }
+        }
+    }
+
+    [NonSerialized] public List<InventorySlot> skills = new List<InventorySlot>();
+    [NonSerialized] public List<InventorySlot> keys = new List<InventorySlot>();
+    [NonSerialized] public List<InventorySlot> upgrades = new List<InventorySlot>();
+    [NonSerialized] public List<InventorySlot> userMessages = new List<InventorySlot>();
+
+    // common and uncommon stowaways in the order new ones are handed out
+    [NonSerialized] public List<StowawayCollectable> commonOrder;
+    public int passengerIteratorat;
+    public bool hitMaxStowawayItems;
+    // when set, a stat changed in the inspector pulls the player's levels down to it
+    public bool listenToStatUpgradesOnValueChanged;
+
+    List<CollectableItemData> masterList => InventoryMasterList.staticList;
+
+    InventorySlot healthUpgrades => this["Max HP Boost"];
+    InventorySlot whorlsSlot => this["Whorls"];
+    InventorySlot forkUpgrades => this["Fork"];
+    InventorySlot heartkelpSlot => this["Heartkelp"];
+    InventorySlot heartkelpDoSlot => this["Heartkelp Pod"];
+    InventorySlot heartkelpUpgrades => this["Max Heartkelp"];
+    InventorySlot umamiUpgrades => this["Max Umami Crystal"];
+    InventorySlot barbedHookUpgrades => this["Barbed Hook"];
+
+    public InventorySlot GetInventorySlotByName(List<InventorySlot> slots, string slotName)
+    {
+        return slots?.Find(s => s.name == slotName);
+    }
+
+    // a section holds a slot for every master list item of the type; the slot is the inventory's own
+    List<InventorySlot> GenerateInvSectionFromMasterList(InventoryMasterList master, Type section)
+    {
+        inventory ??= new List<InventorySlot>();
+        List<InventorySlot> slots = new List<InventorySlot>();
+        foreach (CollectableItemData item in master._inventoryList)
+        {
+            if (item.GetType() != section)
+                continue;
+
+            InventorySlot slot = this[item.displayName];
+            if (slot == null)
+            {
+                slot = new InventorySlot(item);
+                slot.amount = item.max == -1 ? -1 : item is StowawayCollectable ? 1 : 0;
+                inventory.Add(slot);
+            }
+            slots.Add(slot);
+        }
+        return slots;
+    }
+
+    List<StowawayCollectable> GetShuffledCommonUncommonStowaways()
+    {
+        List<StowawayCollectable> order = new List<StowawayCollectable>();
+        foreach (CollectableItemData item in masterList)
+        {
+            if (item is StowawayCollectable s && (s.rarity == CollectableItemData.Rarity.Common || s.rarity == CollectableItemData.Rarity.Uncommon))
+                order.Add(s);
+        }
+        for (int i = order.Count - 1; i > 0; i--)
+        {
+            int j = Random.Range(0, i + 1);
+            (order[i], order[j]) = (order[j], order[i]);
+        }
+        return order;
+    }
+}

@@ -1,0 +1,8 @@
+// Looks a localisation key up; no translation tables ship with the game, so a key reads as itself (as LocalizedText).
+public static class GemLocalization
+{
+    public static string GetAndReplace(string key)
+    {
+        return key ?? "";
+    }
+}
