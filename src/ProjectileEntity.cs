@@ -407,8 +407,8 @@ public partial class ProjectileEntity : Entity, ISpawned
                 switch (parryDeflectionType)
                 {
                     case ParryDeflectionType.ReturnDeflection:
-                        bulletOwner = e.sourceEntity;
-                        body.AddForce((e.sourceEntity.transform.position - transform.position).normalized * parryDeflectionSpeed, ForceMode.VelocityChange);
+                        bulletOwner = e.source;
+                        body.AddForce((e.source.transform.position - transform.position).normalized * parryDeflectionSpeed, ForceMode.VelocityChange);
                         break;
                     case ParryDeflectionType.BounceDeflection:
                         Vector3 force = Vector3.zero;
@@ -417,7 +417,7 @@ public partial class ProjectileEntity : Entity, ISpawned
                         force += -body.velocity.normalized;
                         force.Normalize();
 
-                        bulletOwner = e.sourceEntity;
+                        bulletOwner = e.source;
 
                         body.AddForce(force * parryDeflectionSpeed, ForceMode.VelocityChange);
                         break;
@@ -478,7 +478,7 @@ public partial class ProjectileEntity : Entity, ISpawned
             if (gameObject.activeSelf)
             {
                 Explosion ex = Instantiate(explosionOnImpact, transform.position, Quaternion.identity);
-                ex.owner = bulletOwner;
+                ex.source = bulletOwner;
                 ex.gameObject.SetActive(true);
 
                 EstablishPoolReferences(ex.gameObject);

@@ -45,7 +45,7 @@ public class OptionsMenuOption : MonoBehaviour
 	{
 		get
 		{
-			string[] array = SettingsManager.allEnumOptions;
+			string[] array = UserSettings.allEnumOptions;
 			List<string> list = new List<string>();
 			foreach (string text in array)
 			{
@@ -61,9 +61,9 @@ public class OptionsMenuOption : MonoBehaviour
 	// Token: 0x0600046D RID: 1133 RVA: 0x0002527C File Offset: 0x0002347C
 	public bool indexExists(string s)
 	{
-		List<string> list = new List<string>(SettingsManager.allEnumOptions);
-		list.AddRange(SettingsManager.allToggleOptions);
-		list.AddRange(SettingsManager.allSliderOptions);
+		List<string> list = new List<string>(UserSettings.allEnumOptions);
+		list.AddRange(UserSettings.allToggleOptions);
+		list.AddRange(UserSettings.allSliderOptions);
 		foreach (string option in list)
 		{
 			if (option == s)
@@ -102,7 +102,7 @@ public class OptionsMenuOption : MonoBehaviour
 		if (this.confirmPrompt)
 		{
 			this.enumButton.GetComponent<BasicMenuButton>().buttonEnabled = true;
-			this.enumButton.GetComponentInChildren<LocalizedText>().slot1 = SettingsManager.GetPrintableFromString((SettingsManager.allEnumOptions.Length > this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex) ? SettingsManager.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] : "");
+			this.enumButton.GetComponentInChildren<LocalizedText>().slot1 = UserSettings.GetPrintableFromString((UserSettings.allEnumOptions.Length > this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex) ? UserSettings.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] : "");
 			this.enumButton.GetComponentInChildren<LocalizedText>().UpdateText();
 		}
 	}
@@ -204,17 +204,17 @@ public class OptionsMenuOption : MonoBehaviour
 			return;
 		}
 		this.toggledOn = on;
-		if (SettingsManager.allToggleOptions.Length > this.toggle.GetComponent<BasicMenuButton>().buttonIndex)
+		if (UserSettings.allToggleOptions.Length > this.toggle.GetComponent<BasicMenuButton>().buttonIndex)
 		{
-			SettingsManager.SetToggle(SettingsManager.allToggleOptions[this.toggle.GetComponent<BasicMenuButton>().buttonIndex], on);
+			UserSettings.SetToggle(UserSettings.allToggleOptions[this.toggle.GetComponent<BasicMenuButton>().buttonIndex], on);
 		}
 		else
 		{
-			Debug.Log("toggleName[j] " + this.toggle.GetComponent<BasicMenuButton>().buttonIndex.ToString() + " exceeds array length " + SettingsManager.allToggleOptions.Length.ToString());
+			Debug.Log("toggleName[j] " + this.toggle.GetComponent<BasicMenuButton>().buttonIndex.ToString() + " exceeds array length " + UserSettings.allToggleOptions.Length.ToString());
 		}
 		if (this.optionIndex == "MenuMusicToggle")
 		{
-			MonoBehaviourSingleton<AudioManager>.Instance.menuBGMusicEvent.setPaused(!on);
+			AudioManager.instance.menuBGMusicEvent.setPaused(!on);
 		}
 		this.lastEnum = -1;
 		this.SetToCustom();
@@ -227,7 +227,7 @@ public class OptionsMenuOption : MonoBehaviour
 		{
 			return;
 		}
-		SettingsManager.SetSlider(this.optionIndex, f);
+		UserSettings.SetSlider(this.optionIndex, f);
 		this.UpdateSliderText();
 		this.SetToCustom();
 	}
@@ -244,7 +244,7 @@ public class OptionsMenuOption : MonoBehaviour
 		{
 			this.currentEnum = 0;
 		}
-		SettingsManager.SetEnum(this.optionIndex, this.enumOptions[this.currentEnum]);
+		UserSettings.SetEnum(this.optionIndex, this.enumOptions[this.currentEnum]);
 		this.UpdateEnumText();
 		this.RefreshConfirmButton();
 		this.SetToCustom();
@@ -253,7 +253,7 @@ public class OptionsMenuOption : MonoBehaviour
 	// Token: 0x06000478 RID: 1144 RVA: 0x000257F5 File Offset: 0x000239F5
 	public void SaveLastAllEnum()
 	{
-		SettingsManager.SaveLastAllEnum();
+		UserSettings.SaveLastAllEnum();
 	}
 
 	// Token: 0x06000479 RID: 1145 RVA: 0x0002581E File Offset: 0x00023A1E
@@ -282,10 +282,10 @@ public class OptionsMenuOption : MonoBehaviour
 	// Token: 0x0600047B RID: 1147 RVA: 0x00025884 File Offset: 0x00023A84
 	public virtual void UpdateEnumText()
 	{
-		string printableFromString = SettingsManager.GetPrintableFromString(this.enumOptions[this.currentEnum]);
+		string printableFromString = UserSettings.GetPrintableFromString(this.enumOptions[this.currentEnum]);
 		this.enumButtonText.slot1 = printableFromString;
 		this.enumButtonText.UpdateText();
-		MonoBehaviourSingleton<UIManager>.Instance.Localize();
+		foreach (LocalizedText t in UnityEngine.Object.FindObjectsOfType<LocalizedText>()) t.UpdateText();
 	}
 
 	// Token: 0x0600047C RID: 1148 RVA: 0x000258CC File Offset: 0x00023ACC
@@ -293,10 +293,10 @@ public class OptionsMenuOption : MonoBehaviour
 	{
 		if (this.displayAsPercentage)
 		{
-			this.sliderValueText.text = Mathf.RoundToInt(this.percentageMultiplier * SettingsManager.GetSlider(this.optionIndex)).ToString("0");
+			this.sliderValueText.text = Mathf.RoundToInt(this.percentageMultiplier * UserSettings.GetSlider(this.optionIndex)).ToString("0");
 			return;
 		}
-		this.sliderValueText.text = SettingsManager.GetSlider(this.optionIndex).ToString("0.00");
+		this.sliderValueText.text = UserSettings.GetSlider(this.optionIndex).ToString("0.00");
 	}
 
 	// Token: 0x0600047D RID: 1149 RVA: 0x00025930 File Offset: 0x00023B30
@@ -310,8 +310,8 @@ public class OptionsMenuOption : MonoBehaviour
 		{
 			return;
 		}
-		SettingsManager.SetPreset("Custom");
-		int enumIndex = SettingsManager.GetEnumIndex(SettingsManager.GetString("UIPreset"));
+		UserSettings.SetPreset("Custom");
+		int enumIndex = UserSettings.GetEnumIndex(UserSettings.GetString("UIPreset"));
 		OptionsMenuOption[] componentsInChildren = base.GetComponentInParent<AutoPopulatedList>().GetComponentsInChildren<OptionsMenuOption>();
 		OptionsMenuOption.settingPreset = true;
 		for (int i = 0; i < componentsInChildren.Length; i++)
@@ -339,7 +339,7 @@ public class OptionsMenuOption : MonoBehaviour
 		{
 		case OptionsMenuOption.OPTIONTYPE.Toggle:
 		{
-			this.toggle.isOn = SettingsManager.GetToggle(this.optionIndex);
+			this.toggle.isOn = UserSettings.GetToggle(this.optionIndex);
 			if (!this.togglePip)
 			{
 				break;
@@ -354,11 +354,11 @@ public class OptionsMenuOption : MonoBehaviour
 			break;
 		}
 		case OptionsMenuOption.OPTIONTYPE.Slider:
-			this.slider.value = SettingsManager.GetSlider(this.optionIndex);
+			this.slider.value = UserSettings.GetSlider(this.optionIndex);
 			this.UpdateSliderText();
 			break;
 		case OptionsMenuOption.OPTIONTYPE.Enum:
-			this.currentEnum = SettingsManager.GetEnumIndexFromOption(this.optionIndex);
+			this.currentEnum = Mathf.Max(0, Array.IndexOf(this.enumOptions, UserSettings.GetEnum(this.optionIndex)));
 			this.UpdateEnumText();
 			break;
 		}
@@ -391,7 +391,7 @@ public class OptionsMenuOption : MonoBehaviour
 	[ContextMenu("Debug Toggle True")]
 	public void TestToggle()
 	{
-		SettingsManager.SetToggle(SettingsManager.allToggleOptions[this.toggle.GetComponent<BasicMenuButton>().buttonIndex], true);
+		UserSettings.SetToggle(UserSettings.allToggleOptions[this.toggle.GetComponent<BasicMenuButton>().buttonIndex], true);
 	}
 
 	// Token: 0x06000481 RID: 1153 RVA: 0x00025C58 File Offset: 0x00023E58
@@ -410,8 +410,8 @@ public class OptionsMenuOption : MonoBehaviour
 	// Token: 0x06000483 RID: 1155 RVA: 0x00025C70 File Offset: 0x00023E70
 	public void RefreshConfirmButton()
 	{
-		this.enumButton.GetComponent<BasicMenuButton>().buttonEnabled = !(SettingsManager.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] == SettingsManager.GetEnum(this.optionIndex));
-		this.enumButton.GetComponentInChildren<LocalizedText>().slot1 = SettingsManager.GetPrintableFromString((SettingsManager.allEnumOptions.Length > this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex) ? SettingsManager.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] : "");
+		this.enumButton.GetComponent<BasicMenuButton>().buttonEnabled = !(UserSettings.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] == UserSettings.GetEnum(this.optionIndex));
+		this.enumButton.GetComponentInChildren<LocalizedText>().slot1 = UserSettings.GetPrintableFromString((UserSettings.allEnumOptions.Length > this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex) ? UserSettings.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] : "");
 		this.enumButton.GetComponentInChildren<LocalizedText>().UpdateText();
 	}
 

@@ -16,10 +16,10 @@ public class OptionsMenuResolutionOption : OptionsMenuOption
 	public override void UpdateEnumText()
 	{
 		Vector2 vector = Vector2.Scale(new Vector2(320f, 180f), new Vector2(((float)Display.main.systemWidth + 41f) / 320f, ((float)Display.main.systemHeight + 31f) / 180f));
-		Resolution currentResolution = SettingsManager.GetCurrentResolution((int)Mathf.Max(320f, vector.x), (int)Mathf.Max(180f, vector.y));
+		Resolution currentResolution = UserSettings.GetCurrentResolution((int)Mathf.Max(320f, vector.x), (int)Mathf.Max(180f, vector.y));
 		string text = currentResolution.width.ToString() + "x" + currentResolution.height.ToString() + " " + currentResolution.refreshRateRatio.value.ToString("0.##") + "Hz";
 		this.enumButtonText.slot1 = text;
 		this.enumButtonText.UpdateText();
-		MonoBehaviourSingleton<UIManager>.Instance.Localize();
+		foreach (LocalizedText t in Object.FindObjectsOfType<LocalizedText>()) t.UpdateText();
 	}
 }

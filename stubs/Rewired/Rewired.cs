@@ -170,6 +170,7 @@ namespace Rewired
             public int joystickCount => ReInput.s_Joysticks.Count;
             public IList<Joystick> Joysticks => ReInput.s_Joysticks.AsReadOnly();
             public ControllerType GetLastActiveControllerType() { ReInput.Poll(); return ReInput.s_LastActive?.type ?? ControllerType.Keyboard; }
+            public Controller GetLastActiveController() { ReInput.Poll(); return ReInput.s_LastActive; }
 
             public class MapHelper
             {

@@ -250,9 +250,9 @@ public class Entity : MonoBehaviour
     public void HideActivatableUIIcon() { activatableUIIconHidden = true; }
     public void ShowActivatableUIIcon() { activatableUIIconHidden = false; }
 
-    void OnApplicationQuit()
+    static Entity()
     {
-        applicationQuitting = true;
+        Application.quitting += () => applicationQuitting = true;
     }
 
     #region callbacks

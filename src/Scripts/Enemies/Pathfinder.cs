@@ -81,6 +81,8 @@ public class Pathfinder : MonoBehaviour
         return currentRoute[0].position;
     }
 
+    public Vector3 desiredVelocity => pathfinding ? (GetCurrentTarget() - transform.position).normalized : Vector3.zero;
+
     [Button("Start Pathfinding", EButtonEnableMode.Always)]
     public void StartPathfinding()
     {

@@ -5,6 +5,7 @@ public class ControlsManager : MonoBehaviour
 {
 	public static ControlsManager instance;
 	public static Rewired.Player player => ReInput.players.GetPlayer(0);
+	public static bool pauseDebounce;
 
 	public void Awake()
 	{

@@ -154,6 +154,7 @@ public class GameManager : MonoBehaviour
 
 	[Foldout("Save Data Debug Info"), ReadOnly]
 	public bool isReturningToPlaySession;
+	public bool isReturningToMenu;
 
 	#endregion
 	#endregion
@@ -712,7 +713,7 @@ public class GameManager : MonoBehaviour
 
 		if (message != null)
 		{
-			saveFailedWarningWindow.textBody.text = "Save Failed!\nConflicting File Information Detected: \n" + message + "\nAdvise disconnecting from internet if gameplay issues persist. " +
+			saveFailedWarningWindow.GetComponentInChildren<TMP_Text>().text = "Save Failed!\nConflicting File Information Detected: \n" + message + "\nAdvise disconnecting from internet if gameplay issues persist. " +
 				"\nIf you still wish to save this file, please select destination again.  Unable to save safely.";
 		}
 		UIReferences.instance.menuWindowManager.SpawnWindowNoRef(saveFailedWarningWindow);
@@ -806,7 +807,7 @@ public class GameManager : MonoBehaviour
 		{
 			return;
 		}
-		if (godMode != active || Player.instance._controller.isKinematic != active)
+		if (godMode != active || Player.instance.body.isKinematic != active)
 		{
 			ToggleConsoleMode();
 
@@ -900,7 +901,7 @@ public class GameManager : MonoBehaviour
 		Player.instance.InitNoClipMode();
 		Player.instance.GetComponent<KrillInteractablesDetector>().TriggerNoclipperRestriction(Player.instance.isNoClipMode);
 
-		activeNoClipCam.isActive = Player.instance.isNoClipMode;
+		activeNoClipCam.active = Player.instance.isNoClipMode;
 
 		if (GraveYardShader.instance != null)
 		{
@@ -1061,12 +1062,12 @@ public class GameManager : MonoBehaviour
 
 		foreach (MoonSnailShell shell in allShells)
 		{
-			if (shell.shellName == activeCrabfile.currShellName)
+			if (shell.nameID == activeCrabfile.currShellName)
 			{
-				Player.instance.Controller.currentShell = shell;
-				Player.instance.Controller.snailSprite.color = shell.playerColor;
-				Player.instance.Controller.fullSizePlayerSprite.color = shell.playerColor;
-				CameraController.instance.DashDistance = shell.fishingPole;
+				Player.instance.currentShell = shell.gameObject;
+				Player.instance.pv.meshRenderer.material.color = shell.currentColor;
+				Player.instance.model.GetComponentInChildren<Renderer>().material.color = shell.currentColor;
+				CameraController.instance.LookBehind(true);
 				break;
 			}
 		}
@@ -1141,7 +1142,7 @@ public class GameManager : MonoBehaviour
 				return;
 		}
 
-		if (Player.instance.Controller.inBubbleScale)
+		if (isBubbled)
 		{
 			modifiedTimeScale = 0.5f;
 			Time.timeScale = 0.5f;
@@ -1320,7 +1321,7 @@ public class GameManager : MonoBehaviour
 		Player motor = lc.GetComponentInChildren<Player>();
 
 		// disable input and movement
-		motor.canvasGroup.interactable = false;
+		motor.controlsLocked = true;
 		InputManager.EnableInput();
 		motor.ComponentsController.currentMode = ComponentsController.InputMode.None;
 		motor.inputLocked = true;
@@ -1360,12 +1361,12 @@ public class GameManager : MonoBehaviour
 		if (!CheckpointController.instance.checkpointLock && activeCrabfile.isAlive)
 		{
 			//Start pulse zoom animation
-			CameraController.CamFXSetters.SetToForcedLens(CameraController.CamFXSetters.DEATH_LENS.Insert(strength: 0.4f));
+			CameraController.instance.EnterSlowZoom2D(0, 0.4f, 0.5f);
 			StartCoroutine(deathPulse());
 
 			CheckpointController.instance.checkpointTimer = 25;
 			CheckpointController.instance.playDeathText();
-			CameraController.instance.DisableSnailCamera();
+			CameraController.instance._state = CameraController.CameraState.TrackingPlayer;
 			Player.instance.ComponentsController.stepSoundPlayer.enabled = false;
 
 			//Stop player mode music to avoid song abuse
@@ -1406,11 +1407,11 @@ public class GameManager : MonoBehaviour
 			hand.cycler.rightButtonEvent.Invoke(); //fixes some visual errors
 		}
 
-		var deathSound = Player.instance.Controller.soundController;
+		var deathSound = Player.instance.animator;
 
 		if (deathSound != null)
 		{
-			deathSound.Trigger("Death");
+			deathSound.SetTrigger("Death");
 		}
 	}
 
@@ -1420,7 +1421,7 @@ public class GameManager : MonoBehaviour
 		Lifecycle lc = Player.instance.ComponentsController.GetComponentInParent<Lifecycle>();
 		Player motor = lc.GetComponentInChildren<Player>();
 		// disable input movement
-		motor.canvasGroup.interactable = false;
+		motor.controlsLocked = true;
 		InputManager.EnableInput();
 		motor.ComponentsController.currentMode = ComponentsController.InputMode.None;
 		motor.inputLocked = true;
@@ -1432,7 +1433,7 @@ public class GameManager : MonoBehaviour
 		StartCoroutine(deathPulse());
 		CheckpointController.instance.checkpointTimer = 25;
 		CheckpointController.instance.playDeathText();
-		CameraController.instance.DisableSnailCamera();
+		CameraController.instance._state = CameraController.CameraState.TrackingPlayer;
 		Player.instance.ComponentsController.stepSoundPlayer.enabled = false;
 		SetInteriorParameter(3);
 		CheckpointController.instance.StartPlayerDeadTutorial();
@@ -1448,7 +1449,7 @@ public class GameManager : MonoBehaviour
 		Lifecycle lc = Player.instance.ComponentsController.GetComponentInParent<Lifecycle>();
 		Player motor = lc.GetComponentInChildren<Player>();
 		// disable input movement
-		motor.canvasGroup.interactable = false;
+		motor.controlsLocked = true;
 		InputManager.EnableInput();
 		motor.ComponentsController.currentMode = ComponentsController.InputMode.None;
 		motor.inputLocked = true;
@@ -1464,7 +1465,7 @@ public class GameManager : MonoBehaviour
 		StartCoroutine(deathPulse());
 		CheckpointController.instance.checkpointTimer = 20;
 		CheckpointController.instance.playDeathText();
-		CameraController.instance.DisableSnailCamera();
+		CameraController.instance._state = CameraController.CameraState.TrackingPlayer;
 		Player.instance.ComponentsController.stepSoundPlayer.enabled = false;
 		SetInteriorParameter(3);
 		CheckpointController.instance.StartPlayerDead();
@@ -1529,10 +1530,10 @@ public class GameManager : MonoBehaviour
 			menuWindowManager.PopTempFreeze();
 		}
 
-		Player.instance.animatorController.animator.SetBool("ChosenToCarry", false);
+		Player.instance.animator.SetBool("ChosenToCarry", false);
 
 		//Pause until the player has landed on the ground.
-		yield return new WaitUntil(() => Player.instance.Controller.isGrounded);
+		yield return new WaitUntil(() => Player.instance.onGround);
 		//wait for one frame for safety auto lock timer
 		yield return new WaitForEndOfFrame();
 
@@ -1559,7 +1560,7 @@ public class GameManager : MonoBehaviour
 
 		SpawnData respawnData = default;
 		respawnData.spawnPoint = debug_RespawnPosition;
-		respawnData.spawnForward = Vector3.ProjectOnPlane(Camera.main.transform.forward, -Player.instance.Controller.gravityStrength);
+		respawnData.spawnForward = Vector3.ProjectOnPlane(Camera.main.transform.forward, -Physics.gravity);
 
 		// Handle player respawn
 		CleanUpRespawnData();
@@ -1614,7 +1615,7 @@ public class GameManager : MonoBehaviour
 		UIReferences.instance.blackImage.color = new Color(UIReferences.instance.blackImage.color.r, UIReferences.instance.blackImage.color.g, UIReferences.instance.blackImage.color.b, 0);
 		NoClip.instance.CheckRestartCamera();
 		Time.timeScale = 1;
-		CameraController.instance.DisableSnailCamera();
+		CameraController.instance._state = CameraController.CameraState.TrackingPlayer;
 		CameraController.instance.furniture = false;
 		GlobalAnimatorController.instance.HandleTutorialAbilityLocks();
 		GlobalAnimatorController.instance.HandlePlayerInHubMap();
@@ -1683,7 +1684,7 @@ public class GameManager : MonoBehaviour
 		playerPrefab.SetActive(false);
 
 		// Reset camera and sparkle filter
-		CameraController.VCam.globalRotation = Quaternion.identity;
+		CameraController.instance._followPitchYaw = Vector2.zero;
 		CameraController.instance.DynamicRotation = fDir;
 		CrabStateMachine.respawning = true;
 
@@ -1711,7 +1712,7 @@ public class GameManager : MonoBehaviour
 		Camera.main.GetComponent<AmplifyColorBase>().enabled = true;
 		Camera.main.GetComponent<AmplifyColorBase>().NormalBlend(0, 1);
 
-		Player.instance.Controller.soundController.SetDefaultTrigger("StillCrab");
+		Player.instance.animator.SetTrigger("StillCrab");
 		Player.instance.ComponentsController.stepSoundPlayer.enabled = true;
 
 		StudioEventEmitter.ClearGlobalValueStates(); //clear value states so global values don't carry over.
@@ -1755,9 +1756,9 @@ public class GameManager : MonoBehaviour
 		{
 			foreach (MoonSnailShell shell in allShells)
 			{
-				if (shell.shellName == activeCrabfile.currShellName)
+				if (shell.nameID == activeCrabfile.currShellName)
 				{
-					respawnData = new SpawnData(shell.transform.position, shell, shell.FDir);
+					respawnData = new SpawnData(shell.transform.position, shell, shell.transform.forward);
 					break;
 				}
 
@@ -1793,7 +1794,7 @@ public class GameManager : MonoBehaviour
 
 				float potentialShortestDist = Vector3.Distance(mssp.transform.position, controller.transform.position);
 
-				if (controller.index <= mssp.respawnPanel && potentialShortestDist < shortestDist)
+				if (controller.index <= mssp.mssNumber && potentialShortestDist < shortestDist)
 				{
 					if (mssp.gameObject.activeInHierarchy == false)
 						break;
@@ -1817,7 +1818,7 @@ public class GameManager : MonoBehaviour
 			// by default the player respawns at the panel that preceeds the panel that disabled them
 			try
 			{
-				res.mss.SetCurrentPanel(lowestI.index);
+				res.mss.mssNumber = lowestI.index;
 				PROGLocationManager.CollectPlace(120);
 				AffectorHolder.ActionEffect(AffectorValueType.DeepChannel, Player.instance.ComponentsController);
 			}
@@ -2075,7 +2076,7 @@ public class GameManager : MonoBehaviour
 
 	public void InitEditorLookups()
 	{
-		if (Player.platformController == null || Player.platformController.inputDevice == null)
+		if (ControlsManager.player == null || ControlsManager.player.controllers.GetLastActiveController() == null)
 		{
 			return;
 		}
@@ -2087,7 +2088,7 @@ public class GameManager : MonoBehaviour
 	public void UpdatePaused()
 	{
 		bool current = IsPaused();
-		PauseGame(isBubbled || !UIManager.AllowsMenuNavigation() || forceUnpause == false || slowMoActive);
+		PauseGame(isBubbled || menuWindowManager.windowBlockingInput || forceUnpause == false || slowMoActive);
 		if (current != IsPaused())
 		{
 			_events.OnPauseToggle.SafeInvoke((!IsPaused(), IsPaused()));
@@ -2102,9 +2103,9 @@ public class GameManager : MonoBehaviour
 			active = false;
 		}
 
-		if (Player.platformController != null)
+		if (ControlsManager.player != null)
 		{
-			Player.platformController.pauseDebounce = active;
+			ControlsManager.pauseDebounce = active;
 		}
 
 		// pause the view
@@ -2122,7 +2123,7 @@ public class GameManager : MonoBehaviour
 			if (Player.drillZoom)
 			{
 				Player.drillZoom = false;
-				CameraController.instance.RemoveForcedLensEffect("drill");
+				CameraController.instance.slowZoomInstances.Clear();
 			}
 			Cursor.visible = true;
 		}
@@ -2189,7 +2190,7 @@ public class GameManager : MonoBehaviour
 	public IEnumerator CreditsRoutine()
 	{
 		//Put the player into a locked state
-		Player.instance.canvasGroup.interactable = false;
+		Player.instance.controlsLocked = true;
 		PauseGame(false);
 
 		//Teleport the player to the top of the tower
@@ -2197,7 +2198,7 @@ public class GameManager : MonoBehaviour
 
 		Player.instance.transform.position = credits.transform.position;
 
-		while (Player.instance.Controller.isGrounded == false)
+		while (Player.instance.onGround == false)
 		{
 			Player.instance.transform.position = credits.transform.position;
 			yield return new WaitForEndOfFrame();

@@ -38,6 +38,9 @@ public class PauseMenuManager : MenuWindowTabbed {
 
 
     public float sessionTimer;
+    public ControlMapper controlMapper;
+    // The frame the menu last opened or closed: the menu button toggles it once per press.
+    public int lastToggleFrame = -1;
 
     // The menu button went down this frame (read by GUIManager.UpdatePause).
     public static bool pausePressed;
@@ -94,7 +97,7 @@ public class PauseMenuManager : MenuWindowTabbed {
             if (Input.GetKeyDown(KeyCode.F12))
                 Time.timeScale = Time.timeScale == 0.25f ? 1f : 0.25f;
 
-            if ((Player.instance.IsPlayingKril() || GameDataStorage.playTestMode == true) && Input.GetKey(DataLookup.lsd.debugKey) || GameDataStorage.debugMode > 0) {
+            if ((Player.instance != null || GameDataStorage.playTestMode == true) && Input.GetKey(DataLookup.lsd.debugKey) || GameDataStorage.debugMode > 0) {
                 if (Input.GetKeyDown(KeyCode.X)) {
                     debugPanel.gameObject.SetActive(true);
                     testGymPanel.gameObject.SetActive(true);
@@ -145,7 +148,8 @@ public class PauseMenuManager : MenuWindowTabbed {
     }
 
     public override MenuWindow OpenWindow() {
-        saveFileThumbnail.UpdateData();
+        lastToggleFrame = Time.frameCount;
+        saveFileThumbnail.Initialize(GameManager.instance.saveSlot, GameManager.instance.activeCrabfile);
         return base.OpenWindow();
     }
 
@@ -167,21 +171,22 @@ public class PauseMenuManager : MenuWindowTabbed {
         if (Mode1Gameplay.gas)
             Mode1Gameplay.gas.gasMovementType = GasMovementType.CLOSEFROMBEHIND;
         base.FinishClosing();
-        Player.instance.playerController.EnableInput(false);
+        Player.instance.SetInputLock(false);
         currentTabIndex = startingTabIndex;
         UpdateTabControls();
-        Player.instance.playerController.canMove = true;
+        Player.isControllable = true;
     }
 
     public override bool closePressed {
         get {
-            return ReInput.players.GetPlayer(0).GetButtonDown("Menu");
+            return ReInput.players.GetPlayer(0).GetButtonDown("Menu") && lastToggleFrame != Time.frameCount;
         }
     }
 
 
     #region swingTutorial
     public override IEnumerator CustomCloseRoutine() {
+        lastToggleFrame = Time.frameCount;
         if (GameDataStorage.tutorialPromptOpen == true) {
             yield break;
         }

@@ -141,13 +141,13 @@ public class FontLanguageList : ScriptableObject
 
         if(isEFIGSP)
         {
-            efigsp_cached = LocalizationManager.instance.loadedFF;
+            efigsp_cached = Resources.Load<FontFamily>(efigsp_ResourcesLocation);
             has_efigsp_beencached = true;
             return efigsp_cached;
         }
         if(requestedResourceLocation == "" || requestedResourceLocation == null)
             return null;
-        FontFamily output = LocalizationManager.instance.loadedFF;
+        FontFamily output = Resources.Load<FontFamily>(requestedResourceLocation);
         return output;
     }
 
@@ -160,7 +160,7 @@ public class FontLanguageList : ScriptableObject
             return efigsp_cached;
 
         LocalizationManager.instance.loadFontOnly = true;
-        FontFamily output = LocalizationManager.instance.loadedFF;
+        FontFamily output = Resources.Load<FontFamily>(efigsp_ResourcesLocation);
 
         efigsp_cached = output;
         has_efigsp_beencached = true;

@@ -99,6 +99,8 @@ public class GroundDetector : MonoBehaviour
 
 	public bool grounded => overlap;
 
+	public bool justGrounded => overlap && previousGroundObject == null;
+
 	public Transform selfTransform
 	{
 		get

@@ -1,7 +1,7 @@
 using System.Collections;
 using Cinemachine;
 using DG.Tweening;
-using Settings;
+using static Settings;
 using UnityEngine;
 
 public class PillProjectileEntity : ProjectileEntity

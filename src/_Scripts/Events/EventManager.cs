@@ -39,6 +39,7 @@ public class EventManager : MonoBehaviour
 	public static Action e_EnteringGameScene, e_ExitingGameScene;
 	public Action<float> OnCrabHit = delegate { };
 	public Action<(bool resumed, bool paused)> OnPauseToggle;
+	public Action onShowActivatableState, onHideActivatableState;
 
 	public void Awake() {
 		if(instance != null) { // if an instance of this class already exists

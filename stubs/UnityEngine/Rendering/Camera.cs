@@ -138,6 +138,9 @@ namespace UnityEngine
     {
         public static int masterTextureLimit { get; set; }
         public static int vSyncCount { get; set; } = 1;
+        static int s_Level = 2;
+        public static int GetQualityLevel() => s_Level;
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => s_Level = index;
     }
 
     public static class Graphics

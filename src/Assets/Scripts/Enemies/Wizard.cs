@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using NaughtyAttributes;
+using UnityEngine.AI;
 
 public class Wizard : Character
 {
@@ -14,6 +15,28 @@ public class Wizard : Character
     public bool brainActive;
 
     #endregion
+	public enum State { walk, attack, stun, dead }
+	public enum Action { neutral, attack }
+	public enum NAVIGATION { Radial, Fixed }
+	public enum NavigationArrowState { Up, Down }
+	public new State state;
+	public Action currentAction;
+	public NAVIGATION currentNavigation;
+	public NavMeshAgent agent;
+	public Animator anim;
+	public Transform wizardBody, navigationArrow;
+	public LayerMask wallLayers;
+	public DungeonRoom dungeonRoom;
+	public AIState navigationState;
+	public Vector3 moveTarget, navMeshmoveTarget, v, navigationOrigin;
+	public Quaternion rotateTo;
+	public float walkSpeed, defaultMoveSpeed, defaultStoppingDistance, rotationSpeed, currentGravityVelocity, navigationRadius, navigationUnworthy;
+	public bool useNavigation, isOverridingMovement, canMove, useStopDistance, hasGravity, isPathfinding;
+	public bool grounded => onGround;
+	public Character target => brainActive ? aggroTarget : null;
+	public float normalizedVelocity => rb.velocity._YToZero().magnitude / Mathf.Max(walkSpeed, 1f);
+	public NavigationArrowState navigationArrowState => navigationArrow.position.y < transform.position.y ? NavigationArrowState.Down : NavigationArrowState.Up;
+
     //rotation/aiming
     [SerializeField] public string animTriggerAttack = "Spin";
     public float attackDistance = 15f;
@@ -21,10 +44,10 @@ public class Wizard : Character
 
 	public virtual void Start()
 	{
-		
+		if (dungeonRoom != null) dungeonRoom.currentEnemies.Add(this);
 	}
 
-	public Character aggroTarget => Player.instance.overChestControl;
+	public Character aggroTarget => Player.instance;
 
     public void Update()
 	{
@@ -64,7 +87,7 @@ public class Wizard : Character
 	{
 		get
 		{
-			return (Player.instance.mainBodyController.GetPosition() - transform.position).normalized;
+			return (Player.instance.Center - transform.position).normalized;
 		}
 	}
 
@@ -227,9 +250,9 @@ public class Wizard : Character
 		this.enabled = false;
 		if(body != null)
 		{
-			body.enabled = false;
+			body.isKinematic = true;
 		}
-		Player.instance.lockOnController.RemoveCharacter(this);
+		if (Player.instance.focusTarget == this) Player.instance.EndFocus();
         
 		GoneDeadBehavior_HR();
 		anim.Play("exp");
@@ -257,6 +280,38 @@ public class Wizard : Character
 			}
 			return hits.Count > 0;
 		}
+	}
+
+	public void SetTargetPosition(Vector3 position)
+	{
+		moveTarget = position;
+		if (agent.isActiveAndEnabled && agent.isOnNavMesh) agent.SetDestination(position);
+	}
+
+	public float GetSplineMeasureDistanceFromTarget()
+	{
+		return Vector3.Distance(navigationArrow.position._YToZero(), transform.position._YToZero());
+	}
+
+	public void Move(Vector3 velocity, float turnSpeed, bool navigating)
+	{
+		Vector3 flat = navigating ? (navMeshmoveTarget - transform.position)._YToZero().normalized * velocity._YToZero().magnitude : velocity._YToZero();
+		rb.velocity = Vector3.ClampMagnitude(flat, defaultMoveSpeed) + Vector3.up * velocity.y;
+		transform.rotation = Quaternion.RotateTowards(transform.rotation, rotateTo, turnSpeed * Time.deltaTime);
+	}
+
+	public void StartAttack()
+	{
+		StartCoroutine(AttackRoutine());
+	}
+
+	public void GoneDeadBehavior_HR()
+	{
+		if (hitboxes != null)
+			foreach (StaticHitbox h in hitboxes)
+				h.hitboxEnabled = false;
+		foreach (Collider c in GetComponentsInChildren<Collider>())
+			c.enabled = false;
 	}
 
 	public Vector3 GetCenter()

@@ -163,6 +163,51 @@ public class UserSettings
         }
     }
 
+    // the options menu's settings by name: an enum keeps its value's index in allEnumOptions, a slider its float's bits
+    public static string[] allToggleOptions = { "EnemyHealthBars", "MenuMusicToggle", "InvertXAimAim", "InvertYAimAim" };
+    public static string[] allSliderOptions = { "MasterVolume", "MusicVolume", "SFXVolume" };
+    public static string[] allEnumOptions = Enum.GetNames(typeof(CrabFile.AssistPreset)).Concat(new[] { "Off", "On" }).ToArray();
+
+    public static bool GetToggle(string index) => GetBool(index);
+
+    public static void SetToggle(string index, bool on)
+    {
+        SetBool(index, on);
+        SaveSettingsToFile();
+    }
+
+    public static float GetSlider(string index) => BitConverter.Int32BitsToSingle(GetInt(index));
+
+    public static void SetSlider(string index, float value)
+    {
+        SetInt(index, BitConverter.SingleToInt32Bits(value));
+        SaveSettingsToFile();
+    }
+
+    public static int GetEnumIndex(string value) => Math.Max(0, Array.IndexOf(allEnumOptions, value));
+
+    public static string GetEnum(string index) => allEnumOptions[GetInt(index)];
+
+    public static string GetString(string index) => GetEnum(index);
+
+    public static void SetEnum(string index, string value)
+    {
+        SetInt(index, GetEnumIndex(value));
+        SaveSettingsToFile();
+    }
+
+    public static void SetPreset(string preset) => SetEnum("UIPreset", preset);
+
+    public static void SaveLastAllEnum() => SaveSettingsToFile();
+
+    public static string GetPrintableFromString(string value) => System.Text.RegularExpressions.Regex.Replace(value, "(?<=[a-z])(?=[A-Z0-9])", " ");
+
+    // the screen's resolution, no larger than the given size
+    public static Resolution GetCurrentResolution(int maxWidth, int maxHeight)
+    {
+        return new Resolution { width = Math.Min(Screen.width, maxWidth), height = Math.Min(Screen.height, maxHeight), refreshRate = Screen.currentResolution.refreshRate };
+    }
+
     public static string GetRewiredData(string index)
     {
         return RewiredConfigLoader.GetData(index);

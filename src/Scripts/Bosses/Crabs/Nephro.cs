@@ -9,7 +9,7 @@ public class Nephro : Lobster
     {
         base.Die(killEvent);
 
-        WorldHandler.instance.onWorldHandled += BossFightManager.instance.DefeatBoss;
+        BossFightManager.instance.DefeatBoss();
     }
 
     public void TryGrabBanter()
@@ -23,13 +23,13 @@ public class Nephro : Lobster
     public void PlayGrabTutorial()
     {
         if (playedGrabTutorial) return;
-        TutorialPromptSpawner tut = GetComponentInChildren<TutorialPromptSpawner>();
+        TutorialTriggerZone tut = GetComponentInChildren<TutorialTriggerZone>();
         
         if (tut != null)
         {
             LeanTween.delayedCall(1, () => { 
                 playedGrabTutorial = true;
-                tut.PlayPrompt();
+                tut.EnterZone();
             });
         }
     }

@@ -841,7 +841,7 @@ public partial class GUIManager : MonoBehaviour
 	{
 		F.pauseMenu = pauseMenu;
 		PauseMenuManager.pausePressed = uiInputPlayer.GetButtonDown("Menu");
-		if (PauseMenuManager.pausePressed && !pauseMenu.windowActive && !windowOpen)
+		if (PauseMenuManager.pausePressed && !pauseMenu.windowActive && pauseMenu.lastToggleFrame != Time.frameCount && !windowOpen)
 		{
 			pauseMenu.gameObject.SetActive(true);
 			pauseMenu.OpenWindow();

@@ -8,6 +8,22 @@ public class Player : Character
     public enum PlayerState { Normal, Glide, Climb, Swim, Dead }
     public enum PhysicsMode { NORMAL, NOCLIP }
     public enum InputActions { MOVE_HORIZONTAL, MOVE_VERTICAL, JUMP, ATTACK }
+    public enum TriggerType { None }
+    public static bool drillZoom;
+    public ComponentsController ComponentsController => GetComponent<ComponentsController>();
+
+    [Serializable]
+    public class BufferedAction
+    {
+        public enum ACTIONTYPE { MELEE, SPEAR }
+        public ACTIONTYPE bufType;
+        public string attackChain;
+        public bool active;
+        public BufferedAction(ACTIONTYPE type, string chain) { bufType = type; attackChain = chain; }
+    }
+
+    [Serializable]
+    public class UmamiMeter { public float umami, reservedUmami; public int maxUmami = 100; }
 
     public static Player instance;
     public static bool GOT_EM_MOMENT_STATIC;
@@ -56,7 +72,11 @@ public class Player : Character
     public bool blocking, nakedBlocking, swappingShell, canBlock = true, _drinking, _grabbingItem, inDodge, stepbackDodge, dodgeInvincibility;
     public bool isAttacking, beingSoftDamage, _alertLocationDefault, dontSetChain, hasHeldThing, hasEgg, hasHackysack, crouching, parriedThisFrame;
     public bool shouldCheckMouseRaycast, onlyUseGameViewpinputs, isMouseKeyboard, wasStartedInCollider, damagedByConsumableHitData, unparrionable, isSuperPoised;
-    public float umami, corruption, poise, maxPoise = 100f, poisePlushieDamageMultiplier = 1f, bleachTime, bleachLinger, blendTime = 0.1f, climbingMotionRate = 1f, glideStartHeight, stateTimer;
+    public UmamiMeter umamiMeter = new UmamiMeter();
+    public BufferedAction _bufferedAction = new BufferedAction(BufferedAction.ACTIONTYPE.MELEE, "");
+    public Drag dragMode;
+    public bool forceBleach;
+    public float corruption, poise, maxPoise = 100f, poisePlushieDamageMultiplier = 1f, bleachTime, bleachLinger, blendTime = 0.1f, climbingMotionRate = 1f, glideStartHeight, stateTimer;
     public int forkType, forkLevel, barbedHookLevel, umamiLevel, heartkelpLevel, heartkelpUnlocked, currentHealthLevel, side, blocksCount, wallet, clips, powerLevel, stateNum;
     public int atk, def, res, resTech, atkTech, luck, judgement, higherUp, overallLevel;
     public Vector3 InputDirection;
@@ -76,6 +96,8 @@ public class Player : Character
     public override bool canBeDamaged { get { return !dodgeInvincibility && !isNoClipMode; } }
     public override bool canBeGrabbed { get { return !dead; } }
 
+    public float umami { get => umamiMeter.umami; set => umamiMeter.umami = value; }
+    public float angle => transform.eulerAngles.y;
     public bool alive => !dead;
     public bool attacking => isAttacking || _attacking;
     public bool controlLocked => controlsLocked;
@@ -164,7 +186,7 @@ public class Player : Character
         rb.AddForce(InputDirection * accel, ForceMode.Acceleration);
         Vector3 v = rb.velocity;
         Vector3 flat = new Vector3(v.x, 0f, v.z);
-        float drag = onGround ? (InputDirection == Vector3.zero ? playerStats.groundDragStatic : playerStats.groundDragMoving) : playerStats.airDrag;
+        float drag = dragMode == Drag.Climbing ? playerStats.climbDrag : dragMode == Drag.Gliding ? playerStats.glideDrag : onGround ? (InputDirection == Vector3.zero ? playerStats.groundDragStatic : playerStats.groundDragMoving) : playerStats.airDrag;
         flat *= Mathf.Clamp01(1f - drag * Time.fixedDeltaTime);
         if (!onGround && flat.magnitude > playerStats.maxAirControlVelocity && playerStats.maxAirControlVelocity > 0f) flat = flat.normalized * playerStats.maxAirControlVelocity;
         if (playerStats.velocityHardCap > 0f) flat = Vector3.ClampMagnitude(flat, playerStats.velocityHardCap);
@@ -343,7 +365,19 @@ public class Player : Character
         return false;
     }
 
-    public void ChangeUmami(float amount) => umami = Mathf.Max(0f, umami + amount);
+    public void ChangeUmami(float amount) => umami = Mathf.Clamp(umami + amount, 0f, umamiMeter.maxUmami);
+
+    public void BufferAction(BufferedAction action)
+    {
+        _bufferedAction = action;
+        action.active = true;
+    }
+
+    public void HoldItem()
+    {
+        _grabbingItem = false;
+        hasHeldThing = true;
+    }
 
     public void ChangeCorruption(float amount) => corruption = Mathf.Max(0f, corruption + amount);
 
@@ -365,3 +399,5 @@ public class Player : Character
         if (pv != null) pv.UpdateFork();
     }
 }
+
+public enum Drag { OnLand, Climbing, Gliding }

@@ -8,6 +8,7 @@ public class FlyingWizard : Wizard
     public float rotateRate;
 
     public Vector3 floatDirection;
+    public float windMultiplier = 1f;
 
     [ShowNativeProperty]
     public override bool pathfinding { get { return isPathfinding; }
@@ -80,7 +81,7 @@ public class FlyingWizard : Wizard
         }
         else
         {
-            if (aiStateMachine.currentState == navigationState)
+            if (_currentAIState == navigationState)
             {
                 if (normalizedVelocity < .1f) return;
 
@@ -88,7 +89,7 @@ public class FlyingWizard : Wizard
             }
             else
             {
-              aiStateMachine.currentState.UpdateEntity();
+              base.UpdateFacing();
             }
             
         }

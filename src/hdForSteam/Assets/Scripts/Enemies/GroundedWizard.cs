@@ -6,9 +6,13 @@ public class GroundedWizard : Wizard
 {
 
     public float jumpForce, jumpForceForward, moveForce;
+    public float rotateRate, animationAnticipationTime;
+    public LayerMask groundLayers;
+    public Pathfinder pathfinder;
     public override void Start()
     {
         base.Start();
+        pathfinder = GetComponent<Pathfinder>();
     }
 
     public override bool pathfinding
@@ -82,7 +86,7 @@ public class GroundedWizard : Wizard
         }
         else
         {
-            if (aiStateMachine.currentState == navigationState)
+            if (_currentAIState == navigationState)
             {
                 if (normalizedVelocity < .1f) return;
 
@@ -90,7 +94,7 @@ public class GroundedWizard : Wizard
             }
             else
             {
-                aiStateMachine.currentState.UpdateEntity();
+                base.UpdateFacing();
             }
 
         }
@@ -98,7 +102,7 @@ public class GroundedWizard : Wizard
 
     public virtual IEnumerator JumpRoutine()
     {
-        AudioManager.instance.PlayEnemyJump(this.gameObject);
+        AudioManager.PlayOneShot("event:/Enemies/Jump", gameObject);
         AnimationTrigger(0);
         yield return new WaitForSeconds(animationAnticipationTime);
 
@@ -114,7 +118,7 @@ public class GroundedWizard : Wizard
         }
         rb.AddForce(Vector3.up * jf, ForceMode.Impulse);
         yield return new WaitForSeconds(.5f);
-        while (Physics.CheckSphere(animator.transform.position, .5f, groundLayers) && rb.velocity.y < 0)
+        while (Physics.CheckSphere(anim.transform.position, .5f, groundLayers) && rb.velocity.y < 0)
         {
             yield return null;
         }

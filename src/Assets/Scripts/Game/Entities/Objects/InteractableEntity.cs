@@ -43,7 +43,7 @@ public class InteractableEntity : Entity
 
     public override bool interactable
     {
-        get { return enabled && showInteractPrompt && (Functions.InRange(transform.position, Player.instance.transform.position, Vector3.Distance(Player.instance.transform.position, GameManager.instance.playerCamera.transform.position) * 2) && (Player.instance.gc.grounded || Player.instance.gc.justGrounded)) || interactableDetailed; }
+        get { return enabled && showInteractPrompt && (Functions.InRange(transform.position, Player.instance.transform.position, Vector3.Distance(Player.instance.transform.position, CameraController.instance.transform.position) * 2) && (Player.instance.groundDetector.grounded || Player.instance.groundDetector.justGrounded)) || interactableDetailed; }
     }
 
     /// <summary>

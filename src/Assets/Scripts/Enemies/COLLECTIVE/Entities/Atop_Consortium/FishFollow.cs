@@ -14,6 +14,6 @@ public class FishFollow : MonoBehaviour {
     // Update is called once per frame
     public void Update()
     {
-        this.transform.position = this.GetComponent<AIController>().player.centerPoint.position;
+        this.transform.position = Player.instance.Center;
     }
 }

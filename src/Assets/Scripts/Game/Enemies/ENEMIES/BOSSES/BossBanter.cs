@@ -96,6 +96,13 @@ public partial class BossBanter : MonoBehaviour
         }
     }
 
+    public static HashSet<string> queuedBanters = new HashSet<string>();
+
+    public static void TryTriggerBanterNextTime(string name)
+    {
+        queuedBanters.Add(name);
+    }
+
     public void Awake()
     {
         enemy = GetComponent<Enemy>();
@@ -134,6 +141,9 @@ public partial class BossBanter : MonoBehaviour
 
     public void TestStateEntered(AIState state)
     {
+        foreach (var entry in entries)
+            if (queuedBanters.Remove(entry.name))
+                TryPlayBanter(entry);
         foreach (var entry in entries)
         {
             if (entry.playOnAIStateEntered == state)

@@ -1,0 +1,71 @@
+using System.Collections;
+using UnityEngine;
+
+public partial class ProjectileEntity : Entity, ISpawned
+{
+    //whoever fired (or last deflected) this projectile; its team is the projectile's team
+    public Entity bulletOwner;
+    public bool doneLaunching;
+    public bool playedImpactSound;
+
+    public override void OnEnable()
+    {
+        base.OnEnable();
+        startingPosition = transform.position;
+    }
+
+    //a physics hit or a spherecast hit: the projectile's hitbox hits the entity it met, then it sticks, breaks or flies on
+    public virtual void OnCollisionEnter(Collider coll, bool fromSpherecast, Vector3 point, Vector3 normal)
+    {
+        if (broken || coll == null || (bulletOwner != null && coll.transform.IsChildOf(bulletOwner.transform)))
+            return;
+
+        Entity e = coll.GetComponentInParent<Entity>();
+        if (e != null && hitbox != null && !hitbox.HitEntity(e))
+        {
+            hitbox.ForceTriggerEnterEvent(coll);
+            if (hitbox.HitEntity(e))
+                HitSomething(hitbox.hitEvent);
+        }
+
+        Explode();
+        if (stick)
+        {
+            Impact();
+            enabled = false;
+            StartCoroutine(StickIntoPoint(point, normal, coll.transform, e != null));
+        }
+        else if (destroyOnHit)
+        {
+            broken = true;
+            BreakOnHit();
+        }
+    }
+
+    //keeps a stuck projectile on its stick point
+    public IEnumerator FollowAttachPoint()
+    {
+        Vector3 offset = transform.position - stickPoint.position;
+        while (stickPoint != null)
+        {
+            transform.position = stickPoint.position + offset;
+            yield return null;
+        }
+    }
+
+    public static ProjectileEntity Create(ProjectileEntity prefab, Vector3 position, Quaternion rotation)
+    {
+        ProjectileEntity newProj = Instantiate(prefab, position, rotation);
+        newProj.gameObject.SetActive(true);
+        newProj.startingPosition = position;
+        return newProj;
+    }
+
+    //a spawned effect belongs to the pool it came from and is gone after its lifetime (none: it stays)
+    public static void EstablishPoolReferences(GameObject obj, float lifetime = 0f)
+    {
+        obj.AddOrGetComponent<PooledObject>().InitialSetup(true, obj.transform.position, obj);
+        if (lifetime > 0f)
+            Destroy(obj, lifetime);
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// The player's language, kept in the user settings.
+/// </summary>
+public class LocalizationManager
+{
+    public static LocalizationManager instance = new LocalizationManager();
+
+    public const string LANGUAGE_KEY = "lang";
+
+    // only the EFIGSP font is being loaded
+    public bool loadFontOnly;
+
+    public static LocalizedText.Language currentLanguage => (LocalizedText.Language)UserSettings.GetInt(LANGUAGE_KEY);
+
+    public static List<LocalizedText.Language> GetLanguageList() => Enum.GetValues(typeof(LocalizedText.Language)).Cast<LocalizedText.Language>().ToList();
+
+    public static void SetCurrentLanguage(string language)
+    {
+        UserSettings.SetInt(LANGUAGE_KEY, (int)Enum.Parse<LocalizedText.Language>(language));
+    }
+}
