@@ -11,7 +11,7 @@ public class FishingLineItem : UnlockItem
     public override void Unlocked()
     {
         base.Unlocked();
-        playerStateMachine.playerData.hasFishingRod = true;
+        Player.instance.playerData.hasFishingRod = true;
     }
 
     public override int GetRarity()

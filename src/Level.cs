@@ -12,6 +12,7 @@ public class Level : MonoBehaviour
     public static List<InteractableEntity> trackedItems = new List<InteractableEntity>();
 
     public string levelName;
+    public bool hideGameplayUI, inLevelIntro;
     //the section the level's gates belong to
     public int zoneData;
     public LevelData[] levelData;

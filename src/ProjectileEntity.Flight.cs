@@ -42,6 +42,23 @@ public partial class ProjectileEntity : Entity, ISpawned
         }
     }
 
+    //the projectile's hitbox reports its hits to HitSomething
+    public void SubscribeToOnHit()
+    {
+        if (hitbox == null) return;
+        hitbox.OnHit -= HitSomething;
+        hitbox.OnHit += HitSomething;
+    }
+
+    //turns the flight towards the homing target, at most homingRate radians per second
+    public void Home()
+    {
+        if (homingTarget == null) return;
+        Vector3 to = homingTarget.GetCenter() - transform.position;
+        if (homingXZOnly) to.y = 0f;
+        body.velocity = Vector3.RotateTowards(body.velocity, to, homingRate * Time.fixedDeltaTime, 0f);
+    }
+
     //keeps a stuck projectile on its stick point
     public IEnumerator FollowAttachPoint()
     {

@@ -26,8 +26,8 @@ public class SplashScreen : MenuWindow
         if (gameObject.scene.buildIndex == 0)
         {
             startButtons.gameObject.SetActive(true);
-            startButtons.GetComponentInChildren<MenuButton>().button.gameObject.GetComponent<UnityEngine.UI.Button>().Select();
-            startButtons.firstButton.startObject = gameObject;
+            startButtons.GetComponentInChildren<ButtonFlag>().button.gameObject.GetComponent<UnityEngine.UI.Button>().Select();
+            startButtons.previousSelectedObject = gameObject;
         }
         else
         {

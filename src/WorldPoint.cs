@@ -32,4 +32,12 @@ public class WorldPoint : MonoBehaviour {
 			transform.position = loadingGate.worldPointPosition;
 		}
 	}
+
+	// the active file respawns the player here
+	public void ChangeSaveSpawn()
+	{
+		var location = CrabFile.current.locationData;
+		location.SetSpawnWorldPoint(LevelManager.instance.level, LevelManager.instance.worldData.globalWorldPoints.IndexOf(this));
+		location.spawnPos = transform.position;
+	}
 }

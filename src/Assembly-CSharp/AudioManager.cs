@@ -11,6 +11,8 @@ using NaughtyAttributes;
 public partial class AudioManager
 {
     public static AudioManager instance;
+    // the title menu's music, paused by the menu-music option
+    public EventInstance menuBGMusicEvent;
 
 
     public static List<AudioLoop> currentLoops = new List<AudioLoop>();
@@ -205,20 +207,20 @@ public partial class AudioManager
         switch (setting)
         {
 
-            case "VolumeMusic":
-                SetMusicVolume((float)SaveFile.ReadProperty("VolumeMusic", 0.66f));
+            case "MusicVolume":
+                SetMusicVolume((float)SaveFile.ReadProperty("MusicVolume", 0.66f));
                 break;
 
             case "VolumeAmbience":
                 SetAmbienceVolume((float)SaveFile.ReadProperty("VolumeAmbience", 0.66f));
                 break;
 
-            case "VolumeSFX":
-                SetSFXVolume((float)SaveFile.ReadProperty("VolumeSFX", 0.66f));
+            case "SFXVolume":
+                SetSFXVolume((float)SaveFile.ReadProperty("SFXVolume", 0.66f));
                 break;
 
-            case "VolumeMaster":
-                SetMasterVolume((float)SaveFile.ReadProperty("VolumeMaster", 0.66f));
+            case "MasterVolume":
+                SetMasterVolume((float)SaveFile.ReadProperty("MasterVolume", 0.66f));
                 break;
         }
     }
@@ -226,10 +228,10 @@ public partial class AudioManager
     {
         if (bussesInitialized == false)
         {
-            SetMusicVolume((float)SaveFile.ReadProperty("VolumeMusic", 0.66f));
+            SetMusicVolume((float)SaveFile.ReadProperty("MusicVolume", 0.66f));
             SetAmbienceVolume((float)SaveFile.ReadProperty("VolumeAmbience", 0.66f));
-            SetSFXVolume((float)SaveFile.ReadProperty("VolumeSFX", 0.66f));
-            SetMasterVolume((float)SaveFile.ReadProperty("VolumeMaster", 0.66f));
+            SetSFXVolume((float)SaveFile.ReadProperty("SFXVolume", 0.66f));
+            SetMasterVolume((float)SaveFile.ReadProperty("MasterVolume", 0.66f));
             bussesInitialized = true;
         }
     }

@@ -6,6 +6,13 @@ public class SelectMenuButton : MonoBehaviour
 {
 	public Selectable selectable;
 	public Color activeColor = Color.white;
+	public Color selectedColor = Color.yellow;
+	public bool useSelectedColorToGlow;
+
+	public void SwitchSelectedColor(bool selected)
+	{
+		this.target.color = selected ? this.selectedColor : this.activeColor;
+	}
 
 	public Graphic target
 	{

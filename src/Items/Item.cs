@@ -1,4 +1,4 @@
-using AudioManager;
+using static AudioManager;
 using ItemDatabase;
 using NaughtyAttributes;
 using PersistentValues;

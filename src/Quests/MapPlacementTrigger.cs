@@ -1,4 +1,4 @@
-using AudioManager;
+using static AudioManager;
 using PersistentValues;
 using System.Collections;
 using System.Collections.Generic;

@@ -48,6 +48,7 @@ public class CutsceneContent : MonoBehaviour
 	[BoxGroup("Required references")] public List<PlayableAsset> additionalPlayables;
 	[BoxGroup("Required references")] public Transform content;
 	[BoxGroup("Optional references")] public CinemachineBrain overrideCinemachineBrain;
+	[BoxGroup("Optional references")] public bool enemiesAlwaysAnimate;
 
 	public CutsceneActorSpot[] actorSpots;
 
@@ -82,6 +83,23 @@ public class CutsceneContent : MonoBehaviour
 	[BoxGroup("End")]public UnityEngine.Events.UnityEvent eventOnEnd;
 	[BoxGroup("etc")]public bool preventRumble;
 	[BoxGroup("etc")]public bool preventSFX;
+	#endregion
+	#region Trigger
+	[BoxGroup("Trigger")]public string dialogueIndex;
+	[BoxGroup("Trigger")]public CutsceneTrigger.DIALOGUETYPE dialogueType;
+	[BoxGroup("Trigger")]public bool checkProgressOnTrigger;
+	[BoxGroup("Trigger")]public bool preventTriggerIfPlayerControlsInactive;
+	[BoxGroup("Trigger")]public bool destroyIfSeen;
+	[BoxGroup("Trigger")]public GameObject objectToDestroy;
+	[BoxGroup("Trigger")]public bool setProgressBoolTrue;
+	[BoxGroup("Trigger")]public ProgressReaderBase.ChoiceEnum progressChoice;
+	[BoxGroup("Trigger")]public bool reActivateOnDialogueEnd;
+	[BoxGroup("Trigger")]public bool playWhenArea2Complete;
+	[BoxGroup("Trigger")]public bool loadSceneOnPlay;
+	[BoxGroup("Trigger")]public string nextScene;
+	public System.Action OnCutsceneFinish;
+	public GameObject obj => content.gameObject;
+	public IEnumerable<Transform> cutscene => content.GetComponentsInChildren<Transform>(true);
 
 	#endregion
 	#region Debug
@@ -163,6 +181,13 @@ public class CutsceneContent : MonoBehaviour
 		foreach(CutsceneActorSpot spot in actorSpots)
 			spot.actorObject = spot.gameObject;
     }
+
+	// Readies the director with the cutscene's timeline and finds its actor spots before it plays.
+	public void PrepareContent()
+	{
+		director.playableAsset = playable;
+		actorSpots = GetComponentsInChildren<CutsceneActorSpot>(true);
+	}
 
 	public void InitVisibilityOnAwake()
     {
@@ -340,6 +365,7 @@ public class CutsceneContent : MonoBehaviour
 		if(director.playableAsset != playable)
 			director.playableAsset = playable;
 		
+		CutsceneManager.TrackCutscene(this, true);
 		director.Play();
 
 		while(true)
@@ -414,6 +440,7 @@ public class CutsceneContent : MonoBehaviour
 			AudioManager.ResetToCurrentLevelMusic();
 
 		eventOnEnd.Invoke();
+		OnCutsceneFinish?.Invoke();
 
 		skippingCutsceneDialogue = false;
 	}

@@ -231,6 +231,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         }
     }
 
+    public Entity startingAggressor;
     public override Entity sourceEntity => null;
 
     public IEnumerator ProjectileRoutine(Vector3 velocity)

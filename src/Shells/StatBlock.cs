@@ -46,4 +46,7 @@ public class StatBlock
 
     public GameStat damageMultiplier = new GameStat(TYPE.PERSONAL, STAT.DAMAGE_MULTIPLIER, "Damage Multiplier", "DMG_MULT");
     public GameStat baseDamageAdditive = new GameStat(TYPE.PERSONAL, STAT.DAMAGE_ADDITIVE, "Base Damage", "DMG_ADD");
+    public GameStat wisdom = new GameStat(name: "Wisdom", key: "WIS");
+    public float songbirdLevel;
+    public float totalWisdom() => wisdom.value;
 }

@@ -9,14 +9,14 @@ public class Shards : Entity
     public bool damageOnHit;
     public float explosiveForce;
 
-    public override TEAM team { get => TEAM.neutral; }
+    public override TEAM team { get => TEAM.Neutral; }
 
     public override bool ProcessHitEvent(HitEvent e)
     {
 
         if (entityEventsDoubler != null && entityEventsDoubler.ProcessHitEventIfPossible(e)) return true;
 
-        if (e.source != null && e.source.team != Entity.TEAM.neutral
+        if (e.source != null && e.source.team != Entity.TEAM.Neutral
             && damageOnHit)
         {
 

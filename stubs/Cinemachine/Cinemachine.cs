@@ -48,6 +48,37 @@ namespace Cinemachine
         }
     }
 
+    public class CinemachineTargetGroup : MonoBehaviour
+    {
+        [System.Serializable] public struct Target { public Transform target; public float weight, radius; }
+        public Target[] m_Targets = new Target[0];
+        public bool IsEmpty { get { foreach (var t in m_Targets) if (t.target != null && t.weight > 0f) return false; return true; } }
+
+        public int FindMember(Transform t) { for (int i = 0; i < m_Targets.Length; i++) if (m_Targets[i].target == t) return i; return -1; }
+
+        public void AddMember(Transform t, float weight, float radius)
+        {
+            if (FindMember(t) >= 0) return;
+            var list = new List<Target>(m_Targets) { new Target { target = t, weight = weight, radius = radius } };
+            m_Targets = list.ToArray();
+        }
+
+        public void RemoveMember(Transform t)
+        {
+            var list = new List<Target>(m_Targets);
+            list.RemoveAll(x => x.target == t);
+            m_Targets = list.ToArray();
+        }
+
+        // The group sits at its members' weighted centre, as Cinemachine's does.
+        void LateUpdate()
+        {
+            Vector3 sum = Vector3.zero; float w = 0f;
+            foreach (var t in m_Targets) if (t.target != null && t.weight > 0f) { sum += t.target.position * t.weight; w += t.weight; }
+            if (w > 0f) transform.position = sum / w;
+        }
+    }
+
     public abstract class CinemachineComponentBase : MonoBehaviour { }
 
     public class CinemachinePOV : CinemachineComponentBase

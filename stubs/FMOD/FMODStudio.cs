@@ -6,6 +6,10 @@ namespace FMOD
 {
     public enum RESULT { OK = 0, ERR_INVALID_HANDLE = 30, ERR_INVALID_PARAM = 31, ERR_EVENT_NOTFOUND = 74 }
 
+    public struct VECTOR { public float x, y, z; }
+
+    public struct ATTRIBUTES_3D { public VECTOR position, velocity, forward, up; }
+
     public enum DSP_SFXREVERB { DECAYTIME, EARLYDELAY, LATEDELAY, HFREFERENCE, HFDECAYRATIO, DIFFUSION, DENSITY, LOWSHELFFREQUENCY, LOWSHELFGAIN, HIGHCUT, EARLYLATEMIX, WETLEVEL, DRYLEVEL }
 
     public struct ChannelGroup
@@ -41,6 +45,8 @@ namespace FMOD.Studio
 {
     public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
 
+    public enum PLAYBACK_STATE { PLAYING, SUSTAINING, STOPPED, STARTING, STOPPING }
+
     [global::System.Flags]
     public enum EVENT_CALLBACK_TYPE : uint { DESTROYED = 0x2, STARTED = 0x8, STOPPED = 0x20, TIMELINE_MARKER = 0x800, ALL = 0xFFFFFFFF }
 
@@ -65,6 +71,8 @@ namespace FMOD.Studio
             public EVENT_CALLBACK_TYPE mask;
             public IntPtr userData;
             public UnityEngine.Transform attachedTo;
+            public ATTRIBUTES_3D attributes;
+            public float pitch = 1f;
         }
 
         internal static readonly Dictionary<IntPtr, Instance> instances = new Dictionary<IntPtr, Instance>();
@@ -183,6 +191,52 @@ namespace FMOD.Studio
             return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
 
+        public RESULT getPlaybackState(out PLAYBACK_STATE state)
+        {
+            var i = Get();
+            state = i != null && i.playing ? PLAYBACK_STATE.PLAYING : PLAYBACK_STATE.STOPPED;
+            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        }
+
+        public RESULT getDescription(out EventDescription description)
+        {
+            var i = Get();
+            description = new EventDescription { path = i?.path };
+            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        }
+
+        // Placing an instance in the world makes its event 3D.
+        public RESULT set3DAttributes(ATTRIBUTES_3D attributes)
+        {
+            var i = Get();
+            if (i == null) return RESULT.ERR_INVALID_HANDLE;
+            i.attributes = attributes;
+            StudioState.events3D.Add(i.path);
+            return RESULT.OK;
+        }
+
+        public RESULT get3DAttributes(out ATTRIBUTES_3D attributes)
+        {
+            var i = Get();
+            attributes = i?.attributes ?? default;
+            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        }
+
+        public RESULT setPitch(float pitch)
+        {
+            var i = Get();
+            if (i == null) return RESULT.ERR_INVALID_HANDLE;
+            i.pitch = pitch;
+            return RESULT.OK;
+        }
+
+        public RESULT getPitch(out float pitch)
+        {
+            var i = Get();
+            pitch = i?.pitch ?? 0f;
+            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        }
+
         public RESULT setPaused(bool paused)
         {
             var i = Get();
@@ -230,6 +284,12 @@ namespace FMOD.Studio
         internal string path;
         public bool isValid() => !string.IsNullOrEmpty(path);
 
+        public RESULT getPath(out string path)
+        {
+            path = this.path;
+            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+        }
+
         // An event counts as 3D once it has been placed in the world (attached or played at a position).
         public RESULT is3D(out bool is3D)
         {
@@ -274,6 +334,7 @@ namespace FMOD.Studio
     {
         internal string path;
         static readonly Dictionary<string, float> s_Volumes = new Dictionary<string, float>();
+        static readonly HashSet<string> s_Muted = new HashSet<string>();
 
         public bool isValid() => !string.IsNullOrEmpty(path);
         public RESULT setVolume(float volume)
@@ -288,6 +349,17 @@ namespace FMOD.Studio
             if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
             if (s_Volumes.TryGetValue(path, out var v)) volume = v;
             return RESULT.OK;
+        }
+        public RESULT setMute(bool mute)
+        {
+            if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
+            if (mute) s_Muted.Add(path); else s_Muted.Remove(path);
+            return RESULT.OK;
+        }
+        public RESULT getMute(out bool mute)
+        {
+            mute = isValid() && s_Muted.Contains(path);
+            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
         }
     }
 

@@ -12,6 +12,23 @@ namespace FMODUnity
         public override string ToString() => Path ?? "";
     }
 
+    public static class RuntimeUtils
+    {
+        public static FMOD.VECTOR ToFMODVector(this Vector3 vec) => new FMOD.VECTOR { x = vec.x, y = vec.y, z = vec.z };
+
+        public static FMOD.ATTRIBUTES_3D To3DAttributes(this Vector3 pos) => new FMOD.ATTRIBUTES_3D
+        {
+            position = pos.ToFMODVector(), forward = Vector3.forward.ToFMODVector(), up = Vector3.up.ToFMODVector()
+        };
+
+        public static FMOD.ATTRIBUTES_3D To3DAttributes(this Transform transform) => new FMOD.ATTRIBUTES_3D
+        {
+            position = transform.position.ToFMODVector(), forward = transform.forward.ToFMODVector(), up = transform.up.ToFMODVector()
+        };
+
+        public static FMOD.ATTRIBUTES_3D To3DAttributes(this GameObject go) => go.transform.To3DAttributes();
+    }
+
     public static class RuntimeManager
     {
         internal struct OneShot { public string path; public Vector3 position; public float volume; public GameObject attachedTo; public float time; }

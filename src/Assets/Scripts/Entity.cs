@@ -17,6 +17,9 @@ public class Entity : MonoBehaviour
     //This is optional; used in cutscenes/behaviour etc
     public Entity spawner;
 
+    //name of the last projectile this entity fired
+    public string bulletID;
+
     //whether or not the entity should be culled
     public bool culled = true;
 
@@ -808,7 +811,27 @@ public class Entity : MonoBehaviour
     public bool gettingSpearYanked
     {
         get { return spearYanked; }
-        set { spearYanked = value; }
+        set
+        {
+            if (spearYanked && !value) NoLongerSpears?.Invoke();
+            spearYanked = value;
+        }
+    }
+
+    //raised when a spear yank on this entity ends
+    public Action NoLongerSpears;
+
+    //stealth: the view stays hidden while a StealthEffect is on this entity
+    public void StartInvisibiltyCo()
+    {
+        StartCoroutine(InvisibilityRoutine());
+    }
+
+    IEnumerator InvisibilityRoutine()
+    {
+        if (hasView) view.SetVisible(false);
+        yield return new WaitWhile(() => statusEffects != null && statusEffects.HasEffectOfType(typeof(StealthEffect)));
+        if (hasView) view.SetVisible(true);
     }
 
     public virtual IEnumerator GetSpearYankedRoutine(Player yanker)

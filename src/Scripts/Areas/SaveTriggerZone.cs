@@ -5,13 +5,13 @@ public class SaveTriggerZone : TriggerZone
 {
 	public bool isThresholdTrigger;
 	public bool isShallowsTrigger;
-	public ProgressReaderBase.ChoiceEnum progressChoice = ProgressReaderBase.ChoiceEnum.NULL;
+	public ProgressReaderBase.ChoiceEnum progressChoice = null;
 	public bool checkProgressOnEntry;
 
 	public override void EnterZone()
 	{
 		base.EnterZone();
-		if (checkProgressOnEntry && progressChoice != ProgressReaderBase.ChoiceEnum.NULL && SaveLoadManager.instance.progressDataBoolDict.ContainsKey(progressChoice) && (SaveLoadManager.instance.progressDataBoolDict[progressChoice] == null || !SaveLoadManager.instance.progressDataBoolDict[progressChoice].hasEntities))
+		if (checkProgressOnEntry && progressChoice != null && SaveDataMgr.data.ReachedChoice(progressChoice))
 		{
 			return;
 		}
@@ -19,14 +19,14 @@ public class SaveTriggerZone : TriggerZone
 		{
 			if (isThresholdTrigger && isShallowsTrigger) Debug.LogError("A save trigger cannot be both a threshold and shallows trigger", gameObject);
 
-			(isThresholdTrigger ? ShallowsCheckpoints.instance.thresholdWorldPoint : ShallowsCheckpoints.instance.shallowsWorldPoint).ChangeSaveSpawn();
+			(isThresholdTrigger ? FindObjectOfType<ShallowsCheckpoints>().thresholdWorldPoint : FindObjectOfType<ShallowsCheckpoints>().shallowsWorldPoint).ChangeSaveSpawn();
 
-			GameManager.instance.Save(forceSaveToCurrentSlot: true);
+			SaveDataMgr.SaveGameData();
 			enabled = false;
 		}
-		else if (progressChoice != ProgressReaderBase.ChoiceEnum.NULL)
+		else if (progressChoice != null)
 		{
-			SaveLoadManager.instance.TryProgress(progressChoice, 1);
+			SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(progressChoice), true);
 		}
 	}
 }

@@ -1,9 +1,19 @@
 using System;
+using System.Collections.Generic;
 using Dreamteck.Splines;
 using UnityEngine;
 
 public class PersistentHitbox : Hitbox
 {
+    //instance ids of what this hitbox already hit
+    public HashSet<int> hitHealths = new HashSet<int>();
+
+    public override void ConfirmHit(HitEvent e)
+    {
+        base.ConfirmHit(e);
+        if (e.target != null) hitHealths.Add(e.target.GetInstanceID());
+    }
+
     public override bool CanHit(Entity otherEntity)
     {
         if (otherEntity.health <= 0) return false;

@@ -12,15 +12,15 @@ public class PistolShrimp : Crab
 
     public override void AnimationTrigger(int index)
     {
-        if (state == States.dead) return;
+        if (state == CHARACTERSTATE.Dead) return;
 
         AnimationTriggerBroadcaster.EventType eventType = (AnimationTriggerBroadcaster.EventType)index;
 
         if (eventType == AnimationTriggerBroadcaster.EventType.Attack)
         {
-            ProjectileEntity projectileEntity = (ProjectileEntity)Entity.CreateNewEntity(arrow, newEntity => newEntity.transform.position = bulletSpawnPoint.position);
+            ProjectileEntity projectileEntity = Instantiate(arrow, bulletSpawnPoint.position, Quaternion.identity);
 
-            projectileEntity.SetTeam(Entity.TEAM.Enemies);
+            projectileEntity.bulletOwner = this;
 
             Quaternion localCorrection = Quaternion.AngleAxis(Random.Range(-maxAimCorrection, maxAimCorrection), transform.up);
 
@@ -31,8 +31,8 @@ public class PistolShrimp : Crab
             projectileEntity.transform.forward = (distanceForward);
 
 
-            anim.SetTrigger("Shoot");
-            anim.SetTrigger("Shoot2");
+            view.anim.SetTrigger("Shoot");
+            view.anim.SetTrigger("Shoot2");
 
             velocity += transform.forward * -hopForce;
         }

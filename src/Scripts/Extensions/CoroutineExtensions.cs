@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using UnityEngine;
 
 public static class CoroutineExtensions
@@ -6,5 +8,17 @@ public static class CoroutineExtensions
     public static WaitForSecondsRealtime WaitForRealSeconds(float seconds)
     {
         return new WaitForSecondsRealtime(Mathf.Max(0f, seconds));
+    }
+
+    // Runs an action after a delay, on the behaviour's coroutines.
+    public static Coroutine Invoke(this MonoBehaviour mb, Action action, float delay)
+    {
+        return mb.StartCoroutine(InvokeRoutine(action, delay));
+    }
+
+    static IEnumerator InvokeRoutine(Action action, float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        action();
     }
 }

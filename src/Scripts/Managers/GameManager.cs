@@ -48,6 +48,7 @@ public class GameManager : MonoBehaviour
 	[BoxGroup("Save File")]
 	[InfoBox("Control of this has been moved to the LevelSwapper Window", EInfoBoxType.Normal)]
 	public CrabFile activeCrabfile;
+	public bool overrideDayPhase;
 	[ReadOnly] public CrabFile lastCrabfile;
 
 	[BoxGroup("Save File")]
@@ -124,6 +125,8 @@ public class GameManager : MonoBehaviour
 
 	public SteamManager steamManager;
 	public static bool isSteamDeck = false;
+	// options locked behind the fork open once the active file holds it
+	public static bool UtcUnlocked => instance.activeCrabfile != null && instance.activeCrabfile.inventoryData.stats.forkTier > 0;
 	public string environment;
 
 	#region Debug Info
@@ -234,6 +237,9 @@ public class GameManager : MonoBehaviour
 	}
 
 	public bool assetCollectionNull => assetCollection == null;
+
+	// the layers the ground and ledge checks hit: the environment without the water's surface
+	public static LayerMask GetTerrainDetectionLayermask() => LayerMask.GetMask("Ground", "EnvironmentMedium", "Pillar", "Platform", "EnvironmentDestructible");
 
 	public static GameManager instance
 	{
@@ -568,13 +574,12 @@ public class GameManager : MonoBehaviour
 
 	public static void SaveFileToSlot(CrabFile file, int slot)
 	{
-		string path = instance.GetSavePath(slot);
-		OldStuff.SerializeObjectToJSON(OldStuff.ConvertToCompressedData(file), path);
+		SaveDataMgr.Save(file, slot);
 	}
 
 	public string GetSavePath(int slot)
 	{
-		return persistentDataPath + "/crabsave" + slot;
+		return SaveDataMgr.GetSavePath(slot);
 	}
 
 	public CrabFile LoadCrabFileFromSlot(int num)
@@ -584,9 +589,7 @@ public class GameManager : MonoBehaviour
 		if (File.Exists(path))
 		{
 			Debug.Log("Found save game with current save slot, dserializing file....");
-			return OldStuff.UpdateSavedData(
-					OldStuff.ConvertToRegularData(
-							OldStuff.DeserializeJSONToObject<ZippedCrabdata>(path)));
+			return SaveDataMgr.Load(num);
 		}
 		else
 		{
@@ -606,7 +609,7 @@ public class GameManager : MonoBehaviour
 	public void DeleteSaveFileInSlot(int num)
 	{
 		string path = GetSavePath(num);
-		File.Delete(path);
+		SaveDataMgr.Delete(num);
 		//fake an assignment
 		lastCrabfile.isNew = true;
 	}
@@ -682,9 +685,7 @@ public class GameManager : MonoBehaviour
 
 		if (File.Exists(path))
 		{
-			Task<CrabFile> loadAttempt = Task.Factory.StartNew<CrabFile>(() => OldStuff.UpdateSavedData(
-								OldStuff.ConvertToRegularData(
-										OldStuff.DeserializeJSONToObject<ZippedCrabdata>(path))));
+			Task<CrabFile> loadAttempt = Task.Factory.StartNew<CrabFile>(() => SaveDataMgr.Load(1));
 
 			while (!loadAttempt.IsCompleted)
 			{
@@ -742,6 +743,7 @@ public class GameManager : MonoBehaviour
 		if (activeCrabfile != null)
 		{
 			debug_RespawnPosition = activeCrabfile.lastPosition;
+			SaveDataMgr.NotifyLoaded(activeCrabfile);
 		}
 		else
 		{
@@ -1879,6 +1881,9 @@ public class GameManager : MonoBehaviour
 	public static bool ListOfCullablesDirty { get; set; } = false;
 
 	public static bool ProcessedCutsceneCullables { get; set; } = false;
+
+	// The position if it lies in front of the player, else null.
+	public static Vector3? InFrontOfPlayer(Vector3 position) => Vector3.Dot(position - Player.instance.transform.position, Player.instance.transform.forward) > 0f ? position : null;
 
 	public interface ICullable
 	{

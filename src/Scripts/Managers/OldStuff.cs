@@ -1,19 +1,7 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
-using System.Text;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
-
-[Serializable]
-public class ZippedCrabdata
-{
-	public string version;
-	public string data;
-}
 
 public static class DataManager
 {
@@ -22,45 +10,6 @@ public static class DataManager
 
 public static class OldStuff
 {
-	public static void SerializeObjectToJSON(object obj, string path)
-	{
-		DataManager.isSaving = true;
-		Directory.CreateDirectory(Path.GetDirectoryName(path));
-		File.WriteAllText(path, JsonConvert.SerializeObject(obj));
-		DataManager.isSaving = false;
-	}
-
-	public static T DeserializeJSONToObject<T>(string path)
-	{
-		return JsonConvert.DeserializeObject<T>(File.ReadAllText(path));
-	}
-
-	public static ZippedCrabdata ConvertToCompressedData(CrabFile file)
-	{
-		using MemoryStream ms = new MemoryStream();
-		using (GZipStream zip = new GZipStream(ms, CompressionLevel.Optimal))
-		{
-			byte[] bytes = Encoding.UTF8.GetBytes(JsonUtility.ToJson(file));
-			zip.Write(bytes, 0, bytes.Length);
-		}
-		return new ZippedCrabdata { version = file.VERSION, data = Convert.ToBase64String(ms.ToArray()) };
-	}
-
-	public static CrabFile ConvertToRegularData(ZippedCrabdata zipped)
-	{
-		using GZipStream zip = new GZipStream(new MemoryStream(Convert.FromBase64String(zipped.data)), CompressionMode.Decompress);
-		using StreamReader reader = new StreamReader(zip, Encoding.UTF8);
-		CrabFile file = ScriptableObject.CreateInstance<CrabFile>();
-		JsonUtility.FromJsonOverwrite(reader.ReadToEnd(), file);
-		return file;
-	}
-
-	public static CrabFile UpdateSavedData(CrabFile file)
-	{
-		file.VERSION = ScriptableObject.CreateInstance<CrabFile>().VERSION;
-		return file;
-	}
-
 	public static IEnumerator ConvertFromCompressed()
 	{
 		CrabFile file = GameManager.instance.LoadCrabFileFromSlot(1);
@@ -93,13 +42,18 @@ public static class OldStuff
 public static class PROGLocationManager
 {
 	public const string HUB_AREA = "Hub", NOWHERE = "Nowhere", UHHHHHH = "Title";
-	public static readonly HashSet<string> visitedAreas = new HashSet<string>();
+	public static readonly HashSet<string> visitedAreas = SaveDataMgr.Load<HashSet<string>>("VisitedAreas") ?? new HashSet<string>();
 
 	public static bool GetAreaVisited(string location) => visitedAreas.Contains(location);
 
-	public static void CollectCurrentPlace() => visitedAreas.Add(GameManager.instance.activeCrabfile.currLocation);
+	public static void CollectCurrentPlace() => Collect(GameManager.instance.activeCrabfile.currLocation);
 
-	public static void CollectPlace(int placeIndex) => visitedAreas.Add(placeIndex.ToString());
+	public static void CollectPlace(int placeIndex) => Collect(placeIndex.ToString());
+
+	static void Collect(string place)
+	{
+		if (visitedAreas.Add(place)) SaveDataMgr.Save("VisitedAreas", visitedAreas);
+	}
 
 	public static string GetDisplayName(string location) => string.IsNullOrEmpty(location) ? NOWHERE : location.Replace('_', ' ');
 }

@@ -20,6 +20,7 @@ public class PlayerData
 	public int activeSession, currSession;
 	public bool countSessionTime;
 	public int session_1_mssCollectedOnStart;
+	public bool hasFishingRod;
 
 	PlaySession active => playSessions[activeSession];
 

@@ -33,6 +33,7 @@ public class ButtonFlag : MonoBehaviour, ISelectHandler, IPointerEnterHandler {
     public TextMeshProUGUI label;
     [BoxGroup("Label")]
     public string labelID;
+    public LocalizedText localizedText => label as LocalizedText;
 
     public bool blockControllerSelect;
 

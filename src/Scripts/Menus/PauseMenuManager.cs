@@ -39,6 +39,7 @@ public class PauseMenuManager : MenuWindowTabbed {
 
     public float sessionTimer;
     public ControlMapper controlMapper;
+    public ScreenFader screenFader;
     // The frame the menu last opened or closed: the menu button toggles it once per press.
     public int lastToggleFrame = -1;
 

@@ -5,19 +5,19 @@ public static class SaveLoad
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public static void SaveGame()
     {
-        SaveGame(DataStored.playerFileChoice.v);
+        SaveGame(GameManager.instance.saveSlot);
     }
     
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public static void SaveGame(int index)
     {
-        100.say($"Saving GAME, {SaveData.instance.filePathofChoice}");
-        CrabFile fileToSave = GameHook.instance.CollectCrabFileToSave(SaveManager.currentSaveReal);
-        string s = fileToSave.filePathSave.ToPersistentPath();
-        SaveData.instance.SaveActiveToFile(s, fileToSave.fileName);
+        100.say($"Saving GAME, {SaveDataMgr.GetSavePath(index)}");
+        CrabFile fileToSave = CrabFile.current;
+        string s = SaveDataMgr.GetSavePath(index);
+        SaveDataMgr.Save(fileToSave, index);
         100.say($"Saving GAME TO {s}");
-        SaveManager.currentSaveReal.AddToRecentSaves(fileToSave.fileName);
-        Instance.SaveAllDataInstance(fileToSave);
+        fileToSave.mostRecentSave.lastLocation = fileToSave.currLocation;
+        fileToSave.filePath = s;
     }
 
     public static float lastSaveTime;
@@ -26,8 +26,8 @@ public static class SaveLoad
     public static void SaveSettings()
     {
         SaveData data = SaveData.instance;
-        string persPath = DataStored.settingsFilePath.v;
-        data.SaveActiveToFile(persPath);
+        string persPath = UserSettings.MAINPATH;
+        UserSettings.SaveSettingsToFile();
         lastSaveTime = Time.realtimeSinceStartup;
     }
 

@@ -7,6 +7,30 @@ public class LocalizedText : TextMeshProUGUI {
 
     public string localizationKey;
     public string slot1;
+    // Width of one character of the menu font, for measuring a key's text before it is shown.
+    public static float charWidth = 18f;
+
+    public string key {
+        get { return localizationKey; }
+        set { SetKey(value); }
+    }
+
+    public float width {
+        get { return rectTransform.sizeDelta.x; }
+        set { rectTransform.sizeDelta = new UnityEngine.Vector2(value, rectTransform.sizeDelta.y); }
+    }
+
+    public static float GetTextWidth(string key) {
+        return key.Length * charWidth;
+    }
+
+    public void FadeIn(float amount) {
+        alpha = UnityEngine.Mathf.Clamp01(amount);
+    }
+
+    public void FadeOut(float amount) {
+        alpha = UnityEngine.Mathf.Clamp01(1 - amount);
+    }
 
     protected override void OnEnable() {
         base.OnEnable();

@@ -486,8 +486,8 @@ public class EventManager : MonoBehaviour
 
 		// we're going to repurpose the gizmo object we had in audio aggro event for this
 
-		audioEvent.gizmoObject.transform.position = audioEvent.transform.position;
-		audioEvent.gizmoObject.transform.localScale = 2f * audioEvent.aggroDistance * Vector3.one;
+		audioEvent.gizmoObject.transform.position = audioEvent.sourcePosition;
+		audioEvent.gizmoObject.transform.localScale = 2f * audioEvent.defaultRadius * Vector3.one;
 	}
 
 	public delegate void EntityDamaged(HitEvent hit);

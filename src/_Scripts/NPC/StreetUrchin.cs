@@ -1,4 +1,4 @@
-using Settings;
+using static Settings;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;

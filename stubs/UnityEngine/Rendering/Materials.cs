@@ -166,6 +166,9 @@ namespace UnityEngine
         Color32[] m_Pixels;
         public TextureFormat format { get; }
         Texture2D() { }
+        static Texture2D s_Black;
+        // Unity's built-in 4x4 texture, all pixels (0,0,0,0).
+        public static Texture2D blackTexture => s_Black ??= new Texture2D(4, 4);
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {

@@ -110,6 +110,8 @@ public class HitEvent {
     public HITTYPE hitType;
     public static readonly HITWEIGHT hitWeightClear = HITWEIGHT.NONE;
     public bool isCounterBack => counterBack;
+    public string hitSFX;
+    public bool? poiseBreakOverride() => cannotPoiseBreak ? false : (bool?)null;
     #endregion
 
     public HitEvent() {

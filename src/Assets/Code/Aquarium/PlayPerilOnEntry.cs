@@ -9,7 +9,7 @@ public class PlayPerilOnEntry : AIStateHelper
         if(played == false)
         {
             played = true;
-            controller.playerController.playerAudio.PlayOneShot("event:/perilous_attack", gameObject);
+            FMODUnity.RuntimeManager.PlayOneShotAttached("event:/perilous_attack", Player.instance.gameObject);
         }
     }
 }

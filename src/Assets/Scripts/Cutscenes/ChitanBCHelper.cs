@@ -13,6 +13,6 @@ public class ChitanBCHelper : MonoBehaviour
     public void Raise()
     {
         faucetAnimator.Play("Raise");
-        ProgressManager.Instance.SetChoice((int)setChoice, 0);
+        ProgressManager.Instance.SetChoice(setChoice, 0);
     }
 }

@@ -4,6 +4,7 @@ using UnityEngine;
 public class CutsceneActorSpot : MonoBehaviour
 {
     public Transform actor;
+    public GameObject actorObject;
     public Vector3 actorSpot;
     
     public bool activeInCutscene;

@@ -187,7 +187,7 @@ public class CutsceneTrigger : MonoBehaviour
 
                 if(setProgressBoolTrue == true)
                 {
-                    ProgressManager.Instance.SetChoice((int)progressChoice, ProgressManager.Instance.CheckChoice((int)progressChoice) + 1);
+                    ProgressManager.Instance.SetChoice(progressChoice, ProgressManager.Instance.CheckChoice(progressChoice) + 1);
                 }
 
                 if (fadeOnStart == true)
@@ -238,7 +238,7 @@ public class CutsceneTrigger : MonoBehaviour
 
             if (setProgressBoolTrue == true)
             {
-                ProgressManager.Instance.SetChoice((int)progressChoice, ProgressManager.Instance.CheckChoice((int)progressChoice) + 1);
+                ProgressManager.Instance.SetChoice(progressChoice, ProgressManager.Instance.CheckChoice(progressChoice) + 1);
             }
 
             gameObject.transform.SetParent(parent);

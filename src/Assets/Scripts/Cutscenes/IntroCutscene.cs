@@ -63,8 +63,8 @@ public class IntroCutscene : MonoBehaviour
         if (SceneManager.GetActiveScene().name == "LoanShark")
         {
 
-            DialogueManager.Instance.videoLog.cautionFlag = true;
-            DialogueManager.Instance.videoLog.recordedContent.Add(DialogueManager.Instance.videoLog.loadedContent[0]);
+            DialogueManager.instance.videoLog.cautionFlag = true;
+            DialogueManager.instance.videoLog.recordedContent.Add(DialogueManager.instance.videoLog.loadedContent[0]);
         }
 
         bool scene2 = SceneManager.GetActiveScene().name == "Bingus Village";

@@ -312,11 +312,11 @@ public partial class ProceduralLegController : MonoBehaviour
         startingBodyPosLocal = body.localPosition;
         ProceduralLeg[] proceduralLegs = legsLeft;
         for(int j = 0; j < proceduralLegs.Length; j++) {
-            proceduralLegs[j].legController = this;
+            proceduralLegs[j].controller = this;
         }
         proceduralLegs = legsRight;
         for(int j = 0; j < proceduralLegs.Length; j++) {
-            proceduralLegs[j].legController = this;
+            proceduralLegs[j].controller = this;
         }
 
         fixedUpdatePassed = true;

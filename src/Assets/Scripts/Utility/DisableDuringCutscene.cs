@@ -3,13 +3,13 @@ using UnityEngine;
 public class DisableDuringCutscene : MonoBehaviour
 {
     public void Awake(){
-        CutsceneDirector.instance.onCutsceneStart += OnCutsceneStarted;
-        CutsceneDirector.instance.onCutsceneEnd += OnCutsceneEnded;
+        EventManager.instance.OnCutsceneStarted += OnCutsceneStarted;
+        EventManager.instance.OnCutsceneEnded += OnCutsceneEnded;
     }
 
     public void OnDestroy(){
-        CutsceneDirector.instance.onCutsceneStart -= OnCutsceneStarted;
-        CutsceneDirector.instance.onCutsceneEnd -= OnCutsceneEnded;
+        EventManager.instance.OnCutsceneStarted -= OnCutsceneStarted;
+        EventManager.instance.OnCutsceneEnded -= OnCutsceneEnded;
     }
 
     public void OnCutsceneStarted(CutsceneContent content){

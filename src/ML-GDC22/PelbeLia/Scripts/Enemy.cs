@@ -71,7 +71,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public virtual float moveForce => 200;
 
-    public float rotateSpeed => isAlly ? Player.instance.stats.actionStats.cursorTargetingSpeed : 4800f;
+    public float rotateSpeed => isAlly ? Player.instance.currentLookSmoothRate : 4800f;
 
     public virtual float aggroRadius => 20f;
 
@@ -324,6 +324,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
         if (!dontAddToAllEnemiesOnAwake)
             allEnemies.Add(this);
+        RepositionSpawn(transform.position, transform.rotation);
     }
 
     public Vector3 relativeFocusCameraTarget;
@@ -476,7 +477,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     public void InitDrag()
     {
         dragInitialized = true;
-        _drag = 0;
+        dragXZ = 0;
     }
 
     public bool wasOnGround;
@@ -484,12 +485,12 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     {
         base.UpdateLunge();
 
-        if (lunging && grounded && wasOnGround)
+        if (wasLunging && onGround && wasOnGround)
         {
             UpdateLanding();
         }
 
-        wasOnGround = grounded;
+        wasOnGround = onGround;
     }
 
     public float lastFellHeight;
@@ -507,7 +508,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             {
                 if (state == CHARACTERSTATE.Normal && attacking)
                 {
-                    _drag = 0;
+                    dragXZ = 0;
                     _agent.SetDestination(transform.position);
                     _agent.velocity = Vector3.zero;
                     aimSpeedMultiplier = 0;
@@ -518,7 +519,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
                 }
             }
 
-            agent.enabled = grounded && !isAirborneEnemyControlled;
+            agent.enabled = onGround && !isAirborneEnemyControlled;
 
             base.PhysicsUpdate();
         }
@@ -532,7 +533,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
         if (GameManager.instance)
         {
-            GameManager.instance.cameraManager.GroundPound(0.025f, 3.0f);
+            CameraController.instance.ScreenShake(0.025f, 3.0f);
         }
 
         TestStun(distanceFromGround);
@@ -574,17 +575,17 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public override void UpdateDrag()
     {
-        if (!grounded)
+        if (!onGround)
         {
             if (dragInitialized)
             {
                 if (canSwim && submegred)
                 {
-                    _drag = 1.2f;
+                    dragXZ = 1.2f;
                 }
                 else
                 {
-                    _drag = 0;
+                    dragXZ = 0;
                 }
             }
             return;
@@ -601,13 +602,13 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     {
         if (canSwim && submegred)
         {
-            _drag = 1.2f;
+            dragXZ = 1.2f;
         }
         else
         {
-            _drag = 0;
+            dragXZ = 0;
         }
-        _rb.useGravity = !grounded && !submegred;
+        _rb.useGravity = !onGround && !submegred;
     }
 
     public virtual void Aggro()
@@ -675,7 +676,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             balloon = new GameObject("Balloon");
             balloon.transform.position = debugSpearPos;
             balloon.transform.rotation = Quaternion.identity;
-            balloon.transform.SetParent(me.spearPointer.skateParent);
+            balloon.transform.SetParent(yanker.spear.skatePoint);
             Tween t26 = balloon.transform.DOLocalMove(Vector3.back * 6, 0.15f).SetEase(Ease.OutCirc);
             t26.Play();
             toKill.Add(t26);
@@ -683,7 +684,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             Tweener tween = this.transform.DOMove(this._desiredPosition, 0.2f).SetEase(Ease.OutCirc);
             tween.OnUpdate(delegate {
                 _desiredPosition = desiredPosition;
-                _rb.velocity = GameManager.FauxVelocity(tween.ElapsedPercentage(), tween.Duration());
+                _rb.velocity = (_desiredPosition - transform.position) / Mathf.Max(tween.Duration() * (1f - tween.ElapsedPercentage()), 0.01f);
                 transform.forward = new Vector3(_rb.velocity.x, 0, _rb.velocity.z).normalized;
             });
             tween.Play();
@@ -706,7 +707,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             balloon = new GameObject("Balloon");
             balloon.transform.position = transform.position;
             balloon.transform.rotation = Quaternion.identity;
-            balloon.transform.SetParent(me.spearPointer.skateParent);
+            balloon.transform.SetParent(yanker.spear.skatePoint);
             Tween t26 = balloon.transform.DOLocalMove(Vector3.back * 6, 0.15f).SetEase(Ease.OutCirc);
             t26.Play();
             toKill.Add(t26);
@@ -825,7 +826,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public Vector3 cachedAggroTargetPosition;
     public float lastCachedAggroTargetPosition;
-    public virtual Vector3 vectorToAggroTarget => aggroTargetPosition - spearPos;
+    public virtual Vector3 vectorToAggroTarget => aggroTargetPosition - GetSpearPoint();
     public override Character aggroTarget => attackTargetOverride ?? newTarget ?? Player.instance;
 
     public override TEAM team => isAlly ? TEAM.Player : TEAM.Enemy;
@@ -894,7 +895,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         
         if (isControllingHooked)
         {
-            _drag = Mathf.MoveTowards(_drag, 3f, Time.deltaTime * 4f);
+            dragXZ = Mathf.MoveTowards(dragXZ, 3f, Time.deltaTime * 4f);
             if (stats.behavior.hook.hookStrafe)
             {
                 _rb.velocity = Mathf.MoveTowards(_rb.velocity.magnitude, stats.behavior.hook.hookForwardMagnitude, Time.deltaTime * 4f) * transform.forward + _rb.velocity * Time.deltaTime * 4f + stats.behavior.hook.hookStrafeMagnitude * -transform.right;
@@ -1039,7 +1040,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         else if (hasFocusTarget)
         {
             Vector3 target = (focusEnabled) ? Player.instance.focusPos : forceAimAtTarget ? aggroTargetPosition - 1.35f * transform.up : aggroTargetPosition - 1.35f * Vector3.up;
-            if (Mathf.Max(_drag, Mathf.Max(-_drag)) > 0)
+            if (Mathf.Max(dragXZ, Mathf.Max(-dragXZ)) > 0)
             {
                 //We want to face the direction we're heading, but tilted down by some amount
                 Vector3 dest0 = aggroTargetPosition - transform.position;
@@ -1080,7 +1081,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             }
             else if (groundSlam)
             {
-                if (!grounded)
+                if (!onGround)
                 {
                     dest = _rb.velocity;
                 }
@@ -1107,7 +1108,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             }
             else
             {
-                dest = ((spawn ? spawn.transform.position : transform.position) - transform.position);
+                dest = ((spawner ? spawner.transform.position : transform.position) - transform.position);
             }
 
             dest = dest.FlattenZ().normalized;
@@ -1146,7 +1147,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             else
             {
                 float maxDegreesDelta = 30 * rotateSpeed * 0.4f * Time.deltaTime * Mathf.Clamp01(Quaternion.Angle(Quaternion.Euler(0, transform.rotation.eulerAngles.y, 0), Quaternion.LookRotation(dest.XZ())) / 5f);
-                _forward = Vector3.RotateTowards(forward, transform.position - transform.up * 0.5f - spearPos, Mathf.Deg2Rad * maxDegreesDelta, 100);
+                _forward = Vector3.RotateTowards(forward, transform.position - transform.up * 0.5f - GetSpearPoint(), Mathf.Deg2Rad * maxDegreesDelta, 100);
             }
             Quaternion newViewRotation = Quaternion.LookRotation(forward, Vector3.up);
             Vector3 newviewAngles = newViewRotation.eulerAngles;
@@ -1180,7 +1181,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     public override void InitLunge()
     {
         base.InitLunge();
-        forceRotateDirection = CanAimThisDirection(lungeDest) ? 1 : -1;
+        forceRotateDirection = CanAimThisDirection(lungeTargetPosition) ? 1 : -1;
     }
     #endregion
 
@@ -1193,7 +1194,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
         var collEntity = coll.gameObject.GetComponent<Entity>();
 
-        if (collEntity != null && collEntity.justDashed && !lunging && state == CHARACTERSTATE.Normal && state != CHARACTERSTATE.Coop)
+        if (collEntity is Player dasher && dasher.inDodge && !wasLunging && state == CHARACTERSTATE.Normal && state != CHARACTERSTATE.Coop)
         {
             TakeSelfKnockback(collEntity, 25);
         }
@@ -1206,7 +1207,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
         var collEntity = coll.gameObject.GetComponent<Entity>();
 
-        if (collEntity != null && collEntity.state != CHARACTERSTATE.Coop && collEntity.isPlayer)
+        if (collEntity is Character c && c.state != CHARACTERSTATE.Coop && c.isPlayer)
         {
             TriggerCollidedWithPlayer();
         }
@@ -1234,12 +1235,12 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     {
         HitEvent e = new HitEvent
         {
-            dmg = maxHP - 1,
-            type = HitEvent.Type.Weapon,
-            poiseMultiplier = -1f,
+            damage = startingHealth - 1,
+            damageType = HitEvent.DAMAGETYPE.MELEE,
+            poiseMulti = -1f,
             hitSFX = "player/blocks/nobloodexplode",
-            origin = transform.position,
-            hitter = Player.instance
+            contactPoint = transform.position,
+            source = Player.instance
         };
         Die(e);
     }
@@ -1249,11 +1250,11 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     {
         ProcessHitEvent(new HitEvent
         {
-            dmg = maxHP + 100,
-            type = HitEvent.Type.Kill,
+            damage = startingHealth + 100,
+            damageType = HitEvent.DAMAGETYPE.TRUE,
             hitSFX = "player/blocks/nobloodexplode",
-            origin = transform.position,
-            hitter = Player.instance
+            contactPoint = transform.position,
+            source = Player.instance
         });
         Die();
     }
@@ -1263,11 +1264,11 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     {
         ProcessHitEvent(new HitEvent
         {
-            dmg = maxHP - 1,
-            type = HitEvent.Type.Kill,
+            damage = startingHealth - 1,
+            damageType = HitEvent.DAMAGETYPE.TRUE,
             hitSFX = "player/blocks/nobloodexplode",
-            origin = transform.position,
-            hitter = Player.instance
+            contactPoint = transform.position,
+            source = Player.instance
         });
     }
 
@@ -1275,7 +1276,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     public void ForceDeath()
     {
         GetDowned();
-        GetParried(new HitEvent() { dmg = maxHP * 2, type = HitEvent.Type.Ground, hitter = Player.instance });
+        GetParried(new HitEvent() { damage = startingHealth * 2, damageType = HitEvent.DAMAGETYPE.PARRY, source = Player.instance });
         allDrops.ForEach(d => d.Invoke());
         Die();
     }
@@ -1301,14 +1302,14 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public void SetSaveDataOnDeath()
     {
-        if (!SerializableGUID.TryGetIDAssignOne(gameObject, out string s).isDefault() && s != null)
+        if (TryGetComponent(out SaveStateKillableEntity s))
         {
-            saveState ??= new SaveStateKillableEntity(s);
+            saveState ??= s;
             if (killsWithPermaDeathAlive)
             {
-                saveState.permadead = !permadeath;
+                saveState.killPermanently = !permadeath;
             }
-            saveState.SetPermaDeathDayCount(GameTime.instance.day);
+            saveState.SaveToFile(1);
         }
     }
 
@@ -1324,7 +1325,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     {
         if (Water.instance)
         {
-            Water.instance.TryChum(transform.position, (killEvent.hitter as Player ?? Player.instance).inputPlayer, stats.effects.ssVisuals.bubbleColor, ChumObject.ChumReason.Combat);
+            Water.instance.TryChum(transform.position, (killEvent.source as Player ?? Player.instance).input, stats.effects.ssVisuals.bubbleColor, ChumObject.ChumReason.Combat);
         }
     }
 
@@ -1332,7 +1333,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     {
         agent.enabled = false;
 
-        if (!ragdollDeath)
+        if (!stats.ragdollDeath)
         {
             StartCoroutine(DieVisuallyRoutine());
         }
@@ -1353,7 +1354,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             a.Initialize(StartCoroutine(SpawnDropsRoutine()));
         }
 
-        int hitterDir = (int)Mathf.Sign(killEvent.hitter.forward.z);
+        int hitterDir = (int)Mathf.Sign(killEvent.source.transform.forward.z);
 
         var lastBi = 0;
 
@@ -1510,8 +1511,8 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
                     Hat hat = go.GetComponentInChildren<Hat>(true);
                     if (hat != null)
                     {
-                        Item it = new Item(hat);
-                        GameManager.void_itemhandler.CreateItemDrop(it, hat.transform, true);
+                        Item it = hat.GetComponent<Item>();
+                        CreateItemDrop(it, hat.transform, true);
                     }
                 }
                 droppedHat = true;
@@ -1664,12 +1665,12 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     {
         GetParried(new HitEvent
         {
-            dmg = 75,
-            type = HitEvent.Type.Ground,
-            poiseMultiplier = -2,
+            damage = 75,
+            damageType = HitEvent.DAMAGETYPE.PARRY,
+            poiseMulti = -2,
             hitSFX = DEFAULT_MATERIAL_IMPACT_SFX,
-            origin = transform.position,
-            hitter = Player.instance
+            contactPoint = transform.position,
+            source = Player.instance
         });
     }
 
@@ -1681,22 +1682,22 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public virtual void PlayBlockEffect(HitEvent e)
     {
-        Player.instance.OnSuccessfulHit();
-        GameObject debris = GameObject.Instantiate(GameParticles.instance.laserParticles, e.origin, Quaternion.LookRotation(-forward.XZ()));
+        Player.instance.OnSuccessfulHit(e);
+        GameObject debris = GameObject.Instantiate(GameParticles.instance.laserParticles, e.contactPoint, Quaternion.LookRotation(-forward.XZ()));
         debris.transform.forward = -forward.XZ();
         StartCoroutine(KillAfter(debris, 3));
         GameParticles.ColorParticles(debris, GameParticles.instance.tangerineSparkle);
-        GameManager.instance.cameraManager.JumpZoomSFX(Mathf.Clamp(40 / (transform.position - Player.instance.transform.position).magnitude, 0, 10), 0.5f);
+        CameraController.instance.ScreenShake(Mathf.Clamp(40 / (transform.position - Player.instance.transform.position).magnitude, 0, 10), 0.5f);
     }
 
     public static float GetDamageShakeAmount(HitEvent e)
     {
-        return Mathf.Clamp((Mathf.Abs(e.dmg) + e.impactIntesityMultiplier) / 15f * 0.1f, 0.005f, 0.065f);
+        return Mathf.Clamp((Mathf.Abs(e.damage) + e.impactZoom) / 15f * 0.1f, 0.005f, 0.065f);
     }
 
     public override void TakeSelfKnockback(Entity otherEntity, float knockbackAmount, bool cancelLunge = false)
     {
-        if (knockbackAmount <= 0.0001f || lastKnockbackTime + 0.25f > Time.time) //Do not process knockback for knockback less than 0
+        if (knockbackAmount <= 0.0001f || lastKnocked + 0.25f > Time.time) //Do not process knockback for knockback less than 0
             return;
 
         if (isControllingHooked || loadedHook != null)
@@ -1712,14 +1713,14 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             return false;
 
         if (Player.instance.parriedThisFrame)
-            e.poiseMultiplier = 0;
+            e.poiseMulti = 0;
         return base.ProcessHitEvent(e);
     }
 
     //Returns true if the hit event's hitter is the target of this crab (should be used for oneShot attacks)
     public bool IsTargetCrab(HitEvent e)
     {
-        return e.hitter == Player.instance.aggroTarget && Player.instance.directional != Directional.Backward && Player.instance.pelbeLia == this;
+        return e.source == Player.instance.aggroTarget && Player.instance.directional != Directional.Backward && Player.instance.focusTarget == this;
     }
     
     public void PlayDamagedSound(HitEvent e, int comboIndex = 0)
@@ -1728,7 +1729,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         {
             FMODUnity.RuntimeManager.StudioSystem.setParameterByName("Comboing", Player.instance.directional == Directional.Forward ? 1 : 0);
 
-            if (e.type == HitEvent.Type.Charge)
+            if (e.hitWeight == HITWEIGHT.HEAVY)
             {
                 Play(stats.sounds.sfxBeingChargedAttacked);
             }
@@ -1888,15 +1889,15 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         }
 
 
-        if (e.poiseMultiplier < 0) { PoiseBreak(e); return true; }
-        return TryTakePoiseDamage(e.dmg * e.poiseMultiplier * multi);
+        if (e.poiseMulti < 0) { PoiseBreak(e); return true; }
+        return TryTakePoiseDamage(e.damage * e.poiseMulti * multi);
     }
 
     public void Footstool(HitEvent e)
     {
         if(isBoss)
         {
-            if(e.hitter.GetComponent<Bubble>() != null)
+            if(e.source.GetComponent<Bubble>() != null)
             {
                 StopAllCoroutines();
                 state = CHARACTERSTATE.Normal;
@@ -2014,7 +2015,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public override void TryPlayImpactSound(HitEvent e)
     {
-        PlayOneShot(stats.sounds.impactSound == "" ? DEFAULT_IMPACT_SOUND : stats.sounds.impactSound, enemyRenderer.transform);
+        FMODUnity.RuntimeManager.PlayOneShotAttached(stats.sounds.impactSound == "" ? DEFAULT_IMPACT_SOUND : stats.sounds.impactSound, enemyRenderer.gameObject);
     }
 
     public bool CurrentlySpearable()

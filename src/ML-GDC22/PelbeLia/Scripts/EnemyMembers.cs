@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -126,6 +127,189 @@ public partial class Enemy
     {
         transform.SetPositionAndRotation(position, rotation);
         spawnPos = position;
+        targetState.idleRotation.YaxisOrientation = rotation.eulerAngles.y;
+    }
+
+    [Serializable]
+    public struct IdleRotation
+    {
+        public float YaxisOrientation;
+    }
+
+    [Serializable]
+    public class IdleTarget
+    {
+        public IdleRotation idleRotation;
+    }
+
+    // where the enemy turns back to when it can't aim at its target
+    public IdleTarget targetState = new IdleTarget();
+    public Ragdoll ragDoll;
+    public GameObject exclamationMarkFX;
+    public GameObject questionMarkFX;
+    public Transform headAttachPoint;
+    public bool leashed;
+    public bool permadeath, killsWithPermaDeathAlive;
+    public int _aggroCheckFrame = -1;
+    public bool cachedAggroTargetPositionThisFrame => _aggroCheckFrame == Time.frameCount;
+
+    // an enemy led farther than its aggro radius from its spawn goes back
+    public bool Leashed() => leashed = Vector3.Distance(transform.position, spawnPos) > aggroRadius;
+
+    public Vector3 FetchOwnerFocus(Enemy e) => e.newTarget.GetFocusPos();
+
+    public void AggroCheckRoutine()
+    {
+        _aggroCheckFrame = Time.frameCount;
+        UpdateView();
+    }
+
+    // a hard landing costs poise
+    public void TestStun(float fallHeight)
+    {
+        if (fallHeight > 0)
+            TryTakePoiseDamage(fallHeight);
+    }
+
+    public void PlayAggroSound()
+    {
+        if (!suppressAggroShout)
+            Play(stats.sounds.sfxAggro);
+    }
+
+    public void SpawnExclamationMark()
+    {
+        if (exclamationMarkFX)
+            Destroy(Instantiate(exclamationMarkFX, headAttachPoint ? headAttachPoint : transform), 2f);
+    }
+
+    public void PlayAnimationClip(AnimationClip clip, bool crossFade)
+    {
+        if (!clip)
+            return;
+        if (crossFade)
+            animator.CrossFade(clip.name, 0.1f);
+        else
+            animator.Play(clip.name);
+    }
+
+    public void CreateItemDrop(Item item, Transform at, bool launch)
+    {
+        if (!item)
+            return;
+        item.transform.SetParent(null);
+        item.transform.SetPositionAndRotation(at.position, at.rotation);
+        item.gameObject.SetActive(true);
+        if (launch && item.rb)
+            item.rb.velocity = Vector3.up * 5f;
+    }
+
+    public IEnumerator KillAfter(GameObject go, float time)
+    {
+        yield return new WaitForSeconds(time);
+        Destroy(go);
+    }
+
+    public IEnumerator PoiseBreakCoolDown(float time)
+    {
+        yield return new WaitForSeconds(time);
+        canTakePoiseDamage = true;
+        currentPoise = maxPoise;
+        knockbackDirection = Vector3.zero;
+        if (state == CHARACTERSTATE.Poise)
+            state = CHARACTERSTATE.Normal;
+    }
+
+    public IEnumerator FriendlyAlly(float time)
+    {
+        isAlly = true;
+        yield return new WaitForSeconds(time);
+        isAlly = false;
+    }
+
+    public IEnumerator FreezeCoR(float freezeMulti, float hitPause, float slowdownAmount)
+    {
+        if (hitPause > 0)
+            EnterHitPause(hitPause);
+        timeSlow = slowdownAmount;
+        if (animator)
+            animator.speed = slowdownAmount;
+        yield return new WaitForSeconds(freezeMulti);
+        timeSlow = 1f;
+        if (animator)
+            animator.speed = 1f;
+    }
+
+    public IEnumerator AirborneParryRoutine(HitEvent e)
+    {
+        if (agent)
+            agent.enabled = false;
+        if (rb)
+            rb.velocity = e.knockback + Vector3.up * 8f;
+        yield return new WaitForSeconds(0.2f);
+        yield return new WaitUntil(() => onGround || dead);
+        isAirborneEnemyControlled = false;
+        GetStunned(e);
+    }
+
+    public IEnumerator RagdollOrSkyOrDust(HitEvent killEvent)
+    {
+        if (actualRagdollDeath && ragdolls != null && ragdolls.Length > 0)
+        {
+            if (animator)
+                animator.enabled = false;
+            foreach (Rigidbody r in ragdolls)
+            {
+                r.isKinematic = false;
+                r.AddForce(killEvent.knockback, ForceMode.VelocityChange);
+            }
+        }
+        else if (rb && !kinematicDeath)
+        {
+            rb.isKinematic = false;
+            rb.useGravity = gravityOnDeath;
+            rb.velocity = killEvent.knockback + Vector3.up * 10f;
+        }
+        yield return DieVisuallyRoutine();
+    }
+
+    public IEnumerator ShowHideKillCR(bool show)
+    {
+        foreach (Renderer r in GetComponentsInChildren<Renderer>())
+            r.enabled = show;
+        SetPhysicalCollidersActive(show);
+        yield return null;
+    }
+
+    // drops that despawn once the player walks away from them
+    public IEnumerator NearbyPlayerDespawnerRoutine(DropData drop)
+    {
+        var roll = drop.Roll();
+        if (!roll.success || roll.itemSelected < 0)
+            yield break;
+        GameObject go = Instantiate(drop.DropSelection(roll.itemSelected), transform.position + Vector3.up, Quaternion.identity);
+        yield return new WaitUntil(() => !go || !Player.instance || Vector3.Distance(Player.instance.transform.position, go.transform.position) > aggroRadius);
+        if (go)
+            Destroy(go);
+    }
+
+    public IEnumerator AcquireItemAfterDrop(float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        foreach (Item item in acquireOnDeath)
+            if (item)
+                item.ObtainItem();
+    }
+
+    public IEnumerator MoveUmamiGeode(GameObject geode)
+    {
+        Vector3 start = geode.transform.position;
+        Vector3 end = start + UnityEngine.Random.onUnitSphere.XZ().normalized * 2f;
+        for (float t = 0; t < 1f && geode; t += Time.deltaTime * 2f)
+        {
+            geode.transform.position = Vector3.Lerp(start, end, t) + Vector3.up * Mathf.Sin(t * Mathf.PI) * 1.5f;
+            yield return null;
+        }
     }
 
     public void SetEnemyData(EncounterData.Spawn data)

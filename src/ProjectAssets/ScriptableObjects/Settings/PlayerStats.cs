@@ -129,6 +129,7 @@ public class PlayerStats : ScriptableObject
 
     [Foldout("Gliding")] public float glideDrag;
     [Foldout("Gliding")] public float minGlideHeight;
+    [Foldout("Gliding")] public float maxGlideHeight = 10, maximumFallSpeed = -20;
     [Foldout("Gliding")] public float glideTime;
     [Foldout("Gliding")] public float glideStartupCost;
     [Foldout("Gliding")] public AnimationCurve glideCurve;

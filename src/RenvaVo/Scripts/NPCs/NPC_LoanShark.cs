@@ -1,4 +1,4 @@
-using GameManager;
+using static GameManager;
 using NaughtyAttributes;
 using UnityEngine;
 using Cinemachine;

@@ -1,4 +1,5 @@
 using Dreamteck.Splines;
+using DG.Tweening;
 using FMODUnity;
 using UnityEngine;
 
@@ -33,19 +34,23 @@ public class Inkerton : Crab
 
     public float focusBlockerLifeTime;
 
+    public string backstabCounterName;
+
+    public bool isBlocking;
+
     public override bool canBeDamaged
     {
-        get { return !Player.gloryKill && state != States.dead; }
+        get { return !Player.gloryKill && state != CHARACTERSTATE.Dead; }
     }
 
     public override bool canBeFocused
     {
-        get { return !Player.gloryKill && state != States.dead; }
+        get { return !Player.gloryKill && state != CHARACTERSTATE.Dead; }
     }
 
     public override bool currentlySpearable 
     {
-        get { return state != States.dead && !Player.gloryKill; }
+        get { return state != CHARACTERSTATE.Dead && !Player.gloryKill; }
     }
 
     public override void OnDisable()
@@ -64,7 +69,7 @@ public class Inkerton : Crab
     {
         base.UpdateEntity();
 
-        if (state == States.dead)
+        if (state == CHARACTERSTATE.Dead)
         {
             banter.EndBanter();
         }
@@ -77,20 +82,20 @@ public class Inkerton : Crab
 
     public void FishingParry()
     {
-        if (state == States.dead) return;
+        if (state == CHARACTERSTATE.Dead) return;
         //Quick shoot
-        currentAIState = quickShoot;
-        awareness = Awareness.FULL;
+        TransitionStates(_currentAIState, quickShoot);
+        aggro = true;
 
         quickShootHitbox.gameObject.SetActive(true);
 
 
-        Quaternion toPlayer = Quaternion.LookRotation(Player.position - position, Vector3.up);
+        Quaternion toPlayer = Quaternion.LookRotation(Player.position - transform.position, Vector3.up);
 
-        OverrideRotation(toPlayer, 0.1f);
+        transform.DORotateQuaternion(toPlayer, 0.1f);
 
-        PlayAnim(backstabCounterName);
-        quickShootHitbox.Activate();
+        view.anim.Play(backstabCounterName);
+        quickShootHitbox.hitboxEnabled = true;
     }
 
     public override void AnimationTrigger(int index)

@@ -11,10 +11,10 @@ public class HeikeaFearHitboxEffect : MonoBehaviour
         var playerHitbox = coll.GetComponent<StaticHitbox>();
         if (playerHitbox != null)
         {
-            if (playerHitbox.entity.LayerMatch("Player"))
+            if (playerHitbox.entity is Player)
             {
                 Player player = playerHitbox.entity as Player;
-                if (!player || (player && !player.inFSM(Player.States.Death)))
+                if (!player || (player && !player.dead))
                 {
                     EnableEffect(playerHitbox.entity);
                 }
@@ -27,7 +27,7 @@ public class HeikeaFearHitboxEffect : MonoBehaviour
         var playerHitbox = coll.GetComponent<StaticHitbox>();
         if (playerHitbox != null)
         {
-            if (playerHitbox.entity.LayerMatch("Player"))
+            if (playerHitbox.entity is Player)
             {
                 DisableEffect();
             }
@@ -42,10 +42,10 @@ public class HeikeaFearHitboxEffect : MonoBehaviour
     public void EnableEffect(Entity otherEntity)
     {
         if(useAudioLoop)
-            AudioManager.PlayEventAttached(audioLoop, gameObject);
+            AudioManager.StartLoop(audioLoop, transform);
         else
         {
-            AudioManager.PlayEvent("sfx_heikea_fear_hitbox_enter");
+            AudioManager.PlayOneShot("sfx_heikea_fear_hitbox_enter");
         }
         fearHitboxEffect.Play("FadeIn");
     }
@@ -53,7 +53,7 @@ public class HeikeaFearHitboxEffect : MonoBehaviour
     public void DisableEffect()
     {
         if (useAudioLoop)
-            AudioManager.Stop(gameObject);
+            AudioManager.StopLoop(audioLoop, transform);
         fearHitboxEffect.Play("FadeOut");
     }
 }

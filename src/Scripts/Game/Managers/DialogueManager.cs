@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using Rewired;
 using UnityEngine;
 
@@ -8,6 +9,20 @@ public class DialogueManager : MonoBehaviour
 	public static DialogueManager instance;
 	public LocalizedText textBox;
 	public bool dialogueIsRunning;
+	public ScreenFader screenFader;
+	public VideoLog videoLog = new VideoLog();
+	Coroutine running;
+
+	// The videos the log holds and those it has recorded.
+	[System.Serializable]
+	public class VideoLog
+	{
+		public bool cautionFlag;
+		public List<string> loadedContent = new List<string>();
+		public List<string> recordedContent = new List<string>();
+	}
+	// The layer the game-over camera keeps: the UI drawn over the game.
+	public const string defaultObscuringOverlap = "UI";
 
 	public void Awake()
 	{
@@ -16,7 +31,17 @@ public class DialogueManager : MonoBehaviour
 
 	public void RunDialogueIndex(string index)
 	{
-		StartCoroutine(RunDialogueRoutine(index));
+		EndCurrentLine();
+		running = StartCoroutine(RunDialogueRoutine(index));
+	}
+
+	public void EndCurrentLine()
+	{
+		if (running != null)
+			StopCoroutine(running);
+		running = null;
+		textBox.gameObject.SetActive(false);
+		dialogueIsRunning = false;
 	}
 
 	public IEnumerator RunDialogueRoutine(string index)

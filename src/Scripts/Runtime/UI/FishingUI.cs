@@ -250,7 +250,7 @@ public partial class FishingUI : MonoBehaviour
             Entity entity = fishedEntity as Entity;
             Enemy enemy = entity as Enemy;
 
-            return enemy.stats.stats;
+            return enemy.stats;
         }
     }
 
@@ -331,13 +331,13 @@ public partial class FishingUI : MonoBehaviour
 
 
         Vector2 newPos = new Vector2(fishingLine.anchoredPosition.x, -2555);
-        fishingLine.DOAnchorPos(newPos, 20 * Time.fixedDeltaTime).SetEase(new CustomAnimationCurve(AnimationCurve.EaseInOut(0f, 0f, 1f, 1f)));
+        fishingLine.DOAnchorPos(newPos, 20 * Time.fixedDeltaTime).SetEase(AnimationCurve.EaseInOut(0f, 0f, 1f, 1f));
         ScreenFreezePoint screenFreezePoint = ScreenFreezePoint.New(0.1f, 0.1f, false);
         screenFreezePoint.DebugSource = "FishingUI";
         StartCoroutine(screenFreezePoint.DoScreenFreeze());
-        Timer.Add(() => transform.localPosition = UnityEngine.Random.insideUnitCircle * 64f);
-        Timer.Add(() => transform.localPosition = UnityEngine.Random.insideUnitCircle * 64f, 0.1f);
-        AudioManager.Play("failure", fishedEntity.transform);
+        DOVirtual.DelayedCall(0f, () => transform.localPosition = UnityEngine.Random.insideUnitCircle * 64f);
+        DOVirtual.DelayedCall(0.1f, () => transform.localPosition = UnityEngine.Random.insideUnitCircle * 64f);
+        AudioManager.PlayOneShot("failure", fishedEntity.gameObject);
         yield return new WaitForSeconds(0.5f);
 
         RuntimeManager.StudioSystem.setParameterByName(enemyStats.fishingLineParameter.parameterName, 0f);
@@ -375,7 +375,7 @@ public partial class FishingUI : MonoBehaviour
     public Vector3 UpdateInput()
     {
         Vector3 inputAngle;
-        if (GameManager.cameraMode == CameraMode.Controller || UnityEngine.Input.mousePresent == false)
+        if (!Player.instance.InputLastActiveMouseAndKeyboard() || UnityEngine.Input.mousePresent == false)
         {
             Cursor.visible = false;
             inputAngle = ReInput.players.GetPlayer(0).GetAxis2DRaw("LookHorizontal", "LookVertical");
@@ -425,16 +425,16 @@ public partial class FishingUI : MonoBehaviour
             if (!traveling)
             {
                 fishOffset.DOComplete(false);
-                fishOffset.DOSizeDelta(new Vector2(0, 105), 0.25f).SetEase(new CustomAnimationCurve(successCurve)).SetLink(fishOffset.gameObject);
+                fishOffset.DOSizeDelta(new Vector2(0, 105), 0.25f).SetEase(successCurve).SetLink(fishOffset.gameObject);
             }
-            else fishOffset.DOSizeDelta(new Vector2(0, 45), 0.25f).SetEase(new CustomAnimationCurve(successCurve)).SetLink(fishOffset.gameObject);
+            else fishOffset.DOSizeDelta(new Vector2(0, 45), 0.25f).SetEase(successCurve).SetLink(fishOffset.gameObject);
 
             if (inkertonPull)
             {
                 state = STATE.Success;
                 fishedEntity.FishFightSuccess();
             }
-            else if (currentFailurePercentage >= 99 || fishedEntity.enemy.stats.life <= 0)
+            else if (currentFailurePercentage >= 99 || fishedEntity.health <= 0)
             {
                 state = STATE.Failure;
                 fishedEntity.FishFightFailure();
@@ -472,7 +472,7 @@ public partial class FishingUI : MonoBehaviour
             if (targetColor != range.color && successCurve.Evaluate(Time.time - gameTimeStarted) >= 1) 
             {
                 range.DOColor(targetColor, 0.25f);
-                AudioManager.Play("minigameRange");
+                AudioManager.PlayOneShot("minigameRange");
             }
 
             ImageDetail detail = targetCircle.GetComponent<ImageDetail>();
@@ -502,7 +502,7 @@ public partial class FishingUI : MonoBehaviour
 
     public void FinishGame(bool disableUI = true)
     {
-        if (UIManager.instance) UIManager.instance.StartCoroutine(FishingGameRoutine(fishedEntity));
+        if (GUIManager.instance) GUIManager.instance.StartCoroutine(FishingGameRoutine(fishedEntity));
         else
         {
             currentFailurePercentage = 100;

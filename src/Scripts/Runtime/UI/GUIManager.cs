@@ -380,7 +380,7 @@ public partial class GUIManager : MonoBehaviour
     
     public void SetOptions(string setting)
     {       
-        AutoSave.instance.Save(true);
+        GameManager.instance.AutoSave(true);
     }
     #endregion
 
@@ -443,12 +443,12 @@ public partial class GUIManager : MonoBehaviour
     #region UpdateCanvasVisibility
     public void UpdateCanvasVisibility()
 	{
-        bool show = GameManager.instance.levelCurrent != null && !GameManager.instance.levelCurrent.hideGameplayUI && GUIManager.instance.hudEnableTick == 0 && !GameManager.instance.levelCurrent.inLevelIntro;
+        bool show = Level.instance != null && !Level.instance.hideGameplayUI && GUIManager.instance.hudEnableTick == 0 && !Level.instance.inLevelIntro;
 		hudEnableTick++;
 
 		gameplayCanvas.enabled = show && !allUIHidden;
 
-		EnableHUD( hudEnabled = show && !BattleManager.instance.inBossBattle );
+		EnableHUD( hudEnabled = show && !BossFightManager.instance.isBossFight );
 
 		_letterboxActive = false;
     }
@@ -482,10 +482,10 @@ public partial class GUIManager : MonoBehaviour
 	public void UpdateContextPrompt()
 	{
         InteractableEntity entity = lastInteractableEntity;
-		string text = entity ? instance.dialogue.GetLocalizedText(entity.promptText) : "";
-        contextPrompt.hintText.text = instance.contextPrompt.promptText = text;
-        contextPrompt.contextButton.texture = (entity && entity.GetContextPromptButtonSprite()) ? entity.GetContextPromptButtonSprite() : instance.contextPrompt.touchInteractButton;
-        contextPrompt.contextButton.text = (entity && entity.GetContextPromptButtonSprite()) ? "" : InputIconManager.GetActionKeyCodeString( instance.contextPrompt.GetContextPromptInputAction(), instance.input );
+		string text = entity ? entity.interactVerb : "";
+        contextPrompt.prompt.SetKey(text);
+        contextPrompt.button.gameObject.SetActive(entity);
+        contextPrompt.button.text = F.Icon("Interact");
     }
 
 	public bool waveBreakerPromptActive;
@@ -520,7 +520,7 @@ public partial class GUIManager : MonoBehaviour
         if(!Application.isPlaying)
             return;
         
-		BattleManager battle = BattleManager.instance;
+		HUDManager battle = HUD;
 		
 		if(HUD){
 			HUD.parent.gameObject.SetActive(hudEnabled);
@@ -528,13 +528,13 @@ public partial class GUIManager : MonoBehaviour
 
         UpdateLetterboxing();
 
-		if(MainCameraRigController.instance.currentTargetController == CameraTargetOption.FISH) {
-			HUD.fishTutorial.FishActive();
+		if(fishingUI && fishingUI.state == FishingUI.STATE.InProgress) {
+			HUD.tutorialNotification.gameObject.SetActive(true);
 		}
-		battle.UpdateHealthBar(Player.instance.health.bar, Player.instance.health.displayHP);
+		battle.UpdateHealthBar(Player.instance.health, Player.instance.maxHp);
 
 		#region Update Glide Gradient
-        glideMeter.color = !inMoonSnailShell ? Color.white : Player.instance.pState == Player.PlayerState.Glide ? glideMeterColor.Evaluate(Mathf.Clamp(Player.instance.pv.velocity.y / Player.instance.wallide.maximumFallSpeed, 0, 1)) : glideMeterUpdraftColor;
+        glideMeter.color = !inMoonSnailShell ? Color.white : Player.instance.pState == Player.PlayerState.Glide ? glideMeterColor.Evaluate(Mathf.Clamp(Player.instance.velocity.y / Player.instance.playerStats.maximumFallSpeed, 0, 1)) : glideMeterUpdraftColor;
 		glideMeter.color = Player.instance.walliding ? Color.white : glideMeter.color;
 		#endregion
 
@@ -549,7 +549,7 @@ public partial class GUIManager : MonoBehaviour
 				{
 					if(!gameOverScreen)
 						GameOver();
-					Player.instance.health.UpdateBar(0);
+					HUD.healthBar.SetAmount(0);
 				}
 			}
 		}else{
@@ -564,7 +564,7 @@ public partial class GUIManager : MonoBehaviour
 	{
         bool doLetterboxing = letterboxActive;
         bool doCutsceneMode = cutsceneMode;
-        cutsceneMode = CanvasFader.isFading ? cutsceneMode : false;
+        cutsceneMode = ScreenFader.isFading ? cutsceneMode : false;
         gameplayCanvas.enabled = !doCutsceneMode;
         promptCanvas.enabled = false;
 
@@ -585,12 +585,12 @@ public partial class GUIManager : MonoBehaviour
 	{
 		get
 		{
-			Entity fishingTarget = Player.instance.fisherman.fishingTargetOverride;
-			return fishingTarget == null || !fishingTarget.gameObject.activeInHierarchy ? Player.instance.fisherman.plugged ? Player.instance.fisherman.pluggedBarb.targetPlayer : Player.instance.procedures.interactableScanner.currentDetectedEntity : fishingTarget;
+			Entity fishingTarget = Player.instance.focusTarget;
+			return fishingTarget == null || !fishingTarget.gameObject.activeInHierarchy ? Player.instance.spearTech.currentSpearTarget : fishingTarget;
 		}
 		set
 		{
-			Player.instance.fisherman.fishingTargetOverride = value;
+			Player.instance.focusTarget = value;
 		}
 	}
 
@@ -598,7 +598,7 @@ public partial class GUIManager : MonoBehaviour
 	{
 		get
 		{
-			return currentFishingTarget && currentFishingTarget.isActiveAndEnabled ? currentFishingTarget.fishHook.feetPosition : Player.instance.fisherman.transform.position + MainCameraRigController.instance.planarTransform.forward + Vector3.up * 5;
+			return currentFishingTarget && currentFishingTarget.isActiveAndEnabled ? currentFishingTarget.GetFocusPos(true) : Player.instance.transform.position + CameraController.instance.transform.forward + Vector3.up * 5;
 		}
 	}
 
@@ -606,21 +606,21 @@ public partial class GUIManager : MonoBehaviour
 	{
 		Entity newEntity = null;
 
-        newEntity = Player.instance.procedures.interactableScanner.currentDetectedEntity;
+        newEntity = Player.instance.spearTech.currentSpearTarget;
         if(newEntity == null)
-            newEntity = Player.instance.fisherman.throwTargetOverride;
+            newEntity = Player.instance.focusTarget;
 
 		if(newEntity != currentFishingTarget)
 		{
-			U.SetAnimatorTrigger(Player.instance.ap._anim, "pullOut");
+			Player.instance.animator.SetTrigger("pullOut");
 
 			InteractableEntity previousEntity = currentFishingTarget as InteractableEntity;
 			fishingUI = previousEntity ? previousEntity.fishingUI : null;
 
 			if(fishingUI)
 			{
-				fishingUI.heightTransform.localScale = Vector3.zero;
-				fishingUI.heightTransform.DOScaleY(1.0f, 0.2f);
+				fishingUI.uiObject.transform.localScale = Vector3.zero;
+				fishingUI.uiObject.transform.DOScaleY(1.0f, 0.2f);
 			}
 
 			currentFishingTarget = newEntity;
@@ -629,7 +629,7 @@ public partial class GUIManager : MonoBehaviour
 
 		InteractableEntity entity = newEntity as InteractableEntity;
 
-		if(entity && ( newEntity!=_f || !entity.fishingUI || entity.fishingUI!=fishingUI || fishingUI.heightTransform.localScale == Vector3.one ))
+		if(entity && ( newEntity!=_f || !entity.fishingUI || entity.fishingUI!=fishingUI || fishingUI.uiObject.transform.localScale == Vector3.one ))
 		{
 			_f = entity;
 
@@ -637,14 +637,14 @@ public partial class GUIManager : MonoBehaviour
 
 			if(fishingUI)
 			{
-				fishingUI.heightTransform.localScale = Vector3.zero;
-				fishingUI.heightTransform.DOScaleY(1.0f, 0.2f);
+				fishingUI.uiObject.transform.localScale = Vector3.zero;
+				fishingUI.uiObject.transform.DOScaleY(1.0f, 0.2f);
 			}
 		}
 
 		if(fishingUI)
 		{
-			fishingUI.UpdateTimerUI();
+			fishingUI.UpdatePotentialThrowTargets();
 		}
 	}
 
@@ -668,7 +668,7 @@ public partial class GUIManager : MonoBehaviour
 	{
 		// GLIDE!
 		if(Player.instance.pState == Player.PlayerState.Glide) 
-			SetGlideMeter(Mathf.Clamp(Player.instance.pv.position.y - Player.instance.glideStartHeight, 0, Player.instance.wallide.maxGlideHeight) / Player.instance.wallide.maxGlideHeight);
+			SetGlideMeter(Mathf.Clamp(Player.instance.transform.position.y - Player.instance.glideStartHeight, 0, Player.instance.playerStats.maxGlideHeight) / Player.instance.playerStats.maxGlideHeight);
 	}
 
 	public void SetGlideMeter(float f, bool descending=false)
@@ -682,7 +682,7 @@ public partial class GUIManager : MonoBehaviour
 	public IEnumerator GameOverRoutine()
 	{
 		Debug.Log("GAME OVER");
-		LevelManager.SetLastCheckpoint();
+		Player.lastCheckPoint = Player.instance.currentCheckPoint;
 		gameOverScreen = Instantiate(Resources.Load<GameObject>("UIPrefabs/Level Select/GameOverScreen")).GetComponentInChildren<GameOverScreen>();
 		Camera.main.cullingMask = 1 << LayerMask.NameToLayer(DialogueManager.defaultObscuringOverlap);
 
@@ -778,7 +778,7 @@ public partial class GUIManager : MonoBehaviour
 		Selectable current = GetCurrentSelectable();
 		Selectable previous = GetPreviousSelectable();
 
-        if(MainCameraRigController.windowsAreClosing.value)
+        if(F.menuInputBlocked)
             return;
         
 		if(!controllerInUse && !eventSystem.alreadySelecting && current)
@@ -840,6 +840,7 @@ public partial class GUIManager : MonoBehaviour
 	public void UpdatePause()
 	{
 		F.pauseMenu = pauseMenu;
+		F.menuInputBlocked = cutsceneMode || tempFreezes > 0;
 		PauseMenuManager.pausePressed = uiInputPlayer.GetButtonDown("Menu");
 		if (PauseMenuManager.pausePressed && !pauseMenu.windowActive && pauseMenu.lastToggleFrame != Time.frameCount && !windowOpen)
 		{
@@ -930,7 +931,7 @@ public partial class GUIManager : MonoBehaviour
 		if(menuWindowStack.Contains(window))
 			menuWindowStack.Remove(window);
 		else
-			window = ObjectPooler.instance.Instantiate(window, windowContainer).GetComponent<MenuWindow>();
+			window = Instantiate(window, windowContainer).GetComponent<MenuWindow>();
 
 		window.transform.SetParent(windowContainer);
 		menuWindowStack.Add(window);
@@ -968,8 +969,8 @@ public partial class GUIManager : MonoBehaviour
 		videoPlayer.renderMode = VideoRenderMode.RenderTexture;
 		uint cutoutHash = "2018_O".Hash();
 
-		if(CanvasFader.isFading)
-			while(CanvasFader.isFading)
+		if(ScreenFader.isFading)
+			while(ScreenFader.isFading)
 				yield return null;
 
 		videoTexture.color = Color.white;
@@ -978,12 +979,12 @@ public partial class GUIManager : MonoBehaviour
 		videoTexture.enabled = true;
 		controlMapperInstance.pageControllerPrefab = controlMapperPrefab.pageControllerPrefab.gameObject;
 
-		if(clip==cutoutHash.getVideoPair().Value)
+		if(clip==fakeVideo)
 		{
-			yield return ScreenFader.instance.FadeTo(1.0f, 0.5f);
+			yield return ScreenFader.Instance.FadeTo(1.0f, 0.5f);
 		}else{
 			videoTexture.enabled = false;
-			yield return ScreenFader.instance.FadeTo(1.0f, 0.5f);
+			yield return ScreenFader.Instance.FadeTo(1.0f, 0.5f);
 			videoTexture.enabled = true;
 		}
 
@@ -992,7 +993,7 @@ public partial class GUIManager : MonoBehaviour
 		waitingForVideoClip = false;
 
 		videoPlayer.playOnAwake = false;
-		videoTexture.SetRaw(DefaultPixels.instance.transparent);
+		videoTexture.SetRaw(Texture2D.blackTexture);
 
 		videoPlayer.Prepare();
 
@@ -1028,7 +1029,7 @@ public partial class GUIManager : MonoBehaviour
 		if(cutoutHash != "2018_O".Hash())
 		{
 			VideoClip vc = videoPlayer.clip;
-			yield return U.Frames(30);
+			for (int i = 0; i < 30; i++) yield return null;
 			videoPlayer.clip = vc;
 			videoPlayer.Prepare();
 
@@ -1057,7 +1058,7 @@ public partial class GUIManager : MonoBehaviour
 
 	public void RestartGame()
 	{
-		U.LoadLevel( SaveManager.activeSave.checkpointLevel );
+		GameManager.instance.MoveToLatestCheckpoint();
 	}
 
 	public Selectable GetCurrentSelectable()
@@ -1073,14 +1074,14 @@ public partial class GUIManager : MonoBehaviour
 	[ContextMenu("Test Loading Screen")]
 	public void TestLoadingScreen()
 	{
-		Load(blackFadeLoaderIllustrated, TestRoutine(), true, ()=>{
+		blackFadeLoaderIllustrated.Load(true, ()=>{
 			print("FINISHED");
-		});
+		}, new[] { TestRoutine() }, 0);
 	}
 
 	public IEnumerator TestRoutine()
 	{
-		yield return new EnumeratorUtils.WaitRealtime(2.0f);
+		yield return new WaitForSecondsRealtime(2.0f);
 	}
 	#endregion
 }

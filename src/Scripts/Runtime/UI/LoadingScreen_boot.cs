@@ -18,3 +18,5 @@ public class TriggerSaveData : MonoBehaviour
         LoadScene.playerIsOnTrain = false;
     }
 }
+
+public class AreaMap : MonoBehaviour { }

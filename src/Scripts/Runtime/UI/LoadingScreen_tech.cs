@@ -246,7 +246,7 @@ public partial class LoadingScreen : MonoBehaviour
     {
         yield return new WaitForSeconds(1f);
 
-        SaveSystem.SaveGame();
+        SaveDataMgr.SaveGameData();
     }
 
     //=====================================================================================

@@ -5,6 +5,8 @@ public class Hitbox : StaticHitbox
     public Vector3 previousPosition;
     public Vector3 _kbd;
     public bool hitboxAlwaysEnabled;
+    //how long an enemy hit by this stays electrocuted
+    public float electrocutiveness;
 
     [NaughtyAttributes.BoxGroup("Knockback Settings"), Range(0, 1), NaughtyAttributes.HideIf("hideDirectionalKnockback")] public float directionalKnockbackRatio = 0.4f;
     public override Vector3 knockbackDirection
@@ -58,6 +60,18 @@ public class Hitbox : StaticHitbox
             }
         }
         base.OnTriggerEnter(coll);
+    }
+
+    //damage over time (per second) dealt to the entity of a gameobject, at most damageCap per tick
+    public static void DamageHitTick(GameObject target, float damagePerSecond, Entity source, float damageCap, string tickName)
+    {
+        Entity e = target.GetComponentInParent<Entity>();
+        if (e == null || e.dead) return;
+        HitEvent tick = new HitEvent(source, e, null);
+        tick.damage = damagePerSecond * Time.deltaTime;
+        tick.SetDamageCap(damageCap);
+        tick.contactPoint = e.GetCenter();
+        e.RegisterHitEvent(tick);
     }
 
     public virtual void OnTriggerStay(Collider coll)

@@ -21,6 +21,8 @@ public class Hurtbox : MonoBehaviour
     public bool hurtboxActive = true;
     public virtual bool blocksAttacks => false;
 
+    public Entity rootEntity => lockedEntity != null ? lockedEntity : GetComponentInParent<Entity>();
+
     public void LockEntity(Entity e)
     {
         lockedEntity = e;

@@ -115,6 +115,17 @@ public partial class HUDManager : MonoBehaviour
     public Tweener umamiTweener;
     public bool umamiCounterShowing;
     public List<TutorialSidePrompt> sidePrompts = new List<TutorialSidePrompt>();
+    // What GUIManager shows and hides with the HUD.
+    public Transform parent => canvas.transform;
+
+    // The player's health bar follows their health; it is laid out anew when the maximum changes.
+    public void UpdateHealthBar(float health, float max)
+    {
+        if (healthBar.maxAmount != Mathf.RoundToInt(max))
+            healthBar.InitBar(health, max);
+        else if (healthBar.currentAmount != Mathf.RoundToInt(health))
+            healthBar.SetAmount(Mathf.RoundToInt(health));
+    }
 
     public void Awake()
     {
@@ -208,7 +219,7 @@ public partial class HUDManager : MonoBehaviour
         compassRose.localRotation = Quaternion.Euler(0, -relative.y, 0);
         compassArrow.localRotation = Quaternion.Euler(0, -relative.y, 0);
 
-        if (!Game.Get().References.player.transform.IsChildOf(compassParent.transform))
+        if (!Player.instance.transform.IsChildOf(compassParent.transform))
         {
             HUDManager.SetLoadingPrompt(!Game.Get().References.generalSpawnPlane.gameObject.activeSelf);
         }
@@ -463,59 +474,59 @@ public partial class HUDManager : MonoBehaviour
             shellIcon.sprite = shell.shellProfileImage;
         }
 
-        shellAbilityAnim.SetBool(shellEquippedParam, PlayerShell.local.equippedShell != null);
+        shellAbilityAnim.SetBool(shellEquippedParam, Player.instance.shell != null);
 
         UpdateShellAbilityText();
     }
 
     public void UpdateShellAbilityText()
     {
-        switch (PlayerShell.local.equippedShell.shellMove)
+        switch (Player.instance.shell.shellMove)
         {
             case ENUMS.SHELLMOVES.AIR_SHELL_COLLISION:
-                shellAbilityPrompt.text = Game.Get().References.input.GetInputGlyphString("PlayerAction", "ShellEvent");
+                shellAbilityPrompt.text = F.Icon("ShellEvent");
                 shellAbilityName.text = "Sea Shot".ToLower();
                 break;
             case ENUMS.SHELLMOVES.LIFT:
-                shellAbilityPrompt.text = Game.Get().References.input.GetInputGlyphString("PlayerAction", "ShellEvent");
+                shellAbilityPrompt.text = F.Icon("ShellEvent");
                 shellAbilityName.text = "Attract".ToLower();
                 break;
             case ENUMS.SHELLMOVES.DRILL:
-                shellAbilityPrompt.text = Game.Get().References.input.GetInputGlyphString("PlayerAction", "FastSlide");
+                shellAbilityPrompt.text = F.Icon("FastSlide");
                 shellAbilityName.text = "Drill".ToLower();
                 break;
             case ENUMS.SHELLMOVES.BLOODLETTERPUNCH:
-                shellAbilityPrompt.text = Game.Get().References.input.GetInputGlyphString("PlayerAction", "Dive");
+                shellAbilityPrompt.text = F.Icon("Dive");
                 shellAbilityName.text = "Stab".ToLower();
                 break;
             case ENUMS.SHELLMOVES.PHASE:
-                shellAbilityPrompt.text = Game.Get().References.input.GetInputGlyphString(UP2.Action.Dash);
+                shellAbilityPrompt.text = F.Icon("Dash");
                 shellAbilityName.text = "Phase".ToLower();
                 break;
             case ENUMS.SHELLMOVES.SPIN:
-                shellAbilityPrompt.text = Game.Get().References.input.GetInputGlyphString("PlayerAction", "ShellHold");
+                shellAbilityPrompt.text = F.Icon("ShellHold");
                 shellAbilityName.text = "Sea Ball".ToLower();
                 break;
             case ENUMS.SHELLMOVES.DASH:
-                shellAbilityPrompt.text = Game.Get().References.input.GetInputGlyphString(UP2.Action.Dash);
+                shellAbilityPrompt.text = F.Icon("Dash");
                 shellAbilityName.text = "Dash".ToLower();
                 break;
             case ENUMS.SHELLMOVES.GRAPPLE:
-                shellAbilityPrompt.text = Game.Get().References.input.GetInputGlyphString("PlayerAction", "ShellHold");
+                shellAbilityPrompt.text = F.Icon("ShellHold");
                 shellAbilityName.text = "Cast".ToLower();
                 break;
             case ENUMS.SHELLMOVES.TAUNT:
-                shellAbilityPrompt.text = Game.Get().References.input.GetInputGlyphString("PlayerAction", "ShellEvent");
+                shellAbilityPrompt.text = F.Icon("ShellEvent");
                 shellAbilityName.text = "Taunt".ToLower();
                 break;
             case ENUMS.SHELLMOVES.NONE:
             default:
-                shellAbilityPrompt.text = Game.Get().References.input.GetInputGlyphString("PlayerAction", "ShellEvent");
+                shellAbilityPrompt.text = F.Icon("ShellEvent");
                 shellAbilityName.text = "None".ToLower();
                 break;
         }
 
-        UpdateShellAbilityUsable(PlayerShell.local.equippedShell);
+        UpdateShellAbilityUsable(Player.instance.shell);
     }
     
     public void UpdateShellAbilityUsable(Shell shell)
@@ -714,8 +725,8 @@ public partial class HUDManager : MonoBehaviour
 
     public void FlashDrinkRed()
     {
-       StartCoroutine(drinkImage.ColorFlashRoutine(UI.Get().visualsData.red, Color.white, 0.5f));
-       StartCoroutine(drinkText.ColorFlashRoutine(UI.Get().visualsData.red, Color.white, 0.5f));
+       StartCoroutine(drinkImage.ColorFlashRoutine(Color.red, Color.white, 0.5f));
+       StartCoroutine(drinkText.ColorFlashRoutine(Color.red, Color.white, 0.5f));
     }
 
     public IEnumerator FlashDrinkRoutine()
@@ -724,18 +735,18 @@ public partial class HUDManager : MonoBehaviour
         {
             if (PlayerShell.local.drink <= 20f)
             {
-                StartCoroutine(drinkImage.ColorFlashRoutine(Color.white, UI.Get().visualsData.red, 0.5f));
+                StartCoroutine(drinkImage.ColorFlashRoutine(Color.white, Color.red, 0.5f));
             }
 
             if (PlayerShell.local.drink <= 50f)
             {
-                StartCoroutine(drinkText.ColorFlashRoutine(Color.white, UI.Get().visualsData.red, 0.5f));
-                StartCoroutine(drinkImage.ColorFlashRoutine(Color.white, UI.Get().visualsData.red, 0.5f));
+                StartCoroutine(drinkText.ColorFlashRoutine(Color.white, Color.red, 0.5f));
+                StartCoroutine(drinkImage.ColorFlashRoutine(Color.white, Color.red, 0.5f));
             }
             else
             {
-                StartCoroutine(drinkImage.ColorFlashRoutine(UI.Get().visualsData.red, Color.white, 0.5f));
-                StartCoroutine(drinkText.ColorFlashRoutine(UI.Get().visualsData.red, Color.white, 0.5f));
+                StartCoroutine(drinkImage.ColorFlashRoutine(Color.red, Color.white, 0.5f));
+                StartCoroutine(drinkText.ColorFlashRoutine(Color.red, Color.white, 0.5f));
                 yield break;
             }
 

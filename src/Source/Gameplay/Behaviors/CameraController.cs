@@ -64,6 +64,7 @@ public class CameraController : MonoBehaviour
     public CameraTakeover _activeTakeover;
     public CinemachineBlendOverride _blendOverride;
     public CameraSettings settings;
+    public CinemachineTargetGroup targetGroup;
     public bool _isInitialized = false;
 
     public CameraState _lastCheckedState;

@@ -112,6 +112,7 @@ public class Player : Character
     public Vector3 focusPos => focusTarget != null ? focusTarget.GetFocusPos(true) : GetFocusPos(true);
     public Transform playerTr => transform;
     public PlayerInputRewired UnityButtonInput => input;
+    public PlayerData playerData => PlayerData.Instance;
     public float maxSpearDistance => playerStats.maxSpearRange;
     public LayerMask selectionLayerMask => playerStats.spearHitMask;
     public float jumpStrength => playerStats.grapplePointLaunchSpeed;
@@ -384,6 +385,27 @@ public class Player : Character
     public void CancelCorruptionChange() => StopCoroutine(nameof(ChangeCorruption));
 
     public bool IsInNakedState() => shell == null;
+
+    public List<Footstool> spearPoints = new List<Footstool>();
+    public void AddSpearPoint(Footstool point) => spearPoints.Add(point);
+    public Directional directional => InputDirection.sqrMagnitude < 0.01f ? Directional.Neutral : Vector3.Dot(InputDirection, transform.forward) >= 0f ? Directional.Forward : Directional.Backward;
+
+    // bounces the player off a landing, slowed and tinted for a while
+    public IEnumerator BreakFallCoroutine(float time, float bounce, float drag, ModelColor tint)
+    {
+        if (rb != null)
+            rb.velocity = new Vector3(rb.velocity.x, Mathf.Max(rb.velocity.y, bounce), rb.velocity.z);
+        dragY += drag;
+        Renderer[] renderers = model != null ? model.GetComponentsInChildren<Renderer>() : new Renderer[0];
+        Color[] colors = Array.ConvertAll(renderers, r => r.material.color);
+        foreach (Renderer r in renderers)
+            r.material.color = tint.color;
+        yield return new WaitForSeconds(time);
+        dragY -= drag;
+        for (int i = 0; i < renderers.Length; i++)
+            if (renderers[i])
+                renderers[i].material.color = colors[i];
+    }
 
     public bool InputLastActiveMouseAndKeyboard() => input != null && input.controller != null && input.controller.controllers.GetLastActiveControllerType() != Rewired.ControllerType.Joystick;
 

@@ -11,6 +11,11 @@ public class PlayerSpear : MonoBehaviour {
     public MeshRenderer forkMR;
 
     public Player player;
+    public Transform skatePoint;
+    public octo_hook_script loadedHook;
+    public object currentLoadedTarget;
+    public bool loaded => currentLoadedTarget != null;
+    public bool IsLaunched() => state == SpearState.Thrown || state == SpearState.Latched;
 
 
     // Start is called before the first frame update

@@ -4,7 +4,7 @@ public class DodgeHitbox : Hitbox
     {
         if(!base.CanHit(otherEntity)) return false;
         
-        if (enemy.isInvincible) return false;
+        if (entity.isInvincible) return false;
         return true;
     }
 }

@@ -56,10 +56,10 @@ public class TutorialTriggerZone : TriggerZone
         {
             if (HasChatter && !seen)
             {
-                ChatterBox cb = HUD.singleton.chatter.ChatterBoxFromRawText(chatterBeforeTutorial);
+                DialogueManager cb = DialogueManager.instance;
                 bool chatterPlayed = false;
-                cb.onComplete.AddListener(() => chatterPlayed = true);
-                cb.Display();
+                yield return cb.RunDialogueRoutine(chatterBeforeTutorial);
+                chatterPlayed = true;
                 yield return new WaitUntil(() => chatterPlayed);
                 if (destroyIfSeenChatter) Destroy(gameObject);
             }
@@ -67,7 +67,7 @@ public class TutorialTriggerZone : TriggerZone
             seen = true; 
             if (!TutorialCollection.SeenTutorial(tutorial))
             {
-                HUD.singleton.tutorial.Queue(
+                GUIManager.instance.HUD.SpawnTutorialSidePrompt(
                     TutorialCollection.GetTutorial(tutorial)
                 );
             }
@@ -77,10 +77,10 @@ public class TutorialTriggerZone : TriggerZone
         {
             if (HasChatter && !seen)
             {
-                ChatterBox cb = HUD.singleton.chatter.ChatterBoxFromRawText(chatterBeforeTutorial);
+                DialogueManager cb = DialogueManager.instance;
                 bool chatterPlayed = false;
-                cb.onComplete.AddListener(() => chatterPlayed = true);
-                cb.Display();
+                yield return cb.RunDialogueRoutine(chatterBeforeTutorial);
+                chatterPlayed = true;
                 
                 yield return new WaitUntil(() => chatterPlayed);
                 if (destroyIfSeenChatter) Destroy(gameObject);
@@ -89,7 +89,7 @@ public class TutorialTriggerZone : TriggerZone
             seen = true;
             if (!TutorialCollection.SeenTutorial(showstopper))
             {
-                HUD.singleton.showstopper.Queue(
+                TutorialPopup.ActivatePopUp(
                     TutorialCollection.GetTutorial(showstopper)
                 );
             }

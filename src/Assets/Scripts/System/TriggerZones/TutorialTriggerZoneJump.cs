@@ -13,7 +13,7 @@ public class TutorialTriggerZoneJump : TriggerZone
             if (!Player.instance.inCutscene && Player.instance.alive &&
                 Player.instance.respawning == false)
             {
-                HUD.singleton.showstopper.Queue(TutorialCollection.GetTutorial(tutorial));
+                TutorialPopup.ActivatePopUp(TutorialCollection.GetTutorial(tutorial));
             } 
             if (destroyOnEnter)
             {

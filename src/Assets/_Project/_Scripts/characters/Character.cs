@@ -207,6 +207,7 @@ public class Character : InteractableEntity
     public DispatchInteractable dispatch;
 
     public Transform releaseTransform;
+    public Transform visuals;
     public float proneTimer;
     public float lastKnocked;
     public bool willRewindVelocity;
@@ -256,6 +257,80 @@ public class Character : InteractableEntity
             }
             return raycastGroundResult;
         }
+    }
+
+    #endregion
+
+    #region AI, Navigation and Spear Support
+
+    public Character character => this;
+    public Enemy enemy => this as Enemy;
+    public Vector3 up => transform.up;
+    public Vector3 input => rb != null ? Vector3.ClampMagnitude(Vector3.ProjectOnPlane(rb.velocity, transform.up), 1f) : Vector3.zero;
+    public Vector3 getAdjustedLocalGroundNormal => groundDetector != null ? groundDetector.groundNormal : onGround ? raycastHit.normal : transform.up;
+    public AIState activeAIState => _currentAIState;
+    public List<IEnumerator> activeProcesses = new List<IEnumerator>();
+    public Stack<Entity> interactStack = new Stack<Entity>();
+    public bool aiProgressionBlocked;
+    public float timeSlow = 1f;
+    [Range(0, 1)]
+    public float tension;
+
+    public NavMeshAgent _agent;
+    public NavMeshAgent agent => _agent ? _agent : _agent = GetComponent<NavMeshAgent>();
+    public Animator _animator;
+    public Animator animator => _animator ? _animator : _animator = GetComponentInChildren<Animator>();
+    public CharacterController _controller;
+    public CharacterController controller => _controller ? _controller : _controller = GetComponent<CharacterController>();
+    public CharacterController enemyCollider => controller;
+    public SkinnedMeshRenderer _enemyRenderer;
+    public SkinnedMeshRenderer enemyRenderer => _enemyRenderer ? _enemyRenderer : _enemyRenderer = GetComponentInChildren<SkinnedMeshRenderer>();
+
+    public Vector3 _forward;
+    public Vector3 forward => _forward == Vector3.zero ? transform.forward : _forward;
+    public Vector3 _viewAngles;
+    public Vector3 focusPos => GetFocusPos();
+    public Vector3 spawnPos;
+    public Vector3 _desiredPosition;
+    public Vector3 _lastKnownPositionOfAggroTarget;
+    public Vector3 knockbackDirection, storeKnockback, currentFrameKnockback;
+    public int lastKnockCount;
+    public float _timeImmobile, lastHurt, defusedTimer, lungeCoolDownTime;
+    public Character attackTargetOverride;
+    public bool hasFocusTarget, canSeeCorner, observeAggroLimits, groundSlam, dangerousToThePlayer, destroyMe, deadInner;
+    public bool canBeTargetedWithSpear = true, canBeSpeared = true;
+    public bool isControllingHooked, isAirborneEnemyControlled;
+    public bool submegred => waterDetector != null && waterDetector.overlap;
+    public bool isLockedTarget => Player.instance != null && Player.instance.focusTarget == this;
+
+    //the player's spear, as it reaches this character
+    public PlayerSpear spear => Player.instance != null ? Player.instance.spear : null;
+    public GameObject spearInHand;
+    public GameObject balloon;
+    public octo_hook_script loadedHook;
+    //what this character's spear is loaded with: an entity or a footstool
+    public object currentLoadedTarget;
+    public UnityEngine.Events.UnityEvent onSuccessfulHit = new UnityEngine.Events.UnityEvent();
+    public List<Action> allDrops = new List<Action>();
+
+    public bool spearTargeted() => Player.instance != null && Player.instance.spearThrowingTargets.Contains(this);
+    public bool CanAimThisDirection(Vector3 target) => Vector3.Dot(forward, target - transform.position) >= 0.0f;
+    public float GetHealth() => health;
+    public float GetLegCrippleMultiplier() => statusFXComponent != null && statusFXComponent.sludged ? 0.5f : 1.0f;
+
+    public void Play(string path, int index = 0)
+    {
+        if (string.IsNullOrEmpty(path))
+            return;
+        if (index == 0)
+        {
+            FMODUnity.RuntimeManager.PlayOneShotAttached(path, gameObject);
+            return;
+        }
+        EventInstance sound = FMODUnity.RuntimeManager.CreateInstance(path);
+        sound.setParameterByName("Index", index);
+        sound.start();
+        sound.release();
     }
 
     #endregion
@@ -380,11 +455,33 @@ public class Character : InteractableEntity
         e.GetGrabbed(grabTransform, grabCameraTransform);
     }
 
+    //the named cause (e.g. "danger") keeps the character from being hurt until it goes away
+    public void SetInfallible(string cause)
+    {
+        MakeInvincible(float.PositiveInfinity);
+    }
+
     public void StopGrab()
     {
         if (grabbedEntity != null)
             grabbedEntity.GetReleased();
         grabbedEntity = null;
+    }
+
+    //ends a grab move: the victim is let go (or kept when release is false) and thrown along the local direction
+    public void StopGrab(bool release, Vector3 releaseDirection, float releaseForce, HitEvent.AFFLICTIONTYPE afflictionType)
+    {
+        Entity released = grabbedEntity;
+        if (!release || released == null)
+            return;
+
+        StopGrab();
+        HitEvent e = new HitEvent(this, released, null);
+        e.knockback = transform.TransformDirection(releaseDirection).normalized * releaseForce;
+        e.afflictionType = afflictionType;
+        released.GetKnocked(e);
+        if (afflictionType != HitEvent.AFFLICTIONTYPE.NONE)
+            released.TakeAffliction(e);
     }
 
     #endregion

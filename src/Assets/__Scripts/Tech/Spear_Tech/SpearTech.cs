@@ -322,7 +322,7 @@ public partial class SpearTech
                 {
                     currentSpearHitType = SPEARHITTYPE.GRAPPLEPOINT;
                 }
-                else if (targetable.GetType() == typeof(ItemBase))
+                else if (targetable.GetType() == typeof(Item))
                 {
                     currentSpearHitType = SPEARHITTYPE.ITEM;
                 }

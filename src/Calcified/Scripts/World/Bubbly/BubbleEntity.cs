@@ -31,10 +31,10 @@ public class BubbleEntity : Entity
 	public override void Die(HitEvent killEvent)
 	{ 
 		float timer = 0;
-		float original = Vector3.Distance(transform.position, killEvent.dealtForce.point);
+		float original = Vector3.Distance(transform.position, killEvent.contactPoint);
 		while (timer < original)
 		{
-			transform.localScale = scaleCurve.Evaluate(1 - (Vector3.Distance(transform.position, killEvent.dealtForce.point) / original)) * killEvent.dealtForce.amount * 3 * Time.fixedDeltaTime * Vector3.one;
+			transform.localScale = scaleCurve.Evaluate(1 - (Vector3.Distance(transform.position, killEvent.contactPoint) / original)) * killEvent.damage * 3 * Time.fixedDeltaTime * Vector3.one;
 			timer += 15 * Time.fixedDeltaTime;
 		}
 		PooledObject.InstantiateWithParent(explosion, transform.position, transform.rotation);

@@ -20,12 +20,15 @@ public partial class StaticHitbox : MonoBehaviour
 	// the last hit this hitbox dealt
 	public HitEvent hitEvent;
 
+	// raised for every hit this hitbox deals
+	public System.Action<HitEvent> OnHit;
+
 	public Entity attacker => entity;
 
 	// a hitbox hits the entity it overlaps: the event goes to the victim, which processes it in its late update
 	public bool RegisterHit(Entity victim)
 	{
-		if (!ProcessHitterAndReceiverEntities(victim))
+		if (!CanHit(victim))
 			return false;
 
 		HitEvent e = new HitEvent(entity, victim, this);
@@ -35,6 +38,7 @@ public partial class StaticHitbox : MonoBehaviour
 		hitEvent = e;
 		CacheHitEntity(victim);
 		victim.RegisterHitEvent(e);
+		OnHit?.Invoke(e);
 		PlayFX();
 
 		if (selfKnockback > 0.0f && entity != null)

@@ -9,6 +9,8 @@ public class Pufferfish : Crab
 
     public ProceduralLeg leg;
 
+    public GameObject stinger;
+
     [HideInInspector]
     public bool inflated = false;
     
@@ -42,11 +44,11 @@ public class Pufferfish : Crab
     {
         if (!inflated)
         {
-            animator.SetTrigger("Alert");
-            AudioManager.Play("Pufferfish_PuffUp", gameObject);
+            view.anim.SetTrigger("Alert");
+            AudioManager.PlayOneShot("Pufferfish_PuffUp", gameObject);
             inflated = true;
             StopAllCoroutines();
-            StartCoroutine(blinkColorCoroutine(Color.red, 2f, music));
+            view.Flash(Color.red, 2f);
         }
     }
 
@@ -54,7 +56,7 @@ public class Pufferfish : Crab
     public void Deflate()
     {
         if(inflated)
-            animator.SetTrigger("EndAlert");
+            view.anim.SetTrigger("EndAlert");
         inflated = false;
     }
 
@@ -77,7 +79,7 @@ public class Pufferfish : Crab
     public override void GetDowned()
     {
         base.GetDowned();
-        animator.SetBool("Downed", true);
+        view.anim.SetBool("Downed", true);
         Deflate();
     }
 }

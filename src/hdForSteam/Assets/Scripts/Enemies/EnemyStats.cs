@@ -125,6 +125,12 @@ public class EnemyStats : ScriptableObject
     [BoxGroup("Fishing")]
     public bool alwaysShowSpearTarget;
     [BoxGroup("Fishing")]
+    public AggroBehaviorFish aggroBehaviorFish;
+    [BoxGroup("Fishing")]
+    public FXEmitter.FMODParameter fishingLineParameter = new FXEmitter.FMODParameter();
+    [BoxGroup("Fishing")]
+    public float Evaporation;
+    [BoxGroup("Fishing")]
     [ShowIf("requireFishingGame")]
     public Vector2 maxSpearAngle;
 
@@ -251,6 +257,7 @@ public class EnemyStats : ScriptableObject
     public class Sounds
     {
         public string sfxDeath;
+        public string sfxAggro;
         public string sfxBeingAttacked;
         public string sfxBeingChargedAttacked;
         public string sfxBeingAttackedNotPrey;
@@ -351,7 +358,7 @@ public class EnemyStats : ScriptableObject
         this.clipDrops = e.clipDrops;
         this.focusAimTransformOffset = e.focusAimTransformOffset;
         this.combatMusicWeight = e.combatMusicWeight;
-        this.ragdollDeath = e.ragdollDeath;
+        this.ragdollDeath = e.stats.ragdollDeath;
         this.actualRagdollDeath = e.actualRagdollDeath;
         this.kinematicDeath = e.kinematicDeath;
         this.gravityOnDeath = e.gravityOnDeath;

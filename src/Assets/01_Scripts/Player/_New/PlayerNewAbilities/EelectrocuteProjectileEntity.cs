@@ -35,15 +35,15 @@ public class EelectrocuteProjectileEntity : ProjectileEntity
 
     public IEnumerator SearchForNextRoutine(HitEvent e)
     {
-        Entity toSearch = theGuyYouJustHit != null ? theGuyYouJustHit : e.hitEntity;
-        toSearch.forceNotCullable = true;
+        Entity toSearch = theGuyYouJustHit != null ? theGuyYouJustHit : e.target;
+        toSearch.culled = false;
 
         Entity target = Search();
         yield return 0;
         if (target == null) Destroy(gameObject);
 
         ParticleSystem electrocuteFX_Instance = Instantiate(electrocuteFX);
-        electrocuteFX_Instance.transform.position = toSearch.midBodyPositionProvider.transform.position;
+        electrocuteFX_Instance.transform.position = toSearch.GetCenter();
         yield return new WaitForSeconds(1f);
         for (float t = 1f; t > 0f; t -= Time.deltaTime * 3f)
         {
@@ -67,7 +67,7 @@ public class EelectrocuteProjectileEntity : ProjectileEntity
 
             if (hurtbox != null && hurtbox.rootEntity != null)
             {
-                if (theGuyYouJustHit == null || (hurtbox.rootEntity.team != theGuyYouJustHit.team && hurtbox.rootEntity.team != ProjectileEntity.TEAM.PLAYER))
+                if (theGuyYouJustHit == null || (hurtbox.rootEntity.team != theGuyYouJustHit.team && hurtbox.rootEntity.team != ProjectileEntity.TEAM.Player))
                 {
                     return hurtbox.rootEntity;
                 }
@@ -80,20 +80,20 @@ public class EelectrocuteProjectileEntity : ProjectileEntity
     {
         if (target != null)
         {
-            homing.homeTo = target;
-            homing.Home();
+            homingTarget = target;
+            Home();
         }
     }
 
     public override void FixedUpdate()
     {
-        velocity.y *= 0.35f;
+        velocity = Vector3.Scale(velocity, new Vector3(1f, 0.35f, 1f));
         base.FixedUpdate();
     }
 
     public override void HitSomething(HitEvent e)
     {
-        theGuyYouJustHit = e.hitEntity;
+        theGuyYouJustHit = e.target;
         base.HitSomething(e);
     }
 }

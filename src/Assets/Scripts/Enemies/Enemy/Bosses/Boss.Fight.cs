@@ -63,8 +63,8 @@ public partial class Boss
     {
         yield return null;
         if (this.seenChoice != default)
-            ProgressManager.Instance.SetChoice((int)this.seenChoice, 1);
+            ProgressManager.Instance.SetChoice(this.seenChoice, 1);
         if (this.choice != default)
-            ProgressManager.Instance.SetChoice((int)this.choice, 1);
+            ProgressManager.Instance.SetChoice(this.choice, 1);
     }
 }

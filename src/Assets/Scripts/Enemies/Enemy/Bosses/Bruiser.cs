@@ -6,19 +6,22 @@ public class Bruiser : Crab
     public GameObject gunkPuddle;
     public Transform gunkPuddleSpawnPoint;
     public float lerpSpeed;
+    public bool useRotation = true;
+    public Transform headAndBody;
+    public AIState attackState, chargeState;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void PhysicsUpdate()
     {
         base.PhysicsUpdate();
-        if (base.isTouchingGround && this.useRotation)
+        if (base.onGround && this.useRotation)
         {
-            ImprovedPlayerController instance = Player.instance;
-            if (instance == null || instance.target.hp.isDead)
+            Player instance = Player.instance;
+            if (instance == null || instance.dead)
             {
                 return;
             }
-            if (this.currentState == this.attackState || this.currentState == this.chargeState)
+            if (this._currentAIState == this.attackState || this._currentAIState == this.chargeState)
             {
                 Vector3 normalized = new Vector3(instance.transform.position.x - base.transform.position.x, 0f, instance.transform.position.z - base.transform.position.z).normalized;
                 Quaternion rotation = Quaternion.FromToRotation(new Vector3(base.transform.up.x, 0f, base.transform.up.z).normalized, normalized.normalized);
@@ -32,6 +35,12 @@ public class Bruiser : Crab
             Vector3 position2 = base.transform.position + (this.headAndBody.rotation * Vector3.forward).normalized * 1.5f;
             this.gunkPuddleSpawnPoint.transform.position = position2;
         }
+    }
+
+    public Quaternion CalculateLookAtPointRotation()
+    {
+        Vector3 toPlayer = (Player.instance.transform.position - transform.position)._YToZero();
+        return toPlayer == Vector3.zero ? headAndBody.rotation : Quaternion.LookRotation(toPlayer);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

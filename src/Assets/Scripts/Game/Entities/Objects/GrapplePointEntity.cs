@@ -95,6 +95,7 @@ public class GrapplePointEntity : Entity
     /// The transform where the Support Line connects and where it wraps around this grapple point
     /// </summary>
     [BoxGroup("Line")] public Transform lineTF;
+    [BoxGroup("Line")] public GrappleRope rope;
 
     /// <summary>
     /// The position this grapple point will start at. This is if you want this grapple point to start in the air, in a position outside of the normal Support Line.

@@ -77,6 +77,14 @@ public class InteractableEntity : Entity
 
     public UnityEvent onInteract;
 
+    public FishingUI fishingUI;
+    public FXEmitter sfx;
+    public FishingUI.CatchDifficulty[] catchDifficultyChange = new FishingUI.CatchDifficulty[0];
+    public int alreadyThrownToDifficultyIndex;
+    public virtual void FishFightSuccess() => Interact();
+    public virtual void FishFightFailure() { alreadyThrownToDifficultyIndex = Mathf.Min(alreadyThrownToDifficultyIndex + 1, catchDifficultyChange.Length); fishingUI = null; }
+    public virtual void FishFightCancel() => fishingUI = null;
+
     public bool showInteractableIndicator;
     [ReadOnly]
     public Indicator interactableIndicator;

@@ -1,4 +1,4 @@
-using GameManager;
+using static GameManager;
 using Menu;
 using System.Collections;
 using System.Collections.Generic;
@@ -37,6 +37,11 @@ public class NPC : Character, ICullable
 
 
     public Transform lookTarget;
+    public Transform Head, mouthTransform;
+    public Collider physics;
+    public bool grounded;
+    public Inventory inventory;
+    public List<Vector3> followers;
 
     #region Privates
     [SerializeField, ReadOnly]
@@ -67,6 +72,11 @@ public class NPC : Character, ICullable
     #endregion
 
     public virtual string currentDialogueIndex => dialogueIndex;
+
+    // Held still while it is the one talking; resting while a cutscene plays.
+    public bool blockControls => Dialogue.isActive && Dialogue.instance.speakingNPC == this;
+    public bool isPlayingCutscene => CutsceneContent.currentCutscenes.Count > 0;
+    public bool isPlayingEntity => enabled;
 
     public EyeTracker eyeTracker
     {
@@ -138,7 +148,7 @@ public class NPC : Character, ICullable
         get
         {
             // Absolutely horrible, this is here because sometimes Character can think the NPC has walked off of the ground, when in fact something else counts as ground even though the normal isn't 1, i.e. the direction will be 0.
-            if (physicsGB.transform.up != Vector3.up)
+            if (rb.transform.up != Vector3.up)
             {
                 return true;
             }
@@ -176,7 +186,7 @@ public class NPC : Character, ICullable
                 continue;
             }
 
-            var dist = Vector3.Distance(allNPCs[i].transform.position, Player.instance.physicsGB.transform.position);
+            var dist = Vector3.Distance(allNPCs[i].transform.position, Player.instance.rb.transform.position);
             if (dist > closestDist)
             {
                 continue;
@@ -261,6 +271,28 @@ public class NPC : Character, ICullable
     {
     }
 
+    public void CheckForGround(Vector3 position)
+    {
+        grounded = Physics.Raycast(position + Vector3.up * 0.1f, Vector3.down, 0.3f);
+    }
+
+    // A throw given on the hex grid (x along a row, z across rows, one unit a cell) in world units.
+    public Vector3 HexToWorld(Vector3 hex, bool direction)
+    {
+        Vector3 world = new Vector3(Mathf.Sqrt(3f) * (hex.x + hex.z * 0.5f), hex.y, 1.5f * hex.z);
+        return direction ? transform.TransformDirection(world) : transform.TransformPoint(world);
+    }
+
+    public void OnChatBubble()
+    {
+        animator.SetBool(talkingParam, true);
+    }
+
+    public void OffChatBubble()
+    {
+        animator.SetBool(talkingParam, false);
+    }
+
     public void UpdateEyes()
     {
         if (eyeTracker == null)
@@ -302,7 +334,7 @@ public class NPC : Character, ICullable
             return;
         }
         // Remove progress markers
-        dialogueHasUnseenContent = progressData.lines != 0;
+        dialogueHasUnseenContent = !progressData.speachHistoryList.Contains(currentDialogueIndex);
         UpdateChatBubble();
     }
 
@@ -386,7 +418,7 @@ public class NPC : Character, ICullable
 
     public virtual void UpdateFacing()
     {
-        var inFront = GameManager.GameManager.InFrontOfPlayer(transform.position);
+        var inFront = GameManager.InFrontOfPlayer(transform.position);
         var posCheck = inFront == null;
         if ((Player.instance.InputDirection != Vector3.zero && posCheck) || Dialogue.instance.menuOpen)
         {

@@ -11,6 +11,8 @@ public class StatusEffect : ScriptableObject
     [SerializeField] string _label;
     public string label => string.IsNullOrEmpty(_label) ? GetType().Name : _label;
     public bool countsTowardsInventory = true;
+    //while false, re-applying the effect no longer raises its count
+    public bool stacksAsCount = true;
     public float floatingTimer;
     public bool decayEarly;
     public int displayCount;
@@ -61,7 +63,7 @@ public class StatusEffect : ScriptableObject
 
     public virtual void Stack(Entity target)
     {
-        displayCount++;
+        if (stacksAsCount) displayCount++;
     }
 
     public virtual void Unstack(Entity target)

@@ -76,7 +76,7 @@ public class ChatBubble : MonoBehaviour
         Vector3 targetPosition = npc.transform.TransformPoint(Vector3.up * 2.25f);
         Vector2 offsetTargetPos = RectTransformUtility.WorldToScreenPoint(PauseManager.uiCamera, targetPosition);
 
-        float distance = Vector3.Distance(targetPosition, GameplayManager.instance.player.transform.position);
+        float distance = Vector3.Distance(targetPosition, Player.instance.transform.position);
 
         if(distance > 15)
             return false;

@@ -15,7 +15,7 @@ public class RandomizeAnimFloatOnEntry : AIStateHelper
 
     public override void OnStateEntered()
     {
-        state.enemy.anim.SetFloat(paramName, intMode ? Random.Range(minInt, maxInt) : Random.Range(minFloat, maxFloat));
+        state.enemy.animator.SetFloat(paramName, intMode ? Random.Range(minInt, maxInt) : Random.Range(minFloat, maxFloat));
     }
 
     public enum Mode

@@ -270,7 +270,7 @@ public class EntityStatusEffects : MonoBehaviour
         probiotic = HasEffectOfType(typeof(Probiotic));
         elusivePrey = HasEffectOfType(typeof(ElusivePrey));
         chumInTheWater = HasEffectOfType(typeof(ChumInTheWater));
-        spectralShell = HasEffectOfType(typeof(SpectralShellEffect));
+        spectralShell = HasEffectOfType(typeof(SpectralShell));
         anotherChance = HasEffectOfType(typeof(AnotherChance));
 
         chumInTheWaterEating = chumInTheWater && GetFirstEffectOfType(typeof(ChumInTheWater)).displayCount >= 1;
@@ -326,12 +326,12 @@ public class EntityStatusEffects : MonoBehaviour
 
     public void PlaceDecoy(Vector3 position)
     {
-        _stealthDecoyCharacter = Instantiate(CharacterManager.player.stealth.duplicant, transform.position, quaternion.identity);
+        _stealthDecoyCharacter = Instantiate(AssetListCollection.instance.wackableDecoyPrefab, transform.position, quaternion.identity).GetComponent<Character>();
         _stealthDecoyCharacter.visuals = transform;
         _stealthDecoyCharacter.gameObject.name = "Decoy";
         _stealthDecoyCharacter.SetInfallible("danger");
 
-        MainCamera.Instance.targetGroup.AddMember(_stealthDecoyCharacter.transform, 0.3f, 1.5f);
+        CameraController.instance.targetGroup.AddMember(_stealthDecoyCharacter.transform, 0.3f, 1.5f);
     }
 
     public void DestroyDecoy()

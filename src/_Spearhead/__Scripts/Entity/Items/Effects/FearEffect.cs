@@ -11,7 +11,7 @@ public class FearEffect : StatusEffect
     {
         base.OnApplied(target);
 
-        active = true;
+        applied = true;
     }
 
     public override void OnRemoved(Entity target)

@@ -11,14 +11,14 @@ public class Probiotic : StatusEffect
     {
         base.UpdateEffect(target);
 
-        if (player.resources.currentResourceCount < 90 && timeToDecay > 0)
+        if (Player.instance.umami < 90 && decayTime > 0)
         {
-            player.resources.currentResourceCount += 0.3f;
+            Player.instance.ChangeUmami(0.3f);
         }
 
-        if (player.governor.disabled)
+        if (Player.controlsDisabled)
         {
-            timeToDecay = 4;
+            decayTime = 4;
         }
     }
 

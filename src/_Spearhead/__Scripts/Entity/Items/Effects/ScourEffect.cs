@@ -13,10 +13,11 @@ public class ScourEffect : StatusEffect
     {
         base.OnApplied(target);
 
-        StartCoroutine(TintScour(true));
+        player = target as Player;
+        target.StartCoroutine(TintScour(true));
 
         target.Invoke(() => stacksAsCount = false, 1.0f);
-        timeToDecay = 0;
+        decayTime = 0;
     }
 
     public IEnumerator TintScour(bool adding)
@@ -26,7 +27,7 @@ public class ScourEffect : StatusEffect
 
         while (true)
         {
-            var rend = player.GetVisual<HitMaterialReference>().renderer;
+            var rend = player.GetComponentInChildren<Renderer>();
             rend.material.SetColor(tintColor, Color.Lerp(Color.white, new Color32(53, 170, 53, 255), activeTime / time));
 
             activeTime -= Time.smoothDeltaTime;

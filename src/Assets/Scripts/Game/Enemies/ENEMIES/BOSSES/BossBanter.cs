@@ -217,11 +217,17 @@ public partial class BossBanter : MonoBehaviour
             if (!willInterrupt || CompareInterruptPriority(entry, currentBanter) || prevInterruptedSameType)
             {
                 entry.played = true;
-                dialogueManager?.PlayIndex(entry.dialogueIndex);
+                DialogueManager.instance?.RunDialogueIndex(entry.dialogueIndex);
                 currentBanter = entry;
                 lastPlayedBanter = Time.timeSinceLevelLoad;
             }
         }
+    }
+
+    public void EndBanter()
+    {
+        StopAllCoroutines();
+        currentBanter = null;
     }
 
     public bool CompareInterruptPriority(BossBanterEntry newEntry, BossBanterEntry currentEntry)

@@ -1,0 +1,84 @@
+using UnityEngine;
+using FMODUnity;
+using FMOD.Studio;
+
+public partial class AudioManager : MonoBehaviour
+{
+    // the sum of the combat weights of the enemies fighting the player, read by FMOD as "CombatMusicWeight"
+    public static int combatMusicWeight;
+    public static string capturedMusicName = "";
+    public EventInstance menuBGMusicEvent;
+    public int liquidLayer = 4;
+
+    public void Awake()
+    {
+        instance = this;
+    }
+
+    public void LateUpdate()
+    {
+        Update();
+        UpdateLoops();
+    }
+
+    public static void DynamicMixCheck()
+    {
+        combatAudioObjects.RemoveAll(e => e == null);
+        combatMusicWeight = 0;
+        foreach (Enemy e in combatAudioObjects)
+            combatMusicWeight += Mathf.Max(0, e.combatMusicWeight);
+        SetParameter("CombatMusicWeight", combatMusicWeight);
+    }
+
+    public static void CaptureMusic()
+    {
+        capturedMusicName = currentMusicName;
+    }
+
+    public static void ResetToCurrentLevelMusic()
+    {
+        if (AreaZone.currentZone != null)
+            AreaZone.StartCurrentMusic();
+        else
+            StartAreaMusic(capturedMusicName);
+    }
+
+    public AudioObject CreateAudioObject(string path, Vector3 pos, Transform parent, bool play = false)
+    {
+        AudioObject ao = new AudioObject { eventInstance = CreateInstance(GetEventPath(path)) };
+        ao.eventInstance.set3DAttributes(pos.To3DAttributes());
+        if (parent != null)
+            RuntimeManager.AttachInstanceToGameObject(ao.eventInstance, parent);
+        return play ? ao.Play() : ao;
+    }
+
+    public AudioObject SpawnAudioObjectFromBank(string path, Vector3 pos, Transform parent, bool play = true)
+    {
+        return CreateAudioObject(path, pos, parent, play);
+    }
+}
+
+// one sound placed in the world, set up before it plays
+public class AudioObject
+{
+    public EventInstance eventInstance;
+
+    public AudioObject SetPitch(float pitch)
+    {
+        eventInstance.setPitch(pitch);
+        return this;
+    }
+
+    public AudioObject RandomizePitch(float min, float max)
+    {
+        return SetPitch(Random.Range(min, max));
+    }
+
+    public AudioObject Play()
+    {
+        if (AudioManager.canPlayOneShots)
+            eventInstance.start();
+        eventInstance.release();
+        return this;
+    }
+}

@@ -1,0 +1,6 @@
+public enum Directional
+{
+    Neutral,
+    Forward,
+    Backward
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ModelColor
+{
+    public Color color;
+
+    public ModelColor(Color color)
+    {
+        this.color = color;
+    }
+}

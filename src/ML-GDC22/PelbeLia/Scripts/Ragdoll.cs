@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Ragdoll : MonoBehaviour
+{
+    public RagdollBodyInterface[] bodyInterfaces;
+}

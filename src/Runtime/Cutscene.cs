@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class Cutscene
+{
+	// Plays a cutscene on its own object; the coroutine ends with it.
+	public static Coroutine Play(CutsceneContent content) => content.StartCoroutine(content.Play());
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AnimationTriggerBroadcaster : MonoBehaviour
+{
+    public enum EventType { Attack, SpawnShell }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+// swaps the sprite of the Image beside it
+public class ImageDetail : MonoBehaviour
+{
+    public Sprite[] sprites;
+    int _whatSpriteToUse = -1;
+
+    public int whatSpriteToUse
+    {
+        get => _whatSpriteToUse;
+        set
+        {
+            if (value == _whatSpriteToUse) return;
+            _whatSpriteToUse = value;
+            GetComponent<Image>().sprite = sprites[value];
+        }
+    }
+}

@@ -1,0 +1,1 @@
+public enum AggroBehaviorFish { Default, Poisson }
