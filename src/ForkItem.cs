@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using Rewired;
 using FMODUnity;
@@ -39,6 +40,12 @@ public class ForkItem : UnlockItem
             StartCoroutine("DestroyRoutine");
             ProgressWriter.instance.SetProgress("HasUsedFork", "Yes");
         }
+    }
+
+    public IEnumerator DestroyRoutine()
+    {
+        yield return new WaitForSeconds(4);
+        base.Destroy();
     }
 }
 

@@ -36,7 +36,7 @@ public class KelpHeartUnlockItem : UnlockItem
     public override void Unlocked()
     {
         gameObject.layer = 7;
-        FindObjectOfType<PlayerStateMachine>().playerData.AddHeart();
+        FindObjectOfType<Player>().playerData.AddHeart();
         ProgressWriter.instance.SetProgress("ObtainedKelpHeart", ProgressReaderBase.ChoiceEnum.None, true);
         FMODUnity.RuntimeManager.PlayOneShotAttached("event:/SFX/CollectibleGet", gameObject);
     }
@@ -61,7 +61,7 @@ public class KelpHeartUnlockItem : UnlockItem
                 megaBob.enabled = false;
             }
         }
-        FindObjectOfType<PlayerStateMachine>().playerState.Dialogue.StartDialogueIdle();
+        FindObjectOfType<Player>().playerState.Dialogue.StartDialogueIdle();
         yield return new WaitForSeconds(0.25f);
         FindObjectOfType<CameraController>().UnlockHeartCutscene();
         FindObjectOfType<CameraController>().UnlockHeartOutlineOn(true);
@@ -77,7 +77,7 @@ public class KelpHeartUnlockItem : UnlockItem
         FindObjectOfType<CameraController>().UnlockHeartWaveIncoming();
         yield return new WaitForSeconds(0.1f);
         FindObjectOfType<CameraController>().UnlockHeartOutlineOn(false);
-        FindObjectOfType<PlayerStateMachine>().playerState.Dialogue.EndDialogueState();
+        FindObjectOfType<Player>().playerState.Dialogue.EndDialogueState();
         Destroy();
     }
 }

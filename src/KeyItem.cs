@@ -124,7 +124,7 @@ public class KeyItem : Item
             if (acquireDialogue != "")
             {
                 DOText(acquireDialogue, speakerName);
-                FindObjectOfType<PlayerStateMachine>().playerState.Dialogue.EndDialogueState();
+                FindObjectOfType<Player>().playerState.Dialogue.EndDialogueState();
             }
         }
         else
@@ -141,13 +141,13 @@ public class KeyItem : Item
             {
                 DOText(destroyDialogue, speakerName);
             }
-            FindObjectOfType<PlayerStateMachine>().playerState.Dialogue.EndDialogueState();
+            FindObjectOfType<Player>().playerState.Dialogue.EndDialogueState();
         }
         if (!firstDelayedPickupOnly)
         {
-            if (FindObjectOfType<PlayerStateMachine>().transform.Find("PivotAnchor/move_me/Moveset/Root/Spine1/Spine2/Spine3/Clavicle_Right/Shoulder_Right/Elbow_Right/Wrist_Right/Weapon_Mounter_Right/Collectible_Prefab") != null)
+            if (FindObjectOfType<Player>().transform.Find("PivotAnchor/move_me/Moveset/Root/Spine1/Spine2/Spine3/Clavicle_Right/Shoulder_Right/Elbow_Right/Wrist_Right/Weapon_Mounter_Right/Collectible_Prefab") != null)
             {
-                FindObjectOfType<PlayerStateMachine>(true).transform.Find("PivotAnchor/move_me/Moveset/Root/Spine1/Spine2/Spine3/Clavicle_Right/Shoulder_Right/Elbow_Right/Wrist_Right/Weapon_Mounter_Right/Collectible_Prefab").gameObject.SetActive(false);
+                FindObjectOfType<Player>(true).transform.Find("PivotAnchor/move_me/Moveset/Root/Spine1/Spine2/Spine3/Clavicle_Right/Shoulder_Right/Elbow_Right/Wrist_Right/Weapon_Mounter_Right/Collectible_Prefab").gameObject.SetActive(false);
             }
         }
         Destroy();

@@ -64,6 +64,8 @@ public class LevelManager : MonoBehaviour
 
     [BoxGroup("Level Setup")]
     [SerializeField] public Level level;
+    // the level lies outside, under the open sky (the fishcar only shows and grounds itself there)
+    public bool outside;
 
     [HideInInspector]
     public LevelData levelData;
@@ -361,7 +363,7 @@ public class LevelManager : MonoBehaviour
         {
             Player.instance.transform.position = data.position - 10f * data.rotation.Forward();
             
-            CameraController.instance.freelook.transform.position = data.position  - 5f * data.rotation.Forward();
+            CameraController.instance.transform.position = data.position  - 5f * data.rotation.Forward();
         }
         foreach(var section in spawnPoint.loadSections)
         {

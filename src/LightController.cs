@@ -543,7 +543,7 @@ public class LightController : MonoBehaviour
 
     public void SetAirPocket()
     {
-        if (PlayerStateMachine.AirPocket)
+        if (Player.AirPocket)
         {
             var levelManager = FindObjectOfType<LevelManager>();
             if(setFirstTimeAirPocket && !levelManager.level.back) 

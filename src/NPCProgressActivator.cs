@@ -47,7 +47,7 @@ public class NPCProgressActivator : ProgressReaderBase
         {
             choiceValues[0] = ChoiceEnum.True;
         }
-        string id = ProgressJSONAdventureExporter.instance.GetId();
+        string id = ProgressReader.instance.GetId();
         if (boolProgress && boolProgress.IsUnlocked(id))
         {
             UpdateState();

@@ -21,7 +21,7 @@ public class PopsicleStickProp : Entity
     }
     public override bool ProcessHitEvent(HitEvent e)
     {
-        if (e.sourceEntity && e.sourceEntity.team == TEAM.PLAYER && e.hitEventType == HitEvent.HitEventType.MELEE_HIT)
+        if (e.source && e.source.team == TEAM.Player && e.damageType == HitEvent.DAMAGETYPE.MELEE)
         {
             StartCoroutine(Rise(riseTime));
             TakeDamage(e);

@@ -52,6 +52,8 @@ public partial class ProjectileEntity : Entity, ISpawned
 
     [BoxGroup("Projectile")]
     public float defaultSpeed = 30f;
+    public Vector3 Facing { get => transform.forward; set => transform.forward = value; }
+    public Rigidbody RB => rb;
     [BoxGroup("Projectile")]
     public float drag = 0f;
 

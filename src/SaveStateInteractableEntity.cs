@@ -29,6 +29,12 @@ public class SaveStateInteractableEntity : InteractableEntity
 
     public ProgressReaderBase.ChoiceEnum choice;
 
+    // interaction opens at canInteractBeforeTime and closes after canInteractAfterTime (fixed time)
+    public float canInteractBeforeTime, canInteractAfterTime = float.MaxValue;
+
+    // restores its health instead of dying while the player is there
+    public bool failSafe;
+
     public override Entity.TEAM team
     {
         get
@@ -65,7 +71,7 @@ public class SaveStateInteractableEntity : InteractableEntity
         base.OnEnable();
         if (choice != ProgressReaderBase.ChoiceEnum.None)
         {
-            if (ProgressReader.instance.GetItem(name))
+            if (ProgressReader.instance.GetItem(choice + name))
             {
                 Destroy(gameObject);
             }
@@ -114,9 +120,9 @@ public class SaveStateInteractableEntity : InteractableEntity
 
     public bool IsAngleValid()
     {
-        if (onlyInteractFromFront && playerReference)
+        if (onlyInteractFromFront && Player.instance)
         {
-            if (Vector2.Angle(new Vector2(-transform.forward.x, -transform.forward.z), new Vector2(transform.position.x - playerReference.transform.position.x, transform.position.z - playerReference.transform.position.z)) >= 75f)
+            if (Vector2.Angle(new Vector2(-transform.forward.x, -transform.forward.z), new Vector2(transform.position.x - Player.instance.transform.position.x, transform.position.z - Player.instance.transform.position.z)) >= 75f)
             {
                 return false;
             }
@@ -131,7 +137,7 @@ public class SaveStateInteractableEntity : InteractableEntity
 
         if (activationCutscene)
         {
-            CoreReferences.instance.cameraController.AddCutscene(cutsceneCameraTransform, cutsceneDuration, 0.3f, 0f, snapCutsceneCameraToCameraRotation, cutsceneCameraRotator);
+            CameraController.instance.AddCutscene(cutsceneCameraTransform, cutsceneDuration, 0.3f, 0f, snapCutsceneCameraToCameraRotation, cutsceneCameraRotator);
             if (ProgressReader.instance.CheckProgress(choice + name, ProgressReaderBase.ChoiceEnum.None) == ProgressReaderBase.ChoiceEnum.None)
             {
                 StartCoroutine(CutsceneRoutine());
@@ -146,13 +152,13 @@ public class SaveStateInteractableEntity : InteractableEntity
     public IEnumerator CutsceneRoutine()
     {
         yield return new WaitForSeconds(cutsceneDuration);
-        if (CoreReferences.instance.cameraController.activeCutscene)
+        if (CameraController.instance.activeCutscene)
         {
-            CoreReferences.instance.cameraController.CutsceneComplete(true, 0.15f);
+            CameraController.instance.CutsceneComplete(true, 0.15f);
         }
         if (choice == ProgressReaderBase.ChoiceEnum.Alive)
         {
-            health = maxHealth;
+            health = startingHealth;
             OnSetHealth(health);
         }
     }
@@ -163,9 +169,9 @@ public class SaveStateInteractableEntity : InteractableEntity
 
         if (failSafe)
         {
-            if (playerReference)
+            if (Player.instance)
             {
-                health = maxHealth;
+                health = startingHealth;
                 OnSetHealth(health);
                 return;
             }
@@ -184,11 +190,11 @@ public class SaveStateInteractableEntity : InteractableEntity
 
         if (destroyOnInteract)
         {
-            Destroy();
+            Destroy(gameObject);
         }
         if (disableOnInteract)
         {
-            Destroy();
+            Destroy(gameObject);
         }
     }
 }

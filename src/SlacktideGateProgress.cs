@@ -2,6 +2,7 @@ using UnityEngine;
 using NaughtyAttributes;
 public class SlacktideGateProgress : ProgressReaderAnimator
 {
+    public bool noGut;
     public override bool boolIsActive => noGut;
 
     public void OpenGate()
@@ -13,14 +14,9 @@ public class SlacktideGateProgress : ProgressReaderAnimator
 
     public void WriteSaveData()
     {
-         JSONAdventureExporter exporter = ProgressJSONAdventureExporter.instance;
         ProgressBool prog = transform.root.GetComponentInChildren<ProgressBool>();
-        exporter.values[exporter.index] = prog.progressKey;
-        exporter.index++;
-        exporter.values[exporter.index] = "1";
-        exporter.index++;
+        prog.Unlock();
 
-        ProgressJSONAdventureExporter.instance.save.progressListString = exporter.values;
-        ProgressJSONAdventureExporter.instance.DoSave();
+        SaveDataMgr.SaveGameData();
     }
 }

@@ -7,7 +7,6 @@ public partial class AudioManager : MonoBehaviour
     // the sum of the combat weights of the enemies fighting the player, read by FMOD as "CombatMusicWeight"
     public static int combatMusicWeight;
     public static string capturedMusicName = "";
-    public EventInstance menuBGMusicEvent;
     public int liquidLayer = 4;
 
     public void Awake()

@@ -4,6 +4,23 @@ public partial class Notification
 {
 	public float displayTime = 3f;
 
+	// Shows the prompt now when nothing shows, else after the ones queued before it; a fixed one stays the given seconds.
+	public void SpawnPrompt(string text, bool fixedTime, float seconds)
+	{
+		this.displayTime = fixedTime ? seconds : float.PositiveInfinity;
+		NotificationData data = new NotificationData(text, false, null, "", 0);
+		if (this.dismissed || !base.gameObject.activeSelf)
+			this.Display(data);
+		else
+			this.queuedNotifs.Enqueue(data);
+	}
+
+	public void StopAllPreviousCoroutines()
+	{
+		this.StopAllCoroutines();
+		this.queuedNotifs.Clear();
+	}
+
 	public void DisplaySmall(NotificationData newData)
 	{
 		this.Show(newData, this.smallName, this.smallAmount, this.smallIcon);

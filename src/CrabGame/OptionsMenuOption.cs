@@ -228,6 +228,7 @@ public class OptionsMenuOption : MonoBehaviour
 			return;
 		}
 		UserSettings.SetSlider(this.optionIndex, f);
+		AudioManager.UpdateVolume(this.optionIndex);
 		this.UpdateSliderText();
 		this.SetToCustom();
 	}

@@ -5,12 +5,68 @@ using PersistentValues;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using DG.Tweening;
 using UnityEngine.Events;
 
 public class Item : InteractableEntity
 {
     public SaveStateKillableEntity save;
     public bool obtained;
+    public bool playPickupAnimation = true;
+    public string speakerName, destroyDialogue;
+    public float moveBurden;
+    public GameObject fxP;
+    public readonly Dictionary<string, object> customData = new Dictionary<string, object>();
+
+    public bool AttemptPickUp(Player player, bool force, bool quiet)
+    {
+        if (!force && (obtained || !interactable)) return false;
+        if (!quiet) PlayPerkSound(this, null);
+        return true;
+    }
+
+    public void PickUp(Player player)
+    {
+        obtained = true;
+        player.hasHeldThing = true;
+    }
+
+    // lets go of the item the player held
+    public void Handle(Player player)
+    {
+        player.hasHeldThing = false;
+        transform.SetParent(null);
+    }
+
+    public void Deactivate() => gameObject.SetActive(false);
+
+    // the item's line in the dialogue box; its key starts with the speaker
+    public void DOText(string dialogue, string speaker) => DialogueManager.instance.RunDialogueIndex(string.IsNullOrEmpty(speaker) ? dialogue : speaker + "/" + dialogue);
+
+    public void FadeObjectFromWhite(MeshRenderer mr, float time)
+    {
+        Color color = mr.material.color;
+        mr.material.color = Color.white;
+        mr.material.DOColor(color, time);
+    }
+
+    public void PlayPerkSound(Item perk, string eventPath) => FMODUnity.RuntimeManager.PlayOneShot(eventPath ?? "event:/Perk", perk.transform.position);
+
+    public void PlayEffect(GameObject fx)
+    {
+        if (fx != null) Instantiate(fx, transform.position, transform.rotation);
+    }
+
+    public IEnumerator pauseRoutine(float seconds)
+    {
+        TimeController.RequestPause(seconds);
+        yield return new WaitForSecondsRealtime(seconds);
+    }
+
+    public void RemoveStatusEffect(string effectName)
+    {
+        foreach (StatusEffect e in statusEffects.currentEffects.FindAll(e => e.ToString() == effectName)) e.Remove(this);
+    }
     #region Properties and References
     public string DisplayName
     {

@@ -11,15 +11,15 @@ public class HideNPCIfDialogueSeen : ProgressReaderBase
 
     public virtual void OnDestroy()
     {
-        if (InputManager.main != null)
-            InputManager.main.OnControlSchemeChange.RemoveListener(UpdateState);
+        if (SaveDataMgr.instance != null)
+            SaveDataMgr.OnProgressDataLoaded -= UpdateState;
     }
 
     public override void UpdateState(ProgressData data)
     {
         if(NPC != null)
         {
-            if (NPC.currentDialogue >= NPC.dialogue.Length && NPC.luckOfTheDraw.Length == 0)
+            if (data.speachHistoryList.Contains(NPC.currentDialogueIndex))
                 NPC.gameObject.SetActive(false); 
             else
                 NPC.gameObject.SetActive(true);

@@ -51,8 +51,8 @@ public class CutsceneCamera : CutsceneSpot
 	[Button("Debug Camera", EButtonEnableMode.Always)]
 	public void DebugCamera()
 	{
-		PlayerCanvas.main._namePlate.transform.parent.gameObject.SetActive(false);
-		PlayerCanvas.main._subtitle.gameObject.SetActive(false);
+		GUIManager.instance.contextPrompt.gameObject.SetActive(false);
+		GUIManager.instance.subtitleText.gameObject.SetActive(false);
 
 		Canvas cameraBlockCanvas = new GameObject("FreeFileCountCanvas", typeof(Canvas)).GetComponent<Canvas>();
 		cameraBlockCanvas.transform.SetParent(transform);

@@ -65,6 +65,7 @@ public class CutsceneContent : MonoBehaviour
 	[BoxGroup("Start")]public GameObject[] disableOnStart;
 	[BoxGroup("Start")]public float delayBeforeStart;
 	[BoxGroup("Start")]public bool equipPuppetShellAsFake;
+	[BoxGroup("Start")]public string[] puppetTriggers;
 	public static Player activePlayerPuppet;
 	[BoxGroup("End")][HideIf("loadOnEnd")]public bool fadeOnEnd;
 	[BoxGroup("End")][HideIf("fadeOnEnd")]public bool loadOnEnd;
@@ -150,6 +151,7 @@ public class CutsceneContent : MonoBehaviour
 	#region Caching
 	public static List<CutsceneContent> currentCutscenes = new List<CutsceneContent>();
 	public static bool resetHistory;
+	public static bool TrueLevelLoad;
 	#endregion
 
 	public bool ff;
@@ -202,7 +204,7 @@ public class CutsceneContent : MonoBehaviour
 	public void OnEnable()
 	{
 		if(affectVisiblityOnPlay)
-			CutsceneVisibilityManager.FormatObject(gameObject);
+			visibilityHelper.PrepareCutscene();
 
 		foreach(CutsceneContent cs in currentCutscenes)
         {
@@ -217,7 +219,7 @@ public class CutsceneContent : MonoBehaviour
 	public void OnDisable()
 	{
 		if(affectVisiblityOnPlay)
-			CutsceneVisibilityManager.UnFormatObject(gameObject);
+			visibilityHelper.Reset();
 
 		if(currentCutscenes.Contains(this))
 			currentCutscenes.Remove(this);
@@ -227,9 +229,9 @@ public class CutsceneContent : MonoBehaviour
 			foreach(PlayableBinding poa in director.playableAsset.outputs)
 			{
 				if(poa.streamName == "Telegraph Track")
-					director.SetGenericBinding(poa.sourceObject, Player.instance.telegraph.GetComponent<Cutscene_Signal>().board.GetComponent<Animator>());
+					director.SetGenericBinding(poa.sourceObject, Player.instance.animator);
 				if(poa.streamName == "Signal Track")
-					director.SetGenericBinding(poa.sourceObject, Player.instance.telegraph.GetComponent<Cutscene_Signal>().anim);
+					director.SetGenericBinding(poa.sourceObject, Player.instance.animator);
 			}
 		}
 		
@@ -282,13 +284,13 @@ public class CutsceneContent : MonoBehaviour
 	{
 		Player player = playerPuppet;
 
-		player.network.enabled = false;
-		player.canvas.gameObject.SetActive(false);
+		player.input.enabled = false;
+		player.GetComponentInChildren<Canvas>(true).gameObject.SetActive(false);
 
-		playerPuppet.inventory.repeatancy.enabled = false;
+		playerPuppet.GetView().isPuppet = true;
 
-		if(playerPuppet.inventory.head + playerPuppet.inventory.body + playerPuppet.inventory.arms + playerPuppet.inventory.legs == 0)
-			playerPuppet.InitPlayerInventory();
+		if(playerPuppet.shell == null)
+			playerPuppet.TakeShell(Player.instance.currentShell);
 
 		if(setCameraOnStart)
 		{
@@ -357,10 +359,10 @@ public class CutsceneContent : MonoBehaviour
 		skipped = false;
 		
 		if(preventRumble)
-			Player.instance.inventory.repeatancy.enabled = false;
+			GameManager.instance.ResetRumble();
 			
 		if(preventSFX)
-			PlayerSFX.allowCutsceneSFX=false;
+			AudioManager.HaltEffects(true);
 
 		if(director.playableAsset != playable)
 			director.playableAsset = playable;
@@ -382,17 +384,17 @@ public class CutsceneContent : MonoBehaviour
 		if(visibilityHelper != null)
 			visibilityHelper.Disable(Player.cutsceneContentsHidden);
 
-		if(Player._press != null)
+		if(Player.instance != null)
 		{
-			Player._press.playerDevice.FlushAll();
-			Player._press.playerDevice.OnGUI();
+			Player.instance._bufferedAction.active = false;
+			Player.instance.InputDirection = Vector3.zero;
 		}
 
-		var trueLevelLoad = Level.TrueLevelLoad;
+		var trueLevelLoad = TrueLevelLoad;
 
 		if(cinemachineBrain != null && fadeOnEnd && trueLevelLoad)
 		{
-			Level.TrueLevelLoad = false;
+			TrueLevelLoad = false;
 
 			while(cinemachineBrain.IsBlending)
 				yield return new WaitForEndOfFrame();
@@ -422,7 +424,7 @@ public class CutsceneContent : MonoBehaviour
 		if(updateProgressOnEnd)
 		{
 			foreach(Player player in Player.list)
-				player.Server_BroadcastProgress(player.playerData.progression+1);
+				ProgressManager.Instance.SetProgress(dialogueIndex);
 		}
 		
 		foreach(Transform t in unParentOnEnd)
@@ -449,8 +451,8 @@ public class CutsceneContent : MonoBehaviour
 	{
 		get
 		{
-			if(DialogueBox.main != null)
-				return DialogueBox.main.typing;
+			if(DialogueManager.instance != null)
+				return DialogueManager.instance.dialogueIsRunning;
 			else
 				return false;
 		}
@@ -465,7 +467,7 @@ public class CutsceneContent : MonoBehaviour
 	#region Cameras
 	public void HideSubtitle()
 	{
-		ShowSubtitles.main.Visibility(false);
+		GUIManager.instance.subtitleText.gameObject.SetActive(false);
 	}
 
 	public void StartChatter(string index)
@@ -475,7 +477,7 @@ public class CutsceneContent : MonoBehaviour
 	#region Meat and Potatoes
 	public void YieldForVideo(int index)
 	{
-		VideoPlayer_v2.AddCutsceneVideo(videoClipNames[index]);
+		PlayVideo(videoClipNames[index]);
 	}
 
 	public void RumbleSmall()
@@ -483,8 +485,8 @@ public class CutsceneContent : MonoBehaviour
 		if(Player.instance == null)
 			return;
 
-		if(Player.instance.inventory.repeatancy._gamepad != null)
-			Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(0.2f, 0.2f);
+		if(GameManager.instance.canRumble)
+			GameManager.instance.AddRumble(0.2f, 0.5f);
 
 		DOVirtual.DelayedCall(0.5f, ()=>
 		{
@@ -494,8 +496,8 @@ public class CutsceneContent : MonoBehaviour
 				return;
 			}
 
-			if(Player.instance.inventory.repeatancy._gamepad != null)
-				Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(0, 0);
+			if(GameManager.instance.canRumble)
+				GameManager.instance.ResetRumble();
 		});
 	}
 
@@ -504,8 +506,8 @@ public class CutsceneContent : MonoBehaviour
 		if(Player.instance == null)
 			return;
 
-		if(Player.instance.inventory.repeatancy._gamepad != null)
-			Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(0.5f, 0.5f);
+		if(GameManager.instance.canRumble)
+			GameManager.instance.AddRumble(0.5f, 0.5f);
 
 		DOVirtual.DelayedCall(0.5f, ()=>
 		{
@@ -515,8 +517,8 @@ public class CutsceneContent : MonoBehaviour
 				return;
 			}
 
-			if(Player.instance.inventory.repeatancy._gamepad != null)
-				Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(0, 0);
+			if(GameManager.instance.canRumble)
+				GameManager.instance.ResetRumble();
 		});
 	}
 
@@ -525,8 +527,8 @@ public class CutsceneContent : MonoBehaviour
 		if(Player.instance == null)
 			return;
 
-		if(Player.instance.inventory.repeatancy._gamepad != null)
-			Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(1, 1);
+		if(GameManager.instance.canRumble)
+			GameManager.instance.AddRumble(1, 0.5f);
 
 		DOVirtual.DelayedCall(0.5f, ()=>
 		{
@@ -536,14 +538,24 @@ public class CutsceneContent : MonoBehaviour
 				return;
 			}
 
-			if(Player.instance.inventory.repeatancy._gamepad != null)
-				Player.instance.inventory.repeatancy._gamepad.SetMotorSpeeds(0, 0);
+			if(GameManager.instance.canRumble)
+				GameManager.instance.ResetRumble();
 		});
+	}
+
+	// Plays a cutscene video by its name on the GUI's video player; yieldingForVideo holds until it ends.
+	void PlayVideo(string clipName)
+	{
+		UnityEngine.Video.VideoPlayer player = GUIManager.instance.videoPlayer;
+		yieldingForVideo = true;
+		player.loopPointReached += v => yieldingForVideo = false;
+		player.url = clipName;
+		player.Play();
 	}
 
 	IEnumerator YieldForVideoRoutine(string videoClipName)
 	{
-		VideoPlayer_v2.AddCutsceneVideo(videoClipName);
+		PlayVideo(videoClipName);
 
 		while(yieldingForVideo && !ff)
 		{
@@ -575,16 +587,16 @@ public class CutsceneContent : MonoBehaviour
 	}
 	public virtual IEnumerator FinishRoutine()
 	{
-		Cutscene_FadeToBlack.main.tweenTime = 1f;
-		Cutscene_FadeToBlack.main.fadeOut = true;
+		ScreenFader.instance.tweenTime = 1f;
+		ScreenFader.instance.fadeOut = true;
 
-		while(!Cutscene_FadeToBlack.main.finished)
+		while(!ScreenFader.instance.finished)
 			yield return new WaitForEndOfFrame();
 
 		Finish();
 
-		if(AIDirector.allChasingLemonKids.Count > 0)
-			EnemyManager.ResetAllEnemies();
+		if(Enemy.activeEnemies.Exists(e => e.aggro))
+			EnemyManager.instance.ResetAllEnemies();
 	}
 
 	public void ResetCameraViaEvent(float tweenTime)
@@ -600,12 +612,12 @@ public class CutsceneContent : MonoBehaviour
 		}
 
 		if(Player.instance != null)
-			Player.instance.activeCutscene = null;
+			Player.instance.inCutscene = false;
 		
-		if(PlayerCamera.use != null)
+		if(CameraController.instance != null)
 		{
-			for(int i = PlayerCamera.use._cams.Length - 1; i >= 0; i--)
-				PlayerCamera.use._cams[i].gameObject.SetActive(true);
+			for(int i = CameraController.instance.GetComponentsInChildren<CinemachineVirtualCameraBase>(true).Length - 1; i >= 0; i--)
+				CameraController.instance.GetComponentsInChildren<CinemachineVirtualCameraBase>(true)[i].gameObject.SetActive(true);
 		}
 	}
 	#endregion
@@ -635,7 +647,7 @@ public class CutsceneContent : MonoBehaviour
 
 							for(int y = mats.Length - 1; y>=0; y--)
 							{
-								mats[y] = activePlayerPuppet.puppetMaterials[y];
+								mats[y] = PlayerPuppetObjectReferences.main.puppetMaterials[y];
 							}
 
 							g.GetComponent<Renderer>().sharedMaterials = mats;
@@ -652,9 +664,9 @@ public class CutsceneContent : MonoBehaviour
 						}
 						break;
 					case 2:
-						if(g?.GetComponent<PS_Preset>())
+						if(g?.GetComponent<LineRenderer>())
 						{
-							g.GetComponent<PS_Preset>().enabled = false;
+							g.GetComponent<LineRenderer>().enabled = false;
 							++clearedLayers;
 						}
 						break;
@@ -685,14 +697,14 @@ public class CutsceneContent : MonoBehaviour
 		}
 
 		PlayerPuppetObjectReferences.main.puppetParticleMat.SetFloat("_Opacity", 0);
-		activePlayerPuppet.scanMesh.lightMat.SetFloat("_Opacity", 0);
-		activePlayerPuppet.scanMesh.gameObject.SetActive(false);
+		activePlayerPuppet.GetView().meshRenderer.material.SetFloat("_Opacity", 0);
+		activePlayerPuppet.GetView().meshRenderer.gameObject.SetActive(false);
 	}
 
 	public void ShowPlayerPuppet(bool visible)
 	{
 		if(hasActivePlayerPuppet)
-			activePlayerPuppet.puppetAnimator.gameObject.SetActive(visible);
+			activePlayerPuppet.animator.gameObject.SetActive(visible);
 	}
 
 	public void SetPlayerTrigger(string trigger)
@@ -700,10 +712,10 @@ public class CutsceneContent : MonoBehaviour
 		if(activePlayerPuppet == null)
 			return;
 
-		foreach(string t in activePlayerPuppet.puppetAnimator.GetComponent<PlayerAnimation>().puppetTriggers)
-			activePlayerPuppet.puppetAnimator.GetComponent<Animator>().ResetTrigger(t);
+		foreach(string t in puppetTriggers)
+			activePlayerPuppet.animator.GetComponent<Animator>().ResetTrigger(t);
 
-		activePlayerPuppet.puppetAnimator.GetComponent<Animator>().SetTrigger(trigger);
+		activePlayerPuppet.animator.GetComponent<Animator>().SetTrigger(trigger);
 	}
 	#endregion
 	#region Scene Functions
@@ -728,35 +740,35 @@ public class CutsceneContent : MonoBehaviour
 
 	public void ClearSubtitles()
 	{
-		ShowSubtitles.main.Clear();
+		GUIManager.instance.subtitleText.text = "";
 	}
 
 	public void Finish()
 	{
-		if(loadOnEnd && Level.current.timeOfDay == Level.Atmosphere.NONE)
-			Level.TrueLevelLoad = true;
+		if(loadOnEnd && levelToLoadOnEnd != null)
+			TrueLevelLoad = true;
 		else
-			Level.TrueLevelLoad = false;
+			TrueLevelLoad = false;
 
         if(updateProgressOnEnd)
         {
 			foreach(Player player in Player.list)
             {
-				player.Server_SpawnAtBedSpawn();
+				FindObjectOfType<PlayerSpawnPoint>().MovePlayerToSpawnPoint();
             }
         }
 
 		if(resetHistory)
-			Level.arrivalID = 0;
+			Level.DefaultNextRespawnData = default;
 
 		if(loadOnEnd)
 		{
-			if(Level.current == null || levelToLoadOnEnd.BuildIndex != Level.current.BuildIndex)
+			if(Level.instance == null || levelToLoadOnEnd.levelName != Level.instance.levelName)
 			{
 				foreach(Player p in Player.list)
-					p.ClearActiveCutscene();
+					p.inCutscene = false;
 				
-				LevelFunctions.LoadNextLevel(levelToLoadOnEnd.SceneName);
+				SceneLoader.instance.LoadScene(levelToLoadOnEnd.levelName);
 			}
 		}
 	}
@@ -811,14 +823,14 @@ public class CutsceneContent : MonoBehaviour
 	#region Dialogue Functions
 	public void StartDialogue(string index)
 	{
-		Level_ResponseData data = Resources.Load<Level_ResponseData>("Data/Levels/ConversationData/"+Level.current.name+"/"+index);
+		DialogueManager data = DialogueManager.instance;
 
-		DialogueBox.main.Message(data.script);
+		data.RunDialogueIndex(index);
 	}
 
 	public void ProgressDialogue()
 	{
-		PageNavigationHandler.main.forcedAct = true;
+		DialogueManager.instance.EndCurrentLine();
 	}
 	#endregion
 	#region General Functions
@@ -832,10 +844,10 @@ public class CutsceneContent : MonoBehaviour
 
 		skipped = true;
 
-		CutsceneSkipHandler csh = Cutscene_FadeToBlack.main.transform.parent.GetComponentInChildren<CutsceneSkipHandler>();
+		bool csh = HUDManager.enableBossSkip;
 
-		if(csh != null)
-			csh.natDis = 0;
+		if(csh)
+			HUDManager.enableBossSkip = false;
 
 		StartCoroutine(FinishRoutine());
 
@@ -844,10 +856,10 @@ public class CutsceneContent : MonoBehaviour
 		else if(startMusicOnEnd)
 			AudioManager.ResetToCurrentLevelMusic();
 
-		Cutscene_FadeToBlack.main.tweenTime = 0.4f;
-		Cutscene_FadeToBlack.main.mediaColor = MediaColor.Black;
+		ScreenFader.instance.tweenTime = 0.4f;
+		ScreenFader.instance.mediaColor = Color.black;
 
-		GUIGate.Push(this);
+		GUIManager.instance.cutsceneMode = true;
 
 		if(visibilityHelper != null)
 			visibilityHelper.Disable(Player.cutsceneContentsHidden);
@@ -856,7 +868,7 @@ public class CutsceneContent : MonoBehaviour
 
 		skippingCutsceneDialogue = true;
 
-		PageNavigationHandler.main.forcedAct = true;
+		DialogueManager.instance.EndCurrentLine();
 	}
 
 	public void PlaySound(string path)
@@ -866,36 +878,36 @@ public class CutsceneContent : MonoBehaviour
 
 	public void PlayAmbience(string path)
 	{
-		AudioManager.TweenAmbience(path);
+		AudioManager.StartAmbience(path);
 	}
 
 	public void PlayMusic(string path)
 	{
-		AudioManager.instance.StartMusic(path);
+		AudioManager.StartAreaMusic(path);
 	}
 
 	public void Blackout(bool active)
 	{
 		if(active)
 		{
-			Player.instance.inventory.head.SetLighting(0);
-			Player.instance.inventory.body.SetLighting(0);
-			Player.instance.inventory.arms.SetLighting(0);
-			Player.instance.inventory.legs.SetLighting(0);
+			Player.instance.GetView().SetVisible(false);
+			Player.instance.GetView().TurnInvisible();
+			Player.instance.GetView().forkMR.enabled = false;
+			Player.instance.GetView().entityVisible = false;
 		}
 		else
-			Player.instance.inventory.UpdateInventoryObject();
+			Player.instance.GetView().SetVisible(true);
 	}
 
 	public void SetFog(bool active)
 	{
-		FindObjectOfType<ShellFog>().enabled = active;
-		FindObjectOfType<ShellFog>().fadeMat.SetFloat("_Intensity", 1);
+		FindObjectOfType<FogEffect>().enabled = active;
+		FindObjectOfType<FogEffect>().mat.SetFloat("_Intensity", 1);
 	}
 
 	public void StartMusic(string s)
 	{
-		AudioManager.instance.StartMusic(s);
+		AudioManager.StartAreaMusic(s);
 	}
 
 	public void StopMusic()

@@ -10,6 +10,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public static Shell gunShell;
     public static List<Shell> allShells = new List<Shell>();
     public bool housewarmingUsed = false;
+    public ENUMS.SHELLMOVES shellMove;
     public const string shellLayerName = "Shells";
     public bool worn;
     public bool dontDisableShadowCasting;
@@ -33,9 +34,17 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
     public override bool isShell => true;
 
+    public TEAM _team = TEAM.Neutral;
+    public bool isHammer, isDestroyed, isBeingRemoved, isHeavyShell, hitstunable = true, uniqueFlag;
+    public GameObject kintsugiEffect;
+    Renderer[] _renderers;
+    public Renderer[] renderers => _renderers ??= GetComponentsInChildren<Renderer>(true);
+
     public override SpearTech.SPEARHITTYPE spearableType => SpearTech.SPEARHITTYPE.Shell;
 
     public ShellStats stats => SHELLSTATS;
+    // the health the shell's insurance still covers
+    public float amountInsured;
 
     public override bool interactableDetailed => false;
 
@@ -60,7 +69,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     {
         if (gunShell)
         {
-            team = TEAM.Player;
+            _team = TEAM.Player;
             shellDefStat = new StatBlock.GameStat(location: StatBlock.TYPE.PERSONAL, type: StatBlock.STAT.DEFENSE, name: "Def", key: "SHELL", level: 30);
             return;
         }
@@ -142,7 +151,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     }
     public override string GetInteractVerb()
     {
-        if (Player.instance.PlayerStates.isInOffworld && stats.weight == ShellStats.WEIGHT.Heavy)
+        if (Player.instance.Underwater && stats.weight == ShellStats.WEIGHT.Heavy)
             return Localization.GetLocalizedString("TAKE_SHELL", "Take {0}");
         else
             return "";
@@ -160,31 +169,31 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         if(lowHealthRoutine != null)
             StopCoroutine(lowHealthRoutine);
 
-        if(currentHealth < target.ratio(STAT.HEALTH, 0.6f) && currentHealth > 0)
+        if(currentHealth < startingHealth * 0.6f && currentHealth > 0)
             lowHealthRoutine = StartCoroutine(LowHealthFlashRoutine());
     }
 
-    public bool isLowHealth => currentHealth < target.ratio(STAT.HEALTH, 0.6f) && currentHealth > 0;
-    public bool isSuperLowHealth => currentHealth < target.ratio(STAT.HEALTH, 0.33f) && currentHealth > 0;
+    public bool isLowHealth => currentHealth < startingHealth * 0.6f && currentHealth > 0;
+    public bool isSuperLowHealth => currentHealth < startingHealth * 0.33f && currentHealth > 0;
 
     public IEnumerator LowHealthFlashRoutine()
     {
         while (currentHealth > 0)
         {
-            if (isShowingEntityHealthUI)
+            if (showEntityHealth)
             {
                 float intensity = isSuperLowHealth ? 0.7f : 0.3f;
 
                 if (Time.time % (isSuperLowHealth ? 0.7f : 1f) < 0.3f)
                 {
-                    PlayerPostProcessManager.main.FreezeInnerEdgeGlow(intensity);
+                    CameraController.instance.vignettePostProcessing.weight = intensity;
                 }
             }
 
             yield return null;
         }
 
-        PlayerPostProcessManager.main.ScaleInnerEdgeGlowPowerTheshholds();
+        CameraController.instance.vignettePostProcessing.weight = 0f;
     }
 
     public override bool showEntityHealth => isHammer;
@@ -193,8 +202,8 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     {
         base.Awake();
 
-        myRB = GetComponent<Rigidbody>();
-        team = TEAM.Neutral;
+        _rb = GetComponent<Rigidbody>();
+        _team = TEAM.Neutral;
         hitstunable = false;
         uniqueFlag = true;
     }
@@ -206,7 +215,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
             if (worn)
                 return TEAM.Player;
         
-            return base.team;
+            return _team;
         }
     }
 
@@ -221,11 +230,11 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         {
             HitEvent projectileImpact = new HitEvent();
             projectileImpact.hitType = HitEvent.HITTYPE.SHELL;
-            projectileImpact.sourceEntity = this;
-            projectileImpact.targetEntity = this;
-            projectileImpact.hitForce = 0;
-            projectileImpact.hitKnockback = projectileVelocity;
-            projectileImpact.hitPosition = transform.position;
+            projectileImpact.source = this;
+            projectileImpact.target = this;
+            projectileImpact.damage = 0;
+            projectileImpact.knockback = projectileVelocity;
+            projectileImpact.contactPoint = transform.position;
 
             HitSomething(projectileImpact);
         }
@@ -270,22 +279,22 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
         HitEvent hammerHit = new HitEvent();
         hammerHit.hitType = HitEvent.HITTYPE.SHELL;
-        hammerHit.sourceEntity = Player.instance;
-        hammerHit.targetEntity = this;
-        hammerHit.hitForce = damage;
-        hammerHit.hitKnockback = (transform.position - Player.instance.transform.position).normalized * 7.5f;
-        hammerHit.hitKnockback.y = 0;
-        hammerHit.hitKnockback += Vector3.up * 0.25f;
-        hammerHit.hitKnockback *= 22.5f;
-        hammerHit.hitKnockback *= ConversionUtility.PhysicsObjectMassToMultiplier(300);
-        hammerHit.hitPosition = transform.position;
+        hammerHit.source = Player.instance;
+        hammerHit.target = this;
+        hammerHit.damage = damage;
+        Vector3 hammerKnockback = (transform.position - Player.instance.transform.position).normalized * 7.5f;
+        hammerKnockback.y = 0;
+        hammerKnockback += Vector3.up * 0.25f;
+        hammerKnockback *= 22.5f;
+        hammerHit.knockback = hammerKnockback * (1f - SHELLSTATS.GetKnockbackResist());
+        hammerHit.contactPoint = transform.position;
 
         TakeDamage(hammerHit);
     }
 
     public void TakeSelfInflictedDamage(float damage)
     {
-        TakeDamage(new HitEvent(DAMAGE.SHELL_BURDEN(damage)).SetHitPosition(transform.position));
+        TakeDamage(new HitEvent(this, transform.position, Vector3.zero, damage));
     }
     public override void TakeDamage(float damage)
     {
@@ -301,10 +310,10 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
         if (!isHammer)
         {
-            Vector3 pointer = e.hitKnockback.normalized;
+            Vector3 pointer = e.knockback.normalized;
 
-            if (e.sourceEntity != null)
-                pointer = (e.sourceEntity.transform.position - transform.position).normalized;
+            if (e.source != null)
+                pointer = (e.source.transform.position - transform.position).normalized;
 
             var hits = Physics.RaycastAll(transform.position - (pointer * 5f), pointer, pointer.magnitude * 5, Physics.DefaultRaycastLayers);
 
@@ -316,8 +325,8 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
             foreach (var hit in hits)
             {
-                var com = hit.collider.GetComponentInParent<Collectable>();
-                if (com is ShellCollectable shell)
+                var com = hit.collider.GetComponentInParent<Shell>();
+                if (com != null && com.isHammer && com.SHELLSTATS.shellCollectable is ShellCollectable shell)
                 {
                     hammer = shell;
                 }
@@ -327,7 +336,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
                 {
                     alreadyDamagedEntities.Add(ent);
 
-                    if (ent.Equals(e.sourceEntity))
+                    if (ent.Equals(e.source))
                     {
                         if (ent.team != TEAM.Player)
                         {
@@ -336,17 +345,17 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
                         break;
                     }
 
-                    if (ent is Shell || ent.isPlayer || ent is Mimic)
+                    if (ent is Shell || ent.isPlayer || ent is HermitMimic)
                         continue;
-                    HitEvent copy = new HitEvent(e, PARTS.PHYSICS, true);
+                    HitEvent copy = new HitEvent(e);
 
-                    copy.TripwireContext(name, e);
+                    copy.target = ent;
 
                     Debug.Log("Shell hit: " + ent.name);
 
-                    if (copy.hitKnockback.magnitude > 5 && !ent.isEnvironment)
+                    if (copy.knockback.magnitude > 5 && ent is Character)
                     {
-                        copy.hitKnockback = copy.hitKnockback.normalized * 5;
+                        copy.knockback = copy.knockback.normalized * 5;
                     }
 
                     ent.TakeDamage(copy);
@@ -355,10 +364,10 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
                 }
             }
 
-            if (e.hitForce >= stats.defStat)
+            if (e.damage >= stats.defStat)
             {
-                var bom = new HitEvent(DAMAGE.SHELL_BURDEN(10));
-                bom.hitPosition = e.hitPosition;
+                var bom = new HitEvent(Player.instance, e.contactPoint, Vector3.zero, 10);
+                bom.contactPoint = e.contactPoint;
                 Player.instance.TakeDamage(bom);
             }
         }
@@ -370,15 +379,15 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
                 var hig = FindObjectOfType<Hig>(true);
                 if (hig != null)
                 {
-                    mem.TryAddShell(SHELLSTATS);
+                    UIStatus.mem.TryAddShell(SHELLSTATS);
                     hig?.AlertNewShell();
-                    ChallengeStuff.main.TryAddShellToInventory(SHELLSTATS);
+                    CrabFile.current.inventoryData.AdjustAmount(SHELLSTATS.shellCollectable, 1);
                 }
             }
             else
             {
-                mem.TryAddShell(SHELLSTATS);
-                ChallengeStuff.main.TryAddShellToInventory(SHELLSTATS);
+                UIStatus.mem.TryAddShell(SHELLSTATS);
+                CrabFile.current.inventoryData.AdjustAmount(SHELLSTATS.shellCollectable, 1);
             }
         }
         else
@@ -399,18 +408,40 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
             }
         }
 
-        bool IsHardCollision = e.globalHitForce >= defStat || currentHealth <= e.globalHitForce;
+        bool IsHardCollision = e.damage >= stats.defStat || currentHealth <= e.damage;
 
         base.RegisterHitEvent(e);
 
-        if (IsHardCollision && !wasDestroyed)
+        if (IsHardCollision && !isDestroyed)
         {
-            if (lastDamaged is Player || (lastDamaged is ShellGun bullet && bullet.initialHit.sourceEntity is Player) || lastDamaged is ShellOrigin)
+            if (e.source is Player || (e.source is ShellGun bullet && bullet.startingAggressor is Player) || e.source == this)
             {
                 Kintsugi();
             }
         }
     }
+
+    public void OnPlayerStatsUpdated() => CheckLowHealth();
+
+    //wear on a shell used as a hammer: the amount is the share of its health it loses
+    public void WearDurability(float amount) => TakeSelfInflictedDamage(amount * startingHealth);
+
+    public void Kintsugi()
+    {
+        if (kintsugiTriggered) return;
+        kintsugiTriggered = true;
+        StartCoroutine(KintsugiRoutine());
+    }
+
+    public void wear() => worn = true;
+    public void DisallowInteractions() { isHammer = true; blockInteraction = true; }
+    public void AllowInteractions() { isHammer = false; blockInteraction = false; }
+
+    //a worn shell's boing bones stop wobbling, a removed one's wobble again as the options say
+    public void BreakBones() { foreach (var bone in bones) { bone.ResetBones(false); bone.enabled = false; } }
+    public void RepairBones() => OptionsChanged("noindex");
+
+    public void EnsureSpawnEffectIsPlayed() => AudioManager.PlayOneShot(SHELLSTATS.sounds.spawn, gameObject);
 
     public Vector3 AdjustKnockback(Vector3 knockback)
     {
@@ -419,10 +450,10 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public override Vector3 GetCenter()
     {
         //someone is calling this before rb is properly setup, so this is a safety check to avoid a NullRef
-        if (myRB is null)
-            myRB = GetComponent<Rigidbody>();
+        if (_rb is null)
+            _rb = GetComponent<Rigidbody>();
 
-        return myRB.position;
+        return _rb.position;
     }
 
     public virtual void OnWear(Transform wearSpot, bool wearAsHammer = false)
@@ -431,7 +462,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
         storedScale = Vector3.zero;
 
-        var collectable = GetComponent<ShellCollectable>();
+        var collectable = this;
 
         collectable.enabled = true;
         collectable.wear();
@@ -442,25 +473,27 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         BreakBones();
 
         //See the shell's stats immediately
-        UI_InteractHandler.ConditionalRedetectInteractables();
+        UpdateInteractableIndicator();
 
-        Player.instance.PlayerStates.isCrouching = false;
+        Player.instance.crouching = false;
     }
 
     public override void OnDestroy()
     {
         base.OnDestroy();
 
-        if (UI_EntityVisual.main.target == this)
+        if (Player.instance != null && Player.instance.focusTarget == this)
         {
-            UI_EntityVisual.main.target = null;
+            Player.instance.focusTarget = null;
         }
     }
 
+    public void Activate() => gameObject.SetActive(true);
+
     public void DiscoverShell()
     {
-        if (!HasStowawayHint.HasStowaway(SHELLSTATS.shellStowaways))
-            UIBiographyEntry.main.ShowDiscovery(this, SHELLSTATS.shellStowaways[0], null);
+        if (!CrabFile.current.inventoryData.HasItem(SHELLSTATS.shellStowaways[0]))
+            GUIManager.instance.HUD.NewShellDiscovered(SHELLSTATS.shellCollectable.GetIcon());
     }
     public bool IsNewShell()
     {
@@ -472,7 +505,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         OnDestroy();
         enabled = false;
         
-        var collectable = GetComponent<ShellCollectable>();
+        var collectable = this;
         collectable.enabled = false;
         
         if(wasHammer)
@@ -480,7 +513,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
         RepairBones();
 
-        Player.instance.PlayerStates.isCrouching = false;
+        Player.instance.crouching = false;
     }
 
     [Unity.IL2CPP.CompilerServices.Il2CppSetOption(Unity.IL2CPP.CompilerServices.Option.NullChecks, false)]
@@ -505,15 +538,15 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
     public void HitSomething(HitEvent e)
     {
-        if (e.targetEntity == Player.instance)
+        if (e.target == Player.instance)
             return;
 
-        if (e.targetEntity is Mimic mim && !mim.isMimicShell)
+        if (e.target is HermitMimic mim && !mim.startingShell.isMimicShell)
             return;
 
         if (isProjectile)
         {
-            if (e.targetEntity is Shell) //Shell Projectile HITS ANOTHER SHELL: Both Shell Projectiles stop being projectiles
+            if (e.target is Shell) //Shell Projectile HITS ANOTHER SHELL: Both Shell Projectiles stop being projectiles
             {
                 isProjectile = false;
             }
@@ -547,7 +580,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         {
             case HitEvent.HITTYPE.PUSH:
                 //Scale knockback with defStat to balance
-                e.hitKnockback *= ConversionUtility.StatToKnockbackImmuneMultiplier(SHELLSTATS.defStat);
+                e.knockback *= 1f - SHELLSTATS.GetKnockbackResist();
 
                 break;
 
@@ -596,17 +629,17 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
             yield return null;
         }
 
-        var kint = Instantiate(PlayerStorage.main.prefabs.kintsugiEffect, Camera.main.transform);
+        var kint = Instantiate(kintsugiEffect, Camera.main.transform);
         kint.transform.position = transform.position;
         kint.transform.rotation = transform.rotation;
 
         //Play FMOD SFX
-        SFXAttach.PlaySFX(PlayerAudio.main.shellMimicBreak, gameObject);
+        AudioManager.PlayOneShot(SHELLSTATS.sounds.mimicBreak, gameObject);
 
         if (shellCanKintsugi)
         {
             var player = Player.instance;
-            var newShell = spawnShellToWearOnDeath ? Instantiate(spawnShellToWearOnDeath) : PlayerStorage.main.toolset.GetRandomen();
+            var newShell = spawnShellToWearOnDeath ? Instantiate(spawnShellToWearOnDeath) : Instantiate(AssetListCollection.instance.shells[UnityEngine.Random.Range(0, AssetListCollection.instance.shells.Count)]);
             newShell.transform.position = player.transform.position;
             newShell.transform.position += player.transform.up * 0.5f;
             newShell.transform.position += player.transform.right * 0.25f;
@@ -657,7 +690,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
         if (Player.instance.currentShell == gameObject)
         {
-            PlayerEvents.onRemoveShell.Invoke(null);
+            Player.instance.TakeShell(null);
         }
 
         StartCoroutine(KintsugiRoutine());
@@ -667,16 +700,16 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     {
         if (Player.instance.currentShell == gameObject)
         {
-            PlayerEvents.onRemoveShell.Invoke(null);
+            Player.instance.TakeShell(null);
         }
 
         try
         {
-            SFXAttach.PlaySFX(PlayerAudio.main.shellBreakBullet, gameObject);
+            AudioManager.PlayOneShot(SHELLSTATS.sounds.breakBullet, gameObject);
         }
         catch
         {
-            SFXAttach.PlaySFX(PlayerAudio.main.shellbreak, gameObject);
+            AudioManager.PlayOneShot(SHELLSTATS.sounds.shellBreak, gameObject);
         }
 
         List<ShellGun> bullets = new List<ShellGun>();
@@ -699,15 +732,15 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
                 Destroy(orgir, 15f);
 
-                var bul = orgir.AddComponent<Bullet>();
-                bul.sourceEntity = this;
-                bul.life = 15f;
+                var bul = orgir.AddComponent<ProjectileEntity>();
+                bul.bulletOwner = this;
+                bul.forcedDestroyTime = 15f;
 
                 bullets.Add(bul.GetComponentInChildren<ShellGun>());
 
                 if (wearing == false)
                 {
-                    bul.isPlayerBullet = false;
+                    bul.bulletOwner = null;
                 }
             }
             else
@@ -727,14 +760,14 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
                     if (shell == otherBullet)
                         continue;
 
-                    shell.IgnoreColsWithCol(otherBullet.col);
+                    Physics.IgnoreCollision(shell.GetComponent<Collider>(), otherBullet.GetComponent<Collider>());
                 }
             }
         }
 
         var gob = new GameObject("Breaking");
         gob.transform.position = transform.position;
-        gob.AddComponent<SFXAttach>().eventID = "event:/Shell/Shell_Break_Into_Shells2";
+        AudioManager.PlayOneShot("Shell/Shell_Break_Into_Shells2", gob);
         Destroy(gob, 2f);
     }
 
@@ -742,8 +775,8 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     {
         if (worn) return;
 
-        if (!AreaManager.inPauseTransition && !DialogueManager.main.active)
-            if (hasRigidbody())
+        if (!AreaManager.inPauseTransition && !DialogueManager.instance.dialogueIsRunning)
+            if (rb != null)
                 if (!blockInteraction)
                 {
                     Player.instance.TakeShell(gameObject);
@@ -788,8 +821,8 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     [Button()]
     public void ResetHealth()
     {
-        currentHealth = isHeavyShell ? target.value(STAT.HEALTH) /3 : target.value(STAT.HEALTH);
-        target.DebugMod(DAMAGE.PIERCING(0));
+        health = isHeavyShell ? startingHealth /3 : startingHealth;
+        CheckLowHealth();
     }
     [Button()]
     public void DebugSetHealthRatio()
@@ -798,7 +831,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     }
     public void SetHealthRatio(float ratio)
     {
-        target.DebugMod(DAMAGE.PIERCING(target.ratio(STAT.HEALTH, ratio * target.ratio(STAT.HEALTH, 1f))));
+        health = startingHealth * ratio;
     }
 
     [Button()]
@@ -813,7 +846,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
         CheckBoingBones(bones.Length);
 
-        if(wasDestroyed)
+        if(isDestroyed)
         {
             t += Time.deltaTime;
             if(t > shellRestInterval)

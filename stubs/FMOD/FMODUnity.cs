@@ -99,6 +99,11 @@ namespace FMODUnity
             instance.start();
         }
 
+        public void Stop()
+        {
+            if (instance.isValid()) instance.stop(STOP_MODE.ALLOWFADEOUT);
+        }
+
         void OnDestroy()
         {
             if (!instance.isValid()) return;

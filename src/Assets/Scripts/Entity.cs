@@ -130,6 +130,23 @@ public class Entity : MonoBehaviour
         onBroadcast?.Invoke(message);
     }
 
+    readonly Dictionary<Delegate, Action<object>> subscriptions = new Dictionary<Delegate, Action<object>>();
+
+    //listens for the broadcasts of one type on this entity
+    public void Subscribe<T>(Action<T> listener)
+    {
+        if (subscriptions.ContainsKey(listener)) return;
+        Action<object> a = m => { if (m is T t) listener(t); };
+        subscriptions[listener] = a;
+        onBroadcast += a;
+    }
+
+    public void Unsubscribe<T>(Action<T> listener)
+    {
+        if (subscriptions.Remove(listener, out Action<object> a))
+            onBroadcast -= a;
+    }
+
     public virtual void EnterHitPause(float time, bool freezeAnimator = true, bool freezePhysics = false, bool visualOnly = false, bool delayable = true)
     {
         StartCoroutine(HitPauseRoutine(time));
@@ -766,6 +783,7 @@ public class Entity : MonoBehaviour
 
         if (HitValid(e))
         {
+            Broadcast(e);
             validDamage = TakeDamage(e);
 
             OnSuccessfulHit(e);

@@ -8,6 +8,19 @@ using NaughtyAttributes;
 public class StowawayModifiers {
     public float[] fromShell;
     public float[] modifiers;
+    // a body stowaway's flat upgrades
+    public float diveSpeedMultiplier, healthUpgrade, pogoHeightUpgrade, sprintSpeedMultiplier, umamiUpgrade, defenseUpgrade, staminaUpgrade, gravity;
+
+    public StowawayModifiers() { }
+
+    public StowawayModifiers(float diveSpeedMultiplier, float healthUpgrade, float pogoHeightUpgrade, float sprintSpeedMultiplier, float umamiUpgrade, float defenseUpgrade) {
+        this.diveSpeedMultiplier = diveSpeedMultiplier;
+        this.healthUpgrade = healthUpgrade;
+        this.pogoHeightUpgrade = pogoHeightUpgrade;
+        this.sprintSpeedMultiplier = sprintSpeedMultiplier;
+        this.umamiUpgrade = umamiUpgrade;
+        this.defenseUpgrade = defenseUpgrade;
+    }
 
     public float GetStowawayModValue(StowawayModType type) {
         return this.modifiers[(int)type];
@@ -51,6 +64,8 @@ public partial class PassengerManager : MonoBehaviour {
 
     public List<string> invalidPass;
     public string stowawaySource;
+    // the stowaway riding in the inventory's first slot
+    public StowawayCollectable curTraveller;
     
     public bool canEquipPassenger {
         get { return this.currentWeight + StowawayCollectable.weight <= SaveManager.instance.chum_max_weight; }
@@ -266,6 +281,12 @@ public partial class PassengerManager : MonoBehaviour {
 
         this.SetPassengerEffects();
         this.AllAddStats();
+    }
+
+    public void DoTravellerFromInventory() {
+        if(this.activeStowaways.Count == 0) this.activeStowaways.Add(null);
+        if(this.activeStowaways[0] != null) this.UnequipPassenger(0);
+        if(this.curTraveller != null) this.EquipPassenger(this.curTraveller, 0, false);
     }
 
     public void SendStowawayToInv(StowawayCollectable stowaway) {

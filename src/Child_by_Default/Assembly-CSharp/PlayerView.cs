@@ -83,6 +83,7 @@ public class PlayerView : EntityView
 	public Ragdoll ragdoll;
 
 	public Vector3 aproach => player != null ? player.InputDirection : Vector3.zero;
+	public string filename;
 
 	public Player player
 	{
@@ -228,7 +229,7 @@ public class PlayerView : EntityView
 
 	public void SpawnDroppedHackysack()
 	{
-		var newSack = PoolManager.instance.ReuseObject(hackSackMesh.gameObject, player.transform.position, transform.rotation).transform;
+		var newSack = PoolManager.instance.InstantiateFromPool(hackSackMesh.gameObject, player.transform.position, transform.rotation).transform;
 		newSack.localScale = transform.localScale;
 		newSack.GetComponent<Rigidbody>().velocity = Vector3.Lerp(transform.forward * 3f, Vector3.up * 3, 0.4f);
 
@@ -631,7 +632,7 @@ public class PlayerView : EntityView
 			anim.SetTrigger("airhit");
 
 		var burst = Instantiate(player.boldnessBurst, player.transform.position + player.transform.up + player.transform.forward, player.transform.rotation, player.transform);
-		GameManager.instance.burstCamera.Shake();
+		CameraController.instance.ScreenShake(0.5f);
 	}
 
 	public void AirAttackJumpStrong(string additional)
@@ -648,7 +649,7 @@ public class PlayerView : EntityView
 			anim.SetTrigger("airhit");
 		
 		var burst = Instantiate(player.boldnessBurst, player.transform.position + player.transform.up + player.transform.forward, player.transform.rotation, player.transform);
-		GameManager.instance.burstCamera.Shake();
+		CameraController.instance.ScreenShake(0.5f);
 	}
 
 	public void AirAttackDownStrong(string additional)
@@ -667,7 +668,7 @@ public class PlayerView : EntityView
 			anim.SetTrigger("airhit");
 
 		var burst = Instantiate(player.boldnessBurst, player.transform.position + player.transform.up + player.transform.forward, player.transform.rotation, player.transform);
-		GameManager.instance.burstCamera.Shake();
+		CameraController.instance.ScreenShake(0.5f);
 	}
 
 	public void InvokePeril()
@@ -707,7 +708,7 @@ public class PlayerView : EntityView
 		projectile.transform.position = player.state.data.feetLocation;
         projectile.transform.localRotation = player.state.data.rotTarget;
 
-        var toThrow = projectile.GetComponent<EntityProjectile>();
+        var toThrow = projectile.GetComponent<ProjectileEntity>();
         if (toThrow != null)
             toThrow.Facing = player.attackData.direction != null ? player.attackData.direction.normalized : player.transform.forward;
 
@@ -875,6 +876,20 @@ public class PlayerView : EntityView
     {
 
     }
+
+	public void FakeAggravationBursts(float strength, float normalizedTime, int layer)
+	{
+		aggravation.enabled = true;
+		aggravation.SetFloat("burstStrength", strength);
+		aggravation.Play("Burst", layer, normalizedTime);
+	}
+
+	public IEnumerator AttackDefenseBooleanRoutine()
+	{
+		anim.SetBool("footDown", true);
+		yield return new WaitForSeconds(0.1f);
+		anim.SetBool("footDown", false);
+	}
 
 	public void PlayEggFX()
     {

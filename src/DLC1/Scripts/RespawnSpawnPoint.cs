@@ -21,7 +21,7 @@ public class RespawnSpawnPoint : MonoBehaviour
 
                 if (_rsp.spawnedPrompt)
                 {
-                    GameManager.instance.windowController.CloseWindow(_rsp.spawnedPrompt);
+                    _rsp.spawnedPrompt.Close();
                 }
             }
 
@@ -96,7 +96,7 @@ public class RespawnSpawnPoint : MonoBehaviour
                 return;
             }
 
-            spawnedPrompt = (YesNoMenuWindow)GameManager.instance.windowController.CreateWindow(prompt);
+            spawnedPrompt = (YesNoMenuWindow)GameManager.instance.menuWindowManager.SpawnWindow(prompt);
             waitingForAnswer = true;
 
             spawnedPrompt.OnComplete += delegate

@@ -60,7 +60,7 @@ public class NoClipCam : MonoBehaviour
 
     public void Awake()
     {
-        input = Player.instance.activeController.input;
+        input = Player.instance.input;
     }
 
     [Button]
@@ -106,7 +106,7 @@ public class NoClipCam : MonoBehaviour
         {
             Player.instance.TogglePlayerActive(false);
             Cursor.lockState = CursorLockMode.Locked;
-            Player.instance.activeController.noClip = true;
+            Player.instance.isNoClipMode = true;
         }
         else {
             Player.instance.TogglePlayerActive(true);
@@ -123,7 +123,7 @@ public class NoClipCam : MonoBehaviour
                     break;
             }
             Cursor.lockState = CursorLockMode.Confined;
-            Player.instance.activeController.noClip = false;
+            Player.instance.isNoClipMode = false;
         }
     }
 
@@ -132,7 +132,7 @@ public class NoClipCam : MonoBehaviour
         var p = input;
         cam.GetCinemachineComponent<CinemachinePOV>().m_HorizontalAxis.Value=0;
         cam.GetCinemachineComponent<CinemachinePOV>().m_VerticalAxis.Value=0;
-        p._Look(new Vector2(0,0));
+        p._cameraAxis = new Vector2(0,0);
     }
 
     public void Update()
@@ -140,21 +140,21 @@ public class NoClipCam : MonoBehaviour
         if (!active) return;
 
         if (input == null) {
-            input = Player.instance.activeController.input;
+            input = Player.instance.input;
             return;
         }
 
         NoClipOrbitCam.instance.UpdateFollowPoint();
         
 
-        if (input.GetPrimaryDown())
+        if (input.FirePressed())
         {
             CycleCamMode();
         }
 
         // NOTE: This allows us to use the noclip cam to hit debug triggers if we wanted to
         // by forcing a full physics pass, but uses more CPU power
-        if(input.GetSecondaryDown())
+        if(input.BlockPressed())
         {
             Physics.Simulate(Time.deltaTime);
         }
@@ -193,7 +193,7 @@ public class NoClipCam : MonoBehaviour
         moveDir = (forwardAxis * inputVector.z + rightAxis * inputVector.x);
         noCamInput = (transform.up * inputVector.z + transform.right * inputVector.x);
         desiredVelocity = new Vector3(moveDir.x, desiredVelocity.y, moveDir.z) *
-                          ((input.sprint) ? maxSpeedSprinting : maxSpeed);
+                          ((input.SprintHeld()) ? maxSpeedSprinting : maxSpeed);
     }
     
     public void AdjustVelocity() {
@@ -204,9 +204,9 @@ public class NoClipCam : MonoBehaviour
 
         connectionVelocity = ProjectDirectionOnPlane(connectionVelocity,upAxis);
 
-        var acceleration = ((input.sprint) ? maxSprintingAcceleration : maxAcceleration);
+        var acceleration = ((input.SprintHeld()) ? maxSprintingAcceleration : maxAcceleration);
 
-        var sprintCheck = (input.sprint) ? acceleration : acceleration * 3;
+        var sprintCheck = (input.SprintHeld()) ? acceleration : acceleration * 3;
 
         var xRelativeToTransform = Vector3.Dot(velocity, xAxis)/Vector3.Dot(desiredVelocity,moveDir.normalized);
         var zRelativeToTransform = Vector3.Dot(velocity, zAxis)/Vector3.Dot(desiredVelocity,moveDir.normalized);

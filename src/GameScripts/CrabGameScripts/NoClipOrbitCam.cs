@@ -44,7 +44,7 @@ public partial class NoClipOrbitCam : MonoBehaviour
     public void Update()
     {
         if (input == null) {
-            _input = Player.instance.activeController.input;
+            _input = Player.instance.input;
             return;
         }
         
@@ -55,13 +55,13 @@ public partial class NoClipOrbitCam : MonoBehaviour
         switch (krilMode)
         {
             case KrilMode.SetToPoint:
-                if (input.player.GetButtonDown("FaceLeft") || input.player.GetButtonDown("FaceRight"))
+                if (input.controller.GetButtonDown("FaceLeft") || input.controller.GetButtonDown("FaceRight"))
                     SetToStartForward(cameraYRot.eulerAngles);
 
                 // NOTE: Hold down circle to place Kril at Noclip camera's position
-                if(input.player.GetButtonDown("FaceUp"))
+                if(input.controller.GetButtonDown("FaceUp"))
                     TutorialKril.instance.agent.isStopped = true;
-                if(input.player.GetButtonUp("FaceUp"))
+                if(input.controller.GetButtonUp("FaceUp"))
                 {
                     TutorialKril.instance.agent.isStopped = false;
                     followPoint = transform.position;
@@ -128,7 +128,7 @@ public partial class NoClipOrbitCam : MonoBehaviour
 
         float speed = Mathf.Min(input.move ? input.speed : 1,1);
 
-        Vector3 direction = forwardAxis * input.moveVector.y*speed + rightAxis * input.moveVector.x*speed;
+        Vector3 direction = forwardAxis * input.GetMovementAxisController().y*speed + rightAxis * input.GetMovementAxisController().x*speed;
 
         // debug input
         var _upPress = Convert.ToSingle(Input.GetKey(KeyCode.Space));
@@ -136,9 +136,9 @@ public partial class NoClipOrbitCam : MonoBehaviour
 
         var debugY = new Vector3(0, _upPress + -_downPress, 0);
         
-        if (input.moveVector.x != 0  || input.moveVector.y != 0 || debugY.y !=0)
+        if (input.GetMovementAxisController().x != 0  || input.GetMovementAxisController().y != 0 || debugY.y !=0)
         {
-            dist += (1 - (input.sprint ? 0.25f : 0)) * Time.deltaTime;
+            dist += (1 - (input.SprintHeld() ? 0.25f : 0)) * Time.deltaTime;
             followPoint += (direction+debugY) * Time.deltaTime * 7.5f * curKrilMult;
             
             var newPos = followPoint+followDir.normalized*dist;

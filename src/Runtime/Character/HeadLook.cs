@@ -22,7 +22,7 @@ public class HeadLook : MonoBehaviour
         
         float distance = Vector3.Distance(enemy.transform.position, Player.instance.transform.position);
 
-        if(distance > enemy.playerAggroRange + 5)
+        if(distance > enemy.stats.aggroRadius + 5)
         {
             headLook.weight = Mathf.MoveTowards(headLook.weight, 0f, Time.deltaTime * 2f);
         } else

@@ -8,4 +8,5 @@ using Attributes = UnityEngine.Rendering.PostProcessing.PostProcessAttribute;
 {
 	[Tooltip("Screen")]
 	public	TextureParameter	_MainTex	= new TextureParameter	{ };
+	public Material material;
 }

@@ -75,6 +75,16 @@ public static class GraphicExtensions
     {
         image.texture = texture;
     }
+
+    // The colour as the given colour space holds it.
+    public static Color ConvertTo(this Color color, ColorSpace space) => space == ColorSpace.Linear ? color.linear : color.gamma;
+
+    // Pops the rect as its image turns from one sprite to the other: squashed, then back to full size over the duration.
+    public static DG.Tweening.Tweener DOFlexibleSprint(this RectTransform rect, Sprite from, Sprite to, float duration)
+    {
+        rect.localScale = from == to ? Vector3.one : new Vector3(1.2f, 0.8f, 1f);
+        return DG.Tweening.ShortcutExtensions.DOScale(rect, Vector3.one, duration);
+    }
 }
 
 public static class PhysicsExtensions

@@ -19,6 +19,11 @@ public static class LogExtensions
     {
         return "[spam] " + message;
     }
+
+    public static void LogSpam(this Object source, string message)
+    {
+        Debug.Log(message.ToLogSpam(), source);
+    }
 }
 
 // Save-file paths and files.

@@ -43,6 +43,22 @@ public class CollectableItemData : ScriptableObject
     public Rarity rarity;
     [BoxGroup("Collectable")]
     public CollectGroupMode groupMode;
+    [BoxGroup("Collectable")]
+    public ItemCategory category;
+    // the umami crystals the item is worth
+    public int umamiWorth;
+
+    // the item's numbers by field name (the shell table reads them)
+    [System.NonSerialized] public System.Collections.Generic.Dictionary<string, float> properties = new System.Collections.Generic.Dictionary<string, float>();
+
+    public void InitProperties()
+    {
+        properties.Clear();
+        foreach (var f in GetType().GetFields())
+            if (f.FieldType == typeof(int) || f.FieldType == typeof(float)) properties[f.Name] = System.Convert.ToSingle(f.GetValue(this));
+    }
+
+    public static System.Collections.Generic.List<ItemCategory> GetCategories() => new System.Collections.Generic.List<ItemCategory>((ItemCategory[])System.Enum.GetValues(typeof(ItemCategory)));
 
     public string uniqueID => displayName;
 

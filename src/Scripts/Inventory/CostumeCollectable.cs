@@ -8,7 +8,7 @@ public class CostumeCollectable : CollectableItemData
     {
         get
         {
-            return GameSave.instance.GetCostume(summaryIndex);
+            return GlobalSettings.settings.costumes.Find(c => c.name == summaryIndex);
         }
     }
 }

@@ -36,6 +36,7 @@ public partial class InventoryData
     public bool listenToStatUpgradesOnValueChanged;
 
     List<CollectableItemData> masterList => InventoryMasterList.staticList;
+    CustomisationPanel uiPanel => CustomisationPanel.instance;
 
     InventorySlot healthUpgrades => this["Max HP Boost"];
     InventorySlot whorlsSlot => this["Whorls"];

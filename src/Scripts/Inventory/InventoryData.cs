@@ -169,7 +169,7 @@ public partial class InventoryData : ScriptableObject
 
             if (item2 is CostumeCollectable c)
             {
-                if (!c.costumeData.onlyUnlockedAfterBeatingGame || GameSave.OutroGetter.beenWarnedAboutHardMode)
+                if (!c.costumeData.onlyUnlockedAfterBeatingGame || CrabFile.current.GetInt("beenWarnedAboutHardMode") > 0)
                 {
                     names.Add(item2.displayName);
                 }
@@ -186,8 +186,8 @@ public partial class InventoryData : ScriptableObject
 
     public void Inspector_ChangeCostume()
     {
-        GameSave.instance.SetCostume(equippedCostume);
-        GameSave.Save();
+        CrabFile.current.inventoryData.equippedCostume = equippedCostume;
+        SaveDataMgr.SaveGameData();
     }
     public void InspectorChangeSlot0()
     {
@@ -218,7 +218,7 @@ public partial class InventoryData : ScriptableObject
         CreateNewFromMasterlist();
         hitMaxStowawayItems = false;
         
-        GameSave.instance.Assess();
+        SaveDataMgr.NotifyLoaded(CrabFile.current);
     }
 
     public void OnEnable()
@@ -248,25 +248,25 @@ public partial class InventoryData : ScriptableObject
     {
         string travelerSlotName = equippedStowaways[0];
         InventorySlot newTravellerSlot = GetInventorySlotByName(passengers, travelerSlotName);
-        TukkoController.instance.curTraveller = newTravellerSlot?.LookupItem() as StowawayCollectable;
+        PassengerManager.instance.curTraveller = newTravellerSlot?.LookupItem() as StowawayCollectable;
 
-        if (TukkoController.instance.curTraveller != null)
+        if (PassengerManager.instance.curTraveller != null)
         {
             if (newTravellerSlot.hasBeenAcquired == false)
             {
-                AudioManager.PlayInteracteAudio(GameSave.instance.pickupSFX.FMODPath, TukkoController.instance.transform.position);
+                AudioManager.PlayOneShot(GlobalSettings.settings.pickupSFX.Path, PassengerManager.instance.transform.position);
 
-                POPUPCollectableData popupData = TukkoController.instance.curTraveller.GetComponent<SkillCollectableMono>().popupCollectableData;
+                POPUPCollectableData popupData = PassengerManager.instance.curTraveller.popupCollectableData;
 
                 if (popupData != null)
                 {
-                    GameObject p = Instantiate(GameSave.instance.popupPrefab);
+                    GameObject p = Instantiate(GlobalSettings.settings.popupPrefab);
 
                     var text = p.GetComponentInChildren<TMP_Text>();
 
                     text.text = $"{"POPUP_SKILL_TREE_NEW".Localized()} {GemLocalization.GetAndReplace(popupData.friendlyName)}";
 
-                    text.color = GameSave.instance.skillAttackColor;
+                    text.color = GlobalSettings.settings.skillAttackColor;
 
                     p.GetComponent<PopUpCondition>().blockToOpenCondition = popupData.blockPopupCutscene;
                     p.GetComponent<PopUpCondition>().blockToClose = popupData.blockCloseCondition;
@@ -278,9 +278,9 @@ public partial class InventoryData : ScriptableObject
             }
         }
 
-        if (Overworld.instance)
+        if (LevelManager.instance)
         {
-            TukkoController.instance.DoTravellerFromInventory();
+            PassengerManager.instance.DoTravellerFromInventory();
         }
     }
 
@@ -288,19 +288,19 @@ public partial class InventoryData : ScriptableObject
     public void SetupEquippedUmamiTech()
     {
         Debug.Log("SetupEquippedUmamiTech");
-        AttackSlot slot0 = Player.instance.attackController.slots[0];
-        slot0.SimpleClear();
+        UnlockableData.UmamiSlot slot0 = CrabFile.current.unlocks.umamiSlots[0];
+        slot0.name = "";
 
-        AttackSlot slot1 = Player.instance.attackController.slots[1];
-        slot1.SimpleClear();
+        UnlockableData.UmamiSlot slot1 = CrabFile.current.unlocks.umamiSlots[1];
+        slot1.name = "";
 
         InventorySlot newInvSlot = GetInventorySlotByName(umamiAttacks, equippedUmamiAttackA);
-        var newSlotAssetA = newInvSlot?.LookupItem() as SkillItemData;
-        slot0.attackLeft = newSlotAssetA != null ? newSlotAssetA.skillEffect : null;
+        var newSlotAssetA = newInvSlot?.LookupItem() as AdaptationCollectable;
+        slot0.name = newSlotAssetA != null ? newSlotAssetA.displayName : "";
 
         newInvSlot = GetInventorySlotByName(umamiAttacks, equippedUmamiAttackB);
-        var newSlotAsset = newInvSlot?.LookupItem() as SkillItemData;
-        slot1.attackLeft = newSlotAsset != null ? newSlotAsset.skillEffect : null;
+        var newSlotAsset = newInvSlot?.LookupItem() as AdaptationCollectable;
+        slot1.name = newSlotAsset != null ? newSlotAsset.displayName : "";
     }
 
 
@@ -311,7 +311,7 @@ public partial class InventoryData : ScriptableObject
 
         costumes        = GenerateInvSectionFromMasterList(masterList, typeof(CostumeCollectable));
         passengers      = GenerateInvSectionFromMasterList(masterList, typeof(StowawayCollectable));
-        umamiAttacks    = GenerateInvSectionFromMasterList(masterList, typeof(SkillItemData));
+        umamiAttacks    = GenerateInvSectionFromMasterList(masterList, typeof(AdaptationCollectable));
         junk            = GenerateInvSectionFromMasterList(masterList, typeof(JunkCollectable));
         shellHistory    = GenerateInvSectionFromMasterList(masterList, typeof(ShellCollectable));
         moonsnailHistory = GenerateInvSectionFromMasterList(masterList, typeof(MoonsnailCollectable));
@@ -418,7 +418,7 @@ public partial class InventoryData : ScriptableObject
             InventoryMasterList masterList = InventoryMasterList.LoadMaster();
             AddNewSectionFromMasterList(masterList, typeof(CostumeCollectable), costumes);
             AddNewSectionFromMasterList(masterList, typeof(StowawayCollectable), passengers);
-            AddNewSectionFromMasterList(masterList, typeof(SkillItemData), umamiAttacks);
+            AddNewSectionFromMasterList(masterList, typeof(AdaptationCollectable), umamiAttacks);
             AddNewSectionFromMasterList(masterList, typeof(JunkCollectable), junk);
             AddNewSectionFromMasterList(masterList, typeof(ShellCollectable), shellHistory);
             AddNewSectionFromMasterList(masterList, typeof(MoonsnailCollectable), moonsnailHistory);
@@ -725,14 +725,14 @@ public partial class InventoryData : ScriptableObject
     {
         if (data.showStopperType != CollectableItemData.ShowStopperType.Never)
         {
-            GameObject p = Instantiate(GameSave.instance.popupPrefab);
+            GameObject p = Instantiate(GlobalSettings.settings.popupPrefab);
             var text = p.GetComponentInChildren<TMP_Text>();
             text.text = $"{"POPUP_SKILL_TREE_NEW".Localized()} {data.displayName.Localized()}";
-            text.color = GameSave.instance.notableObjColor;
+            text.color = GlobalSettings.settings.notableObjColor;
 
             p.GetComponentInChildren<PopUpCondition>().playerCanInteractDuringPopup = true;
 
-            AudioManager.PlayAudio(GameSave.instance.pickupSFX.FMODPath);
+            AudioManager.PlayOneShot(GlobalSettings.settings.pickupSFX.Path);
         }
     }
 
@@ -783,18 +783,18 @@ public partial class InventoryData : ScriptableObject
         SetupEquippedUmamiTech();
 
         AlignInventoryToStats();
-        GameSave.instance.Assess();
+        SaveDataMgr.NotifyLoaded(CrabFile.current);
     }
 
     public void TryFirstPickupPopup(SkillWorldUnlocks itemUnlock)
     {
-        GameObject p = Instantiate(GameSave.instance.popupPrefab);
+        GameObject p = Instantiate(GlobalSettings.settings.popupPrefab);
 
         var text = p.GetComponentInChildren<TMP_Text>();
 
-        text.text = $"{"POPUP_SKILL_TREE_NEW".Localized()} {itemUnlock.skillName.Localized()}";
+        text.text = $"{"POPUP_SKILL_TREE_NEW".Localized()} {itemUnlock.ToString().Localized()}";
 
-        text.color = GameSave.instance.skillAttackColor;
+        text.color = GlobalSettings.settings.skillAttackColor;
 
         p.GetComponent<PopUpCondition>().blockToOpenCondition = new POPUPCollectableData.PopupCondition();
     }
@@ -914,7 +914,7 @@ public partial class InventoryData : ScriptableObject
 
         umamiAttacks.ForEach(c =>
         {
-            MSS_Slot item = c.LookupItem() as MSS_Slot;
+            AdaptationCollectable item = c.LookupItem() as AdaptationCollectable;
             
             if (item != null && c.amount > 0)
             {
@@ -1028,14 +1028,14 @@ public partial class InventoryData : ScriptableObject
         }
 
         InventorySlot newInvSlot = GetInventorySlotByName(umamiAttacks, equippedUmamiAttackA);
-        MSS_Slot newSlotAssetA = newInvSlot?.LookupItem() as MSS_Slot;
-        AttackSlot slot0 = Player.instance.attackController.slots[0];
-        slot0.attackUp = newSlotAssetA != null ? newSlotAssetA.slotUpgrade : null;
+        AdaptationCollectable newSlotAssetA = newInvSlot?.LookupItem() as AdaptationCollectable;
+        UnlockableData.UmamiSlot slot0 = CrabFile.current.unlocks.umamiSlots[0];
+        slot0.name = newSlotAssetA != null ? newSlotAssetA.displayName : "";
 
         newInvSlot = GetInventorySlotByName(umamiAttacks, equippedUmamiAttackB);
-        MSS_Slot newSlotAsset = newInvSlot?.LookupItem() as MSS_Slot;
-        AttackSlot slot1 = Player.instance.attackController.slots[1];
-        slot1.attackUp = newSlotAsset != null ? newSlotAsset.slotUpgrade : null;
+        AdaptationCollectable newSlotAsset = newInvSlot?.LookupItem() as AdaptationCollectable;
+        UnlockableData.UmamiSlot slot1 = CrabFile.current.unlocks.umamiSlots[1];
+        slot1.name = newSlotAsset != null ? newSlotAsset.displayName : "";
     }
 
     [Button("UnlearnAllMSS")]
@@ -1051,14 +1051,14 @@ public partial class InventoryData : ScriptableObject
         Debug.Log("GO_DISABLE: " + umamiAttacks.Count);
 
         InventorySlot newInvSlot = GetInventorySlotByName(umamiAttacks, equippedUmamiAttackA);
-        MSS_Slot newSlotAssetA = newInvSlot?.LookupItem() as MSS_Slot;
-        AttackSlot slot0 = Player.instance.attackController.slots[0];
-        slot0.attackUp = newSlotAssetA != null ? newSlotAssetA.slotUpgrade : null;
+        AdaptationCollectable newSlotAssetA = newInvSlot?.LookupItem() as AdaptationCollectable;
+        UnlockableData.UmamiSlot slot0 = CrabFile.current.unlocks.umamiSlots[0];
+        slot0.name = newSlotAssetA != null ? newSlotAssetA.displayName : "";
 
         newInvSlot = GetInventorySlotByName(umamiAttacks, equippedUmamiAttackB);
-        MSS_Slot newSlotAsset = newInvSlot?.LookupItem() as MSS_Slot;
-        AttackSlot slot1 = Player.instance.attackController.slots[1];
-        slot1.attackUp = newSlotAsset != null ? newSlotAsset.slotUpgrade : null;
+        AdaptationCollectable newSlotAsset = newInvSlot?.LookupItem() as AdaptationCollectable;
+        UnlockableData.UmamiSlot slot1 = CrabFile.current.unlocks.umamiSlots[1];
+        slot1.name = newSlotAsset != null ? newSlotAsset.displayName : "";
 
         Debug.Log("GO_DISABLE:1 " + umamiAttacks.Count);
     }
@@ -1308,7 +1308,7 @@ public partial class InventoryData : ScriptableObject
     [Button]
     public void MaxStowawayTraining()
     {
-        GameSave game = GameSave.instance;
+        GlobalSettings game = GlobalSettings.settings;
         Inventory inv = Player.instance.inventoryController;
         
         inv.UpdateStowawayExperience(Inventory.StowawayType.hpUp, game.HpTrainUpPerBattle * 25);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using NaughtyAttributes;
 using UnityEngine;
-using UnityEditor;
 
 [CreateAssetMenu(menuName = "Game Data/Inventory/InventoryMasterList")]
 public class InventoryMasterList : ScriptableObject
@@ -46,8 +45,7 @@ public class InventoryMasterList : ScriptableObject
 
     public static InventoryMasterList LoadMaster()
     {
-        var asset = AssetDatabase.FindAssets($"t:{nameof(InventoryMasterList)}");
-        InventoryMasterList master = AssetDatabase.LoadAssetAtPath<InventoryMasterList>(AssetDatabase.GUIDToAssetPath(asset[0]));
+        InventoryMasterList master = instance ?? Resources.FindObjectsOfTypeAll<InventoryMasterList>()[0];
 
         return master;
     }
@@ -58,8 +56,7 @@ public class InventoryMasterList : ScriptableObject
         InventoryMasterList list = null;
         if (instance == null)
         {
-            var asset = AssetDatabase.FindAssets($"t:{nameof(InventoryMasterList)}");
-            list = AssetDatabase.LoadAssetAtPath<InventoryMasterList>(AssetDatabase.GUIDToAssetPath(asset[0]));
+            list = Resources.FindObjectsOfTypeAll<InventoryMasterList>()[0];
         }
         else
         {

@@ -10,6 +10,7 @@ public class ShellCollectable : CollectableItemData
     public InsuranceRarity insuranceRarity;     // Rarity of the shell, determines cost of Insurance
     public int overrideInsuranceCost;           // if above 0, overrides the base cost of Insurance
     public Sprite generatedIcon;
+    public ScriptableObject customAction;       // what picking the shell up does instead of wearing it (e.g. Collectable.EquipHammer)
 
     public int GetInsureanceCost()
     {
@@ -18,14 +19,14 @@ public class ShellCollectable : CollectableItemData
             return overrideInsuranceCost;
         }
 
-        return GameSave.instance.shellInsuranceCost[insuranceRarity];
+        return GlobalSettings.settings.shellInsuranceCost[(int)insuranceRarity];
     }
 
     public Shell GetShellPrefab()
     {
-        foreach (var shell in GameSave.instance.masterShellList)
+        foreach (var shell in AssetListCollection.instance.shells)
         {
-            if (shell.GetComponent<Shell>().cData.displayName == this.displayName)
+            if (shell.GetComponent<Shell>().stats.displayName == this.displayName)
             {
                 return shell.GetComponent<Shell>();
             }
@@ -40,41 +41,41 @@ public class ShellCollectable : CollectableItemData
     {
         var slot = GetInventorySlot();
 
-        foreach (var shell in GameSave.instance.masterShellList)
+        foreach (var shell in AssetListCollection.instance.shells)
         {
-            if (shell.GetComponent<Shell>().cData.displayName == this.displayName)
+            if (shell.GetComponent<Shell>().stats.displayName == this.displayName)
             {
                 Debug.Log($"Setting current stealthController to {this.displayName}");
                 Shell _sh = shell.GetComponent<Shell>();
-                Player.instance.stealthController.currentShell = shell.GetComponentInChildren<ShellObject>();
+                Player.instance.TakeShell(shell.gameObject);
 
                 // Prevent shell from being broken if player has it insured.
                 if (slot.LookupItem() is ShellCollectable cShell && cShell.rarity > Rarity.None)
                 {
-                    if (slot.amount != -1 && _sh.cData.rarity == Rarity.None)
+                    if (slot.amount != -1 && _sh.stats.shellCollectable.rarity == Rarity.None)
                     {
-                        _sh.cData.amountInsured = GameSave.instance.AmountInsured;
+                        _sh.amountInsured = CrabFile.current.GetInt("amountInsured");
 
                         // Force insurance if hp equals 0
-                        if (_sh.cData.amountInsured <= 0 || GameSave.instance.inventory.GetNumberOfUnlockedAdaptations() <= 0)
+                        if (_sh.amountInsured <= 0 || CrabFile.current.inventoryData.GetNumberOfUnlockedAdaptations() <= 0)
                         {
                             InsureShell(false);
-                            _sh.cData.amountInsured = GameSave.instance.masterShellList.Find(x => x.name == this.displayName).GetComponent<Shell>().cData.hp;
+                            _sh.amountInsured = AssetListCollection.instance.shells.Find(x => x.name == this.displayName).GetComponent<Shell>().stats.startingHealth;
                         }
 
-                        Debug.Log($"Shell has been equipped with insurance, next time it hits 0 its insurance count will be cleared but not the shell itself: insurance = {_sh.cData.amountInsured}");
+                        Debug.Log($"Shell has been equipped with insurance, next time it hits 0 its insurance count will be cleared but not the shell itself: insurance = {_sh.amountInsured}");
                     }
                     else
                     {
-                        _sh.cData.amountInsured = 0;
+                        _sh.amountInsured = 0;
                     }
                 }
                 else
                 {
-                    _sh.cData.amountInsured = 0;
+                    _sh.amountInsured = 0;
                 }
 
-                Debug.Log($"Current Shell Stats: {Player.instance.stealthController.currentShell.currentHealth}, {Player.instance.stealthController.currentShell.maxHealth}, {Player.instance.stealthController.currentShell.curDamage.value}");
+                Debug.Log($"Current Shell Stats: {Player.instance.shell.currentHealth}, {Player.instance.shell.startingHealth}, {((Entity)Player.instance.shell).stats.damageMultiplier.value}");
 
                 return shell.GetComponent<Shell>();
             }
@@ -87,7 +88,7 @@ public class ShellCollectable : CollectableItemData
     [Button]
     public void SetStartAndEquip()
     {
-        GameSave.instance.inventory.startingShell = GetInventorySlot();
+        CrabFile.current.inventoryData.startingShell = GetInventorySlot();
         GetInventorySlot().amount = -1;
         Equip();
     }
@@ -111,19 +112,19 @@ public class ShellCollectable : CollectableItemData
     public void InsureShell(bool fromBuyShell)
     {
         GetInventorySlot().amount = -1;
-        GameSave.instance.selectedInsuredShell = GetInventorySlot().name;
+        CrabFile.current.SetString("selectedInsuredShell", GetInventorySlot().name);
 
-        Debug.Log("GameSave.instance.pickupSFX.FMODPath: " + GameSave.instance.pickupSFX.FMODPath);
+        Debug.Log("GlobalSettings.settings.pickupSFX.Path: " + GlobalSettings.settings.pickupSFX.Path);
 
-        AudioManager.PlayInteractiveWindowAudio(GameSave.instance.pickupSFX.FMODPath);
+        AudioManager.PlayOneShot(GlobalSettings.settings.pickupSFX.Path);
 
-        GameSave.instance.SetShell(name);
-        GameSave.instance.emporiumData.boughtShell = fromBuyShell;
-        GameSave.instance.storeWindow.popupInfo.shellHasBeenInsured = fromBuyShell;
+        CrabFile.current.currShellName = name;
+        CrabFile.current.SetBool("boughtShell", fromBuyShell);
+        CrabFile.current.SetBool("shellHasBeenInsured", fromBuyShell);
         
         if(fromBuyShell)
         {
-            GameSave.instance.popUpManager.RestartInsurancePopup();
+            CrabFile.current.inventoryData.TryShowStopper(this);
         }
 
         Equip();
@@ -131,8 +132,8 @@ public class ShellCollectable : CollectableItemData
 
     public void UninsureShell()
     {
-        GameSave.instance.storeWindow.popupInfo.shellHasBeenInsured = false;
-        GameSave.Save();
+        CrabFile.current.SetBool("shellHasBeenInsured", false);
+        SaveDataMgr.SaveGameData();
     }
 
     public override Sprite GetIcon()

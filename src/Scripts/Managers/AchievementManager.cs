@@ -6,4 +6,9 @@ public static class AchievementManager
 	public static bool foundChesiresShell, collected7MSS, collected49MSS, hasMaxMssInAnyLevel, hasSpeedIniniteLevel;
 	public static bool dockBuiltx1hit, escortedDockMaster, sapTreeRestored;
 	public static bool noDevToolsUsed = true;
+
+	// counted progress toward achievements, by key
+	public static readonly System.Collections.Generic.Dictionary<string, int> progress = new System.Collections.Generic.Dictionary<string, int>();
+	public static void AddProgress(string key) => progress[key] = GetProgress(key) + 1;
+	public static int GetProgress(string key) => progress.TryGetValue(key, out int count) ? count : 0;
 }

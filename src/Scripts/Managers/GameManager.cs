@@ -254,6 +254,13 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
+	// finds the scene's GameManager for objects that wake before it
+	public static void Setup()
+	{
+		if (_instance == null)
+			_instance = FindObjectOfType<GameManager>();
+	}
+
 	public static EventManager events
 	{
 		get
@@ -2419,6 +2426,8 @@ public class GameManager : MonoBehaviour
 	{
 		UpdateDoD();
 		InitSaveFile();
+		gameObject.AddComponent<AudioManager>();
+		AudioManager.Init();
 	}
 
 	public void DebugModeChecks()

@@ -20,6 +20,8 @@ public class OptionsManager : MonoBehaviour
 
 	public bool demoModeEnabled;
 	public bool viewMapScreen;
+	// warn once before a Moon Snail Shell takes the player out of the dream
+	public bool showShellerPopup = true;
 	public Toggle demoModeToggle;
 
 	public void Awake()
@@ -44,6 +46,13 @@ public class OptionsManager : MonoBehaviour
 	{
 		demoModeEnabled = PlayerPrefs.GetInt("DemoMode", 0) == 1;
 		DarknessOfTheDepths = (DarknessOption)PlayerPrefs.GetInt("DarknessOfTheDepths", 0);
+		showShellerPopup = PlayerPrefs.GetInt("ShowShellerPopup", 1) == 1;
+	}
+
+	public void Save()
+	{
+		PlayerPrefs.SetInt("ShowShellerPopup", showShellerPopup ? 1 : 0);
+		PlayerPrefs.Save();
 	}
 
 	public void UpdateToggleSlider(OptionToggle toggle)

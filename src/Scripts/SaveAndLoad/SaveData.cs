@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using ScriptableObjectsArchitecture.Collections;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public partial class SaveData
 {
@@ -41,14 +42,15 @@ public partial class SaveData
     }
 
     public string VERSION;
+    public const string crabVersion = "crabVersion";
     public bool versionMismatch
     {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         get
         {
             
-            100.say($"versions: crab {VALUES.PRODUCT_VERSION} file {VERSION}".ToLogSpam());
-            return (VERSION == VALUES.PRODUCT_VERSION) == false;
+            100.say($"versions: crab {Application.version} file {VERSION}".ToLogSpam());
+            return (VERSION == Application.version) == false;
         }
     }
     
@@ -61,13 +63,13 @@ public partial class SaveData
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void ReadVersion()
     {
-        VERSION = GetString(Saving.crabVersion);
+        VERSION = GetString(crabVersion);
     }
     
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void WriteVersion()
     {
-        SetString(Saving.crabVersion, VALUES.PRODUCT_VERSION);
+        SetString(crabVersion, Application.version);
     }
 
     public Dictionary<string, object> valueTable;
@@ -299,7 +301,7 @@ public partial class SaveData
     public WorldData CollectWorldData(WorldData oldData)
     {
         WorldData output = new WorldData();
-        string levelTitle = GameHook.instance.GetLevelEntityName();
+        string levelTitle = SceneManager.GetActiveScene().name;
 
         return output;
     }
@@ -309,14 +311,14 @@ public partial class SaveData
     public const string debugFuckedData = "\0";
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static CRABJson CreateJsonFile(CrabFile fileToSave)
+    public static string CreateJsonFile(CrabFile fileToSave)
     {
-        CRABJson json = new CRABJson(fileToSave);
-        string s = json.ToJson();
+        string json = SaveDataMgr.ToJson(fileToSave);
+        string s = json;
         string backupPath;
-        foreach (var backupPathTemp in Saving.GetSaveBackupPaths(fileToSave.filePathSave))
+        foreach (var backupPathTemp in GetSaveBackupPaths(fileToSave.filePath))
         {
-            backupPath = backupPathTemp.ToBackupPath(fileToSave.filePathSave);
+            backupPath = backupPathTemp.ToBackupPath(fileToSave.filePath);
             StreamWriter outputBackup = new StreamWriter(backupPath);
             outputBackup.Write(s);
             outputBackup.Close();
@@ -328,35 +330,20 @@ public partial class SaveData
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void DebugSaveToFile()
     {
-        var level = DebugManager.instance.GetLevel();
-        var shell = level.shellPrefab.GetComponent<SimpleShellBehaviour>();
-        
-        var im = new Instance();
-        table.SetString(CrabFile.CRAB_LOCATION, GameManager.instance.lastCheckpointSceneName, im);
-        table.SetFloat(ValueKeys.SHELL_HEALTH, shell.maxHealth, im);
-        table.SetFloat(ValueKeys.SHELL_HEALTH_MAX, shell.maxHealth, im);
-        table.SetInt(StatManager.INT_UMAMI, 50, im);
-        table.SetInt(StatManager.INT_UMAMI_BOX, 0, im);
-        table.SetFloat(PlayTimeTracker.FLOAT_SECONDS_PLAYED, 0, im);
-        table.SetString(CrabFile.CRAB_NEXT_UI, "", im);
+        string fileName = $"Debug_{SceneManager.GetActiveScene().name}";
 
-        string fileName = $"Debug_{level.stringTitle}";
-        string scenenameTemporary = level.loadSceneInfo.sceneRef.ScenePath;
+        // the active file, as it stands in this scene
+        CrabFile fileToSave = CrabFile.Replicate(CrabFile.current);
+        fileToSave.currLocation = SceneManager.GetActiveScene().name;
+        fileToSave.filePath = GetPathToSaveFile(fileName);
 
-        int versionTemp = StatManager.instance.shellIntegrityLevel;
-        StatManager.instance.shellIntegrityLevel = 0;
-        CrabFile fileToSave = CrabFile.Create(scenenameTemporary, GameManager.instance.playingBossName.v, fileName);
-        StatManager.instance.shellIntegrityLevel = versionTemp;
-
-        CRABJson json = null;
-        
-        ShellInsuranceData.WriteDataIntoFusionSave(SaveManager.currentSaveReal, fileToSave);
+        string json = null;
         
         string message;
         try
         {
             json = CreateJsonFile(fileToSave);
-            message = $"FILE_{fileName} CONTENT: \n {json.ToJson()}";
+            message = $"FILE_{fileName} CONTENT: \n {json}";
         }
         catch (Exception err)
         {
@@ -369,10 +356,10 @@ public partial class SaveData
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public string SaveActiveToFile(string file, string name = "")
     {
-        string save = "asdasdjkasdadasdasjkhajdshkjasdhjkad";
+        string save = SaveDataMgr.ToJson(CrabFile.current);
         string path = "";
         
-        path = Saving.GetPathToSaveFile(file);
+        path = GetPathToSaveFile(file);
         FileStream f = path.CreateOrOpenFile();
         StreamWriter writer = new StreamWriter(f);
         writer.Write(save);
@@ -383,14 +370,14 @@ public partial class SaveData
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public string SaveScrobToFile(string file, CrabFile scrob, int slot, string name = "")
     {
-        string path = Saving.GetPathToSaveFile(file);
+        string path = GetPathToSaveFile(file);
 
-        if (slot >= VALUES.SAVE_FILE_MAX)
+        if (slot >= SaveDataMgr.SLOT_COUNT)
         {
             100.say("SAVING OUT OF BOUNDS " + slot);
         }
 
-        string save = scrob.ToJson();
+        string save = SaveDataMgr.ToJson(scrob);
 
         FileStream f = path.CreateOrOpenFile();
         StreamWriter writer = new StreamWriter(f);
@@ -411,16 +398,16 @@ public partial class SaveData
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public static void CacheBossSave(string bossName)
     {
-        CrabFile file = SaveData.instance.LoadFromFile(Saving.GetSavePath(cacheBossFile));
+        CrabFile file = SaveData.instance.LoadFromFile(GetPathToSaveFile(cacheBossFile));
         if (file == null)
         {
             return;
         }
-        file.OverwriteName(bossName);
+        file.name = bossName;
         
-        string path = Saving.GetPathToSaveFile(bossName);
+        string path = GetPathToSaveFile(bossName);
 
-        string save = file.ToJson();
+        string save = SaveDataMgr.ToJson(file);
 
         FileStream f = path.CreateOrOpenFile();
         StreamWriter writer = new StreamWriter(f);
@@ -451,7 +438,7 @@ public partial class SaveData
             reader.Close();
         }
         
-        if (Saving.RequirementCheckForCrabFile(fileContents, path, out result))
+        if (RequirementCheckForCrabFile(fileContents, path, out result))
         {
             if (string.IsNullOrEmpty(fileContents))
             {
@@ -461,7 +448,6 @@ public partial class SaveData
                     File.Copy(path.ToBackupPath(path), path, true);
 
                     result = ParseCrabJson(json);
-                    Saving.RequirementCheckForCrabFile(result, path);
                 }
             }
             
@@ -470,10 +456,10 @@ public partial class SaveData
 
         if (path.Equals(cacheBossFile))
         {
-            result = Saving.CheckpointA1R8();
-            SaveManager.flagCheckpointCacheFileIsFuckedAndNeedsToBeReGenerated.v = true;
-            string checkSceneName = GameManager.instance.lastCheckpointSceneName;
-            SaveData.instance.SetString(CrabFile.CRAB_LOCATION, checkSceneName);
+            // rebuilt from the active file at the current scene
+            result = CrabFile.Replicate(CrabFile.current);
+            string checkSceneName = SceneManager.GetActiveScene().name;
+            result.currLocation = checkSceneName;
             
             100.say($"Rebuilding cache boss data with scene {checkSceneName}");
         }
@@ -487,13 +473,13 @@ public partial class SaveData
         {
             return result;
         }
-        string s = result.filePathSave;
-        foreach (var backupPathTemp in Saving.GetSaveBackupPaths(s))
+        string s = result.filePath = path;
+        foreach (var backupPathTemp in GetSaveBackupPaths(s))
         {
             string backupPath = backupPathTemp.ToBackupPath(s);
             //Double check data
             StreamWriter outputBackup = new StreamWriter(backupPath);
-            outputBackup.Write(result.ToJson());
+            outputBackup.Write(SaveDataMgr.ToJson(result));
             outputBackup.Close();
         }
         
@@ -505,7 +491,7 @@ public partial class SaveData
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static bool TryLoadJsonFromFileBackup(string path, out CRABJson c)
+    public static bool TryLoadJsonFromFileBackup(string path, out string c)
     {
         c = default;
         path = path.ToBackupPath(path);
@@ -525,7 +511,7 @@ public partial class SaveData
         {
             return false;
         }
-        if (c.VERSION != VALUES.PRODUCT_VERSION)
+        if (ParseCrabJson(c).VERSION != ScriptableObject.CreateInstance<CrabFile>().VERSION)
         {
             return false;
         }
@@ -534,17 +520,39 @@ public partial class SaveData
     }
     
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static CrabFile ParseCrabJson(CRABJson cJson)
+    public static CrabFile ParseCrabJson(string cJson)
     {
-        CrabFile cf = new CrabFile(cJson);
+        CrabFile cf = cJson == null ? null : SaveDataMgr.FromJson(cJson);
         return cf;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public static CRABJson CreateFromJSON(string jsonString)
+    // the text if it holds a crab file, else null
+    public static string CreateFromJSON(string jsonString)
     {
-        var c = JsonUtility.FromJson<CRABJson>(jsonString);
+        var c = RequirementCheckForCrabFile(jsonString, null, out _) ? jsonString : null;
         return c;
+    }
+
+    // the named files (boss caches, debug files) lie beside the slots
+    public static string GetPathToSaveFile(string file) => SaveDataMgr.saveFolder + "/" + file;
+
+    // the places a file's backups are kept: beside it
+    public static string[] GetSaveBackupPaths(string path) => new[] { path };
+
+    // whether the text reads as a crab file (an empty text passes, with no file)
+    public static bool RequirementCheckForCrabFile(string contents, string path, out CrabFile result)
+    {
+        result = null;
+        try
+        {
+            if (!string.IsNullOrEmpty(contents)) result = SaveDataMgr.FromJson(contents);
+            return true;
+        }
+        catch (Newtonsoft.Json.JsonException)
+        {
+            return false;
+        }
     }
     
     #endregion

@@ -78,6 +78,13 @@ public class SaveDataMgr
         OnSaveDataFinishedLoad?.Invoke();
     }
 
+    // a play time in seconds as h:mm:ss
+    public static string GetTimeOfDay(float seconds)
+    {
+        var t = TimeSpan.FromSeconds(seconds);
+        return $"{(int)t.TotalHours}:{t.Minutes:00}:{t.Seconds:00}";
+    }
+
     public static string IndexToKeyString(string index) => "SPEECH_" + index;
 
     // key-value store for data outside the crab file (controller maps...)

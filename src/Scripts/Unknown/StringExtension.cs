@@ -18,6 +18,11 @@ public static class StringExtension
         return "<i>" + str + "</i>";
     }
 
+    public static bool NotEmpty(this string str)
+    {
+        return !string.IsNullOrEmpty(str);
+    }
+
     public static string Size(this string str, int size)
     {
         return "<size=" + size + ">" + str + "</size>";

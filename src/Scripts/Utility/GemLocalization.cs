@@ -5,4 +5,9 @@ public static class GemLocalization
     {
         return key ?? "";
     }
+
+    public static string Localized(this string key)
+    {
+        return GetAndReplace(key);
+    }
 }

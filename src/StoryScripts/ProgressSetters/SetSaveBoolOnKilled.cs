@@ -14,7 +14,7 @@ public class SetSaveBoolOnKilled : ProgressSetterBase
     public void TestEnemyKilled(HitEvent e)
     {
 
-        if (e.targetRoot != enemy) return;
+        if (e.target != enemy) return;
         if (boolProgress)
         {
             boolProgress.Unlock();

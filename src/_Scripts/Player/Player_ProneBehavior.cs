@@ -1,4 +1,4 @@
-using Settings;
+using static Settings;
 using UnityEngine;
 
 public class PlayerProneBehavior : CharacterStunBehavior

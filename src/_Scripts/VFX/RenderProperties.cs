@@ -31,11 +31,13 @@ public class RenderProperties : MonoBehaviour
 
             return _mpb;
         }
+        set { _mpb = value; }
     }
 
     public string nameID;
     public float value;
     public int matIndex;
+    public int index;
 
 
     public virtual void OnEnable()

@@ -52,7 +52,7 @@ public class AssetListCollection : ScriptableObject
 	public SkillTreeData GetData(SkillTreeUnlocks id)
 	{
 		foreach(SkillTreeData sktd in skillTreeData)
-			if(sktd.id == id) return sktd;
+			if(sktd.skill == id) return sktd;
 		return null;
 	}
 
@@ -69,12 +69,12 @@ public class AssetListCollection : ScriptableObject
 	{
 		foreach( Shell shell in shells )
 		{
-			var collectableData = ((CollectableItemData)shell.collectable);
+			var collectableData = ((CollectableItemData)shell.SHELLSTATS.shellCollectable);
 			collectableData.InitProperties();
 		}
 		foreach( Shell shell in unlistedShells )
 		{
-			var collectableData = ((CollectableItemData)shell.collectable);
+			var collectableData = ((CollectableItemData)shell.SHELLSTATS.shellCollectable);
 			collectableData.InitProperties();
 		}
 	}
@@ -84,7 +84,7 @@ public class AssetListCollection : ScriptableObject
 	{
 		foreach( ShellCollectable inventoryShell in inventoryShells )
 		{
-			UseableInventory.instance.TryCollect(inventoryShell);
+			CrabFile.current.inventoryData.AdjustAmount(inventoryShell, 1);
 		}
 	}
 	
@@ -92,7 +92,7 @@ public class AssetListCollection : ScriptableObject
 	{
 		foreach(Shell shell in instance.shells)
 		{
-			if(shell.ID == ID)
+			if(shell.prefabName == ID)
 				return shell;
 		}
 
@@ -102,7 +102,7 @@ public class AssetListCollection : ScriptableObject
 	[Button]
 	public void PrintShellsToCSV()
 	{
-		shells.Sort(new ZoneTimeComparer());
+		shells.Sort((a, b) => a.SHELLSTATS.weight.CompareTo(b.SHELLSTATS.weight));
 
 		string csv = ToCSV();
 
@@ -111,10 +111,10 @@ public class AssetListCollection : ScriptableObject
 
 	public string ToCSV()
 	{
-		string[] reservedWords = new string[3]{"level","shapecount","hexstring"};
+		string[] reservedWords = new string[3]{"weight","material","prefab"};
 		string[] labels = new string[3]{"TTTTTTTTTT","----------","**********"};
 
-		List<ZoneTime> zoneTimes = Enum.GetValues(typeof(ZoneTime)).Cast<ZoneTime>().ToList();
+		List<ShellStats.WEIGHT> zoneTimes = Enum.GetValues(typeof(ShellStats.WEIGHT)).Cast<ShellStats.WEIGHT>().ToList();
 
 		List<string> columns = new List<string>();
 
@@ -122,7 +122,7 @@ public class AssetListCollection : ScriptableObject
 
 		foreach( Shell shell in shells )
 		{
-			columns.AddRange( shell.properties.Keys );
+			columns.AddRange( shell.SHELLSTATS.shellCollectable.properties.Keys );
 			columns = columns.Distinct().ToList();
 		}
 
@@ -132,9 +132,9 @@ public class AssetListCollection : ScriptableObject
 		};
 
 
-		foreach( ZoneTime time in zoneTimes )
+		foreach( ShellStats.WEIGHT time in zoneTimes )
 		{
-			List<Shell> shellGroup = shells.FindAll(shell => shell.commonLevel == time);
+			List<Shell> shellGroup = shells.FindAll(shell => shell.SHELLSTATS.weight == time);
 
 			if (shellGroup.Count == 0)
 				continue;
@@ -163,23 +163,23 @@ public class AssetListCollection : ScriptableObject
 
 				foreach( string column in columns )
 				{
-					if( ((CollectableItemData)shell.collectable).properties.TryGetValue( column, out float val ) )
+					if( ((CollectableItemData)shell.SHELLSTATS.shellCollectable).properties.TryGetValue( column, out float val ) )
 					{
 						entry.Add( val.ToString() );
 					}
 					else
 						switch( column )
 						{
-							case "level":
-								entry.Add($"{shell.levelName}");
+							case "weight":
+								entry.Add($"{shell.SHELLSTATS.weight}");
 								break;
 
-							case "shapecount":
-								entry.Add($"{shell.Shape:d}");
+							case "material":
+								entry.Add($"{shell.SHELLSTATS.shellMaterial}");
 								break;
 
-							case "hexstring":
-								entry.Add($"{shell.Secondary}");
+							case "prefab":
+								entry.Add($"{shell.prefabName}");
 								break;
 
 							default:
@@ -235,7 +235,7 @@ public class AssetListCollection : ScriptableObject
 
 	public void InitUmamiTracking()
 	{
-		totalUmamiCrystals.levels = new int[Enum.GetValues(typeof(Level)).Length];
+		totalUmamiCrystals.levels = new int[WorldData.globalWorldData.worlds.Count];
 	}
 
 	[Serializable]
@@ -246,23 +246,26 @@ public class AssetListCollection : ScriptableObject
 
 		public void Init()
 		{
-			levels = new int[Enum.GetValues(typeof(Level)).Length];
+			levels = new int[WorldData.globalWorldData.worlds.Count];
 		}
+
+		// a level's place among the worlds
+		public static int Index(Level level) => WorldData.globalWorldData.worlds.FindIndex(w => w.worldChoice == level);
 
 		public int GetAmount(Level level)
 		{
-			return levels[(int)level];
+			return levels[Index(level)];
 		}
 
 		public void SetAmount(Level level, int amount)
 		{
-			levels[(int)level] = amount;
+			levels[Index(level)] = amount;
 			CalculateTotal();
 		}
 
 		public void AddAmount(Level level, int amount)
 		{
-			levels[(int)level] += amount;
+			levels[Index(level)] += amount;
 			CalculateTotal();
 		}
 
@@ -320,11 +323,11 @@ public class ItemTracking
 
 	public void TrackItem(CollectableItemData data)
 	{
-		TrackedItem trackedItem = trackedItems.Find(item => item.itemName == data.itemName);
+		TrackedItem trackedItem = trackedItems.Find(item => item.itemName == data.displayName);
 
 		if (trackedItem == null)
 		{
-			trackedItem = new TrackedItem() { itemName = data.itemName };
+			trackedItem = new TrackedItem() { itemName = data.displayName };
 			trackedItems.Add(trackedItem);
 		}
 

@@ -44,6 +44,9 @@ namespace MEC
             }
         }
 
+        public static CoroutineHandle CallDelayed(float delay, System.Action action, GameObject gameObj) => RunCoroutine(Delayed(delay, action), gameObj);
+        static IEnumerator<float> Delayed(float delay, System.Action action) { yield return WaitForSeconds(delay); action(); }
+
         public static int KillCoroutines(GameObject gameObj) => s_Routines.RemoveAll(r => r.linked && r.link == gameObj);
 
         static CoroutineHandle Start(IEnumerator<float> coroutine, GameObject link, bool linked, Routine after)

@@ -565,3 +565,7 @@ namespace UnityEngine
         static bool HasReferences(Type t) => t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => !f.FieldType.IsPrimitive && !f.FieldType.IsEnum && (!f.FieldType.IsValueType || HasReferences(f.FieldType)));
     }
 }
+
+// Engine namespaces src/ names only in `using` lines: one marker each so the namespace exists.
+namespace UnityEngine.PlayerLoop { internal static class PlayerLoopNamespace { } }
+namespace UnityEngine.UIElements { internal static class UIElementsNamespace { } }

@@ -35,6 +35,18 @@ namespace UnityEngine
             name = src.name; tag = src.tag; layer = src.layer; isStatic = src.isStatic; m_ActiveSelf = src.m_ActiveSelf;
         }
 
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString());
+            go.AddComponent<MeshFilter>();
+            go.AddComponent<MeshRenderer>();
+            if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
+            else if (type == PrimitiveType.Cube) go.AddComponent<BoxCollider>();
+            else if (type == PrimitiveType.Capsule || type == PrimitiveType.Cylinder) go.AddComponent<CapsuleCollider>();
+            else go.AddComponent<MeshCollider>();
+            return go;
+        }
+
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
         public int layer { get; set; }

@@ -62,6 +62,11 @@ public class MoonSnailShell : InteractableEntity
     public bool debugActive;
 
     public static List<MoonSnailShell> currentShells;
+    //the shell the player last entered, and whether the player is in their body or in the dream as a spirit
+    public static MoonSnailShell lastActivatedMSS;
+    public enum Dimension { Body, Spirit }
+    public static Dimension CurrentDimension;
+    public AudioClip fussDie;
 
     public enum ShellType { NORMAL }
     public ShellType typeOfShell;
@@ -177,7 +182,7 @@ public class MoonSnailShell : InteractableEntity
 
         SetActivatedEffects(active);
 
-        if (Badge.InDemo && disableForDemo)
+        if (OptionsManager.instance.demoModeEnabled && disableForDemo)
         {
             gameObject.SetActive(false);
         }
@@ -185,7 +190,7 @@ public class MoonSnailShell : InteractableEntity
         if (active && playingLoop == false)
         {
             if (!doNotPlayMagicLoop)
-                FmodManager.StartLoopOneShot(FmodEvents.instance.mssActiveLoop, gameObject);
+                FmodManager.StartLoopOneShot(FMODEvents.instance.mssActiveLoop, gameObject);
 
             playingLoop = true;
         }
@@ -193,16 +198,17 @@ public class MoonSnailShell : InteractableEntity
 
     public override void Interact()
     {
-        var instructions = GetComponentInChildren<InstructionsPrompt>();
+        var instructions = GetComponentInChildren<TutorialSidePrompt>();
 
         if (instructions != null)
         {
-            instructions.FinishTrigger();
+            instructions.CompleteEvent();
         }
 
         Activate();
+        Rest();
 
-        FmodManager.DoOneShot(FmodEvents.instance.restInMSS, gameObject);
+        FmodManager.DoOneShot(FMODEvents.instance.restInMSS, gameObject);
     }
 
     public void Update()
@@ -231,10 +237,10 @@ public class MoonSnailShell : InteractableEntity
 
     public virtual IEnumerator ActivateRoutine(bool skipAnimation = false)
     {
-        FmodManager.StopLoopOneShot(FmodEvents.instance.mssActiveLoop, gameObject);
+        FmodManager.StopLoopOneShot(FMODEvents.instance.mssActiveLoop, gameObject);
         reader.Read();
 
-        GlobalAchievementManager.AddProgress("MSS_USED");
+        AchievementManager.AddProgress("MSS_USED");
 
         if (skipAnimation)
         {
@@ -244,8 +250,8 @@ public class MoonSnailShell : InteractableEntity
         {
 
             anim.Play("shellTransition");
-            ShellCamera.Activate(loadInCameraTransform);
-            FmodManager.DoOneShot(FmodEvents.instance.enterMSSShell, gameObject);
+            CameraController.instance.AddCutscene(loadInCameraTransform, 4f, 0f, 0f, false, null);
+            FmodManager.DoOneShot(FMODEvents.instance.enterMSSShell, gameObject);
             yield return new WaitForSeconds(4f);
         }
 
@@ -253,22 +259,23 @@ public class MoonSnailShell : InteractableEntity
 
         if (mssCollectable.level is Level.level1_Tutorial)
         {
-            Transform t = AreaK.TryGetAreaTransform(AreaK.AreaName.Ice);
+            Transform t = AreaZone.TryGetAreaTransform("Ice");
             if (t != null && t.gameObject.activeInHierarchy == false)
             {
                 t.gameObject.SetActive(true);
             }
         }
 
-        FmodManager.StartLoopOneShot(FmodEvents.instance.mssActiveLoop, gameObject);
+        FmodManager.StartLoopOneShot(FMODEvents.instance.mssActiveLoop, gameObject);
 
         triggerAfterActivation.Invoke();
-        RailFlying.DisableIfActive();
+        MagRailSplineFollower rail = Player.instance.GetComponentInParent<MagRailSplineFollower>();
+        if (rail != null) rail.enabled = false;
     }
 
     public IEnumerator TeleportHere()
     {
-        PlayerSpawnManager.SpawnPlayer(playerSpawnTransform);
+        Player.instance.transform.SetPositionAndRotation(playerSpawnTransform.position, playerSpawnTransform.rotation);
         yield return new WaitForSeconds(1f);
 
     }
@@ -276,7 +283,7 @@ public class MoonSnailShell : InteractableEntity
     [ContextMenu("Spawn")]
     public void SpawnPlayer(bool w = false)
     {
-        PlayerSpawnManager.SpawnPlayer(this);
+        StartCoroutine(TeleportHere());
     }
 
     public void EnsureLoadzoneActive()
@@ -299,21 +306,21 @@ public class MoonSnailShell : InteractableEntity
         if (reader.isRead == false)
             return;
 
-        if (PlayerSpawnManager.player == null)
+        if (Player.instance == null)
             return;
 
-        if (PlayerSpawnManager.player.isInShell == true)
+        if (GUIManager.instance != null && GUIManager.instance.inMoonSnailShell == true)
             return;
 
-        View v = PlayerSpawnManager.view;
+        PlayerView v = Player.instance.pv;
 
-        if (!v.view == true)
+        if (!v == true)
             return;
 
-        if (v.view.transform.parent != null && v.view.transform.parent.name == "World")
+        if (v.transform.parent != null && v.transform.parent.name == "World")
             return;
 
-        RopeMoveReference.ResetAnyZiplines();
+        if (ZipperRoller.instance != null) ZipperRoller.instance.ReturnCrab();
     }
 
     [SerializeField]
@@ -325,14 +332,14 @@ public class MoonSnailShell : InteractableEntity
 
     public IEnumerator ExitRoutine()
     {
-        PlayerSpawnManager.RespawnSystem.SetSpawn(PlayerSpawnManager.instance.mainSpawn);
-        PlayerSpawnManager.RespawnSystem.Spawn();
+        SetAsSpawnerMSS();
+        yield return TeleportHere();
         
         yield return new WaitForSeconds(1);
 
         anim.Play("shellExit");
         yield return null;
-        AreaZone.instance.PlayMusic();
+        AreaZone.StartCurrentMusic();
 
 
         bool cutScene = false;
@@ -341,35 +348,37 @@ public class MoonSnailShell : InteractableEntity
         if (cutScene)
         {
             anim.Play("shellTransition");
-            ShellCamera.Activate(cutsceneCameraTransform);
+            CameraController.instance.AddCutscene(cutsceneCameraTransform, cutSceneLength, 0f, 0f, false, null);
         }
 
         yield return new WaitForSeconds(cutSceneLength);
 
         if (cutScene)
-            ShellCamera.Deactivate();
+            CameraController.instance.CutsceneComplete(true, 0f);
 
     }
 
     public void Rest()
     {
-        PlayerSpawnManager.SpawnPlayer(this);
+        Player.instance.HealFull();
+        SetAsSpawnerMSS();
+        GUIManager.instance.MSSMenuManager.Open();
     }
 
     public static void StaticRest()
     {
-        if (Ins.Badge.MSSAmount <= 0)
+        if (LevelManager.instance.moonSnailShells.Count <= 0)
         {
             return;
         }
-        else if (Ins.Badge.MSSAmount == 1)
+        else if (LevelManager.instance.moonSnailShells.Count == 1)
         {
             if (Application.isEditor == false)
                 return;
 
-            Ins.Badge.GetAllMSS()[0].Rest();
+            LevelManager.instance.moonSnailShells[0].Rest();
         }
-        else if (Ins.Badge.MSSAmount == 2)
+        else if (LevelManager.instance.moonSnailShells.Count == 2)
         {
             if (currentShells == null)
             {
@@ -417,9 +426,9 @@ public class MoonSnailShell : InteractableEntity
 
     public void SnapCamera()
     {
-        ShellCamera.instance.gameObject.SetActive(true);
+        CameraController.instance.gameObject.SetActive(true);
         anim.Play("snapShellCamera");
-        ShellCamera.Activate(loadInCameraTransform);
+        CameraController.instance.AddCutscene(loadInCameraTransform, 4f, 0f, 0f, false, null);
 
         bool failed = true;
 
@@ -431,7 +440,7 @@ public class MoonSnailShell : InteractableEntity
 
     public void EnterShell()
     {
-        ReloadGameScene.Request();
+        LevelManager.instance.ReloadGameScenes();
     }
 
     public void EnterShellVisually()
@@ -442,7 +451,7 @@ public class MoonSnailShell : InteractableEntity
 
     public IEnumerator ReloadGameSceneAndEnter()
     {
-        yield return ReloadGameScene.LoadSceneRoutine();
+        yield return LevelManager.instance.ReloadGameScenesRoutine();
         EnterShell();
     }
 
@@ -470,13 +479,13 @@ public class MoonSnailShell : InteractableEntity
 
     public virtual IEnumerator EnterShellRoutine()
     {
-        if (Ins.CurrentDimension != Ins.Dimension.Body)
+        if (CurrentDimension != Dimension.Body)
         {
-            Ins.CurrentDimension = Ins.Dimension.Body;
+            CurrentDimension = Dimension.Body;
 
-            var player = PlayerSpawnManager.player;
-            AudioSource.PlayClipAtPoint(player.fussDie, player.transform.position);
-            AttackManager.MobileKill(10, player.transform.position, Element.Neutral);
+            var player = Player.instance;
+            AudioSource.PlayClipAtPoint(fussDie, player.transform.position);
+            foreach (Collider c in Physics.OverlapSphere(player.transform.position, 10)) if (c.GetComponentInParent<Enemy>() is Enemy e) e.Die();
 
             yield return null;
 
@@ -484,105 +493,111 @@ public class MoonSnailShell : InteractableEntity
 
             yield return 0;
 
-            if (Opt.i.showShellerPopup)
+            if (OptionsManager.instance.showShellerPopup)
             {
-                Opt.i.showShellerPopup = false;
+                OptionsManager.instance.showShellerPopup = false;
 
                 if (Application.isEditor == false)
-                    Opt.i.Save();
+                    OptionsManager.instance.Save();
 
-                var x = new UI.CheckQuick("ui_TeleportHere", SettingType.None, delegate { }, "You just tried to use a MSS to enter a dream! The MSS party member that brought you into the dream is still working on exorcising you from " + DisplayPlayerName.instance.returnPlayerName() + "'s body. Of course, as he completes an admirable job getting you out, " + DisplayPlayerName.instance.returnPlayerName() + " may panic, and you may be stuck in the dream for a period of time, regardless of how 'stable' they are at first. Exorcism can be done at any time, so be sure you're okay with the specific location you're hatching into! Mayor Badge is not responsible for damages to the MSS party members, or to any incidental party members that may accompany you on your journey.");
+                InfoPopup.instance.ActivateWithText("You just tried to use a MSS to enter a dream! The MSS party member that brought you into the dream is still working on exorcising you from " + player.name + "'s body. Of course, as he completes an admirable job getting you out, " + player.name + " may panic, and you may be stuck in the dream for a period of time, regardless of how 'stable' they are at first. Exorcism can be done at any time, so be sure you're okay with the specific location you're hatching into! Mayor Badge is not responsible for damages to the MSS party members, or to any incidental party members that may accompany you on your journey.", "ui_TeleportHere", true, false);
             }
 
-            DomainExample.SetActive(false, true);
+            foreach (MoonSnailShell s in new List<MoonSnailShell>(currentShells)) if (s.GetType() != typeof(MoonSnailShell)) s.gameObject.SetActive(false);
             ScreenFader.ScreenFade(Color.white, 4);
         }
 
         string spawnAchievementKey = "MSS_SPAWN" + mssCollectable.ID;
 
-        if (GlobalAchievementManager.GetProgress(spawnAchievementKey) == 0)
+        if (AchievementManager.GetProgress(spawnAchievementKey) == 0)
         {
-            GlobalAchievementManager.AddProgress(spawnAchievementKey);
+            AchievementManager.AddProgress(spawnAchievementKey);
         }
 
         yield return null;
     }
 
+    public IEnumerator activateUIRoutine()
+    {
+        yield return new WaitForSeconds(1f);
+        GUIManager.instance.MSSMenuManager.Open();
+    }
+
     public virtual void OnShellEnterEnd()
     {
-        ShellCamera.Deactivate(1f);
+        CameraController.instance.CutsceneComplete(true, 1f);
 
-        if (ReloadGameScene.instance != null)
+        if (LevelManager.instance != null)
         {
-            ReloadGameScene.instance.StartCoroutine(activateUIRoutine());
+            LevelManager.instance.StartCoroutine(activateUIRoutine());
         }
 
-        AchievementProgress.AddProgress("MSS_SPAWN");
+        AchievementManager.AddProgress("MSS_SPAWN");
 
 
-        Ins.Badge.lastActivatedMSS = this;
-        var player = PlayerSpawnManager.player;
+        lastActivatedMSS = this;
+        var player = Player.instance;
 
         if (player == null)
         {
             return;
         }
-        var playerState = Ins.PlayerState;
+        var playerState = player.animator;
 
-        FmodManager.StartLoopOneShot(FmodEvents.instance.mssActiveLoop, gameObject);
-        FmodManager.DoOneShot(FmodEvents.instance.finaleMimoseSpawnEruptionExplosion, player.gameObject);
+        FmodManager.StartLoopOneShot(FMODEvents.instance.mssActiveLoop, gameObject);
+        FmodManager.DoOneShot(FMODEvents.instance.finaleMimoseSpawnEruptionExplosion, player.gameObject);
 
         GameObject glob = Instantiate(Resources.Load<GameObject>("SoulGlobExplode"));
         glob.transform.position = player.transform.position;
 
-        Color skyColor = player.playerBody.faceMaterial.GetColor("_EmissionColor") * 1.4f;
+        Color skyColor = player.pv.meshRenderer.material.GetColor("_EmissionColor") * 1.4f;
 
         glob.GetComponent<ParticleSystem>().startColor = skyColor;
 
         FMODUnity.RuntimeManager.PlayOneShot("event:/SFX/SFX Heals/PixieFall", transform.position);
 
-        if (player.userDead == true)
+        if (player.pState == Player.PlayerState.Dead)
         {
-            player.userDead = false;
-            player.StartCoroutine(playerState.Animate(PlayerState.PlayerAnimState.STANDING, .5f));
+            player.pState = Player.PlayerState.Normal;
+            playerState.CrossFade("Standing", .5f);
         }
 
-        PlayerVoiceOver.instance.PlayChatter();
+        FmodManager.DoOneShot(chatter, player.gameObject);
 
 
 
-        AchievementProgress.AddProgress("MSS_SPAWN");
+        AchievementManager.AddProgress("MSS_SPAWN");
     }
 
     public bool IsLastActivatedMSS()
     {
-        return (Ins.Badge.lastActivatedMSS == this);
+        return (lastActivatedMSS == this);
     }
 
     public void SetAsSpawnerMSS()
     {
-        PlayerSpawnManager.RespawnSystem.SetSpawn(playerSpawnTransform);
+        GameManager.instance.activeCrabfile.currShellName = nameID;
     }
 
     public IEnumerator ForkFailsafeRoutine()
     {
-        var veryFirstParent = Ins.View.view.transform.parent;
+        var veryFirstParent = Player.instance.pv.transform.parent;
 
         yield return new WaitForSeconds(4);
 
-        if (Ins.View.view.transform.parent != veryFirstParent)
+        if (Player.instance.pv.transform.parent != veryFirstParent)
         {
 
         }
         else
         {
-            if (Ins.CurrentDimension != Ins.Dimension.Spirit)
+            if (CurrentDimension != Dimension.Spirit)
             {
-                Ins.View.dreamSpiritBody.FirstChild().position = PlayerSpawnManager.instance.hackMaterializeLocation.position;
-                PlayerSpawnManager.SpawnPlayer(PlayerSpawnManager.instance.spiritSpawn);
+                Player.instance.pv.transform.position = playerSpawnTransform.position;
+                Player.instance.transform.position = playerSpawnTransform.position;
             }
 
-            PlayerSpawnManager.SpawnPlayer(PlayerSpawnManager.instance.mainSpawn);
+            Player.instance.transform.position = playerSpawnTransform.position;
         }
     }
 

@@ -5,7 +5,7 @@ using NaughtyAttributes;
 public class CoralRenderProperties : RenderProperties
 {
     public bool testMode;
-    public int index;
+    public new int index { get => base.index; set => base.index = value; }
     public string nameID1;
     [ColorUsage(false, true)]
     public Color[] color1;

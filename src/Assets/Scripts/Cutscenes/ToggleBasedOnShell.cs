@@ -7,7 +7,7 @@ public class ToggleBasedOnShell : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Awake()
     {
-        if (CrabEmoteDetector.currentShell == null)
+        if (Player.instance.shell == null)
         {
             gameObject.SetActive(true);
             return;
@@ -23,13 +23,13 @@ public class ToggleBasedOnShell : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void OnEnable()
     {
-        CrabEmoteDetector.OnShellChange += UpdateStatus;
+        Player.onShellChange += UpdateStatus;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void OnDestroy()
     {
-        CrabEmoteDetector.OnShellChange -= UpdateStatus;
+        Player.onShellChange -= UpdateStatus;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

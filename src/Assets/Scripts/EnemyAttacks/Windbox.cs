@@ -15,17 +15,17 @@ public class Windbox : Hitbox
     {
         if(persistent)
         {
-            Entity e = Entity.GetEntityFromComponent(coll);
+            Entity e = coll.GetComponentInParent<Entity>();
             if(e && CanHit(e))
             {
-                e.ProcessHitEvent(new HitEvent(){source = this});
+                e.ProcessHitEvent(new HitEvent(this));
             }
         }
     }
 
 	public override bool CanHit(Entity otherEntity)
 	{
-		return base.CanHit(otherEntity) && !(otherEntity is PlayerBody);
+		return base.CanHit(otherEntity) && !(otherEntity is Player);
 	}
     
 public enum WINDDIRECTION

@@ -18,7 +18,7 @@ public class DestroyIfDemoMode : MonoBehaviour
     
     public void OnEnable()
     {
-        if (global::DontDestroyOnLoad.GetIfDemoMode())
+        if (OptionsManager.instance.demoModeEnabled)
         {
             for (int i = 0; i < destroyIfDemoMode.Count; i++)
             {

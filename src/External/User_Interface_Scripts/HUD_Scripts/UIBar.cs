@@ -34,6 +34,12 @@ public class UIBar : MonoBehaviour {
         target = p;
     }
 
+    // follows the player again, filled to its maximum
+    public void RefillBar(Player p) {
+        Init(p);
+        SetAmount(maxAmount, false);
+    }
+
     public virtual void Update() {
         fill.fillAmount = Mathf.MoveTowards(fill.fillAmount, fillTarget, Time.unscaledDeltaTime * fillSpeed);
     }

@@ -1283,6 +1283,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public bool grabbedToDeath;
     public static string enemyTrackedPrefix;
+    public static event System.Action<HitEvent> enemyKilledEvent;
 
     public override void Die(HitEvent killEvent)
     {
@@ -1293,6 +1294,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         base.Die(killEvent);
         state = CHARACTERSTATE.Dead;
         DeathEvent.Invoke(this);
+        enemyKilledEvent?.Invoke(killEvent);
 
         allDrops.ForEach(d => d.Invoke());
         Freeze(0.1f);

@@ -17,6 +17,16 @@ public partial class Enemy
     public event Action<Enemy> aggroStateChanged;
     public event Action<Entity> entityDestroyed;
     public UnityEvent<AIState> onAIStateEntered = new UnityEvent<AIState>();
+    public Action<Entity> onFocusEvent, onLoseFocusEvent;
+    public CameraController cameraController;
+    // the points an EnemyScaler moves with the enemy's size
+    public Transform damageThresholdTransform, weakspotTransform, aggroEyeTransform, attackTransform;
+    public EnemyScaler enemyScaler;
+    public Character target => aggro ? aggroTarget : null;
+    // flinching from a hit; a tough enemy's flinch can be cut short, a throwable one can be speared mid-flinch
+    public bool isFlinching, tough, isThrowable;
+    public Coroutine flinchCoroutine;
+    public bool idle => !aggro;
 
     public bool alwaysAggro => stats.alwaysAggro;
     public bool constantAggroRadius => stats.constantAggroRadius;

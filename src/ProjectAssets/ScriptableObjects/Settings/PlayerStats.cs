@@ -14,6 +14,7 @@ using static UnityEngine.ParticleSystem;
 [CreateAssetMenu(menuName = "Game Data/Settings Files/Player Stats")]
 public class PlayerStats : ScriptableObject
 {
+    public static System.Action playerStatsUpdated;
     [Foldout("Basic Movement")] public float walkAccelerationRate;
     [Foldout("Basic Movement")] public float walkAccelerationRateAir;
     [Foldout("Basic Movement")] public float walkAccelerationRateBackwards;

@@ -25,13 +25,13 @@ public class BGFadeOut : MonoBehaviour {
 
     public void FadeMusicOut() {
 
-        AudioController.instance.musicEmitter.SetParameter(parameter, 1.0f);
+        AudioManager.musicInstance.setParameterByName(parameter, 1.0f);
 
     }
 
     public void FadeMusicIn() {
 
-        AudioController.instance.musicEmitter.SetParameter(parameter, 0.0f);
+        AudioManager.musicInstance.setParameterByName(parameter, 0.0f);
     }
 
 }

@@ -74,7 +74,7 @@ public class EnemyHealthBar : UIBar
 
     public void UpdatePoise()
     {
-        float poisePercentage = enemy.stats.poise / enemy.stats.maxPoise;
+        float poisePercentage = enemy.currentPoise / enemy.maxPoise;
 
         debugPoiseText.text = Round(poisePercentage * 100, 10).ToString();
 
@@ -83,7 +83,7 @@ public class EnemyHealthBar : UIBar
         float currentPosePosition = poiseMaskWidth * poisePercentage;
         poiseBuildupTF.anchoredPosition = new Vector2(currentPosePosition, poiseBuildupTF.anchoredPosition.y);
     
-        if (!enemy.attackSystem.currentlyPoiseBroken)
+        if (!enemy.stunned)
         {
             Color targetColor = poiseOutlineActiveColor.Evaluate(poisePercentage);
             poiseFullBar.color = targetColor;
@@ -93,10 +93,10 @@ public class EnemyHealthBar : UIBar
             {
                 if (tweener != null) tweener.Kill();
                 rect.anchoredPosition = new Vector2(rect.anchoredPosition.x, fullHeight);
-                tweener = rect.DOAnchorPos(new Vector2(rect.anchoredPosition.x, buildupHeight), 0.2f).SetEase(new CustomAnimationCurve(AnimationCurve.EaseInOut(0f, 0f, 1f, 1f)));
+                tweener = rect.DOAnchorPos(new Vector2(rect.anchoredPosition.x, buildupHeight), 0.2f).SetEase(AnimationCurve.EaseInOut(0f, 0f, 1f, 1f));
             }
 
-            if (enemy.attackSystem.currentlyPoiseBuilding && poisePercentage >= 0.5f) poiseFullBar.color = Color.Lerp(Color.white, targetColor, Mathf.Sin(Time.time * 6 * poiseOutlineFlashSpeed));
+            if (enemy.currentPoise < enemy.maxPoise && poisePercentage >= 0.5f) poiseFullBar.color = Color.Lerp(Color.white, targetColor, Mathf.Sin(Time.time * 6 * poiseOutlineFlashSpeed));
         }
         else poiseBreakImage.color = Color.Lerp(Color.white, poiseOutlineInactiveColor, Mathf.Sin(Time.time * 3.1415f * 1.8f));
 
@@ -106,7 +106,7 @@ public class EnemyHealthBar : UIBar
     public void PoiseBreak()
     {
         if (tweener != null) tweener.Kill();
-        if (Application.isPlaying) tweener = rect.DOAnchorPos(new Vector2(rect.anchoredPosition.x, 0), 0.2f).SetEase(new CustomAnimationCurve(AnimationCurve.EaseInOut(0f, 0f, 1f, 1f)));
+        if (Application.isPlaying) tweener = rect.DOAnchorPos(new Vector2(rect.anchoredPosition.x, 0), 0.2f).SetEase(AnimationCurve.EaseInOut(0f, 0f, 1f, 1f));
         
 
         poiseBuildupTF.gameObject.SetActive(false);
@@ -131,9 +131,9 @@ public class EnemyHealthBar : UIBar
 
     public void InitUmamiIcon(Entity e)
     {
-        if (e.emotions != null)
+        if (e is Enemy umamiEnemy)
         {
-            if (e.emotions.currentEmotion == EmotionalState.Neutral) hasUmamiImage.gameObject.SetActive(false);
+            if (umamiEnemy.umamiDrops == 0) hasUmamiImage.gameObject.SetActive(false);
             else hasUmamiImage.gameObject.SetActive(true);
         }
         else Debug.LogWarning(e + " doesn't any emotions???");
@@ -143,30 +143,30 @@ public class EnemyHealthBar : UIBar
     {
         if (enemy.dead == false)
         {
-            if (Player.instance.IsRidingMount()) gameObject.SetActive(false);
+            if (Player.instance.inCutscene) gameObject.SetActive(false);
 
-            debugText.text = Round(enemy.stats.health / enemy.stats.maxHealth * 100, 10).ToString();
+            debugText.text = Round(enemy.health / enemy.startingHealth * 100, 10).ToString();
 
             UpdatePoise();
 
-            if (enemy.attackSystem.currentlyPoiseBroken && poiseBreakImage.gameObject.activeSelf == false) PoiseBreak();
-            else if (enemy.attackSystem.currentlyPoiseBroken == false && poiseBreakImage.gameObject.activeSelf) EndPoiseBreak();
+            if (enemy.stunned && poiseBreakImage.gameObject.activeSelf == false) PoiseBreak();
+            else if (enemy.stunned == false && poiseBreakImage.gameObject.activeSelf) EndPoiseBreak();
 
-            if (!gameObject.activeSelf && VectorMath.SquaredDistance(Player.instance.transform.position, rect.transform.position) < cullDistance * cullDistance)
+            if (!gameObject.activeSelf && (Player.instance.transform.position - rect.transform.position).sqrMagnitude < cullDistance * cullDistance)
             {
                 gameObject.SetActive(true);
             }
-            else if (gameObject.activeSelf && VectorMath.SquaredDistance(Player.instance.transform.position, rect.transform.position) >= cullDistance * cullDistance)
+            else if (gameObject.activeSelf && (Player.instance.transform.position - rect.transform.position).sqrMagnitude >= cullDistance * cullDistance)
             {
                 gameObject.SetActive(false);
             }
 
-            if (enemy.fsm.currentState == enemy.idleState)
+            if (enemy._currentAIState == enemy.p_idleState)
             {
                 foreach(EnemyHealthBar healthBar in allEnemyHealthBars)
                 {
                     if (healthBar.enemy == enemy) continue;
-                    if (healthBar.enemy.fsm && healthBar.enemy.fsm.currentState != healthBar.enemy.idleState) return;
+                    if (healthBar.enemy._currentAIState && healthBar.enemy._currentAIState != healthBar.enemy.p_idleState) return;
                 }
 
                 SetRectPosition();
@@ -174,7 +174,7 @@ public class EnemyHealthBar : UIBar
             }
             else if (!SetRectPosition())
             {
-                enemy.fsm.TransitionToState(enemy.idleState);
+                enemy.TransitionStates(enemy._currentAIState, enemy.p_idleState);
             }
 
         }

@@ -15,7 +15,8 @@ public partial class FishingUI
     public void ResetPhysicsBars()
     {
         playerBarRB.velocity = targetFishRB.velocity = Vector2.zero;
-        fishTargetAngle = Mathf.Repeat(Vector2.SignedAngle(Vector2.up, targetCircle.rectTransform.up), 360f);
+        // past the timeout UpdateSuccess keeps the target on the fish
+        if (Time.time <= gameTimeStarted + timeoutTime) fishTargetAngle = Mathf.Repeat(Vector2.SignedAngle(Vector2.up, targetCircle.rectTransform.up), 360f);
         currentWaitTime -= Time.deltaTime;
         if (!darting && currentWaitTime <= 0f)
         {

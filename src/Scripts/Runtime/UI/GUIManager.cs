@@ -331,10 +331,15 @@ public partial class GUIManager : MonoBehaviour
 	{
 		ReInput.ControllerConnectedEvent += OnControllerConnected; 
 		ReInput.ControllerDisconnectedEvent += OnControllerDisconnected; 
+		SceneManager.sceneLoaded += OnSceneLoaded;
 	}
+
+	// A level's scene has loaded: the HUD shows as the level allows.
+	public void OnSceneLoaded(Scene scene, LoadSceneMode mode) => UpdateCanvasVisibility();
 
 	public void OnDisable()
 	{
+		SceneManager.sceneLoaded -= OnSceneLoaded;
 		ReInput.ControllerConnectedEvent -= OnControllerConnected;
 		ReInput.ControllerDisconnectedEvent -= OnControllerDisconnected;
 	}
@@ -444,7 +449,7 @@ public partial class GUIManager : MonoBehaviour
     public void UpdateCanvasVisibility()
 	{
         bool show = Level.instance != null && !Level.instance.hideGameplayUI && GUIManager.instance.hudEnableTick == 0 && !Level.instance.inLevelIntro;
-		hudEnableTick++;
+		hudEnableTick = 0;
 
 		gameplayCanvas.enabled = show && !allUIHidden;
 
@@ -496,9 +501,9 @@ public partial class GUIManager : MonoBehaviour
 		// LOAD/UNLOAD WATER SCENE
 		GameSceneManager.instance.SetRunOrder(GameSceneManager.currentScene, active ? 0 : (int)int.MaxValue);
 		// GAME PPS;
-		SceneSpecificPP.instance.SetWeightByScene("Game", active? 0f : 1f);
+		Settings.mainCamGlobalVol.weight = active? 0f : 1f;
 
-		HUD.UpdateUI();
+		HUD.RefreshHUD();
 
 		if(active)
 		{

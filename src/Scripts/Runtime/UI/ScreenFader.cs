@@ -31,6 +31,12 @@ public class ScreenFader : MonoBehaviour
     public AnimationCurve fadeInCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
     public float pipAmount;
 
+    // the cutscene fade: fadeOut fades to mediaColor over tweenTime; finished once the fade is done
+    public float tweenTime = 1f;
+    public Color mediaColor = Color.black;
+    public bool fadeOut { set { if (value) TryFadeToColor(tweenTime, mediaColor, false); } }
+    public bool finished => !isFading;
+
     Coroutine fade;
 
     public void Awake()

@@ -1,6 +1,7 @@
 using UnityEngine;
 
-public class TheFish : InteractableEntity
+// a fish to catch in the fishing game: an enemy with the fishing stats of its EnemyStats
+public class TheFish : Enemy
 {
     public Animator anim;
 }

@@ -3,6 +3,8 @@ using FMODUnity;
 using FMOD.Studio;
 using NaughtyAttributes;
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
@@ -28,6 +30,7 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
     [BoxGroup("References")] public GameObject error;
     [BoxGroup("References")] public CurrencyCounter breadCounter;
     [BoxGroup("References")] public CurrencyCounter umamiCounter;
+    [BoxGroup("References")] public Selectable deleteButton;
     
     [ReadOnly] public int saveSlot;
     public CrabFile saveFile;
@@ -51,6 +54,10 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
     public bool loopInstanceExists;
     public bool isPointerPressed;
     public static string cacheFolder;
+    public bool recentlyCancelled;
+    public bool hasOptionalShell;
+    public string confirmFail;
+    public string confirmLoop;
 
     public void OnEnable()
     {
@@ -62,17 +69,65 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
     {
         TryDelete(false);
         this.existingGame.SetActive(!this.isNewGame);
+        if (this.saveFile == null) return;
         this.UpdateLevelText();
         this.UpdateFileText();
-        this.playtimeText.text = SaveLoadManager.GetTimeOfDay(this.saveFile.playTime);
+        this.playtimeText.text = SaveDataMgr.GetTimeOfDay(this.saveFile.locationData.analytics.totalPlayTime);
         this.SetDateText(this.saveFile);
         this.continueText.SetActive(this.isCurrent);
-        this.areaText.localizationKey = this.saveFile.GetProgression()._currentArea;
-        this.subAreaText.localizationKey = this.saveFile.GetProgression()._currentSubArea;
-        this.breadCounter.SetToAmount(this.saveFile.player.inventory._breadCurrency.amount);
-        this.umamiCounter.SetToAmount(this.saveFile.player.statistics.skillUmamiSpent);
+        this.areaText.localizationKey = this.saveFile.locationData.recentAreaNameIndex;
+        this.subAreaText.localizationKey = this.saveFile.currLocation;
+        this.breadCounter.SetToAmount(this.saveFile.locationData.analytics.clipsTotal);
+        this.umamiCounter.SetToAmount((int)this.saveFile.locationData.umami);
         this.thumbnail.sprite = CacheScreenshots();
         this.Read();
+    }
+
+    // a slot of the save menu: its file (null if the slot is free) and the texts the menu made for it
+    public void Init(CrabFile file, int slot, string levelString, string newFileString, bool isNewGame, int gems)
+    {
+        this.isNewGame = isNewGame;
+        this.newGame.SetActive(isNewGame);
+        if (isNewGame) this.fileText.text = newFileString;
+        this.Initialize(slot, file);
+        this.levelText.text = levelString;
+        this.umamiCounter.SetToAmount(gems);
+    }
+
+    static readonly Dictionary<string, Sprite> screenshots = new Dictionary<string, Sprite>();
+
+    // the picture of the area the file was saved in (Resources/SaveThumbnails/<area key>), loaded once
+    public Sprite CacheScreenshots()
+    {
+        string area = this.saveFile.locationData.recentAreaNameIndex ?? "";
+        if (!screenshots.TryGetValue(area, out Sprite shot)) screenshots[area] = shot = Resources.Load<Sprite>("SaveThumbnails/" + area);
+        return shot != null ? shot : this.thumbnail.sprite;
+    }
+
+    // shows the texts of the keys set
+    public void Read()
+    {
+        this.RefreshLastSaved();
+        this.areaText.UpdateMessage();
+        this.subAreaText.UpdateMessage();
+        this.lastSavedTime.UpdateMessage();
+    }
+
+    // leaving the slot drops a delete begun on it
+    public void OnDeselect()
+    {
+        this.isPointerPressed = false;
+        this.deleteButtonFillAmount = 0;
+        this.loadFill.fillAmount = 0;
+    }
+
+    // deleting asks for the hold: the slot fills and is deleted when full
+    public void DeletePrompt() => this.OnPointerDown(null);
+
+    public IEnumerator WaitCancelTime()
+    {
+        yield return new WaitForSecondsRealtime(0.3f);
+        this.recentlyCancelled = false;
     }
     
     public void InitializeFailed(int index, SaveMenu m = null)
@@ -93,9 +148,9 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
         string destinationPath = String.Empty;
         for (int i = 0; i < 3; i++)
         {
-            if (i == 0) destinationPath = System.IO.Path.Combine(SaveLoadManager.steamPath, CrabFile.FileName(this.saveSlot));
-            else if (i == 1) destinationPath = System.IO.Path.Combine(SaveLoadManager.oculusPath, CrabFile.FileName(this.saveSlot));
-            else destinationPath = System.IO.Path.Combine(SaveLoadManager.customPath, CrabFile.FileName(this.saveSlot));
+            if (i == 0) destinationPath = SaveDataMgr.GetSavePath(this.saveSlot);
+            else if (i == 1) destinationPath = SaveDataMgr.GetSavePath(this.saveSlot).ToBackupPath(SaveDataMgr.GetSavePath(this.saveSlot));
+            else destinationPath = SaveDataMgr.saveFolder;
 
             try
             {
@@ -125,7 +180,7 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
     public void UpdateLevelText()
     {
         if (this.saveFile == null) return;
-        this.levelText.text = this.saveFile.player.statistics.GetLevel(this.saveFile);
+        this.levelText.text = this.saveFile.currWorld;
     }
 
     public void UpdateFileText()
@@ -145,13 +200,13 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
     
     public void RefreshLastSaved()
     {
-        if(this.saveFile.lastSavedTimeType == SaveLoadManager.SaveLatencyType.AREA)
+        if(this.saveFile.locationData.spawnIn == PlayerLocationData.SpawnIn.Zone)
             this.lastSavedTime.localizationKey = "AREA_SAVED";
-        else if(this.saveFile.lastSavedTimeType == SaveLoadManager.SaveLatencyType.SUB_AREA)
+        else if(this.saveFile.locationData.spawnIn == PlayerLocationData.SpawnIn.WorldPoint)
             lastSavedTime.localizationKey = "SUB_AREA_SAVED";
         else this.lastSavedTime.localizationKey = "CHECKPOINT_SAVED";
         
-        this.lastSavedTime.enabled = this.saveFile.metarooms != null && this.saveFile.metarooms.Count > 0;
+        this.lastSavedTime.enabled = this.saveFile.locationData.analytics != null && this.saveFile.locationData.analytics.timesSaved > 0;
     }
 
     public void IsContinue()
@@ -171,11 +226,11 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
     {
         if (!this.isNewGame)
         {
-            this.menu.self.LoadAssociatedGame(this.saveFile);
+            this.menu.LoadSaveSlot(this.saveSlot);
             return;
         }
-        if(control) RuntimeManager.PlayOneShot(CrabMenu.instance.confirmFail);
-        this.menu.self.LoadGameFile();
+        if(control) RuntimeManager.PlayOneShot(confirmFail);
+        this.menu.LoadSaveSlot(this.saveSlot);
     }
 
     public bool TryDelete(bool cache = false)
@@ -220,11 +275,11 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
         if (control)
         {
             this.loopInstanceExists = true;
-            Crab.SetParameter(confirmLoopInstance, "Charge", 0);
+            confirmLoopInstance.setParameterByName("Charge", 0);
             RuntimeManager.GetEventDescription(confirmLoop)
                           .createInstance(out this.confirmLoopInstance);
             confirmLoopInstance.start();
-            Crab.SetParameter(confirmLoopInstance, "Charge", 1, (int)(((deleteButtonFillRate * 1000) * 1.5f) - 200));
+            DOVirtual.Float(0, 1, (((deleteButtonFillRate * 1000) * 1.5f) - 200) / 1000f, v => confirmLoopInstance.setParameterByName("Charge", v));
         }
     }
 
@@ -235,7 +290,7 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
         {
             if (control)
             {
-                RuntimeManager.PlayOneShot(CrabMenu.instance.confirmFail);
+                RuntimeManager.PlayOneShot(confirmFail);
                 confirmLoopInstance.setParameterByName("Charge", 0);
                 confirmLoopInstance.release();
             }
@@ -254,17 +309,15 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
     {
         if (!Directory.Exists(this.menu.cacheFolder)) Directory.CreateDirectory(this.menu.cacheFolder);
         
-        string suffix = (slot + 1).ToString();
-        File.Move(this.menu.cacheFolder + Path.DirectorySeparatorChar + "savefile" + suffix + ".bin", this.menu.cacheFolder + Path.DirectorySeparatorChar + "cachedfile" + suffix + ".bin");
-        File.Move(this.menu.cacheFolder + Path.DirectorySeparatorChar + "savefile" + suffix + "_bu.bin", this.menu.cacheFolder + Path.DirectorySeparatorChar + "cachedfile" + suffix + "_bu.bin");
-        if (File.Exists(this.menu.cacheFolder + Path.DirectorySeparatorChar + "savefile" + suffix + "_jmp_bu.bin")) File.Move(this.menu.cacheFolder + Path.DirectorySeparatorChar + "savefile" + suffix + "_jmp_bu.bin", this.menu.cacheFolder + Path.DirectorySeparatorChar + "cachedfile" + suffix + "_jmp_bu.bin");
-        if (File.Exists(this.menu.cacheFolder + Path.DirectorySeparatorChar + "savefile" + suffix + "_jmp.bin")) File.Move(this.menu.cacheFolder + Path.DirectorySeparatorChar + "savefile" + suffix + "_jmp.bin", this.menu.cacheFolder + Path.DirectorySeparatorChar + "cachedfile" + suffix + "_jmp.bin");        
-        if (File.Exists(this.menu.cacheFolder + Path.DirectorySeparatorChar + "savefile" + suffix + "_screenshot.png")) File.Move(this.menu.cacheFolder + Path.DirectorySeparatorChar + "savefile" + suffix + "_screenshot.png", this.menu.cacheFolder + Path.DirectorySeparatorChar + "cachedfile" + suffix + "_screenshot.png");
+        string suffix = slot.ToString();
+        File.Move(this.menu.cacheFolder + Path.DirectorySeparatorChar + "crabsave" + suffix, this.menu.cacheFolder + Path.DirectorySeparatorChar + "cachedfile" + suffix, true);
+        if (File.Exists(this.menu.cacheFolder + Path.DirectorySeparatorChar + "crabsave" + suffix + "_bu")) File.Move(this.menu.cacheFolder + Path.DirectorySeparatorChar + "crabsave" + suffix + "_bu", this.menu.cacheFolder + Path.DirectorySeparatorChar + "cachedfile" + suffix + "_bu", true);
     }
 
     public string SetDateText(CrabFile data)
     {
-        string date = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(data.modifiedMonth).Substring(0, 3) + " " + data.modifiedDay + " " + data.modifiedYear;
+        int[] saved = data.locationData.analytics.timeOfSave;
+        string date = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(saved[1]).Substring(0, 3) + " " + saved[2] + " " + saved[0];
         this.dateText.text = date;
         return date;
     }

@@ -8,7 +8,7 @@ public partial class ToggleFlag : MonoBehaviour
 
     public void Awake()
     {
-        if (toggle && Crab.HaveAnotherInput()) toggle.image.rectTransform.localScale = Vector3.one * 1.5f;
+        if (toggle && Rewired.ReInput.controllers.joystickCount > 0) toggle.image.rectTransform.localScale = Vector3.one * 1.5f;
     }
 
     public void OnDestroy()

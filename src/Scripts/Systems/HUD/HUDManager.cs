@@ -129,11 +129,11 @@ public partial class HUDManager : MonoBehaviour
 
     public void Awake()
     {
-        tempClips = FindObjectOfType<Vendor>().gameObject.activeInHierarchy ? 20000 : 0;
-        tempUmami = FindObjectOfType<GiveUmami>().gameObject.activeInHierarchy ? 20000 : 0;
+        tempClips = FindObjectOfType<NPC_Shopkeeper>() ? 20000 : 0;
+        tempUmami = FindObjectOfType<UmamiCrystal>() ? 20000 : 0;
         
-        GameLog.Print("Temp clips: " + tempClips);
-        GameLog.Print("Temp umami: " + tempUmami);
+        Debug.Log("Temp clips: " + tempClips);
+        Debug.Log("Temp umami: " + tempUmami);
     }
 
     public void OnEnable()
@@ -203,7 +203,7 @@ public partial class HUDManager : MonoBehaviour
 
     public void Update()
     {
-        Transform compassParent = FindCompass();
+        Transform compassParent = compassTransform;
         Vector3 relative = Vector3.zero;
 
 
@@ -221,7 +221,7 @@ public partial class HUDManager : MonoBehaviour
 
         if (!Player.instance.transform.IsChildOf(compassParent.transform))
         {
-            HUDManager.SetLoadingPrompt(!Game.Get().References.generalSpawnPlane.gameObject.activeSelf);
+            HUDManager.SetLoadingPrompt(LevelDirector.instance.isLevelLoading);
         }
         else
         {
@@ -266,12 +266,12 @@ public partial class HUDManager : MonoBehaviour
     {
         enableBossSkip = true;
         skipToBossFight.gameObject.SetActive(true);
-        SaveSystem.Get().SkipToBossDemo();
+        CrabFile.current.SetInt(nameof(TestFlyToBossDemo), 1);
 
-        UI.Get().uiTools.StopAllPreviousCoroutines();
-        UI.Get().uiTools.SpawnPrompt("Over! Act 2 of the Demo is a tech demo of Boss 2: The Windswept Dome.", PromptTimer.FIXED, 5);
-        UI.Get().uiTools.SpawnPrompt("Select the icon on the HUD to disable this function.", PromptTimer.FIXED, 5);
-        UI.Get().uiTools.SpawnPrompt("Souls lost on the towerlair fight at the beginning will NOT synchronize with Act 2.", PromptTimer.FIXED, 5);
+        tutorialNotification.StopAllPreviousCoroutines();
+        tutorialNotification.SpawnPrompt("Over! Act 2 of the Demo is a tech demo of Boss 2: The Windswept Dome.", PromptTimer.FIXED, 5);
+        tutorialNotification.SpawnPrompt("Select the icon on the HUD to disable this function.", PromptTimer.FIXED, 5);
+        tutorialNotification.SpawnPrompt("Souls lost on the towerlair fight at the beginning will NOT synchronize with Act 2.", PromptTimer.FIXED, 5);
 
         demoTimer.gameObject.SetActive(true);
         StartCoroutine(TimerRepeater_RealTime(time, SetTimerTime, () => { demoTimer.gameObject.SetActive(false); }));
@@ -279,12 +279,12 @@ public partial class HUDManager : MonoBehaviour
 
     public void DisableFlyingToBoss()
     {
-        UI.Get().uiTools.SpawnPrompt("Disabled Act 2 Boss Demo Skip", PromptTimer.FIXED, 5);
-        UI.Get().uiTools.SpawnPrompt("Skipping to the demo now requires completing the offline tutorial.", PromptTimer.FIXED, 5);
+        tutorialNotification.SpawnPrompt("Disabled Act 2 Boss Demo Skip", PromptTimer.FIXED, 5);
+        tutorialNotification.SpawnPrompt("Skipping to the demo now requires completing the offline tutorial.", PromptTimer.FIXED, 5);
 
-        UI.Get().uiTools.StopAllPreviousCoroutines();
-        UI.Get().uiTools.SpawnPrompt("You will go to the start in 1 minute.", PromptTimer.FIXED, 5);
-        StartCoroutine(WaitForSeconds(SaveSystem.Get().WipeAndLoad, 60));
+        tutorialNotification.StopAllPreviousCoroutines();
+        tutorialNotification.SpawnPrompt("You will go to the start in 1 minute.", PromptTimer.FIXED, 5);
+        StartCoroutine(WaitForSeconds(GameManager.instance.MoveToLatestCheckpoint, 60));
         
     }
 
@@ -295,23 +295,23 @@ public partial class HUDManager : MonoBehaviour
 
     public void UpdateCompass()
     {
-        Transform compassParent = FindCompass();
+        Transform compassParent = compassTransform;
         compassParent.gameObject.SetActive(compassUnderMagnet || gameObject.activeSelf);
 
         foreach (var comp in compassParent.gameObject.GetComponentsInChildren<CompassIcon>(true))
         {
             if (comp)
             {
-                if (!comp.target || comp.target.gameObject == null)
+                if (!comp.target || comp.target == null)
                 {
                     comp.RemoveCompassIcon();
                 }
             }
         }
 
-        foreach (var item in Interactable.interactablesInScene)
+        foreach (var item in FindObjectsOfType<Magnetic>())
         {
-            if (item.attracted)
+            if (item.magnet)
             {
                 CompassIcon compassIcon = compassParent.Find(item.gameObject.name + "Magnet")?.GetComponent<CompassIcon>();
                 if (compassIcon)
@@ -320,12 +320,12 @@ public partial class HUDManager : MonoBehaviour
                 }
                 else
                 {
-                    AddCompassIcon(item.gameObject, item.theWeek.image, 10000).name = item.gameObject.name + "Magnet";
+                    AddCompassIcon(item.gameObject, compassIconPrefab.icon.sprite, 10000).name = item.gameObject.name + "Magnet";
                 }
             }
         }
 
-        if (FindObjectOfType<CompassPop>())
+        if (FindObjectOfType<PlayerCorpse>())
         {
             CompassIcon compassIcon = compassParent.Find("Corpse")?.GetComponent<CompassIcon>();
             if (compassIcon)
@@ -335,7 +335,7 @@ public partial class HUDManager : MonoBehaviour
             else
             {
                 compassIcon = Instantiate(compassCorpseIcon);
-                compassIcon.target = FindObjectOfType<CompassPop>().transform;
+                compassIcon.target = FindObjectOfType<PlayerCorpse>().gameObject;
                 compassIcon.transform.SetParent(compassParent);
                 compassIcon.transform.localPosition = new Vector3(0, 0, 0);
                 compassIcon.gameObject.name = "Corpse";
@@ -346,20 +346,20 @@ public partial class HUDManager : MonoBehaviour
 
     public CompassIcon AddCompassIcon(GameObject target, Sprite sprite, float maxDistance)
     {
-        Transform compassParent = FindCompass();
+        Transform compassParent = compassTransform;
         CompassIcon compassIcon = Instantiate(compassIconPrefab);
-        compassIcon.target = target.transform;
-        compassIcon.image.overrideSprite = sprite;
+        compassIcon.target = target;
+        compassIcon.icon.overrideSprite = sprite;
         compassIcon.transform.SetParent(compassParent);
         compassIcon.transform.localPosition = new Vector3(0, 0, 0);
         compassIcon.gameObject.SetActive(true);
-        compassIcon.maxDistance = maxDistance;
+        compassIcon.maxTargetDistance = maxDistance;
         return compassIcon;
     }
 
     public void UpdateStatusEffects()
     {
-        if (PlayerStats.Stat(StatDatabase.BLACKOUTDEBUFF) == 0)
+        if (Stat(StatDatabase.BLACKOUTDEBUFF) == 0)
         {
             transform.Find("Blackout Vignette").GetComponent<Image>().enabled = false;
         }
@@ -402,7 +402,7 @@ public partial class HUDManager : MonoBehaviour
         passengers[i].sprite = PlayerShell.local.passengerInventory.Find(x => x.inventoryType == i + 2)
             .portrait;
         passengers[i].color =
-            PlayerShell.local.passengerInventory.Find(x => x.inventoryType == i + 2).collectable.color.ConvertTo(
+            PlayerShell.local.passengerInventory.Find(x => x.inventoryType == i + 2).color.ConvertTo(
                 ColorSpace.Linear);
         passengers[i].rectTransform.localScale = new Vector3(.8f, .8f, .8f);
         passengers[i].color = new Color(passengers[i].color.r, passengers[i].color.g, passengers[i].color.b, 1);
@@ -468,10 +468,10 @@ public partial class HUDManager : MonoBehaviour
         if (shell != null)
         {
             healthBar.InitBar(shell.health);
-            shellBar.InitBar((int)shell.GetStat(StatDatabase.DEF));
+            shellBar.InitBar(shell.stats.defStat);
 
             shellIcon.enabled = true;
-            shellIcon.sprite = shell.shellProfileImage;
+            shellIcon.sprite = shell.stats.shellCollectable.GetIcon();
         }
 
         shellAbilityAnim.SetBool(shellEquippedParam, Player.instance.shell != null);
@@ -535,7 +535,7 @@ public partial class HUDManager : MonoBehaviour
         switch (shell.shellMove)
         {
             case ENUMS.SHELLMOVES.TAUNT:
-                if (PlayerStats.Stat(StatDatabase.BARBEDHOOK_EQUIP) <= 0)
+                if (Stat(StatDatabase.BARBEDHOOK_EQUIP) <= 0)
                 {
                     shellAbilityAnim.SetBool(activeParam, true);
 
@@ -548,7 +548,7 @@ public partial class HUDManager : MonoBehaviour
                 }
                 break;
             case ENUMS.SHELLMOVES.DRILL:
-                if (PlayerStats.Stat(StatDatabase.DRILLSHELLABILITY) == 0)
+                if (Stat(StatDatabase.DRILLSHELLABILITY) == 0)
                 {
                     shellAbilityAnim.SetBool(activeParam, true);
                     usable = false;
@@ -560,7 +560,7 @@ public partial class HUDManager : MonoBehaviour
                 }
                 break;
             case ENUMS.SHELLMOVES.LIFT:
-                if (PlayerStats.Stat(StatDatabase.MAGNETSHELLABILITY) == 0)
+                if (Stat(StatDatabase.MAGNETSHELLABILITY) == 0)
                 {
                     shellAbilityAnim.SetBool(activeParam, true);
                     usable = false;
@@ -572,7 +572,7 @@ public partial class HUDManager : MonoBehaviour
                 }
                 break;
             case ENUMS.SHELLMOVES.DEBUGGER:
-                if (PlayerStats.Stat(StatDatabase.DEBUGGERSHELLABILITY) == 0)
+                if (Stat(StatDatabase.DEBUGGERSHELLABILITY) == 0)
                 {
                     shellAbilityAnim.SetBool(activeParam, true);
                     usable = false;
@@ -584,7 +584,7 @@ public partial class HUDManager : MonoBehaviour
                 }
                 break;
             case ENUMS.SHELLMOVES.PHASE:
-                if (PlayerStats.Stat(StatDatabase.PHASESHELLABILITY) == 0)
+                if (Stat(StatDatabase.PHASESHELLABILITY) == 0)
                 {
                     shellAbilityAnim.SetBool(activeParam, true);
                     usable = false;
@@ -602,7 +602,7 @@ public partial class HUDManager : MonoBehaviour
         }
 
         //debug
-        if (PlayerStats.IsDebugModeEnabled(DebugMods.UnlockShells))
+        if (Stat(StatDatabase.DEBUG_UNLOCKSHELLS) > 0)
         {
             shellAbilityAnim.SetBool(activeParam, false);
             usable = true;
@@ -618,8 +618,8 @@ public partial class HUDManager : MonoBehaviour
 
     public void UpdateAllAfflictions()
     {
-        foreach (KeyValuePair<StatDatabase.Stats, HitEvent.AFFLICTIONTYPE> pair in PlayerStats
-                     .afflictionbarref)
+        foreach (KeyValuePair<StatDatabase, HitEvent.AFFLICTIONTYPE> pair in 
+                     afflictionbarref)
         {
             if (pair.Value != HitEvent.AFFLICTIONTYPE.NONE)
                 SetAffliction(pair.Value);
@@ -631,27 +631,27 @@ public partial class HUDManager : MonoBehaviour
         switch (affliction)
         {
             case HitEvent.AFFLICTIONTYPE.FEAR:
-                healthBar.InitBar(PlayerStats.Stat(StatDatabase.HP), PlayerStats.Stat(StatDatabase.HPMAX));
+                healthBar.InitBar(Stat(StatDatabase.HP), Stat(StatDatabase.HPMAX));
                 break;
             case HitEvent.AFFLICTIONTYPE.GUNK:
                 SetAfflictionBar(gunkAfflictionBar,
-                    PlayerStats.Stat(StatDatabase.GUNKACCUM) / PlayerStats.Stat(StatDatabase.GUNKACCUMMAX));
+                    Stat(StatDatabase.GUNKACCUM) / Stat(StatDatabase.GUNKACCUMMAX));
                 break;
             case HitEvent.AFFLICTIONTYPE.POISON:
                 SetAfflictionBar(poisonAfflictionBar,
-                    PlayerStats.Stat(StatDatabase.POISONACCUM) / PlayerStats.Stat(StatDatabase.POISONACCUMMAX));
+                    Stat(StatDatabase.POISONACCUM) / Stat(StatDatabase.POISONACCUMMAX));
                 break;
             case HitEvent.AFFLICTIONTYPE.HYPNOSIS:
                 SetAfflictionBar(hypnosisAfflictionBar,
-                    PlayerStats.Stat(StatDatabase.HYPNOSISACCUM) / PlayerStats.Stat(StatDatabase.HYPNOSISACCUMMAX));
+                    Stat(StatDatabase.HYPNOSISACCUM) / Stat(StatDatabase.HYPNOSISACCUMMAX));
                 break;
             case HitEvent.AFFLICTIONTYPE.SCOUR:
-                healthBar.UpdateBarImage(PlayerStats.Stat(StatDatabase.SCOURACCUM) /
-                                         PlayerStats.Stat(StatDatabase.SCOURACCUMMAX));
+                healthBar.UpdateBarImage(Stat(StatDatabase.SCOURACCUM) /
+                                         Stat(StatDatabase.SCOURACCUMMAX));
                 break;
             case HitEvent.AFFLICTIONTYPE.BLEACH:
                 SetAfflictionBar(bleachAfflictionBar,
-                    PlayerStats.Stat(StatDatabase.BLEACHACCUM) / PlayerStats.Stat(StatDatabase.BLEACHACCUMMAX));
+                    Stat(StatDatabase.BLEACHACCUM) / Stat(StatDatabase.BLEACHACCUMMAX));
                 break;
         }
     }
@@ -674,11 +674,11 @@ public partial class HUDManager : MonoBehaviour
         GameObject obj = Instantiate(enemyHealthBarPrefab, enemyHealthBarTF);
         EnemyHealthBar bar = obj.GetComponent<EnemyHealthBar>();
         enemyHealthBars.Add(bar);
-        bar.dagger = entity;
-        bar.InstantiateNormalHPBar(entity);
+        bar.entity = entity;
+        bar.Initialize(entity);
 
         bar.gameObject.transform.localScale = Vector3.zero;
-        entity.enemyBar = bar;
+        entity.ehb = bar;
         return bar;
     }
 
@@ -686,16 +686,16 @@ public partial class HUDManager : MonoBehaviour
     {
         GameObject obj = Instantiate(bossHealthBarPrefab, bossHealthBarTF);
         BossHealthBar bar = obj.GetComponent<BossHealthBar>();
-        bar.dagger = entity;
+        bar.entity = entity;
         activeBossHealthBar = bar;
         
-        entity.enemyBar = bar;
+        entity.ehb = bar;
         return bar;
     }
 
     public void UpdateUmamiText(int increment = -1)
     {
-        if (PlayerStats.Stat(StatDatabase.UMAMICRYSTALS) >= PlayerStats.Stat(StatDatabase.UMAMICRYSTALSMAX))
+        if (Stat(StatDatabase.UMAMICRYSTALS) >= Stat(StatDatabase.UMAMICRYSTALSMAX))
         {
             umamiCounterRect.localScale = new Vector3(1.35f, 1.35f, 1.35f);
             umamiCounterRect.DOScale(1, 0.5f);
@@ -704,7 +704,7 @@ public partial class HUDManager : MonoBehaviour
             umamiChargeHolder.transform.DOScale(new Vector3(1f, 1f, 1f), .5f);
         }
 
-        umamiCrystalText.text = "" + PlayerStats.Stat(StatDatabase.UMAMICRYSTALS) + '/' + PlayerStats.Stat(StatDatabase.UMAMICRYSTALSMAX);
+        umamiCrystalText.text = "" + Stat(StatDatabase.UMAMICRYSTALS) + '/' + Stat(StatDatabase.UMAMICRYSTALSMAX);
     }
 
     //updates, moves, and initiates the post pickup text ui for clips and umami.
@@ -756,25 +756,25 @@ public partial class HUDManager : MonoBehaviour
 
     public void UpdateFishinglineText()
     {
-        fishinglineText.text = PlayerStats.Stat(StatDatabase.ITEM_FISHINGLINE_USES) / 2f + " / 5";
+        fishinglineText.text = Stat(StatDatabase.ITEM_FISHINGLINE_USES) / 2f + " / 5";
     }
 
     public void SetCurrency()
     {
-        healthBar.RefillBar(PlayerStats.instance); 
-        shellBar.RefillBar(PlayerStats.instance);
+        healthBar.RefillBar(Player.instance); 
+        shellBar.RefillBar(Player.instance);
         
-        if (PlayerStats.Stat(StatDatabase.ARMORREGEN) > 0)
+        if (Stat(StatDatabase.ARMORREGEN) > 0)
         {
-            armorRegenBar.RefillBar(PlayerStats.instance);
+            armorRegenBar.RefillBar(Player.instance);
         }
         else
         {
             armorRegenBar.gameObject.SetActive(false);
         }
 
-        foreach (KeyValuePair<StatDatabase.Stats, HitEvent.AFFLICTIONTYPE> pair in PlayerStats
-                     .afflictionbarref)
+        foreach (KeyValuePair<StatDatabase, HitEvent.AFFLICTIONTYPE> pair in 
+                     afflictionbarref)
         {
             SetAffliction(pair.Value);
         }
@@ -787,16 +787,16 @@ public partial class HUDManager : MonoBehaviour
 
     public void SpawnTutorialSidePrompt(TutorialCollection.Tutorials tutorialType)
     {
-        SpawnTutorialSidePrompt(Game.Get().tutorialCollection.GetTutorialData(tutorialType));
+        SpawnTutorialSidePrompt(TutorialCollection.GetTutorial(tutorialType));
     }
     
     public void SpawnTutorialSidePrompt(TutorialData tutorial)
     {
-        if(tutorial.type != TutorialCollection.Tutorials.DEFAULT && PlayerStats.Stat(tutorial.StatRequirement) == 1)
+        if(tutorial.tutorialType != TutorialCollection.Tutorials.DEFAULT && tutorial.completed)
             return;
         
         var sidePrompt = Instantiate<TutorialSidePrompt>(tutorialSidePromptPrefab, tutorialPromptContainer);
-        sidePrompt.SetData(tutorial);
+        sidePrompt.Init(tutorial, this);
         sidePrompts.Add(sidePrompt);
     }
 
@@ -814,9 +814,9 @@ public partial class HUDManager : MonoBehaviour
     {
         foreach (EnemyHealthBar bar in enemyHealthBars)
         {
-            bar.UpdateHealthbar(health);
+            bar.SetAmount(Mathf.RoundToInt(health));
         }
-        if (activeBossHealthBar) activeBossHealthBar.UpdateHealthbar(health);
+        if (activeBossHealthBar) activeBossHealthBar.SetAmount(Mathf.RoundToInt(health));
     }
 
     public static void SetLoadingPrompt(bool status)

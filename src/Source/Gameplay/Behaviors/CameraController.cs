@@ -291,6 +291,22 @@ public class CameraController : MonoBehaviour
         _i.ScreenShake(strength * falloff);
     }
 
+    // a cutscene shot: the camera turns to the shot's transform and tracks it for duration or until CutsceneComplete
+    public bool activeCutscene => _currentCutsceneTarget != null;
+    public void AddCutscene(Transform shot, float duration, float blendIn, float blendOut, bool snapToCameraRotation, Transform rotator)
+    {
+        if (snapToCameraRotation && rotator != null) rotator.rotation = transform.rotation;
+        _currentCutsceneTarget = targetOverride = shot;
+        _isCutsceneBlockingControls = true;
+        _followPitchYaw = new Vector2(shot.eulerAngles.x, shot.eulerAngles.y);
+        DOVirtual.DelayedCall(duration, () => { if (_currentCutsceneTarget == shot) CutsceneComplete(true, blendOut); });
+    }
+    public void CutsceneComplete(bool returnControl, float blendOut)
+    {
+        _currentCutsceneTarget = targetOverride = null;
+        _isCutsceneBlockingControls = !returnControl;
+    }
+
     public void LookBehind(bool instant)
     {
         Player p = Player.instance;

@@ -9,6 +9,6 @@ public class DebugAltSceneChanger : Item
 
     public override void ObtainItem()
     {
-        levelManager.ReloadScene();
+        levelManager.ReloadGameScenes();
     }
 }

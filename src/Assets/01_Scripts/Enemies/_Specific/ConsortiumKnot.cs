@@ -27,7 +27,7 @@ public class ConsortiumKnot : Enemy
     {
         get
         {
-            return TEAM.ENEMY;
+            return TEAM.Enemy;
         }
     }
 
@@ -50,7 +50,7 @@ public class ConsortiumKnot : Enemy
 
     public override bool ProcessHitEvent(HitEvent e)
     {
-        if(!damageableByEnemy && e.hitByTeam == TEAM.ENEMY) return false;
+        if(!damageableByEnemy && e.source && e.source.team == TEAM.Enemy) return false;
 
         bool wasHit = base.ProcessHitEvent(e);
 
@@ -61,7 +61,7 @@ public class ConsortiumKnot : Enemy
     {
         get
         {
-            return base.interactable && consortium != null && consortium.isInPhaseTwo && consortium.levelManager._progressData.TalkedToConsortium() && Character.player != null && Character.player.isAttachedToKnot;
+            return base.interactable && consortium != null && consortium.isInPhaseTwo && consortium.levelManager._progressData.TalkedToConsortium() && Player.instance != null && Player.instance.isAttachedToKnot;
         }
     }
 

@@ -71,6 +71,13 @@ public class CutsceneVisibilityHelper : MonoBehaviour
         
     }
     
+    // The cutscene is over: shows what it hid again, unless the cutscene's contents are to stay hidden.
+    public void Disable(bool keepHidden)
+    {
+        if (!keepHidden)
+            Reset();
+    }
+
     [Button("Restore", EButtonEnableMode.Always)]
     public void Reset()
     {

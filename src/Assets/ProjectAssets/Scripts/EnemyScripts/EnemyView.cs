@@ -11,10 +11,16 @@ using MEC;
 public class EnemyView : EntityView
 {
     public const string deadString = "_Dead";
-    public float dieDelay;
+    public Transform modelCentralPoint;
+    public Transform body => modelCentralPoint != null ? modelCentralPoint : transform;
+    public OutlineObject GetOutlineObject() => GetComponentInChildren<OutlineObject>();
+    public float dieDelay, dieOffDuration = 1f, dieOnDelay;
+    public Color UmamiEyes = Color.yellow;
+    public string deathSound, enemyMusic;
+    public UnityEvent[] animationEvents = new UnityEvent[0];
 
     private Crab crab;
-    public Crab EntityAsCrab { get => crab;
+    public Crab EntityAsCrab { get => crab ??= GetComponentInParent<Crab>();
       set => crab = value;
     }
 
@@ -32,9 +38,9 @@ public class EnemyView : EntityView
     public void SetUmamiEyes() {
         if (!EntityAsCrab) return;
 
-        SelfAsCrab.crabColourManager.eyeballColour = UmamiEyes;
-        SelfAsCrab.crabColourManager.pupilColour = new Color(0, 0, 0, 1);
-        SelfAsCrab.crabColourManager.SetupColours();
+        _mpb.SetColor("_EyeColor", UmamiEyes);
+        _mpb.SetColor("_PupilColor", new Color(0, 0, 0, 1));
+        isDirty = true;
     }
     #endregion
 
@@ -46,28 +52,28 @@ public class EnemyView : EntityView
         LerpAllLegs();
         StopAllVFX();
 
-        yield return YieldCache.WaitForSeconds(dieDelay);
+        yield return new WaitForSeconds(dieDelay);
 
         if (!bossBanter)
         {
-            AudioManager.instance.PlayEvent(CommonFmodEvents.culture, transform.position);
-            AudioManager.instance.PlayEvent(deathSound, transform.position);
+            EntityAsCrab?.PlayEnemyDeathSound();
+            AudioManager.PlayOneShot(deathSound, transform.position);
         }
 
-        if (EntityAsCrab != null && EntityAsCrab.targetShove != null)
-            EntityAsCrab.targetShove.StopShove();
+        if (EntityAsCrab != null && EntityAsCrab.aggro)
+            EntityAsCrab.BreakAI();
 
         StartCoroutine(DecayRoutine());
         yield return new WaitForSeconds(dieOffDuration);
 
-        if (!CrabManager.CornerIsClearer())
-            CrabManager.instance.Clean();
+        if (EnemyManager.instance != null)
+            EnemyManager.instance.enemies.Remove(EntityAsCrab);
 
         yield return new WaitForSeconds(dieOnDelay);
 
         Timing.KillCoroutines(gameObject);
 
-        Controller.SelfAsEnemy.enabled = true;
+        Jukebox.activeEnemies.Remove(this);
         EntityAsCrab.transform.position = Player.instance.transform.position;
 
         Destroy(EntityAsCrab.gameObject, 2);
@@ -75,15 +81,15 @@ public class EnemyView : EntityView
 
     public void StopAllVFX()
     {
-        if (isVictim)
+        if (EntityAsCrab == null)
         {
-            GetComponentInChildren<CrabColourManager>().ResetColours();
-            GetComponentInChildren<Bubbles>().particles.gameObject.SetActive(false);
+            _mpb.Clear();
+            foreach (ParticleSystem p in vfx) p.gameObject.SetActive(false);
             gameObject.transform.DOScale(0, 0.2f).SetEase(Ease.OutBack);
         }
         else
         {
-            GetComponentInChildren<Bubbles>().particles.gameObject.SetActive(false);
+            foreach (ParticleSystem p in vfx) p.gameObject.SetActive(false);
         }
     }
     #endregion death
@@ -94,19 +100,19 @@ public class EnemyView : EntityView
     /// </summary>
     public virtual IEnumerator DecayRoutine()
     {
-        PersonalEmissiveSwitch pal = GetComponentInChildren<PersonalEmissiveSwitch>();
+        EntityView pal = this;
 
-        if (pal != null) pal.hasModelChanged = true;
+        if (pal != null) pal.isDirty = true;
 
-        Vector2 newScale = Vector2.one * 0.15f;
+        Vector3 newScale = Vector3.one * 0.15f;
         float time = 0;
 
-        if (VictimView) VictimView.movement.AnimationComponent.SetBool("IsDying", true);
+        if (anim) anim.SetBool("IsDying", true);
 
         while (time < dieOffDuration)
         {
-            animationReceiver.arms.transform.localScale = Vector2.Lerp(Vector3.one, newScale, time / dieOffDuration);
-            animationReceiver.psuedoArms.transform.localScale = Vector2.Lerp(Vector3.one, newScale, time / dieOffDuration);
+            body.localScale = Vector3.Lerp(Vector3.one, newScale, time / dieOffDuration);
+            transform.localScale = Vector3.Lerp(Vector3.one, newScale, time / dieOffDuration);
 
             time += Time.deltaTime;
 
@@ -114,24 +120,24 @@ public class EnemyView : EntityView
         }
 
         if(pal!=null)
-            pal.hasModelChanged = false;
+            pal.isDirty = false;
     }
 
     public void LerpAllLegs()
     {
-        var void1 = new UnityVoidEvent();
-        var void2 = new UnityVoidEvent();
-        var void3 = new UnityVoidEvent();
+        var void1 = new UnityEvent();
+        var void2 = new UnityEvent();
+        var void3 = new UnityEvent();
 
-        void1.AddListener(() => animationReceiver.LerpArmLimbs(true));
-        void2.AddListener(() => animationReceiver.LerpArmLimbs(false));
-        void3.AddListener(() => animationReceiver.LerpEyes());
+        void1.AddListener(() => EntityAsCrab.legController.proceduralLegWeight = 0);
+        void2.AddListener(() => EntityAsCrab.legController.bodyWeight = 0);
+        void3.AddListener(() => EntityAsCrab.legController.active = false);
 
-        Timing.RunCoroutine(animationReceiver.LerpAtRate(0.01f, void1), gameObject);
-        Timing.RunCoroutine(animationReceiver.LerpAtRate(0.01f, void2), gameObject);
-        Timing.RunCoroutine(animationReceiver.LerpAtRate(0.01f, void3), gameObject);
+        Timing.CallDelayed(0.01f, void1.Invoke, gameObject);
+        Timing.CallDelayed(0.01f, void2.Invoke, gameObject);
+        Timing.CallDelayed(0.01f, void3.Invoke, gameObject);
 
-        Timing.RunCoroutineSingleton(animationReceiver.EaseAntennaToEndOfFrame(), gameObject, SingletonBehavior.Overwrite);
+        Timing.CallDelayed(0.01f, () => SetFlash(dieOffDuration), gameObject);
     }
 
     public void WarpToAggroTarget(float radius)
@@ -143,28 +149,28 @@ public class EnemyView : EntityView
     #region player focus
     public void DisableFocus()
     {
-        Controller.SelfAsEnemy.enabled = false;
+        Jukebox.activeEnemies.Remove(this);
     }
 
     public void BreakFocus()
     {
-        if (BattleManager.instance.CurrentTurnState == BattleManager.TurnState.Player)
-            Player.instance.SelfAsEnemy.TrackBreakFocus(transform.position);
+        if (Player.instance.focusTarget == entity)
+            Player.instance.SetLockOnActive(false, true);
 
-        Controller.SelfAsEnemy.TurnOff();
+        Jukebox.activeEnemies.Remove(this);
         Player.instance.EndFocus();
     }
 
     public void TakeDamage(int amt)
     {
-        Controller.SelfAsEnemy.health += amt;
-        Controller.SelfAsEnemy.health = Mathf.Clamp(Controller.SelfAsEnemy.health, 0, maxHealth.Value);
-        Controller.SelfAsEnemy.healthBar.fillAmount = (float)Controller.SelfAsEnemy.health / (float)maxHealth.Value;
+        entity.health += amt;
+        entity.health = Mathf.Clamp(entity.health, 0, entity.startingHealth);
+        entity.ehb.UpdateBarImage(entity.health / entity.startingHealth);
     }
 
     public void StopMusic()
     {
-        MusicManager.instance.StopMusic(enemyMusic);
+        if (AudioManager.currentCombatMusicName == enemyMusic) AudioManager.StopAllMusic();
     }
 
     #endregion
@@ -172,26 +178,26 @@ public class EnemyView : EntityView
     #region tentacles
     public void TryFootstepLeft(string eventName)
     {
-        if (Mathf.Abs(EntityAsCrab.movement.velocity.x) > 0.001f && !animationReceiver.wakeyWakey)
-            AudioManager.instance.PlayEvent(eventName);
+        if (Mathf.Abs(EntityAsCrab.rb.velocity.x) > 0.001f && !EntityAsCrab.dead)
+            AudioManager.PlayOneShot(eventName, transform.position);
     }
 
     public void TryFootstepRight(string eventName)
     {
-        if (Mathf.Abs(EntityAsCrab.movement.velocity.x) > 0.001f && !animationReceiver.wakeyWakey)
-            AudioManager.instance.PlayEvent(eventName);
+        if (Mathf.Abs(EntityAsCrab.rb.velocity.x) > 0.001f && !EntityAsCrab.dead)
+            AudioManager.PlayOneShot(eventName, transform.position);
     }
 
     public void TryFootstepForward(string eventName)
     {
-        if (Mathf.Abs(EntityAsCrab.movement.velocity.y) > 0.001f && !animationReceiver.wakeyWakey)
-            AudioManager.instance.PlayEvent(eventName);
+        if (Mathf.Abs(EntityAsCrab.rb.velocity.z) > 0.001f && !EntityAsCrab.dead)
+            AudioManager.PlayOneShot(eventName, transform.position);
     }
 
     public void TryFootstepBack(string eventName)
     {
-        if (Mathf.Abs(EntityAsCrab.movement.velocity.y) > 0.001f && !animationReceiver.wakeyWakey)
-            AudioManager.instance.PlayEvent(eventName);
+        if (Mathf.Abs(EntityAsCrab.rb.velocity.z) > 0.001f && !EntityAsCrab.dead)
+            AudioManager.PlayOneShot(eventName, transform.position);
     }
     #endregion
     #region overrides

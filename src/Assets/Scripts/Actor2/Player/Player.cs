@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using FMODUnity;
 
 public class Player : Character
 {
@@ -23,9 +24,29 @@ public class Player : Character
     }
 
     [Serializable]
+    public class Buffs { public int fork, shell, boldness; }
+
+    [Serializable]
+    public class AudioBoldnessData { public float lastDodgeAttemptTime; public int lastAirHit, powerOn; }
+
+    [Serializable]
+    public class BatteryData { public EventReference absorbSFX, hurtSFX; }
+
+    [Serializable]
+    public class PlatformData { public float lastJump = float.NegativeInfinity; }
+
+    [Serializable]
     public class UmamiMeter { public float umami, reservedUmami; public int maxUmami = 100; }
 
+    // where and facing where the player comes back after dying
+    public class RespawnData
+    {
+        public Vector3 position, forward;
+        public RespawnData(Vector3 position, Vector3 forward = default) { this.position = position; this.forward = forward; }
+    }
+
     public static Player instance;
+    public static Action<Shell> onShellChange;
     public static bool GOT_EM_MOMENT_STATIC;
     public static bool gloryKill;
     public static bool isControllable = true;
@@ -41,6 +62,7 @@ public class Player : Character
 
     [Header("References")]
     public PlayerStats playerStats;
+    public ItemEffectDatabase itemDatabase;
     public PlayerInputRewired input;
     public new Collider collider;
     public Animator animator;
@@ -60,10 +82,26 @@ public class Player : Character
     public bool throwingSpear, retractingSpear, isGrappling, spearFishing;
     public List<Entity> spearThrowingTargets = new List<Entity>();
 
+    [Header("View")]
+    public GameObject forkItemPrefab;
+    public GameObject mapItemPrefab, boldnessBurst, spearProjectile, soulProjectile, knifeProjectile, arrowProjectile;
+    public EventReference goopHitSound, badHitSound, pocketShellMove, pocketShellSFXStruct;
+    public List<ParticleSystem> powerParticles = new List<ParticleSystem>();
+    public bool huntersGarb, bladeTamerGarb, hasPowerBuff;
+    public int boldnessForPowerBuff = 3;
+    public Buffs buffs = new Buffs();
+    public AudioBoldnessData audioBoldnessData = new AudioBoldnessData();
+    public BatteryData batteryData = new BatteryData();
+    public PlatformData platformData = new PlatformData();
+    public AttackData attackData = new AttackData();
+    PlayerMotionState _stateMachine;
+
     [Header("State")]
     public PlayerState pState;
     public PhysicsMode physicsMode;
     public Shell shell, carriedShell;
+    // a hammer is worn as a shell
+    public Shell hammer => shell != null && shell.isHammer ? shell : null;
     public GameObject currentShell;
     public ComboShell comboShell;
     public Shell movementAbility;
@@ -87,6 +125,7 @@ public class Player : Character
     public bool _prone, stole;
 
     public readonly Dictionary<string, StatusEffect> receivedStatusEffects = new Dictionary<string, StatusEffect>();
+    public readonly PlayerMonoBehaviourActions PlayerActions = new PlayerMonoBehaviourActions();
 
     float lastJumpTime = float.NegativeInfinity;
     float dodgeEndTime, lastDodgeTime = float.NegativeInfinity;
@@ -100,7 +139,9 @@ public class Player : Character
     public float angle => transform.eulerAngles.y;
     public bool alive => !dead;
     public bool attacking => isAttacking || _attacking;
-    public bool controlLocked => controlsLocked;
+    public bool controlLocked { get => controlsLocked; set => controlsLocked = value; }
+    public new PlayerMotionState state => _stateMachine ??= new PlayerMotionState(this);
+    public CombatBuffsState combatBuffsData => new CombatBuffsState { isDrinking = _drinking };
     public bool isInCutscene => inCutscene;
     public bool hasControl => isControllable && !controlsLocked && !inputLocked && !inCutscene && !dead;
     public bool playerControlsActive => hasControl;
@@ -122,6 +163,8 @@ public class Player : Character
     public Vector3 Center => collider != null ? collider.bounds.center : transform.position + transform.up * playerHeight * 0.5f;
     public int currentSegments => Mathf.CeilToInt(health);
     public float maxHp => startingHealth;
+    // the water post-processing shows while the player is underwater
+    public void UpdateWaterPP(bool underwater) => GUIManager.instance.waterPP.weight = underwater ? 1f : 0f;
 
     public override void Awake()
     {
@@ -161,6 +204,7 @@ public class Player : Character
         Vector3 fwd = cam != null ? Vector3.ProjectOnPlane(cam.transform.forward, Vector3.up).normalized : Vector3.forward;
         Vector3 right = cam != null ? Vector3.ProjectOnPlane(cam.transform.right, Vector3.up).normalized : Vector3.right;
         InputDirection = Vector3.ClampMagnitude(fwd * axis.y + right * axis.x, 1f);
+        state.Sync();
         spearTech.currentSpearTargetResult = input.FocusHeld() && spearHandVisual != null ? spearTech.UpdatePotentialSpearTargetable() : null;
         if (input.FocusPressed()) SetLockOnActive(true, false);
         else if (!input.FocusHeld() && focusTarget != null) EndFocus();
@@ -208,6 +252,7 @@ public class Player : Character
         rb.velocity = new Vector3(v.x, 0f, v.z);
         rb.AddForce((climbing ? playerStats.wallJumpForce : playerStats.jumpForce) * Vector3.up, ForceMode.VelocityChange);
         climbing = false;
+        platformData.lastJump = Time.time;
         if (animator != null) animator.SetTrigger("Jump");
     }
 
@@ -233,6 +278,7 @@ public class Player : Character
     {
         if (!hasControl) return;
         isAttacking = true;
+        attackData.direction = InputDirection != Vector3.zero ? InputDirection : transform.forward;
         if (animator != null) animator.SetTrigger("Attack");
         StartCoroutine(EndAttackRoutine());
     }
@@ -252,6 +298,7 @@ public class Player : Character
 
     public void EndFocus()
     {
+        if (focusTarget is Enemy lost) lost.onLoseFocusEvent?.Invoke(this);
         focusTarget = null;
         if (cameraController != null && cameraController._state == CameraController.CameraState.Focusing) cameraController._state = CameraController.CameraState.TrackingPlayer;
     }
@@ -262,6 +309,7 @@ public class Player : Character
         else if (spearTech.currentSpearTarget != null)
         {
             focusTarget = spearTech.currentSpearTarget;
+            if (focusTarget is Enemy focused) focused.onFocusEvent?.Invoke(this);
             if (cameraController != null) cameraController._state = CameraController.CameraState.Focusing;
         }
     }
@@ -344,6 +392,34 @@ public class Player : Character
         effect.Apply(this);
     }
 
+    public void ReceiveStatusEffect(GameObject source, StatusEffect effect) => ReceiveStatusEffect(source.name, effect);
+
+    public void ReceiveStatusEffect(string tags, float time = 0f) => ReceiveStatusEffect(tags, new StatusEffect(tags, time));
+
+    public bool HasStatus(StatusEffect effect) => HasStatus(effect.ToString());
+
+    public void AttemptBoldnessBuff()
+    {
+        if (hasPowerBuff || buffs.boldness < boldnessForPowerBuff) return;
+        hasPowerBuff = true;
+        foreach (ParticleSystem p in powerParticles) p.Play();
+    }
+
+    public void CancelBoldnessBuff()
+    {
+        hasPowerBuff = false;
+        buffs.boldness = 0;
+        foreach (ParticleSystem p in powerParticles) p.Stop();
+    }
+
+    // a fork found after the first one turns the crab's fork into the next kind
+    public void AttemptTransformationDialogueChange()
+    {
+        if (pv == null || forkLevel >= pv.forkMeshes.Length) return;
+        forkLevel++;
+        SetupForks();
+    }
+
     public void RemoveStatusEffect(string status)
     {
         var keys = new List<string>();
@@ -367,6 +443,11 @@ public class Player : Character
     }
 
     public void ChangeUmami(float amount) => umami = Mathf.Clamp(umami + amount, 0f, umamiMeter.maxUmami);
+    // the heartkelp pods and the umami the player's upgrade levels allow; the stowaways' training
+    public int heartkelpMax;
+    public Inventory inventoryController = new Inventory();
+    public void SetHeartkelpMax() => heartkelpMax = heartkelpUnlocked > 0 ? playerStats.flaskCount[Mathf.Clamp(heartkelpLevel - 1, 0, playerStats.flaskCount.Length - 1)] : 0;
+    public void SetUmamiMax() => umamiMeter.maxUmami = playerStats.startingUmami + (Mathf.Max(umamiLevel, 1) - 1) * playerStats.msgPerUmamiTraining;
 
     public void BufferAction(BufferedAction action)
     {
@@ -413,6 +494,7 @@ public class Player : Character
     {
         currentShell = shellObject;
         shell = shellObject != null ? shellObject.GetComponent<Shell>() : null;
+        onShellChange?.Invoke(shell);
     }
 
     public void SetupForks()

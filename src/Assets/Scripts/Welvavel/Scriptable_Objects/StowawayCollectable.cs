@@ -19,6 +19,7 @@ public class StowawayCollectable : CollectableItemData
     public StowawaySize size;
     [BoxGroup("Gameplay Data")]
     public StatBlock.GameStat[] levelGate;
+    public POPUPCollectableData popupCollectableData;
 
     public override bool isStowaway
     { get => true; }
@@ -28,12 +29,12 @@ public class StowawayCollectable : CollectableItemData
     //------- GET DESCRIPTION FUNCTIONS -------
     public override string GetLocalizedName()
     {
-        return StowawaySessionData.table.GetTable().GetEntry(name.ToLower() + "_Name").GetLocalizedString();
+        return GemLocalization.GetAndReplace(name.ToLower() + "_Name");
     }
 
     public override string GetLocalizedDesc()
     {
-        return StowawaySessionData.table.GetTable().GetEntry(name.ToLower() + "_Desc").GetLocalizedString();
+        return GemLocalization.GetAndReplace(name.ToLower() + "_Desc");
     }
 
     public static string GetStatDisplay(StatBlock.StatType statType, int value, bool includePlusSign = true)
@@ -124,7 +125,7 @@ public class StowawayCollectable : CollectableItemData
     {
         foreach (var mod in modList)
         {
-            if (mod.Modifiers.ModType == type)
+            if (mod.stowawayModType == type)
                 return true;
         }
         return false;
@@ -140,7 +141,7 @@ public class StowawayCollectable : CollectableItemData
         {
             for (int i = 0; i < levelGate.Length; i++)
             {
-                if (levelGate[i].value > PersistenceManager.instance.LoadedStatsBlock.GetStat(levelGate[i].statType))
+                if (levelGate[i].value > PlayerStat(levelGate[i].type))
                 {
                     worksWhileNaked = false;
                 }
@@ -148,6 +149,25 @@ public class StowawayCollectable : CollectableItemData
         }
 
         return worksWhileNaked;
+    }
+
+    // the player's level in a gate's stat
+    static float PlayerStat(StatBlock.STAT stat)
+    {
+        Player p = Player.instance;
+        switch (stat)
+        {
+            case StatBlock.STAT.ATTACK:
+                return p.atk;
+            case StatBlock.STAT.DEFENSE:
+                return p.def;
+            case StatBlock.STAT.HEALTH:
+                return p.currentHealthLevel;
+            case StatBlock.STAT.DAMAGE_MULTIPLIER:
+                return p.stats.damageMultiplier.value;
+            default:
+                return p.stats.baseDamageAdditive.value;
+        }
     }
 
     public bool LevelGateCheck(int j)

@@ -10,6 +10,9 @@ public class UnlockableData : ScriptableObject
 {
     public List<TreeSkill> skills;
 
+    // the kinds of unlockable an accessory can be
+    public enum Unlockable { UmamiBottle, FishingLine }
+
     [HideInInspector]
     public List<SkillTreeUnlocks> skillLT;
 
@@ -179,6 +182,7 @@ public class UnlockableData : ScriptableObject
         AssignNames();
         skillLT = skills.Select(x => x.id).ToList();
         worldSkillLT = worldSkills.Select(x => x.id).ToList();
+        umamiSlots = new[] { new UmamiSlot { name = "" }, new UmamiSlot { name = "" } };
         RebuildDictionaries();
     }
 

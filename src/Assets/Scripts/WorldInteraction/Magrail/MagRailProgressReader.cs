@@ -18,13 +18,13 @@ public class MagRailProgressReader : MonoBehaviour {
     public void Awake() {
 
         follower = FindObjectOfType<MagRailSplineFollower>();
-        StaticProgressEvents.ProgressUpdated += TryFollow;
-        TryFollow(ProgressData.CurrentData);
+        SaveDataMgr.OnProgressDataLoaded += TryFollow;
+        TryFollow(SaveDataMgr.data);
     }
 
     public void OnDisable() {
 
-        StaticProgressEvents.ProgressUpdated -= TryFollow;
+        SaveDataMgr.OnProgressDataLoaded -= TryFollow;
     }
 
     public void Update() {

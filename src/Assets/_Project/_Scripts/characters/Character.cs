@@ -208,6 +208,7 @@ public class Character : InteractableEntity
 
     public Transform releaseTransform;
     public Transform visuals;
+    public readonly StatGovernor governor = new StatGovernor();
     public float proneTimer;
     public float lastKnocked;
     public bool willRewindVelocity;

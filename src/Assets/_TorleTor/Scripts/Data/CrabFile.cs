@@ -441,6 +441,14 @@ public class CrabFile : ScriptableObject
         }
     }
 
+    // the share of the progress flags set, as "NN%"
+    public string GetCompletionText()
+    {
+        var flags = new IEnumerable<ProgressData.ProgressBool>[] { progressData.shallowsBools, progressData.expiredGroveBools, progressData.openOceanBools, progressData.newCarciniaBools,
+            progressData.scuttleportBools, progressData.theUnfathomBools, progressData.theBleachedCityBools, progressData.trashIslandBools }.Where(l => l != null).SelectMany(l => l).ToList();
+        return (flags.Count == 0 ? 0 : flags.Count(f => f.unlocked) * 100 / flags.Count) + "%";
+    }
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public int CountUmamiTechniques()
     {

@@ -125,10 +125,11 @@ public class PlayerLocationData : ScriptableObject
 
                 Steamworks.SteamUserStats.SetAchievement(trophyIDString);
 
-                InputManager.instance.IncrementStat("stat_the_close_ones", 1);
-                FMODUnity.RuntimeManager.PlayOneShot("event:/Achievement", Camera.main.transform.position, InputManager.current.generalVolume);
+                Steamworks.SteamUserStats.GetStat("stat_the_close_ones", out int closeOnes);
+                Steamworks.SteamUserStats.SetStat("stat_the_close_ones", closeOnes + 1);
+                FMODUnity.RuntimeManager.PlayOneShot("event:/Achievement", Camera.main.transform.position, UserSettings.GetSlider("MasterVolume"));
 
-                GameManager.instance.steamAchievementsList.CallStatAchievement();
+                Steamworks.SteamUserStats.StoreStats();
             }
         }
 
@@ -180,7 +181,7 @@ public class PlayerLocationData : ScriptableObject
     {
         var newData = Instantiate(this);
 
-        if (corpseData != null)
+        if (hasCorpse)
         {
             Debug.LogWarning("TO DO : replicated corpse data | may not be necessary");
         }
@@ -254,7 +255,7 @@ public class PlayerLocationData : ScriptableObject
 
     public bool IsMSSIndexValid()
     {
-        return Mathf.Min(GameManager.instance.mssList.Count - 1, GameManager.instance.game_MSSList.Count - 1) >= mssIndex;
+        return LevelManager.instance.moonSnailShells.Count - 1 >= mssIndex;
     }
 
     public void SetLocationToStart()
@@ -267,7 +268,7 @@ public class PlayerLocationData : ScriptableObject
 
         spawnIn = SpawnIn.MSS;
 
-        currentLevel = GameManager.instance.first;
+        currentLevel = WorldData.globalWorldData.worlds[0].worldChoice;
         worldIndex = 0;
         mssIndex = 0;
     }
@@ -281,34 +282,27 @@ public class PlayerLocationData : ScriptableObject
     public void SetSpawnerMSS(Level newLevel, int newMssIndex)
     {
 
-        extraSections = GameManager.instance.activeSection.otherRooms.Select(x => x.worldPos[1]).ToArray();
-
-        var helper = GameManager.instance.activeSection.mssHelper;
-
-        if (helper != null) {
-            Debug.Log($"SET SPAWNER MSS (NEW) == NInactiveNsectionsName: {helper.NinactiveNsectionsName}, counter: {helper.MssRelativePos[1]}");
-        }
-
-        if (helper != null) {
-            helper.SetActiveRooms();
-        }
+        // the sections loaded around the moon snail shell's level
+        extraSections = LevelManager.instance.levelData.extraSections.ToArray();
 
         SetLastActivatedMSS(newLevel, newMssIndex);
 
         currentLevel = newLevel;
         mssIndex = newMssIndex;
 
-        if (helper != null) {
-            activeSection = helper.MssRelativePos[1];
-        } else {
-            activeSection = GameManager.instance.activeSection.worldPos[1];
-        }
+        activeSection = LevelManager.instance.activeSection;
 
         spawnIn = SpawnIn.MSS;
 
-        spawnFDir = (Vector3)Player.instance.movement.direction;
+        spawnFDir = Player.instance.transform.forward;
 
         SetSpawnInformation();
+    }
+
+    // the player respawns at the moon snail shell
+    public void SetSpawnInformation()
+    {
+        spawnPos = LevelManager.instance.moonSnailShells[mssIndex].transform.position;
     }
 
     public void SetSpawnWorldPoint(Level newLevel, int index)
@@ -357,26 +351,24 @@ public class PlayerLocationData : ScriptableObject
 
     public void RemoveCorpseData()
     {
-        corpseData = null;
+        corpseData = default;
         hasCorpse = false;
     }
 
     public static void CollectPlaceInWorld()
     {
-        var locationData = Player.instance.locationData;
+        var locationData = CrabFile.current.locationData;
 
-        var healthComponent = Player.instance.health;
-
-        healthComponent.partialHitpoints = 1.0f;
+        Player.instance.HealFull();
 
         // For Progress File Analytics
         var progressData = GameManager.instance.activeCrabfile.progressData;
 
         progressData.TotalPlayTime += Time.time - progressData.TimeAtLastCheckPoint;
 
-        PlayerCheckPoint checkPoint = Player.instance.isBehaviourActive(typeof(PlayerCheckPoint))
+        PlayerCheckPoint checkPoint = (Player.instance.currentCheckPoint != null
             ? Player.instance.currentCheckPoint
-            : Player.lastCheckPoint;
+            : Player.lastCheckPoint).GetComponent<PlayerCheckPoint>();
 
         // Set level
         locationData.currentLevel = checkPoint.level;
@@ -387,7 +379,7 @@ public class PlayerLocationData : ScriptableObject
         locationData.useMoonJellyport = checkPoint.useMoonJellyport;
         if (locationData.useMoonJellyport)
         {
-            checkPoint = Player.lastCheckPoint;
+            checkPoint = Player.lastCheckPoint.GetComponent<PlayerCheckPoint>();
             locationData.spawnPos = checkPoint.transform.position;
         }
 
@@ -402,9 +394,9 @@ public class PlayerLocationData : ScriptableObject
             locationData.analytics.totalPlayTimeLong = CrabFile.current.progressData.totalPlayTimeLong +
                                                        PersistantPlaytimer.GetInstance().GetTimeOpen();
 
-            locationData.analytics.clipsTotal = CrabFile.current.inventoryData.inventory[22];
+            locationData.analytics.clipsTotal = CrabFile.current.inventoryData.inventory[22].amount;
 
-            locationData.analytics.UmamiCrystalsTotal = GameManager.instance.UmamiCrystalTracking;
+            locationData.analytics.UmamiCrystalsTotal = AssetListCollection.instance.totalUmamiCrystals;
 
             DateTime now = DateTime.UtcNow;
 
@@ -430,18 +422,18 @@ public class PlayerLocationData : ScriptableObject
     {
         var behavior = Player.instance;
 
-        CrabFile.current.locationData.shellID = (string)GameManager.instance.shellAssets[behavior.shell.type];
+        CrabFile.current.locationData.shellID = behavior.shell.prefabName;
 
-        CrabFile.current.locationData.shellHealth = behavior.health.hitPoints;
+        CrabFile.current.locationData.shellHealth = behavior.shell.health;
     }
 
     public static void SaveHammer()
     {
         var behavior = Player.instance;
 
-        CrabFile.current.locationData.hammerID = (string)GameManager.instance.hammerAssets[behavior.hammer.type];
+        CrabFile.current.locationData.hammerID = behavior.hammer.prefabName;
 
-        CrabFile.current.locationData.hammerHp = behavior.hammer.currentHp;
+        CrabFile.current.locationData.hammerHp = behavior.hammer.health;
     }
 
     public void ResetPlayerSessionData()
@@ -455,81 +447,52 @@ public class PlayerLocationData : ScriptableObject
         playerHealth = 3f;
         umami = 0f;
 
-        corpseData = null;
+        corpseData = default;
         hasCorpse = false;
     }
 
     public IEnumerator SpawnHammerFromSave()
     {
-        CrabHammerController hammer = null;
+        Shell hammer = null;
 
         if (hammerID != string.Empty)
         {
-            hammer = Instantiate(GameManager.instance.hammerLibrary[hammerID].gameObject).GetComponent<CrabHammerController>();
-
-            // Assign equipped ability
-            for (int i = 0; i < CrabFile.current.unlocks.umamiSlots.Length; i++)
-            {
-                var umamiSlot = CrabFile.current.unlocks.umamiSlots[i];
-
-                yield return null;
-
-                if (umamiSlot == null) { 
-                    continue; 
-                }
-
-                if (umamiSlot.name == null) { 
-                    continue; 
-                }
-
-                if (GameManager.instance.umamiLibrary.ContainsKey(umamiSlot.name))
-                {
-
-                    Debug.Log($"Ability -{umamiSlot.name}- set for slot #{i}");
-                    hammer.abilities[i] = GameManager.instance.umamiLibrary[umamiSlot.name];
-                }
-            }
-                        
-            yield return null;
-            hammer.FinishPickup();
+            hammer = Instantiate(AssetListCollection.GetShellPrefab(hammerID).gameObject).GetComponent<Shell>();
 
             yield return null;
-            hammer.currentHp = hammerHp;
+            Player.instance.TakeShell(hammer.gameObject);
 
             yield return null;
-            hammer.NewState(typeof(CrabHammerActive));
+            hammer.SetHealth(hammerHp);
         }
     }
 
     public IEnumerator SpawnShellFromSave()
     {
-        CrabShellController shell = null;
+        Shell shell = null;
 
         if (shellID != string.Empty)
         {
-            shell = Instantiate(GameManager.instance.shellLibrary[shellID]).GetComponent<CrabShellController>();
+            shell = Instantiate(AssetListCollection.GetShellPrefab(shellID).gameObject).GetComponent<Shell>();
 
             yield return null;
 
-            shell.health.hitPoints = shellHealth;
+            shell.SetHealth(shellHealth);
 
-            shell.ConsumeUmami(umami);
+            Player.instance.umami = umami;
 
             yield return null;
-            shell.FinishPickup();
+            Player.instance.TakeShell(shell.gameObject);
 
-            shell.kintsugi = shellKintsugi;
-            shell.houseWarming = shellHouseWarming;
+            shell.kintsugiTriggered = shellKintsugi;
+            shell.housewarmingUsed = shellHouseWarming;
         }
 
         if (hasCorpse)
         {
             if (corpseData.shellName != string.Empty)
             {
-                CrabFile.current.locationData.corpseData.shell = GameManager.instance.shellMakerHelper.shellLibrary[corpseData.shellName];
-                CrabFile.current.locationData.corpseData.weapon = GameManager.instance.shellMakerHelper.weaponLibrary[corpseData.weaponName];
-
-                CrabFile.current.locationData.corpseData.corpseHealth = corpseData.corpseHealth;
+                PlayerCorpse.Init(corpseData);
             }
         }
     }
@@ -556,10 +519,8 @@ public class PlayerLocationData : ScriptableObject
     {
         if (setSectionActive)
         {
-            var sectionT = currentLevel.sectionTransforms[activeSection];
-            sectionT.gameObject.SetActive(true);
-
-            sectionT.parent = currentLevel.transform;
+            var sections = WorldData.globalWorldData.globalSections;
+            SceneLoader.instance.Load(sections[activeSection]);
 
             foreach (var sectionIndex in extraSections)
             {
@@ -567,23 +528,20 @@ public class PlayerLocationData : ScriptableObject
                 {
                     continue;
                 }
-                var extraSectionT = currentLevel.sectionTransforms[sectionIndex];
-                extraSectionT.gameObject.SetActive(true);
-
-                extraSectionT.parent = currentLevel.transform;
+                SceneLoader.instance.Load(sections[sectionIndex]);
             }
         }
     }
 
     [Button]
     public void TestAnyPos() {
-        Level skappoLevel = GameManager.instance.levelLibrary[3];
+        Level skappoLevel = WorldData.globalWorldData.worlds[3].worldChoice;
 
-        SubRegion randomSubRegion = skappoLevel.subRegions[UnityEngine.Random.Range(0, skappoLevel.subRegions.Count)];
+        WorldPoint randomSubRegion = WorldData.globalWorldData.globalWorldPoints[UnityEngine.Random.Range(0, WorldData.globalWorldData.globalWorldPoints.Count)];
 
         currentLevel = skappoLevel;
-        SetLoadedSections(randomSubRegion.sectionIndex, new int[1] { -1 });
-        spawnPos = randomSubRegion.spawnPoint.position;
+        SetLoadedSections(randomSubRegion.loadSections[0], new int[1] { -1 });
+        spawnPos = randomSubRegion.transform.position;
         spawnIn = SpawnIn.AnyPos;
     }
 

@@ -386,7 +386,7 @@ public partial class SpearTech
         {
             var enemy = _entity as Enemy;
 
-            if (!enemy.target || enemy.killed || enemy.dying)
+            if (!enemy.target || enemy.dead)
             {
                 return false;
             }

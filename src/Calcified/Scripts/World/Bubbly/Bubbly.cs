@@ -32,7 +32,7 @@ public class Bubbly : MonoBehaviour
 		{
 			if (particles[i].remainingLifetime < 0.01f)
 			{
-				PooledObject.InstantiateWithParent(pop, particles[i].position, Quaternion.identity);
+				PooledObject.InstantiateWithParent(pop.gameObject, particles[i].position, Quaternion.identity);
 				particles[i].remainingLifetime = 1.5f;
 				particles[i].startLifetime = 1.5f;
 			}

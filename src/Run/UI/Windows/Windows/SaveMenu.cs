@@ -3,12 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using NaughtyAttributes;
 using UnityEngine;
-using UnityEngine.Cinematics;
 using UnityEngine.Video;
-using SaveFile;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System;
-using RenmeVia;
+using System.IO;
 
 public class SaveMenu : MenuWindow
 {
@@ -29,10 +28,24 @@ public class SaveMenu : MenuWindow
     public Sprite x;
 
     public bool deletionMode;
+    public bool isDeleting;
+    public SaveFileButtonFlag deletingNow;
+    public string optionalShellName;
+    public RectTransform panel;
+    public static SaveMenu current;
+    public bool openAnimationDone;
+    public float t, u, f;
+    public int swapSelection;
 
-    public int usedSlots => FileManagement.data.Count(f => f != null && !f.IsNew);
+    public string cacheFolder => SaveDataMgr.saveFolder;
 
-    public int lastUsedFile => FileManagement.data.Max(f => f != null && !f.IsNew ? f.fileNumber : 0);
+    public Rewired.Player input => Rewired.ReInput.players.GetPlayer(0);
+
+    public int usedSlots => loadedFiles.Count(f => f != null && !f.isNew);
+
+    public int lastUsedFile => loadedFiles.Max(f => f != null && !f.isNew ? f.locationData.analytics.lastSlotSavedIn : 0);
+
+    public int lastValidSlot => usedSlots > 0 ? lastUsedFile : -1;
 
     public long[] GetLongDateArray()
     {
@@ -40,9 +53,9 @@ public class SaveMenu : MenuWindow
 
         for (int i = 0; i < saveButtons.Length; i++)
         {
-            var file = saveButtons[i].chosenFile;
+            var file = saveButtons[i].saveFile;
             if (file != null)
-                array[i] = file.dateOfLastSave;
+                array[i] = file.locationData.analytics.timeOfSaveLong;
         }
 
         array = array.Where(f => f > 0).ToArray();
@@ -53,15 +66,16 @@ public class SaveMenu : MenuWindow
     {
         if (containsBrokenSave)
         {
-            while (fader.pos != 0)
+            while (ScreenFader.isFading)
                 yield return null;
         }
+        openAnimationDone = false;
 
         selectedSlot = -1;
         foreach (var button in saveButtons)
         {
-            var scriptable = button.ui;
-            button.ui = null;
+            var scriptable = button.saveFile;
+            button.saveFile = null;
             Destroy(scriptable);
         }
 
@@ -72,6 +86,12 @@ public class SaveMenu : MenuWindow
     {
         base.Awake();
 
+    }
+
+    public override IEnumerator CustomOpenRoutine()
+    {
+        yield return StartCoroutine(base.CustomOpenRoutine());
+        openAnimationDone = true;
     }
 
 
@@ -99,8 +119,8 @@ public class SaveMenu : MenuWindow
     [Button]
     public void DebugPatch3()
     {
-        var path = EndCapsule.StoredDataPath(null, "cook.bug");
-        EndCapsule.LocalSave(EndCapsule.NotarizationInformation.Initialize(), path);
+        var path = SaveData.GetPathToSaveFile("cook.bug");
+        File.WriteAllText(path, SaveDataMgr.ToJson(CrabFile.current));
         Debug.LogError("QUIT");
     }
 
@@ -109,12 +129,15 @@ public class SaveMenu : MenuWindow
     {
         mainMenu.prompt.SetActive(true);
 
-        StartCoroutine(FileManagement.LoadGameCoroutine());
+        LoadSaveSlot(lastUsedFile);
     }
 
+    // plays the slot's file, or a new game in a free slot
     public void LoadSaveSlot(int choice)
     {
-        StartCoroutine(FileManagement.LoadGameCoroutine());
+        GameManager.instance.saveSlot = choice;
+        if (SaveDataMgr.SlotExists(choice)) mainMenu.PlayGameWithFile(SaveDataMgr.Load(choice), false);
+        else mainMenu.VeryFirstNewGame();
     }
 
     public void TryInitSaveButton(CrabFile load, int slot)
@@ -122,31 +145,30 @@ public class SaveMenu : MenuWindow
         loadedFiles[slot] = load;
 
         string levelString = "";
-        levelString = "Local Records: " + load.LocalBest.ToString();
-        int gemsCollected = load.GetStat(CrabFile.Stats.gemsCollected) as int? ?? 0;
+        levelString = load == null ? "" : load.currWorld;
+        int gemsCollected = load == null ? 0 : (int)load.locationData.umami;
 
         string newFileString = "Forge a new shell!";
 
-        if (FileManagement.data.Any(f => f != null && !f.IsNew))
+        if (loadedFiles.Any(f => f != null && !f.isNew))
         {
-            var lastLockedFile = FileManagement.data.LastOrDefault(f => f != null && f.IsNew);
+            var lastLockedFile = loadedFiles.LastOrDefault(f => f != null && f.isNew);
             if (lastLockedFile != null)
                 newFileString = $"Forge a new shell!";
         }
 
-        bool newGameBool = load.IsNew;
+        bool newGameBool = load == null || load.isNew;
+        saveButtons[slot].menu = this;
         saveButtons[slot].Init(load, slot, levelString, newFileString, newGameBool, gemsCollected);
 
-        if (EndCapsule.OptionalBeddingShellName == load.shellName)
+        if (load != null && optionalShellName == load.currShellName)
             saveButtons[slot].hasOptionalShell = true;
 
     }
 
     public void SetFileAsActive(CrabFile selected)
     {
-        StartCoroutine(FileManagement.LoadGameCoroutine(() =>
-        {
-        }));
+        CrabFile.Replicate(selected).Load();
     }
 
     public override void Update()
@@ -161,7 +183,7 @@ public class SaveMenu : MenuWindow
                     return;
                 }
                 else
-                    WindowManager.StaticManager.saveWindow.CleanCloseWindow();
+                    Close(true);
             }
 
 
@@ -169,7 +191,7 @@ public class SaveMenu : MenuWindow
 
             if (!deletionMode)
             {
-                if (EndCapsule.ControllerDisconnected.KeyboardAndMouse && deleteButtonImage.rectTransform.localScale.magnitude > 0)
+                if (InputManager.keyboardAndMouse && deleteButtonImage.rectTransform.localScale.magnitude > 0)
                 {
                     deleteButtonImage.sprite = trashcan;
                     var width = LocalizedText.GetTextWidth($"Settings/Delete");
@@ -189,7 +211,7 @@ public class SaveMenu : MenuWindow
                         deleteButtonImage.rectTransform.localScale = Vector3.Lerp(deleteButtonImage.rectTransform.localScale, Vector3.zero, 18f * Time.unscaledDeltaTime);
                     }
                 }
-                else if (EndCapsule.ControllerDisconnected.KeyboardAndMouse == false && deleteButtonImage.rectTransform.localScale.magnitude <= 0.1f)
+                else if (InputManager.keyboardAndMouse == false && deleteButtonImage.rectTransform.localScale.magnitude <= 0.1f)
                 {
                     t = 0;
                     deleteButtonImage.sprite = trashcan;
@@ -228,7 +250,7 @@ public class SaveMenu : MenuWindow
             }
             else
             {
-                if (EndCapsule.ControllerDisconnected.KeyboardAndMouse && deleteButtonImage.rectTransform.localScale.magnitude > 0)
+                if (InputManager.keyboardAndMouse && deleteButtonImage.rectTransform.localScale.magnitude > 0)
                 {
                     deleteButtonImage.sprite = x;
                     FindObjectOfType<ButtonFlag>().localizedText.key = "Back";
@@ -249,7 +271,7 @@ public class SaveMenu : MenuWindow
                         deleteButtonImage.rectTransform.localScale = Vector3.Lerp(deleteButtonImage.rectTransform.localScale, Vector3.zero, 18f * Time.unscaledDeltaTime);
                     }
                 }
-                else if (EndCapsule.ControllerDisconnected.KeyboardAndMouse == false && deleteButtonImage.rectTransform.localScale.magnitude <= 0.1f)
+                else if (InputManager.keyboardAndMouse == false && deleteButtonImage.rectTransform.localScale.magnitude <= 0.1f)
                 {
                     t = 0;
                     deleteButtonImage.sprite = trashcan;
@@ -288,8 +310,8 @@ public class SaveMenu : MenuWindow
 
             if (swapSelection == 1)
             {
-                if (actualCurrentSelectable)
-                    prevSelectedElement = actualCurrentSelectable;
+                if (EventSystem.current.currentSelectedGameObject)
+                    previousSelectedObject = EventSystem.current.currentSelectedGameObject;
 
                 if (t < 0.4f)
                 {
@@ -358,23 +380,23 @@ public class SaveMenu : MenuWindow
         {
 
         }
-        else if (deletionMode && InputManager.main20.GetButtonDown(InputManager.Rewired.DefaultCrabbitActions.MenuConfirm))
+        else if (deletionMode && input.GetButtonDown("MenuConfirm"))
         {
         }
         else
         {
-            var interactPressed = InputManager.main20.GetButtonDown(InputManager.Rewired.DefaultCrabbitActions.MenuConfirm) || InputManager.main20.GetButtonDown(InputManager.Rewired.DefaultCrabbitActions.Accept);
-            if (EndCapsule.ControllerDisconnected.KeyboardAndMouse == false && interactPressed)
+            var interactPressed = input.GetButtonDown("MenuConfirm") || input.GetButtonDown("Accept");
+            if (InputManager.keyboardAndMouse == false && interactPressed)
             {
                 SwapDeletionMode();
             }
-            else if (EndCapsule.ControllerDisconnected.KeyboardAndMouse)
+            else if (InputManager.keyboardAndMouse)
             {
                 if (interactPressed)
                 {
                     SetDeletionMode(false);
                 }
-                else if (InputManager.main.mouseAndKeyboard.GetButtonDown(11))
+                else if (input.GetButtonDown(11))
                 {
                     SetDeletionMode(true);
                 }
@@ -393,6 +415,8 @@ public class SaveMenu : MenuWindow
         t = 0;
         swapSelection = 0;
         deletionMode = mode;
+        foreach (var button in saveButtons)
+            button.deletionMode = mode;
     }
 
     public void SwapDeletionMode()
@@ -410,6 +434,8 @@ public class SaveMenu : MenuWindow
         var pos = rt.localPosition.x;
         rt.localPosition = rt.localPosition.Change(x: pos * 0.25f);
         panel.localScale = new Vector3(1, 0, 1);
+        loadedFiles = Enumerable.Range(0, saveButtons.Length).Select(i => SaveDataMgr.Load(i)).ToList();
+        InitAllSlots();
         saveButtons[lastUsedFile].OnDeselect();
         return base.OpenWindow();
     }
@@ -422,6 +448,16 @@ public class SaveMenu : MenuWindow
     public void DeleteSelectedSlot(int choice)
     {
         saveButtons[choice].DeletePrompt();
+    }
+
+    // removes the slot's file; the slot shows as free
+    public void DeleteFile(CrabFile file, SaveFileButtonFlag button)
+    {
+        SaveDataMgr.Delete(button.saveSlot);
+        isDeleting = false;
+        deletingNow = null;
+        button.isPointerPressed = false;
+        TryInitSaveButton(null, button.saveSlot);
     }
 
     public void Load()

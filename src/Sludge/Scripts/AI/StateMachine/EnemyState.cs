@@ -4,6 +4,6 @@ public class EnemyState : AIState
 {
     public void LookAtAggroTarget()
     {
-        character.intentionalCharacterStateController.SetFocusTarget(enemy.aggroTarget.character);
+        character.transform.LookAt(enemy.aggroTarget.transform);
     }
 }

@@ -25,7 +25,7 @@ public partial class AudioParameterZone : TriggerZone
 
     public void OnTriggerStay(Collider coll)
     {
-        if (movingObjects.col == coll && movingObjects.model.enabled && !inZone)
+        if (Player.instance.collider == coll && Player.instance.model.activeSelf && !inZone)
         {
             EnterZone();
         }
@@ -40,8 +40,9 @@ public partial class AudioParameterZone : TriggerZone
         InitializeParams();
         for (int i = 0; i < parametersToSet.Count; i++)
         {
-            Sound.SetParameter(parametersToSet[i].parameterName, parametersToSet[i].parameterValue);
+            AudioManager.SetParameter(parametersToSet[i].parameterName, parametersToSet[i].parameterValue);
         }
+        inZone = true;
         base.EnterZone();
     }
 
@@ -56,16 +57,17 @@ public partial class AudioParameterZone : TriggerZone
             InitializeParams();
             for (int i = 0; i < parametersToSet.Count; i++)
             {
-                Sound.SetParameter(parametersToSet[i].parameterName, parametersToSet[i].originalValue);
+                AudioManager.SetParameter(parametersToSet[i].parameterName, parametersToSet[i].originalValue);
             }
         }
         if (parametersToSetOnExit.Count > 0)
         {
             for (int i = 0; i < parametersToSetOnExit.Count; i++)
             {
-                Sound.SetParameter(parametersToSetOnExit[i].parameterName, parametersToSetOnExit[i].parameterValue);
+                AudioManager.SetParameter(parametersToSetOnExit[i].parameterName, parametersToSetOnExit[i].parameterValue);
             }
         }
+        inZone = false;
         base.ExitZone();
     }
 
@@ -81,14 +83,14 @@ public partial class AudioParameterZone : TriggerZone
             InitializeParams();
             for (int i = 0; i < parametersToSet.Count; i++)
             {
-                Sound.SetParameter(parametersToSet[i].parameterName, parametersToSet[i].originalValue);
+                AudioManager.SetParameter(parametersToSet[i].parameterName, parametersToSet[i].originalValue);
             }
         }
         if (parametersToSetOnExit.Count > 0 && !inZone)
         {
             for (int i = 0; i < parametersToSetOnExit.Count; i++)
             {
-                Sound.SetParameter(parametersToSetOnExit[i].parameterName, parametersToSetOnExit[i].parameterValue);
+                AudioManager.SetParameter(parametersToSetOnExit[i].parameterName, parametersToSetOnExit[i].parameterValue);
             }
         }
     }

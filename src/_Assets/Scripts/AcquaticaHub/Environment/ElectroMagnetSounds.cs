@@ -55,11 +55,11 @@ public class ElectroMagnetSounds : MonoBehaviour
     public void StartMoving()
     {
 
-        Sound.PlayOneShot(startSound, audioSource);
+        AudioManager.PlayOneShot(startSound, audioSource.gameObject);
     }
 
     public void StopMoving()
     {
-        Sound.PlayOneShot(endSound, audioSource);
+        AudioManager.PlayOneShot(endSound, audioSource.gameObject);
     }
 }

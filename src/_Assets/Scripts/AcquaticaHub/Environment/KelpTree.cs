@@ -8,7 +8,7 @@ public partial class KelpTree : MonoBehaviour
     [Button()]
     public void GroundAllKelp()
     {
-        foreach (KelpBit k in GetComponentsInChildren<KelpBit>())
+        foreach (KelpTree k in GetComponentsInChildren<KelpTree>())
         {
             k.Ground();
         }

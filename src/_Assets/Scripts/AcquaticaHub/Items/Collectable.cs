@@ -3,6 +3,9 @@ using UnityEngine;
 
 public class Collectable : MonoBehaviour
 {
+    //a collectable's custom action: it is held as a hammer
+    public class EquipHammer : ScriptableObject { }
+
     public Rigidbody _rb;
     public Rigidbody rb
     {
@@ -40,13 +43,13 @@ public class Collectable : MonoBehaviour
 
     public void Update()
     {
-        if (MoonSnailShell.exists && canZoop)
+        if (Player.instance != null && canZoop)
         {
             TestZoop();
         }
         if (zooping && rb != null)
         {
-            rb.velocity = speed * (MoonSnailShell.me.body.transform.position - transform.position).normalized;
+            rb.velocity = speed * (Player.instance.Center - transform.position).normalized;
         }
     }
 
@@ -54,13 +57,13 @@ public class Collectable : MonoBehaviour
     {
         get
         {
-            return ((zoopAutomatically && Mathf.Abs(transform.position.y - MoonSnailShell.me.body.transform.position.y) * 2 <= MoonSnailShell.me.nest.boostController.height) || Vector3.Distance(MoonSnailShell.me.body.transform.position, transform.position) <= zoopRadius) && (Time.time - lastEnabled >= zoopDelay);
+            return ((zoopAutomatically && Mathf.Abs(transform.position.y - Player.instance.Center.y) * 2 <= Player.instance.playerHeight) || Vector3.Distance(Player.instance.Center, transform.position) <= zoopRadius) && (Time.time - lastEnabled >= zoopDelay);
         }
     }
 
     public void TestZoop()
     {
-        if (Vector3.Distance(MoonSnailShell.me.transform.position, transform.position) >= collectRadius)
+        if (Vector3.Distance(Player.position, transform.position) >= collectRadius)
         {
             StartZoop();
         }

@@ -57,7 +57,7 @@ public class EnemyScaler : MonoBehaviour
     public void Start()
     {
         if (enemy == null) return;
-        Destroy(enemy.animator.GetComponent<SimpleSphereCollider>());
+        Destroy(enemy.animator.GetComponent<SphereCollider>());
     }
 
     [Button]
@@ -80,21 +80,21 @@ public class EnemyScaler : MonoBehaviour
                 this.transform.localScale.y * sizeScale,
                this.transform.localScale.z * sizeScale);
             if (enemy == null) return;
-            Vector3 diff = enemy.damageThresholdTransform.transform.localPosition - enemy.rigidBody.transform.localPosition;
-            enemy.damageThresholdTransform.transform.localPosition = enemy.rigidBody.transform.localPosition + diff * sizeScale;
+            Vector3 diff = enemy.damageThresholdTransform.transform.localPosition - enemy.rb.transform.localPosition;
+            enemy.damageThresholdTransform.transform.localPosition = enemy.rb.transform.localPosition + diff * sizeScale;
 
-            diff = enemy.weakspotTransform.transform.localPosition - enemy.rigidBody.transform.localPosition;
-            enemy.weakspotTransform.transform.localPosition = enemy.rigidBody.transform.localPosition + diff * sizeScale;
+            diff = enemy.weakspotTransform.transform.localPosition - enemy.rb.transform.localPosition;
+            enemy.weakspotTransform.transform.localPosition = enemy.rb.transform.localPosition + diff * sizeScale;
 
 
-            diff = enemy.aggroEyeTransform.transform.localPosition - enemy.rigidBody.transform.localPosition;
-            enemy.aggroEyeTransform.transform.localPosition = enemy.rigidBody.transform.localPosition + diff * sizeScale;
+            diff = enemy.aggroEyeTransform.transform.localPosition - enemy.rb.transform.localPosition;
+            enemy.aggroEyeTransform.transform.localPosition = enemy.rb.transform.localPosition + diff * sizeScale;
 
-            diff = enemy.lockonTransform.transform.localPosition - enemy.rigidBody.transform.localPosition;
-            enemy.lockonTransform.transform.localPosition = enemy.rigidBody.transform.localPosition + diff * sizeScale;
+            diff = enemy.focusTransform.transform.localPosition - enemy.rb.transform.localPosition;
+            enemy.focusTransform.transform.localPosition = enemy.rb.transform.localPosition + diff * sizeScale;
             
-            diff = enemy.attackTransform.transform.localPosition - enemy.rigidBody.transform.localPosition;
-            enemy.attackTransform.transform.localPosition = enemy.rigidBody.transform.localPosition + diff * sizeScale;
+            diff = enemy.attackTransform.transform.localPosition - enemy.rb.transform.localPosition;
+            enemy.attackTransform.transform.localPosition = enemy.rb.transform.localPosition + diff * sizeScale;
         }
     }
 

@@ -95,7 +95,13 @@ public class AreaZone : TriggerZone
 
     public virtual void StartMusic()
     {
-        Audio3D.PlayMusic(areaMusic, MusicSystem.AREA_PRIORITY, MusicSystem.AREA_PARAM, 0f);
+        AudioManager.StartAreaMusic(areaMusic);
+    }
+
+    public static Transform TryGetAreaTransform(string areaName)
+    {
+        AreaZone zone = FindObjectsOfType<AreaZone>(true).FirstOrDefault(x => x.name == areaName);
+        return zone != null ? zone.transform : null;
     }
 
     public static void StartCurrentMusic()

@@ -11,6 +11,8 @@ public class ProgressBool : MonoBehaviour
 
     public bool unlocked => SaveDataMgr.data[ProgressReaderBase.ParseChoice(choice)].unlocked;
 
+    public bool IsUnlocked(string fileId) => ProgressReader.instance.GetFile(fileId).progressData[ProgressReaderBase.ParseChoice(choice)].unlocked;
+
     public void Unlock()
     {
         SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(choice), true);

@@ -7,6 +7,8 @@ public class ProgressInt : MonoBehaviour
 {
     public string progressKey;
 
+    public bool IsUnlocked(string fileId, int value) => ProgressReader.instance.GetFile(fileId).GetInt(progressKey) >= value;
+
     public void UnlockValue(int value)
     {
         CrabFile.current.SetInt(progressKey, value);

@@ -23,6 +23,14 @@ public class ProgressReaderBase : ReaderBase
     public bool delayActivate;
 
     public ProgressBool boolProgress;
+    public ProgressInt intProgress;
+    public int intValue;
+    // keep reading after the flag has been read once
+    public bool boolEnable;
+
+    // choices an entity fills in (see overrideChoiceValues)
+    public bool updateChoiceValues;
+    public ChoiceEnum[] choiceValues = new ChoiceEnum[0];
 
     // crossfade the animator's audio to track index when the flag is set
     public bool manageAudio;
@@ -50,8 +58,26 @@ public class ProgressReaderBase : ReaderBase
         SaveDataMgr.OnProgressDataLoaded -= CheckProgressData;
     }
 
+    // while set, progress changes are not read (see ReadProgress)
+    public bool debounce;
+    // the flag as last read
+    public bool isRead;
+
+    public bool DataComplete => SaveDataMgr.data[ParseChoice(myChoice)].unlocked;
+
+    public void FinishTrigger() => SaveDataMgr.SetProgress(ParseChoice(myChoice), true);
+
+    public void ReadProgress() => CheckProgressData(SaveDataMgr.data);
+
+    public void Read()
+    {
+        isRead = DataComplete;
+        ReadProgress();
+    }
+
     public void CheckProgressData(ProgressData data)
     {
+        if (debounce) return;
         if (forceUnlock)
         {
             IsUnlocked();
@@ -79,6 +105,24 @@ public class ProgressReaderBase : ReaderBase
         else
             IsNotUnlocked();
     }
+
+    public void UpdateState() => UpdateState(SaveDataMgr.data);
+
+    // whether the flag is set in the active file; Read sets it
+    public bool isRead => IsSet(choice);
+    public void Read() => SaveDataMgr.SetProgress(ParseChoice(choice), true);
+
+    // true if none of hideIf and all of showIf (from index start) are set in the active file
+    public bool checkStatus(ChoiceEnum[] showIf, ChoiceEnum[] hideIf, int start)
+    {
+        for (int i = start; i < hideIf.Length; i++)
+            if (IsSet(hideIf[i])) return false;
+        for (int i = start; i < showIf.Length; i++)
+            if (!IsSet(showIf[i])) return false;
+        return true;
+    }
+
+    public static bool IsSet(ChoiceEnum c) => c == ChoiceEnum.True || c != ChoiceEnum.False && SaveDataMgr.data[ParseChoice(c)].unlocked;
 
     [Button]
     public void TestParse()
@@ -138,5 +182,16 @@ public class ProgressReaderBase : ReaderBase
         public ProgressData.TheUnfathomProgress unfathomProgress;
         public ProgressData.TheBleachedCityProgress theBleachedCityProgress;
         public ProgressData.TrashIslandProgress trashIslandProgress;
+
+        // fixed choices of the key-value progress (ProgressReader/ProgressWriter); None is the unselected choice
+        public string constant;
+        public static readonly ChoiceEnum None = new ChoiceEnum(), Default = new ChoiceEnum { constant = "Default" },
+            Alive = new ChoiceEnum { constant = "Alive" }, True = new ChoiceEnum { constant = "True" }, False = new ChoiceEnum { constant = "False" };
+
+        public override string ToString() => !string.IsNullOrEmpty(constant) ? constant : Convert.ToInt32(ParseChoice(this)) == 0 ? "None" : levelEnum + "." + ParseChoice(this);
+        public override bool Equals(object obj) => obj is ChoiceEnum c && c.ToString() == ToString();
+        public override int GetHashCode() => ToString().GetHashCode();
+        public static bool operator ==(ChoiceEnum a, ChoiceEnum b) => a is null ? b is null : a.Equals(b);
+        public static bool operator !=(ChoiceEnum a, ChoiceEnum b) => !(a == b);
     }
 }

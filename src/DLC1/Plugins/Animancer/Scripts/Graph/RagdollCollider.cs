@@ -19,6 +19,12 @@ public class RagdollCollider : MonoBehaviour
             Init(transform.parent);
         }
     }
+    public void Explode(Vector3 knockback)
+    {
+        rb.isKinematic = false;
+        rb.AddForce(knockback, ForceMode.Impulse);
+    }
+
     public void Init(Transform transformToTrack, Transform parent = null)
     {
         trackingTransform = transformToTrack;

@@ -38,6 +38,12 @@ public class StatusEffect : ScriptableObject
     public virtual void OnTimeReset(Entity target) { }
 
     public List<Entity> affectedEntities = new List<Entity>();
+    //the entity this effect is on, and that entity as the player
+    [System.NonSerialized] public Entity target;
+    public Player player => target as Player;
+    //the effect's ink amount (its shown value)
+    public int ink;
+    public void InkVariableChange(int value) => ink = value;
     public virtual bool stackable { get { return false; } }
     
     public override string ToString()

@@ -14,6 +14,12 @@ public class CompassIcon : MonoBehaviour
     public float maxDistanceBeforeHiding;
 
     public bool targetActive => target != null;
+
+    public void RemoveCompassIcon()
+    {
+        Destroy(gameObject);
+    }
+
     public void LateUpdate()
     {
         iconTransform.localRotation = Quaternion.Euler(0f, 0f, -transform.localRotation.eulerAngles.z);

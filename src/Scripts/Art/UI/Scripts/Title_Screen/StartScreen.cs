@@ -52,6 +52,8 @@ public partial class StartScreen : MonoBehaviour
     public SaveFileButtonFlag presetButton;
 
     public SaveMenu savemenu;
+    // shown while a file loads
+    public GameObject prompt;
 
     public bool hide;
 

@@ -21,7 +21,7 @@ public class ShellModData : ScriptableObject
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         get
         {
-            return DataLinks.instance.shellModData;
+            return GlobalSettings.settings.shellModData;
         }
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -52,11 +52,11 @@ public partial class SkillTreeData : ScriptableObject
     {
         if (StatManager.instance.atShop == false)
         {
-            if (GetCost() > StatManager.instance.statNeymPoints)
+            if (cost > StatManager.instance.statNeymPoints)
             {
                 return false;
             }
-            StatManager.instance.AdjustStat(StatManager.StatType.NEYMPOINTS, -GetCost(), true);
+            StatManager.instance.AdjustStat(StatManager.StatType.NEYMPOINTS, -cost, true);
         }
         SetSkill(skill, true, true);
         if (skill == SkillTreeUnlocks.k_MoonShellMod)
@@ -72,7 +72,7 @@ public partial class SkillTreeData : ScriptableObject
     {
         if (StatManager.instance.atShop == false)
         {
-            if (GetCost() > StatManager.instance.statNeymPoints)
+            if (cost > StatManager.instance.statNeymPoints)
             {
                 return false;
             }
@@ -93,7 +93,7 @@ public partial class SkillTreeData : ScriptableObject
 
             if (skill == SkillTreeUnlocks.French_Boss3)
             {
-                GameSave.currentGameSave.windRayUnlocked = 1;
+                CrabFile.current.SetInt("windRayUnlocked", 1);
 
                 FlagEvent cutscene = FindObjectOfType<FlagEvent>();
                 cutscene.LoadState();
@@ -129,8 +129,8 @@ public partial class SkillTreeData : ScriptableObject
             
             if (skill == SkillTreeUnlocks.u_GeneralDamage)
             {
-                SaveData.instance.SetBool(SkillTreeUnlocks.u_RosaryBead.p_uniqueID, false);
-                SaveData.instance.SetInt(SkillTreeUnlocks.u_SynaptyX.p_uniqueID, 0);
+                CrabFile.current.SetBool(SkillTreeUnlocks.u_RosaryBead.p_uniqueID(), false);
+                CrabFile.current.SetInt(SkillTreeUnlocks.u_SynaptyX.p_uniqueID(), 0);
                 shell.SetValue(ValueKeys.KNOCKBACK_DEFAULT, 0.62f);
             }
         }
@@ -142,7 +142,7 @@ public partial class SkillTreeData : ScriptableObject
             
             if (learned == true)
             {
-                SaveData.instance.SetString(skill.p_uniqueID, "unlocked");
+                CrabFile.current.SetString(skill.p_uniqueID(), "unlocked");
                 if (tutorial)
                 {
                     tutorial.ActivatePopUp();

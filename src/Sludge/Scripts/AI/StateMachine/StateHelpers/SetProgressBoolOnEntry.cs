@@ -10,23 +10,25 @@ public class SetProgressBoolOnEntry : AIStateHelper
     public override void OnEnable()
     {
         base.OnEnable();
-        state.owningMachine.onStateChanged += TestStateEntered;
+        state.enemy.onAIStateEntered.AddListener(TestStateEntered);
     }
 
     public override void OnDisable()
     {
         base.OnDisable();
-        state.owningMachine.onStateChanged -= TestStateEntered;
+        state.enemy.onAIStateEntered.RemoveListener(TestStateEntered);
     }
 
     public void TestStateEntered(AIState newState)
     {
         if (setOnce)
         {
-            state.owningMachine.onStateChanged -= TestStateEntered;
+            state.enemy.onAIStateEntered.RemoveListener(TestStateEntered);
         }
 
         if (newState != state)
             return;
+
+        SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(progressChoice), true);
     }
 }

@@ -148,7 +148,9 @@ public class EntityStatusEffects : MonoBehaviour
             currentEffects.Add(e);
         }
 
+        e.target = entity;
         e.OnApplied(entity);
+        e.SubscribeToEvents();
 
         return e;
     }
@@ -201,6 +203,7 @@ public class EntityStatusEffects : MonoBehaviour
             StatusEffect effectToRemove = allEffects[allEffects.IndexOf(effect)];
             allEffects.RemoveAt(allEffects.IndexOf(effect));
 
+            effectToRemove.UnsubscribeFromEvents();
             effectToRemove.OnRemoved(entity);
             if (currentEffects.Contains(effectToRemove))
             {
@@ -214,6 +217,18 @@ public class EntityStatusEffects : MonoBehaviour
                 statusEffect.OnTimeReset(entity);
             }
         }
+    }
+
+    //takes one stack off a stacked effect; the last stack removes it
+    public void StatusEffectUnstack(StatusEffect effect)
+    {
+        if (effect.stacksAsCount && effect.displayCount > 1)
+        {
+            effect.displayCount--;
+            effect.Unstack(entity);
+        }
+        else
+            RemoveStatusEffect(effect);
     }
 
     public void AddParticle(string key, ParticleSystem value)

@@ -16,7 +16,7 @@ public class Aggravation : StatusEffect
 
         stat.activeMods.Add(-0.3f);
         target.Broadcast(new StatBlock.GameStatUpdatedEvent());
-        t = timeToDecay / 2;
+        floatingTimer = decayTime / 2;
     }
    
 
@@ -48,9 +48,9 @@ public class Aggravation : StatusEffect
             return;
         }
 
-        if (player.pogoController.output != Vector3.zero)
+        if (player.InputDirection != Vector3.zero)
         {
-            target.Invoke(() => CancelAggravation());
+            target.StartCoroutine(CancelAggravation());
         }
     }
 
@@ -83,6 +83,6 @@ public class Aggravation : StatusEffect
 
     public void OnHit(HitEvent e)
     {
-        timeToDecay = 0.0f;
+        decayTime = 0.0f;
     }
 }

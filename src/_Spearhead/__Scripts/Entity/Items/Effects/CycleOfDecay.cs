@@ -35,16 +35,16 @@ public class CycleOfDecay : StatusEffect
     {
         hasActivated = true;
 
-        foreach (Entity enemy in player.globalPlayerInertia.GetEntities(x => x is Enemy))
+        foreach (Entity enemy in Enemy.allEnemies)
         {
             Enemy e = enemy as Enemy;
 
-            if (e.health.isDead)
+            if (e.dead)
             {
                 continue;
             }
 
-            enemy.Invoke(() => e.health.ApplyMeleeHit(0.5f), 0.25f);
+            enemy.Invoke(() => e.TakeDamage(0.5f), 0.25f);
         }
 
         player.entityStatusEffects.AddStatusEffect(Instantiate(player.itemDatabase.focus));

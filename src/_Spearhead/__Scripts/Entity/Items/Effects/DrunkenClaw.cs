@@ -9,7 +9,7 @@ public class DrunkenClaw : StatusEffect
     {
         base.OnApplied(target);
 
-        PostProcessProfile profile = MainCamera.Instance.renderSettings.postProcessController.profile;
+        PostProcessProfile profile = CameraController.instance.drunkPostProcessing.profile;
         profile.TryGetSettings(out distortion);
         if (!distortion)
         {

@@ -7,15 +7,16 @@ public class GunkEffect : Sludge
     public const string tintColor = "_TintColor";
 
     public float damagePerSecond;
+    public int maxStack;
 
     public override void OnApplied(Entity target)
     {
         base.OnApplied(target);
 
-        StartCoroutine(TintGunk(true));
+        target.StartCoroutine(TintGunk(true));
 
         target.Invoke(() => stacksAsCount = false, 1.0f);
-        timeToDecay = 0;
+        decayTime = 0;
     }
 
     public override void OnRemoved(Entity target)
@@ -31,7 +32,7 @@ public class GunkEffect : Sludge
 
         while (true)
         {
-            var rend = c.GetVisual<HitMaterialReference>().renderer;
+            var rend = c.GetComponentInChildren<Renderer>();
             rend.material.SetColor(tintColor, Color.Lerp(Color.white, new Color32(173, 189, 53, 255), activeTime / time));
 
             activeTime -= Time.smoothDeltaTime;
@@ -65,7 +66,7 @@ public class GunkEffect : Sludge
     {
         get
         {
-            int absCount = EntityManager.GetAllEntitiesContainingSubstring("Gunk?").Count;
+            int absCount = Entity.ALL_ENTITIES.FindAll(x => x.name.Contains("Gunk?")).Count;
 
             int count = p.entityStatusEffects.GetAllEffectsOfType(typeof(GunkEffect)).Count;
 

@@ -16,15 +16,17 @@ public class Sludge : StatusEffect
     public override void OnApplied(Entity target)
     {
         base.OnApplied(target);
+        c = target as Character;
+        p = target as Player;
 
-        p.governor.AddStat("sludged", 1); c.governor.AddStat("sludged", 1);
+        p?.governor.AddStat("sludged", 1); c.governor.AddStat("sludged", 1);
     }
 
     public override void OnRemoved(Entity target)
     {
         base.OnRemoved(target);
 
-        p.governor.RemoveStat("sludged", 1); c.governor.RemoveStat("sludged", 1);
+        p?.governor.RemoveStat("sludged", 1); c.governor.RemoveStat("sludged", 1);
     }
 
     public override void Stack(Entity target)

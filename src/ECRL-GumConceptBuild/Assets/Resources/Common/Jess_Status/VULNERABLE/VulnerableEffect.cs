@@ -18,14 +18,14 @@ public class VulnerableEffect : StatusEffect
 
     public void ModifyHitEvent(HitEvent e)
     {
-        if (affectedEntities.Count > 0 && e.to == affectedEntities[0] && e.gotHit == true)
+        if (affectedEntities.Count > 0 && e.target == affectedEntities[0] && e.hitValid == true)
         {
             Debug.Log("vuln applying melt to items");
             MeltableItem meltableItem;
  
-            if (e.to.gameObject.activeInHierarchy && e.to.gameObject.TryGetComponent<MeltableItem>(out meltableItem))
+            if (e.target.gameObject.activeInHierarchy && e.target.gameObject.TryGetComponent<MeltableItem>(out meltableItem))
             {
-                meltableItem.ApplyMelt(e.to);
+                meltableItem.ApplyMelt(e.target);
             }
         }
     }
@@ -51,7 +51,7 @@ public class VulnerableEffect : StatusEffect
     {
         if (vulnerableRenderer != null)
             vulnerableRenderer.gameObject.SetActive(false);
-        target.statusEffects.Remove(this);
+        target.statusEffects.RemoveStatusEffect(this);
     }
 
 }

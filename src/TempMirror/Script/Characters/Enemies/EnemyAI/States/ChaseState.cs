@@ -85,6 +85,18 @@ public class ChaseState : EnemyState
     public bool strafing;
     public bool strafeRight;
     public float strafeTick;
+    public float maxAngleDifference = 45;
+    public LayerMask losMask, detectionMask;
+    public FMODUnity.StudioEventEmitter chaseSFXEmitter;
+
+    // the look point swings around the target: by periodicOffsetValue degrees, or units sideways when only looking towards the center
+    public bool onlyLookTowardsCenter;
+    public bool periodicOffsetFlip;
+    public float periodicOffsetTime, periodicOffsetValue;
+    public Vector2 offset;
+
+    public float distance => Vector2.Distance(transform.position.DFlatten(), enemy.aggroTargetPosition.DFlatten());
+    public bool neutralized => enemy.dead || !enemy.aggro;
 
     public override string ToString()
     {
@@ -134,7 +146,7 @@ public class ChaseState : EnemyState
 
     public override IEnumerator UpdateStateRoutine()
     {
-        yield return StartCoroutine(WaitFor(delayBeforeStart, () => transform.LookAt(enemy.playerTarget.DUnflatten())));
+        yield return StartCoroutine(WaitFor(delayBeforeStart, () => transform.LookAt(enemy.aggroTargetPosition.DFlatten().DUnflatten())));
 
         TryRepelEnemies();
 
@@ -154,7 +166,7 @@ public class ChaseState : EnemyState
 
     public void ProcessChasing()
     {
-        Character.ResetLookTarget(transform.position + offset.DFlattenIntoV3());
+        character.transform.LookAt(transform.position + offset.DFlattenIntoV3());
     }
 
     public void UpdateLookVector()
@@ -178,8 +190,8 @@ public class ChaseState : EnemyState
         UpdateOffset();
     }
 
-    public bool outsideOfIdleRadius => Vector3.Distance(transform.position, enemy.idleTarget.position.DFlatten()) >
-                                       enemy.currInitialEffectedRadius / 2 + extraReturnToIdleDistance;
+    public bool outsideOfIdleRadius => Vector3.Distance(transform.position, enemy.spawnPos) >
+                                       enemy.aggroRadius + extraReturnToIdleDistance;
 
     public override void OnDisable()
     {
@@ -193,6 +205,27 @@ public class ChaseState : EnemyState
         base.OnBreak();
         if (chaseSFXEmitter != null)
             chaseSFXEmitter.Stop();
+    }
+
+    public void UpdateOffset()
+    {
+        Vector2 toTarget = (enemy.aggroTargetPosition.DFlatten() - transform.position.DFlatten()) * aimMultiplier;
+        float value = periodicOffsetFlip ? periodicOffsetValue : -periodicOffsetValue;
+        offset = onlyLookTowardsCenter ? toTarget + new Vector2(-toTarget.y, toTarget.x).normalized * value : (Vector2)(Quaternion.Euler(0, 0, chaseAngleOffset + value) * toTarget);
+    }
+
+    // gives up the chase for the timeout state (or idle)
+    public void StopChasing()
+    {
+        OverrideNextState(timeoutState != null ? timeoutState : idleState);
+        ExitState();
+    }
+
+    // the offset a ray gets along dir before it hits something (the whole distance when nothing is hit)
+    public static Vector2 SmartRaycast(Vector3 origin, Vector3 dir, float dist, LayerMask mask)
+    {
+        RaycastHit2D hit = Physics2D.Raycast(origin, dir, dist, mask);
+        return ((Vector2)dir).normalized * (hit.collider != null ? hit.distance : dist);
     }
 
     public void MaintainLoops()
@@ -209,20 +242,20 @@ public class ChaseState : EnemyState
             if (Time.fixedTime >= strafeTick)
             {
                 Vector3 dir = strafeRight ? transform.right : -transform.right;
-                Vector2 srp = Character.SmartRaycast((transform.position).Y(1), dir, strafeRaycastDistance, character.losMask);
-                bool enemyDetectsPlayer = Physics2D.Raycast((transform.position).Y(1), dir, strafeRaycastDistance, character.detectionMask);
-                bool enemyHitsWall = Physics2D.Raycast((transform.position).Y(1), dir, strafeRaycastDistance, character.losMask); 
-                bool playerHitsEnemy = Physics2D.Raycast(enemy.playerTarget.DAddY(1), (transform.position.DFlatten() - enemy.playerTarget).DAddY(1).normalized, distance, character.losMask);
+                Vector2 srp = SmartRaycast((transform.position).Y(1), dir, strafeRaycastDistance, losMask);
+                bool enemyDetectsPlayer = Physics2D.Raycast((transform.position).Y(1), dir, strafeRaycastDistance, detectionMask);
+                bool enemyHitsWall = Physics2D.Raycast((transform.position).Y(1), dir, strafeRaycastDistance, losMask); 
+                bool playerHitsEnemy = Physics2D.Raycast(enemy.aggroTargetPosition.DFlatten().DAddY(1), (transform.position.DFlatten() - enemy.aggroTargetPosition.DFlatten()).DAddY(1).normalized, distance, losMask);
                 bool playerSeesStrafePoint;
                 bool distanceCheck;
 
                 Vector2 endPos = srp;
                 Vector2 lastStrafePosition = transform.position.DFlatten() + endPos;
                 playerSeesStrafePoint =
-                    Physics2D.Raycast(enemy.playerTarget, endPos - enemy.playerTarget, endPos.magnitude, character.losMask); 
-                distanceCheck = Vector2.Distance(enemy.playerTarget, transform.position.DFlatten()) >
-                        Vector2.Distance(enemy.playerTarget, lastStrafePosition)
-                        && Vector2.Distance(enemy.playerTarget, lastStrafePosition) >= maxStrafeDistance + strafeRaycastDistance;
+                    Physics2D.Raycast(enemy.aggroTargetPosition.DFlatten(), endPos - enemy.aggroTargetPosition.DFlatten(), endPos.magnitude, losMask); 
+                distanceCheck = Vector2.Distance(enemy.aggroTargetPosition.DFlatten(), transform.position.DFlatten()) >
+                        Vector2.Distance(enemy.aggroTargetPosition.DFlatten(), lastStrafePosition)
+                        && Vector2.Distance(enemy.aggroTargetPosition.DFlatten(), lastStrafePosition) >= maxStrafeDistance + strafeRaycastDistance;
 
                 if (enemyDetectsPlayer && !enemyHitsWall && !playerSeesStrafePoint && playerHitsEnemy && distanceCheck)
                 {
@@ -244,8 +277,8 @@ public class ChaseState : EnemyState
 
     public void TryStartStrafe()
     {
-        Vector2 drp = Character.SmartRaycast((transform.position).Y(1), transform.right, strafeRaycastDistance, character.losMask); // right raycast 
-        Vector2 dlp = Character.SmartRaycast((transform.position).Y(1), -transform.right, strafeRaycastDistance, character.losMask); // left raycast
+        Vector2 drp = SmartRaycast((transform.position).Y(1), transform.right, strafeRaycastDistance, losMask); // right raycast 
+        Vector2 dlp = SmartRaycast((transform.position).Y(1), -transform.right, strafeRaycastDistance, losMask); // left raycast
         
         Vector2 dRightEndpoint = transform.position.DFlatten() + drp.normalized.DMultiX(transform.right).DMultiY(transform.right);
         Vector2 dLeftEndpoint = transform.position.DFlatten() + dlp.normalized.DMultiX(transform.right).DMultiY(transform.right);
@@ -263,9 +296,9 @@ public class ChaseState : EnemyState
         }
         
         bool shortDistanceRight = 
-             Vector2.Distance(enemy.playerTarget, dRightEndpoint) > Vector2.Distance(enemy.playerTarget, dLeftEndpoint); 
+             Vector2.Distance(enemy.aggroTargetPosition.DFlatten(), dRightEndpoint) > Vector2.Distance(enemy.aggroTargetPosition.DFlatten(), dLeftEndpoint); 
         
-        bool shortDistanceLeft = Vector2.Distance(enemy.playerTarget, dRightEndpoint) < Vector2.Distance(enemy.playerTarget, dLeftEndpoint);
+        bool shortDistanceLeft = Vector2.Distance(enemy.aggroTargetPosition.DFlatten(), dRightEndpoint) < Vector2.Distance(enemy.aggroTargetPosition.DFlatten(), dLeftEndpoint);
 
         if (rhit && !shortDistanceRight)
         {

@@ -59,7 +59,7 @@ public class Explosion : Entity
 	}
 
     public override Entity sourceEntity => source;
-    public override TEAM team => TEAM.PLAYER;
+    public override TEAM team => TEAM.Player;
 
 	public override void OnEnable()
 	{

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// the footstep-poof sprite of each ground material
+public class GroundMatDictionaryHolder : MonoBehaviour
+{
+    public Sprite[] matSprites;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// the ground material a surface gives the footsteps
+public class SurfaceSource : MonoBehaviour
+{
+    public int matIndex;
+}

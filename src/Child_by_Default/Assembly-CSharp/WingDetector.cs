@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// marks a wing rig
+public class WingDetector : MonoBehaviour
+{
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+// the tutorial's Kril, walked by its navigation agent (the noclip camera holds it in place)
+public class TutorialKril : MonoBehaviour
+{
+    public static TutorialKril instance;
+    public NavMeshAgent agent;
+
+    public void Awake()
+    {
+        instance = this;
+        agent = GetComponent<NavMeshAgent>();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+// a costume's settings, listed in the global settings by the costume collectable's summary index
+[Serializable]
+public class Costume
+{
+    public string name;
+    public bool onlyUnlockedAfterBeatingGame;
+}

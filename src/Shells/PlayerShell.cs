@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+// What the local player's shell carries: its passengers by inventory type (the umami techniques among them) and the drink left.
+public class PlayerShell : MonoBehaviour
+{
+    [Serializable]
+    public class Passenger
+    {
+        public int inventoryType;
+        public Sprite portrait;
+        public Color color = Color.white;
+    }
+
+    public static PlayerShell local;
+    public List<Passenger> passengerInventory = new List<Passenger>();
+    public float drink;
+
+    public void Awake()
+    {
+        local = this;
+    }
+
+    public bool HasItemFromInventoryType(int inventoryType) => passengerInventory.Exists(x => x.inventoryType == inventoryType);
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+//marks the shell lab scene: shells there can always be saved
+public class ShellLab : MonoBehaviour { }
+
+//marks the idle scene, where shells are not saved
+public class NIdle : MonoBehaviour { }
+
+//the shell lab's keeper, told of each new shell brought in
+public class Hig : MonoBehaviour
+{
+    public int newShells;
+
+    public void AlertNewShell() => newShells++;
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+//what the status screens remember: the shells seen and whether the main goals are done
+public class UIStatus
+{
+    public static UIStatus mem = new UIStatus();
+
+    public List<ShellStats> shellSeen = new List<ShellStats>();
+    public bool afterMainGoalsFinished;
+
+    public void TryAddShell(ShellStats shell)
+    {
+        if (!shellSeen.Contains(shell))
+            shellSeen.Add(shell);
+    }
+}
