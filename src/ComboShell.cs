@@ -8,7 +8,7 @@ public class ComboShell : MonoBehaviour
         var collect = GetComponent<ShellCollectable>();
         if(gameObject.scene.isLoaded)
         {
-            if(Player.instance && DialogueManager.main)
+            if(Player.instance && DialogueManager.instance)
             {
                 PreCollectable.Spawn(gameObject, Vector3.zero, collect);
                 Destroy(gameObject);

@@ -18,6 +18,10 @@ public class Level : MonoBehaviour
     public LevelData[] levelData;
     public GameObject levelTransition;
     public LevelMusic levelMusic;
+    // buying levels at a Moon Snail Shell: refund mode, and the microplastics a refund gives back
+    public bool levelBuyMode;
+    public int microplasticsFromRefund;
+    public int Levelpos => CrabFile.current.GetInt("playerLevel");
 
     [System.Serializable]
     public class LevelMusic

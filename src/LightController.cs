@@ -472,7 +472,7 @@ public class LightController : MonoBehaviour
                             sound = RuntimeManager.CreateInstance("event:/SFX/Interactions/Splash_Long");
                             oceanMesh.SetActive(true);
                         }
-                        StartCoroutine(SoundManager.PlaySoundDelayed(sound, 0.1f));
+                        StartCoroutine(AudioManager.PlaySoundDelayed(sound, 0.1f));
                         
                     }
                 }
@@ -499,7 +499,7 @@ public class LightController : MonoBehaviour
                         sound = RuntimeManager.CreateInstance("event:/SFX/Interactions/Splash_Out");
                     }
                     
-                    StartCoroutine(SoundManager.PlaySoundDelayed(sound, 0.1f));
+                    StartCoroutine(AudioManager.PlaySoundDelayed(sound, 0.1f));
                 }
             fallen = false;
         }

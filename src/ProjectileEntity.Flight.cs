@@ -78,6 +78,16 @@ public partial class ProjectileEntity : Entity, ISpawned
         return newProj;
     }
 
+    //set loose where it stands as the player's (a cloud, a strike from above); Go then sends it off
+    public void Spawn() => Launch(Player.instance, Vector3.zero);
+
+    public void Go(Vector3 direction, float range, float speed)
+    {
+        maxRange = range;
+        defaultSpeed = speed;
+        Launch(source, direction);
+    }
+
     //a spawned effect belongs to the pool it came from and is gone after its lifetime (none: it stays)
     public static void EstablishPoolReferences(GameObject obj, float lifetime = 0f)
     {

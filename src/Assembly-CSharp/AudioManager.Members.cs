@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using FMODUnity;
 using FMOD.Studio;
@@ -40,6 +41,13 @@ public partial class AudioManager : MonoBehaviour
             AreaZone.StartCurrentMusic();
         else
             StartAreaMusic(capturedMusicName);
+    }
+
+    public static IEnumerator PlaySoundDelayed(EventInstance sound, float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        sound.start();
+        sound.release();
     }
 
     public AudioObject CreateAudioObject(string path, Vector3 pos, Transform parent, bool play = false)

@@ -278,6 +278,7 @@ public partial class AudioManager
 
     public static string GetEventPath(string name)
     {
+        if (name.StartsWith(PATH)) return name;
         _sb.Clear();
         return _sb.Append(PATH).Append(name).ToString();
     }

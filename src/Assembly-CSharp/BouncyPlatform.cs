@@ -41,7 +41,7 @@ public class BouncyPlatform : MonoBehaviour
 
         if (e != null)
         {
-            if (e.defeated)
+            if (e.dead)
             {
                 CanBounce(e, true);
             }
@@ -107,7 +107,7 @@ public class BouncyPlatform : MonoBehaviour
 
         float upForceComputable = Mathf.Min(20f, entity.rb.velocity.y); //Hard cap of 20 force
 
-        float forceMod = p != null? p.stateMachine.GetState(PlayerStates.Flying) != null? 1.25f : 1f : 1f;
+        float forceMod = p != null? p.pState == Player.PlayerState.Glide? 1.25f : 1f : 1f;
 
         float force = upForceComputable * (bounceForce * forceMod);
 
@@ -115,7 +115,7 @@ public class BouncyPlatform : MonoBehaviour
 
         entity.rb.AddForce(Vector3.up * upForce, ForceMode.VelocityChange);
         anim.Play("Bounce", 0, 0f);
-        SfxEmitter.PlaySfx("MushroomBounce", gameObject, 1f, 1f);
+        AudioManager.PlayOneShot("MushroomBounce", gameObject);
     }
 
     public void FaceTarget()

@@ -32,4 +32,13 @@ public class FMODEvents
     public string woosh = "woosh";
     public string smokeCast = "smokeCast";
     public string staticCast = "staticCast";
+    public string grappleShotImpactQuick = "grappleShotImpactQuick";
+    public string playerDirtImpact = "playerDirtImpact";
+    public string swordPullImpact1 = "swordPullImpact1";
+    public string slimeStep = "slimeStep";
+    public string shellEjectStep = "shellEjectStep";
+    public string destructiblePickup = "destructiblePickup";
+    public string extraFocusTargetDeath = "extraFocusTargetDeath";
+    public string scuttleportActivate = "scuttleportActivate";
+    public string scuttleportActivateFail = "scuttleportActivateFail";
 }

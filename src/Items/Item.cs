@@ -79,6 +79,12 @@ public class Item : InteractableEntity
         }
     }
     public bool hasItemData { get { return item != null; } }
+    // where the item lies: inside the level's water, cave or ocean volumes, or on a destructible ledge (a wrong placement)
+    public bool inWater { get { return InVolume("Water"); } }
+    public bool inCave { get { return InVolume("Cave"); } }
+    public bool inOcean { get { return InVolume("Ocean"); } }
+    public bool placedOnDestructibleLedge { get { return Physics.Raycast(transform.position + Vector3.up * 0.5f, Vector3.down, 1.5f, LayerMask.GetMask("EnvironmentDestructible"), QueryTriggerInteraction.Ignore); } }
+    bool InVolume(string layer) => Physics.CheckSphere(transform.position, 0.1f, LayerMask.GetMask(layer), QueryTriggerInteraction.Collide);
     public override bool interactable
     {
         get
@@ -90,7 +96,7 @@ public class Item : InteractableEntity
     {
         get
         {
-            if (inWater && GameManager.main.spearEquipped)
+            if (inWater && Player.instance.spear != null)
                 return true;
             else if (!inWater)
                 return true;
@@ -99,7 +105,7 @@ public class Item : InteractableEntity
         }
     }
     public override bool NeedsUpdate { get { return base.NeedsUpdate || hasItemData; } }
-    public override bool requireFishingGame { get => fishingMinigameStats != null && fishingMinigameStats.canBeFished; }
+    public override bool requireFishingGame { get => fishingMinigameStats != null && fishingMinigameStats.requireFishingGame; }
     public EnemyStats fishingMinigameStats { get { return overrideFishingMinigameStats != null ? overrideFishingMinigameStats : item.enemyStats; } }
     public override SpearTech.SPEARHITTYPE spearableType { get { return SpearTech.SPEARHITTYPE.COLLECTABLE; } }
 
@@ -150,7 +156,7 @@ public class Item : InteractableEntity
         Collider[] childColliders = GetComponentsInChildren<Collider>();
 
         if (childColliders.Length > 0)
-            colliders = childColliders;
+            _physicalColliders = childColliders;
         else
         {
             Collider col = GetComponent<Collider>();
@@ -158,7 +164,7 @@ public class Item : InteractableEntity
             if (col == null)
                 gameObject.AddComponent<BoxCollider>();
 
-            colliders = new Collider[] { GetComponent<Collider>() };
+            _physicalColliders = new Collider[] { GetComponent<Collider>() };
 
         }
         if (particle != null)
@@ -182,18 +188,18 @@ public class Item : InteractableEntity
     {
         if (gameObject == null) yield break;
 
-        yield return new WaitUntil(() => Persistence.instance != null && Persistence.instance.isLoaded);
+        yield return new WaitUntil(() => CrabFile.current != null);
 
-        save = Persistence.GetKillableEntity(id);
+        save = GetComponent<SaveStateKillableEntity>();
 
         if (save == null)
         {
-            save = new SaveStateKillableEntity();
+            save = gameObject.AddComponent<SaveStateKillableEntity>();
         }
 
         if (hasItemData)
         {
-            if (item is CollectableItemData e && e.isMap && e.GetMapData().Get(Persistence.playerSave))
+            if (item is CollectableItemData e && e.isMap && CrabFile.current.inventoryData.HasItem(e))
             {
                 Destroy();
             }
@@ -202,13 +208,13 @@ public class Item : InteractableEntity
              {
                 Destroy();
              }
-             else if(item.playerItemLimit > 0)
+             else if(item.max > 0)
              {
-                PlayerInventory.Item obtained = PlayerInventory.Get(item);
+                InventoryData.InventorySlot obtained = CrabFile.current.inventoryData[item];
 
                 if (obtained != null)
                 {
-                    if (obtained.amount >= item.playerItemLimit)
+                    if (obtained.amount >= item.max)
                     {
                         Destroy();
                     }
@@ -304,7 +310,7 @@ public class Item : InteractableEntity
 
     public virtual int GetRarity()
     {
-        return item.rarity;
+        return (int)item.rarity;
     }
 
     public void QueueRaycast()
@@ -377,7 +383,7 @@ public class Item : InteractableEntity
             return;
 
         if (hasItemData)
-            AudioManager.AudioManager.PlayOneShotFromEntity(gameObject, GetComponent<FMODAsset>(), item.isFood ? "PlayerEat" : "PlayerPickup");
+            AudioManager.PlayOneShot(item.isFood ? "PlayerEat" : "PlayerPickup", gameObject);
 
         ObtainItem();
     }
@@ -391,7 +397,7 @@ public class Item : InteractableEntity
     {
         PlayPickupAnimation();
         yield return new WaitForSeconds(visualDelay);
-        GiveItem(Player.instance.gameObject, true);
+        ObtainItem();
         Destroy();
     }
 
@@ -399,11 +405,11 @@ public class Item : InteractableEntity
     {
         if (hasItemData && item.rarity == 0)
         {
-            if (item is AdaptationCollectable a && a.adaptationData.newtonEffect == AdaptationNewtonEffect.PogoStick)
-                return fishingMinigameStats.fishingSuccessTime * 1.5f;
-            return fishingMinigameStats.fishingSuccessTime * 1.2f;
+            if (item is AdaptationCollectable a && a.baseData == Adaptation.HedgeHop)
+                return fishingMinigameStats.behavior.secondsUntilYouCanClickFish * 1.5f;
+            return fishingMinigameStats.behavior.secondsUntilYouCanClickFish * 1.2f;
         }
-        return fishingMinigameStats.fishingSuccessTime;
+        return fishingMinigameStats.behavior.secondsUntilYouCanClickFish;
     }
 
     public override Vector3 GetCenter()
@@ -413,7 +419,7 @@ public class Item : InteractableEntity
 
     public virtual void PlayPickupAnimation()
     {
-        StartCoroutine(Player.instance.playerController.ItemPickupRoutine(gameObject));
+        StartCoroutine(Player.instance.ItemPickupRoutine(gameObject));
     }
 
     public virtual void Destroy()
@@ -423,14 +429,14 @@ public class Item : InteractableEntity
 
     public virtual void ObtainItem()
     {
-        UnityEvent completedAction = question == null ? null : question.completedAction;
+        UnityEvent completedAction = onInteract;
 
         if(!hideNotification)
         {
-            switch (Player.instance.GetVehicle())
+            switch (GUIManager.instance.HUD != null)
             {
-                case Player.Vehicle.Submarine:
-                    HUDItemNotifier.AddItemPickup(item.icon);
+                case true:
+                    GUIManager.instance.HUD.itemNotification.Play(DisplayName, item.isStowaway, item.icon, "", amount);
                     break;
 
                 default:
@@ -439,7 +445,7 @@ public class Item : InteractableEntity
             }
         }
 
-        PlayerInventory.AddItemToPlayer(item, amount, completedAction);
+        CrabFile.current.inventoryData.AdjustAmount(item, amount); completedAction?.Invoke();
 
         Destroy();
 

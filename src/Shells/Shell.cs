@@ -37,6 +37,8 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public TEAM _team = TEAM.Neutral;
     public bool isHammer, isDestroyed, isBeingRemoved, isHeavyShell, hitstunable = true, uniqueFlag;
     public GameObject kintsugiEffect;
+    public GameObject jessShell, shellKnight; //the spectral look and the spot its gunk bursts from
+    public Transform eyes;
     Renderer[] _renderers;
     public Renderer[] renderers => _renderers ??= GetComponentsInChildren<Renderer>(true);
 
@@ -489,6 +491,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     }
 
     public void Activate() => gameObject.SetActive(true);
+    public void Aside() => gameObject.SetActive(false);
 
     public void DiscoverShell()
     {
@@ -600,6 +603,22 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public Shell spawnShellToWearOnDeath;
     public bool shellCanKintsugi;
     [HideInInspector] public bool isMimicShell;
+
+    // a hermit mimic takes this shell on at its shell spot
+    public void Equip(HermitMimic mimic)
+    {
+        isMimicShell = true;
+        transform.SetParent(mimic.shellSpot, true);
+        mimic.currentShell = this;
+    }
+
+    // the mimic's shell pops off its back
+    public void Pop(HermitMimic mimic)
+    {
+        mimic.currentShell = null;
+        transform.SetParent(null, true);
+        BecomeProjectile(mimic.transform.up * mimic.knockback);
+    }
     public float t;
     public float shellRestInterval;
 

@@ -19,6 +19,11 @@ public class StatBlock
         public string key;
         public float level;
         public List<float> activeMods = new List<float>();
+        // as a stowaway's stat: a plain stat, a hit modifier (sub_type) or nothing; a hit modifier may count for each stowaway equipped
+        public StatBlockType blockType = StatBlockType.STAT;
+        public HitModType sub_type;
+        public bool each_stow_equipped;
+        public float amount { get => level; set => level = value; }
 
         public GameStat() { }
 
@@ -30,6 +35,8 @@ public class StatBlock
             this.key = key;
             this.level = level;
         }
+
+        public void SetValue(float v) => level = v;
 
         //the base level plus every active modifier
         public float value
@@ -49,4 +56,18 @@ public class StatBlock
     public GameStat wisdom = new GameStat(name: "Wisdom", key: "WIS");
     public float songbirdLevel;
     public float totalWisdom() => wisdom.value;
+}
+
+public enum StatBlockType { NONE, SUB, STAT }
+
+[Flags] public enum HitModType { NONE = 0, VICTIM = 1, CRIT = 2 }
+
+public static class HitModTypeExtensions
+{
+    // whether the modifier holds the flag; match is the part it holds
+    public static bool Is(this HitModType type, HitModType flag, out HitModType match)
+    {
+        match = type & flag;
+        return match != 0;
+    }
 }

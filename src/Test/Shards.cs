@@ -8,13 +8,19 @@ public class Shards : Entity
     public bool cracked;
     public bool damageOnHit;
     public float explosiveForce;
+    // set by the Shards tech (TechHolder): its size, the player's stats, where it was and whether it flashes before it goes
+    public float baseXLength = 1f, baseYLength = 1f, baseZLength = 1f;
+    public PlayerStats playerStats;
+    public Vector3 oldPos;
+    public bool isFlashing;
+    public Entity entityEventsDoubler; //takes the hits in this one's place while set
 
     public override TEAM team { get => TEAM.Neutral; }
 
     public override bool ProcessHitEvent(HitEvent e)
     {
 
-        if (entityEventsDoubler != null && entityEventsDoubler.ProcessHitEventIfPossible(e)) return true;
+        if (entityEventsDoubler != null && entityEventsDoubler.ProcessHitEvent(e)) return true;
 
         if (e.source != null && e.source.team != Entity.TEAM.Neutral
             && damageOnHit)
@@ -24,18 +30,18 @@ public class Shards : Entity
             return false;
         }
 
-        if (e.source == Player.instance.entity && e.source.playerController.dash.onDash && damageOnHit)
+        if (e.source == Player.instance.entity && Player.instance.inDodge && damageOnHit)
         { //break through dash
 
             BreakAndDealDamage();
             return false;
         }
 
-        if (e.state == ActionFSM.HIT_STATE.LANDED)
+        if (e.hitValid)
         {
             if (!cracked) //cracked state is if it just took a hit that didn't break it
             {
-                if (e.knockbackForce > 0.05f)
+                if (e.knockback.magnitude > 0.05f)
                 {
                     BreakAndDealDamage();
 
@@ -43,7 +49,7 @@ public class Shards : Entity
                 else
                 {
 
-                    playerTargetable.GetComponentInChildren<Animator>().SetTrigger("crack");
+                    GetComponentInChildren<Animator>().SetTrigger("crack");
                     cracked = true;
                 }
             }
@@ -60,10 +66,10 @@ public class Shards : Entity
     public void BreakAndDealDamage()
     {
         Break();
-        if (health.storedDamage > 0)
+        if (damageTakenThisTimeout > 0)
         {
-            HitEvent e = new HitEvent(Player.instance.entity, null, health.storedDamage, 0, default, 0, null, null, transform.position, null);
-            playerBody.entity.DealPureDamage(e); //deal non-unique damage
+            HitEvent e = new HitEvent(Player.instance.entity, transform.position, default, damageTakenThisTimeout);
+            Player.instance.TakeDamage(e); //deal non-unique damage
         }
     }
     public void Break()

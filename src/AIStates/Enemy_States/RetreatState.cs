@@ -24,7 +24,7 @@ public class RetreatState : EnemyState
 		toTarget.Set(toTarget.x, 0f, toTarget.z);
 		float sampDistance = avoidCliffDistance;
 		Vector3 mySpotBehindMe = mainAIState.ai.cc.transform.position + toTarget * sampDistance;
-		int liquidMask = 1 << AudioManager.Instance.liquidLayer;
+		int liquidMask = 1 << AudioManager.instance.liquidLayer;
 		if (Physics.Raycast(mySpotBehindMe + Vector3.up * 3f, Vector3.down, out RaycastHit hit, 10f, liquidMask)) {
 			if (mainAIState.ai.cc.transform.position.y - hit.point.y > avoidCliffDistance) {
 				cliffBehind = true;

@@ -25,6 +25,7 @@ public class TechHolder : MonoBehaviour
     public GameObject[] royalWave;
     public ProjectileEntity[] eelectrocute;
     public GameObject[] summonTentacle;
+    public GameObject[] bubbly, munch;
 
     public Shell[] spectralShell;
 
@@ -43,7 +44,7 @@ public class TechHolder : MonoBehaviour
 
     public void Start()
     {
-        if (PlayerUIManager.I != null)
+        if (GUIManager.instance != null)
         {
             if (player.InputLastActiveMouseAndKeyboard())
             {
@@ -347,29 +348,29 @@ public class TechHolder : MonoBehaviour
 
     public IEnumerator ShellshockRoutine()
     {
-        view.playerAnimController.OverrideAbilityAnims("Shellshock");
-        view.playerAnimController.OverrideAbilityAnims("PopOff");
-        view.playerAnimController.animator.speed = 0.5f;
+        view.OverrideAbilityAnims("Shellshock");
+        view.OverrideAbilityAnims("PopOff");
+        view.anim.speed = 0.5f;
         yield return new WaitForSeconds(0.3f);
         BlockAttack();
-        view.playerAnimController.animator.speed = 1f;
+        view.anim.speed = 1f;
     }
 
     public bool SummonShell()
     {
         if (pocketShell == null)
         {
-            HUGEUS.Sqrow.I.Alert(" WARNING, NO SHELL TO SUMMON!!", Color.red, Color.yellow);
+            Debug.LogWarning(" WARNING, NO SHELL TO SUMMON!!");
             return false;
         }
         else
         {
             shardLoopPlaying = true;
-            FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shardLoop, gameObject);
-            ParticleSystem summonPS = Instantiate(summonShockParticle, view.shellVisualInstance.transform);
+            FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shardLoop, gameObject);
+            ParticleSystem summonPS = Instantiate(summonShockParticle, view.player.currentShell.transform);
             pocketShell.transform.localPosition = new Vector3(0, 8, 0);
             pocketShell.gameObject.SetActive(true);
-            view.currentShell = pocketShell;
+            view.player.TakeShell(pocketShell.gameObject);
             pocketShell = null;
             StartCoroutine(BlockingShellAbilityRoutine("PopOff", 0f, 1.1f));
             return true;
@@ -384,13 +385,13 @@ public class TechHolder : MonoBehaviour
         }
         else
         {
-            AudioManager.I.PlaySfx(AudioManager.I.Sfx.grappleShotImpactQuick, view.transform);
+            AudioManager.PlayOneShot(FMODEvents.instance.grappleShotImpactQuick, view.gameObject);
             
-            EnemyView enemyView = attack.attachedEnemy.GetComponentInParent<EnemyView>();
+            EnemyView enemyView = player.focusTarget.GetComponentInParent<EnemyView>();
             
             if (enemyView != null)
             {
-                enemyView.homeComponent.Stun(3f);
+                enemyView.entity.GetStunned();
             }
             
             return true;
@@ -404,36 +405,36 @@ public class TechHolder : MonoBehaviour
         shockPS.transform.localPosition = new Vector3(0, 0, 0);
         dingCounter++;
         Destroy(shockPS, 0.8f);
-        view.playerAnimController.OverrideAbilityAnims("Shellshock");
-        view.playerAnimController.OverrideAbilityAnims("PopOff");
-        view.playerAnimController.animator.speed = 0.5f;
+        view.OverrideAbilityAnims("Shellshock");
+        view.OverrideAbilityAnims("PopOff");
+        view.anim.speed = 0.5f;
     }
 
     public void Bubbly()
     {
-        view.playerAnimController.OverrideAbilityAnims("Sploosh");
+        view.OverrideAbilityAnims("Sploosh");
         ParticleSystem shockPS = Instantiate(shockParticle, view.player.model.transform);
         Destroy(shockPS, 0.8f);
         
-        FootstepAudioManager.I.SlimeStep();
+        AudioManager.PlayOneShot(FMODEvents.instance.slimeStep, gameObject);
         
         int i = 1;
 
-        foreach (var sfx in TechList.I.bubbly)
+        foreach (var sfx in bubbly)
         {
-            if (view.player.playerTr.dZ == 0)
+            if (view.player.InputDirection.z == 0)
             {
-                Vector3 position = new Vector3(view.transform.position.x + (FSMUtility.cachedView.lastMoveDir.x * i * 2),
-                    view.transform.position.y, view.transform.position.z + (FSMUtility.cachedView.lastMoveDir.z * i * 2));
+                Vector3 position = new Vector3(view.transform.position.x + (view.lastMoveDir.x * i * 2),
+                    view.transform.position.y, view.transform.position.z + (view.lastMoveDir.z * i * 2));
                 Instantiate(sfx, position, view.transform.rotation);
             }
             else
             {
-                Vector3 position1 = new Vector3(view.transform.position.x + (FSMUtility.cachedView.lastMoveDir.x * i * 1),
-                    view.transform.position.y, view.transform.position.z + (FSMUtility.cachedView.lastMoveDir.z * i * 1));
+                Vector3 position1 = new Vector3(view.transform.position.x + (view.lastMoveDir.x * i * 1),
+                    view.transform.position.y, view.transform.position.z + (view.lastMoveDir.z * i * 1));
                 
-                Vector3 position2 = new Vector3(view.transform.position.x + (FSMUtility.cachedView.lastMoveDir.x * i * -1),
-                    view.transform.position.y, view.transform.position.z + (FSMUtility.cachedView.lastMoveDir.z * i * -1));
+                Vector3 position2 = new Vector3(view.transform.position.x + (view.lastMoveDir.x * i * -1),
+                    view.transform.position.y, view.transform.position.z + (view.lastMoveDir.z * i * -1));
                 
                 Instantiate(sfx, position1, view.transform.rotation);
                 Instantiate(sfx, position2, view.transform.rotation);
@@ -444,15 +445,15 @@ public class TechHolder : MonoBehaviour
 
     public void Overdrive()
     {
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
-        stats.fuel += 19f;
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
+        player.umami += 19f;
         if (view.abilityIndicator != null)
         {
             Destroy(view.abilityIndicator);
             attack.isSpectral = false;
         }
-        view.playerAnimController.OverrideAbilityAnims("Overdrive");
-        view.playerAnimController.animator.speed = 0.75f;
+        view.OverrideAbilityAnims("Overdrive");
+        view.anim.speed = 0.75f;
         ParticleSystem shockPS = Instantiate(shockParticle, view.player.playerTr.transform);
         shockPS.transform.localPosition = new Vector3(0, 4, 0);
         Destroy(shockPS, 0.8f);
@@ -460,15 +461,15 @@ public class TechHolder : MonoBehaviour
 
     public void Munch()
     {
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
-        stats.health += 0.5f;
-        view.mmGhost.health += 0.5f;
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
+        player.startingHealth += 0.5f;
+        view.player.health += 0.5f;
         if (view.abilityIndicator != null)
         {
             Destroy(view.abilityIndicator);
             attack.isSpectral = false;
         }
-        view.playerAnimController.OverrideAbilityAnims("Munch");
+        view.OverrideAbilityAnims("Munch");
         ParticleSystem shockPS = Instantiate(shockParticle, view.player.model.transform);
         Destroy(shockPS, 0.8f);
     }
@@ -482,29 +483,29 @@ public class TechHolder : MonoBehaviour
         }
         else
         {
-            HUGEUS.Sqrow.I.Alert(" YOU CAN ONLY HAVE ONE SHARD AT A TIME!", Color.red, Color.yellow);
+            Debug.LogWarning(" YOU CAN ONLY HAVE ONE SHARD AT A TIME!");
             return false;
         }
     }
 
     public IEnumerator ShardsRoutine()
     {
-        view.playerAnimController.OverrideAbilityAnims("Shards");
+        view.OverrideAbilityAnims("Shards");
 
         if (shardLoopPlaying == false)
         {
             shardLoopPlaying = true;
-            FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shardLoop, gameObject);
+            FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shardLoop, gameObject);
         }
 
         yield return new WaitForSeconds(0.3f);
         GameObject newShard = Instantiate(shards,
-            new Vector3(view.shellVisualInstance.transform.position.x + Random.Range(-1f, 1f), view.shellVisualInstance.transform.position.y,
-                view.shellVisualInstance.transform.position.z + Random.Range(-1f, 1f)), Quaternion.identity);
+            new Vector3(view.player.currentShell.transform.position.x + Random.Range(-1f, 1f), view.player.currentShell.transform.position.y,
+                view.player.currentShell.transform.position.z + Random.Range(-1f, 1f)), Quaternion.identity);
         activeShards = newShard.GetComponent<Shards>();
         activeShards.transform.localScale = new Vector3(activeShards.baseXLength, activeShards.baseYLength,
             activeShards.baseZLength);
-        activeShards.stats = stats;
+        activeShards.playerStats = stats;
         activeShards.oldPos = activeShards.transform.position;
         StartCoroutine(FlashShardsRoutine(activeShards, 8));
         
@@ -514,20 +515,20 @@ public class TechHolder : MonoBehaviour
     {
         yield return new WaitForSeconds(lifeTime);
         activeShards.isFlashing = true;
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellFlash, gameObject);
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellFlash, gameObject);
     }
 
     public void Stomp()
     {
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.hammerImpact, gameObject);
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.hammerImpact, gameObject);
         stats.hammerCount = 2;
         if (view.abilityIndicator != null)
         {
             Destroy(view.abilityIndicator);
             attack.isSpectral = false;
         }
-        view.playerAnimController.OverrideAbilityAnims("Stomp");
+        view.OverrideAbilityAnims("Stomp");
     }
 
     public void Cleanse()
@@ -537,29 +538,29 @@ public class TechHolder : MonoBehaviour
             stats.confusionRid = true;
             stats.confusionState = PlayerStats.ConfusionState.Normal;
         }
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.gemFlash, gameObject);
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.gemFlash, gameObject);
         if (view.abilityIndicator != null)
         {
             Destroy(view.abilityIndicator);
             attack.isSpectral = false;
         }
-        ParticleSystem summonPS = Instantiate(summonShockParticle, view.shellVisualInstance.transform);
-        view.playerAnimController.OverrideAbilityAnims("Cleanse");
-        view.playerAnimController.animator.speed = 0.75f;
+        ParticleSystem summonPS = Instantiate(summonShockParticle, view.player.currentShell.transform);
+        view.OverrideAbilityAnims("Cleanse");
+        view.anim.speed = 0.75f;
     }
 
     public void BlockAttack()
     {
-        view.playerAnimController.OverrideAbilityMotion("PopOff");
-        view.playerAnimController.animator.speed = 0.5f;
+        view.OverrideAbilityMotion("PopOff");
+        view.anim.speed = 0.5f;
     }
 
     public void TwistTop()
     {
-        FootstepAudioManager.I.SlimeStep();
+        AudioManager.PlayOneShot(FMODEvents.instance.slimeStep, gameObject);
 
-        foreach (var sfx in TechList.I.bubbly)
+        foreach (var sfx in bubbly)
         {
             Instantiate(sfx, view.transform.position + new Vector3(0,0.3f,0) + (view.lastMoveDir * 0.7f), view.transform.rotation);
         }
@@ -567,11 +568,11 @@ public class TechHolder : MonoBehaviour
 
     public void Eject()
     {
-        FootstepAudioManager.I.ShellEject();
+        AudioManager.PlayOneShot(FMODEvents.instance.shellEjectStep, gameObject);
         
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellEject, gameObject);
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellEject, gameObject);
 
-        Shell shell = view.player.shellEjection.ShellEjectionSpawn();
+        Shell shell = view.player.shell;
         if (shell == null) return;
         PocketShell(shell);
         StartCoroutine(EjectSequence());
@@ -581,8 +582,8 @@ public class TechHolder : MonoBehaviour
     {
         if (view.player.confusionComponent.isConfused)
         {
-            FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.twinkle, gameObject);
-            FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
+            FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.twinkle, gameObject);
+            FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
             if (view.abilityIndicator != null)
             {
                 Destroy(view.abilityIndicator);
@@ -598,8 +599,8 @@ public class TechHolder : MonoBehaviour
         {
             if (stats.shellState != PlayerStats.ShellState.OriginalSpectral)
             {
-                FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.twinkle, gameObject);
-                FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
+                FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.twinkle, gameObject);
+                FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
                 if (view.abilityIndicator != null)
                 {
                     Destroy(view.abilityIndicator);
@@ -613,8 +614,8 @@ public class TechHolder : MonoBehaviour
             }
             else
             {
-                FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.twinkle, gameObject);
-                FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
+                FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.twinkle, gameObject);
+                FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
                 if (view.abilityIndicator != null)
                 {
                     Destroy(view.abilityIndicator);
@@ -627,9 +628,9 @@ public class TechHolder : MonoBehaviour
                 view.player.confusionComponent.SetConfusionEffect();
 
                 pocketShell = spectralShell[3];
-                Battle.I.OverrideUI(view.player, spectralShell[3]);
+                Player.onShellChange?.Invoke(spectralShell[3]);
                 Destroy(activeStaticParticle.gameObject);
-                view.currentShell = pocketShell;
+                view.player.TakeShell(pocketShell.gameObject);
             }
 
         }
@@ -639,8 +640,8 @@ public class TechHolder : MonoBehaviour
     {
         if (view.player.confusionComponent.isConfused)
         {
-            FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.twinkle, gameObject);
-            FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
+            FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.twinkle, gameObject);
+            FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
             if (view.abilityIndicator != null)
             {
                 Destroy(view.abilityIndicator);
@@ -653,14 +654,14 @@ public class TechHolder : MonoBehaviour
             view.player.confusionComponent.CureConfusionEffect();
             
             pocketShell = spectralShell[0];
-            Battle.I.OverrideUI(view.player, spectralShell[0]);
+            Player.onShellChange?.Invoke(spectralShell[0]);
             Destroy(activeStaticParticle.gameObject);
-            view.currentShell = pocketShell;
+            view.player.TakeShell(pocketShell.gameObject);
         }
         else
         {
-            FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.twinkle, gameObject);
-            FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
+            FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.twinkle, gameObject);
+            FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
             if (view.abilityIndicator != null)
             {
                 Destroy(view.abilityIndicator);
@@ -673,58 +674,58 @@ public class TechHolder : MonoBehaviour
             view.player.confusionComponent.SetConfusionEffect();
 
             pocketShell = spectralShell[0];
-            Battle.I.OverrideUI(view.player, spectralShell[0]);
+            Player.onShellChange?.Invoke(spectralShell[0]);
             Destroy(activeStaticParticle.gameObject);
-            view.currentShell = pocketShell;
+            view.player.TakeShell(pocketShell.gameObject);
         }
     }
 
     public void Shoot()
     {
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
-        ProjectileEntity shot = Instantiate(eelectrocute[0], view.neck.transform.position + new Vector3(0,1,0), view.transform.rotation);
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
+        ProjectileEntity shot = Instantiate(eelectrocute[0], view.player.Head.transform.position + new Vector3(0,1,0), view.transform.rotation);
         
-        foreach (var sfx in TechList.I.munch)     
+        foreach (var sfx in munch)     
         {
-            Instantiate(sfx, view.neck.transform.position + new Vector3(0,1,0), view.transform.rotation);
+            Instantiate(sfx, view.player.Head.transform.position + new Vector3(0,1,0), view.transform.rotation);
         }
 
-        if (stats.power <= 4)
+        if (player.atk <= 4)
         {
-            shot.shellDamage = 2f;
+            shot.hitbox.damage = 2f;
         }
-        else if (stats.power == 5)
+        else if (player.atk == 5)
         {
-            shot.shellDamage = 3f;
+            shot.hitbox.damage = 3f;
         }
-        else if (stats.power == 6)
+        else if (player.atk == 6)
         {
-            shot.shellDamage = 4f;
+            shot.hitbox.damage = 4f;
         }
-        else if (stats.power == 7)
+        else if (player.atk == 7)
         {
-            shot.shellDamage = 5f;
+            shot.hitbox.damage = 5f;
         }
-        else if (stats.power >= 8)
+        else if (player.atk >= 8)
         {
-            shot.shellDamage = 6f;
+            shot.hitbox.damage = 6f;
         }
 
         shot.Spawn();
-        shot.Go(view.neck.transform.forward, Mathf.Infinity, 8);
+        shot.Go(view.player.Head.transform.forward, Mathf.Infinity, 8);
     }
 
     public IEnumerator BlockingShellAbilityRoutine(string s, float delay = 0.3f, float forcedBlockTime = 0.7f)
     {
-        view.playerAnimController.OverrideAbilityAnims(s);
+        view.OverrideAbilityAnims(s);
         yield return new WaitForSeconds(delay);
 
-        if (AbilityLocker.I.cutsceneLock.isActive)
+        if (player.inCutscene)
         {
-            Battle.I.SetState(new BattleEnd());
+            yield break;
         }
 
-        view.playerAnimController.OverrideAbilityMotion("PopOff");
+        view.OverrideAbilityMotion("PopOff");
         yield return new WaitForSeconds(0.2f);
         if (stats.shellState == PlayerStats.ShellState.Fusion)
         {
@@ -733,7 +734,7 @@ public class TechHolder : MonoBehaviour
                 pocketShell.gameObject.SetActive(true);
             }
         }
-        view.playerAnimController.OverrideAbilityMotion(s);
+        view.OverrideAbilityMotion(s);
         yield return new WaitForSeconds(forcedBlockTime);
         if (stats.shellState == PlayerStats.ShellState.Fusion)
         {
@@ -742,62 +743,62 @@ public class TechHolder : MonoBehaviour
                 pocketShell.gameObject.SetActive(false);
             }
         }
-        view.playerAnimController.OverrideAbilityMotion("PopOff");
+        view.OverrideAbilityMotion("PopOff");
         yield return new WaitForSeconds(3f);
-        view.playerAnimController.AndDone();
+        view.AndDone();
     }
 
     public void Rollout()
     {
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.woosh, gameObject);
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.woosh, gameObject);
         StartCoroutine(FloatRoutine());
     }
 
     public IEnumerator EjectSequence()
     {
-        Vector3 descentStart = view.shellVisualInstance.transform.localPosition;
+        Vector3 descentStart = view.player.currentShell.transform.localPosition;
         Vector3 descentEnd = new Vector3(0, 8, 0);
         float descent = 0.15f;
         float descentT = 0;
         while (descentT <= 1)
         {
-            view.shellVisualInstance.transform.localPosition = Vector3.Lerp(descentStart, descentEnd, descentT);
+            view.player.currentShell.transform.localPosition = Vector3.Lerp(descentStart, descentEnd, descentT);
             descentT += Time.deltaTime / descent;
             yield return true;
         }
-        view.shellVisualInstance.transform.localPosition = descentEnd;
+        view.player.currentShell.transform.localPosition = descentEnd;
     }
 
     public IEnumerator FloatRoutine()
     {
-        Vector3 descentStart = view.shellVisualInstance.transform.localPosition;
+        Vector3 descentStart = view.player.currentShell.transform.localPosition;
         Vector3 take0 = new Vector3(0, 5f, 0);
         Vector3 descentEnd = new Vector3(0, 8f, 0);
         float descent = 0.3f;
         float descentT = 0;
         while (descentT <= 1)
         {
-            view.shellVisualInstance.transform.localPosition = Vector3.Lerp(descentStart, take0, descentT);
+            view.player.currentShell.transform.localPosition = Vector3.Lerp(descentStart, take0, descentT);
             descentT += Time.deltaTime / descent;
             yield return true;
         }
-        view.shellVisualInstance.transform.localPosition = take0;
+        view.player.currentShell.transform.localPosition = take0;
         yield return new WaitForSeconds(1);
         descentT = 0;
         while (descentT <= 1)
         {
-            view.shellVisualInstance.transform.localPosition = Vector3.Lerp(take0, descentEnd, descentT);
+            view.player.currentShell.transform.localPosition = Vector3.Lerp(take0, descentEnd, descentT);
             descentT += Time.deltaTime / descent;
             yield return true;
         }
-        view.shellVisualInstance.transform.localPosition = descentEnd;
+        view.player.currentShell.transform.localPosition = descentEnd;
     }
     
     public void InitializePooledParticle(ShellTech shellTech)
     {
         activeStaticParticle.gameObject.SetActive(true);
         activeStatic.gameObject.SetActive(true);
-        activeStatic.Init(view.visualTransform, shellTech);
+        activeStatic.Init(view.player.model.transform, shellTech);
     }
 
     public void StepTowardUprightForce(Rigidbody rb, Quaternion goalRot, float strength, float damp)
@@ -818,8 +819,8 @@ public class TechHolder : MonoBehaviour
     
     public void Decoy()
     {
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
-        stats.decoy = true;
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
+        player.statusEffects.stealth = true;
         if (view.abilityIndicator != null)
         {
             Destroy(view.abilityIndicator);
@@ -830,15 +831,15 @@ public class TechHolder : MonoBehaviour
     
     public IEnumerator ActivateDecoyRoutine()
     {   
-        view.playerAnimController.OverrideAbilityAnims("Decoy");
-        view.playerAnimController.animator.speed = 0.75f;
-        ParticleSystem summonPS = Instantiate(summonShockParticle, view.shellVisualInstance.transform);
+        view.OverrideAbilityAnims("Decoy");
+        view.anim.speed = 0.75f;
+        ParticleSystem summonPS = Instantiate(summonShockParticle, view.player.currentShell.transform);
         yield return new WaitForSeconds(0.01f);
-        GameObject decoyShell = view.player.decoy.DecoyEnemyMovement();
+        GameObject decoyShell = view.player.statusEffects.stealthDecoyCharacter.gameObject;
         view.nextPos.position = decoyShell.transform.position;
-        view.shellVisualInstance.transform.position = view.nextPos.position;
-        view.shellVisualInstance.transform.rotation = Quaternion.AngleAxis(268.9f, Vector3.right);
-        view.workingModel.transform.localPosition = new Vector3(view.workingModel.transform.localPosition.x, view.workingModel.transform.localPosition.y, view.workingModel.transform.localPosition.z);
+        view.player.currentShell.transform.position = view.nextPos.position;
+        view.player.currentShell.transform.rotation = Quaternion.AngleAxis(268.9f, Vector3.right);
+        view.player.model.transform.localPosition = new Vector3(view.player.model.transform.localPosition.x, view.player.model.transform.localPosition.y, view.player.model.transform.localPosition.z);
         Vector3 foundEuler = decoyShell.transform.eulerAngles;
         view.additionalSneakTilt = 0;
         view.rotationalVelocity = 0;
@@ -860,7 +861,7 @@ public class TechHolder : MonoBehaviour
             Destroy(view.abilityIndicator);
             attack.isSpectral = false;
         }
-        AudioManager.I.PlaySfx(AudioManager.I.Sfx.playerDirtImpact, view.player.transform);
+        AudioManager.PlayOneShot(FMODEvents.instance.playerDirtImpact, view.player.gameObject);
         StartCoroutine(BlockingShellAbilityRoutine("Shellshock"));
         return true;
     }
@@ -872,7 +873,7 @@ public class TechHolder : MonoBehaviour
             Destroy(view.abilityIndicator);
             attack.isSpectral = false;
         }
-        AudioManager.I.PlaySfx(AudioManager.I.Sfx.grappleShotImpactQuick, view.transform);
+        AudioManager.PlayOneShot(FMODEvents.instance.grappleShotImpactQuick, view.gameObject);
         StartCoroutine(BlockingShellAbilityRoutine("Shellshock"));
         return true;
     }
@@ -884,7 +885,7 @@ public class TechHolder : MonoBehaviour
             Destroy(view.abilityIndicator);
             attack.isSpectral = false;
         }
-        AudioManager.I.PlaySfx(AudioManager.I.Sfx.grappleShotImpactQuick, view.transform);
+        AudioManager.PlayOneShot(FMODEvents.instance.grappleShotImpactQuick, view.gameObject);
         StartCoroutine(BlockingShellAbilityRoutine("Shellshock"));
         return true;
     }
@@ -896,7 +897,7 @@ public class TechHolder : MonoBehaviour
             Destroy(view.abilityIndicator);
             attack.isSpectral = false;
         }
-        AudioManager.I.PlaySfx(AudioManager.I.Sfx.swordPullImpact1, view.transform);
+        AudioManager.PlayOneShot(FMODEvents.instance.swordPullImpact1, view.gameObject);
         StartCoroutine(BlockingShellAbilityRoutine("Munch", 0f, 0.95f));
         return true;
     }
@@ -913,21 +914,21 @@ public class TechHolder : MonoBehaviour
     
     public void Freeze()
     {
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.shellCast, gameObject);
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
         ParticleSystem shockPS = Instantiate(shockParticle);
         shockPS.transform.position = view.transform.position + view.transform.forward * 5f;
         Destroy(shockPS, 0.8f);
-        view.playerAnimController.OverrideAbilityAnims("Cleanse");
+        view.OverrideAbilityAnims("Cleanse");
 
-        Collider[] collidersInRange = Physics.OverlapSphere(shockPS.transform.position, 2.5f, view.movementComponent.animateSlowingLayer);
+        Collider[] collidersInRange = Physics.OverlapSphere(shockPS.transform.position, 2.5f, stats.autoAimMask);
         
         foreach (Collider col in collidersInRange)
         {
             GameObject hitObject = col.gameObject;
-            ComplexEnemy enemy = hitObject.GetComponent<ComplexEnemy>();
+            Enemy enemy = hitObject.GetComponent<Enemy>();
             if (enemy != null)
             {
-                enemy.lodController.WakeUpAll();
+                enemy.GetStunned();
             }
         }
     }
@@ -943,36 +944,36 @@ public class TechHolder : MonoBehaviour
         ProjectileEntity smoke = smokePS.GetComponent<ProjectileEntity>();
         smoke.Spawn();
         
-        if (stats.power <= 4)
+        if (player.atk <= 4)
         {
             smokePS.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
-            smoke.shellDamage = 0.5f;
+            smoke.hitbox.damage = 0.5f;
         }
-        else if (stats.power == 5)
+        else if (player.atk == 5)
         {
             smokePS.transform.localScale = new Vector3(1f, 1f, 1f);
-            smoke.shellDamage = 0.75f;
+            smoke.hitbox.damage = 0.75f;
         }
-        else if (stats.power == 6)
+        else if (player.atk == 6)
         {
             smokePS.transform.localScale = new Vector3(1.25f, 1.25f, 1.25f);
-            smoke.shellDamage = 1f;
+            smoke.hitbox.damage = 1f;
         }
-        else if (stats.power == 7)
+        else if (player.atk == 7)
         {
             smokePS.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-            smoke.shellDamage = 1.5f;
+            smoke.hitbox.damage = 1.5f;
         }
-        else if (stats.power >= 8)
+        else if (player.atk >= 8)
         {
             smokePS.transform.localScale = new Vector3(2f, 2f, 2f);
-            smoke.shellDamage = 2f;
+            smoke.hitbox.damage = 2f;
         }
         smokePS.transform.position = view.transform.position + view.transform.forward * 4f;
-        Destroy(smokePS.gameObject, 10f + (stats.mass * 0.15f));
-        view.playerAnimController.OverrideAbilityAnims("Shoot");
-        view.playerAnimController.animator.speed = 0.75f;
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.smokeCast, gameObject);
+        Destroy(smokePS.gameObject, 10f + (player.rb.mass * 0.15f));
+        view.OverrideAbilityAnims("Shoot");
+        view.anim.speed = 0.75f;
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.smokeCast, gameObject);
         return true;
     }
 
@@ -985,9 +986,9 @@ public class TechHolder : MonoBehaviour
         }
         ProjectileEntity activeBuzz = Instantiate(eelectrocute[1], view.transform.position + new Vector3(0f, 100f, 0f), view.transform.rotation);
         activeBuzz.Spawn();
-        view.playerAnimController.OverrideAbilityAnims("Shoot");
-        view.playerAnimController.animator.speed = 0.75f;
-        FMODUnity.RuntimeManager.PlayOneShotAttached(FmodEvents.I.staticCast, gameObject);
+        view.OverrideAbilityAnims("Shoot");
+        view.anim.speed = 0.75f;
+        FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.staticCast, gameObject);
 
         foreach (var tentacle in summonTentacle)
         {

@@ -68,7 +68,7 @@ public partial class PassengerManager : MonoBehaviour {
     public StowawayCollectable curTraveller;
     
     public bool canEquipPassenger {
-        get { return this.currentWeight + StowawayCollectable.weight <= SaveManager.instance.chum_max_weight; }
+        get { return this.currentWeight < GameDataStorage.stowawayWeightMax; }
     }
 
     public int currentWeight {
@@ -77,7 +77,7 @@ public partial class PassengerManager : MonoBehaviour {
 
             for(int i = 0; i < this.activeStowaways.Count; i++) {
                 if(this.activeStowaways[i] != null) {
-                    totalWeight += StowawayCollectable.weight;
+                    totalWeight += this.activeStowaways[i].weight;
                 }
             }
             return totalWeight;
@@ -100,7 +100,7 @@ public partial class PassengerManager : MonoBehaviour {
             this.EquipPassenger(choice, this.activeStowaways.Count);
             
             for(int j = 0; j < this.totalStatModifiers.Length; j++) {
-                if(this.totalStatModifiers[j].type != StatBlockType.NONE) {
+                if(this.totalStatModifiers[j].blockType != StatBlockType.NONE) {
                     var statModGet = this.totalStatModifiers[j];
                     extra.Add(statModGet);
                 }
@@ -131,7 +131,7 @@ public partial class PassengerManager : MonoBehaviour {
             PassengerManager._instance.totalStowawayMods.InitModifiers();
             PassengerManager._instance.SetPassengerEffects();
             PassengerManager._instance.destroy_passengers();
-            PassengerManager._instance.totalStatModifiers = Pools.GetOrAddArray(ref PassengerManager._instance.blankStatArray, 0);
+            PassengerManager._instance.totalStatModifiers = PassengerManager._instance.blankStatArray;
         }
     }
 
@@ -180,7 +180,7 @@ public partial class PassengerManager : MonoBehaviour {
     }
 
     public IEnumerator SetupChum() {
-        int chumMax = this.activeStowaways.Count > 4 ? (int) Script_Pools.chums.Count : 0;
+        int chumMax = this.activeStowaways.Count > 4 ? (int) this.chums.Count : 0;
         int chums = Random.Range(
             chumMax,
             chumMax + 1
@@ -189,7 +189,7 @@ public partial class PassengerManager : MonoBehaviour {
         List<GameObject> d2Spawn = new List<GameObject>();
         
         while(this.spawnedFish.Length < chums && d2Spawn.Count < chums) {
-            var newlySpawnedFish = Spawn(Script_Pools.chums.GetRandomPoolItem(), transform.position + (Random.insideUnitSphere.normalized * Random.Range(3f, 6f)), Vector3.forward);
+            var newlySpawnedFish = Spawn(this.chums[Random.Range(0, this.chums.Count)], transform.position + (Random.insideUnitSphere.normalized * Random.Range(3f, 6f)), Vector3.forward);
             d2Spawn.Add(newlySpawnedFish);
             yield return null;
         }
@@ -211,9 +211,9 @@ public partial class PassengerManager : MonoBehaviour {
 
     [Button]
     public void RemoveAllStats() {
-        this.totalStatModifiers = Pools.GetOrAddArray(ref this.blankStatArray, 0);
+        this.totalStatModifiers = this.blankStatArray;
 
-        debug_status.instance.mixStats.UpdateStatBlock(blank_palette_slot.ins, false);
+        this.AddStatsFromPassengers(false, false);
     }
     
     public void AllAddStats() {
@@ -274,7 +274,7 @@ public partial class PassengerManager : MonoBehaviour {
     public void RegainStowaways(string[] stowArray) {
         this.LoseAllPassengers();
         for(int i = 0; i < stowArray.Length; i++) {
-            var falbert = SaveManager.instance.GetDataAsset<StowawayCollectable>(stowArray[i]);
+            var falbert = InventoryData.LookupItem(stowArray[i]) as StowawayCollectable;
             falbert.is_lost = false;
             this.SendStowawayToInv(falbert);
         }
@@ -303,13 +303,13 @@ public partial class PassengerManager : MonoBehaviour {
     }
 
     public static void CheckStowawayPickup(CollectableItemData obj) {
-        (++lod_spawner.instance.pickup_count).out_var(out int pickup_count);
+        int pickup_count = ++PassengerManager.pickupCount;
         foreach(var stowaway in PassengerManager.instance.activeStowaways) {
             if(stowaway && stowaway.pickup_count_mod == pickup_count) {
                 var lodGo = Instantiate(obj.lodGO_instance);
                 if(lodGo != null) {
                     lodGo.transform.localScale *= stowaway.slot_size_mod;
-                    player_holding.instance.is_holding_big = lodGo.transform.localScale.x > 1f;
+                    Player.instance.hasHeldThing = lodGo.transform.localScale.x > 1f;
                 }
                 break;
             }
@@ -354,8 +354,8 @@ public partial class PassengerManager : MonoBehaviour {
         ListPool<StatBlock.GameStat>.Get(out var stowawayTotalStats);
         for(int i = 0; i < collectable.stats.Length; i++) {
             var stat = collectable.stats[i];
-            if(stat.type == StatBlockType.NONE) continue;
-            if(stat.type == StatBlockType.SUB && stat.sub_type.Is(HitModType.VICTIM, out var vic)) {
+            if(stat.blockType == StatBlockType.NONE) continue;
+            if(stat.blockType == StatBlockType.SUB && stat.sub_type.Is(HitModType.VICTIM, out var vic)) {
                 if(stat.each_stow_equipped) {
                     stowawayTotalStats.Add(stat);
                     continue;
@@ -365,7 +365,7 @@ public partial class PassengerManager : MonoBehaviour {
                     int totalCrits = 0;
                     for(int statIndex = 0; statIndex < collectable.stats.Length; statIndex++) {
                         var statCheck = collectable.stats[statIndex];
-                        if(statCheck.type != StatBlockType.SUB) {
+                        if(statCheck.blockType != StatBlockType.SUB) {
                             continue;
                         }
                         if(statCheck.sub_type.Is(HitModType.CRIT, out var otherCritType)) totalCrits++;
@@ -373,7 +373,7 @@ public partial class PassengerManager : MonoBehaviour {
                     if(totalCrits == 0) continue;
                 }
             }
-            if(stat.type == StatBlockType.STAT) {
+            if(stat.blockType == StatBlockType.STAT) {
                 stowawayTotalStats.Add(stat);
             }
         }
@@ -391,7 +391,7 @@ public partial class PassengerManager : MonoBehaviour {
     }
 
     public static int GetIndexOfEquippedStowaway(StowawayModType stowawayModType) {
-        return PassengerManager.instance.activeStowaways.FindIndex(activeStowaway => activeStowaway != null && activeStowaway.stowawayModType == stowawayModType);
+        return PassengerManager.instance.activeStowaways.FindIndex(activeStowaway => activeStowaway != null && activeStowaway.DoesPassengerHaveMod(stowawayModType));
     }
 
 }

@@ -29,7 +29,7 @@ public class BleachedCrab : Crab {
             return;
         }
 
-        AudioObject audioMolt = AudioManager.inst.SpawnAudioObjectFromBank("BleachedCrabMolt", transform.position, transform, true);
+        AudioObject audioMolt = AudioManager.instance.SpawnAudioObjectFromBank("BleachedCrabMolt", transform.position, transform, true);
 
         canCheckIfGrounded = false;
 

@@ -74,7 +74,7 @@ public class BleachedKing : Crab {
     }}
 
     public void PlayLegStabSound(){
-        AudioObject audioAccurateB = AudioManager.inst.SpawnAudioObjectFromBank(legStabSound, legStabSoundTransform.position, legStabSoundTransform);
+        AudioObject audioAccurateB = AudioManager.instance.SpawnAudioObjectFromBank(legStabSound, legStabSoundTransform.position, legStabSoundTransform);
     }
 
     public void SpawnBubble(){

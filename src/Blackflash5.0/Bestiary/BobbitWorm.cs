@@ -77,8 +77,8 @@ public class BobbitWorm : Enemy {
 
         shakeAmount = 0.55f;
 
-        AudioObject destroy = AudioManager.inst.CreateAudioObject("PlayerDestroyShell", grabHitbox.transform.position, grabHitbox.transform).SetPitch(0.75f).Play();
-        AudioObject suck = AudioManager.inst.CreateAudioObject("PlayerRipShell", grabHitbox.transform.position, grabHitbox.transform).SetPitch(0.75f).Play();
+        AudioObject destroy = AudioManager.instance.CreateAudioObject("PlayerDestroyShell", grabHitbox.transform.position, grabHitbox.transform).SetPitch(0.75f).Play();
+        AudioObject suck = AudioManager.instance.CreateAudioObject("PlayerRipShell", grabHitbox.transform.position, grabHitbox.transform).SetPitch(0.75f).Play();
 
         Shell s = p.entity.GetComponent<Shell>();
 

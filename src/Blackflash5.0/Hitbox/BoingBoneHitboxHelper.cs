@@ -55,7 +55,7 @@ public class BoingBoneHitboxHelper : MonoBehaviour {
                 ));
 
 
-                AudioObject ao = AudioManager.inst.CreateAudioObject("HermitShot", entity.transform.position, entity.transform, false);
+                AudioObject ao = AudioManager.instance.CreateAudioObject("HermitShot", entity.transform.position, entity.transform, false);
                 ao.RandomizePitch(0.5f, 1.5f);
                 ao.Play();
 

@@ -5,6 +5,9 @@ public class SaveStateKillableEntity : SaveStateObject
     // Flag to kill this entity forever, 
     // or until player overrides progress
     [SerializeField] public bool killPermanently;
+    // the entity is gone for good (taken or killed): its saved state is set; where it last stood
+    public bool entityInactive { get { LoadFromFile(); return state != 0; } set => SaveToFile(value ? 1 : 0); }
+    public Vector3 position, eulers;
     
     // Check if a level is already killed, thus whether to load killed flag or not
     public bool killedPreviously

@@ -28,7 +28,7 @@ public class MSSCanSpawner : MonoBehaviour
     public void DropCan()
     {
         ProgressManager.Instance.SetProgress("FinishedBingus");
-        ProgressManager.Instance.SetChoice((int)ProgressReaderBase.ChoiceEnum.MSSShellSpit, 1);
+        ProgressManager.Instance.SetChoice(ProgressReaderBase.ChoiceEnum.MSSShellSpit, 1);
         anim.Play("Spit");
     }
 }

@@ -1,6 +1,6 @@
 using Dreamteck.Splines;
 using UnityEngine;
-using static AISplineController;
+using static UnityEngine.Mathf;
 
 public class MinimumEnemyHealth : MonoBehaviour
 {
@@ -10,12 +10,12 @@ public class MinimumEnemyHealth : MonoBehaviour
 
     public void OnEnable()
     {
-        e.onDamaged += TestEntityDamage;
+        e.Subscribe<HitEvent>(TestEntityDamage);
     }
 
     public void OnDisable()
     {
-        e.onDamaged -= TestEntityDamage;
+        e.Unsubscribe<HitEvent>(TestEntityDamage);
     }
 
     public void TestEntityDamage(HitEvent hitEvent)

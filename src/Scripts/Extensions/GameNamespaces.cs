@@ -2,6 +2,7 @@
 namespace Belvinia { internal static class BelviniaNamespace { } }
 namespace Belvinia.Attributes { internal static class BelviniaAttributesNamespace { } }
 namespace Belvinia.Strings { internal static class BelviniaStringsNamespace { } }
+namespace Gameplay.Checkpointing { internal static class GameplayCheckpointingNamespace { } }
 namespace Feedback { internal static class FeedbackNamespace { } }
 namespace Hashes { internal static class HashesNamespace { } }
 namespace HealthStates { internal static class HealthStatesNamespace { } }

@@ -47,6 +47,11 @@ public class CollectableItemData : ScriptableObject
     public ItemCategory category;
     // the umami crystals the item is worth
     public int umamiWorth;
+    // a map piece, a recipe, something eaten; how hard the item is to fish up
+    public bool isMap, isRecipe, isFood;
+    public EnemyStats enemyStats;
+    // the model spawned when a stowaway doubles a pickup
+    public GameObject lodGO_instance;
 
     // the item's numbers by field name (the shell table reads them)
     [System.NonSerialized] public System.Collections.Generic.Dictionary<string, float> properties = new System.Collections.Generic.Dictionary<string, float>();

@@ -10,6 +10,7 @@ using NaughtyAttributes;
 
 public class ButtonFlag : MonoBehaviour, ISelectHandler, IPointerEnterHandler {
     public Selectable button;
+    public bool interactable { get => button.interactable; set => button.interactable = value; }
 
     public UnityEvent onSelect, onClick, onEnter;
 

@@ -4,4 +4,7 @@ public static class GameDataStorage {
     public static int debugMode;
     // The pause menu is showing a tutorial prompt: it stays open until the prompt is done.
     public static bool tutorialPromptOpen;
+    // The stowaways' weight the crab carries, and the most it can carry.
+    public static int stowawayWeightMax = 4;
+    public static int stowawayWeightCurrent => PassengerManager.instance != null ? PassengerManager.instance.currentWeight : 0;
 }

@@ -35,6 +35,8 @@ public class TutorialPanel : MenuWindow {
     [BoxGroup("Tutorial Panel")]
     [ReadOnly]
     public TutorialData data;
+    [BoxGroup("Tutorial Panel")]
+    public Selectable exitPromptButton, advPromptButton, skipPromptButton;
     [Foldout("Browser")]
     public int tutorialIndex;
 
@@ -45,23 +47,23 @@ public class TutorialPanel : MenuWindow {
 
     public void SpawnTutorials() {
 
-        for (int i = tutorialButtonList.viewportTransform.childCount-1; i >= 0; i--) {
-            Transform b = tutorialButtonList.viewportTransform.GetChild(i);
+        for (int i = tutorialButtonList.listTransform.childCount-1; i >= 0; i--) {
+            Transform b = tutorialButtonList.listTransform.GetChild(i);
             Destroy(b.gameObject);
         }
-        BinarySwitchMenuElement lastTab = null;
+        ButtonFlag lastTab = null;
 
         // basic
         for (int j = 0; j < TutorialData.database.Count; j++) {
             TutorialData d = TutorialData.database[j];
             if (!IsDataValidForDisplay(d)) continue;
-            TutorialButtonFlag t = Instantiate(tutorialButton.gameObject, tutorialButtonList.viewportTransform).GetComponent<TutorialButtonFlag>();
+            TutorialButtonFlag t = Instantiate(tutorialButton.gameObject, tutorialButtonList.listTransform).GetComponent<TutorialButtonFlag>();
             t.button.interactable = d.unlocked;
             t.GrabStuffFromData(d);
             if (d.tutorialCategory != tutorialCategory.OPTIONAL) {
                 t.gameObject.SetActive(true);
                 t.tag = "Tutorial";
-                BinarySwitchMenuElement m = (BinarySwitchMenuElement)t.button.GetComponent<MenuElement>();
+                ButtonFlag m = t.button.GetComponent<ButtonFlag>();
                 if (d.tutorialCategory == tutorialCategory.TUTORIAL && d.unlocked)
                     MenuProtoHandler.TriggerMenuNotification(m);
                 else
@@ -70,32 +72,32 @@ public class TutorialPanel : MenuWindow {
                 t.optionalTutorialQueued = d.completed;
                 t.SetOptionalize(false);
             }
-                lastTab = (BinarySwitchMenuElement)t.button.GetComponent<MenuElement>();
+                lastTab = t.button.GetComponent<ButtonFlag>();
         }
 
         if (lastTab) {
-            Navigation nav = collection.exitPromptButton.navigation;
+            Navigation nav = exitPromptButton.navigation;
             nav.selectOnUp = lastTab.button;
-            collection.exitPromptButton.navigation = nav;
+            exitPromptButton.navigation = nav;
 
-            nav = collection.advPromptButton.navigation;
+            nav = advPromptButton.navigation;
             nav.selectOnUp = lastTab.button;
-            collection.advPromptButton.navigation = nav;
+            advPromptButton.navigation = nav;
 
-            nav = collection.skipPromptButton.navigation;
+            nav = skipPromptButton.navigation;
             nav.selectOnUp = lastTab.button;
-            collection.skipPromptButton.navigation = nav;
+            skipPromptButton.navigation = nav;
 
             if (lastTab.button.transform.GetSiblingIndex() > 0) {
                 nav = lastTab.button.navigation;
 
-                nav.selectOnUp = lastTab.button.transform.parent.GetChild(lastTab.button.transform.GetSiblingIndex()-1).GetComponent<SelectableFlag>().button;
+                nav.selectOnUp = lastTab.button.transform.parent.GetChild(lastTab.button.transform.GetSiblingIndex()-1).GetComponent<ButtonFlag>().button;
                 lastTab.button.navigation = nav;
             }
 
-            nav = tutorialButtonList.viewportTransform.parent.parent.parent.GetComponent<BinarySwitchMenuElement>().button.navigation;
+            nav = tutorialButtonList.listTransform.parent.parent.parent.GetComponent<ButtonFlag>().button.navigation;
             nav.selectOnUp = lastTab.button;
-            tutorialButtonList.viewportTransform.parent.parent.parent.GetComponent<BinarySwitchMenuElement>().button.navigation = nav;
+            tutorialButtonList.listTransform.parent.parent.parent.GetComponent<ButtonFlag>().button.navigation = nav;
         }
     }
 
@@ -112,7 +114,7 @@ public class TutorialPanel : MenuWindow {
 
 
     public override void Update() {
-        collection.MenuUpdate();
+        base.Update();
     }
 
     public void SetTutorial(int index, int siblingIndex) {
@@ -126,7 +128,7 @@ public class TutorialPanel : MenuWindow {
             TutorialData d = TutorialData.database[j];
             if (!IsDataValidForDisplay(d)) continue;
             if (sibling == 0) {
-                collection.SetPreview(d);
+                mainPopup.SetFromData(data = d, false, 0);
                 if (tutorialIndex == j) {
                     break;
                 }

@@ -16,8 +16,8 @@ public class Updraft : MonoBehaviour
         {
             timeInCurrent += Time.deltaTime;
             currentForce = maxForce * forceIncreaseCurve.Evaluate(timeInCurrent);
-            Player.instance.state.Update(Player.instance, timeInCurrent, Time.fixedDeltaTime/timeInCurrent);
-            Player.instance.motor.UpdatePosition(currentForce * Vector3.up * Time.fixedDeltaTime, Time.fixedDeltaTime);
+            Player.instance.state.Sync();
+            Player.instance.rb.MovePosition(Player.instance.rb.position + currentForce * Vector3.up * Time.fixedDeltaTime);
             if (Player.instance.clothGothic)
             {
                 int ticker = (int)((timeInCurrent + 0.05f) % 10);
@@ -25,13 +25,13 @@ public class Updraft : MonoBehaviour
                 switch (ticker)
                 {
                     case 0:
-                        Player.instance.clothGothic.clothSolver.randomAcceleration =
+                        Player.instance.clothGothic.randomAcceleration =
                             new Vector3(Random.Range(clothRandomVisualForce * -1, clothRandomVisualForce),
                                 clothVisualForce,
                                 Random.Range(clothRandomVisualForce * -1, clothRandomVisualForce));
                         break;
                     default:
-                        Player.instance.clothGothic.clothSolver.randomAcceleration = Vector3.zero;
+                        Player.instance.clothGothic.randomAcceleration = Vector3.zero;
                         break;
                 }
             }

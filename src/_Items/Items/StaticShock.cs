@@ -12,6 +12,15 @@ public class StaticShock : MonoBehaviour
     public Shell shell;
     public int uses;
     public float timeRemaining;
+    public TechHolder.ShellTech tech;
+
+    // put on the target (the player's model) for the given shell tech
+    public void Init(Transform target, TechHolder.ShellTech shellTech)
+    {
+        transform.SetParent(target, false);
+        entity = target.GetComponentInParent<Entity>();
+        tech = shellTech;
+    }
 
     public void OnEnable()
     {
@@ -26,7 +35,7 @@ public class StaticShock : MonoBehaviour
             timeRemaining -= Time.deltaTime;
             yield return null;
         }
-        entity.health.ChangeShell(null, absolute: true);
+        ((Player)entity).TakeShell(null);
         End();
         
     }
@@ -39,19 +48,19 @@ public class StaticShock : MonoBehaviour
 
     public void FixedUpdate()
     {
-        foreach(BasicAttackBehaviour b in entity.attacks.basicAttack.branches)
+        foreach(StaticHitbox b in entity.hitboxes)
         {
-            b.enableThis = false;
+            b.hitboxEnabled = false;
         }
-        foreach(NeedlesAttackBehaviour n in entity.attacks.ce.branches)
+        foreach(Hitbox n in entity.GetComponentsInChildren<Hitbox>())
         {
-            n.enableNeedles = false;
+            n.hitboxEnabled = false;
         }
     }
 
     public void ProcessEntityHit(HitEvent e)
     {
-        if (e.isFromCharacterEntity && e.state == ActionFSM.HIT_STATE.LANDED && e.knockbackForce > 25)
+        if (e.source is Character && e.hitValid && e.knockback.magnitude > 25)
         {
             Shock(e.source, e.target);
         }

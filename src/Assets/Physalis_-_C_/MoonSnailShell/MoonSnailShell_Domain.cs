@@ -64,7 +64,7 @@ public class MoonSnailShell_Domain : MoonSnailShell
         }
 
         anim.Play("shellTransition");
-        FmodManager.DoOneShot(FmodEvents.instance.enterMSSShell, gameObject);
+        FmodManager.DoOneShot(FMODEvents.instance.enterMSSShell, gameObject);
 
         if (reader.DataComplete == false)
         {

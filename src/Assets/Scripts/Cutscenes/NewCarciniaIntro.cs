@@ -38,7 +38,7 @@ public class NewCarciniaIntro : MonoBehaviour
             }
         }
 
-        ProgressManager.Instance.SetChoice((int)ProgressReaderBase.ChoiceEnum.postVhsBingusVillagePhase, 1);
+        ProgressManager.Instance.SetChoice(ProgressReaderBase.ChoiceEnum.postVhsBingusVillagePhase, 1);
         ProgressManager.Instance.SetProgress("FinishedVCR");
         SceneLinker.Vis.SetVisits("Bingus Village", 0);
         SceneLinker.Vis.SetVisits("LoanShark", 0);

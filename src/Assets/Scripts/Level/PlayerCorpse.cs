@@ -183,7 +183,7 @@ public class PlayerCorpse : InteractableEntity {
         }
     }
     public void Vanish() {
-        AudioManager.main.PlayDestructibleSound(FMODStudio.FMODEvents.instance.destructiblePickup, transform, 0f);
+        AudioManager.PlayOneShot(FMODEvents.instance.destructiblePickup, gameObject);
         var t = Player.instance.transform.position;
         transform.DOMove(new Vector3(t.x, t.y, 0f), .15f).SetEase(Ease.InCubic).OnComplete(() => {
             if (breadClips > 0) Player.instance.storedBreads++;

@@ -22,6 +22,8 @@ public class UmamiAttack : ScriptableObject
     public int umamiCost;
     [BoxGroup("Gameplay")]
     public int amount;
+    [BoxGroup("Gameplay")]
+    public bool isSpectral;
 
     [BoxGroup("Gameplay")]
     public TechHolder.ShellTech shellTech;

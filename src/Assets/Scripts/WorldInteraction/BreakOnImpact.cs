@@ -79,8 +79,8 @@ public partial class BreakOnImpact : MonoBehaviour {
         }
 
         if (sfx != "") {
-            AudioController.instance.StopLoopingAudio( brokenObjectParent );
-            AudioController.instance.contSound( sfx, brokenObjectParent );
+            AudioManager.StopLoop( sfx, brokenObjectParent.transform );
+            AudioManager.StartLoop( sfx, brokenObjectParent.transform );
         }
 
         if ( despawnPiecesAfterBreak ) {

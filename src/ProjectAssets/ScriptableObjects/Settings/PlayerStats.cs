@@ -251,6 +251,17 @@ public class PlayerStats : ScriptableObject
 
     [Foldout("AssistMode")] public int assistInvincibilityFrames;
     [Foldout("AssistMode")] public float assistParryWindow;
+
+    // the state a shell ability leaves the player in (TechHolder)
+    public enum ShellState { Normal, Fusion, Frenzy, Shatter, Bulwark, Juggernaut, Bandana, Citadel, OriginalSpectral }
+    public enum ConfusionState { Normal, Confused, ImMixedUp }
+    [Foldout("Shell State")] public ShellState shellState;
+    [Foldout("Shell State")] public ConfusionState confusionState;
+    [Foldout("Shell State")] public bool confusionRid, confusionRecently;
+    [Foldout("Shell State")] public int hammerCount;
+    // 1: mouse and keyboard, 2: gamepad
+    [Foldout("Shell State")] public int mouseState;
+    public bool IsMouseAndKeyboard() => mouseState == 1;
 }
 
 [System.Serializable]

@@ -46,7 +46,7 @@ public class NPC_MoonSnail : NPC_Shopkeeper
     public void ZapPlayer()
     {
         Player.instance.canUseShell++;
-        SaveManager.AutoSave();
+        SaveDataMgr.SaveGameData();
         ActivateGameEvent(speakerID);
     }
 

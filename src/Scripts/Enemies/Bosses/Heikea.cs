@@ -35,7 +35,7 @@ public class Heikea : Crab
     public override void TriggerAggro()
     {
         if (aggroAudioString != null)
-            AudioManager.PlayEvent(aggroAudioString);
+            AudioManager.PlayOneShot(aggroAudioString);
         bool aggroBlocked = statusEffects.deepSleep.value > 0;
         if (!aggroBlocked)
         {
@@ -107,7 +107,7 @@ public class Heikea : Crab
     public override void Die(HitEvent killEvent)
     {
         if(dieAudioString != null)
-            AudioManager.PlayEvent(dieAudioString);
+            AudioManager.PlayOneShot(dieAudioString);
         base.Die(killEvent);
         GameManager.bossesKilled.Add("Heikea");
     }

@@ -23,6 +23,17 @@ public class HermitMimic : Crab
 
     [HideInInspector] public Shell currentShell;
     public bool startHidden;
+    public bool hasMimic => currentShell != null;
+    public float randomActionCooldown;
+    public Coroutine mineAfterDelayCoroutine;
+    public HoleInTheGround holeInTheGround = new HoleInTheGround();
+    public bool attackInactive;
+
+    // the mimic's AI states: each is a child AIState of that name
+    public enum States { Chase, WaitForTarget, WaitForJumpscare, Roll, ExtendedIdle, AggroRelease, Hide, Exit, HidePopAnimation, StandUpAnimation, Parried }
+    public void SetActiveState(States s) => SetState(s.ToString());
+    public bool inFSM(States s) => _currentAIState != null && _currentAIState.name == s.ToString();
+
     public bool blocking
     {
         get => _blocking;
@@ -30,8 +41,8 @@ public class HermitMimic : Crab
         {
             bool prev = _blocking;
             _blocking = value;
-            anim.SetBool(blockString, _blocking);
-            anim.SetFloat(blockFloatString, _blocking ? 1 : 0);
+            animator.SetBool(blockString, _blocking);
+            animator.SetFloat(blockFloatString, _blocking ? 1 : 0);
             if (_blocking == false && prev == true)
             {
                 notBlockingShieldBox.gameObject.SetActive(true);
@@ -40,14 +51,14 @@ public class HermitMimic : Crab
         }
     }
 
-    public bool rolling => anim.GetBool("Roll");
+    public bool rolling => animator.GetBool("Roll");
 
     public bool hiding
     {
-        get => anim.GetBool("IsHiding");
+        get => animator.GetBool("IsHiding");
         set
         {
-            anim.SetBool("IsHiding", value);
+            animator.SetBool("IsHiding", value);
             randomActionCooldown = 0f;
 
             if (value == true)
@@ -63,7 +74,7 @@ public class HermitMimic : Crab
         }
     }
 
-    public override float moveForce => anim.GetFloat("Speed") * speed * (currentShell == null ? noShellSpeedMultiplier : 1f);
+    public override float moveForce => animator.GetFloat("Speed") * stats.movement.defaultMoveSpeed * (currentShell == null ? noShellSpeedMultiplier : 1f);
 
     public override bool currentlySpearable => base.currentlySpearable && !hiding && blocking;
     public bool agr;
@@ -106,11 +117,11 @@ public class HermitMimic : Crab
 
         if (startHidden)
         {
-            State_Hide.Enter(this);
+            SetActiveState(States.Hide);
         }
         else
         {
-            State_Exit.Enter(this);
+            SetActiveState(States.Exit);
         }
     }
 
@@ -130,7 +141,7 @@ public class HermitMimic : Crab
     public override void Aggro()
     {
         base.Aggro();
-        if (state.state == Crab.States.WaitForTarget)
+        if (inFSM(States.WaitForTarget))
         {
             SetActiveState(States.WaitForJumpscare);
         }
@@ -205,9 +216,9 @@ public class HermitMimic : Crab
     {
         if (currentShell != null)
         {
-            movement.rb.AddForce(-transform.forward * 20, ForceMode.Impulse);
+            rb.AddForce(-transform.forward * 20, ForceMode.Impulse);
             SetActiveState(States.Roll);
-            anim.SetBool("IsRollingIn", true);
+            animator.SetBool("IsRollingIn", true);
         }
         else
             SetActiveState(States.ExtendedIdle);
@@ -219,11 +230,11 @@ public class HermitMimic : Crab
         {
             if (inFSM(States.AggroRelease))
             {
-                State_HidePopAimation.Enter(this);
+                SetActiveState(States.HidePopAnimation);
             }
             else
             {
-                State_StandUpAnimation.Enter(this);
+                SetActiveState(States.StandUpAnimation);
             }
             cantParryWindowTimer = cantParryWindow * 2;
         }
@@ -231,20 +242,20 @@ public class HermitMimic : Crab
 
     public void PlayMonkaSound()
     {
-        AudioManager.PlayEventAttached("sfx_hermit_mimic_monka", gameObject);
+        AudioManager.PlayOneShot("sfx_hermit_mimic_monka", gameObject);
     }
 
     public virtual void UpdateBlocking()
     {
         bool shouldBlock = false;
         //Will block if somone is trying to hit the shell...
-        foreach (Collider c in colliders)
+        foreach (Collider c in Physics.OverlapSphere(transform.position, aggroRadius))
         {
             Entity e = c.GetComponentInParentOnly<Entity>();
 
             if (e)
             {
-                if (e.target.target == this)
+                if (e.isPlayer && isLockedTarget)
                 {
                     shouldBlock = true;
                 }
@@ -290,18 +301,18 @@ public class HermitMimic : Crab
     }
     public void Parry(HitEvent e)
     {
-        if (e.attackingEntity.weight != Character.CHARACTERWEIGHT.HEAVY && e.attackingEntity.target.name.Contains("PFB") == false)
+        if (e.source is Character attacker && attacker.weight != Character.CHARACTERWEIGHT.HEAVY && e.target.name.Contains("PFB") == false)
         {
-            e.attackingEntity.GetParried(e);
+            e.source.GetParried(e);
             cantParryWindowTimer = cantParryWindow * 0.66f;
-            e.UseCustomHitPause(cantParryWindowTimer);
-            invincibleCooldown = invincibleTime;
-            statusEffects.ProcessHit(e.attackData);
+            e.pauseTime = cantParryWindowTimer;
+            MakeInvincible(cantParryWindowTimer);
+            statusEffects.AddEffect(e.afflictionType, e.afflictionDamage);
         }
     }
     public override void PlayBlockEffect(HitEvent e)
     {
-        if (e.damageData.damage <= parryDamage)
+        if (e.damage <= parryDamage)
         {
             PlayOrientedParticle("scr_parry", e.hitbox.transform.position);
         }
@@ -309,6 +320,24 @@ public class HermitMimic : Crab
         {
             PlayOrientedParticle("scr_Armor_hit", transform.position, transform.rotation);
         }
+    }
+
+    // spawns the particle prefab of that name from Resources, facing rotation, and clears it away after
+    public void PlayOrientedParticle(string particle, Vector3 position, Quaternion rotation = default)
+    {
+        GameObject prefab = Resources.Load<GameObject>(particle);
+        if (prefab != null)
+            StartCoroutine(KillAfter(Instantiate(prefab, position, rotation), 3));
+    }
+
+    // hits every other entity the ray from origin along dir meets, knocked along knockDir
+    public void EntityOnRaycastHit(Vector3 origin, Vector3 dir, Vector3 knockDir, HitEvent override_hitEvent)
+    {
+        foreach (RaycastHit hit in Physics.RaycastAll(origin, dir, 2f, ~0, QueryTriggerInteraction.Collide))
+            if (TryGetEntityFromCollider(hit.collider, out List<Entity> hitEntities))
+                foreach (Entity target in hitEntities)
+                    if (target != this)
+                        target.RegisterHitEvent(new HitEvent(override_hitEvent) { source = this, target = target, contactPoint = hit.point, knockback = knockDir * knockback });
     }
 
     public override void DropHat()
@@ -320,7 +349,7 @@ public class HermitMimic : Crab
     {
         if (invincibleShell == false)
         {
-            if(e.spear.inWater == true)
+            if(Player.instance.submegred == true)
             {
                 if (currentShell != null)
                 {
@@ -380,7 +409,7 @@ public class HermitMimic : Crab
         countOffset++;
         Vector3 pos = transform.position;
         pos.y += 2;
-        if (Physics.Raycast(pos, dir, out raycastHit, 50, terrainMask, QueryTriggerInteraction.Ignore))
+        if (Physics.Raycast(pos, dir, out raycastHit, 50, GameManager.GetTerrainDetectionLayermask(), QueryTriggerInteraction.Ignore))
         {
             Vector3 startPos = raycastHit.point;
 
@@ -399,14 +428,14 @@ public class HermitMimic : Crab
                         + sidewaysOffset * i * crystalTrailSideAmount;
 
                     SummonCrystal(randomFinalPos);
-                    CustomPhysics.Point raycast = CustomPhysics.SurfacePoint(randomFinalPos, 10f, 10f, terrainMask);
+                    CustomPhysics.Point raycast = CustomPhysics.SurfacePoint(randomFinalPos, 10f, 10f, GameManager.GetTerrainDetectionLayermask());
                     if (raycast.position.y > transform.position.y + 1)
                         SummonCrystal(randomFinalPos);
                     randomFinalPos = startPos
                         + (dir) * (dist + crystalTrailForwardAmount * countOffset)
                         + (randomOffset)
                         + sidewaysOffset * i * crystalTrailSideAmount;
-                    raycast = CustomPhysics.SurfacePoint(randomFinalPos, 10f, 10f, terrainMask);
+                    raycast = CustomPhysics.SurfacePoint(randomFinalPos, 10f, 10f, GameManager.GetTerrainDetectionLayermask());
                     if (raycast.position.y > transform.position.y + 1)
                         SummonCrystal(randomFinalPos);
                     yield return new WaitForSeconds(0.1f);
@@ -427,7 +456,7 @@ public class HermitMimic : Crab
         Vector3 pos = transform.position;
         pos.y = 50;
         RaycastHit hit;
-        if (Physics.Raycast(pos, -Vector3.up, out hit, Mathf.Infinity, terrainMask, QueryTriggerInteraction.Ignore))
+        if (Physics.Raycast(pos, -Vector3.up, out hit, Mathf.Infinity, GameManager.GetTerrainDetectionLayermask(), QueryTriggerInteraction.Ignore))
         {
             pos.y = hit.point.y;
         }
@@ -437,13 +466,13 @@ public class HermitMimic : Crab
         yield return new WaitForSeconds(0.04f);
         summonedCrystal.transform.position = pos;
         yield return new WaitForSeconds(0.04f);
-        EntityOnRaycastHit(pos, dir, -Vector3.up, override_hitEvent: new AttackData(3));
+        EntityOnRaycastHit(pos, dir, -Vector3.up, override_hitEvent: new HitEvent { damage = 3 });
 
         int count = Mathf.RoundToInt(distance);
         for (int i = 0; i < count; i++)
         {
             bool end = i == count - 1;
-            if (Physics.Raycast(pos, -Vector3.up, out hit, Mathf.Infinity, terrainMask, QueryTriggerInteraction.Ignore))
+            if (Physics.Raycast(pos, -Vector3.up, out hit, Mathf.Infinity, GameManager.GetTerrainDetectionLayermask(), QueryTriggerInteraction.Ignore))
             {
                 pos = hit.point;
                 if (end == true)
@@ -453,19 +482,19 @@ public class HermitMimic : Crab
                     yield return new WaitForSeconds(0.04f);
                     summonedCrystalOnEnd.transform.position = pos;
                     yield return new WaitForSeconds(0.04f);
-                    EntityOnRaycastHit(pos, dir, -Vector3.up, override_hitEvent: new AttackData(3));
+                    EntityOnRaycastHit(pos, dir, -Vector3.up, override_hitEvent: new HitEvent { damage = 3 });
                 }
                 //Raise above floor
                 pos.y += 0.2f;
                 pos += dir * 1.5f;
-                if (Physics.Raycast(pos, dir, out hit, Mathf.Infinity, terrainMask, QueryTriggerInteraction.Ignore))
+                if (Physics.Raycast(pos, dir, out hit, Mathf.Infinity, GameManager.GetTerrainDetectionLayermask(), QueryTriggerInteraction.Ignore))
                 {
                     summonedCrystal.transform.position = hit.point;
                     yield return new WaitForSeconds(0.02f);
                     float angle = Vector3.Angle(Vector3.up, hit.normal);
                     summonedCrystal.transform.up = hit.normal;
                     pos = hit.point + (-dir - hit.normal * angle * 0.025f) * 1f;
-                    EntityOnRaycastHit(summonedCrystal.transform.position, summonedCrystal.transform.up, dir, override_hitEvent: new AttackData(3));
+                    EntityOnRaycastHit(summonedCrystal.transform.position, summonedCrystal.transform.up, dir, override_hitEvent: new HitEvent { damage = 3 });
 
                     const float camRot = 2.5f;
                     const float aggRot = 5f;
@@ -477,12 +506,12 @@ public class HermitMimic : Crab
                         float y = (i % 2 == 0) ? camRot : -camRot;
                         Vector2 picked = new Vector2(x, y);
 
-                        camera.TryCameraMultiply(i, 1.5f, picked * Menu_Options.screenShakeFactor, 90);
+                        CameraController.Shake(picked.magnitude, transform.position, 0f);
                         rot = (i % 2 == 0) ? -1 : 1;
                     }
                     else
                     {
-                        camera.TryCameraMultiply(i, 1.75f, new Vector2(0, camRot) * Menu_Options.screenShakeFactor, 90);
+                        CameraController.Shake(camRot, transform.position, 0f);
                     }
                     yield return new WaitForSeconds(0.1f);
 
@@ -535,15 +564,15 @@ public class HermitMimic : Crab
     public override void GetParried(HitEvent e)
     {
         SetActiveState(States.Parried);
-        knockEvent = e;
-        movement.rb.isKinematic = false;
+        cachedKnockbackEvent = e;
+        rb.isKinematic = false;
 
-        Vector3 parryTargetPoint = e.interactBox.transform.position;
+        Vector3 parryTargetPoint = e.hitbox.transform.position;
         Vector3 dirToTarget = parryTargetPoint - transform.position;
         dirToTarget.y = 0;
-        movement.rb.velocity = dirToTarget.normalized * parryKnockback;
-        movement.rb.velocity += Vector3.up * parryKnockback * 0.2f;
-        knockEvent.UseCustomHitPause(e.attackData.hitPause * 3f, 0f);
+        rb.velocity = dirToTarget.normalized * parryKnockback;
+        rb.velocity += Vector3.up * parryKnockback * 0.2f;
+        cachedKnockbackEvent.pauseTime = e.pauseTime * 3f;
 
         StopHiding(false);
         StopAllCoroutines();

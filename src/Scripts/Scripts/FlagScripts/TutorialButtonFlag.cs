@@ -6,6 +6,7 @@ public class TutorialButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
     public int index;
     public TutorialPanel panel;
     public LocalizedText localizedText;
+    public bool optionalTutorialQueued;
     
     public void Init(int index, TutorialPanel panel, string locIndex)
     {
@@ -13,6 +14,17 @@ public class TutorialButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
         this.panel = panel;
         this.localizedText = GetComponent<LocalizedText>();
         this.localizedText.localizationKey = locIndex;
+    }
+
+    public void GrabStuffFromData(TutorialData data)
+    {
+        Init(TutorialData.database.IndexOf(data), GetComponentInParent<TutorialPanel>(), data.buttonTitle);
+    }
+
+    // an optional tutorial's button shows once it is queued (done)
+    public void SetOptionalize(bool optional)
+    {
+        gameObject.SetActive(optional || optionalTutorialQueued);
     }
 
     public void SetTutorialSelect()

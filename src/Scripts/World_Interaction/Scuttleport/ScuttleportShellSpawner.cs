@@ -76,7 +76,7 @@ public partial class ScuttleportShellSpawner : MonoBehaviour {
 
     public void PlayFailSound() {
         sfxSplinePositioner.followTarget = shellToSpawn.transform;
-        AudioController.instance.ScuttleportActivateFail(sfxSplinePositioner.gameObject);
+        AudioManager.PlayOneShot(FMODEvents.instance.scuttleportActivateFail, sfxSplinePositioner.gameObject);
         sfxSplinePositioner.followTarget = null;
     }
 
@@ -145,7 +145,7 @@ public partial class ScuttleportShellSpawner : MonoBehaviour {
             Debug.Log("WE SPAWNED A SHELL");
 
             sfxSplinePositioner.followTarget = s.transform;
-            AudioController.instance.ScuttleportActivate(sfxSplinePositioner.gameObject);
+            AudioManager.PlayOneShot(FMODEvents.instance.scuttleportActivate, sfxSplinePositioner.gameObject);
             busy = false;
         } else {
             Debug.LogError("shell was null when created!");
@@ -178,7 +178,7 @@ public partial class ScuttleportShellSpawner : MonoBehaviour {
 
             Debug.Log( "WE SPAWNED A SHELL" );
 
-            AudioController.instance.ScuttleportActivateFail( currentShell.gameObject );
+            AudioManager.PlayOneShot(FMODEvents.instance.scuttleportActivateFail, currentShell.gameObject );
         } else {
             Debug.LogError( "shell was null when created!" );
         }

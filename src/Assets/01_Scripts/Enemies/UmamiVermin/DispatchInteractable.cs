@@ -104,11 +104,11 @@ public class DispatchInteractable : EmoteInteractable
         {
             //Consistency with DamageTarget extra healing
             float mul = TechHolder.Get(TechHolder.TechName.ReverseThirdHit) ? 1.5f : 1f;
-            player.Heal((int)(player.umamiMeter.maxUmami * mul));
+            Player.instance.Heal((int)(Player.instance.umamiMeter.maxUmami * mul));
         }
         else
         {
-            player.Heal(1);
+            Player.instance.Heal(1);
         }
     }
 

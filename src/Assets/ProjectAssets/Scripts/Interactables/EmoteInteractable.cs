@@ -19,12 +19,12 @@ public class EmoteInteractable : InteractableEntity
     public bool isBench;
 
     public override bool isEmoteInteractable { get { return true; } }
-    public override bool NeedsUpdate { get => canEndEmote; }
+    public override bool NeedsUpdate { get => PlayerCombatData.GetData(Player.instance).canEndEmote; }
 
     public override void OnEnable()
     {
         base.OnEnable();
-        AccessibilityManager.instance.toggleInput.SetActive(true);
+        GUIManager.instance.contextPrompt.gameObject.SetActive(true);
     }
 
     #region Animation
@@ -32,23 +32,23 @@ public class EmoteInteractable : InteractableEntity
     {
         base.Interact();
         Animate();
-        AnimationComponent.GetComponent<Animator>().SetFloat("animOffset", UnityEngine.Random.Range(0f, 1f));
+        view.anim.GetComponent<Animator>().SetFloat("animOffset", UnityEngine.Random.Range(0f, 1f));
     }
 
     public virtual void AnimationEnd()
     {
-        AnimationComponent.gameObject.SetActive(false);
+        view.anim.gameObject.SetActive(false);
     }
 
     public virtual void Animate()
     {
         if (snapPosition) Player.instance.MoveToPosition(transform.position, stateName, 10f);
-        if (!isEndless) AnimationComponent.SetTrigger(clipName);
+        if (!isEndless) view.anim.SetTrigger(clipName);
     }
 
     public IEnumerator ForceCanEndEmote() {
         yield return new WaitForSeconds(1);
-        canEndEmote = true;
+        PlayerCombatData.GetData(Player.instance).canEndEmote = true;
     }
     #endregion
 

@@ -103,7 +103,7 @@ public class Player : Character
     // a hammer is worn as a shell
     public Shell hammer => shell != null && shell.isHammer ? shell : null;
     public GameObject currentShell;
-    public ComboShell comboShell;
+    public Transform comboShell;
     public Shell movementAbility;
     public int canUseShell;
     public bool controlsLocked, inputLocked, inCutscene, respawning, isNoClipMode, Underwater, isSwimming, walliding, emoting, interrupted;
@@ -121,8 +121,14 @@ public class Player : Character
     public Vector3 facingForward;
     public Transform currentCheckPoint;
     public GameObject model;
+    public Cloth clothGothic; // the cloak, blown by updrafts
     public Entity focusTarget;
     public bool _prone, stole;
+    // confusion, given or cured by a shell's twinkle
+    public Player confusionComponent => this;
+    public bool isConfused => HasStatus("confused");
+    public void SetConfusionEffect() => ReceiveStatusEffect("confused");
+    public void CureConfusionEffect() => RemoveStatusEffect("confused");
 
     public readonly Dictionary<string, StatusEffect> receivedStatusEffects = new Dictionary<string, StatusEffect>();
     public readonly PlayerMonoBehaviourActions PlayerActions = new PlayerMonoBehaviourActions();
@@ -461,6 +467,16 @@ public class Player : Character
         hasHeldThing = true;
     }
 
+    // the crab lifts the item it picks up to its claw for a moment
+    public IEnumerator ItemPickupRoutine(GameObject item)
+    {
+        _grabbingItem = true;
+        if (animator != null) animator.SetTrigger("Pickup");
+        if (item != null && grabTransform != null) item.transform.position = grabTransform.position;
+        yield return new WaitForSeconds(0.5f);
+        _grabbingItem = false;
+    }
+
     public void ChangeCorruption(float amount) => corruption = Mathf.Max(0f, corruption + amount);
 
     public void CancelCorruptionChange() => StopCoroutine(nameof(ChangeCorruption));
@@ -496,6 +512,15 @@ public class Player : Character
         shell = shellObject != null ? shellObject.GetComponent<Shell>() : null;
         onShellChange?.Invoke(shell);
     }
+
+    // fortify's blocks in a row: a block after the front-block cooldown has passed starts the count anew
+    public GameObject blockEffect;
+    public float fortifyFrontBlockCooldown = 1f;
+    float lastBlockTime = float.NegativeInfinity;
+    public void KillBlockTimer() { if (Time.time - lastBlockTime > fortifyFrontBlockCooldown) blocksCount = 1; lastBlockTime = Time.time; }
+    // the particles shown as umami is gained
+    public ParticleSystem umamiParticles;
+    public void ParticlesForInk(int amount) => umamiParticles.Emit(amount);
 
     public void SetupForks()
     {

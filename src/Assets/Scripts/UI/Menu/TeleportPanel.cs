@@ -30,7 +30,7 @@ public class TeleportPanel : MenuWindow
     [HideInInspector]
     public GameObject previousZoneButton;
     [BoxGroup("Fields")]
-    public UmamiCrystalTotalCounter umamiCrystalTotalCounter;
+    public CurrencyCounter umamiCrystalTotalCounter;
     [BoxGroup("Fields")]
     public ButtonList mssButtonList;
     public ButtonList zoneButtonList;
@@ -40,6 +40,7 @@ public class TeleportPanel : MenuWindow
     public MSSShellButton[] mssButtons;
 
     public static string queuedChatter;
+    public List<MenuGhost> ghosts = new List<MenuGhost>();
 
     public List<ShopDataBase> shopsToNotify;
     public MSSZoneButton[] buttonsInUse = new MSSZoneButton[(int)ZoneSelection.MAX];

@@ -20,6 +20,23 @@ public class StowawayCollectable : CollectableItemData
     [BoxGroup("Gameplay Data")]
     public StatBlock.GameStat[] levelGate;
     public POPUPCollectableData popupCollectableData;
+    // while equipped: held, lost on death, its model riding the crab; every pickup_count_mod-th pickup comes out slot_size_mod times as big
+    [System.NonSerialized] public bool is_holding, is_lost;
+    public GameObject head_down;
+    public int pickup_count_mod;
+    public float slot_size_mod = 1f;
+
+    // the mods' values by StowawayModType
+    public float[] hitModifiers
+    {
+        get
+        {
+            float[] values = new float[(int)StowawayModType.___LAST];
+            foreach (var mod in modList)
+                if (mod.stowawayModType >= 0) values[(int)mod.stowawayModType] += mod.modValue;
+            return values;
+        }
+    }
 
     public override bool isStowaway
     { get => true; }

@@ -357,6 +357,11 @@ public class CrabFile : ScriptableObject
         return GetInt(index);
     }
 
+    // the microplastics in the wallet, the levels refunded so far, and the level bought last
+    public int microplastics { get => inventoryData.wallet.clips; set => inventoryData.wallet.clips = value; }
+    public int refundedLevels => GetInt("refundedLevels");
+    public void SetLevel(int level) => SetInt("playerLevel", level);
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SetInt(string index, int value)
     {

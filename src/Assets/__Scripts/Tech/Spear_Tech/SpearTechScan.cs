@@ -5,6 +5,8 @@ public enum EntityGroup { Targetable }
 
 public partial class SpearTech
 {
+    // the entities that put themselves up as spear targets while enabled (items)
+    public static readonly List<Entity> allTargetable = new List<Entity>();
     //every spear-targetable entity within throwing range of the player
     public List<Entity> AreaScanForTargetable()
     {

@@ -14,7 +14,7 @@ public class SaveMenu : MenuWindow
     [ReadOnly]
     public int selectedSlot = -1;
     public SaveFileButtonFlag[] saveButtons;
-    public List<CrabFile> loadedFiles;
+    public List<CrabFile> loadedFiles = new List<CrabFile>();
     public StartScreen mainMenu;
     [ReadOnly]
     public CrabFile newGame;

@@ -44,13 +44,13 @@ public class TutorialPopup : MenuWindow
     {
         canary = false;
 
-        TutorialCollection collection = WindowManager.StaticManager.Tutorial.tutorials;
+        TutorialCollection collection = GUIManager.instance.tutorialPopup.tutorials;
         TutorialData data;
 
         if (assist)
-            data = collection.GetAssistData((EndCapsule.ShellType)tutorial);
+            data = collection.GetPopup(tutorial);
         else
-            data = collection.GetTutorialByName(tutorial);
+            data = collection.GetPopup(tutorial);
 
         TutorialPopup tut = ActivatePopUp(data, delay, mini, assist, yieldForWindows: yieldForWindows);
 
@@ -61,9 +61,9 @@ public class TutorialPopup : MenuWindow
     {
 
 
-        TutorialPopup tut = WindowManager.StaticManager.Tutorial;
+        TutorialPopup tut = GUIManager.instance.tutorialPopup;
         if (assist)
-            tut = WindowManager.StaticManager.TutorialAssist;
+            tut = GUIManager.instance.tutorialPopupAssist;
 
         tut.SetFromData(data, mini, delay);
 
@@ -75,7 +75,7 @@ public class TutorialPopup : MenuWindow
 
         if (!mini)
         {
-            if (data.hasVideo || cItemData != null)
+            if (data.hasTutorialVideo || cItemData != null)
             {
                 PlayOpenSound(cItemData == null ? CollectableItemData.Rarity.None : cItemData.rarity);
 
@@ -87,7 +87,7 @@ public class TutorialPopup : MenuWindow
         }
 
 
-        if (EndCapsule.PLAYER_HAS_ASSIST_SHELL)
+        if (CrabFile.current.GetAssistInt("tutorialHints") > 0)
         {
             original.exitPrompt.gameObject.SetActive(false);
             tut.exitPrompt.text = "(" + (InputManager.keyboardAndMouse ? "ESC" : "START") + " or " + (InputManager.keyboardAndMouse ? "X" : "BACK") + " to close tutorial)";
@@ -99,11 +99,11 @@ public class TutorialPopup : MenuWindow
 
         if (playVideo)
         {
-            if (!data.hasVideo)
+            if (!data.hasTutorialVideo)
                 popup.delay = 0;
             else
             {
-                var request = Resources.LoadAsync<VideoClip>($"VFX/Tutorials/Videos/" + data.guid);
+                var request = data.LoadVideoAsync();
                 popup.StartCoroutine(PlayVideoOnReady(popup, request));
             }
         }
@@ -127,8 +127,8 @@ public class TutorialPopup : MenuWindow
 
         popup.videoPlayer.errorReceived += delegate (VideoPlayer problemPlayer, string error)
         {
-            EndCapsule.DebugText.Log($"Popup problem: {problemPlayer.name}");
-            EndCapsule.DebugText.Log($"{error}");
+            Debug.Log($"Popup problem: {problemPlayer.name}");
+            Debug.Log($"{error}");
         };
 
         popup.videoPlayer.prepareCompleted += delegate (VideoPlayer problemPlayer)
@@ -148,14 +148,14 @@ public class TutorialPopup : MenuWindow
     {
         collectedThisFrame = false;
 
-        var tut = WindowManager.StaticManager.Tutorial;
+        var tut = GUIManager.instance.tutorialPopup;
         tut.delay = delay;
 
-        if (!FileManagement.User2.full.tutorialsDone.Contains(nameIndex + "Active"))
+        if (!TutorialCollection.Seen(nameIndex + "Active"))
         {
-            tut.spawnedTime = SinceLevelStart;
+            tut.spawnedTime = Time.timeSinceLevelLoad;
             tut.SetCopy(nameIndex, descIndex, sprite, addendum);
-            FileManagement.User2.full.tutorialsDone.Add(nameIndex);
+            CrabFile.TutorialSeen(nameIndex, false);
             bool playVideo = false;
 
             if (cItemData != null)
@@ -177,9 +177,9 @@ public class TutorialPopup : MenuWindow
                 if (popup.delay < 0.25f)
                     popup.delay = 0.25f;
 
-                popup.data = WindowManager.StaticManager.Tutorial.tutorials.GetAssistData((EndCapsule.ShellType)ModStats.CollectableItems.GetUnlockIndex("guid", (popup.data.guid)));
+                popup.data = TutorialData.database.Find(d => d.title == nameIndex);
 
-                var request = Resources.LoadAsync<VideoClip>($"VFX/Tutorials/" + popup.data.guid);
+                var request = popup.data.LoadVideoAsync();
 
                 popup.StartCoroutine(PlayVideoOnReady(popup, request));
             }
@@ -194,16 +194,16 @@ public class TutorialPopup : MenuWindow
 
     static public IEnumerator ActivatePopUpRoutine(TutorialCollection.Tutorials tutorial, float delay = 0, bool mini = false, bool assist = false, bool yieldForWindows = false)
     {
-        while (Popup.current != null)
+        while (activePanelCount != 0)
             yield return null;
 
 
-        TutorialCollection collection = WindowManager.StaticManager.Tutorial.tutorials;
+        TutorialCollection collection = GUIManager.instance.tutorialPopup.tutorials;
         TutorialData data;
         if (assist)
-            data = collection.GetAssistData((EndCapsule.ShellType)tutorial);
+            data = collection.GetPopup(tutorial);
         else
-            data = collection.GetTutorialByName(tutorial);
+            data = collection.GetPopup(tutorial);
 
 
         TutorialPopup tut = ActivatePopUp(data, delay, mini, assist, yieldForWindows: yieldForWindows);
@@ -217,6 +217,40 @@ public class TutorialPopup : MenuWindow
 
     static public bool canary;
     static public string canaryText;
+    static public bool collectedThisFrame;
+    static public int popupCounter;
+    static public int activePanelCount => FindObjectsOfType<TutorialPopup>().Count(p => p.windowActive);
+    static public TutorialPopup MiniPopup => GUIManager.instance.tutorialPopupMini && GUIManager.instance.tutorialPopupMini.windowActive ? GUIManager.instance.tutorialPopupMini : null;
+
+    public bool waiter;
+    public bool externalDelayer;
+    public bool finishedClosing;
+    public bool buttonFillCancel;
+    public GameObject fader;
+    public TutorialSidePrompt tutorial;
+    public Saliency.SaliencyPopup attachedSaliencePopup;
+    public TutorialPopup last => previousWindow as TutorialPopup;
+
+    public void SetFromData(TutorialData data, bool mini, float delay)
+    {
+        this.data = data;
+        this.delay = delay;
+        data.unlocked = true;
+        CrabFile.TutorialSeen(data.tutorialType.ToString(), false);
+        type.key = data.tutorialCategory.ToString();
+        title.key = data.title;
+        body.key = data.copy;
+        image.sprite = data.picture;
+        image.gameObject.SetActive(!mini && !data.forceMini);
+    }
+
+    public T Duplicate<T>(string name, Transform parent) where T : MenuWindow
+    {
+        T copy = Instantiate(gameObject, parent ? parent : transform.parent).GetComponent<T>();
+        copy.name = name;
+        copy.gameObject.SetActive(true);
+        return copy;
+    }
 
     public Selectable prevSelectedElement;
 
@@ -243,10 +277,10 @@ public class TutorialPopup : MenuWindow
 
         if (last)
         {
-            if (last.allowFocus)
+            if (!last.doNotSelectOnOpen)
             {
-                if (!InputManager.mainJoystick.GetButton(2))
-                    last.allowFocus = false;
+                if (!ReInput.players.GetPlayer(0).GetButton(2))
+                    last.doNotSelectOnOpen = true;
             }
 
 
@@ -264,7 +298,7 @@ public class TutorialPopup : MenuWindow
         }
 
 
-        if (!waiter && !EndCapsule.CinematicFlag && tutorial == null)
+        if (!waiter && !GUIManager.instance.cutsceneMode && tutorial == null)
         {
             popupCounter = Time.renderedFrameCount + 1;
         }
@@ -280,7 +314,7 @@ public class TutorialPopup : MenuWindow
 
     public bool IsYielding(bool yieldForWindows)
     {
-        return (Popup.current != null || (yieldForWindows && MenuWindow.current));
+        return (activePanelCount != 0 || (yieldForWindows && GUIManager.instance.windowOpen));
     }
 
     public IEnumerator SpawnPopUpRoutine(string nameIndex, string descIndex, Sprite sprite, float delay = 0, string addendum = "", bool yieldForWindows = false, CollectableItemData.Rarity rarity = CollectableItemData.Rarity.None, IEnumerator coroutineToRunAfterDelay = null, bool useLocIndex = false)
@@ -290,7 +324,7 @@ public class TutorialPopup : MenuWindow
         while ((IsYielding(yieldForWindows)))
             yield return null;
 
-        if (FileManagement.User2.full.tutorialsDone.Contains(nameIndex + "Active"))
+        if (TutorialCollection.Seen(nameIndex + "Active"))
         {
             waiter = false;
             yield break;
@@ -298,7 +332,7 @@ public class TutorialPopup : MenuWindow
 
         collectedThisFrame = false;
 
-        bool hasVideo = TutorialImageVFX.instance.CheckForVideo(nameIndex);
+        bool hasVideo = TutorialData.database.Exists(d => d.title == nameIndex && d.hasTutorialVideo);
 
         PlayOpenSound(rarity);
 
@@ -352,12 +386,12 @@ public class TutorialPopup : MenuWindow
             yield return null;
         }
 
-        WindowManager.StaticManager.HUD.controlCoreElements[0].OpenWindow();
+        GUIManager.instance.EnableHUD(true);
 
         while ((IsYielding(yieldForWindows)))
             yield return null;
 
-        if (FileManagement.User2.full.tutorialsDone.Contains(nameIndex + "Active"))
+        if (TutorialCollection.Seen(nameIndex + "Active"))
         {
             waiter = false;
             yield break;
@@ -376,7 +410,7 @@ public class TutorialPopup : MenuWindow
             }
         }
 
-        if (FileManagement.User2.full.tutorialsDone.Contains(nameIndex + "Active"))
+        if (TutorialCollection.Seen(nameIndex + "Active"))
         {
             waiter = false;
             yield break;
@@ -384,9 +418,9 @@ public class TutorialPopup : MenuWindow
 
         externalDelayer = false;
 
-        spawnedTime = SinceLevelStart;
+        spawnedTime = Time.timeSinceLevelLoad;
         SetCopy(nameIndex, descIndex, sprite, addendum, useLocIndex);
-        FileManagement.User2.full.tutorialsDone.Add(nameIndex);
+        CrabFile.TutorialSeen(nameIndex, false);
 
         bool playVideo = hasVideo;
 
@@ -397,15 +431,15 @@ public class TutorialPopup : MenuWindow
             yield return null;
 
 
-        if (EndCapsule.notarizing)
+        if (!videoPlayer)
             playVideo = false;
 
         if (playVideo)
         {
-            if (EndCapsule.PLAYER_HAS_ASSIST_SHELL)
+            if (CrabFile.current.GetAssistInt("tutorialHints") > 0)
             {
                 exitPrompt.gameObject.SetActive(false);
-                var popup = WindowManager.StaticManager.TutorialAssist;
+                var popup = GUIManager.instance.tutorialPopupAssist;
                 popup.type = type;
                 popup.title = title;
                 popup.body = body;
@@ -416,18 +450,18 @@ public class TutorialPopup : MenuWindow
 
                 popup.delay = delay;
 
-                if (MiniGamePopup.current)
+                if (MiniPopup)
                 {
                     waiter = false;
-                    MiniGamePopup.current.image.color = MiniGamePopup.current.image.color.Change(a: 0);
-                    MiniGamePopup.current.title.gameObject.SetActive(false);
-                    MiniGamePopup.current.body.gameObject.SetActive(false);
-                    MiniGamePopup.current.buttonFillCancel = true;
-                    Destroy(MiniGamePopup.current.gameObject, 5f);
+                    MiniPopup.image.color = MiniPopup.image.color.Change(a: 0);
+                    MiniPopup.title.gameObject.SetActive(false);
+                    MiniPopup.body.gameObject.SetActive(false);
+                    MiniPopup.buttonFillCancel = true;
+                    Destroy(MiniPopup.gameObject, 5f);
                 }
 
 
-                var request = Resources.LoadAsync<VideoClip>($"VFX/Tutorials/Videos/" + data.guid);
+                var request = data.LoadVideoAsync();
 
                 popup.StartCoroutine(PlayVideoOnReady(popup, request));
 
@@ -442,7 +476,7 @@ public class TutorialPopup : MenuWindow
 
                 popup.delay = delay;
 
-                var request = Resources.LoadAsync<VideoClip>($"VFX/Tutorials/Videos/" + data.guid);
+                var request = data.LoadVideoAsync();
 
                 popup.StartCoroutine(PlayVideoOnReady(popup, request));
 
@@ -524,8 +558,8 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
     }
 
     public bool confirmPressed;
-    public bool confirmButtonPressed { get => InputManager.main20.GetButtonDown(InputManager.Rewired.DefaultCrabbitActions.MenuConfirm); }
-    public bool confirmButtonHeld { get => InputManager.main20.GetButton(InputManager.Rewired.DefaultCrabbitActions.MenuConfirm); }
+    public bool confirmButtonPressed { get => ReInput.players.GetPlayer(0).GetButtonDown("MenuConfirm"); }
+    public bool confirmButtonHeld { get => ReInput.players.GetPlayer(0).GetButton("MenuConfirm"); }
     public FMOD.Studio.EventInstance confirmLoopInstance;
     public bool playingLoop = false;
     public override void UpdateInput()
@@ -559,14 +593,14 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
                 buttonFill.fillAmount = buttonFillAmount;
                 confirmLoopInstance.setParameterByName("Amount", buttonFillAmount, false);
                 confirmLoopInstance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
-                OnEnableFlagged(exitButton.GetComponent<ButtonFlag>());
-                CloseWindow();
+                SelectButtonStatic(exitButton.GetComponent<ButtonFlag>());
+                Close();
             }
         }
 
         buttonFill.fillAmount = buttonFillAmount;
 
-        if (current == this)
+        if (windowActive)
         {
             if (!FreezeFrameManager.isFrozen)
                 delay = Mathf.Clamp(delay - Time.unscaledDeltaTime, 0f, Mathf.Infinity);
@@ -590,7 +624,7 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
                     }
 
                     confirmPressed = false;
-                    OnEnableFlagged(exitButton.GetComponent<ButtonFlag>());
+                    SelectButtonStatic(exitButton.GetComponent<ButtonFlag>());
                 }
 
                 return;
@@ -604,7 +638,7 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
         }
         else
         {
-            if (initialized)
+            if (closing)
             {
                 if (videoRenderTextureHolder != null)
                     Destroy(videoRenderTextureHolder.gameObject);
@@ -616,7 +650,7 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
                     buttonFillAmount = 0;
 
                 fader.transform.localScale = new Vector3(1 / transform.lossyScale.x, 1 / transform.lossyScale.y, 1f);
-                closed = true;
+                windowActive = false;
                 finishedClosing = true;
 
                 RectTransform rt = GetComponent<RectTransform>();
@@ -644,13 +678,13 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
     {
         get
         {
-            return (!last || last?.last == this && last.attachedSaliencePopup?.type != Saliency.SaliencyPopup.SaliencyType.CallEvent && last.tutorial?.active == this) && (!tutorial);
+            return (!last || last?.last == this && last.attachedSaliencePopup?.type != Saliency.SaliencyPopup.SaliencyType.CallEvent && last.tutorial?.spawnedPop == this) && (!tutorial);
         }
     }
 
     public override IEnumerator CustomCloseRoutine()
     {
-        bool pressed = confirmPressed;
+        bool pressed = confirmPressed; closing = true; windowActive = false;
 
         while (!finishedClosing)
         {
@@ -688,10 +722,10 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
     public void SetFromIndex(int index)
     {
         TutorialData data = tutorials.tutorials[index];
-        type.key = data.type;
-        title.key = data.nameIndex;
-        body.key = data.descIndex;
-        image.sprite = data.sprite;
+        type.key = data.tutorialCategory.ToString();
+        title.key = data.title;
+        body.key = data.copy;
+        image.sprite = data.picture;
     }
 
     public float spawnedTime;

@@ -36,7 +36,7 @@ public class AreaZoneNC : AreaZone
             musicInstance.setParameterByName("Level_EXIT", 1);
             if (!musicPaused)
             {
-                Sound.PlayOneShot("event:/Environment/area_music/exit_" + outAreaStopMusicName);
+                AudioManager.PlayOneShot("event:/Environment/area_music/exit_" + outAreaStopMusicName);
             }
         }
     }
@@ -87,7 +87,7 @@ public class AreaZoneNC : AreaZone
         {
             for (int i = 0; i < stopLoops.Length; i++)
             {
-                Sound.PlayOneShot("event:/Environment/area_music/loop-ends/" + stopLoops[i]);
+                AudioManager.PlayOneShot("event:/Environment/area_music/loop-ends/" + stopLoops[i]);
             }
         }
     }
@@ -104,13 +104,13 @@ public class AreaZoneNC : AreaZone
     {
         currentAreaMusic = outAreaStopMusicName;
         NESTCamera nestCam = getCurrentSurfaceCam();
-        if (Sound.GetParameter("Level_INDEX") == 0 || (nestCam && nestCam.area == outAreaFrom))
+        if (AudioManager.GetParameter("Level_INDEX") == 0 || (nestCam && nestCam.area == outAreaFrom))
         {
-            musicInstance = Sound.PlayOneShot("event:/Environment/area_music/enter_" + outAreaStopMusicName);
+            musicInstance = AudioManager.PlayOneShotSource("event:/Environment/area_music/enter_" + outAreaStopMusicName);
         }
         else if (movingObjects.tryGetAreaZone == this)
         {
-            musicInstance = Sound.Instantiate("event:/Environment/area_music/loop-loops/" + outAreaStopMusicName);
+            musicInstance = AudioManager.CreateInstance("event:/Environment/area_music/loop-loops/" + outAreaStopMusicName);
             SetLoopParam();
             musicInstance.start();
         }

@@ -13,7 +13,7 @@ public class AreaZone_Shallows : AreaZone {
             if ((movingObjects.area == outAreaTo) && spookyTime) {
                 outAreaFrom.concealIslandSpookySidekick = false;
                 StopMusic();
-                FMOD.Studio.EventInstance event_ = Sound.PlayOneShot("event:/Environment/" + spookyMusic + "_END");
+                FMOD.Studio.EventInstance event_ = AudioManager.PlayOneShotSource("event:/Environment/" + spookyMusic + "_END");
                 event_.setParameterByName("Reflected_Torch", 0);
                 event_.setParameterByName("Reflected_Look", 0);
                 event_.setParameterByName("Reflected_All", 0);
@@ -40,7 +40,7 @@ public class AreaZone_Shallows : AreaZone {
                     StopMusic();
                 }
                 outAreaOld = outAreaTo;
-                Sound.SetParameter("Level_INDEX", (float)globalStats.levels.IndexOf(outAreaTo));
+                AudioManager.SetParameter("Level_INDEX", (float)globalStats.levels.IndexOf(outAreaTo));
             }
         }
     }
@@ -67,13 +67,13 @@ public class AreaZone_Shallows : AreaZone {
             {
                 MoonSnailShell.me.areaZone = this;
             }
-            if (Sound.GetParameter("Level_INDEX") == 0 || (movingObjects.area == outAreaFrom && Sound.GetParameter("Level_INDEX") == globalStats.levels.IndexOf(outAreaFrom)))
+            if (AudioManager.GetParameter("Level_INDEX") == 0 || (movingObjects.area == outAreaFrom && AudioManager.GetParameter("Level_INDEX") == globalStats.levels.IndexOf(outAreaFrom)))
             {
-                Sound.PlayOneShot("event:/Environment/area_music/enter_" + outAreaTo.stopMusicName);
+                AudioManager.PlayOneShot("event:/Environment/area_music/enter_" + outAreaTo.stopMusicName);
             }
             else if (movingObjects.tryGetAreaZone == this)
             {
-                musicInstance = Sound.Instantiate("event:/Environment/area_music/loop-loops/" + outAreaTo.stopMusicName);
+                musicInstance = AudioManager.CreateInstance("event:/Environment/area_music/loop-loops/" + outAreaTo.stopMusicName);
                 if (!spookyPlaying)
                 {
                     musicInstance.start();

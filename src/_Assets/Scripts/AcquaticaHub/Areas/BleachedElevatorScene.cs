@@ -30,13 +30,13 @@ public class BleachedElevatorScene : MonoBehaviour
 
     public void StartLoop()
     {
-        Sound.PlayOneShot("event:/Environment/Corps2_EndCutsceneLoop");
+        AudioManager.PlayOneShot("event:/Environment/Corps2_EndCutsceneLoop");
         Sound.UpdateSnapshot(true);
     }
 
     public void StopLoop()
     {
-        Sound.SetParameter("Corps2_EndCutsceneLoop", 1);
+        AudioManager.SetParameter("Corps2_EndCutsceneLoop", 1);
     }
 
     public void StartDescent()
@@ -48,9 +48,9 @@ public class BleachedElevatorScene : MonoBehaviour
     {
         MoonSnailShell.me.body.body.isKinematic = true;
         progressReader.debounce = true;
-        Sound.SetParameter("Corps2_EndCutsceneLoop", 0);
+        AudioManager.SetParameter("Corps2_EndCutsceneLoop", 0);
         Sound.UpdateSnapshot(false);
-        Sound.PlayOneShot("event:/Environment/Corps2_ElevatorMove_MelnovelCrib");
+        AudioManager.PlayOneShot("event:/Environment/Corps2_ElevatorMove_MelnovelCrib");
         while (anim.GetCurrentAnimatorStateInfo(0).length > anim.GetCurrentAnimatorStateInfo(0).normalizedTime)
         {
             yield return new WaitForFixedUpdate();
@@ -58,7 +58,7 @@ public class BleachedElevatorScene : MonoBehaviour
             MoonSnailShell.me.body.transform.rotation = cameraTransform.rotation;
             MoonSnailShell.me.body.rb.velocity = cameraTransform.position - cameraTransform.position + cameraTransform2.position - cameraTransform2.position;
         }
-        Sound.PlayOneShot("event:/Environment/Corps2_ElevatorEnd_NiagaraPowerHum");
+        AudioManager.PlayOneShot("event:/Environment/Corps2_ElevatorEnd_NiagaraPowerHum");
         StartLoop();
         progressReader.debounce = false;
         progressReader.ReadProgress();

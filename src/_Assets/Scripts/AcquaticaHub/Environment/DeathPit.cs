@@ -34,11 +34,11 @@ public class DeathPit : MonoBehaviour
     {
         if (playSplashSFX)
         {
-            Sound.PlayOneShot("event:/World/Death Pit Impact");
+            AudioManager.PlayOneShot("event:/World/Death Pit Impact");
         }
         if (playSplashIntoWater)
         {
-            Sound.PlayOneShot("event:/World/Death Pit Use");
+            AudioManager.PlayOneShot("event:/World/Death Pit Use");
         }
         
     }

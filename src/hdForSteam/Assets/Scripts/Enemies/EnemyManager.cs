@@ -84,16 +84,16 @@ public class EnemyManager : MonoBehaviour
     {
         foreach (var enemy in enemies)
         {
-            if (enemy.fakeChunk == null)
+            if (enemy != null && !enemy.dead)
             {
-                if (enemy.hp == null || enemy.deathHitEvent == null)
+                if (enemy.health <= 100)
                 {
-                    CharacterPackage p = new CharacterPackage();
-                    enemy.OnCharacterDied.Invoke(p);
+                    HitEvent p = new HitEvent { source = enemy, target = enemy };
+                    enemy.Die(p);
                 }
                 else
                 {
-                    enemy.hp.ModifyHealth(-100, enemy.deathHitEvent);
+                    enemy.TakeDamage(100);
                 }
                 yield return null;
             }

@@ -47,7 +47,7 @@ public class ExtraFocusTarget : Enemy
 		if (enemyHealthBar != null && !isPhase2Start) Destroy(enemyHealthBar.gameObject);
 		if (parentEnemy != null)
 		{
-			AudioManager.instance.PlayExtraFocusTargetDeath(this.gameObject);
+			AudioManager.PlayOneShot(FMODEvents.instance.extraFocusTargetDeath, this.gameObject);
 			foreach (var hitbox in parentEnemy.hitboxDict)
 			{
 				foreach (var collider in hitbox.Value.colliders)

@@ -54,9 +54,12 @@ public class LevelPanel : MenuWindow
     public LocalizedText levelHeader;
 
     [ReadOnly] public bool refundMode;
+    // what is selected when the panel opens: the first window's button, else the first button in the container
+    public Selectable initial, firstWindow;
+    public Transform _container;
 
-    public bool canAffordBuy => PersistenceManager.data.fish >= totalBuyCost;
-    public bool canAffordNextBuy => PersistenceManager.data.fish >= nextTotalBuyCost;
+    public bool canAffordBuy => CrabFile.current.microplastics >= totalBuyCost;
+    public bool canAffordNextBuy => CrabFile.current.microplastics >= nextTotalBuyCost;
     [Foldout("Refs")] public TextMeshProUGUI[] statText;
 
     public void SetStatText()
@@ -122,7 +125,7 @@ public class LevelPanel : MenuWindow
     {
         if (counter.hasThumbnail)
         {
-            ThumbnailWindow.SetThumbnailData(PlayerLevelData.Get((PlayerLevel)counter.levelUpID));
+            ThumbnailWindow.SetValues(((PlayerLevel)counter.levelUpID).phraseKey);
             ThumbnailWindow.Refresh();
         }
     }
@@ -135,10 +138,10 @@ public class LevelPanel : MenuWindow
             count++;
             levelSelect = counters[count].level>0? count: 0;
         }
-        ThumbnailWindow.SetThumbnailData(PlayerLevelData.Get((PlayerLevel)counters[count].levelUpID));
+        ThumbnailWindow.SetValues(((PlayerLevel)counters[count].levelUpID).phraseKey);
         ThumbnailWindow.Refresh();
         mainPhrase = headerIndices[type];
-        statPhrase = PlayerLevelData.Get((PlayerLevel)counters[count].levelUpID).phraseKey;
+        statPhrase = ((PlayerLevel)counters[count].levelUpID).phraseKey;
         SetHeaderInfo();
     }
     
@@ -173,7 +176,7 @@ public class LevelPanel : MenuWindow
         if(totalBuyCost<=(Level.instance.levelBuyMode?refundTotal:0))
         {
             confirmButton.interactable = false;
-            currentWalletText.text = $"{PersistenceManager.data.fish}";
+            currentWalletText.text = $"{CrabFile.current.microplastics}";
         }
         else
         {
@@ -200,7 +203,7 @@ public class LevelPanel : MenuWindow
         while (true)
         {
             CostOfNextLevelText.text = $"{costOfNextLevel}";
-            currentWalletText.text = $"{PersistenceManager.data.fish}";
+            currentWalletText.text = $"{CrabFile.current.microplastics}";
             alpha = (Mathf.Sin((4.0f*Mathf.PI*Time.unscaledTime)-(Mathf.PI/2.0f))/2.0f)+0.5f; // 2 pulses a sec
             if(!canAffordBuy)
             {
@@ -234,7 +237,7 @@ public class LevelPanel : MenuWindow
         for (int i = 0; i < counters.Length; i++)
         {
             counters[i].SetCount(buyArray[i],counters[i].level+levelsToIndex);
-            counters[i].icon.sprite = GameResources.GetIcon(invNames[i]);
+            counters[i].icon.sprite = Resources.Load<Sprite>("Icons/" + invNames[i]);
             levelsToIndex += counters[i].level;
         }
     }
@@ -263,26 +266,26 @@ public class LevelPanel : MenuWindow
                     if(buyArray[i] >0)
                     {
                         levelHeader.SetKey(
-                            $"PHRASE_LEVELUPMENU_{headerIndices[1]}_{PlayerLevelData.Get(PlayerLevel.levels[levelsToIndex+buyArray[i]-1]).phraseKey}");
+                            $"PHRASE_LEVELUPMENU_{headerIndices[1]}_{PlayerLevel.levels[levelsToIndex+buyArray[i]-1].phraseKey}");
                         break;
                     }
                     else if(refundMode && buyArray[i] <0)
                     {
                             levelHeader.SetKey(
-                                $"PHRASE_LEVELUPMENU_{headerIndices[3]}_{PlayerLevelData.Get(PlayerLevel.levels[levelsToIndex]).phraseKey}");
+                                $"PHRASE_LEVELUPMENU_{headerIndices[3]}_{PlayerLevel.levels[levelsToIndex].phraseKey}");
                             break;
                     }
                     else
                     {
                         levelHeader.SetKey(
-                        $"PHRASE_LEVELUPMENU_MAINLEVEL_{PlayerLevelData.Get(PlayerLevel.levels[levelsToIndex]).phraseKey}");
+                        $"PHRASE_LEVELUPMENU_MAINLEVEL_{PlayerLevel.levels[levelsToIndex].phraseKey}");
                         break;
                     }
                 }
                 else
                 {
                     levelHeader.SetKey(
-                        $"PHRASE_LEVELUPMENU_MAINLEVEL_{PlayerLevelData.Get(PlayerLevel.levels[levelsToIndex]).phraseKey}");
+                        $"PHRASE_LEVELUPMENU_MAINLEVEL_{PlayerLevel.levels[levelsToIndex].phraseKey}");
                     break;
                 }
 
@@ -398,11 +401,11 @@ public class LevelPanel : MenuWindow
     {
         levelsToPurchase = buyArray.Sum();
 
-        if (totalBuyCost <= PersistenceManager.data.fish && canAffordBuy && levelsToPurchase <= maxLevel)
+        if (totalBuyCost <= CrabFile.current.microplastics && canAffordBuy && levelsToPurchase <= maxLevel)
         {
             Level.instance.microplasticsFromRefund = 0;
 
-            PersistenceManager.data.fish -= totalBuyCost;
+            CrabFile.current.microplastics -= totalBuyCost;
 
             for (int i = 0; i < buyArray.Length; i++)
             {
@@ -411,13 +414,13 @@ public class LevelPanel : MenuWindow
                     for (int j = 0; j < counters[i].level; j++)
                     {
                         buyArray[i]--;
-                        PersistenceManager.data.SetLevel((int)PlayerLevel.GetByIndex(Level.instance.Levelpos+j).level);
+                        CrabFile.current.SetLevel((int)PlayerLevel.GetByIndex(Level.instance.Levelpos+j).level);
                     }
                 }
             }
             ClearStatBuy();
         }
-        RecalculateStats.GetInstance().Recalculate();
+        Player.instance.overallLevel = Level.instance.Levelpos;
         SetStatText();
         CostOfNextLevelText.text = $"{costOfNextLevel}";
         levelsToPurchase = buyArray.Sum();
@@ -453,7 +456,7 @@ public class LevelPanel : MenuWindow
         do
         {
             int index = PlayerLevel.IndexOf(PlayerLevel.GetByIndex(cachedMax - refundLevelsCount).name);
-            total = Mathf.FloorToInt(total+((costScale[GetCostScaleIndex(index)]/2.0f)*Mathf.Pow(1.1f,PersistenceManager.data.refundedLevels)));
+            total = Mathf.FloorToInt(total+((costScale[GetCostScaleIndex(index)]/2.0f)*Mathf.Pow(1.1f,CrabFile.current.refundedLevels)));
             cachedArray[GetCostScaleIndex(index)]--;
 
             refundLevelsCount++;
@@ -464,7 +467,7 @@ public class LevelPanel : MenuWindow
     }
     public void StartRefund()
     {
-        Level.instance.microplasticsFromRefund=PersistenceManager.data.microplastics;
+        Level.instance.microplasticsFromRefund=CrabFile.current.microplastics;
         confirmButton.gameObject.SetActive(true);
         refundMode = true;
         
@@ -494,11 +497,11 @@ public class LevelPanel : MenuWindow
             }
             int index = PlayerLevel.IndexOf(PlayerLevel.GetByIndex(Level.instance.Levelpos-levelsToIndex).name);
             cacheLevelAmount[i]=-counters[GetCostScaleIndex(index)].level;
-            string headerPhrase = $"PHRASE_LEVELUPMENU_{headerIndices[2]}_{PlayerLevelData.Get((PlayerLevel)counters[GetCostScaleIndex(index)].levelUpID).phraseKey}";
+            string headerPhrase = $"PHRASE_LEVELUPMENU_{headerIndices[2]}_{((PlayerLevel)counters[GetCostScaleIndex(index)].levelUpID).phraseKey}";
             counters[i].levelPrestigeHeader.SetKey(headerPhrase);
             
         }
-        WalletHandler.CheckWalletStatus();
+        FindObjectOfType<HUDManager>()?.UpdateClipsText();
         buyArray = (int[])cacheLevelAmount.Clone();
         SetStatText();
         CostOfNextLevelText.text = $"{costOfNextLevel}";
@@ -524,7 +527,7 @@ public class LevelPanel : MenuWindow
         }
         confirmPrompt.gameObject.SetActive(false);
 
-        MoonSnailMenu.microplasticGain=0;
+        MSSMenuManager.microplasticGain=0;
         
         Level.instance.levelBuyMode = false;
         
@@ -555,8 +558,8 @@ public class LevelPanel : MenuWindow
     [Button]
     public void CancelRefund()
     {
-        WalletHandler.CheckWalletStatus();
-        MoonSnailMenu.microplasticGain=0;
+        FindObjectOfType<HUDManager>()?.UpdateClipsText();
+        MSSMenuManager.microplasticGain=0;
         Level.instance.levelBuyMode = false;
         refundMode = false;
         
@@ -577,7 +580,7 @@ public class LevelPanel : MenuWindow
         refundButton.GetComponent<ButtonFlag>().interactable = true;
         cancelButton.SetActive(false);
 
-        levelHeader.SetKey($"PHRASE_LEVELUPMENU_MAINLEVEL_{PlayerLevelData.Get(PlayerLevel.GetByIndex(Level.instance.Levelpos)).phraseKey}");
+        levelHeader.SetKey($"PHRASE_LEVELUPMENU_MAINLEVEL_{PlayerLevel.GetByIndex(Level.instance.Levelpos).phraseKey}");
         
         foreach (var button in buttons)
         {

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -22,31 +23,32 @@ public class MSSMenuManager : MenuWindow
     public GameObject exclamation;
     public Image insuredShell;
     public EventSystem eventSystem => _eventSystem;
+    public static int microplasticGain;
 
     public override void Awake()
     {
         if(isDebug)
-            print(DisabledFlags.GameOrCutsceneUnpausable());
-        ActivityManager.EnterImmediate(ActivityManager.Type.MSS_MENU);
+            print(GameManager.instance.IsPaused());
+        Player.instance.SetInputLock(true);
     }
 
     public void OnEnable()
     {
-        base.OnEnable();
-        MenuGhost ghost = Instantiate(GameResources.instance.mssMenuGhost, transform);
+        base.Init();
+        MenuGhost ghost = Instantiate(Resources.Load<MenuGhost>("UI/MSSMenuGhost"), transform);
         teleportPanel.ghosts.Add(ghost);
         ghost.teleportPanel = teleportPanel;
     }
     public bool CanLevelUp()
     {
-        return PersistenceManager.data.fish >= levelPanel.totalBuyCost;
+        return CrabFile.current.microplastics >= levelPanel.totalBuyCost;
     }
     public void AnimateMssPanelsIn()
     {
         mainPanel.localPosition = new Vector3(0, 100, 0);
-        Tween.stopAllWithContainer(mainPanel.gameObject);
-        Tween.AnchoredPosition(mainPanel, Vector2.zero, 0.6f, Ease.Mode.EaseOutQuad, 0, 0, true, false, Tween.TimeType.Unscaled);
-        selectedButton.Select();
+        mainPanel.DOKill();
+        mainPanel.DOAnchorPos(Vector2.zero, 0.6f).SetEase(Ease.OutQuad).SetUpdate(true);
+        GetStartingSelectedObject().Select();
     }
     public void SetTitle(string subtitle, string title)
     {
@@ -56,8 +58,8 @@ public class MSSMenuManager : MenuWindow
 
     public override IEnumerator CustomCloseRoutine()
     {
-        RecalculateStats.GetInstance().Recalculate();
-        ActivityManager.Exit();
+        Player.instance.overallLevel = Level.instance.Levelpos;
+        Player.instance.SetInputLock(false);
         DialogueManager.LoadSavedDialogue(new string[] { "resources/mssmenu/ms_team" }, false);
         yield return base.CustomCloseRoutine();
     }

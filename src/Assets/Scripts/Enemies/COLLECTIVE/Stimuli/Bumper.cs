@@ -65,15 +65,15 @@ public class Bumper : BouncyPlatform
         e.ProcessHitEvent( hitEvent );
 
         if ( monoSFX != "" && monoSFX != null ) {
-            AudioController.instance.OneShotWithOneSwitch( monoSFX, "type", "mono", gameObject );
+            AudioManager.PlayOneShotSource( monoSFX, gameObject ).setParameterByNameWithLabel( "type", "mono" );
         }
         if ( spatialSFX != "" && spatialSFX != null ) {
-            AudioController.instance.OneShotWithOneSwitch( spatialSFX, "type", "spatial", gameObject );
+            AudioManager.PlayOneShotSource( spatialSFX, gameObject ).setParameterByNameWithLabel( "type", "spatial" );
         }
     }
     [Button]
     public void TestSpatial()
     {
-        AudioController.instance.OneShotWithOneSwitch( spatialSFX, "type", "spatial", gameObject );
+        AudioManager.PlayOneShotSource( spatialSFX, gameObject ).setParameterByNameWithLabel( "type", "spatial" );
     }
 }

@@ -47,9 +47,9 @@ public class BottleBruiser : Crab
             {
                 Player.instance.meleeNotify.KillData++;
             }
-            if (MusicMan.instance != null)
+            if (AudioManager.instance != null)
             {
-                MusicMan.instance.PlayOneShot("event:/Dialogue/POI_BruiserFight");
+                AudioManager.PlayOneShot("event:/Dialogue/POI_BruiserFight");
             }
         }
         GameplayData.Submit("BruiserFight", "", 1f, base.gameObject, null);

@@ -76,6 +76,7 @@ public class InteractableEntity : Entity
     }
 
     public UnityEvent onInteract;
+    public bool currentlyInteractable = true;
 
     public FishingUI fishingUI;
     public FXEmitter sfx;

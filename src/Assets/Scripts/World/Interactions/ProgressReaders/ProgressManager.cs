@@ -22,11 +22,12 @@ public class ProgressManager
         OnProgressUpdate?.Invoke();
     }
 
-    public int CheckChoice(ProgressReaderBase.ChoiceEnum choice) => data.ReachedChoice(choice) ? 1 : 0;
+    public int CheckChoice(ProgressReaderBase.ChoiceEnum choice) => !string.IsNullOrEmpty(choice.constant) ? CrabFile.current.GetInt(choice.constant) : data.ReachedChoice(choice) ? 1 : 0;
 
     public void SetChoice(ProgressReaderBase.ChoiceEnum choice, int value)
     {
-        SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(choice), value > 0);
+        if (!string.IsNullOrEmpty(choice.constant)) CrabFile.current.SetInt(choice.constant, value);
+        else SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(choice), value > 0);
         OnProgressUpdate?.Invoke();
     }
 

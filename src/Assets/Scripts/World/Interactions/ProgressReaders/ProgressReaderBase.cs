@@ -60,20 +60,12 @@ public class ProgressReaderBase : ReaderBase
 
     // while set, progress changes are not read (see ReadProgress)
     public bool debounce;
-    // the flag as last read
-    public bool isRead;
 
     public bool DataComplete => SaveDataMgr.data[ParseChoice(myChoice)].unlocked;
 
     public void FinishTrigger() => SaveDataMgr.SetProgress(ParseChoice(myChoice), true);
 
     public void ReadProgress() => CheckProgressData(SaveDataMgr.data);
-
-    public void Read()
-    {
-        isRead = DataComplete;
-        ReadProgress();
-    }
 
     public void CheckProgressData(ProgressData data)
     {
@@ -187,6 +179,8 @@ public class ProgressReaderBase : ReaderBase
         public string constant;
         public static readonly ChoiceEnum None = new ChoiceEnum(), Default = new ChoiceEnum { constant = "Default" },
             Alive = new ChoiceEnum { constant = "Alive" }, True = new ChoiceEnum { constant = "True" }, False = new ChoiceEnum { constant = "False" };
+        // story choices kept by name in the file's value table (see ProgressManager)
+        public static readonly ChoiceEnum MSSShellSpit = new ChoiceEnum { constant = "MSSShellSpit" }, postVhsBingusVillagePhase = new ChoiceEnum { constant = "postVhsBingusVillagePhase" };
 
         public override string ToString() => !string.IsNullOrEmpty(constant) ? constant : Convert.ToInt32(ParseChoice(this)) == 0 ? "None" : levelEnum + "." + ParseChoice(this);
         public override bool Equals(object obj) => obj is ChoiceEnum c && c.ToString() == ToString();

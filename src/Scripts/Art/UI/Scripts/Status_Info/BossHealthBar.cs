@@ -7,7 +7,7 @@ public class BossHealthBar : EnemyHealthBar
     public RectTransform flashFillRect;
     public LocalizedText bossNameText;
     public bool dead = false;
-    public override RectTransform rtf {get{return anchorRect;} }
+    public RectTransform rtf {get{return rect;} }
 
     public override void Initialize(Entity e)
     {
@@ -17,13 +17,13 @@ public class BossHealthBar : EnemyHealthBar
         flashFillRect.GetComponent<Image>().fillAmount = 0;
         bossNameText.Init();
 
-        bossNameText.text = target.localizedName;
+        bossNameText.text = target.name;
 
         dead = false;
 
-        if(target.TryGetComponent<Health>(out Health health))
+        if(target.TryGetComponent<Enemy>(out Enemy health))
         {
-            health.OnDeath.AddListener(() => dead = true);
+            health.DeathEvent.AddListener(_ => dead = true);
         }
     }
     public override void LateUpdate()

@@ -42,6 +42,9 @@ public class ButtonList : MenuElement
 
     public List<Selectable> activeList;
 
+    // the list's buttons, in order
+    public List<ButtonFlag> unlockedList => listTransform.GetComponentsInChildren<ButtonFlag>().ToList();
+
     public virtual void Refresh()
     {
 

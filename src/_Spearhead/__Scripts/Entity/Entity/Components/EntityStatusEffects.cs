@@ -52,6 +52,7 @@ public class EntityStatusEffects : MonoBehaviour
     }
 
     public StatBlock.GameStat strength = new StatBlock.GameStat(name: "Strength");
+    public StatBlock.GameStat shell = new StatBlock.GameStat(name: "Shell");
 
     public void Awake()
     {

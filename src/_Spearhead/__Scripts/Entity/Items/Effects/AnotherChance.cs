@@ -9,7 +9,7 @@ public class AnotherChance : StatusEffect
     public override void OnApplied(Entity target)
     {
         base.OnApplied(target);
-        if (player.super.superCharged)
+        if (player.hasPowerBuff)
         {
             return;
         }
@@ -18,26 +18,26 @@ public class AnotherChance : StatusEffect
 
         eyes.gameObject.SetActive(true);
 
-        RuntimeAnimatorController runtimeAnimatorController = player.skinMeshes.anim.runtimeAnimatorController;
+        RuntimeAnimatorController runtimeAnimatorController = player.animator.runtimeAnimatorController;
         AnimatorOverrideController animatorOverrideController = new AnimatorOverrideController(runtimeAnimatorController);
 
         animatorOverrideController[$"PlayerShell"] = Resources.Load($"Abilities/BasicShell/Clips/PlayerShell_AnotherChance") as AnimationClip;
 
-        player.skinMeshes.anim.runtimeAnimatorController = animatorOverrideController;
+        player.animator.runtimeAnimatorController = animatorOverrideController;
     }
 
     public override void UpdateEffect(Entity target)
     {
-        if (player.super.superCharged)
+        if (player.hasPowerBuff)
         {
             eyes.gameObject.SetActive(false);
 
-            RuntimeAnimatorController runtimeAnimatorController = player.skinMeshes.anim.runtimeAnimatorController;
+            RuntimeAnimatorController runtimeAnimatorController = player.animator.runtimeAnimatorController;
             AnimatorOverrideController animatorOverrideController = new AnimatorOverrideController(runtimeAnimatorController);
 
             animatorOverrideController[$"PlayerShell"] = Resources.Load($"Abilities/BasicShell/Clips/PlayerShell_Super") as AnimationClip;
 
-            player.skinMeshes.anim.runtimeAnimatorController = animatorOverrideController;
+            player.animator.runtimeAnimatorController = animatorOverrideController;
         }
     }
 

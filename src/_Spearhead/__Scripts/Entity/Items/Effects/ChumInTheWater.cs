@@ -24,8 +24,8 @@ public class ChumInTheWater : StatusEffect
     public override void UpdateEffect(Entity target)
     {
         base.UpdateEffect(target);
-        if (player.globalPlayerInertia.shellCarrier != null) return;
-        if (!player.controller.basicAbilityKeyDown)
+        if (player.carriedShell != null) return;
+        if (!player.input.ShellAbilityHeld())
         {
             floatingTimer += 100;
         }
@@ -62,11 +62,11 @@ public class ChumInTheWater : StatusEffect
 
     public void ModifyMeleeDamage(HitEvent e)
     {
-        if (e.hitType == HitTypes.Basic)
+        if (e.hitType == HitEvent.HITTYPE.HITTER)
         {
             //gain 1 ink charge for hits wiith this
-            player.resources.currentResourceCount += 5;
-            player.resources.ParticlesForInk(5);
+            player.ChangeUmami(5);
+            player.ParticlesForInk(5);
         }
     }
 }

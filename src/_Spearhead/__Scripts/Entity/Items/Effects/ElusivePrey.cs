@@ -11,15 +11,15 @@ public class ElusivePrey : StatusEffect
     {
         base.UpdateEffect(target);
 
-        if (player.pogoController.currentEntity == null)
+        if (player.focusTarget == null)
         {
-            if (player.mockResourceCount >= 200)
+            if (player.umamiMeter.reservedUmami >= 200)
             {
-                exists = false;
+                player.entityStatusEffects.RemoveStatusEffect(this);
             }
             else
             {
-                InkVariableChange(player.mockResourceCount);
+                InkVariableChange((int)player.umamiMeter.reservedUmami);
             }
         }
     }
@@ -27,12 +27,12 @@ public class ElusivePrey : StatusEffect
     public override void OnRemoved(Entity target)
     {
         base.OnRemoved(target);
-        if (player.mockResourceCount >= 200)
+        if (player.umamiMeter.reservedUmami >= 200)
         {
             var flameStatusEffect = player.itemDatabase.flame;
             player.entityStatusEffects.AddStatusEffect(flameStatusEffect);
         }
 
-        player.resources.ClearMockInk();
+        player.umamiMeter.reservedUmami = 0;
     }
 }

@@ -18,7 +18,7 @@ public class Fortify : StatusEffect
     public override void OnApplied(Entity target)
     {
         base.OnApplied(target);
-        SoundManager.Play("playerFortify", player.transform.position);
+        AudioManager.PlayOneShot("playerFortify", player.transform.position);
 
         Tween(true);
     }
@@ -37,7 +37,7 @@ public class Fortify : StatusEffect
             scaleTween.Kill();
         }
 
-        if (!player.fortify.equippedItem && !forceBlockEffect)
+        if (!player.entityStatusEffects.fortified && !forceBlockEffect)
         {
             return;
         }
@@ -53,23 +53,23 @@ public class Fortify : StatusEffect
         ++player.blocksCount;
         player.KillBlockTimer();
 
-        GameObject block = Instantiate(player.blockEffect, player.pogoController.pogoModel.transform);
+        GameObject block = Instantiate(player.blockEffect, player.model.transform);
 
-        Vector3 offset = e.victim.transform.position - player.pogoController.pogoModel.transform.position;
-        offset = e.victim.transform.InverseTransformDirection(offset.normalized);
+        Vector3 offset = e.target.transform.position - player.model.transform.position;
+        offset = e.target.transform.InverseTransformDirection(offset.normalized);
 
-        if (e.entity != null)
+        if (e.source != null)
         {
             offset = new Vector3(EntityExtensions.Direction.Get(offset), offset.y, 0);
         }
 
         block.transform.localPosition += new Vector3(offset.x * 5, offset.y / 2.0f, 0);
 
-        SoundManager.Play("playerFortifyHit", player.transform.position);
+        AudioManager.PlayOneShot("playerFortifyHit", player.transform.position);
 
         if (player.blocksCount >= 3)
         {
-            player.lilbud.focus = true;
+            player.entityStatusEffects.AddStatusEffect(player.itemDatabase.focus);
         }
     }
 

@@ -10,11 +10,11 @@ public class PocketShell : StatusEffect
         base.OnApplied(target);
 
         shell.eyes.gameObject.SetActive(false);
-        player.pogoController.pogoModel.SetActive(false);
+        player.model.SetActive(false);
 
-        GameObject newShell = Instantiate(shell.itemSettings.ShellSkin, player.pogoController.parentT);
+        GameObject newShell = Instantiate(shell.gameObject, player.transform);
         player.collider = newShell.GetComponent<CapsuleCollider>();
-        player.move.MovePlayer();
+        player.UpdateMovement();
 
         newShell.SetActive(true);
 
@@ -31,7 +31,7 @@ public class PocketShell : StatusEffect
     {
         shell.eyes.gameObject.SetActive(true);
         player.movementAbility = shell;
-        player.pogoController.pogoModel.SetActive(true);
+        player.model.SetActive(true);
         player.collider = player.gameObject.GetComponent<CapsuleCollider>();
     }
 }

@@ -6,7 +6,7 @@ public class SpectralShell : StatusEffect
     public override void OnApplied(Entity target)
     {
         shellObj = (Shell)target;
-        shellObj.invincible = true;
+        shellObj.MakeInvincible(float.PositiveInfinity);
         hasActivated = false;
 
         shellObj.jessShell.gameObject.SetActive(true);
@@ -20,7 +20,7 @@ public class SpectralShell : StatusEffect
 
     public override void OnRemoved(Entity target)
     {
-        shellObj.invincible = false;
+        shellObj.CancelInvincibility();
         shellObj.jessShell.SetActive(false);
     }    
 

@@ -83,7 +83,7 @@ public class Explosion : Entity
         transform.localScale = defaultSize * size;
         col.enabled = true;
         _view.SetVisible(true);
-        if(sound != null && sound != "") AudioController.StartEvent(sound, transform);
+        if(sound != null && sound != "") AudioManager.PlayOneShot(sound, gameObject);
         if (shake > 0) CameraController.Shake(shake * 0.5f, transform.position, 0);
         if(particleToSpawn) Instantiate(particleToSpawn,transform.position,transform.rotation,transform);
     }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// The ghost the MSS menu spawns for its teleport panel.
+public class MenuGhost : MonoBehaviour
+{
+    public TeleportPanel teleportPanel;
+}

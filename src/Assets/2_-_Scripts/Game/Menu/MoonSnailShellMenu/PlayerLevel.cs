@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+// One level the player can buy at a Moon Snail Shell with microplastics; the levels, in order, live under Resources/PlayerLevels.
+[CreateAssetMenu(fileName = "NewPlayerLevel", menuName = "Game Data/Player Level")]
+public class PlayerLevel : ScriptableObject
+{
+    public int level;
+    public int cost;
+    public string phraseKey;
+
+    static List<PlayerLevel> _levels;
+    public static List<PlayerLevel> levels => _levels ??= Resources.LoadAll<PlayerLevel>("PlayerLevels").OrderBy(x => x.level).ToList();
+    public static List<PlayerLevel> _Max => levels;
+
+    public static explicit operator PlayerLevel(int level) => levels.Find(x => x.level == level);
+    public static PlayerLevel GetByIndex(int index) => levels[index];
+    public static int IndexOf(string levelName) => levels.FindIndex(x => x.name == levelName);
+    // the index of the highest level bought when levelPos levels are
+    public static int GetFirst(int levelPos) => Mathf.Min(levelPos, levels.Count) - 1;
+}
