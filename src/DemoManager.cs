@@ -44,7 +44,7 @@ public class DemoManager : MonoBehaviour
 
     public IEnumerator Start()
     {
-        if (OpenWorldManager.demo && !skipIntro && !playedIntro)
+        if (OptionsManager.instance.demoModeEnabled && !skipIntro && !playedIntro)
         {
             introAnimation.gameObject.SetActive(true);
             Player.isControllable = false;
@@ -52,10 +52,10 @@ public class DemoManager : MonoBehaviour
 
             yield return new WaitForFixedUpdate(); // Need to wait here for the camera to be active
 
-            introAnimationCam.transform.position = PlayerCamera.activeCamera.transform.position;
-            introAnimationCam.transform.rotation = PlayerCamera.activeCamera.transform.rotation;
+            introAnimationCam.transform.position = CameraController.instance.transform.position;
+            introAnimationCam.transform.rotation = CameraController.instance.transform.rotation;
 
-            ThirdPersonCamera.instance.gameObject.SetActive(false);
+            CameraController.instance.gameObject.SetActive(false);
 
             yield return new WaitForSeconds(0.5f);
 
@@ -65,22 +65,22 @@ public class DemoManager : MonoBehaviour
             introAnimation.enabled = false;
             yield return new WaitForSeconds(1);
             
-            introAnimationCam.transform.position = Vector3.Lerp(introAnimationCam.transform.position, ThirdPersonCamera.instance.transform.position, 5 * Time.deltaTime);
-            introAnimationCam.transform.rotation = Quaternion.Lerp(introAnimationCam.transform.rotation, ThirdPersonCamera.instance.transform.rotation, 5 * Time.deltaTime);
+            introAnimationCam.transform.position = Vector3.Lerp(introAnimationCam.transform.position, CameraController.instance.transform.position, 5 * Time.deltaTime);
+            introAnimationCam.transform.rotation = Quaternion.Lerp(introAnimationCam.transform.rotation, CameraController.instance.transform.rotation, 5 * Time.deltaTime);
 
             yield return new WaitForSeconds(0.5f);
 
             Destroy(introAnimation.gameObject, 2);
 
-            ThirdPersonCamera.instance.gameObject.SetActive(true);
+            CameraController.instance.gameObject.SetActive(true);
 
             yield return new WaitForSeconds(1.5f);
 
             yield return new WaitForSeconds(2f);
 
-            ThirdPersonCamera.instance.indicators.gameObject.SetActive(true);
+            GUIManager.instance.HUD.transform.gameObject.SetActive(true);
 
-            foreach (Transform child in ThirdPersonCamera.instance.indicators)
+            foreach (Transform child in GUIManager.instance.HUD.transform)
             {
                 if(child.TryGetComponent(out CanvasGroup group)) group.alpha = 0;
                 if (child.TryGetComponent(out CanvasGroupFadeEnabler enabler)) enabler.enabled = false;
@@ -96,28 +96,28 @@ public class DemoManager : MonoBehaviour
             
             yield return new WaitForSeconds(0.5f);
 
-            NetDisplayHandler.instance.GiveNetsTutorial();
-            Grapple.instance.target = GameObject.Find("BattleFast1 (1)").GetComponentInChildren<BigCrystal>();
-            ThirdPersonCamera.instance.forceTarget = GameObject.Find("BattleFast1 (1)").GetComponentInChildren<BigCrystal>().transform;
+            GUIManager.instance.tutorialPopup.gameObject.SetActive(true);
+            Player.instance.focusTarget = GameObject.Find("BattleFast1 (1)").GetComponentInChildren<BigCrystal>();
+            CameraController.instance.targetOverride = GameObject.Find("BattleFast1 (1)").GetComponentInChildren<BigCrystal>().transform;
 
             yield return new WaitForSeconds(3);
 
-            ThirdPersonCamera.instance.indicators.GetComponentInChildren<CameraBoard>().SetHidden();
-            ThirdPersonCamera.instance.indicators.Find("MapHUDMask").GetComponentInChildren<CanvasGroup>().SetHidden();
-            ThirdPersonCamera.instance.indicators.Find("Lightning Crossfade").GetComponentInChildren<CanvasGroup>().SetHidden();
-            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>()[0].SetHidden(); // Checkpoint Indicator
+            GUIManager.instance.HUD.transform.GetComponentInChildren<CanvasGroup>().SetHidden();
+            GUIManager.instance.HUD.transform.Find("MapHUDMask").GetComponentInChildren<CanvasGroup>().SetHidden();
+            GUIManager.instance.HUD.transform.Find("Lightning Crossfade").GetComponentInChildren<CanvasGroup>().SetHidden();
+            GUIManager.instance.HUD.transform.GetComponentsInChildren<CanvasGroup>()[0].SetHidden(); // Checkpoint Indicator
 
-            ThirdPersonCamera.instance.forceTarget = null;
+            CameraController.instance.targetOverride = null;
             Player.isControllable = true;
 
             yield return new WaitForSeconds(5.5f);
 
-            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>()[1].SetHidden(); // New Area Notif
-            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>(true)[2].SetHidden(); // M Key
+            GUIManager.instance.HUD.transform.GetComponentsInChildren<CanvasGroup>()[1].SetHidden(); // New Area Notif
+            GUIManager.instance.HUD.transform.GetComponentsInChildren<CanvasGroup>(true)[2].SetHidden(); // M Key
 
             Time.timeScale = 1;
 
-            CMPauseAndSelectionMenu.forceLockNextFrame = true;
+            Cursor.lockState = CursorLockMode.Locked;
 
             DialogueBox.forceNextQueueOnAllConcurrentMessagesFinish = true;
             DialogueBox.AddConcurrentDialogueMessage("(Clear out this room so you can raise the bridge and continue.)");
@@ -129,15 +129,15 @@ public class DemoManager : MonoBehaviour
                 yield return new WaitForEndOfFrame();
             }
 
-            CMPauseAndSelectionMenu.forceLockNextFrame = true;
+            Cursor.lockState = CursorLockMode.Locked;
 
             Time.timeScale = 1;
 
             yield return new WaitForEndOfFrame();
           
-            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>()[2].SetHidden(); // Lock-On Notif
-            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>()[3].SetHidden(); // Eliminate Notif
-            ThirdPersonCamera.instance.indicators.GetComponentsInChildren<CanvasGroup>()[4].SetHidden(); // Net Notif
+            GUIManager.instance.HUD.transform.GetComponentsInChildren<CanvasGroup>()[2].SetHidden(); // Lock-On Notif
+            GUIManager.instance.HUD.transform.GetComponentsInChildren<CanvasGroup>()[3].SetHidden(); // Eliminate Notif
+            GUIManager.instance.HUD.transform.GetComponentsInChildren<CanvasGroup>()[4].SetHidden(); // Net Notif
         }
     }
 
@@ -153,15 +153,15 @@ public class DemoManager : MonoBehaviour
 
     public IEnumerator PlayerDiedRoutine()
     {
-        if (OpenWorldManager.demo)
+        if (OptionsManager.instance.demoModeEnabled)
         {
-            ThirdPersonCamera.instance.cam.gameObject.SetActive(false);
+            CameraController.instance.gameObject.SetActive(false);
 
-            AudioManager.instance.PlayMusic("PossibleSuccess");
-            AudioManager.instance.PlayNarration("event:/Dialogue/Friendly NPCs/David/Game Over/GameOver__" + deathClipIndex);
+            AudioManager.StartAreaMusic("PossibleSuccess");
+            AudioManager.PlayOneShot("event:/Dialogue/Friendly NPCs/David/Game Over/GameOver__" + deathClipIndex);
             deathClipIndex = deathClipIndex.AddWrap(1, 0, 2);
 
-            MeshRenderer r = Player.instance.ragdoll.meshRenderers["campbellModel"];
+            MeshRenderer r = Player.instance.GetComponentInChildren<MeshRenderer>(true);
             r.gameObject.SetActive(true);
 
             DOTween.To(() => 0f, (x) => r.material.SetFloat("_RampTiling", x), 7, 4);
@@ -185,18 +185,18 @@ public class DemoManager : MonoBehaviour
         {
             instance.queuedSnippets.Clear();
             StopCoroutine(currentSnippetsRoutine);
-            if (currentDavidInstance.isValid()) FMODUtility.Stop(currentDavidInstance);
+            if (currentDavidInstance.isValid()) currentDavidInstance.stop(STOP_MODE.ALLOWFADEOUT);
         }
         
-        AMSEvents.instance.StopEvent("event:/Dialogue/Friendly NPCs/David/Intro/DavidIntroSequence");
-        AMSEvents.instance.StopEvent("event:/Dialogue/Friendly NPCs/David/No D-Pad/Direction1");
+        AudioManager.StopEvent("event:/Dialogue/Friendly NPCs/David/Intro/DavidIntroSequence");
+        AudioManager.StopEvent("event:/Dialogue/Friendly NPCs/David/No D-Pad/Direction1");
     }
 
     public void PlaySnippet(DemoDialogueSnippet snippet)
     {
         Debug.Log("Playing David Snippet: " + snippet.name);
 
-        EventInstance newDavidInstance = AMSEvents.instance.CreateInstance(snippet.davidAudioName, true);
+        EventInstance newDavidInstance = AudioManager.CreateInstance(snippet.davidAudioName);
 
         currentDavidInstance = newDavidInstance;
         PlayerDialogueDisplay.instance.currentDavidInstance = newDavidInstance;
@@ -206,7 +206,7 @@ public class DemoManager : MonoBehaviour
 
     public IEnumerator PlaySnippetsRoutine()
     {
-        if (OpenWorldManager.demo && queuedSnippets.Count > 0)
+        if (OptionsManager.instance.demoModeEnabled && queuedSnippets.Count > 0)
         {
             int loopIndexer = 0;
             int target = queuedSnippets.Count;

@@ -9,7 +9,7 @@ public class DemoPrompt : MonoBehaviour
     {
         if (coll.transform == Player.instance.transform)
         {
-            UIManager.instance.ShowDemoMessage("Demo:\n\n" + text);
+            DialogueBox.AddConcurrentDialogueMessage("Demo:\n\n" + text);
         }
     }
 
@@ -17,7 +17,7 @@ public class DemoPrompt : MonoBehaviour
     {
         if (coll.transform == Player.instance.transform)
         {
-            UIManager.instance.HideDemoMessage();
+            DialogueBox.ForceQueueHideAll();
         }
     }
 }

@@ -61,7 +61,7 @@ public class KelpHeartUnlockItem : UnlockItem
                 megaBob.enabled = false;
             }
         }
-        FindObjectOfType<Player>().playerState.Dialogue.StartDialogueIdle();
+        FindObjectOfType<Player>().SetInputLock(true);
         yield return new WaitForSeconds(0.25f);
         FindObjectOfType<CameraController>().UnlockHeartCutscene();
         FindObjectOfType<CameraController>().UnlockHeartOutlineOn(true);
@@ -77,7 +77,7 @@ public class KelpHeartUnlockItem : UnlockItem
         FindObjectOfType<CameraController>().UnlockHeartWaveIncoming();
         yield return new WaitForSeconds(0.1f);
         FindObjectOfType<CameraController>().UnlockHeartOutlineOn(false);
-        FindObjectOfType<Player>().playerState.Dialogue.EndDialogueState();
+        FindObjectOfType<Player>().SetInputLock(false);
         Destroy();
     }
 }

@@ -14,6 +14,9 @@ public class KeyItem : Item
     public string acquireMusic;
     public bool destroyIfUnlocked;
     public string acquireDialogue;
+    // the progress the key item sets, the line said when its choice is taken, whether only the first pickup hides the claw's model
+    public string itemName, choiceDialogue;
+    public bool firstDelayedPickupOnly;
 
     public override void ObtainItem()
     {
@@ -78,23 +81,23 @@ public class KeyItem : Item
 
     public override void Awake()
     {
-        InteractableEntity.OnProgressDataLoaded += CheckProgressData;
+        SaveDataMgr.OnProgressDataLoaded += CheckProgressData;
 
         base.Awake();
     }
 
     public void OnDestroy()
     {
-        InteractableEntity.OnProgressDataLoaded -= CheckProgressData;
+        SaveDataMgr.OnProgressDataLoaded -= CheckProgressData;
     }
 
     public void CheckProgressData(ProgressData data)
     {
-        if (data.progressType == ProgressData.ProgressType.ITEM_CHECK)
+        if (data == SaveDataMgr.data)
         {
-            if (ProgressReader.instance.GetItem(data.progressName))
+            if (ProgressReader.instance.GetItem(itemName))
             {
-                if (data.progressName == itemName)
+                if (!string.IsNullOrEmpty(itemName))
                 {
                     if (destroyIfUnlocked)
                     {
@@ -124,7 +127,7 @@ public class KeyItem : Item
             if (acquireDialogue != "")
             {
                 DOText(acquireDialogue, speakerName);
-                FindObjectOfType<Player>().playerState.Dialogue.EndDialogueState();
+                FindObjectOfType<Player>().SetInputLock(false);
             }
         }
         else
@@ -141,7 +144,7 @@ public class KeyItem : Item
             {
                 DOText(destroyDialogue, speakerName);
             }
-            FindObjectOfType<Player>().playerState.Dialogue.EndDialogueState();
+            FindObjectOfType<Player>().SetInputLock(false);
         }
         if (!firstDelayedPickupOnly)
         {

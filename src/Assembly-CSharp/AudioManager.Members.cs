@@ -43,6 +43,14 @@ public partial class AudioManager : MonoBehaviour
             StartAreaMusic(capturedMusicName);
     }
 
+    // stops every playing instance of the event
+    public static void StopEvent(string path)
+    {
+        RuntimeManager.GetEventDescription(GetEventPath(path)).getInstanceList(out EventInstance[] instances);
+        foreach (EventInstance i in instances)
+            i.stop(STOP_MODE.ALLOWFADEOUT);
+    }
+
     public static IEnumerator PlaySoundDelayed(EventInstance sound, float delay)
     {
         yield return new WaitForSeconds(delay);

@@ -9,6 +9,10 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 {
     public static Shell gunShell;
     public static List<Shell> allShells = new List<Shell>();
+    // the most health the shell holds; values skills set on it by key
+    public float SHELL_HP_MAX => SHELLSTATS.startingHealth;
+    public readonly Dictionary<string, float> values = new Dictionary<string, float>();
+    public void SetValue(string key, float value) => values[key] = value;
     public bool housewarmingUsed = false;
     public ENUMS.SHELLMOVES shellMove;
     public const string shellLayerName = "Shells";
@@ -41,6 +45,41 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public Transform eyes;
     Renderer[] _renderers;
     public Renderer[] renderers => _renderers ??= GetComponentsInChildren<Renderer>(true);
+    // in a shell pile or stuck shell (its model shows once it leaves), or a plug its spawner keeps in play
+    public ShellPile pile;
+    public Renderer model => renderers.Length > 0 ? renderers[0] : null;
+    public bool partOfShellPile;
+    public Transform dungeonRoom;
+    public int sireneNodeIndex;
+    public Spot spot;
+    public PlugSpawner respawner;
+    public ProgressReaderBase.ChoiceEnum response;
+    public void ResetBounds() => _renderers = null;
+
+    // thrown out of its pile with a push and a spin
+    public void PulseDie(Vector3 force, Vector3 torque)
+    {
+        rb.isKinematic = false;
+        rb.AddForce(force, ForceMode.Impulse);
+        rb.AddTorque(torque, ForceMode.Impulse);
+    }
+
+    // a plug flashes the given times when it's socketed damaged; false stops it
+    Coroutine flashes;
+    public void SetFlashes(bool on, int times)
+    {
+        if (flashes != null) StopCoroutine(flashes);
+        flashes = on ? StartCoroutine(FlashRoutine(times)) : null;
+    }
+
+    IEnumerator FlashRoutine(int times)
+    {
+        for (int i = 0; i < times; i++)
+        {
+            if (hasView) view.Flash(Color.white, 0.25f);
+            yield return new WaitForSeconds(0.5f);
+        }
+    }
 
     public override SpearTech.SPEARHITTYPE spearableType => SpearTech.SPEARHITTYPE.Shell;
 

@@ -8,5 +8,8 @@ namespace DG.Tweening
     {
         public static Tweener DOColor(this Image target, Color endValue, float duration)
             => DOTween.To(() => target.color, x => target.color = x, endValue, duration).SetTarget(target);
+
+        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
+            => DOTween.To(() => target.alpha, x => target.alpha = x, endValue, duration).SetTarget(target);
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the FMOD Studio API (namespaces FMOD, FMOD.Studio): RESULT, ChannelGroup, DSP, EventInstance, EventDescription, Bus, VCA, Studio System — an in-memory audio system, no sound is made.
 using System.Collections.Generic;
+using System.Linq;
 using IntPtr = System.IntPtr;
 
 namespace FMOD
@@ -300,6 +301,13 @@ namespace FMOD.Studio
         public RESULT createInstance(out EventInstance instance)
         {
             instance = StudioState.Create(path);
+            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
+        }
+
+        public RESULT getInstanceList(out EventInstance[] array)
+        {
+            string p = path;
+            array = StudioState.instances.Where(i => i.Value.path == p).Select(i => new EventInstance(i.Key)).ToArray();
             return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
         }
     }

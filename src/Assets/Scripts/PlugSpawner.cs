@@ -22,10 +22,10 @@ public class PlugSpawner : MonoBehaviour
         {
             Spawn();
         } 
-        else if (currentPlug.componentView.damageComponent.component.shellHealth <= 0)
+        else if (currentPlug.health <= 0)
         {
-            currentPlug.componentView.flashingComponent.component.SetFlashes(false, 1);
-            currentPlug.componentView.damageComponent.component.shellHealth = 100;
+            currentPlug.SetFlashes(false, 1);
+            currentPlug.health = 100;
             currentPlug.transform.position = spawnPoint.position;
         }
     }
@@ -34,10 +34,10 @@ public class PlugSpawner : MonoBehaviour
     {
         if (currentPlug != null)
         {
-            if (currentPlug.componentView.damageComponent.component.shellHealth <= 0)
+            if (currentPlug.health <= 0)
             {
-                currentPlug.componentView.flashingComponent.component.SetFlashes(false, 1);
-                currentPlug.componentView.damageComponent.component.shellHealth = 100;
+                currentPlug.SetFlashes(false, 1);
+                currentPlug.health = 100;
                 currentPlug.transform.position = spawnPoint.position;
             }
         }
@@ -47,18 +47,18 @@ public class PlugSpawner : MonoBehaviour
     {
         if (currentPlug != null)
         {
-            if (currentPlug.player.isGrabbed == false && currentPlug.player.gameObject.transform.position != spawnPoint.position && currentPlug.playerView.rb.velocity.magnitude <= 0.01f)
+            if (currentPlug.worn == false && currentPlug.transform.position != spawnPoint.position && currentPlug.rb.velocity.magnitude <= 0.01f)
             {
                 Respawn();
             }
 
             if (isSocketed) return;
             
-            if (currentPlug.playerBusy.bodyPartLogicComponent.response == choice)
+            if (currentPlug.response == choice)
             {
                 currentPlug.transform.position = transform.position;
-                currentPlug.playerView.rb.isKinematic = true;
-                currentPlug.transform.rotation = Quaternion.LookRotation(currentPlug.playerView.Direction(), Vector3.up);
+                currentPlug.rb.isKinematic = true;
+                currentPlug.transform.rotation = Quaternion.LookRotation(currentPlug.transform.forward, Vector3.up);
                 currentPlug.transform.localScale = new Vector3(1f, 1f, 1f);
                 isSocketed = true;
             }
@@ -75,20 +75,20 @@ public class PlugSpawner : MonoBehaviour
         
         Shell shell = other.gameObject.GetComponentInParent<Shell>();
          
-        if (shell.componentView.clamorComponent.velocityOf > 20f)
+        if (shell.rb.velocity.magnitude > 20f)
         {
-            shell.componentView.damageComponent.component.DealDamage(50f);
+            shell.TakeDamage(50f);
         }
         
         currentPlug.transform.position = transform.position;
-        currentPlug.playerView.rb.isKinematic = true;
-        currentPlug.transform.rotation = Quaternion.LookRotation(currentPlug.playerView.Direction(), Vector3.up);
+        currentPlug.rb.isKinematic = true;
+        currentPlug.transform.rotation = Quaternion.LookRotation(currentPlug.transform.forward, Vector3.up);
         currentPlug.transform.localScale = new Vector3(1f, 1f, 1f);
         isSocketed = true;
 
-        if ( currentPlug.componentView.damageComponent.component.shellHealth < 100f)
+        if ( currentPlug.health < 100f)
         {
-            currentPlug.componentView.flashingComponent.component.SetFlashes(true, 5);
+            currentPlug.SetFlashes(true, 5);
             respawnAutomatically = false;
         }
        
@@ -109,13 +109,13 @@ public class PlugSpawner : MonoBehaviour
 
         if (currentPlug == null)
         {
-            currentPlug = ModeManager.I.SpawnShell(plug, spawnPoint.position, spawnPoint.rotation);
+            currentPlug = Instantiate(plug, spawnPoint.position, spawnPoint.rotation);
             currentPlug.respawner = this;
         }
         else
         {
-            currentPlug.playerView.rb.WakeUp();
-            currentPlug.playerView.rb.isKinematic = setNonKinematic;
+            currentPlug.rb.WakeUp();
+            currentPlug.rb.isKinematic = setNonKinematic;
             currentPlug.transform.position = spawnPoint.position;
             currentPlug.transform.rotation = spawnPoint.rotation;
         }

@@ -39,7 +39,7 @@ public partial class ParticleManager : MonoBehaviour {
     }
     
     public GameObject SpawnSparks(Vector3 pos, Vector3 forward, float scale = 1f) {
-        GameObject particle = this.SpawnFromPool(block_anim.ins.blockState == BlockState.PARRY ? this.parrySparks : this.blockSparks, pos, forward);
+        GameObject particle = this.SpawnFromPool(Player.instance.parriedThisFrame ? this.parrySparks : this.blockSparks, pos, forward);
         particle.transform.localScale *= scale;
         return particle;
     }
@@ -106,7 +106,7 @@ public partial class ParticleManager : MonoBehaviour {
     
     public GameObject SpawnHitEnemy(Vector3 pos, Vector3 fwd, float scale = 1f) {
         float markScale = 1.5f;
-        GameObject particle = this.SpawnFromPool(player_status.instance.playerStatus == PlayerStatus.SPEED_ATTACK ? this.bloodBurstBig : this.bloodBurst, pos, fwd);
+        GameObject particle = this.SpawnFromPool(Player.instance.hasPowerBuff ? this.bloodBurstBig : this.bloodBurst, pos, fwd);
         this.Spawn(this.bigSandBurst, pos, Vector3.forward);
         GameObject bloodSpot = this.SpawnFromPool(this.gunkSplash, pos + Vector3.up * 0.1f, Vector3.up);
         bloodSpot.transform.localScale = new Vector3(markScale, 0.01f, markScale);
@@ -140,18 +140,18 @@ public partial class ParticleManager : MonoBehaviour {
 
     public GameObject Spawn(GameObject go, Vector3 pos) {
         GameObject particle = this.Spawn(go, pos, Vector3.up);
-        User(go, 10f);
+        User(particle, 10f);
         return particle;
     }
     
     public GameObject Spawn(GameObject go, Vector3 pos, Vector3 up, bool forward = false) {
-        GameObject particle = Instantiate(go, pos, Quaternion.identity, Entities.instance.transform);
+        GameObject particle = Instantiate(go, pos, Quaternion.identity, particlePoolParent);
         if(forward) {
             particle.transform.forward = up;
         } else {
             particle.transform.up = up;
         }
-        User(go, 10f);
+        User(particle, 10f);
         return particle;
     }
 
@@ -174,7 +174,7 @@ public partial class ParticleManager : MonoBehaviour {
                         po.transform.up = up;
                     }
 
-                    User(go, 10f);
+                    User(po.obj, 10f);
                     return po.obj;
                 }
             }
@@ -207,7 +207,7 @@ public partial class ParticleManager : MonoBehaviour {
                 goToSpawn.transform.up = up;
             }
         }
-        User(go, 10f);
+        User(goToSpawn, 10f);
 
         return goToSpawn;
     }
@@ -237,13 +237,25 @@ public partial class ParticleManager : MonoBehaviour {
         LineRenderer lr = go.GetComponent<LineRenderer>();
         lr.SetPosition(0, startPos);
         lr.SetPosition(1, Vector3.Lerp(startPos, endPos, 0.05f));
-        if(player_status.instance.working && player_status.instance.playerStatus == PlayerStatus.SPEEDUP) {
+        if(Player.instance.hasPowerBuff) {
             lr.SetColors(Color.clear, Color.green);
         } else {
             lr.SetColors(Color.red.SetA(0.5f), Color.red.SetA(0.25f));
         }
         lr.sortingOrder = -1;
         StartCoroutine(BulletLineRoutine(lr));
+    }
+
+    // a spawned effect is done after the time: back into its pool, or destroyed when it isn't pooled
+    public void User(GameObject obj, float time) {
+        StartCoroutine(UserRoutine(obj, time));
+    }
+
+    public IEnumerator UserRoutine(GameObject obj, float time) {
+        yield return new WaitForSeconds(time);
+        if(obj == null) yield break;
+        if(obj.GetComponent<PooledObject>()) ReturnToPool(obj);
+        else Destroy(obj);
     }
 
     public IEnumerator BulletLineRoutine(LineRenderer lr) {
@@ -260,12 +272,12 @@ public partial class ParticleManager : MonoBehaviour {
         popup.enabled = false;
         popup.transform.position = position;
         popup.enabled = true;
-        popup.index = index;
+        popup.text.SetKey(index);
     }
 
     public ParticleSystem Electrocute(Character c) {
-        Vector3 pos = c.centerTr.position;
-        ParticleSystem eel = Instantiate(electrocute, pos, Quaternion.identity, Entities.instance.transform).GetComponent<ParticleSystem>();
+        Vector3 pos = c.GetCenter();
+        ParticleSystem eel = Instantiate(electrocute, pos, Quaternion.identity, particlePoolParent).GetComponent<ParticleSystem>();
         User(eel.gameObject, 6f);
         eel.transform.position = pos;
         return eel;

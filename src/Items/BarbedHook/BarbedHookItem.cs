@@ -13,7 +13,7 @@ public class BarbedHookItem : Item
             InventoryHUD.Instance.visualizedItem.gameObject.SetActive(true);
             InventoryHUD.Instance.visualizedItem.items = InventoryHUD.Instance.targets;
             InventoryHUD.Instance.visualizedItem.ChangeItemVisibility(ItemID);
-            if (Player.instance.playerStateFlags.inWater)
+            if (Player.instance.Underwater)
             {
                 InventoryHUD.Instance.visualizedItem.ShakeObject(
                     InventoryHUD.Instance.visualizedItem.targetedItem

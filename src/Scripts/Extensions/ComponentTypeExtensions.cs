@@ -71,6 +71,14 @@ public static class GraphicExtensions
             graphic.color = settle;
     }
 
+    // hides the group: invisible and not taking input
+    public static void SetHidden(this CanvasGroup group)
+    {
+        group.alpha = 0f;
+        group.interactable = false;
+        group.blocksRaycasts = false;
+    }
+
     public static void SetRaw(this RawImage image, Texture texture)
     {
         image.texture = texture;

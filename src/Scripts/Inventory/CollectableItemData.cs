@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CollectableItemData : ScriptableObject
 {
-    public enum Rarity { Common, Uncommon, Rare, None }
+    public enum Rarity { Common, Uncommon, Rare, None, Epic, Legendary }
     public enum ShowStopperType {
         FirstTimeOnly, // Only show for the first pickup
         Always,        // Always show popup

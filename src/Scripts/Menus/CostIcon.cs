@@ -56,7 +56,7 @@ public class CostIcon : MonoBehaviour {
                 case CostType.umami:
                     return Player.instance.higherUp >= amount;
                 case CostType.item:
-                    return PlayerInventory.GetAmountOfItem(item) >= amount;
+                    return CrabFile.current.inventoryData.GetAmount(item) >= amount;
             }
             return true;
         }

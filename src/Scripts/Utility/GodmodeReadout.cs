@@ -9,7 +9,7 @@ public class GodmodeReadout : MonoBehaviour
     public TextMeshProUGUI body;
 
     public void SetUI(){
-        if(!GameData.instance.godMode){
+        if(!GameManager.instance.godMode){
             header.text = "";
             body.text = "";
             return;
@@ -22,7 +22,7 @@ public class GodmodeReadout : MonoBehaviour
     }
 
     public void SetBody(string bodyText){
-        if(!GameData.instance.godMode){
+        if(!GameManager.instance.godMode){
             header.text = "";
             body.text = "";
             return;

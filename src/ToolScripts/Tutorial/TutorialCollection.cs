@@ -7,8 +7,12 @@ public class TutorialCollection : ScriptableObject
 {
     public TutorialData[] tutorials;
 
+    [NonSerialized] public int placedThisFrame;
+
     public void OnEnable()
     {
+        SaveDataMgr.OnProgressDataLoaded -= LoadSeen;
+        SaveDataMgr.OnProgressDataLoaded += LoadSeen;
         if (tutorials == null) return;
         foreach (TutorialData d in tutorials)
             if (d && !TutorialData.database.Contains(d)) TutorialData.database.Add(d);
@@ -27,6 +31,24 @@ public class TutorialCollection : ScriptableObject
     public static bool HasUnread(Tutorials goal)
     {
         return !SeenTutorial(goal);
+    }
+
+    // whether the active save has seen this tutorial's popup (or side prompt)
+    public static bool Seen(string id, bool isSidePrompt = false)
+    {
+        return CrabFile.current.progressData.tutorials.tutorialTable.TryGetValue(CrabFile.GetTutorialID(id, isSidePrompt), out int seen) && seen >= 1;
+    }
+
+    // a loaded save lists its seen tutorials again and keeps its done side prompts done
+    public static void LoadSeen(ProgressData progress)
+    {
+        var table = progress.tutorials.tutorialTable;
+        foreach (TutorialData d in TutorialData.database)
+        {
+            string id = d.tutorialType.ToString();
+            d.completed = table.TryGetValue(CrabFile.GetTutorialID(id, true), out int side) && side >= 1;
+            d.unlocked = d.completed || table.TryGetValue(CrabFile.GetTutorialID(id, false), out int popup) && popup >= 1;
+        }
     }
 
     #region Copytool

@@ -70,7 +70,7 @@ public class AdaptationButtonFlag : ShopButtonFlag
 
 
         /** For the STH Restock Quest **/
-        if (Player.instance.menu != null) Player.instance.menu.inventoryData?.SetQuestProgress(3);
+        if (CrabFile.current != null) CrabFile.current.inventoryData?.SetQuestProgress(3);
     }
 
     public void UpdateLevelDisplay()
@@ -92,7 +92,7 @@ public class AdaptationButtonFlag : ShopButtonFlag
             {
                 //is base adaptation.
                 adaptationData.gotInShop = true; //saves direction that the shop has put shells on
-                Player.instance.menu.inventoryData.AddUniqueShellAdaptation(adaptationData);
+                CrabFile.current.inventoryData.AddUniqueShellAdaptation(adaptationData);
             }
             if (adaptationData.levelToPurchase < 2)
             {

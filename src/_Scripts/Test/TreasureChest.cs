@@ -88,7 +88,7 @@ public class TreasureChest : InteractableEntity
     /// </summary>
     public void LazyItemCheckRoutine(ProgressData data = null)
     {
-        foreach (ItemData d in Player.instance.menu.inventoryData.obtainedItemDatas)
+        foreach (ItemData d in CrabFile.current.inventoryData.obtainedItemDatas)
         {
             if (d.itemName == item.itemName)
             {

@@ -105,6 +105,7 @@ public class HitEvent {
     public bool deathblocked;
     public bool freezePlayer;
     public bool cannotPoiseBreak;
+    public bool newAggro; //only wakes the victim up to a fight: no damage
     public bool requireFDirectionCheck = true;
     public float impactZoom;
     public HITTYPE hitType;

@@ -21,14 +21,19 @@ public class ShellPile : Enemy
 	[BoxGroup("Stuck Shell")]
 	[Range(0, 100)]
 	public float spawnTorque;
+	// the points the pile's shells sit on, the materials its shells alternate and the room it's in
+	public Vector3[] MainPoints;
+	public Material shellpile2, shellpile3;
+	public Transform dungeonRoom;
+	public int sireneNodeIndex;
 
 	public override void Die(HitEvent killEvent)
 	{
-		if (invulnerable || state == State.dead) return;
+		if (invulnerable || state == CHARACTERSTATE.Dead) return;
 		Debug.Log("SHELL DIE", this);
-		invulnerable = true;
+		invincibleTime = Mathf.Infinity;
 		StartCoroutine(ReleaseShell());
-		state = State.dead;
+		state = CHARACTERSTATE.Dead;
 	}
 
 	public override bool canBeFocused => true;
@@ -41,14 +46,14 @@ public class ShellPile : Enemy
 
 	public override bool ProcessHitEvent(HitEvent e)
 	{
-		if (state == State.dead) return false;
+		if (state == CHARACTERSTATE.Dead) return false;
 		if (e.newAggro)
 		{
 			return true;
 		}
-		if (e.source is Hurtbox h && h.body is PlayerBody p)
+		if (e.source is Player p)
 		{
-			p.DamagePlayer(hitDamage, new Vector2(p.transform.position.x - transform.position.x, p.transform.position.z - transform.position.z).normalized, true);
+			p.TakeDamage(new HitEvent(p, p.transform.position, new Vector3(p.transform.position.x - transform.position.x, 0, p.transform.position.z - transform.position.z).normalized, hitDamage));
 		}
 		return true;
 	}
@@ -66,9 +71,9 @@ public class ShellPile : Enemy
 			shell.dungeonRoom = dungeonRoom;
 			shell.sireneNodeIndex = sireneNodeIndex;
 			shell.partOfShellPile = true;
-			shell.PulseDie((transform.position - shell.pile.MainPoints[i]).normalized * spawnForce, new Vector3(Random.Range(-spawnTorque, spawnTorque), Random.Range(-spawnTorque, spawnTorque), Random.Range(-spawnTorque, spawnTorque)));
-			if (i % 2 == 0) shell.model.material = PropManager.instance.shellpile3;
-			else shell.model.material = PropManager.instance.shellpile2;
+			shell.PulseDie((transform.position - MainPoints[i]).normalized * spawnForce, new Vector3(Random.Range(-spawnTorque, spawnTorque), Random.Range(-spawnTorque, spawnTorque), Random.Range(-spawnTorque, spawnTorque)));
+			if (i % 2 == 0) shell.model.material = shellpile3;
+			else shell.model.material = shellpile2;
 			yield return new WaitForSeconds(Random.Range(0.2f, 0.4f));
 		}
 		BreakPile();
@@ -78,6 +83,6 @@ public class ShellPile : Enemy
 	{
 		if(breakParticle != null)
 			Instantiate(breakParticle, transform.position + Vector3.up, transform.rotation);
-		Controller.instance.DestroyObject(this.gameObject);
+		Destroy(this.gameObject);
 	}
 }

@@ -25,6 +25,8 @@ public class StuckShell : Enemy
 	[BoxGroup("Stuck Shell")]
 	[Range(0, 100)]
 	public float spawnTorque;
+	[BoxGroup("Stuck Shell")]
+	public Transform dungeonRoom;
 
 	public override bool canBeFocused => true;
 
@@ -34,7 +36,7 @@ public class StuckShell : Enemy
 
 	public bool EnableShell()
 	{
-		if(!shell.pile && !grounded) // the shell has already exited the pile but we need to make it visible on the stuck shell
+		if(!shell.pile && !onGround) // the shell has already exited the pile but we need to make it visible on the stuck shell
 		{
 			shell.model.enabled = true;
 		}
@@ -62,15 +64,15 @@ public class StuckShell : Enemy
 
 	public override bool ProcessHitEvent(HitEvent e)
 	{
-		if (state == State.dead) return false;
+		if (state == CHARACTERSTATE.Dead) return false;
 		if (e.newAggro)
 		{
 			aggro = true;
 			return true;
 		}
-		if(e.source is Hurtbox h && h.body is PlayerBody p)
+		if(e.source is Player p)
 		{
-			p.DamagePlayer(35, new Vector2(p.transform.position.x - transform.position.x, p.transform.position.z - transform.position.z).normalized, true);
+			p.TakeDamage(new HitEvent(p, p.transform.position, new Vector3(p.transform.position.x - transform.position.x, 0, p.transform.position.z - transform.position.z).normalized, 35));
 		}
 		return true;
 	}
@@ -86,7 +88,7 @@ public class StuckShell : Enemy
 		shell.model.enabled = true;
 		shell.partOfShellPile = false;
 		shell.PulseDie((transform.position - shell.transform.position).normalized * spawnForce, new Vector3(Random.Range(-spawnTorque, spawnTorque), Random.Range(-spawnTorque, spawnTorque), Random.Range(-spawnTorque, spawnTorque)));
-		state = State.dead;
+		state = CHARACTERSTATE.Dead;
 		yield return new WaitForSeconds(2f);
 		shell.pile = null;
 		BreakPile();
@@ -94,7 +96,7 @@ public class StuckShell : Enemy
 
 	public override void Die(HitEvent killEvent)
 	{
-		invulnerable = true;
+		invincibleTime = Mathf.Infinity;
 		shell.PulseDie((transform.position - shell.transform.position).normalized * spawnForce, new Vector3(Random.Range(-spawnTorque, spawnTorque), Random.Range(-spawnTorque, spawnTorque), Random.Range(-spawnTorque, spawnTorque)));
 		StartCoroutine(ReleaseShell());
 	}
@@ -103,7 +105,7 @@ public class StuckShell : Enemy
 	{
 		if(breakParticle != null)
 			Instantiate(breakParticle, transform.position + Vector3.up, transform.rotation);
-		Controller.instance.DestroyObject(this.gameObject);
+		Destroy(this.gameObject);
 	}
 
 	[Button()]
@@ -147,10 +149,10 @@ public class StuckShell : Enemy
 		// Create shell points
 		Vector3 pos = inst.spot.transform.position;
 		Gizmos.color = Color.blue;
-		foreach(Bounds check in inst.sd.GetBounds().GetSubBounds())
+		foreach(Renderer check in inst.renderers)
 		{
 			Vector3 spawnPos = pos;
-			spawnPos.y = check.max.y;
+			spawnPos.y = check.bounds.max.y;
 			Debug.DrawLine(pos, spawnPos, Color.blue, 10f);
 
 			Spot s = new GameObject("Spot").AddComponent<Spot>();

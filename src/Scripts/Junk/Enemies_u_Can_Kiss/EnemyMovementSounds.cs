@@ -17,42 +17,46 @@ public class EnemyMovementSounds : MovingObjectSounds
         }
     }
 
+    public float startMoveDelay, startMoveCooldownMultiplier = 1f, moveParamThreshold;
+    public bool canHaveMovementSoundEffectsWhileSwimming;
+    public float startMoveDelayCounter;
+
     public bool enemyIsMoving
     {
         get
         {
-            return enemy.numCreatureBumpsObstacle == 0 && enemy.onMovemementLayer && ((enemy.controlled && enemy.inputVector != Vector3.zero) || (!enemy.controlled && enemy.currentState == Enemy.EnemyState.Moving)) && enemy.body.reactingRotation.magnitude < 1;
+            return !enemy.obstacleInFace && enemy.onGround && enemy.input != Vector3.zero && enemy.body.angularVelocity.magnitude < 1;
         }
     }
 
     public override void UpdateMoving()
     {
         bool newMove = enemyIsMoving;
-        if (newMove && (!enemy.body.swimming || canHaveMovementSoundEffectsWhileSwimming))
+        if (newMove && (!enemy.submegred || canHaveMovementSoundEffectsWhileSwimming))
         {
             startMoveDelayCounter += Time.deltaTime;
             if (startMoveDelayCounter >= startMoveDelay)
             {
-                if (!state)
+                if (state != STATE.Moving)
                 {
-                    if (enemy.controlled && enemy.inputVector.magnitude > moveParamThreshold)
+                    if (enemy.input.magnitude > moveParamThreshold)
                     {
-                        Sound.PlayOneShot(startMoveSound, audioSource);
+                        AudioManager.PlayOneShot(startSound, sourceSpot.gameObject);
                     }
                 }
-                state = true;
+                state = STATE.Moving;
             }
         }
-        if (!newMove && state)
+        if (!newMove && state == STATE.Moving)
         {
             startMoveDelayCounter -= Time.deltaTime * startMoveCooldownMultiplier;
             if (startMoveDelayCounter < 0)
             {
-                if ((enemy.controlled && enemy.inputVector.magnitude > moveParamThreshold) || (!enemy.controlled && enemy.body.speed > moveParamThreshold))
+                if (enemy.body.velocity.magnitude > moveParamThreshold)
                 {
-                    Sound.PlayOneShot(stopMoveSound, audioSource);
+                    AudioManager.PlayOneShot(endSound, sourceSpot.gameObject);
                 }
-                state = false;
+                state = STATE.Stopped;
             }
         }
         else if (!newMove)

@@ -19,4 +19,11 @@ public partial class LevelUpCounter
         if (reached >= 0)
             counter.text = reached.ToString();
     }
+
+    // a switch changed: the counter shows the levels its panel is buying of it
+    public void OnResults()
+    {
+        int slot = System.Array.IndexOf(levelPanel.counters, this);
+        if (slot >= 0) amount.text = levelPanel.buyArray[slot].ToString();
+    }
 }

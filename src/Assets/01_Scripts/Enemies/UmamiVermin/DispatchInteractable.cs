@@ -55,7 +55,7 @@ public class DispatchInteractable : EmoteInteractable
     {
         get
         {
-            return INTERACTABLEINPUTTYPE.INTERACT;
+            return INTERACTABLEINPUTTYPE.Interact;
         }
     }
 
@@ -122,7 +122,7 @@ public class DispatchInteractable : EmoteInteractable
         float timeStart = Time.time;
         enemy.entityRigidbody.velocity = new Vector3(0, enemy.entityRigidbody.velocity.y, 0);
 
-        enemy.anim.Play("Bloodshell_EnterSmall");
+        enemy.view.anim.Play("Bloodshell_EnterSmall");
         while (Time.time < enterTime + timeStart)
         {
             float t = (Time.time - timeStart) / (enterTime);
@@ -134,7 +134,7 @@ public class DispatchInteractable : EmoteInteractable
         DealDispatchDamage();
         yield return new WaitForSeconds(preDispatchYield);
 
-        enemy.anim.Play(endStateName);
+        enemy.view.anim.Play(endStateName);
         timeStart = Time.time;
         while (Time.time < exitTime + timeStart)
         {

@@ -317,7 +317,19 @@ public class Character : InteractableEntity
     public bool spearTargeted() => Player.instance != null && Player.instance.spearThrowingTargets.Contains(this);
     public bool CanAimThisDirection(Vector3 target) => Vector3.Dot(forward, target - transform.position) >= 0.0f;
     public float GetHealth() => health;
-    public float GetLegCrippleMultiplier() => statusFXComponent != null && statusFXComponent.sludged ? 0.5f : 1.0f;
+    public float GetLegCrippleMultiplier() => (statusFXComponent != null && statusFXComponent.sludged ? 0.5f : 1.0f) * moveTimeScale;
+
+    // frozen (Freeze): its animation and its movement slowed, and it can't be interrupted
+    public float timeScale { get => animator.speed; set => animator.speed = value; }
+    public float moveTimeScale = 1f;
+    public bool Interruptible = true;
+    public bool Shocked { get => _electrocuted; set => _electrocuted = value; }
+    public void ResetShocked()
+    {
+        _electrocuted = false;
+        timeScale = 1f;
+        moveTimeScale = 1f;
+    }
 
     public void Play(string path, int index = 0)
     {

@@ -76,7 +76,7 @@ public class Swarmite : Crab
 	{
 		if (latchedEntity)
 		{
-			latchedEntity.RevertStatus(effect);
+			latchedEntity.RemoveStatusEffect(name);
 			latchedSwarmites.Remove(this);
 		}
 
@@ -90,7 +90,7 @@ public class Swarmite : Crab
 		{
 			latchedSwarmites.Add(this);
 			latchedEntity = p;
-			p.SetStatus(effect);
+			p.ReceiveStatusEffect(gameObject, effect);
 
 			Vector3 offset = p.cameraController.transform.forward * -8f;
 			offset.y = 0;
@@ -101,7 +101,7 @@ public class Swarmite : Crab
 			Game.instance.onPlayerSpawned += TestPlayerRolled;
 			onDeath += (h) => { Game.instance.onPlayerSpawned -= TestPlayerRolled; };
 
-			p.MoveAndLockBetweenCallback(transform, movePos, "Wrenched Object");
+			p.MoveToPosition(movePos, "Wrenched Object", 10f);
 		}
 	}
 
@@ -122,7 +122,7 @@ public class Swarmite : Crab
 		{
 			if (previousScene != Game.instance.currentScene)
 			{
-				latchedEntity.RevertStatus(effect);				
+				latchedEntity.RemoveStatusEffect(name);				
 				latchedEntity.body.velocity = Vector3.zero;
 				Die();
 			}
@@ -134,7 +134,7 @@ public class Swarmite : Crab
 	{
 		yield return state.WaitForSeconds(0.5f);
 
-		latchedEntity.RevertStatus(effect);
+		latchedEntity.RemoveStatusEffect(name);
 		latchedSwarmites.Remove(this);
 		latchedEntity = null;
 

@@ -36,7 +36,7 @@ public class UmbrellaRangoon : Crab
 	    if (fran != null)
 	    {
 		    Player p = (Player) Player.instance;
-		    p.SetStatus(p.statusSlide, -1);
+		    p.ReceiveStatusEffect("slide");
 	    }
     }
 
@@ -49,19 +49,19 @@ public class UmbrellaRangoon : Crab
 	    if (fran != null)
 	    {
 		    Player p = (Player) Player.instance;
-		    p.RevertStatus(p.statusSlide);
+		    p.RemoveStatusEffect("slide");
 	    }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateBlocking()
     {
-    	bool blocked = nearPlayer && player != null && player.currentAction == Player.Action.Attack;
-		Vector3 relative = transform.InverseTransformPoint(player.transform.position);
+    	bool blocked = nearPlayer && Player.instance != null && Player.instance.attacking;
+		Vector3 relative = transform.InverseTransformPoint(Player.instance.transform.position);
 
     	float angle = relative.y < -0.5f ? 80 : 20;
 		angle = relative.y > 0.5f ? 30 : angle;
 
-    	defence = (blocked && Vector3.Angle(reactorObject.transform.up, player.transform.position - transform.position) <= angle) || blocking;
+    	defence = (blocked && Vector3.Angle(reactorObject.transform.up, Player.instance.transform.position - transform.position) <= angle) || blocking;
     }
 }

@@ -602,7 +602,7 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
 
         if (windowActive)
         {
-            if (!FreezeFrameManager.isFrozen)
+            if (!VisualUpdater.visualFrozen)
                 delay = Mathf.Clamp(delay - Time.unscaledDeltaTime, 0f, Mathf.Infinity);
 
             if (attachedSaliencePopup != null && (attachedSaliencePopup.verticalSplit || attachedSaliencePopup.onTop))

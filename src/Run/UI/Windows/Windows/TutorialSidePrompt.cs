@@ -22,6 +22,7 @@ public partial class TutorialSidePrompt : MonoBehaviour
     public float activeLockTime = 0.25f;
 
     public bool complete;
+    public TutorialPopup spawnedPop;
     public bool eventCompleted;
 
     public void OnEnable()
@@ -37,7 +38,7 @@ public partial class TutorialSidePrompt : MonoBehaviour
         anim = GetComponentInChildren<Animator>();
         bodyText = GetComponentInChildren<LocalizedText>();
 
-        bodyText.key = data.descIndex;
+        bodyText.key = data.prompt;
         bodyText.UpdateMessage();
 
         InitCompletionEvents();
@@ -49,7 +50,7 @@ public partial class TutorialSidePrompt : MonoBehaviour
     {
         get
         {
-            return (manager.contextPrompt.Count == 0 || manager.contextPrompt.Count > 0 && manager.contextPrompt[0] == gameObject);
+            return (manager.sidePrompts.Count == 0 || manager.sidePrompts.Count > 0 && manager.sidePrompts[0] == this);
         }
     }
 
@@ -73,11 +74,11 @@ public partial class TutorialSidePrompt : MonoBehaviour
 
     public IEnumerator Appear()
     {
-        if (!FileManagement.User2.full.tutorialsDone.Contains(data.nameIndex))
+        if (!data.completed)
         {
             yield return null;
 
-            while (manager.contextPrompt.Count > 0 && manager.contextPrompt[0] != gameObject)
+            while (manager.sidePrompts.Count > 0 && manager.sidePrompts[0] != this)
                 yield return null;
             bool noPlayerPatchActive = true;
             TutorialPopup popup = null;
@@ -88,7 +89,7 @@ public partial class TutorialSidePrompt : MonoBehaviour
                 {
                     popup = TutorialPopup.ActivatePopUp(tutorialCollection.GetAssistData(unlock.tutorialGUID), 0, false);
 
-                    while (popup.IsOpen)
+                    while (popup.windowActive)
                         yield return null;
 
                     noPlayerPatchActive = popup.exitButton == null;
@@ -108,24 +109,24 @@ public partial class TutorialSidePrompt : MonoBehaviour
                     noPlayerPatchActive = false;
                 }
             }
-            else if (noPlayerPatchActive)
+            else if (noPlayerPatchActive && !data.isOnlySidePrompt)
             {
-                popup = TutorialPopup.ActivatePopUp(tutorialCollection.GetAssistData(data.guid), 0, false);
+                popup = TutorialPopup.ActivatePopUp(tutorialCollection.GetPopup(data.tutorialType), 0, false);
 
-                while (popup.IsOpen)
+                while (popup.windowActive)
                     yield return null;
             }
 
 #if !EA
-            if (!FileManagement.User2.full.tutorialsDone.Contains(data.nameIndex))
+            if (!data.completed)
                 anim.SetTrigger("Appear");
 
             yield return null;
 
-            while (manager.contextPrompt.Count > 0 && manager.contextPrompt[0] != gameObject)
+            while (manager.sidePrompts.Count > 0 && manager.sidePrompts[0] != this)
                 yield return null;
 
-            while ((IsEngineOrMenu(SceneManager.GetActiveScene().name) || PauseMenuActive) && Time.timeScale != 0)
+            while ((Level.instance == null || GUIManager.instance.isPaused) && Time.timeScale != 0)
                 yield return null;
 #else
             while (Time.timeScale == 0 && MenuWindow.current)
@@ -144,16 +145,18 @@ public partial class TutorialSidePrompt : MonoBehaviour
     public IEnumerator Complete()
     {
         complete = true;
-        if (!FileManagement.User2.full.tutorialsDone.Contains(data.nameIndex))
+        if (!data.completed)
         {
             anim.SetTrigger("Leave");
 
             while (anim.transform.localScale != Vector3.zero)
                 yield return null;
 
-            manager.contextPrompt.Remove(gameObject);
+            manager.sidePrompts.Remove(this);
             tutorialCollection.placedThisFrame--;
             Destroy(gameObject);
+            data.completed = true;
+            CrabFile.TutorialSeen(data.tutorialType.ToString(), true);
         }
 
         yield break;
@@ -161,25 +164,25 @@ public partial class TutorialSidePrompt : MonoBehaviour
 
     public void InitCompletionEvents()
     {
-        if (EndCapsule.ShellTutorialCompleteEvents.Contains(data.nameIndex))
-            ShellAltCoreTech.OnAnyShellAbilityUsed += CompleteShellAbilityEvent;
+        if (data.tutorialType == TutorialCollection.Tutorials.ShellAbility)
+            EventManager.instance.OnShellAbilityUsed += CompleteShellAbilityEvent;
 
-        if (data.nameIndex == "DashTutorial")
-            HitEvent.OnTriggerHit += TestPrawnathanKilled;
+        if (data.tutorialType == TutorialCollection.Tutorials.KillPrawnathan)
+            Enemy.enemyKilledEvent += TestPrawnathanKilled;
     }
 
     public void RemoveCompletionEvents()
     {
-        if (EndCapsule.ShellTutorialCompleteEvents.Contains(data.nameIndex))
-            ShellAltCoreTech.OnAnyShellAbilityUsed -= CompleteShellAbilityEvent;
+        if (data.tutorialType == TutorialCollection.Tutorials.ShellAbility)
+            EventManager.instance.OnShellAbilityUsed -= CompleteShellAbilityEvent;
 
-        if (data.nameIndex == "DashTutorial")
-            HitEvent.OnTriggerHit -= TestPrawnathanKilled;
+        if (data.tutorialType == TutorialCollection.Tutorials.KillPrawnathan)
+            Enemy.enemyKilledEvent -= TestPrawnathanKilled;
     }
 
     public void CompleteShellAbilityEvent(TechHolder.ShellTech tech)
     {
-        if (!FileManagement.User2.full.tutorialsDone.Contains(data.nameIndex))
+        if (!data.completed)
             StartCoroutine(Complete());
     }
 
@@ -194,10 +197,10 @@ public partial class TutorialSidePrompt : MonoBehaviour
         if (eventCompleted)
             return true;
 
-        if (data.nameIndex == "MoveTutorial" && EndCapsule.stats.moveStickMoveSpeed > 0)
+        if (data.tutorialType == TutorialCollection.Tutorials.Movement && Player.instance.input.speed > 0)
             return true;
 
-        if (data.nameIndex == "LockTutorial" && EndCapsule.stats.aimStickMoveSpeed > 0)
+        if (data.tutorialType == TutorialCollection.Tutorials.Camera && Player.instance.input.GetCameraAxis().magnitude > 0)
             return true;
 
         return false;
@@ -205,7 +208,7 @@ public partial class TutorialSidePrompt : MonoBehaviour
 
     public void TestPrawnathanKilled(HitEvent killEvent)
     {
-        if (killEvent.enemy.enemyName == "Prawnathan")
+        if (killEvent.target.label.StartsWith("Prawnathan"))
             CompleteEvent();
     }
 }

@@ -68,6 +68,7 @@ public class LevelPanel : MenuWindow
         statText[1].text = $"Seth: {buyArray[1]}";
         statText[2].text = $"Willa: {buyArray[2]}";
         statText[3].text = $"Toh: {buyArray[3]}";
+        SwitchFlag.Switched();
     }
     public void SetSelectedCounter(int choice)
     {

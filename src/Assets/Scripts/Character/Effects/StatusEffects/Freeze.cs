@@ -5,6 +5,14 @@ public class Freeze : StatusEffect
     public float slowdownAmount;
     public float hitPause;
 
+    public Freeze(float time, float slowdownAmount) : base("Freeze", time)
+    {
+        this.slowdownAmount = slowdownAmount;
+    }
+
+    // the share of its speed the character loses, eased along a sine (a full slowdown of 1 stops it)
+    public float SinWaveSlowdown(Character c) => Mathf.Sin(Mathf.Clamp01(slowdownAmount) * Mathf.PI * 0.5f);
+
     public override void OnApplied(Entity target)
     {
         if (target is Character c)
@@ -13,9 +21,9 @@ public class Freeze : StatusEffect
             float num = SinWaveSlowdown(c);
 
             c.timeScale -= c.timeScale * num;
-            c.motor.timeScale -= c.motor.timeScale * num;
+            c.moveTimeScale -= c.moveTimeScale * num;
             (c as Enemy).Interruptible = false;
-            c.anim.SetBool("IsFrozen", true);
+            c.animator.SetBool("IsFrozen", true);
             c.Shocked = true;
             ParticlePool.InstantiateParticle("IceParticleSystem", target.transform.position, target.transform.rotation, c.transform);           
         }
@@ -29,9 +37,9 @@ public class Freeze : StatusEffect
             float num = SinWaveSlowdown(c);
 
             c.timeScale += c.timeScale * num;
-            c.motor.timeScale += c.motor.timeScale * num;
+            c.moveTimeScale += c.moveTimeScale * num;
             (c as Enemy).Interruptible = true;
-            c.anim.SetBool("IsFrozen", false);
+            c.animator.SetBool("IsFrozen", false);
             c.Shocked = false;
             c.ResetShocked();
         }

@@ -12,7 +12,7 @@ public class GlobProjectile : ProjectileEntity
         base.Explode();
         GunkPuddle puddle = Instantiate(gunkPuddle, transform.position + (transform.up * 0.5f), Quaternion.identity).GetComponent<GunkPuddle>();
 
-        if(!data.handler.Equals(Player.instance.ei))
+        if(source != Player.instance)
         {
             EventManager.instance.TriggerDetonateGlob(puddle);
         }

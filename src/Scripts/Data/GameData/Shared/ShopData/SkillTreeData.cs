@@ -41,9 +41,9 @@ public partial class SkillTreeData : ScriptableObject
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void DataCheck(UnlockableData data)
     {
-        if (data.alreadyUnlocked)
+        if (data[skill].unlocked)
         {
-            data.cost = -stockTotal;
+            cost = -stockTotal;
         }
     }
 

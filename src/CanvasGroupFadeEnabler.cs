@@ -1,0 +1,13 @@
+using DG.Tweening;
+using UnityEngine;
+
+// fades its canvas group in when enabled
+public class CanvasGroupFadeEnabler : MonoBehaviour
+{
+    public float fadeTime = 0.5f;
+
+    public void OnEnable()
+    {
+        GetComponent<CanvasGroup>().DOFade(1f, fadeTime);
+    }
+}

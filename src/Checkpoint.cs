@@ -1,0 +1,10 @@
+using UnityEngine;
+
+// a place the demo puts the player back at
+public class Checkpoint : MonoBehaviour
+{
+    public void SetPlayerToCheckpoint()
+    {
+        Player.instance.transform.SetPositionAndRotation(transform.position, transform.rotation);
+    }
+}

@@ -1,0 +1,5 @@
+// Whether the crab has learned to handle status effects (a skill unlocks it).
+public static class StatusHandlingBehaviour
+{
+    public static bool unlocked;
+}
