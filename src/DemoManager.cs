@@ -44,6 +44,7 @@ public class DemoManager : MonoBehaviour
 
     public IEnumerator Start()
     {
+        GameManager.events.OnPlayerDied += PlayerDied;
         if (OptionsManager.instance.demoModeEnabled && !skipIntro && !playedIntro)
         {
             introAnimation.gameObject.SetActive(true);
@@ -139,6 +140,12 @@ public class DemoManager : MonoBehaviour
             GUIManager.instance.HUD.transform.GetComponentsInChildren<CanvasGroup>()[3].SetHidden(); // Eliminate Notif
             GUIManager.instance.HUD.transform.GetComponentsInChildren<CanvasGroup>()[4].SetHidden(); // Net Notif
         }
+    }
+
+    public void OnDestroy()
+    {
+        if (GameManager.instance != null)
+            GameManager.events.OnPlayerDied -= PlayerDied;
     }
 
     public void Update()

@@ -21,6 +21,10 @@ public class Level : MonoBehaviour
     // buying levels at a Moon Snail Shell: refund mode, and the microplastics a refund gives back
     public bool levelBuyMode;
     public int microplasticsFromRefund;
+    // whether the level leads back (no air-pocket message then), the text shown on entering its first air pocket, and its body
+    public bool back;
+    public string text;
+    public GameObject body;
     public int Levelpos => CrabFile.current.GetInt("playerLevel");
 
     [System.Serializable]

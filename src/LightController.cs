@@ -339,7 +339,7 @@ public class LightController : MonoBehaviour
 
         if (!levelManager.level.levelName.Equals(levelManager.currentGameScene))
             {
-                levelManager.level = LevelDataManager.instance.leveldata.Find(x => x.levelName.Equals(levelManager.currentGameScene));
+                levelManager.levelData = LevelDataManager.instance.leveldata.Find(x => x.levelName.Equals(levelManager.currentGameScene));
             }
 
         #endregion
@@ -430,7 +430,7 @@ public class LightController : MonoBehaviour
             Shader.SetGlobalColor("TideLine", Color.white);
         }
 
-        if (PauseMenu.state == PauseMenu.State.Playing)
+        if (!GUIManager.instance.isPaused)
         {
             snowCamera.transform.position = sun.transform.position;
             snowCamera.transform.localPosition = -10000 * Vector3.up;
@@ -440,9 +440,9 @@ public class LightController : MonoBehaviour
             snowCamera.targetTexture.width = Screen.width;
             snowCamera.targetTexture.height = Screen.height;
             if (Player.instance != null) 
-                Shader.SetGlobalFloat("outside_viewport", levelManager.level.outsideViewport ? 1f : 0f);
+                Shader.SetGlobalFloat("outside_viewport", levelManager.outside ? 1f : 0f);
             else 
-                Shader.SetGlobalFloat("outside_viewport", levelManager.level.outsideViewport ? 1f : 0f);
+                Shader.SetGlobalFloat("outside_viewport", levelManager.outside ? 1f : 0f);
         }
 
     }
@@ -457,7 +457,7 @@ public class LightController : MonoBehaviour
         if (followPlayer.position.y < surfaceHeight)
         {
             if (!fallen)
-                if (levelManager.levelData.sections[levelManager.activeSection].levelIndex >= 0)
+                if (levelManager.levelData.levelIndex >= 0)
                 {
                     //Do audio things here fall through the ocean
                     if(fallen != true)
@@ -465,7 +465,7 @@ public class LightController : MonoBehaviour
                         EventInstance sound;
                         if(wasInAirPocket)
                         {
-                            sound = RuntimeManager.CreateInstance(ResourceManager.instance.level.waterinSound);
+                            sound = RuntimeManager.CreateInstance(levelManager.level.levelMusic.waterSource);
                         }
                         else
                         {
@@ -482,7 +482,7 @@ public class LightController : MonoBehaviour
         else if (followPlayer.position.y > surfaceHeight)
         {
             if (fallen)
-                if (levelManager.levelData.sections[levelManager.activeSection].levelIndex >= 0)
+                if (levelManager.levelData.levelIndex >= 0)
                 {
                     //Do audio things here emerge from ocean
                     sfxtest.instance.testwav();
@@ -491,7 +491,7 @@ public class LightController : MonoBehaviour
                     
                     if (wasInAirPocket)
                     {
-                        sound = RuntimeManager.CreateInstance(ResourceManager.instance.level.waterinSound);
+                        sound = RuntimeManager.CreateInstance(levelManager.level.levelMusic.waterSource);
                         oceanMesh.SetActive(false);
                     }
                     else
@@ -543,14 +543,14 @@ public class LightController : MonoBehaviour
 
     public void SetAirPocket()
     {
-        if (Player.AirPocket)
+        if (!Player.instance.Underwater)
         {
             var levelManager = FindObjectOfType<LevelManager>();
             if(setFirstTimeAirPocket && !levelManager.level.back) 
             {
                 levelManager.level.text = "EventEndText";
                 levelManager.level.body = null;
-                PauseMenu.BuildInBaseLevel(levelManager.level);
+                GUIManager.instance.areaIntroText.text = levelManager.level.text;
                 setFirstTimeAirPocket = false;
             }
             wasInAirPocket = true;

@@ -22,7 +22,7 @@ public class MagnetGround : MonoBehaviour
     {
         if (coll.gameObject == GameObject.FindWithTag("Player") && playedSound)
         {
-            AudioManager.PlayOneShot(FMODUnity.RuntimeManager.PathToEventReference("event:/SFX/SFX_Props/SFX_Magnet/SFX_MagnetMetalGlove"), GameObject.FindWithTag("Player").transform.position);
+            AudioManager.PlayOneShot("event:/SFX/SFX_Props/SFX_Magnet/SFX_MagnetMetalGlove", GameObject.FindWithTag("Player").transform.position);
             playedSound = false;
         }
     }

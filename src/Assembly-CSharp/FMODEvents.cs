@@ -41,4 +41,5 @@ public class FMODEvents
     public string extraFocusTargetDeath = "extraFocusTargetDeath";
     public string scuttleportActivate = "scuttleportActivate";
     public string scuttleportActivateFail = "scuttleportActivateFail";
+    public string eelgleamHit = "eelgleamHit";
 }

@@ -50,7 +50,7 @@ public class Menu_Blacksmith : MenuWindow
 	public void OnEnable()
 	{
 		this.RefreshForkOption();
-		Messenger.Broadcast<PersistentDeathCounter.ForkType>("active_fork_change", PersistentDeathCounter.activeFork);
+		EventManager.onGameEvent?.Invoke("active_fork_change");
 	}
 
 	// Token: 0x060003E5 RID: 997 RVA: 0x00024137 File Offset: 0x00022337

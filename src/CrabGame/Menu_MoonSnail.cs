@@ -22,14 +22,14 @@ public class Menu_MoonSnail : MenuWindow
 	public void TryRefund()
 	{
 		Menu_MoonSnail.RefundAmount = this.CollectTotalCrystals();
-		this.refundButton.SetActive(Menu_MoonSnail.RefundAmount > 0);
+		this.refundButton.gameObject.SetActive(Menu_MoonSnail.RefundAmount > 0);
 		if (Menu_MoonSnail.RefundAmount > 0 && this.tryPrompt)
 		{
 			this.Close();
 			this.tryPrompt.OpenWindow();
 			return;
 		}
-		PlayerManager.SetGlobalInt("SkillRespecs", 1, true);
+		CrabFile.current.SetInt("SkillRespecs", 1);
 		MenuWindow.SelectButtonStatic(this.refundButton);
 	}
 
@@ -38,7 +38,7 @@ public class Menu_MoonSnail : MenuWindow
 	public void RefreshRefundButton()
 	{
 		Menu_MoonSnail.RefundAmount = this.CollectTotalCrystals();
-		this.refundButton.SetActive(Menu_MoonSnail.RefundAmount > 0 && PlayerManager.GetGlobalInt("SkillRespecs") <= 0);
+		this.refundButton.gameObject.SetActive(Menu_MoonSnail.RefundAmount > 0 && CrabFile.current.GetInt("SkillRespecs") <= 0);
 		MenuWindow.SelectButtonStatic(this.refundButton);
 	}
 
@@ -47,7 +47,7 @@ public class Menu_MoonSnail : MenuWindow
 	public void DoRefund()
 	{
 		Menu_MoonSnail.RefundAmount = this.CollectTotalCrystals();
-		this.refundButton.SetActive(false);
+		this.refundButton.gameObject.SetActive(false);
 		this.Close();
 		this.succeedRefundPrompt.OpenWindow();
 	}

@@ -16,7 +16,7 @@ public class TopodaMenu : MenuWindow
 	// Token: 0x06000425 RID: 1061 RVA: 0x0002485E File Offset: 0x00022A5E
 	public void OpenShop()
 	{
-		this.HardClose();
+		this.ForceClose();
 		this.ShopMenu.OpenWindow();
 	}
 
@@ -28,8 +28,8 @@ public class TopodaMenu : MenuWindow
 			this.WhorlFailMenu.OpenWindow();
 			return;
 		}
-		this.HardClose();
-		PlayerManager.AddGlobalInt("DebugRollback", TopodaMenu.RefundAmount, true);
+		this.ForceClose();
+		CrabFile.current.SetInt("DebugRollback", CrabFile.current.GetInt("DebugRollback") + TopodaMenu.RefundAmount);
 		this.WhorlSuccessWindow.OpenWindow();
 	}
 
@@ -38,14 +38,14 @@ public class TopodaMenu : MenuWindow
 	{
 		this.ConfirmRefundPossible();
 		TopodaMenu.RefundAmount = this.CollectTotalCrystals();
-		this.refundButton.SetActive(TopodaMenu.RefundAmount > 0);
+		this.refundButton.gameObject.SetActive(TopodaMenu.RefundAmount > 0);
 		if (TopodaMenu.RefundAmount > 0 && this.tryPrompt)
 		{
 			this.Close();
 			this.tryPrompt.OpenWindow();
 			return;
 		}
-		PlayerManager.SetGlobalInt("SkillRespecs", 1, true);
+		CrabFile.current.SetInt("SkillRespecs", 1);
 		MenuWindow.SelectButtonStatic(this.refundButton);
 	}
 
@@ -53,15 +53,15 @@ public class TopodaMenu : MenuWindow
 	public void DoRefund()
 	{
 		TopodaMenu.RefundAmount = this.CollectTotalCrystals();
-		this.refundButton.SetActive(false);
-		this.HardClose();
+		this.refundButton.gameObject.SetActive(false);
+		this.ForceClose();
 		this.confirmRefundPrompt.OpenWindow();
 	}
 
 	// Token: 0x06000429 RID: 1065 RVA: 0x00024947 File Offset: 0x00022B47
 	public void ConfirmRefundPossible()
 	{
-		this.refundButton.SetActive(TopodaMenu.RefundAmount > 0 && PlayerManager.GetGlobalInt("SkillRespecs") <= 0);
+		this.refundButton.gameObject.SetActive(TopodaMenu.RefundAmount > 0 && CrabFile.current.GetInt("SkillRespecs") <= 0);
 		MenuWindow.SelectButtonStatic(this.refundButton);
 	}
 

@@ -8,6 +8,10 @@ public class MantisBreakableProp : Entity
     public Rigidbody[] brokenPropPieces;
     public bool cracked;
     public bool damageOnHit = false;
+    // where and from where the last hit came, who dealt it and all the damage taken
+    public Vector3 damagePos, direction;
+    public Entity origin;
+    public float damageTaken;
 
     public override bool ProcessHitEvent(HitEvent e)
     {
@@ -15,11 +19,11 @@ public class MantisBreakableProp : Entity
         {
             if(damageOnHit)
             {
-                damagePos = e.position;
-                direction = (e.position - e.sourcePosition);
+                damagePos = e.contactPoint;
+                direction = (e.contactPoint - e.source.transform.position);
 
                 origin = e.source.GetComponent<Entity>();
-                damageTaken = damageTaken + e.damageAmount;
+                damageTaken = damageTaken + e.damage;
                 UpdateEntity();
             }
             if(!cracked)

@@ -45,7 +45,7 @@ public class MapPlacementTrigger : InteractableEntity
     {
         base.OnEnable();
 
-        if(Persistence.dataLoaded || Persistence.notDataless) 
+        if(CrabFile.current != null) 
             UpdateShownPieces();
     }
 
@@ -87,17 +87,17 @@ public class MapPlacementTrigger : InteractableEntity
         ProgressPoint.placedMapPieces++;
         UpdateNextPiece();
 
-        PauseMenu.isPaused = false;
+        GUIManager.instance.isPaused = false;
 
-        GameObject pickup = PlayerPresence.main.GetComponent<FTUEPlayer>().introObject;
+        GameObject pickup = GameObject.Find("(FTUE) Map Pickup Intro");
         if(pickup != null)
             Destroy(GameObject.Find("(FTUE) Map Pickup Intro"));
 
         yield return new WaitForSecondsRealtime(15f);
 
-        PauseMenu.isPaused = false;
-        AudioDirector.targetEquilibrium = 0;
-        AudioDirector.eq0Count = 2;
+        GUIManager.instance.isPaused = false;
+        SetParameter("targetEquilibrium", 0);
+        SetParameter("eq0Count", 2);
     }
 
     public void DeactivateInteractable()
@@ -141,32 +141,32 @@ public class MapPlacementTrigger : InteractableEntity
 
     public IEnumerator RevealPiece(GameObject go, int pieceNumber)
     {
-        yield return new WaitUntil(() => Persistence.dataLoaded);
-        bool alreadyRevealed = Persistence.playerSave.characterDataDict["MAP"].intDict["mapMode"] >= pieceNumber;
+        yield return new WaitUntil(() => CrabFile.current != null);
+        bool alreadyRevealed = CrabFile.current.GetInt("mapMode") >= pieceNumber;
 
         if(!alreadyRevealed || pieceNumber == 3)
         {
             if (pieceNumber == 3)
             {
-                AudioDirector.targetEquilibrium = 2;
-                AudioDirector.eq2Count = 2;
+                SetParameter("targetEquilibrium", 2);
+                SetParameter("eq2Count", 2);
                 go.SetActive(false);
             }
-            yield return new WaitUntil(() => Persistence.isLoaded);
-            Persistence.playerSave.GetCharacterDataDict("MAP").GetIntDict("mapMode").SetValue(pieceNumber);
-            Persistence.playerSave.Save();
-            MapManager.main.patchMaterial.SetGlobalInt("_areaDisplay", pieceNumber);
+            yield return new WaitUntil(() => CrabFile.current != null);
+            CrabFile.current.SetInt("mapMode", pieceNumber);
+            SaveDataMgr.SaveGameData();
+            MapManager.main.patchMaterial.SetInt("_areaDisplay", pieceNumber);
             MapManager.main.UpdateFloorMaterial();
-            Persistence.main.ProcessDataChanged();
+            ProgressManager.Instance.UpdateValues(true, false, false);
         }
         else
         {
             yield return new WaitUntil(() => MapManager.main != null);
             yield return new WaitForSecondsRealtime(0.5f);
             if (pieceNumber == 3)
-                AudioDirector.targetEquilibrium = 2;
+                SetParameter("targetEquilibrium", 2);
             yield return new WaitUntil(() => MapManager.main.patchMaterial != null);
-            MapManager.main.patchMaterial.SetGlobalInt("_areaDisplay", pieceNumber);
+            MapManager.main.patchMaterial.SetInt("_areaDisplay", pieceNumber);
             MapManager.main.UpdateFloorMaterial();
         }
     }

@@ -421,6 +421,9 @@ public class CutsceneContent : MonoBehaviour
 
 		ResetGameSpeed();
 
+		if(preventSFX)
+			AudioManager.HaltEffects(false);
+
 		if(updateProgressOnEnd)
 		{
 			foreach(Player player in Player.list)

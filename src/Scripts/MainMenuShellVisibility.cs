@@ -9,7 +9,7 @@ public class MainMenuShellVisibility : MonoBehaviour
         for (int i = 0; i < shells.Length; i++)
         {
             MainMenuShell shell = shells[i];
-            shell.gameObject.SetActive(saveMenu.availableCharacters[i].dataFound && shell.replaceTextWhenFile);
+            shell.gameObject.SetActive(!saveMenu.saveButtons[i].isNewGame && shell.replaceTextWhenFile);
         }
     }
 }

@@ -8,6 +8,7 @@ using FMODUnity;
 public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 {
     public static Shell gunShell;
+    public static Shell GetShellByName(string shellName) => Resources.Load<Shell>($"Shells/{shellName}");
     public static List<Shell> allShells = new List<Shell>();
     // the most health the shell holds; values skills set on it by key
     public float SHELL_HP_MAX => SHELLSTATS.startingHealth;
@@ -54,6 +55,8 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public Spot spot;
     public PlugSpawner respawner;
     public ProgressReaderBase.ChoiceEnum response;
+    public enum ShellState { Idle, Travelling }
+    public ShellState state;   // Travelling: on its way down a scuttleport's tube
     public void ResetBounds() => _renderers = null;
 
     // thrown out of its pile with a push and a spin

@@ -27,7 +27,7 @@ public class ShellDeposit : InteractableEntity
 
         if (Application.isPlaying)
         {
-            TestPlugged(SaveLoadManager.instance.progressDataBoolDict[choice]);
+            TestPlugged(SaveDataMgr.data);
         }
     }
 
@@ -47,7 +47,7 @@ public class ShellDeposit : InteractableEntity
 
     public bool CheckPlayerShell()
     {
-       return Player.instance.entity.health.shell.shellType == shellType.type;
+       return Player.instance.shell != null && Player.instance.shell.SHELLSTATS == shellType;
     }
 
     public void StartPluggingAnimation()
@@ -58,7 +58,7 @@ public class ShellDeposit : InteractableEntity
 
     public void InsertShell()
     {
-        Player.instance.health.ChangeShell(null, absolute: true);
+        Player.instance.TakeShell(null);
         fakeShell.SetActive(true);
         
         Activate();
@@ -68,7 +68,7 @@ public class ShellDeposit : InteractableEntity
     {
         float progress = 0;
         float duration = 2.5f;
-        CinemachineCameraBoard c = Player.instance.cameraBoard;
+        CameraController c = CameraController.instance;
         
         while (progress < duration)
         {
@@ -77,14 +77,14 @@ public class ShellDeposit : InteractableEntity
             yield return null;
         }
         InsertShell();
-        c.SetMainCamera(cutsceneCameraTransform);
+        c.AddCutscene(cutsceneCameraTransform, cameraWaitTime, 0f, 0f, false, null);
 
         yield return new WaitForSeconds(cameraWaitTime);
 
-        c.ReturnToNormal();
-        Player.instance.ResetHoldTimer();
+        c.CutsceneComplete(true, 0f);
+        Player.instance.SetInputLock(false);
 
-        SaveLoadManager.instance.progressDataBoolDict[choice].SetValue(1);
+        SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(choice), true);
 
         
         yield return null;
@@ -104,7 +104,7 @@ public class ShellDeposit : InteractableEntity
     // for gaining shells needed
     public void TestPlugged(ProgressData data)
     {
-        if (data.GetValue() >= 1)
+        if (data[ProgressReaderBase.ParseChoice(choice)].unlocked)
         {
             PluggedIn();
         }
@@ -114,9 +114,9 @@ public class ShellDeposit : InteractableEntity
 
     public void Activate()
     {
-        foreach(Unlockable u in GetComponents<Unlockable>())
+        foreach(ProgressSetterBase u in GetComponents<ProgressSetterBase>())
         {
-            u.UnlockThis();
+            u.SetProgress();
         }
     }
 }

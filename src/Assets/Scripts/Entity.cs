@@ -72,6 +72,7 @@ public class Entity : MonoBehaviour
 
     public List<float> kinematicCache = new List<float>();
     public float invincibleTime = 0.0f;
+    public MovingPlatform currentPlatform; // the moving platform it stands on
 
     #region Components
     [HideInInspector]
@@ -613,6 +614,7 @@ public class Entity : MonoBehaviour
     public virtual void UpdateEntityLate()
     {
         ProcessHitPause();
+        previousPosition = transform.position;
 
         if (interactableChange != null && interactable != lastInteractable)
         {
@@ -1027,6 +1029,12 @@ public class Entity : MonoBehaviour
     public virtual Vector3 GetCenter()
     {
         return cachedSelfTransform.position;
+    }
+
+    // held back by a drag (an urchin's gravity well...): loses part of its speed this physics step
+    public virtual void TakeSlow()
+    {
+        velocity *= 0.9f;
     }
 
     public virtual void GetStunned(HitEvent e)

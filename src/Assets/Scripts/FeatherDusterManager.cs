@@ -27,7 +27,7 @@ public class FeatherDusterManager : MonoBehaviour
 
     public void OnDestroy()
     {
-        DebugText.LogError("Destroying Feather Duster Manager Instance");
+        Debug.LogError("Destroying Feather Duster Manager Instance");
         instance = null;
         FeatherDuster.managerReady = false;
     }

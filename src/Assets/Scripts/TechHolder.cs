@@ -42,6 +42,11 @@ public class TechHolder : MonoBehaviour
 
     public bool shardLoopPlaying;
 
+    // the passive techs the player holds (ReverseThirdHit: a dispatch heals half again as much)
+    public enum TechName { ReverseThirdHit }
+    public static readonly HashSet<TechName> heldTechs = new HashSet<TechName>();
+    public static bool Get(TechName tech) => heldTechs.Contains(tech);
+
     public void Start()
     {
         if (GUIManager.instance != null)

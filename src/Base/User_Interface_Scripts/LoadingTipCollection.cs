@@ -16,11 +16,11 @@ public class LoadingTipCollection : ScriptableObject {
         public ProgressReaderBase.ChoiceEnum progressRequired;
 
         public bool CanDisplay() {
-            if (requireSkill && (!LevelManager.runtime.persistentData.skillTree.IsUnlocked(skillRequired))) {
+            if (requireSkill && (!skillRequired.IsUnlocked())) {
                 return false;
             }
             
-            if (requireProgress && (!LevelManager.runtime.progressReader.GetChoice(progressRequired))) {
+            if (requireProgress && (!ProgressReaderBase.IsSet(progressRequired))) {
                 return false;
             }
             return true;

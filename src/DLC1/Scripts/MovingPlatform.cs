@@ -115,7 +115,7 @@ public class MovingPlatform : MonoBehaviour
         {
             return;
         }
-        Entity e = coll.GetComponent<BoneHitbox>().entity;
+        Entity e = coll.GetComponent<Hurtbox>().rootEntity;
         if (e.currentPlatform == null)
         {
             e.currentPlatform = this;
@@ -130,11 +130,11 @@ public class MovingPlatform : MonoBehaviour
             return;
         }
 
-        if (ignoredEntities == null || !(ignoredEntities.Length > 0) || !ignoredEntities.Contains(coll.GetComponent<BoneHitbox>().entity))
+        if (ignoredEntities == null || !(ignoredEntities.Length > 0) || !ignoredEntities.Contains(coll.GetComponent<Hurtbox>().rootEntity))
         {
-            if (coll.GetComponent<BoneHitbox>() != null)
+            if (coll.GetComponent<Hurtbox>() != null)
             {
-                var ent = coll.GetComponent<BoneHitbox>().entity;
+                var ent = coll.GetComponent<Hurtbox>().rootEntity;
                 RemoveStandingEntity(ent);
             }
 

@@ -6,19 +6,19 @@ public class PointOfNoReturn : TriggerZone
 
     public void ResetTrigger()
     {
-        armed = true;
+        entered = false;
     }
     
     public void Proceed()
     {
-        var saveBool = SaveBool.Create(ProgressData.TrashIslandProgress.EnteredTheVoid, true);
-        cutscene.Begin();
+        var saveBool = SaveDataMgr.data[ProgressData.TrashIslandProgress.EnteredTheVoid];
+        cutscene.StartPlayRoutine();
     }
 
     public override void EnterZone()
     {   
-        var saveBool = SaveBool.Create(ProgressData.TrashIslandProgress.EnteredTheVoid, true);
-        if(saveBool.Get() == false)
+        var saveBool = SaveDataMgr.data[ProgressData.TrashIslandProgress.EnteredTheVoid];
+        if(saveBool.unlocked == false)
         {
             UnityEngine.Vector3 angle = resetPlayerPosition.eulerAngles;
             angle.x = 0;
@@ -30,11 +30,11 @@ public class PointOfNoReturn : TriggerZone
             player.rotation = resetPlayerPosition.rotation;
             
             SaveState.Save();
-            var dialogue = GameManager.instance.windowController.CreateYesNoWindow(yesNoWindowPrefab);
-            dialogue.header = Text.Get("TD-PointOfNoReturn-Choice-Title");
-            dialogue.middleText = Text.Get("TD-PointOfNoReturn-Choice-Body");
-            dialogue.yesText = Text.Get("TD-PointOfNoReturn-Choice-YesLabel");
-            dialogue.noText = Text.Get("TD-PointOfNoReturn-Choice-NoLabel");
+            var dialogue = (YesNoMenuWindow)GameManager.instance.menuWindowManager.SpawnWindow(yesNoWindowPrefab);
+            dialogue.header = GemLocalization.GetAndReplace("TD-PointOfNoReturn-Choice-Title");
+            dialogue.middleText = GemLocalization.GetAndReplace("TD-PointOfNoReturn-Choice-Body");
+            dialogue.yesText = GemLocalization.GetAndReplace("TD-PointOfNoReturn-Choice-YesLabel");
+            dialogue.noText = GemLocalization.GetAndReplace("TD-PointOfNoReturn-Choice-NoLabel");
 
             dialogue.OnComplete += dialogue => 
             {

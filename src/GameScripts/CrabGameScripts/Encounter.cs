@@ -130,7 +130,7 @@ public class Encounter : MonoBehaviour
 
     public void EndCombat()
     {
-        interact.ObjectiveTrigger();
+        interact.OnInteract();
         print($"Encounter {name}: Complete");
     }
 

@@ -49,7 +49,7 @@ public class TerrainPusher : MonoBehaviour
         if (rb.linearVelocity.magnitude <= .15f)
             rb.linearVelocity = Vector3.zero;
 
-        if (Physics.Linecast(transform.position, transform.position - transform.up * pusherRadius, out RaycastHit hitInfo, UtilityLibrary.GetWorldLayerMask(), QueryTriggerInteraction.Ignore))
+        if (Physics.Linecast(transform.position, transform.position - transform.up * pusherRadius, out RaycastHit hitInfo, Layers.Level, QueryTriggerInteraction.Ignore))
         {
             this.hitInfo = hitInfo;
             Debug.DrawLine(transform.position, hitInfo.point, Color.magenta);
@@ -68,7 +68,7 @@ public class TerrainPusher : MonoBehaviour
         
         
         
-        if (Physics.Linecast(transform.position, transform.position - transform.up * pusherRadius * 2, out RaycastHit hitInfo, UtilityLibrary.GetWorldLayerMask(), QueryTriggerInteraction.Ignore))
+        if (Physics.Linecast(transform.position, transform.position - transform.up * pusherRadius * 2, out RaycastHit hitInfo, Layers.Level, QueryTriggerInteraction.Ignore))
         {
             this.hitInfo = hitInfo;
             Debug.DrawLine(transform.position, hitInfo.point, Color.blue);

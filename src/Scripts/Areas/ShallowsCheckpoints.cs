@@ -25,7 +25,7 @@ public class ShallowsCheckpoints : MonoBehaviour
                 return;
             }
 
-            if ((SaveLoadManager.instance == null || SaveLoadManager.instance.progressDataBoolDict.ContainsKey(ProgressReaderBase.ChoiceEnum.ENGAGED_UNDERWORLD_1) && !SaveLoadManager.instance.progressDataBoolDict[ProgressReaderBase.ChoiceEnum.ENGAGED_UNDERWORLD_1].hasEntities))
+            if ((CrabFile.current == null || !SaveDataMgr.data[ProgressData.ShallowsProgress.EnteredShallows].unlocked))
             {
                 levelManager.customSpawnPoints[0] = thresholdWorldPoint.transform;
                 thresholdGate.gameObject.SetActive(true);
@@ -40,7 +40,7 @@ public class ShallowsCheckpoints : MonoBehaviour
     public void OnDisable()
     {
 
-        if (Application.isPlaying && (SaveLoadManager.instance == null || levelManager.loadType == LevelManager.LoadType.SaveFile))
+        if (Application.isPlaying && (CrabFile.current == null || levelManager.loadType == LevelManager.LoadType.SaveFile))
         {
             levelManager.customSpawnPoints = null;
             thresholdGate.gameObject.SetActive(false);

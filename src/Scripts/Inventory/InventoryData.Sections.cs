@@ -89,4 +89,19 @@ public partial class InventoryData
         }
         return order;
     }
+
+    // a shop sale: pays the cost, then takes one of the slot's item
+    public bool DoShopTransaction(InventorySlot slot, Cost cost)
+    {
+        if (cost == null || !cost.TakeCost()) return false;
+        AdjustAmount(slot.LookupItem(), 1);
+        return true;
+    }
+
+    // sells amount of the slot's item for its clip price
+    public void DoSellTransaction(InventorySlot slot, int amount)
+    {
+        AdjustAmount(slot.name, -amount);
+        wallet.AddCurrency(CURRENCY.Clips, slot.LookupItem().clipSaleCost * amount);
+    }
 }

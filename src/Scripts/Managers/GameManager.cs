@@ -1316,9 +1316,13 @@ public class GameManager : MonoBehaviour
 		SetTimeScale(defaultTimeScale);
 	}
 
+	public UnityEvent onPlayerDie = new UnityEvent();
+
 	public void PlayerDied()
 	{
 		Debug.Log("PlayerDied");
+		onPlayerDie.Invoke();
+		PlayerCorpse.OnPlayerDeath?.Invoke();
 		StartCoroutine(PlayerDiedRoutine());
 	}
 
@@ -1511,10 +1515,12 @@ public class GameManager : MonoBehaviour
 		}
 
 		// Set data values
-		SpawnData respawnData = this.SpawnAtShell();
+		// a respawn point the level set (Level.Respawn, a save point) comes before the moon snail shell
+		Player.RespawnData next = Level.DefaultNextRespawnData;
+		SpawnData respawnData = next != null ? new SpawnData(next.position, null, next.forward) : this.SpawnAtShell();
 		CheckpointManager.cpMarkerID = "";
 
-		if (respawnData.mss == null)
+		if (respawnData.mss == null && next == null)
 		{
 			respawnData = this.SpawnAtWorldIndex();
 		}

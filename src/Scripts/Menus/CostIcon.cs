@@ -44,6 +44,14 @@ public class CostIcon : MonoBehaviour {
         UpdateAmountText();
     }
 
+    // shows a shop Cost: its clips, else its umami, else its first item
+    public void SetTo(Cost cost) {
+        if (cost == null) Initialize(CostType.clips, 0);
+        else if (cost.clipCost > 0) Initialize(CostType.clips, cost.clipCost);
+        else if (cost.umamiCost > 0 || cost.itemCost.Length == 0) Initialize(CostType.umami, cost.umamiCost);
+        else Initialize(CostType.item, cost.itemCost[0].amount, cost.itemCost[0]);
+    }
+
     public void UpdateAmountText() {
         amountText.text = amount.ToString();
     }

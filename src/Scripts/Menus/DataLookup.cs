@@ -10,6 +10,13 @@ public static class DataLookup {
 
     public static LevelSelectData lsd = new LevelSelectData();
 
+    // The encounters the test gym and the fight club load, kept under Resources/Encounters.
+    public static EncounterData[] encounters => Resources.LoadAll<EncounterData>("Encounters");
+
+    public static EncounterData LookUpMidBoss(string name) {
+        return System.Array.Find(encounters, d => d.name == name);
+    }
+
     // The play-test course's level: the scene named after it.
     public static string LookUpSwoleRow() {
         return lsd.name.Replace(" ", "");

@@ -2,6 +2,9 @@
 public static class GameDataStorage {
     public static bool playTestMode;
     public static int debugMode;
+    // The menu the play-test session opened last, and the test gym's AI readout switch.
+    public static MenuWindow currentMenu;
+    public static bool showBrain;
     // The pause menu is showing a tutorial prompt: it stays open until the prompt is done.
     public static bool tutorialPromptOpen;
     // The stowaways' weight the crab carries, and the most it can carry.

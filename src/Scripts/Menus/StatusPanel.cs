@@ -70,13 +70,13 @@ public class StatusPanel : MenuWindow {
     public void SetStatThumbnail(int x) {
         switch (x) {
             case 0: // ATK
-                thumbnail.SetValuesImage(SpriteCollection.GetSprite(DataLookup.LookUpStat("statAtk").spriteName), DataLookup.LookUpStat("statAtk").displayName, DataLookup.LookUpStat("statAtk").GetDescription());
+                thumbnail.SetValuesImage(null, "statAtk".Localized(), "statAtkDesc".Localized());
                 break;
             case 1: // RES
-                thumbnail.SetValuesImage(SpriteCollection.GetSprite(DataLookup.LookUpStat("statRes").spriteName), DataLookup.LookUpStat("statRes").displayName, DataLookup.LookUpStat("statRes").GetDescription());
+                thumbnail.SetValuesImage(null, "statRes".Localized(), "statResDesc".Localized());
                 break;
             case 2: // DEF
-                thumbnail.SetValuesImage(SpriteCollection.GetSprite(DataLookup.LookUpStat("statDef").spriteName), DataLookup.LookUpStat("statDef").displayName, DataLookup.LookUpStat("statDef").GetDescription());
+                thumbnail.SetValuesImage(null, "statDef".Localized(), "statDefDesc".Localized());
                 break;
             case 100: // clear
                 thumbnail.SetValues("");
@@ -86,9 +86,9 @@ public class StatusPanel : MenuWindow {
     }
 
     public void SetKrilThumbnail() {
-        StatData.StatAppearance a = StatData.GetStatAppearanceFromRaceSex(GameDataStorage.krilRace, GameDataStorage.krilSex);
-        puppetPlayerView.UpdateBodyParts(GameDataStorage.krilBodyParts);
-        puppetPlayerView.SetAppearance(a);
+        puppetPlayerView.player = Player.instance;
+        puppetPlayerView.UpdateFork();
+        foreach (var piece in Player.instance.pv.costumehelper.worn) puppetPlayerView.costumehelper.Set(piece.Key, piece.Value);
     }
 
     public void BoopKrilThumbnail() {
@@ -97,9 +97,9 @@ public class StatusPanel : MenuWindow {
 
     public void UpdateUpgradesText() {
         clipsText.text = Player.instance.clips.ToString();
-        umamiCrystalText.text = PlayerInventory.GetAmountOfItem(DataLookup.LookUpJunk("umami")).ToString();
-        bloodstarText.text = PlayerInventory.GetAmountOfItem(DataLookup.LookUpJunk("bloodstar")).ToString();
-        forkUpgradeText.text = Player.instance.GetForkUpgradeProgress();
+        umamiCrystalText.text = CrabFile.current.inventoryData.wallet.UmamiCrystals.ToString();
+        bloodstarText.text = CrabFile.current.inventoryData.GetAmount("Max HP Boost").ToString();
+        forkUpgradeText.text = CrabFile.current.inventoryData.stats.forkTier + "/5";
     }
 
 
@@ -114,9 +114,9 @@ public class StatusPanel : MenuWindow {
     public void SetStowawaySlots() {
         int b = passengerSlots.Length;
         for (int i = 0; i < b; i++) {
-            StowawayCollectable cap = GameDataStorage.GetCapsuleFromEquipSlot(i);
+            StowawayCollectable cap = InventoryData.LookupEquippedStowaway(i);
             if (cap != null)
-                passengerSlots[i].SetValues(cap.spriteName, i, cap.capsuleName, cap.GetEffect(), cap.rarity);
+                passengerSlots[i].SetValues(cap.GetIcon(), i, cap.GetLocalizedName(), cap.GetLocalizedDesc(), cap.rarity);
             else passengerSlots[i].SetValues(null, i, null, null, 0);
         }
         stowawaysInactiveWhileNaked.enabled = false;
@@ -142,9 +142,9 @@ public class StatusPanel : MenuWindow {
     }
 
     public void SetTechSlots() {
-        for (int i = 0; i < 3; i++) {
-            if (MidbossStorage.currentBuild.GetAdaptation(i) != null)
-                techSlots[i].SetValues(MidbossStorage.currentBuild.GetAdaptation(i).spriteName, i);
+        for (int i = 0; i < CrabFile.current.unlocks.umamiSlots.Length; i++) {
+            if (InventoryData.LookupItem(CrabFile.current.unlocks.umamiSlots[i].name) != null)
+                techSlots[i].SetValues(InventoryData.LookupItem(CrabFile.current.unlocks.umamiSlots[i].name).GetIcon(), i);
             else
                 techSlots[i].SetValues(null, i);
         }

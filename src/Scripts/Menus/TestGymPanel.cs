@@ -28,36 +28,32 @@ public class TestGymPanel : MenuWindow {
     }
 
     public void OpenFightclubMenu() {
-        Player.instance.playerUI.OpenFightclubMenu(DataLookup.LookUpMidBoss("enging"));
+        GUIManager.instance.OpenFightclubMenu(DataLookup.LookUpMidBoss("enging"));
     }
 
     public void RespawnLastEncounter() {
-        MidbossDirector.LoadEncounter(MidbossData.lastEncounter);
+        e.ReloadEncounter();
     }
 
     public void ClearEncounterPit() {
-        if (EncounterChamber.main) {
-            if (EncounterChamber.main.activeScene == null)
-                EncounterChamber.main.activeScene = EncounterChamber.main.proceduralEncounterPrefab;
-            EncounterChamber.main.ClearEncounterPit();
+        if (e) {
+            if (e.encounter == null)
+                e.encounter = DataLookup.LookUpMidBoss("enging");
+            e.DespawnEncounter();
         }
     }
 
     public void TestLuck() {
-        Encounter e = MidbossStorage.CreateEncounter();
-        Debug.Log("RANDOM ENCOUNTER\nDownwind Rival: " + e.downwindBoss.ID
-        + "\nUpwind Rival: " + e.upwindBoss.ID
-        + "\n\nArena: " + (e.customArena ? e.customArena.arenaName : "none")
-        + "\nFreq/Term Factor: " + e.freqTermFactor
-        + "\nTerm/Freq Factor: " + e.termFreqFactor
-        + "\nTerm/Term Factor: " + e.termTermFactor
-        + "\nFogMod: " + e.fogMod
-        + "\n\nChallenge: " + e.challenge
-        + "\nBonus: +" + e.bonus.bloodstars + " bloodstars");
+        EncounterData e = DataLookup.encounters[Random.Range(0, DataLookup.encounters.Length)];
+        Debug.Log("RANDOM ENCOUNTER\nFirst Rival: " + e.enemySpawns[0].enemyPrefab.name
+        + "\nLast Rival: " + e.enemySpawns[e.enemySpawns.Length - 1].enemyPrefab.name
+        + "\n\nEncounter: " + e.displayName
+        + "\nEnemies: " + e.enemySpawns.Length
+        + "\n\n" + e.description);
     }
 
 
     public void ToggleBrain() {
-        MenuStarfield.showBrain = !MenuStarfield.showBrain;
+        GameDataStorage.showBrain = !GameDataStorage.showBrain;
     }
 }

@@ -99,7 +99,7 @@ public class FPSSmiler : MonoBehaviour
             string[] jukebox = GetJukebox();
             jukeboxPrevious.text = (jukeboxSelection != 0) ? SubString(jukebox[jukeboxSelection-1]) : " ";
             jukeboxNext.text = (jukeboxSelection != jukebox.Length - 1) ? SubString(jukebox[jukeboxSelection+1]) : " ";
-            nowPlaying.text = $"Now Playing: {Global.SubString(NewMusicExtensions.GetStateOfCurrentMusic(), "/")}";
+            nowPlaying.text = $"Now Playing: {AudioManager.currentMusicName.Substring(AudioManager.currentMusicName.LastIndexOf('/') + 1)}";
         }
         
         if (ReInput.players.GetPlayer(0).GetButtonDown("Debug_Music_Confirm"))
@@ -131,7 +131,7 @@ public class FPSSmiler : MonoBehaviour
 
     public string SubString(string index)
     {
-        index = Global.SubString(index, "/");
+        index = index.Substring(index.LastIndexOf('/') + 1);
         if(index[index.Length - 2] == '!')
             return index.Substring(0, index.Length - 2);
         return index;

@@ -51,6 +51,15 @@ public class TutorialCollection : ScriptableObject
         }
     }
 
+    // a skill or adaptation a patch added: a save that lacks the master list's item at itemIndex is handed it now
+    public bool HandlePatchUnlock(int itemIndex, out CollectableItemData unlock)
+    {
+        unlock = itemIndex >= 0 ? InventoryMasterList.staticList[itemIndex] : null;
+        if (!unlock || CrabFile.current.inventoryData.HasItem(unlock)) return false;
+        CrabFile.current.inventoryData.AdjustAmount(unlock, 1);
+        return true;
+    }
+
     #region Copytool
     
     //DO NOT DELETE THESE!!

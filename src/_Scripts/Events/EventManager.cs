@@ -37,6 +37,7 @@ public class EventManager : MonoBehaviour
 	public Action OnPlayerCreated;
 	public Action<bool> OnGodmodeToggle = delegate { };
 	public static Action e_EnteringGameScene, e_ExitingGameScene;
+	public static Action<string> onGameEvent; // a story event, named by whoever raised it (e.g. an NPC's speakerID)
 	public Action<float> OnCrabHit = delegate { };
 	public Action<(bool resumed, bool paused)> OnPauseToggle;
 	public Action onShowActivatableState, onHideActivatableState;

@@ -1,7 +1,7 @@
 using System.IO;
 using UnityEngine;
 using DG.Tweening;
-using Settings;
+using static Settings;
 using System.Collections;
 using System.Collections.Generic;
 using NaughtyAttributes;
@@ -33,13 +33,13 @@ public class NPC_Prawnathan : NPC_Shopkeeper
         {
             string sceneName = Path.GetFileNameWithoutExtension(sourceScenePath);
 
-            if (Overworld.mapData == null)
+            if (PROGLocationManager.visitedAreas == null)
                 return false;
 
-            if (!Overworld.mapData.ContainsKey(sceneName))
+            if (!PROGLocationManager.GetAreaVisited(sceneName))
                 continue;
 
-            if (Overworld.mapData[sceneName].visited == true && sceneName != gameObject.scene.name)
+            if (PROGLocationManager.GetAreaVisited(sceneName) && sceneName != gameObject.scene.name)
                 result = true;
         }
 

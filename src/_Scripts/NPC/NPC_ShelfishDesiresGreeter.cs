@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Settings;
+using static Settings;
 using UnityEngine;
 
 public class NPC_ShelfishDesiresGreeter : NPC_Shopkeeper

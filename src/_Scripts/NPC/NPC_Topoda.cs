@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using Settings;
+using static Settings;
 using UnityEngine;
 using UnityEngine.Serialization;
 

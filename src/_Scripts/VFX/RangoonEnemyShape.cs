@@ -12,7 +12,7 @@ public class RangoonEnemyShape : MonoBehaviour
             anim.SetBool("hide", true);
             if (preventAggroUntilManuallyUnhidden)
             {
-                gameObject.GetComponent<Enemy>().noAggro = true;
+                gameObject.GetComponent<Enemy>().preventAggro = true;
             }
         }
     }

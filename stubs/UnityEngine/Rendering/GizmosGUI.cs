@@ -18,6 +18,16 @@ namespace UnityEngine
         public static void DrawWireCube(Vector3 center, Vector3 size) => Draw();
     }
 
+    public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout, Used = 12 }
+    public class Event
+    {
+        public static Event current { get; set; }
+        public EventType type;
+        public KeyCode keyCode;
+        public Vector2 mousePosition;
+        public void Use() => type = EventType.Used;
+    }
+
     public class GUIStyleState
     {
         public Color textColor { get; set; } = Color.black;

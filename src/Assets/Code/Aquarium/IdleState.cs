@@ -12,6 +12,15 @@ public class IdleState : EnemyState
         Aggro,
     }
 
+    public enum PATROLTYPE
+    {
+        None,
+        Nodes,
+        PingPong,
+        Wander,
+        FollowLeader
+    }
+
     [BoxGroup("Behavior")]
     public bool requireLineOfSight;
 
@@ -29,6 +38,17 @@ public class IdleState : EnemyState
 
     [BoxGroup("Behavior")]
     public bool preventAutomaticAggro;
+
+    // the state run once the enemy has noticed its target, and the animation its idle starts with
+    [BoxGroup("Aggro")]
+    public AIState aggroState;
+    [HideInInspector]
+    public string aggroAnimation;
+
+    // where the enemy looks next, in its own space; the agent's acceleration when it is not hurrying
+    public Vector3 lookForward;
+    [HideInInspector]
+    public float baseAcceleration;
 
     [BoxGroup("Patrol")]
     public PATROLTYPE patrolType;
@@ -107,9 +127,9 @@ public class IdleState : EnemyState
     public override void OnEnable()
     {
         base.OnEnable();
-        enemy.onHit += TestEnemyHit;
-        enemy.onTouchPlayer += TestCollidedWithPlayer;
-        enemy.onAudioAggro += TestAudioEventTriggered;
+        enemy.Subscribe<HitEvent>(TestEnemyHit);
+        enemy.OnCollidedWithPlayer += TestCollidedWithPlayer;
+        enemy.Subscribe<AudioAggroEvent>(TestAudioEventTriggered);
 
         enemy.onBreakStart += OnBreak;
 
@@ -123,9 +143,9 @@ public class IdleState : EnemyState
     public override void OnDisable()
     {
         base.OnDisable();
-        enemy.onHit -= TestEnemyHit;
-        enemy.onTouchPlayer -= TestCollidedWithPlayer;
-        enemy.onAudioAggro -= TestAudioEventTriggered;
+        enemy.Unsubscribe<HitEvent>(TestEnemyHit);
+        enemy.OnCollidedWithPlayer -= TestCollidedWithPlayer;
+        enemy.Unsubscribe<AudioAggroEvent>(TestAudioEventTriggered);
         enemy.onBreakStart -= OnBreak;
         
         if(repelFromOtherEnemies && repellingIdleStates.Contains(this))
@@ -141,10 +161,10 @@ public class IdleState : EnemyState
             return;
         }
 
-        enemy.target = null;
+        enemy.newTarget = null;
         Aggro();
         lastHeardEnemyPosition = hitEvent.source.transform.position;
-        lookForward = controller.transform.InverseTransformDirection((hitEvent.source.transform.position - controller.transform.position).normalized);
+        lookForward = enemy.transform.InverseTransformDirection((hitEvent.source.transform.position - enemy.transform.position).normalized);
         SpawnQuestionMarks();
     }
     public void TestCollidedWithPlayer()
@@ -154,8 +174,8 @@ public class IdleState : EnemyState
             return;
         }
 
-        enemy.target = controller.playerController;
-        enemy.target?.onDeath.AddListener(OnTargetDeath);
+        enemy.newTarget = Player.instance;
+        GameManager.instance.onPlayerDie.AddListener(OnTargetDeath);
         Aggro();
     }
     public virtual void TestAudioEventTriggered(AudioAggroEvent audioEvent)
@@ -173,22 +193,31 @@ public class IdleState : EnemyState
         {
             Debug.Log(enemy.name + " Heard Audio Event " + audioEvent.name);
         }
-        enemy.target = null;
+        enemy.newTarget = null;
         Aggro();
-        lookForward = controller.transform.InverseTransformDirection((audioEvent.position - controller.transform.position).normalized);
+        lookForward = enemy.transform.InverseTransformDirection((audioEvent.position - enemy.transform.position).normalized);
         lastHeardEnemyPosition = (audioEvent.position);
         SpawnQuestionMarks();
     }
 
     public bool WithinAudioRadius(AudioAggroEvent audioEvent)
     {
-        return (audioEvent.position - controller.transform.position).magnitude <= audioEvent.radius * 1.1f;
+        return (audioEvent.position - enemy.transform.position).magnitude <= audioEvent.radius * 1.1f;
 
+    }
+
+    // the target died: the enemy forgets it and goes back to its patrol
+    public void OnTargetDeath()
+    {
+        GameManager.instance.onPlayerDie.RemoveListener(OnTargetDeath);
+        enemy.newTarget = null;
+        currentState = State.Patrol;
     }
 
     public void Awake()
     {
         aggroAnimation = setAnimationTriggerOnEntry;
+        baseAcceleration = enemy.agent.acceleration;
         InitPatrolRoute();
         lastHeardEnemy = -999.0f;
     }
@@ -196,7 +225,7 @@ public class IdleState : EnemyState
     {
         if (patrolRouteNodes.Count > 0)
         {
-            controller.transform.position = patrolRouteNodes[0].position;
+            enemy.transform.position = patrolRouteNodes[0].position;
         }
     }
     public override string ToString()
@@ -206,7 +235,7 @@ public class IdleState : EnemyState
 
     public void SpawnQuestionMarks()
     {
-        ParticleSystem ps = enemy.questionMarkFX.Spawn(enemy.headAttachPoint);
+        ParticleSystem ps = enemy.questionMarkFX.GetComponent<ParticleSystem>().Spawn(enemy.headAttachPoint);
         var main = ps.main;
         main.simulationSpace = ParticleSystemSimulationSpace.World;
     }
@@ -216,10 +245,10 @@ public class IdleState : EnemyState
 
         if(setAnimationTriggerOnEntry != "")
         {
-            enemy.skeletonAnimation.TriggerState(setAnimationTriggerOnEntry);
+            enemy.animator.SetTrigger(setAnimationTriggerOnEntry);
         }
 
-        if (!isController)
+        if (enemy.isAlly)
         {
             return;
         }
@@ -229,7 +258,7 @@ public class IdleState : EnemyState
         }
         else
         {
-            _returnToPatrolPoint = enemy.spawnPosition;
+            _returnToPatrolPoint = enemy.spawnPos;
         }
         ResetPatrolCycle();
         currentState = State.Patrol;
@@ -251,16 +280,16 @@ public class IdleState : EnemyState
                     UpdateSearch();
                     break;
                 case State.Aggro:
-                    aiDestination = null;
+                    enemy.aiDestination = null;
 
-                    if(!isController)
+                    if(enemy.isAlly)
                     {
                         yield break;
                     }
 
                     if (!skipAggroAnimation)
                     {
-                        neutralForward = enemy.forward;
+                        enemy.neutralForward = enemy.forward;
                         yield return StartAggroRoutine();
                     }
                     yield return aggroState.UpdateStateRoutine();
@@ -273,9 +302,9 @@ public class IdleState : EnemyState
 
     public bool TestTargetVisible()
     {
-        if (enemy.target)
+        if (enemy.aggroTarget)
         {
-            if (Mathf.Abs(90 - Vector3.Angle(enemy.neutralForward, enemy.target.transform.position - enemy.transform.position)) > 90 - enemy.awarenessAngle / 2)
+            if (Mathf.Abs(90 - Vector3.Angle(enemy.neutralForward, enemy.aggroTarget.transform.position - enemy.transform.position)) > 90 - enemy.visualAggroAngle / 2)
             {
                 return false;
             }
@@ -292,8 +321,9 @@ public class IdleState : EnemyState
     }
     public IEnumerator StartAggroRoutine()
     {
-        currentAimSpeed = enemy.yawSpeed;
-        currentAimForward = lookForward;
+        float aggroStart = Time.time;
+        enemy.aimSpeedMultiplier = 1f;
+        enemy._forward = enemy.transform.TransformDirection(lookForward);
 
         if (suspicion > 0.3f)
         {
@@ -305,45 +335,45 @@ public class IdleState : EnemyState
         }
 
 
-        enemy.skeletonAnimation.TriggerState("startLongAggro");
+        enemy.animator.SetTrigger("startLongAggro");
         yield return null;
 
 
         if(suspicion > 0.3f)
         {
-            yield return new WaitUntil(()=>(lastHeardEnemyPosition - enemy.transform.position).magnitude < controller.movementController.navMeshAgent.stoppingDistance);
-            enemy.skeletonAnimation.TriggerState("startAggro");
+            yield return new WaitUntil(()=>(lastHeardEnemyPosition - enemy.transform.position).magnitude < enemy.agent.stoppingDistance);
+            enemy.animator.SetTrigger("startAggro");
             yield return null;
             enemy.aiDestination = null;
         }
         
         
         yield return null;
-        yield return new WaitUntil(() => enemy.skeletonAnimation.animationEventTriggered);
+        yield return new WaitUntil(() => enemy.lastAnimationTriggerTime > aggroStart);
     }
 
     public void UpdatePatrolRotationOffset()
     {
         if (hasPatrol)
         {
-            if (controller.movementController.forward == Vector3.zero)
+            if (enemy._forward == Vector3.zero)
             {
-                enemy.forward = Vector3.forward;
-                controller.movementController.forward = Vector3.forward;
+                enemy._forward = Vector3.forward;
+                enemy.viewForward = Vector3.forward;
             }
 
-            enemy.enemyModel.transform.localRotation = Quaternion.Euler(patrolLookRotationOffset.x, patrolLookRotationOffset.y, patrolLookRotationOffset.z);
+            enemy.visuals.localRotation = Quaternion.Euler(patrolLookRotationOffset.x, patrolLookRotationOffset.y, patrolLookRotationOffset.z);
         }
     }
 
     public void UpdatePatrol()
     {
-        float velocity = controller.movementController.velocity.magnitude;
+        float velocity = enemy.agent.velocity.magnitude;
 
         if (velocity < 0.1f)
         {
-            controller.movementController.currentAcceleration = controller.movementController.navMeshAgent.acceleration;
-            controller.movementController.currentSpeed = enemy.roamSpeed;
+            enemy.agent.acceleration = baseAcceleration;
+            enemy.agent.speed = enemy.stats.movement.patrolMoveSpeed;
         }
 
         suspicion -= Time.deltaTime;
@@ -352,14 +382,14 @@ public class IdleState : EnemyState
 #if DEBUG_ENEMIES
             if(debugPatrol)
             {
-                Debug.DrawLine(enemy.position, lastHeardEnemyPosition, Color.blue);
+                Debug.DrawLine(enemy.transform.position, lastHeardEnemyPosition, Color.blue);
                 Debug.Log(enemy.name + " Patrol " + Mathf.Round(suspicion * 10) / 10.0f);
             }
 #endif
-            controller.movementController.currentAcceleration = controller.movementController.navMeshAgent.acceleration * 2;
-            controller.movementController.currentSpeed = enemy.runSpeed;
+            enemy.agent.acceleration = baseAcceleration * 2;
+            enemy.agent.speed = enemy.stats.movement.defaultMoveSpeed;
 
-            if (Vector3.Distance(lastHeardEnemyPosition, enemy.position) > controller.movementController.navMeshAgent.stoppingDistance)
+            if (Vector3.Distance(lastHeardEnemyPosition, enemy.transform.position) > enemy.agent.stoppingDistance)
                 enemy.aiDestination = lastHeardEnemyPosition;
             else
                 suspicion = 0.0f;
@@ -371,7 +401,7 @@ public class IdleState : EnemyState
             {
                 if (enemy.aiDestination == null)
                 {
-                    Vector3 targetPosition = enemy.spawnGroup.leader.transform.position - (followLeaderDistance * enemy.neutralForward.normalized);
+                    Vector3 targetPosition = enemy.spawner.transform.position - (followLeaderDistance * enemy.neutralForward.normalized);
                     UnityEngine.AI.NavMeshHit hit;
                     if (UnityEngine.AI.NavMesh.SamplePosition(targetPosition, out hit, Mathf.Infinity, UnityEngine.AI.NavMesh.AllAreas))
                     {
@@ -379,12 +409,12 @@ public class IdleState : EnemyState
                     }
                     else
                     {
-                        enemy.aiDestination = controller.transform.position;
+                        enemy.aiDestination = enemy.transform.position;
                     }
                 }
                 else
                 {
-                    if(Vector3.Distance(enemy.position, enemy.aiDestination.Value) <= controller.movementController.navMeshAgent.stoppingDistance * 2)
+                    if(Vector3.Distance(enemy.transform.position, enemy.aiDestination.Value) <= enemy.agent.stoppingDistance * 2)
                     {
                         enemy.aiDestination = null;
                     }
@@ -394,7 +424,7 @@ public class IdleState : EnemyState
 
             if (hasNodePatrol)
             {
-                controller.movementController.currentAimMultiplier = patrolAimMultiplier;
+                enemy.aimSpeedMultiplier = patrolAimMultiplier;
 
                 return;
             }
@@ -408,7 +438,7 @@ public class IdleState : EnemyState
                 }
                 else // we're at our point, time to wait for a little while
                 {
-                    if (Vector3.Distance(enemy.position, enemy.aiDestination.Value) <= controller.movementController.navMeshAgent.stoppingDistance)
+                    if (Vector3.Distance(enemy.transform.position, enemy.aiDestination.Value) <= enemy.agent.stoppingDistance)
                     {
                         if(timeBetweenWanderNodes == -1)
                         {
@@ -435,7 +465,7 @@ public class IdleState : EnemyState
         }
 
         // test for transition to search
-        if (enemy.heardPlayer && suspicion > 0.0f)
+        if (enemy.withinAggroRadius && suspicion > 0.0f)
         {
 #if DEBUG_ENEMIES
             if (debugPatrol)
@@ -443,7 +473,7 @@ public class IdleState : EnemyState
                 Debug.Log("heardPlayer");
             }
 #endif
-            lastHeardEnemyPosition = enemy.playerController.movementController.position;
+            lastHeardEnemyPosition = Player.instance.transform.position;
             currentState = State.Search;
             return;
         }
@@ -458,7 +488,7 @@ public class IdleState : EnemyState
 #endif
             lastHeardEnemy = enemy.heardEnemy;
             lastHeardEnemyPosition = enemy.enemyWhoHeard.transform.position;
-            lookForward = enemy.transform.InverseTransformDirection((enemy.enemyWhoHeard.transform.position - controller.transform.position).normalized);
+            lookForward = enemy.transform.InverseTransformDirection((enemy.enemyWhoHeard.transform.position - enemy.transform.position).normalized);
             currentState = State.Search;
             return;
         }
@@ -475,7 +505,7 @@ public class IdleState : EnemyState
         while (wanderCastHit.distance <= 5.0f)
         {
             float angle = Random.value * Mathf.PI * 2;
-            Vector3 baseVector = enemy.spawnPosition;
+            Vector3 baseVector = enemy.spawnPos;
             anglePoint = Vector3.zero;
 
             anglePoint.x = Mathf.Sin(angle);
@@ -506,19 +536,19 @@ public class IdleState : EnemyState
         bool requireStop = true;
         if (suspicion <= 0.0f)
         {
-            if (aiDestination.HasValue == false)
+            if (enemy.aiDestination.HasValue == false)
             {
                 Vector3 neutralForward = enemy.neutralForward;
                 neutralForward.y = 0.0f;
                 var dirRot = Quaternion.LookRotation(neutralForward);
 
-                currentAimTarget = aiDestination = enemy.position + dirRot * lookForward * controller.testAudioRadius;
+                enemy.aiDestination = enemy.transform.position + dirRot * lookForward * enemy.aggroRadius;
             }
             else
             {
-                controller.movementController.currentAimMultiplier = searchAimMultiplier;
+                enemy.aimSpeedMultiplier = searchAimMultiplier;
 
-                float distance = Vector3.Distance(enemy.position, enemy.aiDestination.Value);
+                float distance = Vector3.Distance(enemy.transform.position, enemy.aiDestination.Value);
                 if (distance <= minStopDuration)
                 {
                     if (requireStop)
@@ -530,12 +560,12 @@ public class IdleState : EnemyState
                     currentState = State.Patrol;
                     return;
                 }
-                lookFn = LookAtAiDestination;
+                LookAtAiDestination();
             }
         }
         else
         {
-            controller.movementController.currentAimMultiplier = searchAimMultiplier;
+            enemy.aimSpeedMultiplier = searchAimMultiplier;
 
             if (TestTargetVisible())
             {
@@ -545,14 +575,14 @@ public class IdleState : EnemyState
 
             suspicion -= Time.deltaTime;
 
-            if (Vector3.Distance(lastHeardEnemyPosition, enemy.position) > controller.movementController.navMeshAgent.stoppingDistance)
+            if (Vector3.Distance(lastHeardEnemyPosition, enemy.transform.position) > enemy.agent.stoppingDistance)
                 enemy.aiDestination = lastHeardEnemyPosition;
             else
                 suspicion = 0.0f;
 #if DEBUG_ENEMIES
             if (debugPatrol)
             {
-                Debug.DrawLine(enemy.position, lastHeardEnemyPosition, Color.blue);
+                Debug.DrawLine(enemy.transform.position, lastHeardEnemyPosition, Color.blue);
                 Debug.Log(enemy.name + " Search " + Mathf.Round(suspicion * 10) / 10.0f);
             }
 #endif
@@ -560,6 +590,21 @@ public class IdleState : EnemyState
     }
     [BoxGroup("Aggro")]
     public bool skipAggroAnimation;
+
+    public void LookAtAiDestination()
+    {
+        if (enemy.aiDestination.HasValue)
+            enemy._forward = (enemy.aiDestination.Value - enemy.transform.position).normalized;
+    }
+
+    // the nodes left to walk before the route starts over: a ping-pong route walks back the way it came
+    public void ResetPatrolCycle()
+    {
+        nextPatrolCycle = new List<Transform>(patrolRouteNodes);
+        if (hasPingPongPatrol)
+            for (int i = patrolRouteNodes.Count - 2; i > 0; i--)
+                nextPatrolCycle.Add(patrolRouteNodes[i]);
+    }
 
     public List<Transform> nextPatrolCycle;
     public bool skippedIdle;
@@ -574,14 +619,14 @@ public class IdleState : EnemyState
         Transform nextPatrolNode = nextPatrolCycle[0];
         nextPatrolCycle.RemoveAt(0);
 
-        if(skippedIdle == false && nextPatrolNode.TryGetComponent<GotoWaypointState>(out var skipped))
+        if(skippedIdle == false && nextPatrolNode.TryGetComponent<AIState>(out var skipped))
         {
             skippedIdle = true;
             nextPatrolNode = nextPatrolCycle[0];
             nextPatrolCycle.RemoveAt(0);
         }
 
-        aiDestination = nextPatrolNode.position;
+        enemy.aiDestination = nextPatrolNode.position;
         lookForward = nextPatrolNode.rotation * Vector3.forward;
     }
 
@@ -640,8 +685,8 @@ public class IdleState : EnemyState
             return;
         }
         base.OnBreak();
-        enemy.skeletonAnimation.TriggerState("startLongAggro");
-        enemy.characterAudio.PlayOneShot("event:/enemy/generic/break_off_attack", enemy);
+        enemy.animator.SetTrigger("startLongAggro");
+        FMODUnity.RuntimeManager.PlayOneShotAttached("event:/enemy/generic/break_off_attack", enemy.gameObject);
     }
 
     public static List<IdleState> repellingIdleStates = new List<IdleState>();
@@ -662,16 +707,16 @@ public class IdleState : EnemyState
             return;
         }
 
-        var fallback = enemy.OnCircle(30).To3D() * controller.physicalWidth * 1.1f;
+        var fallback = Quaternion.Euler(0f, 30f, 0f) * enemy.transform.forward * enemy.collider.bounds.size.x * 1.1f;
         // conflict resolution, start with objects in the distance
         for(int i = 0; i < repellingIdleStates.Count; i++)
         {
             var behavior = repellingIdleStates[i];
-            var behaviorPosition = behavior.enemy.spawnPosition;
+            var behaviorPosition = behavior.enemy.spawnPos;
             for (int j = i + 1; j < repellingIdleStates.Count; j++)
             {
                 var other = repellingIdleStates[j];
-                var otherPosition = other.enemy.spawnPosition;
+                var otherPosition = other.enemy.spawnPos;
 
                 float distance = (behaviorPosition - otherPosition).magnitude;
 
@@ -688,12 +733,12 @@ public class IdleState : EnemyState
                     }
                     if(distance < behavior.repelRadiusMinMax.x)
                     {
-                        behavior.enemy.spawnPosition = other.enemy.spawnPosition = (behavior.enemy.spawnPosition + other.enemy.spawnPosition)/2 + fallback * 1.1f;
+                        behavior.enemy.spawnPos = other.enemy.spawnPos = (behavior.enemy.spawnPos + other.enemy.spawnPos)/2 + fallback * 1.1f;
                     }
                     else
                     {
-                        behavior.enemy.spawnPosition = behavior.enemy.spawnPosition + delta;
-                        other.enemy.spawnPosition = other.enemy.spawnPosition - delta;
+                        behavior.enemy.spawnPos = behavior.enemy.spawnPos + delta;
+                        other.enemy.spawnPos = other.enemy.spawnPos - delta;
                     }
 #if DEBUG_ENEMIES
                     Debug.DrawLine(behaviorPosition, otherPosition, Color.red, 0.3f);

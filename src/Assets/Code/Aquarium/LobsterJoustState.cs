@@ -41,7 +41,7 @@ public class LobsterJoustState : MeleeAttackState
             return;
 
         // if we're moving past the player / target, then refresh our timer (which requires the aim timer value to pass before attacking)
-        if (((enemy.target.position - enemy.transform.position) - (enemy.target.position - enemy.lastPosition)) != neutralForward)
+        if (((enemy.target.transform.position - enemy.transform.position) - (enemy.target.transform.position - enemy.previousPosition)) != enemy.neutralForward)
             lastRanPastPlayer = Time.time;
     }
 }

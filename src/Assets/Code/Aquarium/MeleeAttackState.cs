@@ -114,15 +114,15 @@ public class MeleeAttackState : EnemyState
     {
         return enemy.target != null &&
         base.CanEnterState() &&
-        ((enemy.target.position - enemy.transform.position).magnitude < scaledEntryRadius) &&
-        Vector3.Angle(enemy.neutralForward, (enemy.target.position - enemy.transform.position)) < entryAngle;
+        ((enemy.target.transform.position - enemy.transform.position).magnitude < scaledEntryRadius) &&
+        Vector3.Angle(enemy.neutralForward, (enemy.target.transform.position - enemy.transform.position)) < entryAngle;
     }
 
     [ContextMenu("Debug print enter state")]
     public void PrintCanEnterState()
     {
-        Debug.Log((enemy.target.position - enemy.transform.position).magnitude < scaledEntryRadius);
-        Debug.Log(Vector3.Angle(enemy.forward, (enemy.target.position - enemy.transform.position)) < entryAngle);
+        Debug.Log((enemy.target.transform.position - enemy.transform.position).magnitude < scaledEntryRadius);
+        Debug.Log(Vector3.Angle(enemy.forward, (enemy.target.transform.position - enemy.transform.position)) < entryAngle);
     }
 
     public override bool StateIsValid()
@@ -145,10 +145,10 @@ public class MeleeAttackState : EnemyState
         switch (animationMode)
         {
             case ANIMATIONMODE.Trigger:
-                enemy.skeletonAnimation.TriggerState(animationTrigger);
+                enemy.animator.SetTrigger(animationTrigger);
                 break;
             case ANIMATIONMODE.Time:
-                enemy.skeletonAnimation.SetBool(animationBool, true);
+                enemy.animator.SetBool(animationBool, true);
                 break;
         }
     }
@@ -163,13 +163,13 @@ public class MeleeAttackState : EnemyState
         endAttackTime = 0;
         t = 0;
         setAnimationBool = false;
-        controller.movementController.stopped = false;
+        enemy.agent.isStopped = false;
         while (true)
         {
             yield return null;
 
-            controller.movementController.currentSpeed = chaseSpeed;
-            controller.movementController.currentAimMultiplier = aimSpeedMultiplier;
+            enemy.agent.speed = chaseSpeed;
+            enemy.aimSpeedMultiplier = aimSpeedMultiplier;
 
             if (aimTime > 0)
             {
@@ -195,10 +195,10 @@ public class MeleeAttackState : EnemyState
             bool faceCliff = false;
             if (blockIfFacingCliff && t < 0.1f)
             {
-                Ray ray = new Ray(enemy.position + new Vector3(0.0f, 1.0f, 0.0f), enemy.forward);
-                if (Physics.Raycast(ray, out var hit, 1.5f, Game.PhysicalSolidLayerMask, QueryTriggerInteraction.Ignore))
+                Ray ray = new Ray(enemy.transform.position + new Vector3(0.0f, 1.0f, 0.0f), enemy.forward);
+                if (Physics.Raycast(ray, out var hit, 1.5f, LayerMask.GetMask("Level"), QueryTriggerInteraction.Ignore))
                 {
-                    if (hit.point.y < enemy.position.y - maxCliffHeight)
+                    if (hit.point.y < enemy.transform.position.y - maxCliffHeight)
                     {
                         faceCliff = true;
                     }
@@ -222,7 +222,7 @@ public class MeleeAttackState : EnemyState
                 break;
             }
         }
-        while (controller.movementController.velocity.magnitude > 0.0f)
+        while (enemy.agent.velocity.magnitude > 0.0f)
         {
             yield return null;
         }
@@ -235,7 +235,7 @@ public class MeleeAttackState : EnemyState
             yield return new WaitForSeconds(attackTime);
         }
 
-        enemy.skeletonAnimation.SetBool(animationBool, false);
+        enemy.animator.SetBool(animationBool, false);
         if (aimDuringEndLag && endLag > 0)
         {
             aimSpeedMultiplier = 1;
@@ -255,7 +255,7 @@ public class MeleeAttackState : EnemyState
         var dt = Time.deltaTime;
         float rotationSpeedRads = Mathf.Deg2Rad * currentAimSpeed;
         float rotationStepRads = rotationSpeedRads * dt;
-        var getDirection = enemy.target.position - enemy.transform.position;
+        var getDirection = enemy.target.transform.position - enemy.transform.position;
         getDirection.y = 0.0f;
         var desiredDirection = getDirection.normalized;
         float angleRads = Mathf.Abs(Vector3.SignedAngle(enemy.forward, desiredDirection, Vector3.up) * Mathf.Deg2Rad);
@@ -265,7 +265,7 @@ public class MeleeAttackState : EnemyState
         forwardDirection = dir;
     }
 
-    public virtual float currentAimSpeed { get { return enemy.yawSpeed * aimSpeedMultiplier; } }
+    public virtual float currentAimSpeed { get { return enemy.stats.rotateSpeed * aimSpeedMultiplier; } }
 
     public override void TryDebugState()
     {
@@ -277,7 +277,7 @@ public class MeleeAttackState : EnemyState
         switch (chaseMode)
         {
             case CHASEMODE.Player:
-                enemy.aiDestination = enemy.target.position + chaseTargetOffset;
+                enemy.agent.destination = enemy.target.transform.position + chaseTargetOffset;
                 break;
             case CHASEMODE.Forward:
                 UpdateChaseForward();
@@ -290,19 +290,19 @@ public class MeleeAttackState : EnemyState
 
     public void UpdateChaseForward()
     {
-        enemy.aiDestination = enemy.position + forwardDirection.normalized * scaledEntryRadius * 1.5f;
+        enemy.agent.destination = enemy.transform.position + forwardDirection.normalized * scaledEntryRadius * 1.5f;
     }
 
     public void UpdateChaseStartingForward()
     {
-        enemy.aiDestination = enemy.position + neutralForward.normalized * scaledEntryRadius * 1.5f;
+        enemy.agent.destination = enemy.transform.position + enemy.neutralForward.normalized * scaledEntryRadius * 1.5f;
     }
 
     public void OnDrawGizmosSelected()
     {
         base.OnDrawGizmosSelected();
 
-        DrawWireArc(enemy.position, enemy.forward, entryAngle, scaledEntryRadius);
+        DrawWireArc(enemy.transform.position, enemy.forward, entryAngle, scaledEntryRadius);
     }
 
     public override void OnBreak()
@@ -312,13 +312,13 @@ public class MeleeAttackState : EnemyState
             return;
         }
         base.OnBreak();
-        enemy.skeletonAnimation.SetBool(animationBool, false);
-        enemy.characterAudio.PlayOneShot("event:/enemy/generic/break_off_attack", enemy);
+        enemy.animator.SetBool(animationBool, false);
+        FMODUnity.RuntimeManager.PlayOneShotAttached("event:/enemy/generic/break_off_attack", enemy.gameObject);
     }
     [NaughtyAttributes.Button]
     public void SetNameAndTriggerToObjectName()
     {
-        trigger = name;
+        animationBool = name;
         animationTrigger = "attack" + name;
     }
 }

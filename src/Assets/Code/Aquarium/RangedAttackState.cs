@@ -26,10 +26,13 @@ public class RangedAttackState : EnemyState
     public bool requireLineOfSight;
 
     [BoxGroup("Behavior")]
-    public AIState fallbackState;
+    public RangedAttackState fallbackState;
 
     [BoxGroup("Behavior")]
     public string animationTrigger;
+
+    // a state that has forced this attack: it stays valid until the attack is through
+    [HideInInspector] public AIState otherState;
 
     public override string ToString() { return "Ranged"; }
     public override bool CanEnterState()
@@ -63,23 +66,23 @@ public class RangedAttackState : EnemyState
 
     public override IEnumerator UpdateStateRoutine()
     {
-        currentAimSpeed = enemy.yawSpeed;
+        enemy.aimSpeedMultiplier = aimSpeedMultiplier;
 
         yield return null;
 
         float t = enemy.lastTransitionTime - Time.time + aimTime + startLag;
         while (t > 0)
         {
-            currentAimForward = (enemy.target.position - enemy.transform.position);
+            enemy.forceAimAtTarget = true;
             t -= Time.deltaTime;
             yield return null;
         }
 
-        enemy.skeletonAnimation.TriggerState(animationTrigger);
+        enemy.animator.SetTrigger(animationTrigger);
 
         yield return null;
 
-        yield return new WaitUntil(()=>enemy.skeletonAnimation.animationEventTriggered);
+        yield return new WaitUntil(()=>enemy.lastAnimationTriggerTime > enemy.lastTransitionTime);
 
 
         if(otherState == this && otherState.ToString() == "Ranged")
@@ -102,13 +105,13 @@ public class RangedAttackState : EnemyState
             return;
         }
         base.OnBreak();
-        enemy.characterAudio.PlayOneShot("event:/enemy/generic/break_off_attack", enemy);
+        FMODUnity.RuntimeManager.PlayOneShotAttached("event:/enemy/generic/break_off_attack", enemy.gameObject);
     }
 
     public void OnDrawGizmosSelected()
     {
         base.OnDrawGizmosSelected();
 
-        DrawWireArc(enemy.position, enemy.forward, entryAngle, GetStateSizeScaleFactor() * entryRadius.x);
+        DrawWireArc(enemy.transform.position, enemy.forward, entryAngle, GetStateSizeScaleFactor() * entryRadius.x);
     }
 }

@@ -64,6 +64,8 @@ public class MoonSnailShell : InteractableEntity
     public static List<MoonSnailShell> currentShells;
     //the shell the player last entered, and whether the player is in their body or in the dream as a spirit
     public static MoonSnailShell lastActivatedMSS;
+    // the player entered a shell to rest in it
+    public static event System.Action<MoonSnailShell> EnterShellEvent;
     public enum Dimension { Body, Spirit }
     public static Dimension CurrentDimension;
     public AudioClip fussDie;
@@ -207,6 +209,7 @@ public class MoonSnailShell : InteractableEntity
 
         Activate();
         Rest();
+        EnterShellEvent?.Invoke(this);
 
         FmodManager.DoOneShot(FMODEvents.instance.restInMSS, gameObject);
     }

@@ -87,7 +87,7 @@ public class IntroCutscene : MonoBehaviour
 
                 Shell newShell = Instantiate(shellPrefab, Player.instance.transform.position + Player.instance.transform.forward * 2 - Player.instance.transform.up, Player.instance.transform.rotation);
                 newShell.transform.localScale = Vector3.one * 0.007f;
-                newShell.name = "Shell" + (CrabEmoteDetector.playerShells.Count - 1);
+                newShell.name = "Shell" + (Shell.allShells.Count - 1);
 
                 if (ProgressManager.Instance.CheckProgress("FutureLoanSharkChat") == false)
                 {

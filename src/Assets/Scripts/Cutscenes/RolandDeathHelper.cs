@@ -36,7 +36,7 @@ public class RolandDeathHelper : MonoBehaviour
                 rb.AddTorque(new Vector3(Mathf.Lerp(minRotation.x, maxRotation.x, (float)rng.NextDouble()), Mathf.Lerp(minRotation.y, maxRotation.y, (float)rng.NextDouble()), Mathf.Lerp(minRotation.z, maxRotation.z, (float)rng.NextDouble())), ForceMode.Impulse);
             }
 
-            e.Kill();
+            e.Die();
         }
     }
 

@@ -2,6 +2,9 @@ using UnityEngine;
 
 public class SpokeToDuchessOnTrigger : ProgressReaderBase
 {
+    // the flag that says the player spoke to the Duchess
+    public ProgressBool region;
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Trigger()
     {

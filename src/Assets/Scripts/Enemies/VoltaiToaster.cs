@@ -46,9 +46,9 @@ public class VoltaiToaster : VoltaiAppliance
 
         AimAtPlayer();
 
-        SoundByte.PlayOneShotGlobalized("event:/Robin/BossSounds/Voltai_Toaster/Idle_to_Engaged", transform.position);
+        AudioManager.PlayOneShot("event:/Robin/BossSounds/Voltai_Toaster/Idle_to_Engaged", transform.position);
         yield return new WaitForSeconds(0.5f);
-        SoundByte.PlayOneShotGlobalized("event:/Robin/BossSounds/Voltai_Toaster/Ready", transform.position);
+        AudioManager.PlayOneShot("event:/Robin/BossSounds/Voltai_Toaster/Ready", transform.position);
         yield return new WaitForSeconds(0.4f);
 
         toastsShot = 0;

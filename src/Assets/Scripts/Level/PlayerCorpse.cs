@@ -33,6 +33,9 @@ public class PlayerCorpse : InteractableEntity {
     }
 
     public static PlayerCorpse currentCorpse = null;
+    // raised when the player dies (GameManager.PlayerDied)
+    public static System.Action OnPlayerDeath;
+    public Level levelParent;
     [ReadOnly]
     public Shell currentShell;
     [ReadOnly]
@@ -41,7 +44,7 @@ public class PlayerCorpse : InteractableEntity {
     public string[] layersForSurface;                                // which layers can a corpse 'fall on'? we can add an override to this if this is ever expanded
 
     public override SpearTech.SPEARHITTYPE spearableType => SpearTech.SPEARHITTYPE.CORPSE;
-    public override bool currentlySpearable => Player.instance.currentLevel == this.levelParent;
+    public override bool currentlySpearable => Level.instance == this.levelParent;
 
     public void AddToSpearTargetableList() {
         Player.instance.spearThrowingTargets.Add(this);
@@ -52,8 +55,8 @@ public class PlayerCorpse : InteractableEntity {
     public static void Init() {
         Init(Player.instance.transform.position.DirectionTo(-Player.instance.transform.position.normalized * 1000f) * 100f,
             Player.instance.shell.name,
-            Player.instance.currentHealth,
-            Player.instance.storedBreads);
+            (int)Player.instance.currentHealth,
+            Player.instance.clips);
     }
     public static string[] AssignRandomStowaway() {
         if (currentCorpse != null) {
@@ -175,7 +178,7 @@ public class PlayerCorpse : InteractableEntity {
         base.Interact();
         var takeResult = Player.instance.CanTakeCorpse();
         if (!takeResult.Item1) {
-            MessageDisplay.main.AddMessage(takeResult.Item2);
+            GUIManager.instance.HUD.itemNotification.Play(takeResult.Item2);
         }
         else {
             Player.instance.TakeCorpse();
@@ -186,9 +189,9 @@ public class PlayerCorpse : InteractableEntity {
         AudioManager.PlayOneShot(FMODEvents.instance.destructiblePickup, gameObject);
         var t = Player.instance.transform.position;
         transform.DOMove(new Vector3(t.x, t.y, 0f), .15f).SetEase(Ease.InCubic).OnComplete(() => {
-            if (breadClips > 0) Player.instance.storedBreads++;
+            if (breadClips > 0) Player.instance.clips++;
             if (this.stowaways.Length == 0 || this.stowaways == null) ;
-            else Player.instance.inventory.Add(Collectable.GetCollectableByName(this.stowaways[UnityEngine.Random.Range(0, this.stowaways.Length)]));
+            else Player.instance.inventoryController.held.Add(Collectable.GetCollectableByName(this.stowaways[UnityEngine.Random.Range(0, this.stowaways.Length)]));
             Destroy(this.gameObject);
         });
     }

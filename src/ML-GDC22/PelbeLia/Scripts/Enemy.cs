@@ -256,11 +256,12 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     {
         get { return _aggro; }
         set {
-            if (value && state == CHARACTERSTATE.Dead)
+            if (value && (state == CHARACTERSTATE.Dead || preventAggro))
                 return;
 
             if (!_aggro && value)
             {
+                lastAggroed = Time.time;
                 TriggerAggro();
             }
             else if (_aggro && !value)
@@ -874,7 +875,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
                 {
                     agent.enabled = true;
                     agent.speed = stats.movement.patrolMoveSpeed * GetLegCrippleMultiplier();
-                    agent.SetDestination(spawnPos);
+                    agent.SetDestination(aiDestination ?? spawnPos);
                 }
             }
         }
@@ -1294,6 +1295,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         base.Die(killEvent);
         state = CHARACTERSTATE.Dead;
         DeathEvent.Invoke(this);
+        onKillEntity.Invoke(killEvent);
         enemyKilledEvent?.Invoke(killEvent);
 
         allDrops.ForEach(d => d.Invoke());

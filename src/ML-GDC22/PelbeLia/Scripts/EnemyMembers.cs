@@ -17,6 +17,16 @@ public partial class Enemy
     public event Action<Enemy> aggroStateChanged;
     public event Action<Entity> entityDestroyed;
     public UnityEvent<AIState> onAIStateEntered = new UnityEvent<AIState>();
+    public UnityEvent<HitEvent> onHitboxSuccess = new UnityEvent<HitEvent>(), onKillEntity = new UnityEvent<HitEvent>();
+    public UnityEvent onGrabSuccess = new UnityEvent();
+    AnimationEvents _animationEvents;
+    public AnimationEvents animationEvents => _animationEvents ??= new AnimationEvents(this);
+    public bool grabSuccess => grabbedEntity != null;
+    public override void GrabEntity(Entity e, Transform grabTransform, Transform grabCameraTransform = null)
+    {
+        base.GrabEntity(e, grabTransform, grabCameraTransform);
+        onGrabSuccess.Invoke();
+    }
     public Action<Entity> onFocusEvent, onLoseFocusEvent;
     public CameraController cameraController;
     // the points an EnemyScaler moves with the enemy's size
@@ -106,6 +116,7 @@ public partial class Enemy
 
     public virtual void BreakAI()
     {
+        onBreakStart?.Invoke();
         if (_currentAIState != null)
             _currentAIState.Break();
     }
@@ -337,5 +348,42 @@ public partial class Enemy
         Enemy closest = activeEnemies.Where(e => e != this && !e.dead && (includeAllies || !e.isAlly) && Vector3.Distance(e.transform.position, position) <= radius)
             .OrderBy(e => Vector3.Distance(e.transform.position, position)).FirstOrDefault();
         return closest ? closest.transform : null;
+    }
+
+    // the way the enemy faces at rest
+    public Vector3 neutralForward
+    {
+        get => Quaternion.Euler(0f, targetState.idleRotation.YaxisOrientation, 0f) * Vector3.forward;
+        set => targetState.idleRotation.YaxisOrientation = Quaternion.LookRotation(value).eulerAngles.y;
+    }
+
+    // where the idle enemy walks to (its spawn point when null)
+    public Vector3? aiDestination;
+
+    // when the enemy last heard a fellow enemy's alert, and who raised it
+    public float heardEnemy;
+    public Enemy enemyWhoHeard;
+
+    public event Action onBreakStart;
+
+    public bool hasLineOfSight => aggroTarget && !Physics.Linecast(GetFocusPos(), aggroTarget.GetFocusPos(), GameManager.instance.lmask_EnemyVisionBlock, QueryTriggerInteraction.Ignore);
+
+    // when the animation last raised an event (an attack's hit frame...)
+    public float lastAnimationTriggerTime;
+
+    public override void AnimationTrigger(int index)
+    {
+        base.AnimationTrigger(index);
+        lastAnimationTriggerTime = Time.time;
+    }
+
+    // how much of a threat the enemy is in a fight
+    public int GetAttackValue() => stats.combatMusicWeight;
+
+    // a hold on the enemy (a bobbit trap...) ends in a finishing blow from its owner
+    public void ExecuteAttempt(Entity source, Vector3 from)
+    {
+        if (!dead)
+            Die(new HitEvent(source, this, null) { contactPoint = from });
     }
 }

@@ -21,6 +21,11 @@ public class UrchinTossUrchin : ProjectileEntity, ISpawned
 
     public bool urchinDead;
 
+    public bool launched, hitSomething;
+
+    [BoxGroup("Urchin")] public float damage;
+    [BoxGroup("Urchin")] public HitEvent.DAMAGETYPE damageType = HitEvent.DAMAGETYPE.RANGED;
+
     public override Entity.TEAM team { get { return Entity.TEAM.SHELL; } }
 
     /** UTILITY EFFECTS **/
@@ -39,11 +44,13 @@ public class UrchinTossUrchin : ProjectileEntity, ISpawned
 
         transform.GetChild(0).GetChild(0).localScale = Vector3.zero;
         transform.GetChild(0).GetChild(0).DOScale(Vector3.one * 150f, 0.7f).SetEase(Ease.InExpo);
+        launched = true;
         
     }
 
     public override void HitSomething(HitEvent e)
     {
+        hitSomething = true;
         StartCoroutine(Lifetime());
         hitbox.gameObject.SetActive(true);
 
@@ -51,7 +58,7 @@ public class UrchinTossUrchin : ProjectileEntity, ISpawned
         explosionInstance.transform.position = transform.position;
         explosionInstance.SetActive(true);
 
-        stuckEntity = e.to;
+        stuckEntity = e.target;
 
     }
 
@@ -118,23 +125,44 @@ public class UrchinTossUrchin : ProjectileEntity, ISpawned
 
     }
 
+    public List<Rigidbody> FindRigidbodiesInRange(Vector3 center, float range, float minRange, int max)
+    {
+        List<Rigidbody> found = new List<Rigidbody>();
+        foreach (Collider c in Physics.OverlapSphere(center, range))
+        {
+            Rigidbody r = c.attachedRigidbody;
+            if (r != null && r != rb && !found.Contains(r) && found.Count < max && Vector3.Distance(center, r.position) >= minRange)
+                found.Add(r);
+        }
+        return found;
+    }
+
+    // the well's pull on a body: toward each of its centers, by gravityRange over the distance
+    public Vector3 PullVector(Vector3 position, List<Vector3> centers)
+    {
+        Vector3 pull = Vector3.zero;
+        foreach (Vector3 c in centers)
+            pull += (c - position).normalized * gravityForce * gravityRange.Evaluate(Vector3.Distance(c, position));
+        return pull;
+    }
+
     public override void OnCollisionEnter(Collision coll)
     {
         base.OnCollisionEnter(coll);
         if (urchinDead == false)
         {
-            DamageHitEvent launchHit = new DamageHitEvent()
+            HitEvent launchHit = new HitEvent()
             {
                 damage = this.damage,
                 damageType = this.damageType,
-                tags = new Tag[] { Tag.BREAKABLE },
-                from = this,
-                to = coll.gameObject.GetComponent<Entity>(),
-                collision = coll,
-                hitboxInfo = null
+                hitboxTag = HitboxTag.BREAKABLE,
+                source = this,
+                target = coll.gameObject.GetComponent<Entity>(),
+                contactPoint = transform.position,
+                hitbox = null
             };
             if(coll.gameObject.GetComponent<Entity>() != null)
-                launchHit.to.gameObject.GetComponent<Entity>().TakeDirectHit(launchHit);
+                launchHit.target.gameObject.GetComponent<Entity>().ProcessHitEvent(launchHit);
 
             HitSomething(launchHit);
         }

@@ -42,6 +42,13 @@ public class AfterImageMaker : MonoBehaviour
         }
     }
 
+    // the frames still to collect; collecting stops once the goal is reached
+    public void UpdateAfterImage()
+    {
+        imageCount = imageGoal - frameCaches.Count;
+        if (imageCount <= 0) isPressed = false;
+    }
+
     public void FixedUpdate() {
         if (!isPressed && timer >= Time.fixedDeltaTime * imageCount) {
             EndFrameCollection();
@@ -125,7 +132,7 @@ public class AfterImageMaker : MonoBehaviour
     {
         SuspendCollection();
         isPressed = true;
-        CoroutineWrapper.singleton.DelayCall(.75f, EndFrameCollection); // The frame collection ends after 0.75 seconds.
+        Invoke(nameof(EndFrameCollection), .75f); // The frame collection ends after 0.75 seconds.
     }
 
     public void SuspendCollection() {

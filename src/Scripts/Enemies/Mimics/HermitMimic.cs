@@ -323,11 +323,11 @@ public class HermitMimic : Crab
     }
 
     // spawns the particle prefab of that name from Resources, facing rotation, and clears it away after
-    public void PlayOrientedParticle(string particle, Vector3 position, Quaternion rotation = default)
+    public void PlayOrientedParticle(string particle, Vector3 position, Quaternion? rotation = null)
     {
         GameObject prefab = Resources.Load<GameObject>(particle);
         if (prefab != null)
-            StartCoroutine(KillAfter(Instantiate(prefab, position, rotation), 3));
+            StartCoroutine(KillAfter(Instantiate(prefab, position, rotation ?? Quaternion.identity), 3));
     }
 
     // hits every other entity the ray from origin along dir meets, knocked along knockDir

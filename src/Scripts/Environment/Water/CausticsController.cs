@@ -45,6 +45,24 @@ public class CausticsController : MonoBehaviour
         public static int CAMERA_FADE_DISTANCE_ID = Shader.PropertyToID("_CausticsCameraFadeDistance");
         public static int CAMERA_FADE_OFFSET_ID = Shader.PropertyToID("_CausticsCameraFadeOffset"); 
         public static int KELP_GLOW_DIR_ID = Shader.PropertyToID("_KelpGlowDir"); 
+	// the shader of the materials that take the caustics
+	public Shader shader;
+
+	public static void Apply(Material material, DepthFogPPSSettings.CausticsData data)
+	{
+		material.SetMatrix(CAUSTICS_MATRIX_ID, data.matrix);
+		material.SetTexture(TEXTURE_ID, data.texture);
+		material.SetFloat(TILING_ID, data.tiling);
+		material.SetColor(COLOR_ID, data.color);
+		material.SetFloat(DISTORTION_ID, data.distortion);
+		material.SetFloat(SPEED_ID, data.speed);
+		material.SetFloat(FALLOFF_ID, data.falloff);
+		material.SetFloat(BRIGHTNESS_ID, data.brightness);
+		material.SetFloat(CAUSTICS_HEIGHT_ID, data.voronoiMask.height);
+		material.SetFloat(CAUSTICS_DEPTH_ID, data.voronoiMask.depth);
+		material.SetFloat(SHALLOWS_BIAS_ID, data.shallowsBias);
+	}
+
 	public void OnEnable()
 	{
 		Shader.SetGlobalFloat(CAUSTICS_HEIGHT_ID, causticsHeight);

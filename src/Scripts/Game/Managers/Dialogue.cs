@@ -21,6 +21,7 @@ public class Dialogue : MonoBehaviour
     public Transform speakingCharacterTransform;
     public NPC speakingNPC;
     public string currentIndex;
+    public InkPlayer inkPlayer = new InkPlayer();
 
     public void Awake()
     {

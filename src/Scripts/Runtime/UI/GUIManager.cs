@@ -945,6 +945,15 @@ public partial class GUIManager : MonoBehaviour
 		
 		return window;
 	}
+
+	public FightclubMenu fightclubMenuPrefab;
+
+	public void OpenFightclubMenu(EncounterData data)
+	{
+		FightclubMenu menu = (FightclubMenu)SpawnWindow(fightclubMenuPrefab);
+		menu.OpenWindow();
+		menu.Select(data);
+	}
 	#endregion
 
     #region Videos

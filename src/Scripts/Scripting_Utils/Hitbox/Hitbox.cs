@@ -41,6 +41,14 @@ public class Hitbox : StaticHitbox
         return finalDir.normalized * knockback + Vector3.up * knockbackUp;
     }
 
+    public void ForceInitHitbox(Entity e)
+    {
+        _e = e;
+        _hasCheckedEntityRef = true;
+        _entityRefIsNull = e == null;
+        InitCollider();
+    }
+
     public void ForceTriggerEnterEvent(Collider coll)
     {
         OnTriggerEnter(coll);

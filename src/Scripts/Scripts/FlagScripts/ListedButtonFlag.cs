@@ -23,7 +23,7 @@ public class ListedButtonFlag : ButtonFlag
 
     public void UpdateName()
     {
-        this.text.text = this.collectable.name;
+        this.label.text = this.collectable.name;
     }
 
     public void UpdateIcon()

@@ -13,8 +13,8 @@ public class SellButtonFlag : ListedButtonFlag
     {
         this.shop = shop;
         this.collectable = sellItem;
-        this.item = new InventoryData.InventorySlot(sellItem);
-        this.cost = this.item.itemData.sellCost;
+        this.item = CrabFile.current.inventoryData[sellItem];
+        this.cost = this.item.LookupItem().clipSaleCost;
         this.UpdateDisplay();
         this.UpdateCost();
     }
@@ -22,9 +22,9 @@ public class SellButtonFlag : ListedButtonFlag
     public virtual void UpdateCost()
     {
         if (this.item == null) this.item = new InventoryData.InventorySlot(this.collectable);
-        this.cost = this.item.itemData.sellCost;
-        this.costIcon = CostIcon.FromCurrencyType(this.item.itemData.currencyType);
-        if (this.shop) this.costIcon.spriteRenderer.size = this.shop.sellButtonSize / this.shop.prefabShrinkFactor * 1.5f;
+        this.cost = this.item.LookupItem().clipSaleCost;
+        this.costIcon.Initialize(CostIcon.CostType.clips, this.cost);
+        if (this.shop) this.costIcon.GetComponent<RectTransform>().sizeDelta = this.shop.sellButtonSize / this.shop.prefabShrinkFactor * 1.5f;
         if (this.item.amount < 1)
         {
             this.amountText.color = Color.red;
@@ -45,12 +45,12 @@ public class SellButtonFlag : ListedButtonFlag
     public virtual void TrySale(int amount = 1)
     {
         if(control) FMODUnity.RuntimeManager.PlayOneShot(clickSound, transform.position);
-        if(this.collectable.ContainsInventoryItem(this.collectable, this.shop.player.inventory, out InventoryData.InventorySlot soldItem))
+        if(CrabFile.current.inventoryData[this.collectable] is InventoryData.InventorySlot soldItem)
         {
             int sell = Mathf.Min(soldItem.amount, amount);
             if (sell > 0)
             {
-                this.shop.player.inventory.DoSellTransaction(soldItem, sell);
+                CrabFile.current.inventoryData.DoSellTransaction(soldItem, sell);
                 Debug.Log(this.collectable + " was sold!");
             }
             else
@@ -71,11 +71,11 @@ public class SellButtonFlag : ListedButtonFlag
     public virtual void TrySellAll()
     {
         if (control) FMODUnity.RuntimeManager.PlayOneShot(clickSound, transform.position);
-        if (this.collectable.ContainsInventoryItem(this.collectable, this.shop.player.inventory, out InventoryData.InventorySlot soldItem))
+        if (CrabFile.current.inventoryData[this.collectable] is InventoryData.InventorySlot soldItem)
         {
             if (soldItem.amount > 0)
             {
-                this.shop.player.inventory.DoSellTransaction(soldItem, soldItem.amount, true);
+                CrabFile.current.inventoryData.DoSellTransaction(soldItem, soldItem.amount);
                 Debug.Log(this.collectable + " was sold!");
             }
             else
@@ -97,7 +97,7 @@ public class SellButtonFlag : ListedButtonFlag
 
     public virtual void PromptSale()
     {
-        this.shop.SellCostPrompt(this.shop.player, this.item.itemData, 1, this.cost);
+        this.shop.SellCostPrompt(this);
         if (control) FMODUnity.RuntimeManager.PlayOneShot(clickSound, transform.position);
     }
 

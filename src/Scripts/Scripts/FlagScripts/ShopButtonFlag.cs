@@ -12,9 +12,9 @@ public class ShopButtonFlag : ListedButtonFlag
     public void Initialize(ShopButtonList shop, ShopItem shopItem)
     {
         this.shop = shop;
-        this.item = new InventoryData.InventorySlot(shopItem.collectableReference);
+        this.item = new InventoryData.InventorySlot(shopItem.item);
         this.shopItemData = shopItem;
-        this.collectable = shopItem.collectableReference;
+        this.collectable = shopItem.item;
         this.UpdateDisplay();
         this.UpdateCost();
     }
@@ -22,13 +22,13 @@ public class ShopButtonFlag : ListedButtonFlag
     public virtual void UpdateCost()
     {
         if (this.item == null) this.item = new InventoryData.InventorySlot(this.collectable);
-        this.costIcon = CostIcon.FromCurrencyType(this.shopItemData.costDisplayType);
-        if (this.shop) this.costIcon.spriteRenderer.size = this.shop.buyButtonSize / this.shop.prefabShrinkFactor * 1.5f;
+        this.costIcon.SetTo(this.shopItemData.GetCost());
+        if (this.shop) this.costIcon.GetComponent<RectTransform>().sizeDelta = this.shop.buyButtonSize / this.shop.prefabShrinkFactor * 1.5f;
     }
 
     public override void UpdateStock()
     {
-        if (this.shop.GetPlayer().GetCurrencyCount(this.shopItemData.costDisplayType) >= this.shopItemData.cost)
+        if (this.shopItemData.GetCost()?.playerCanAfford == true)
         {
             this.amountText.color = Color.black;
             this.amountText.text = ColorExtensions.NameColor(Color.black, this.item.amount.ToString());
@@ -43,16 +43,16 @@ public class ShopButtonFlag : ListedButtonFlag
     public virtual void TryPurchase()
     {
         if (control) FMODUnity.RuntimeManager.PlayOneShot(clickSound, transform.position);
-        if (this.shop.GetPlayer().inventory.HasCurrencyAmountSufficient(shopItemData.costDisplayType, shopItemData.cost))
+        if (CrabFile.current.inventoryData.DoShopTransaction(this.item, shopItemData.GetCost()))
         {
-            this.shop.GetPlayer().inventory.DoShopTransaction(this.item, this.shopItemData.cost);
+            this.shop.OnPurchased(this);
             Debug.Log(this.item + " was purchased at the shop!");
             SkillTreeData.UpdateGreenSkillVisuals();
             
         }
         else
         {
-            Debug.Log("Unable to purchase " + this.collectable + " because you currently do not have enough " + this.shopItemData.costDisplayType);
+            Debug.Log("Unable to purchase " + this.collectable + " because you currently cannot pay its cost");
             if(control) FMODUnity.RuntimeManager.PlayOneShot(CrabMenu.instance.confirmFail);
             this.shop.invalidPurchaseCheckFlag = true;
         }
@@ -61,21 +61,20 @@ public class ShopButtonFlag : ListedButtonFlag
     public virtual void PromptPurchase()
     {
         if (control) FMODUnity.RuntimeManager.PlayOneShot(clickSound, transform.position);
-        if (this.item.DemandsDefinition(this.shop.player.inventory, out collectableItem cDef) && cDef.collectableObject.GetType() == typeof(AbilityData))
+        if (this.collectable.groupMode == CollectableItemData.CollectGroupMode.CollectOnce && CrabFile.current.inventoryData.HasItem(this.collectable))
         {
             UnityEngine.Debug.Log("This item is in your inventory already!");
-            UnityEngine.Debug.Log("You now have " + cDef.amount.ToString());
+            UnityEngine.Debug.Log("You now have " + CrabFile.current.inventoryData.GetAmount(this.collectable).ToString());
             UnityEngine.Debug.Log("<hr>");
             if(control)FMODUnity.RuntimeManager.PlayOneShot(CrabMenu.instance.confirmFail);
         }
-        else if (this.item.itemData.GetType() != typeof(AbilityData) || !(this.item.itemData as AbilityData).Prerequisites(this.shop.player))
+        else if (this.shopItemData.prerequisite == null || CrabFile.current.inventoryData.HasItem(this.shopItemData.prerequisite))
         {
-            this.shop.PurchaseCostPrompt(this.shop.player, shopItemData, 1, this.shopItemData.cost, this.shopItemData.costDisplayType);
+            this.shop.PurchaseCostPrompt(this);
         }
         else
         {
-            UnityEngine.Debug.Log("You have not unlocked enough skills in " + (this.item.itemData as AbilityData).prerequisiteSkillLine + " to purchase this item!");
-            UnityEngine.Debug.Log("Your level is " + SkillTreeData.skillTreeLevels[(this.item.itemData as AbilityData).prerequisiteSkillLine] + " and needs to me at least " + (this.item.itemData as AbilityData).prerequisiteRequiredLevel);
+            UnityEngine.Debug.Log("You need " + this.shopItemData.prerequisite + " to purchase this item!");
             UnityEngine.Debug.Log("<hr>");
             if(control)FMODUnity.RuntimeManager.PlayOneShot(CrabMenu.instance.confirmFail);
         }

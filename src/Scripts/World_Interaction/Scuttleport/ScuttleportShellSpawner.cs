@@ -95,9 +95,9 @@ public partial class ScuttleportShellSpawner : MonoBehaviour {
             return true;
         }
 
-        if ((busy == false) && (canSpawnShell == true) && (spline != null) && (ProgressData.CurrentData.ReachedChoice(choice))) {
+        if ((busy == false) && (canSpawnShell == true) && (spline != null) && (SaveDataMgr.data.ReachedChoice(choice))) {
             if (blockActivationUntilProgress) {
-                if (ProgressData.CurrentData.ReachedChoice(blockActivationUntilProgressChoice)) {
+                if (SaveDataMgr.data.ReachedChoice(blockActivationUntilProgressChoice)) {
                     SpawnShell();
                     Debug.Log("We attempted to spawn a shell, reached choice");
                     return true;

@@ -18,6 +18,11 @@ public class ScuttleportShellSpawnerSwitch : InteractableEntity {
 
     [SerializeField] public ScuttleportShellSpawner shellSpawner;
     [SerializeField] public Animator animator;
+    // with requireLOS: the light beam that must reach the switch, nothing solid in between, and the way the player faced
+    public Transform lightBeam;
+    public Vector3 lightDirection = Vector3.forward;
+    public LayerMask solidMask;
+    public Vector3 dir;
 
     public override void Interact() {
 
@@ -46,7 +51,7 @@ public class ScuttleportShellSpawnerSwitch : InteractableEntity {
             if (InputController.instance != null)
                 dir = InputController.instance.playerDirection;
 
-            if ((!e.entity.GetType().Equals(typeof(Player))) || ((Vector3.Dot(dir.normalized, lightDirection.normalized) >= 0.8f) && (e.damage > 0)))
+            if ((!e.source.GetType().Equals(typeof(Player))) || ((Vector3.Dot(dir.normalized, lightDirection.normalized) >= 0.8f) && (e.damage > 0)))
             {
                 if ((lightBeam != null)) {
 

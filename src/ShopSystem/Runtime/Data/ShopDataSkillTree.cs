@@ -8,6 +8,6 @@ public class ShopDataSkillTree : ShopDataBase
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override bool HasAffordableItem()
     {
-        return StoreSaveData.HasAffordableItemSkillTree();
+        return StoreSaveData.HasAffordableItemSkillTree(skills);
     }
 }

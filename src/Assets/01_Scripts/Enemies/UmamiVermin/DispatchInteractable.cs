@@ -83,21 +83,21 @@ public class DispatchInteractable : EmoteInteractable
             if (enemy != null)
             {
                 HitEvent hitEvent = new HitEvent(enemy, enemy.transform.position, -enemy.transform.forward, 999f);
-                hitEvent.hitstopMode = HitEvent.HitstopMode.NoHitstop;
+                hitEvent.pauseTime = 0f;
                 hitEvent.directionalMode = HitEvent.DirectionalMode.FromBehindPrecise;
                 enemy.ProcessHitEvent(hitEvent);
             }
         }
 
-        enemy.shakeFeedback.Emph(1.5f);
+        CameraController.Shake(1.5f, enemy.transform.position, 0f);
 
         if (upgradesManager.dispatchToFull)
         {
-            FMODSound.PlaySound(FMODSoundName.ev_p_sfx_tool_bloodshell_dispatch, enemy.transform.position);
+            AudioManager.PlayOneShot("ev_p_sfx_tool_bloodshell_dispatch", enemy.transform.position);
         }
         else
         {
-            FMODSound.PlaySound(FMODSoundName.ev_p_sfx_tool_bloodshell_dispatch_noUmami, enemy.transform.position);
+            AudioManager.PlayOneShot("ev_p_sfx_tool_bloodshell_dispatch_noUmami", enemy.transform.position);
         }
 
         if (upgradesManager.dispatchToFull)

@@ -73,6 +73,24 @@ public class SkillTreeWindow : MenuWindow
         base.OnEnable();
     }
 
+    // what the tree's skills cost in all (only the learned ones when onlyUnlocked)
+    public int GetCostTotal(bool onlyUnlocked)
+    {
+        int total = 0;
+        foreach (SkillTreeButtonFlag button in buttons)
+            foreach (SkillTreeData data in button.selectedData)
+                if (!onlyUnlocked || data.skill.IsUnlocked()) total += data.cost;
+        return total;
+    }
+
+    // unlearns the tree's skills
+    public void ClearUnlocks()
+    {
+        foreach (SkillTreeButtonFlag button in buttons)
+            foreach (SkillTreeData data in button.selectedData)
+                data.SetSkill(data.skill, false);
+    }
+
     [Button]
     public void CollectButtons()
     {

@@ -21,6 +21,17 @@ public class Player : Character
         public string attackChain;
         public bool active;
         public BufferedAction(ACTIONTYPE type, string chain) { bufType = type; attackChain = chain; }
+        // a melee attack chained on from the last one (PlayerAttackBehavior)
+        public Attack.AttackType attackType;
+        public int attackTollGiver;
+        public Attack.TriggerMode attackTriggerMode;
+        public Entity target;
+        public float bufferedTime, expireTime, attackSpeed = 1f;
+        public BufferedAction(Attack.AttackType attackType, string chain, int tollGiver, Attack.TriggerMode triggerMode, Entity target, float bufferedTime, float expireTime, float attackSpeed)
+        {
+            this.attackType = attackType; attackChain = chain; attackTollGiver = tollGiver; attackTriggerMode = triggerMode;
+            this.target = target; this.bufferedTime = bufferedTime; this.expireTime = expireTime; this.attackSpeed = attackSpeed;
+        }
     }
 
     [Serializable]
@@ -124,6 +135,18 @@ public class Player : Character
     public Cloth clothGothic; // the cloak, blown by updrafts
     public Entity focusTarget;
     public bool _prone, stole;
+    // the attack being made (PlayerAttackBehavior) and the effects every attack carries
+    public Attack activeAttack;
+    public Attack.TriggerMode triggerMode;
+    public List<StatusEffect> bonusAttackClips = new List<StatusEffect>();
+    // an attack's noise: the enemies in earshot turn on the player
+    public void AlertSoundEmitters()
+    {
+        if (!_alertLocationDefault) return;
+        _alertLocationDefault = false;
+        foreach (Collider c in Physics.OverlapSphere(transform.position, 10f))
+            if (c.GetComponentInParent<Enemy>() is Enemy e) e.aggro = true;
+    }
     // confusion, given or cured by a shell's twinkle
     public Player confusionComponent => this;
     public bool isConfused => HasStatus("confused");
@@ -511,6 +534,14 @@ public class Player : Character
         currentShell = shellObject;
         shell = shellObject != null ? shellObject.GetComponent<Shell>() : null;
         onShellChange?.Invoke(shell);
+    }
+
+    // the corpse left at death gives its shell back, if the crab has none on
+    public (bool, string) CanTakeCorpse() => shell == null ? (true, "") : (false, "Take off your shell to take back the one on your corpse");
+    public void TakeCorpse()
+    {
+        if (PlayerCorpse.currentCorpse.currentShell != null) TakeShell(Instantiate(PlayerCorpse.currentCorpse.currentShell.gameObject, transform.position, transform.rotation));
+        PlayerCorpse.currentCorpse = null;
     }
 
     // fortify's blocks in a row: a block after the front-block cooldown has passed starts the count anew

@@ -26,6 +26,31 @@ public class PlayerAttackBehavior : CharacterAttackBehavior {
     public override bool customMovement => (fullMoveWhileAttacking || customMoveWhileAttacking);
 
     public override float customMoveSpeed => customMoveSpeedWhileAttacking;
+
+    // the attack this state makes, at whom, and how far through its animation it is
+    public Attack attack;
+    public Entity target;
+    public Attack.TriggerMode triggerMode;
+    public string blendTree = "Blend Tree";     // the state the animator goes back to once the attack is done
+    public bool targetBasedDodging;
+    public float stateLength, progress;
+
+    public Player.BufferedAction bufAct(Player player) => player._bufferedAction;
+
+    // there's no Awake() in the animators: the behaviour takes on the player as it starts
+    public void InitializeMode() {
+        character = player;
+        progress = 0f;
+    }
+
+    public bool IsNormalAttack() => attack.attackType != Attack.AttackType.ALT;
+
+    public bool IsAttackComplete() => progress >= 1f;
+
+    // pushes the player along its facing, fading out as the lunge time runs out
+    public void Lunge(float timeLeft, float multiplier) {
+        player.rb.AddForce(player.transform.forward * multiplier * (timeLeft / lungeForceTime), ForceMode.Acceleration);
+    }
     public Player player {
         get {
             if (!_player) _player = Player.instance;
@@ -37,14 +62,14 @@ public class PlayerAttackBehavior : CharacterAttackBehavior {
     }
 
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
-        BufferedAction buffer = bufAct(_player);
+        Player.BufferedAction buffer = bufAct(player);
         triggerMode = buffer.attackTriggerMode;
 
         InitializeMode();
         switch (buffer.bufType) {
             default:
-            case BufferedAction.ACTIONTYPE.MELEE:
-                if (player.umami - umamiCostOverride <= 0 && !newMove.noUmamiRequirement() && umamiCostOverride != 0) {
+            case Player.BufferedAction.ACTIONTYPE.MELEE:
+                if (player.umami - umamiCostOverride <= 0 && !buffer.attackType.noUmamiRequirement() && umamiCostOverride != 0) {
                     player._attacking = false;
                     return;
                 }
@@ -61,7 +86,7 @@ public class PlayerAttackBehavior : CharacterAttackBehavior {
                 );
                 player._alertLocationDefault = true;
                 break;
-            case BufferedAction.ACTIONTYPE.SPEAR:
+            case Player.BufferedAction.ACTIONTYPE.SPEAR:
                 player.animator.CrossFadeInFixedTime(buffer.attackChain, player.blendTime, -1, 0);
                 player.animator.SetFloat("attackSpeed", buffer.attackSpeed);
                 attack = new Attack(
@@ -117,11 +142,11 @@ public class PlayerAttackBehavior : CharacterAttackBehavior {
         if (player.interrupted) target = null;
         if (!player.interrupted && target != null) {
             if (nextAttackChain != null && nextAttackChain != "") {
-                player.BufferAction(new BufferedAction(bufAct(player).attackType, nextAttackChain, bufAct(player).attackTollGiver, player.triggerMode, target, 0f, 0f, bufAct(player).attackSpeed));
+                player.BufferAction(new Player.BufferedAction(bufAct(player).attackType, nextAttackChain, bufAct(player).attackTollGiver, player.triggerMode, target, 0f, 0f, bufAct(player).attackSpeed));
             }
             else if (IsNormalAttack() && player.UnityButtonInput.AltAttackHeld() && heavyAlternate != null && heavyAlternate != "" && player.umami - attack.tollOnUse > 0)
-                player.BufferAction(new BufferedAction(BufferedAction.ACTIONTYPE.MELEE, heavyAlternate));
-            if (player.activeAttack.status.Equals(SpearTech.SPEARMODE.ALT)) {
+                player.BufferAction(new Player.BufferedAction(Player.BufferedAction.ACTIONTYPE.MELEE, heavyAlternate));
+            if (player.activeAttack.attackType.Equals(Attack.AttackType.ALT)) {
                 player.animator.SetInteger("attackNumber", 0);
             }
         }

@@ -48,39 +48,39 @@ public class BreakableProp : Entity
     {
         base.OnEnable();
         if (saveState != null)
-            saveState.Load();
+            saveState.LoadFromFile();
     }
 
     public override void OnDisable()
     {
         base.OnDisable();
         if (saveState != null)
-            saveState.Save();
+            saveState.SaveToFile();
     }
 
     public override bool ProcessHitEvent(HitEvent e)
     {
-        if (e.damageType == DamageType.BlinkPunch || e.damageType == DamageType.HookSend || (!onlyMantisPunch && e.damageType == DamageType.Charge))
+        if (e.damageType == HitEvent.DAMAGETYPE.MELEE || e.damageType == HitEvent.DAMAGETYPE.RANGED || (!onlyMantisPunch && e.damageType == HitEvent.DAMAGETYPE.UMAMI))
         {
             Break(e);
 
             return true;
         }
-        if (Player.instance.side == 0 && e.hitType == HitType.Axe)
+        if (Player.instance.side == 0 && e.hitType == HitEvent.HITTYPE.HITTER)
         {
             Break(e);
             
             return true;
         }
         
-        if (Player.instance.side == 1 && e.hitType == HitType.Dash)
+        if (Player.instance.side == 1 && e.hitType == HitEvent.HITTYPE.PUSH)
         {
             Break(e);
 
             return true;
         }
 
-        if (e.hitType == HitType.Shield)
+        if (e.hitType == HitEvent.HITTYPE.SHELL)
         {
             intactObjectParent.GetComponent<Hittable>().OnHit();
         }
@@ -93,7 +93,7 @@ public class BreakableProp : Entity
         intactObjectParent.SetActive(false);
 
         if (saveState != null)
-            saveState.Save();
+            saveState.SaveToFile();
 
         if (intactObjectParent != null && brokenObjectParent != null)
         {
@@ -111,7 +111,7 @@ public class BreakableProp : Entity
                     {
                         var dir = rigidbody.transform.position - transform.position;
                         if (onlyHeavy)
-                            rigidbody.AddForce(dir * 4f / dir.magnitude * e.hitEventKnockbackMultiplier, ForceMode.Impulse);
+                            rigidbody.AddForce(dir * 4f / dir.magnitude * e.knockbackScale, ForceMode.Impulse);
                         else
                             rigidbody.AddForce(dir * 4f / dir.magnitude, ForceMode.Impulse);
                     }
@@ -162,7 +162,7 @@ public class BreakableProp : Entity
                 //use an enemy given in inspector
                 if (enemyToAggro != null)
                 {
-                    enemyToAggro.popHindIn();
+                    enemyToAggro.ForceAggro();
                 }
                 else
                 {
@@ -187,7 +187,7 @@ public class BreakableProp : Entity
 
                     if (closestCrab != null)
                     {
-                        closestCrab.popHindIn();
+                        closestCrab.ForceAggro();
                     }
                 }
             }
@@ -200,7 +200,7 @@ public class BreakableProp : Entity
                 foreach (var o in objectsToDestroy)
                 {
                     if (o != null)
-                        ObjectPool.Destroy(o, despawnTime);
+                        Destroy(o, despawnTime);
                 }
             }
 
@@ -208,8 +208,8 @@ public class BreakableProp : Entity
 
 
 
-        if (GameManager.instance != null && !GameManager.instance.changingAreas)
-            AudioManager.PlayOneShot(FMODEvents.instance.objBreakGlassFlash, 1);
+        if (GameManager.instance != null && !GameManager.instance.overworldLoading)
+            AudioManager.PlayOneShot(FMODEvents.instance.objBreakGlassFlash, gameObject);
 
     }
 
@@ -219,9 +219,9 @@ public class BreakableProp : Entity
         if (destroyWholeObject)
         {
             if (despawnTime > 0)
-                ObjectPool.Destroy(intactObjectParent, despawnTime);
-            ObjectPool.Destroy(brokenObjectParent, despawnTime);
-            ObjectPool.Destroy(gameObject, despawnTime);
+                Destroy(intactObjectParent, despawnTime);
+            Destroy(brokenObjectParent, despawnTime);
+            Destroy(gameObject, despawnTime);
         }
         else
         {
@@ -274,9 +274,9 @@ public class BreakableProp : Entity
         if (destroyWholeObject)
         {
             if (despawnTime > 0)
-                ObjectPool.Destroy(intactObjectParent, despawnTime);
-            ObjectPool.Destroy(brokenObjectParent, despawnTime);
-            ObjectPool.Destroy(gameObject, despawnTime);
+                Destroy(intactObjectParent, despawnTime);
+            Destroy(brokenObjectParent, despawnTime);
+            Destroy(gameObject, despawnTime);
         }
         else
         {
@@ -398,7 +398,7 @@ public class BreakableProp : Entity
 
                 if (closestCrab != null)
                 {
-                    closestCrab.popHindIn();
+                    closestCrab.ForceAggro();
                 }
             }
             
@@ -410,7 +410,7 @@ public class BreakableProp : Entity
                 foreach (var o in objectsToDestroy)
                 {
                     if (o != null)
-                        ObjectPool.Destroy(o, despawnTime);
+                        Destroy(o, despawnTime);
                 }
             }
         }

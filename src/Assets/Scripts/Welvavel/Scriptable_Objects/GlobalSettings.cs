@@ -298,7 +298,7 @@ public class GlobalSettings : ScriptableObject
 
 	public float GetEnemyCullDistance(float cullRatio, float cullMultiplier)
     {
-        var victory = (cullRatio > 0.75 && PersistenceManager.instance.IsInNewCarcinia());
+        var victory = (cullRatio > 0.75 && Level.instance is Level.NewCarcinia);
         var mod = victory ? 4 : 1;
 
         if (!PlatformFunctions.IsSwitch)

@@ -19,6 +19,15 @@ public class LevelData : ScriptableObject
     public List<int> extraSections = new List<int>();
     public PlayerLocationData playerLocation;
     public bool useFreezePoint;
+    // the colours of each section (LightController), and the level's reverb zones
+    public List<Ambience> ambiences = new List<Ambience>();
+    public List<DepthFogPPSSettings.ReverbZone> reverbZones = new List<DepthFogPPSSettings.ReverbZone>();
+
+    [System.Serializable]
+    public class Ambience
+    {
+        public Color backgroundColor, horizonColor, groundColor, sand, grass, rock, rockFresnel, sandFresnel, sandShadow, yappHSV, algaeColorA, algaeColorB;
+    }
 
     [System.Serializable]
     public class SectionData

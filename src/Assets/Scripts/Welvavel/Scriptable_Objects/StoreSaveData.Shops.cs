@@ -31,4 +31,26 @@ public partial class StoreSaveData
         }
         return false;
     }
+
+    // the blacksmith can upgrade the crab's fork and the crab can pay
+    public static bool HasAffordableItemForkUpgrade()
+    {
+        NPC_Blacksmith blacksmith = Object.FindObjectOfType<NPC_Blacksmith>();
+        return blacksmith != null && blacksmith.isHoldingUpgradeable;
+    }
+
+    // a skill of the shop not learned yet whose cost the player's skill points cover
+    public static bool HasAffordableItemSkillTree(System.Collections.Generic.List<SkillTreeData> skills)
+    {
+        foreach (SkillTreeData skill in skills)
+            if (!skill.skill.IsUnlocked() && skill.CheckPurchase(skill.skill))
+                return true;
+        return false;
+    }
+
+    // the next stowaway training can be bought
+    public static bool HasAffordableItemMoonSigils()
+    {
+        return PersistentDeathCounter.purchasedPassengerTrainingAmount < StowawayUpgradeData.upgradeData.Length && PersistentDeathCounter.Crystals >= StowawayUpgrade.cost;
+    }
 }

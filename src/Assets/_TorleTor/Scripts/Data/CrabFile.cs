@@ -90,6 +90,10 @@ public class CrabFile : ScriptableObject
     }
     public string currLocation, currWorld, savePathExtra, timeStarted, lastControllerGUID, currShellName = "None", currHammerName = "None";
     public bool isNew, isActive, isAlive = true, debugModeOn, isInGodmode;
+    // the button prompts the HUD shows: whether to show them, for which platform, and that platform's short name
+    public bool HUDShowButtonPrompts = true;
+    public Platform ActingPlatform;
+    public string hudAgentName = "PC";
     public float timeInRun, engagementStart;
     public DateTime lastSaveTime;
     public Vector3 lastPosition;

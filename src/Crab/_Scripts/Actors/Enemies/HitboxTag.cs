@@ -2,5 +2,6 @@
 public enum HitboxTag
 {
     NONE = 0,
-    SPEAR = 1
+    SPEAR = 1,
+    BREAKABLE = 2
 }

@@ -39,6 +39,7 @@ public partial class StaticHitbox : MonoBehaviour
 		CacheHitEntity(victim);
 		victim.RegisterHitEvent(e);
 		OnHit?.Invoke(e);
+		(entity as Enemy)?.onHitboxSuccess.Invoke(e);
 		PlayFX();
 
 		if (selfKnockback > 0.0f && entity != null)

@@ -89,6 +89,9 @@ public partial class StaticHitbox : MonoBehaviour
 	[BoxGroup("Juice")]
 	public Entity overrideHitPauseReceiver;
 
+	// shell-team entities the hitbox lends its effect to: an urchin's gravity well also pulls toward them
+	public Entity statBonus, mobBonus, playerBonus;
+
 	[BoxGroup("Knockback Settings")]
 	public Vector3 knockbackDirectionOffset;
 

@@ -36,6 +36,16 @@ public class TutorialPopup : MenuWindow
     public float delay;
     public Animator anim;
     public Coroutine openRoutine;
+    // false: the player can't dismiss the popup, FadeAway closes it; the message shown instead of the body
+    public bool canDisappear = true;
+    public CanvasGroup movie;
+    public System.Text.StringBuilder onCompleteMessage = new System.Text.StringBuilder();
+
+    public void FadeAway()
+    {
+        canDisappear = true;
+        Close();
+    }
 
     public Coroutine VideoPlayingCoroutine { get; set; }
     static public Coroutine queuedRoutine;
@@ -632,6 +642,8 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
             else
             {
                 panel.gameObject.SetActive(true);
+                if (exitButton) exitButton.gameObject.SetActive(canDisappear);
+                if (onCompleteMessage.Length > 0) body.SetText(onCompleteMessage.ToString());
                 return;
             }
 

@@ -82,29 +82,21 @@ public partial class TutorialSidePrompt : MonoBehaviour
                 yield return null;
             bool noPlayerPatchActive = true;
             TutorialPopup popup = null;
-            if (tutorialCollection.HandlePatchUnlock(ModStats.CollectableItems.GetUnlockIndex("guid", data.guid), out var unlock))
+            if (data.isSkillOrAdaptation && tutorialCollection.HandlePatchUnlock(InventoryData.GetIndex(data.title), out var unlock))
             {
 
-                if (unlock.tutorialGUID.Length > 0)
+                if (!data.isOnlySidePrompt)
                 {
-                    popup = TutorialPopup.ActivatePopUp(tutorialCollection.GetAssistData(unlock.tutorialGUID), 0, false);
+                    popup = TutorialPopup.ActivatePopUp(data, 0, false, cItemData: unlock);
 
                     while (popup.windowActive)
                         yield return null;
 
                     noPlayerPatchActive = popup.exitButton == null;
                 }
-                else if (unlock.render)
+                else if (unlock.showStopperType != CollectableItemData.ShowStopperType.Never)
                 {
-                    ModStats.CollectableItems.SpawnNewItemTutorial((EndCapsule.ShellType)unlock.type, CollectableItemData.Rarity.Common, CollectableItemData.Source.Event, 0, (item) =>
-                    {
-                        item.autoAttach = true;
-                        item.source = CollectableItemData.Source.Event;
-                        item.allowInstantPickup = true;
-                        item.TryAttach();
-
-                        activeLockTime = 500;
-                    });
+                    activeLockTime = 500;
                     yield return null;
                     noPlayerPatchActive = false;
                 }

@@ -75,7 +75,7 @@ public class DebugSettings : ScriptableObject
 	public DebugBuildSettings customSettings;
 	public DebugBuildPresetCollection preset;
 
-	public bool devHotkeysEnabled => (Level.inGameplay && (debugBuildSettings.enableDevHotkeys || !Game.IsReleaseBuild));
+	public bool devHotkeysEnabled => (Level.instance != null && (debugBuildSettings.enableDevHotkeys || Debug.isDebugBuild));
 
 	public void Awake()
 	{
@@ -113,7 +113,7 @@ public class DebugSettings : ScriptableObject
 	[BoxGroup("General Debug")]
 	public bool logToFile = false;
 	[BoxGroup("General Debug")]
-	[EnumFlags] public LogType typesToLog = Flags.AllOn;
+	[EnumFlags] public LogType typesToLog = (LogType)~0;
 
 	[BoxGroup("General Debug")]
 	public bool overrideDefaultLanguage;
@@ -293,10 +293,10 @@ public class DebugSettings : ScriptableObject
 	{
 		if (Application.isPlaying)
 		{
-			CrabFile file = CrabFileHandling.GetCrabFile(false);
+			CrabFile file = CrabFile.current;
 			file.HUDShowButtonPrompts = !forcePlatformPrompts;
 			file.ActingPlatform = forcedPlatform;
-			CrabFileHandling.SetCrabFile(file);
+			file.AssignToActiveGameManager();
 		}
 	}
 
@@ -321,20 +321,20 @@ public class DebugSettings : ScriptableObject
 
 	public void TryRefreshAllText()
 	{
-		if (DialogueCanvasController.inst != null && DialogueCanvasController.inst.crabfile != null)
-			DialogueCanvasController.inst.crabfile.hudAgentName = forcedPlatform == Platform.XB360 ? "360" : forcedPlatform.ToString().ToUpper();
-		DialogueCanvasController grabfile = DialogueCanvasController.inst;
-		var crab = CrabFileHandling.GetCrabFile(false);
+		if (GameManager.instance != null && GameManager.instance.activeCrabfile != null)
+			GameManager.instance.activeCrabfile.hudAgentName = forcedPlatform == Platform.XB360 ? "360" : forcedPlatform.ToString().ToUpper();
+		GameManager grabfile = GameManager.instance;
+		var crab = CrabFile.current;
 		if (grabfile == null) return;
 		if(crab == null) return;
 
 		crab.HUDShowButtonPrompts = !forcePlatformPrompts;
 		crab.ActingPlatform = forcedPlatform;
 
-		CrabFileHandling.SetCrabFile(crab);
-		CrabFileHandling.Save();
+		crab.AssignToActiveGameManager();
+		SaveDataMgr.SaveGameData();
 
-		DMenuPage.TryRefreshAllText();
+		foreach (LocalizedText text in FindObjectsOfType<LocalizedText>()) text.UpdateText();
 		SmartInputManager.inst?.QuickRefreshSetup();
 	}
 

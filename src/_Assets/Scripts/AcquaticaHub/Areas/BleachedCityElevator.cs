@@ -8,15 +8,15 @@ public class BleachedCityElevator : MonoBehaviour
 
     public void SetPlayerToShell()
     {
-        MoonSnailShell.me.transform.position = playerShell.transform.position - playerShell.up * MoonSnailShell.me.boost.controller.radius;
-        MoonSnailShell.me.body.forward = playerShell.up;
+        Player.instance.transform.position = playerShell.transform.position - playerShell.up * Player.instance.collider.bounds.extents.x;
+        Player.instance.transform.forward = playerShell.up;
 
     }
 
     public void RemovePlayerFromShell()
     {
-        MoonSnailShell.me.transform.position = elevatorCamera.transform.position + Vector3.up * MoonSnailShell.me.boost.controller.radius * 2;
-        MoonSnailShell.me.body.forward = elevatorCamera.transform.up;
+        Player.instance.transform.position = elevatorCamera.transform.position + Vector3.up * Player.instance.collider.bounds.extents.x * 2;
+        Player.instance.transform.forward = elevatorCamera.transform.up;
     }
 
 }

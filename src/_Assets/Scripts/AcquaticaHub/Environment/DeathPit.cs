@@ -7,19 +7,19 @@ public class DeathPit : MonoBehaviour
 
     public void OnTriggerEnter(Collider coll)
     {
-        if (coll.gameObject.GetComponent<MoonSnailShell>())
+        if (coll.gameObject.GetComponent<Player>())
         {
             if (dealDamage)
             {
-                coll.gameObject.GetComponent<MoonSnailShell>().hit.TryHit(1);
+                coll.gameObject.GetComponent<Player>().TakeDamage(1);
             }
             else
             {
-                coll.gameObject.GetComponent<Reboot>().TryReboot();
+                GameManager.instance.PlayerDied();
             }
             PlayFX();
         }
-        if (coll.gameObject.GetComponent<Hazard>())
+        if (coll.gameObject.GetComponent<ProjectileEntity>())
         {
             Destroy(coll.gameObject);
         }

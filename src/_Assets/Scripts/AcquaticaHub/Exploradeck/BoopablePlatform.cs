@@ -25,13 +25,13 @@ public class BoopablePlatform : MovingPlatform
 
     public override void FixedUpdate()
     {
-        body.velocity = currentVelocity;
+        rb.velocity = currentVelocity;
         base.FixedUpdate();
         UpdateFloaty();
     }
 
     public void UpdateFloaty()
     {
-        currentVelocity = Vector3.Lerp(currentVelocity, (target - transform.position).normalized * body.velocity.magnitude + startingDirection * 0.001f, Time.deltaTime * directionChangeRate);
+        currentVelocity = Vector3.Lerp(currentVelocity, (target - transform.position).normalized * rb.velocity.magnitude + startingDirection * 0.001f, Time.deltaTime * directionChangeRate);
     }
 }

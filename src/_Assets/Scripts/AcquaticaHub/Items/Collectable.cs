@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class Collectable : MonoBehaviour
 {
+    public static Collectable GetCollectableByName(string collectableName) => Collectables.collectables.Find(c => c != null && c.name == collectableName)?.GetComponent<Collectable>();
     //a collectable's custom action: it is held as a hammer
     public class EquipHammer : ScriptableObject { }
 

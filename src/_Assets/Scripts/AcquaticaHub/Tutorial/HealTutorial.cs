@@ -9,11 +9,11 @@ public class HealTutorial : MonoBehaviour
     public bool eventEnabled;
     public void OnEnable()
     {
-        CallbackChain.Add(gameObject, this, "approvedHit", TryDisplayHeal);
+        GetComponent<Entity>().Subscribe<HitEvent>(TryDisplayHeal);
     }
     public void OnDisable()
     {
-        CallbackChain.Remove(gameObject, "approvedHit", TryDisplayHeal);
+        GetComponent<Entity>().Unsubscribe<HitEvent>(TryDisplayHeal);
     }
     public void TryDisplayHeal(HitEvent e)
     {
@@ -21,9 +21,9 @@ public class HealTutorial : MonoBehaviour
         {
             return;
         }
-        if(e.finalDamage > 0 && e.finalShields == 0 && e.hit.healthState.slotCount + e.hit.healthState.carrotBonus == 1)
+        if(e.damage > 0 && !e.blocked && Mathf.CeilToInt(e.target.health - e.damage) == 1 && TutorialCollection.HasUnread(TutorialCollection.Tutorials.Heal))
         {
-            TutorialDisplay.DisplayTutorial("HealTutorial");
+            TutorialPopup.ActivatePopUp(TutorialCollection.GetTutorial(TutorialCollection.Tutorials.Heal));
         }
     }
 }

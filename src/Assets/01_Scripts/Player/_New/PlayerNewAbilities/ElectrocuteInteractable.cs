@@ -60,7 +60,7 @@ public class EelectrocuteInteractable : SaveStateInteractableEntity
 
     public override void Interact()
     {
-        FMODSound.PlaySound(FMODSoundName.ev_p_sfx_tool_eelgleam_hit, transform.position);
+        AudioManager.PlayOneShot(FMODEvents.instance.eelgleamHit, transform.position);
         StartCoroutine(ActivateEvent());
         StartCoroutine(max.AnimPatrick.PatrickPickupRoutine(clawString));
 

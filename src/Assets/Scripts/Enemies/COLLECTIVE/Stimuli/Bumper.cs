@@ -38,7 +38,7 @@ public class Bumper : BouncyPlatform
     /// </summary>
     public override void BounceCharacter( Entity entity ) {
         if ( entity != null ) {
-            if ( !entity.InIFrames() ) {
+            if ( !entity.isInvincible ) {
                 Bump( entity );
             }
         }
@@ -48,7 +48,7 @@ public class Bumper : BouncyPlatform
         if ( directionalKnockbackTransform != null && !useRadialKnockback ) {
             return directionalKnockbackTransform.forward;
         } else {
-            if ( e.ReturnTransform() ) {
+            if ( e.transform ) {
                 return e.transform.position - transform.position;
             } else {
                 return e.transform.position - transform.position;
@@ -58,9 +58,9 @@ public class Bumper : BouncyPlatform
 
     public void Bump( Entity e ) {
 
-        var hitEvent = BounceEvent.GenerateForEnemy( transform.position, GetNormal( e ), hitForce, e, gameObject, EntityFramework.Enemies.Bouncy );
+        var hitEvent = new HitEvent( e, transform.position, GetNormal( e ).normalized * bounceForce, 0 );
         if ( useRadialKnockback ) {
-            hitEvent.direction = Vector3.zero;
+            hitEvent.knockbackDirection = Vector3.zero;
         }
         e.ProcessHitEvent( hitEvent );
 

@@ -3,9 +3,14 @@ using System.Collections.Generic;
 using FMODUnity;
 using NaughtyAttributes;
 using UnityEngine;
+using UnityEngine.Events;
 
 public class BobbitTrap : Character, ISpawned
 {
+    // whoever set the trap: the trap fights for it
+    [System.Serializable] public class AIData { public Entity target; }
+    [HideInInspector] public AIData _aiState = new AIData();
+
     public override Entity sourceEntity => _aiState.target;
 
     public override Entity.TEAM team => _aiState.target.team;
@@ -16,6 +21,10 @@ public class BobbitTrap : Character, ISpawned
     [BoxGroup("Bobbit Trap")] public float lifetime;
     [BoxGroup("Bobbit Trap")] public float[] trapTime;
     [BoxGroup("Bobbit Trap")] public float levelThreeExtraTime;
+    [BoxGroup("Bobbit Trap")] public int maxAttackValue;
+
+    // raised after each update with the entity the trap holds
+    public UnityEvent<Entity> onPostUpdate = new UnityEvent<Entity>();
 
     public bool ended;
 
@@ -27,6 +36,18 @@ public class BobbitTrap : Character, ISpawned
     public override void OnDisable()
     {
         base.OnDisable();
+    }
+
+    public override void UpdateEntityLate()
+    {
+        base.UpdateEntityLate();
+        if (grabbedEntity != null)
+            onPostUpdate.Invoke(grabbedEntity);
+    }
+
+    public void Despawn()
+    {
+        Destroy(gameObject);
     }
 
     public void InstantDestroy()
@@ -53,7 +74,7 @@ public class BobbitTrap : Character, ISpawned
 
     public void HitSomething(HitEvent e)
     {
-        if (e.entityComponent is Enemy enemy && enemy.executed == false && enemy.GetAttackValue() < maxAttackValue)
+        if (e.target is Enemy enemy && enemy.dead == false && enemy.GetAttackValue() < maxAttackValue)
         {
             StartCoroutine(BobbitGrabRoutine(GetTrapTime(enemy), enemy));
         }
@@ -70,7 +91,7 @@ public class BobbitTrap : Character, ISpawned
             }
         }
 
-        if (enemy.upgradeData != null)
+        if (enemy.enemyScaler != null)
         {
             return trapTime[killsModifier] + levelThreeExtraTime;
         }
@@ -90,14 +111,14 @@ public class BobbitTrap : Character, ISpawned
     public override void GrabEntity(Entity e, Transform grabTransform, Transform grabCameraTransform = null)
     {
         base.GrabEntity(e, grabTransform, grabCameraTransform);
-        ((Enemy)e).GetHit(new HitEvent
+        ((Enemy)e).ProcessHitEvent(new HitEvent
         {
-            damageType = DamageType.Generic,
+            damageType = HitEvent.DAMAGETYPE.NONE,
             damage = 0,
             source = this,
             target = e,
-            hitPos = e.transform.position,
-            causedFear = 0
+            contactPoint = e.transform.position,
+            afflictionDamage = 0
         });
         
         //make sure that our grab transform is syncing, because the enemy's grabbed flag doesn't go true until after OnGrab has returned
@@ -116,8 +137,8 @@ public class BobbitTrap : Character, ISpawned
     public IEnumerator BobbitGrabRoutine(float time, Enemy e)
     {
         bool grabbedE = false;
-        float prevInvincibility = e.invincibility;
-        e.invincibility = 99f;
+        float prevInvincibility = e.invincibleTime;
+        e.invincibleTime = 99f;
         GrabEntity(e, grabTransform);
         grabbedEnemy = true;
         float startTime = Time.timeSinceLevelLoad;
@@ -131,7 +152,7 @@ public class BobbitTrap : Character, ISpawned
             ExecuteGrabbedEntity();
         }
 
-        e.invincibility = prevInvincibility;
+        e.invincibleTime = prevInvincibility;
 
         End();
     }

@@ -6,6 +6,7 @@ public class BobbitTrapProjectile : ProjectileEntity
     public RaycastHit hit;
     public BobbitTrap trapPrefab;
     public Vector3 startingAngle;
+    [HideInInspector] public BobbitTrap.AIData _aiState = new BobbitTrap.AIData();
 
     public void OnCollisionStay(Collision collision)
     {
@@ -23,5 +24,10 @@ public class BobbitTrapProjectile : ProjectileEntity
         trap.Activate();
 
         Despawn();
+    }
+
+    public void Despawn()
+    {
+        Destroy(gameObject);
     }
 }

@@ -12,7 +12,7 @@ public class BreakablePillar : Entity
 
     public override bool ProcessHitEvent(HitEvent e)
     {
-        if (e.damageType == DamageType.HookSend || e.damageType == DamageType.BlinkPunch)
+        if (e.damageType == HitEvent.DAMAGETYPE.RANGED || e.damageType == HitEvent.DAMAGETYPE.MELEE)
         {
             hits++;
             if (hits != 2)

@@ -433,7 +433,7 @@ public class Voltai : Enemy
         }
         currentPosition = newPosition;
         positionIndications[newPosition].DestroySelf();
-        SoundManager.instance.PlaySound(hiddenMove, 0.65f, 2, transform.position);
+        AudioManager.PlayOneShot(hiddenMove, transform.position);
         yield break;
     }
 
@@ -470,12 +470,12 @@ public class Voltai : Enemy
         ringCache.source = this;
         ringCache.GetComponent<FollowedByCamera>().target = ringCache.transform;
         Baseball_cache = ringCache;
-        SoundManager.instance.PlaySoundAtMainCameraPoint(toasterRingLaunch);
+        AudioManager.PlayOneShot(toasterRingLaunch);
     }
 
     public void PlayChinSlamSound()
     {
-        SoundManager.instance.PlayOneShot(chinSlamPlugRemove, 0.65f, 2, plugTransformR.position);
+        AudioManager.PlayOneShot(chinSlamPlugRemove, plugTransformR.position);
     }
     #endregion
 

@@ -44,7 +44,7 @@ public class VoltaiAppliance : MonoBehaviour
     {
         transform.position = voltai.pluggedSpot.position - new Vector3(0, 0.35f, 0);
 
-        SoundManager.instance.PlayOneShot(plugSound, 0.65f, 2, transform.position);
+        AudioManager.PlayOneShot(plugSound, transform.position);
     }
 
     public virtual void Unplug()

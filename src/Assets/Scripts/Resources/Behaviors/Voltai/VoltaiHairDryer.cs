@@ -106,7 +106,7 @@ public class VoltaiHairDryer : VoltaiAppliance
 
         var gridedEntity = projectileCache.GetComponent<GridedProjectileEntity>();
         gridedEntity.velocity = anim.transform.up * projectileSpeed;
-        SoundManager.instance.PlaySoundAtMainCameraPoint(voltai.toasterShoot);
+        AudioManager.PlayOneShot(voltai.toasterShoot);
     }
     #endregion
 }

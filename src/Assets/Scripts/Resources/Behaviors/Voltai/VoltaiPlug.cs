@@ -63,7 +63,7 @@ public class VoltaiPlug : MonoBehaviour
                 });
             });
         });
-        SoundManager.instance.PlayBOIISound("voltaiPlugRail", 1, 2);
+        AudioManager.PlayOneShot("voltaiPlugRail");
         yield return new WaitForSeconds(0.4f);
         anim.SetTrigger("Open Holes");
         yield return new WaitForSeconds(0.2f);
@@ -97,7 +97,7 @@ public class VoltaiPlug : MonoBehaviour
             yield return null;
         }
 
-        SoundManager.instance.PlayBOIISound("voltaiPlugSocketConnect", 1);
+        AudioManager.PlayOneShot("voltaiPlugSocketConnect");
     }
 
     public void PopOut()

@@ -17,4 +17,6 @@ public class ProgressBool : MonoBehaviour
     {
         SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(choice), true);
     }
+
+    public void ChangeActive(bool active) => SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(choice), active);
 }

@@ -34,6 +34,8 @@ public class NPC : Character, ICullable
     public EyeTracker _eyeTracker;
     public bool triedToGetEyeTracker;
     public bool alwaysTalking;
+    // whether its menu can still be opened
+    public bool active = true;
 
 
     public Transform lookTarget;
@@ -72,6 +74,7 @@ public class NPC : Character, ICullable
     #endregion
 
     public virtual string currentDialogueIndex => dialogueIndex;
+    public Dialogue currentDialogue => Dialogue.instance;
 
     // Held still while it is the one talking; resting while a cutscene plays.
     public bool blockControls => Dialogue.isActive && Dialogue.instance.speakingNPC == this;
@@ -117,6 +120,14 @@ public class NPC : Character, ICullable
         {
             overrideChatBubbleSpot = transform.Find("OverrideChatBubbleSpot");
         }
+        spawnPos = transform.position;
+    }
+
+    // an NPC that falls out of the world comes back where it first stood
+    public void Respawn()
+    {
+        transform.position = spawnPos;
+        if (rb != null) rb.velocity = Vector3.zero;
     }
 
     public override void Start()
@@ -349,6 +360,8 @@ public class NPC : Character, ICullable
     #endregion
 
     #region Boring voodoo stuff
+    public void ActivateGameEvent(string eventName) => EventManager.onGameEvent?.Invoke(eventName);
+
     public void UpdateInteractable()
     {
     }

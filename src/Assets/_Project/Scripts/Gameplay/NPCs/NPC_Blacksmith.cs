@@ -7,12 +7,34 @@ using UnityEngine;
 public class NPC_Blacksmith : NPC_Shopkeeper
 {
     public MenuWindow menuPrefab;
+    // what each fork upgrade costs, from the first
+    public Cost[] upgradeCosts;
+    Menu_Blacksmith menu;
+
+    // the upgrades bought so far: the crab's fork starts at level 1
+    public int lastUnlockIndex => Player.instance.forkLevel - 1;
+    // the crab holds a fork the blacksmith can still upgrade, and can pay for it
+    public bool isHoldingUpgradeable => lastUnlockIndex < upgradeCosts.Length && upgradeCosts[lastUnlockIndex].playerCanAfford;
+
+    public void OnUpgradePressed()
+    {
+        if (!isHoldingUpgradeable || !upgradeCosts[lastUnlockIndex].TakeCost())
+        {
+            menu.failureWindow.OpenWindow();
+            return;
+        }
+        Player.instance.forkLevel++;
+        Player.instance.SetupForks();
+        CrabFile.current.inventoryData.stats.forkTier = Player.instance.forkLevel;
+        menu.StartCoroutine(menu.SuccessRoutine());
+    }
 
     public Menu_Blacksmith OpenMenu()
     {
         var window = Instantiate(menuPrefab);
         var menu = window.GetComponentInChildren<Menu_Blacksmith>();
-        menu.npc = this;
+        menu.blacksmith = this;
+        this.menu = menu;
         window.OpenWindow();
         return menu;
     }

@@ -6,7 +6,7 @@ public class ArmorBar : UIBar
     public Color scourColor;
     public override void Update()
     {
-        IntPool p = null;
+        var p = (value: player.shell ? 100f * player.shell.health / player.shell.startingHealth : 0f, min: 0f, max: 100f);
 
         if(target == null)
         {
@@ -15,8 +15,8 @@ public class ArmorBar : UIBar
         
         float slice = 24.0f;
 
-        Color mainColor = player.colorFromBody;
-        if(TutorialPrompts.atMax.tutorialEnabled || player.isScoured)
+        Color mainColor = fillColor;
+        if(GUIManager.instance.HUD.sidePrompts.Exists(t => t.data.tutorialType == TutorialCollection.Tutorials.ShellAbility) || player.statusEffects.HasEffectOfType(typeof(ScourEffect)))
             mainColor = scourColor;
 
         Color defaultColor = Color.Lerp(Color.white, mainColor, 0.5f);
@@ -29,20 +29,20 @@ public class ArmorBar : UIBar
         if(p.value - p.min < 12)//panic
         {
             Color color = Color.Lerp(defaultColor, panicColor, 1 - (p.value - p.min)/12f);
-            fill.SetColorRGB(color);
+            fill.color = color.Change(a: fill.color.a);
         }
         else if(p.value < (p.max - 7) && p.value > (p.max - 13)) //start up
         {
             Color color = Color.Lerp(defaultColor, Color.white, 1 - (p.value - (p.max - 12)) / 6f);
-            fill.SetColorRGB(color);
+            fill.color = color.Change(a: fill.color.a);
         }
         else if(p.value > (p.max - 6)) //Active
         {
-            fill.SetColorRGB(Color.white);
+            fill.color = Color.white.Change(a: fill.color.a);
         }
         else
         {
-            fill.SetColorRGB(defaultColor);
+            fill.color = defaultColor.Change(a: fill.color.a);
         }
     }
 }

@@ -17,4 +17,11 @@ public partial class SkillTreeData
             if (!s.IsUnlocked()) return;
         AchievementManager.AddProgress("SkillTreeComplete");
     }
+
+    // a purchase changed what the player can pay: the tree's buttons show again which skills they can buy
+    public static void UpdateGreenSkillVisuals()
+    {
+        foreach (SkillTreeButtonFlag button in UnityEngine.Object.FindObjectsOfType<SkillTreeButtonFlag>())
+            button.UpdateDisplay();
+    }
 }

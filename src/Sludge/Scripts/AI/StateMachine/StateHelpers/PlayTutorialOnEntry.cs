@@ -7,5 +7,7 @@ public class PlayTutorialOnEntry : AIStateHelper
 
     public override void OnStateEntered()
     {
+        if (enemy.healthRatio >= HPrequirement && TutorialCollection.HasUnread(tutorial))
+            TutorialPopup.ActivatePopUp(tutorial);
     }
 }

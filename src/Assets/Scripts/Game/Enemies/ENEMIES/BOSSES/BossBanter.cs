@@ -51,7 +51,7 @@ public partial class BossBanter : MonoBehaviour
             if (!canRepeat && played)
                 return false;
 
-            if (requiredFightTime > banterParent.enemy.currentFightTime)
+            if (requiredFightTime > banterParent.enemy.timeSpentAggro)
                 return false;
 
             if (ignoreIfGrabSuccess && e.grabSuccess)
@@ -62,7 +62,7 @@ public partial class BossBanter : MonoBehaviour
             
             if (requirePreviousState != null)
             {
-                if (requirePreviousState.name != e.state.name)
+                if (requirePreviousState.name != e.activeAIState.name)
                 {
                     return false;
                 }
@@ -70,7 +70,7 @@ public partial class BossBanter : MonoBehaviour
             
             if (!willInterrupt && currentBanter != null && currentBanter.playOnAIStateEntered != null)
             {
-                if (banterParent.enemy.state.name != currentBanter.playOnAIStateEntered.name)
+                if (banterParent.enemy.activeAIState.name != currentBanter.playOnAIStateEntered.name)
                     return false;
             }
 

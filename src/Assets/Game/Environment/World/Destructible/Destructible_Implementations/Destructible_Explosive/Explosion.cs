@@ -87,6 +87,20 @@ public class Explosion : Entity
         if (shake > 0) CameraController.Shake(shake * 0.5f, transform.position, 0);
         if(particleToSpawn) Instantiate(particleToSpawn,transform.position,transform.rotation,transform);
     }
+
+    // a part (hitbox, collider) belongs to the explosion and stays off until it goes off
+    public void InitPart(Component part)
+    {
+        if (part is StaticHitbox h) h.LinkEntity(this);
+        if (part is Collider c) c.enabled = false;
+    }
+
+    public void Deactivate()
+    {
+        activated = false;
+        col.enabled = false;
+        _view.SetVisible(false);
+    }
     
 	public void Update()
 	{

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public static class PlatformFunctions
+{
+    public static bool IsSwitch => Application.platform == RuntimePlatform.Switch;
+}

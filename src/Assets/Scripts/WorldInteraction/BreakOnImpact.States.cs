@@ -1,0 +1,13 @@
+public partial class BreakOnImpact
+{
+    // time since the broken pieces began to despawn
+    public float timeElapsed;
+
+    // a prop broken earlier in this session shows broken again
+    public void CheckStates()
+    {
+        if (!ObjectBroken.IsBroken(gameObject)) return;
+        intactObjectParent.SetActive(false);
+        brokenObjectParent.SetActive(true);
+    }
+}

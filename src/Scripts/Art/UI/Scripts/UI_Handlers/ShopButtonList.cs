@@ -1,0 +1,51 @@
+using System;
+using TMPro;
+using UnityEngine;
+
+// A shop's wares: a ShopButtonFlag per item of its ShopData (stock as saved), each bought after a yes/no prompt.
+public class ShopButtonList : AutoPopulatedList
+{
+    public ShopData shopData;
+    public YesNoMenuWindow confirmPrompt;
+    public TextMeshProUGUI buyoutName, buyoutDescription;
+    public Vector2 buyButtonSize = Vector2.one;
+    public float prefabShrinkFactor = 1f;
+    public bool invalidPurchaseCheckFlag;
+
+    Action onConfirm;
+
+    public override void SpawnCapsules()
+    {
+        foreach (ShopItem shopItem in shopData.Replicate().UpdateStockFromSave().items)
+        {
+            ShopButtonFlag flag = Instantiate(buttonPrefab.gameObject, listTransform).GetComponent<ShopButtonFlag>();
+            flag.Initialize(this, shopItem);
+            listElements.Add(flag.button);
+        }
+    }
+
+    // a purchase is saved to the shop's sales, which take it off the stock
+    public virtual void OnPurchased(ShopButtonFlag button)
+    {
+        CrabFile.current.storeData.SavePurchase(shopData.shopID, button.shopItemData.name, 1);
+        Refresh();
+    }
+
+    public void PurchaseCostPrompt(ShopButtonFlag button)
+    {
+        Prompt(button.TryPurchase);
+    }
+
+    protected void Prompt(Action confirm)
+    {
+        if (onConfirm == null) confirmPrompt.OnComplete += w => { if (w.choice) onConfirm(); };
+        onConfirm = confirm;
+        confirmPrompt.OpenWindow();
+    }
+
+    public void UpdateBuyout(ListedButtonFlag button)
+    {
+        buyoutName.text = button.collectable.GetLocalizedName();
+        buyoutDescription.text = button.collectable.GetLocalizedDesc();
+    }
+}

@@ -1,0 +1,4 @@
+// a shell a story character carries (the loan shark takes it)
+public class Shell_Characters : Shell
+{
+}
