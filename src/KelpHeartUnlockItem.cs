@@ -36,9 +36,15 @@ public class KelpHeartUnlockItem : UnlockItem
     public override void Unlocked()
     {
         gameObject.layer = 7;
-        FindObjectOfType<Player>().playerData.AddHeart();
+        FindObjectOfType<Player>().heartkelpUnlocked++;
         ProgressWriter.instance.SetProgress("ObtainedKelpHeart", ProgressReaderBase.ChoiceEnum.None, true);
         FMODUnity.RuntimeManager.PlayOneShotAttached("event:/SFX/CollectibleGet", gameObject);
+    }
+
+    // the kelp's glowing outline
+    public void ApplyBrightnessOutline(Material material, float brightness)
+    {
+        material.SetFloat("_OutlineBrightness", brightness);
     }
 
     public override void Destroy()

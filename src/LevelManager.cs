@@ -269,6 +269,8 @@ public class LevelManager : MonoBehaviour
 
         this.goalSections = goalSections;
     }
+    public string GetLevelName() => gameObject.scene.name;
+
     public void GetCurrentGameScene()
     {
         _currentGameScene = gameObject.scene.name;

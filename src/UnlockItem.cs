@@ -33,6 +33,6 @@ public class UnlockItem : Item
 
     public virtual void Unlocked()
     {
-        FindObjectOfType<SkillWorldManager>().UnlockPower(choiceItem);
+        CrabFile.current.unlocks[choiceItem].Complete();
     }
 }

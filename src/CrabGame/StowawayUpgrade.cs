@@ -49,7 +49,7 @@ public class StowawayUpgrade : MonoBehaviour
 	[NaughtyAttributes.Button(null, NaughtyAttributes.EButtonEnableMode.Always)]
 	public void RefreshTrainingButton()
 	{
-		GameUI gameUI = MonoBehaviourSingleton<UIManager>.Instance.FindScreen<GameUI>(true);
+		GUIManager gameUI = GUIManager.instance;
 		if (!gameUI)
 		{
 			return;

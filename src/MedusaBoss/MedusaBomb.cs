@@ -7,10 +7,10 @@ public class MedusaBomb : ProjectileEntity
     
     public override void BreakOnHit()
     {
-        if (possibleDamageSources.Count > 0 && possibleDamageSources[0].source != null)
+        if (sourceEntity != null)
         {
-            MedusaBoss enemy = possibleDamageSources[0].source.GetComponent<MedusaBoss>();
-            if (enemy != null && enemy.specialBombs) Destroy(gameObject);
+            PrayaDubia enemy = sourceEntity.GetComponent<PrayaDubia>();
+            if (enemy != null && enemy.phaseTwo) Destroy(gameObject);
             else base.BreakOnHit();
         }
     }
@@ -39,7 +39,7 @@ public class MedusaBomb : ProjectileEntity
 
     public void Break()
     {
-        EntityManager.main.DestroyEntityAndSpawnDeathEffects(this, true, true);
+        Die();
         Destroy(gameObject);
     }
 }

@@ -52,6 +52,8 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public bool partOfShellPile;
     public Transform dungeonRoom;
     public int sireneNodeIndex;
+    // a vending machine can's worth: it drops once the player's umami level reaches it
+    public int productValue;
     public Spot spot;
     public PlugSpawner respawner;
     public ProgressReaderBase.ChoiceEnum response;

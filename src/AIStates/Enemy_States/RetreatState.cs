@@ -14,19 +14,21 @@ public class RetreatState : EnemyState
     public float endDelay;
     public bool aim;
     public float crossFadeTime;
+    // the animation the retreat is playing
+    [HideInInspector] public string state;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool CanEnterState()
     {
 		//test if there are any cliffs behind me
 		bool cliffBehind = false;
-		Vector3 toTarget = (mainAIState.ai.cc.transform.position - mainAIState.currentTarget.transform.position).normalized;
+		Vector3 toTarget = (enemy.transform.position - enemy.aggroTarget.transform.position).normalized;
 		toTarget.Set(toTarget.x, 0f, toTarget.z);
 		float sampDistance = avoidCliffDistance;
-		Vector3 mySpotBehindMe = mainAIState.ai.cc.transform.position + toTarget * sampDistance;
+		Vector3 mySpotBehindMe = enemy.transform.position + toTarget * sampDistance;
 		int liquidMask = 1 << AudioManager.instance.liquidLayer;
 		if (Physics.Raycast(mySpotBehindMe + Vector3.up * 3f, Vector3.down, out RaycastHit hit, 10f, liquidMask)) {
-			if (mainAIState.ai.cc.transform.position.y - hit.point.y > avoidCliffDistance) {
+			if (enemy.transform.position.y - hit.point.y > avoidCliffDistance) {
 				cliffBehind = true;
 			}
 		}
@@ -37,23 +39,23 @@ public class RetreatState : EnemyState
     public override IEnumerator UpdateStateRoutine()
     {
 		if (aim) {
-			mainAIState.ai.animancer.LookWithIK(Tween_GetCurrentTarget);
-			anim.alwaysAlwaysIK = true;
+			enemy.forceAimAtTarget = true;
+			enemy.ForceIKActive(true);
 		}
 		// play animation
-		anim.PlayAnimationByName(animationName, 0f, crossFadeTime:crossFadeTime);
+		enemy.animator.CrossFade(animationName, crossFadeTime);
 		yield return new WaitForFixedUpdate();
 
 		state = animationName;
 
-		float ikBlend = anim.Animancer.States[0].Weight;
-		while (anim.IsPlayingAnimation(animationName)) {
+		float ikBlend = enemy.forceIKActive ? 1f : 0f;
+		while (enemy.animator.GetCurrentAnimatorStateInfo(0).IsName(animationName)) {
 			float targetWeight = aim ? 1f : 0f;
-			yield return anim.Animancer.TransitionToWeight(ref ikBlend, targetWeight, 5f, ignoreTimeScale:true);
-			mainAIState.ai.animancer.animancerLookIkWeight = ikBlend;
+			ikBlend = Mathf.MoveTowards(ikBlend, targetWeight, 5f * Time.unscaledDeltaTime);
+			enemy.ForceIKActive(ikBlend > 0.5f);
 			yield return new WaitForFixedUpdate();
 		}
 
-        yield return IntUtil.WaitFrames(endDelay, ignoreTimescale: true);
+        yield return new WaitForSecondsRealtime(endDelay);
     }
 }

@@ -28,61 +28,61 @@ public class StrafeState : EnemyState
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public override IEnumerator UpdateStateRoutine() {
 		float strafeTime = Random.Range(minMaxStrafeTime.x, minMaxStrafeTime.y);
-		float speedMod = ai.speedMultiplier;
-		ai.speedMultiplier = speedMultiplier;  
-		mainAIState.ai.animancer.LookWithIK(() => (ai.cc.transform.position - ai.currentTarget.transform.position).WithY(0f));
+		float speedMod = enemy.chaseSpeedMultiplier;
+		enemy.chaseSpeedMultiplier = speedMultiplier;  
+		enemy.forceAimAtTarget = true;
 
 		//coinflip to determine which side you strafe to.
 		coinflip = Random.Range(0, 2);
 
 		while (strafeTime > 0f) {
 			Vector3 strafeVector = GetStrafeVector(coinflip);
-			anim.AnimateStrafe(strafeVector);
-			if (ai.cc.controller.velocity.magnitude < 0.1f) {
-				currentNotMovingTime += FrozenTime.deltaTime;
+			enemy.agent.Move(strafeVector * enemy.agent.speed * Time.deltaTime);
+			if (enemy.agent.velocity.magnitude < 0.1f) {
+				currentNotMovingTime += Time.deltaTime;
 			} else currentNotMovingTime = 0f;
 			if (currentNotMovingTime > 2f) {
-				if (ai.currentAIState != null) {
-					ai.currentAIState.End(ai.cc.velocity, DamageType.None);
+				if (enemy.activeAIState != null) {
+					enemy.activeAIState.ExitState();
 				}
 			}
-			if (GameManager.Instance.playerIsGrounded && !mainAIState.playerIsVulnerable) {
-				float dist = ai.distance2DToTarget;
+			if (Player.instance.onGround && !Player.instance.stunned) {
+				float dist = Vector3.Distance(enemy.transform.position.XZ(), enemy.aggroTargetPosition.XZ());
 				if (dist < returnToIdleDistance) {
-					ai.currentAIState.End();
+					enemy.activeAIState.ExitState();
 				}
 			}
-			strafeTime -= FrozenTime.deltaTime;
+			strafeTime -= Time.deltaTime;
 			yield return null;
 		}
-		ai.speedMultiplier = speedMod;
-		yield return new WaitForSeconds_Frozen(delayOnEnd);
+		enemy.chaseSpeedMultiplier = speedMod;
+		yield return new WaitForSeconds(delayOnEnd);
 	}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool StateIsValid() {
-		return GameManager.Instance.distance2DToPlayer >= minEntryDistance &&
-			GameManager.Instance.distance2DToPlayer <= maxEntryDistance;
+		return Vector3.Distance(enemy.transform.position.XZ(), Player.instance.transform.position.XZ()) >= minEntryDistance &&
+			Vector3.Distance(enemy.transform.position.XZ(), Player.instance.transform.position.XZ()) <= maxEntryDistance;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnBreak() {
-		anim.PlayAnimationByMask(anim.moveAnimMask);
-		anim.ReturnToController();
-		ai.speedMultiplier = 1f;
+		enemy.ForceIKActive(false);
+		enemy.forceAimAtTarget = false;
+		enemy.chaseSpeedMultiplier = 1f;
 	}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public Vector3 GetStrafeVector(int dir) {
 		float mult = dir == 0 ? 1f : -1f;
-		Vector3 playerLoc = ai.currentTarget.transform.position;
+		Vector3 playerLoc = enemy.aggroTarget.transform.position;
 		playerLoc.y = 0f;
-		Vector3 selfLoc = ai.cc.transform.position;
+		Vector3 selfLoc = enemy.transform.position;
 		selfLoc.y = 0f;
 		Vector3 radiusVector = (selfLoc - playerLoc).normalized;
 		Vector3 strafe =  Vector3.Cross(mult * Vector3.up, radiusVector);
 		if (lookInStrafeDirection) {
-			ai.animancerLook.SetAimTarget(transform.position + strafe, true);
+			enemy._forward = strafe;
 		}
 		return (playerLoc - selfLoc).normalized * 0.75f + strafe;
 	}
@@ -90,18 +90,18 @@ public class StrafeState : EnemyState
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnEnable() {
 		base.OnEnable();
-		EntityEvents.OnEntityHit += TestEntityHit;
+		enemy.Subscribe<HitEvent>(TestEntityHit);
 	}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnDisable() {
 		base.OnDisable();
-		EntityEvents.OnEntityHit -= TestEntityHit;
+		enemy.Unsubscribe<HitEvent>(TestEntityHit);
 	}
 
     [MethodImpl(MethodImplOptions.NoInlining)]
 	public void TestEntityHit(HitEvent e) {
-		if (e.receiver == ai.cc.entity) {
+		if (e.target == enemy) {
 			wasHit = true;
 		}
 	}

@@ -8,6 +8,6 @@ public class TimeInCombatRequirement : AIStateValidityCheck
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool MeetsRequirement()
     {
-        return TimeManager.Instance.TimeInCombat >= requiredTime;
+        return state.enemy.timeSpentAggro >= requiredTime;
     }
 }

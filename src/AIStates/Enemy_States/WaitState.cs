@@ -10,9 +10,9 @@ public class WaitState : AIState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override IEnumerator UpdateStateRoutine()
     {
-        mainAIState.ai.animancerLook.SetAimTarget(transform.position + transform.forward * 10f, true);
+        enemy._forward = transform.forward;
         if (!string.IsNullOrEmpty(anim))
-            mainAIState.anim.PlayAnimationByName(anim);
+            enemy.animator.Play(anim);
         yield return new WaitForSeconds(Random.Range(waitTimeRange.x, waitTimeRange.y));
     }
 }

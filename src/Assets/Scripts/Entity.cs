@@ -340,6 +340,9 @@ public class Entity : MonoBehaviour
         }
     }
 
+    //on screen: one of its view's renderers is seen by a camera
+    public bool isVisible => hasView && view.isVisible;
+
     public bool hasView
     {
         get 
@@ -1029,6 +1032,13 @@ public class Entity : MonoBehaviour
     public virtual Vector3 GetCenter()
     {
         return cachedSelfTransform.position;
+    }
+
+    // gunk tints the entity's view with its colour for a moment
+    public void SetSludgeColor(Color color)
+    {
+        if (hasView)
+            view.Flash(color, 0.5f);
     }
 
     // held back by a drag (an urchin's gravity well...): loses part of its speed this physics step

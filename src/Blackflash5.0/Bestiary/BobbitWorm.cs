@@ -5,6 +5,8 @@ using System.Collections.Generic;
 public class BobbitWorm : Enemy {
     [HideInInspector] public bool burrowed;
     public Transform grabTransform;
+    // the burrow it heads for and the spline it follows through: hidden while it burrows
+    public Transform targetBurrow, followThroughSpline;
     public float animatorSpeed = 1.65f;
 
     public override void Start() {

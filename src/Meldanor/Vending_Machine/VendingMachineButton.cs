@@ -43,15 +43,15 @@ public class VendingMachineButton : InteractableEntity
 
     public override void Interact()
     {
-        if(currentShell.gameObject.name == "AffinityShell(Clone)")
+        if(Player.instance.shell.gameObject.name == "AffinityShell(Clone)")
         {
-            QuestManagerScript.instance.complete("NephroVendingMachine");
+            ProgressWriter.instance.SetProgress("NephroVendingMachine", ProgressReaderBase.ChoiceEnum.None);
         }
-        if (currentShell.gameObject.name == "JessShell(Clone)")
+        if (Player.instance.shell.gameObject.name == "JessShell(Clone)")
         {
             float ouchie;
             int remainder = 0;
-            ouchie = Math.DivRem(GameSave.chargeLevel, 2, out remainder);
+            ouchie = Math.DivRem(Player.instance.umamiLevel, 2, out remainder);
             if ((int)ouchie % 2 == 0)
             {
                 for (int i = 0; i < 4; i++)
@@ -69,7 +69,7 @@ public class VendingMachineButton : InteractableEntity
             nephroCutsceneTriggerPrefab.content = nephroCutscene;
         } else if(playedCutscene == false)
         {
-            QuestManagerScript.instance.complete("NephroVendingMachine");
+            ProgressWriter.instance.SetProgress("NephroVendingMachine", ProgressReaderBase.ChoiceEnum.None);
         }
     }
 
@@ -79,7 +79,7 @@ public class VendingMachineButton : InteractableEntity
 
         for (int i = 0; i < canPrefabs.Length; i++)
         {
-            if (GameSave.chargeLevel  < sortedCanPrefabs[i].productValue)
+            if (Player.instance.umamiLevel  < sortedCanPrefabs[i].productValue)
             {
                 break;
             }

@@ -9,12 +9,12 @@ public class RolandIntroEvents : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void AggroRoland()
     {
-        roland.ResetAggro();
-        roland.SetAggro(0);
-        Door doorBottle = FindObjectOfType<BottleExhibit>().door;
+        roland.RemoveAggro();
+        roland.preventAggro = true;
+        Boss doorBottle = roland.GetComponent<Boss>();
         if (doorBottle != null)
         {
-            doorBottle.EnablePreviewLocking(true);
+            doorBottle.ActivateFogWall();
         }
         StartCoroutine(AggroRolandRoutine(roland));
     }
@@ -24,15 +24,15 @@ public class RolandIntroEvents : MonoBehaviour
     {
         yield return new WaitForSeconds(0.1f);
 
-        roland.anim.speed = 3.5f;
-        roland.SetAggro(1);
-        roland.targetEntity = Player.instance;
+        roland.animator.speed = 3.5f;
+        roland.preventAggro = false;
+        roland.newTarget = Player.instance;
 
         yield return new WaitForSeconds(0.4f);
-        Sting.Get("RolandRoar");
-        roland.anim.speed = 1f;
+        AudioManager.PlayOneShot("RolandRoar", roland.gameObject);
+        roland.animator.speed = 1f;
 
         yield return new WaitForSeconds(1f);
-        roland.SetAggro(2);
+        roland.aggro = true;
     }
 }

@@ -93,7 +93,7 @@ public class Pathfinder : MonoBehaviour
         pathPending = true;
         currentRoutine = FindPathRoutine();
 
-        RoutineRunner.instance.StartCoroutine(currentRoutine);
+        StartCoroutine(currentRoutine);
     }
 
 

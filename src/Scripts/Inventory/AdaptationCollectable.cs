@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public enum Adaptation
 {
     Tripwire,
@@ -12,4 +14,14 @@ public enum Adaptation
 public class AdaptationCollectable : CollectableItemData
 {
     public Adaptation baseData;
+    public int scrapCost; // -1: not for sale, hidden in the tech menu until learned
+    public TechButton techButtonPrefab;
+
+    // the tech menu's button for this adaptation, under the given panel
+    public TechButton SpawnTechButton(Transform panel)
+    {
+        TechButton b = Object.Instantiate(techButtonPrefab, panel);
+        b.Initialize(this);
+        return b;
+    }
 }

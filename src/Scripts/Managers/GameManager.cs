@@ -240,6 +240,7 @@ public class GameManager : MonoBehaviour
 
 	// the layers the ground and ledge checks hit: the environment without the water's surface
 	public static LayerMask GetTerrainDetectionLayermask() => LayerMask.GetMask("Ground", "EnvironmentMedium", "Pillar", "Platform", "EnvironmentDestructible");
+	public static LayerMask GetPlayerEnemyLayermask() => LayerMask.GetMask("Player", "Enemy");
 
 	public static GameManager instance
 	{
@@ -2468,6 +2469,10 @@ public class GameManager : MonoBehaviour
 		if (slowMoActive) EndSlowMo();
 		ResetRumble();
 	}
+
+	// the egg hatching, played when a healthy egg is picked up
+	public CutsceneContent eggHatchCutscene;
+	public void OpenEggHatchCutscene() => eggHatchCutscene.StartPlayRoutine();
 
 	public void OnExitCutscene() => OnExitCutscene(null);
 	public void OnExitCutscene(CutsceneContent content)

@@ -10,6 +10,9 @@ public static class DataLookup {
 
     public static LevelSelectData lsd = new LevelSelectData();
 
+    // Every adaptation of the active file's inventory, in its order.
+    public static System.Collections.Generic.List<AdaptationCollectable> adaptationCollectables => CrabFile.current.inventoryData.umamiAttacks.ConvertAll(s => s.LookupItem() as AdaptationCollectable);
+
     // The encounters the test gym and the fight club load, kept under Resources/Encounters.
     public static EncounterData[] encounters => Resources.LoadAll<EncounterData>("Encounters");
 

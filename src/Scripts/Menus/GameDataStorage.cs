@@ -9,5 +9,7 @@ public static class GameDataStorage {
     public static bool tutorialPromptOpen;
     // The stowaways' weight the crab carries, and the most it can carry.
     public static int stowawayWeightMax = 4;
+    // The adaptations the crab has learned.
+    public static System.Collections.Generic.List<AdaptationCollectable> collectedAdaptations => CrabFile.current.inventoryData.umamiAttacks.FindAll(s => s.amount > 0).ConvertAll(s => s.LookupItem() as AdaptationCollectable);
     public static int stowawayWeightCurrent => PassengerManager.instance != null ? PassengerManager.instance.currentWeight : 0;
 }

@@ -14,6 +14,6 @@ public class Gym : MonoBehaviour
     [Button("TestKnockback", EButtonEnableMode.Always)]
     public void TestKnockback()
     {
-        Global.instance.player.KnockbackFromVelocity(knockbackToTest);
+        Player.instance.ApplyKnockback(knockbackToTest);
     }
 }

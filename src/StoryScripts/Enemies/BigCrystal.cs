@@ -5,6 +5,7 @@ using UnityEngine;
 public class BigCrystal : Enemy
 {
     public GameObject breakParticle;
+    public float floorMagnitudeOffset;
     public override bool NeedsUpdate => true;
     public override bool onGround => true;
     public override IEnumerator SpawnUmamiCrystalRoutine(Vector3 offset, bool playSFX)
@@ -12,21 +13,21 @@ public class BigCrystal : Enemy
         yield return null;
         offset.y+=1.3f;
         Vector3 goodUp = Vector3.up;
-        if(cc.rb)
+        if(rb)
         {
-            Collider[] colliders = Physics.OverlapSphere(cc.rb.position, 2, LayerMask.GetMask("Ground"));
+            Collider[] colliders = Physics.OverlapSphere(rb.position, 2, LayerMask.GetMask("Ground"));
             
             
             float num = 2f;
             foreach (Collider collider in colliders)
             {
-                Vector3 closestPoint = collider.ClosestPoint(cc.rb.position);
-                float dist = Vector3.Distance(closestPoint, cc.rb.position);
+                Vector3 closestPoint = collider.ClosestPoint(rb.position);
+                float dist = Vector3.Distance(closestPoint, rb.position);
                 print("Dist: "+ dist);
                 if(dist < num)
                 {
                     
-                    Vector3 direction = floorDetect.position + floorMagnitudeOffset*(floorDetect.rotation * -Vector3.up) - closestPoint;
+                    Vector3 direction = groundDetector.transform.position + floorMagnitudeOffset*(groundDetector.transform.rotation * -Vector3.up) - closestPoint;
                     goodUp = -direction;
                     num = dist;
                 }
@@ -43,11 +44,11 @@ public class BigCrystal : Enemy
     {
         
 
-        if(e.type==HitEvent.HitType.specialItem && !dead)
+        if(e.hitboxTag==HitboxTag.BREAKABLE && !dead)
         {
-            onHitEvent.TryInvoke(e);
+            onDamaged?.Invoke(e);
             GameObject particle = Instantiate(breakParticle,transform.position + transform.up*1.3f,transform.rotation);
-            particle.GetComponent<TimedDestroyer>().timeUntilDestroyed = 1;
+            Destroy(particle, 1);
             Die(e);
             return true;
         }

@@ -6,6 +6,6 @@ public class SlacktideFalls : Item
     {
         base.ObtainItem();
 
-        menu.inventoryData.SetQuestProgress(menu.inventoryData.slacktideFallsQuestData.progressGoal, result: 4, forceCompletion: true);
+        CrabFile.current.SetInt("SlacktideFallsQuest", 4);
     }
 }

@@ -544,5 +544,14 @@ public class EventManager : MonoBehaviour
 			OnBumperBumped(bumper, bumpee);
 		}
 	}
+
+	public delegate void GunkPuddleDel(GunkPuddle puddle);
+	public event GunkPuddleDel OnDetonateGlob;
+
+	public void TriggerDetonateGlob(GunkPuddle puddle) {
+		if(OnDetonateGlob != null) {
+			OnDetonateGlob(puddle);
+		}
+	}
 	
 }

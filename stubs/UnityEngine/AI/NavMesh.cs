@@ -71,6 +71,7 @@ namespace UnityEngine.AI
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
+        public bool autoBraking { get; set; } = true;
         public Vector3 velocity { get; set; }
 
         internal override void StandInAttached() { base.StandInAttached(); NavMesh.Add(this); }
@@ -108,6 +109,7 @@ namespace UnityEngine.AI
             dest = target; pathSet = true; return true;
         }
         public void ResetPath() => pathSet = false;
+        public void Move(Vector3 offset) => nextPosition += offset;
         public bool Warp(Vector3 newPosition)
         {
             simPos = newPosition; simInit = true; transform.position = newPosition; velocity = Vector3.zero; return true;

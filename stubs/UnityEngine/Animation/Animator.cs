@@ -143,6 +143,9 @@ namespace UnityEngine
         Dictionary<int, int> Ints => m_Ints ??= new Dictionary<int, int>();
         Dictionary<int, bool> Bools => m_Bools ??= new Dictionary<int, bool>();
 
+        // back to the default pose: every layer restarts and the parameters return to their defaults
+        public void Rebind() { m_Layers = null; m_Floats = null; m_FloatVelocity = null; m_Ints = null; m_Bools = null; }
+
         Layer GetLayer(int index)
         {
             if (index < 0) index = 0;

@@ -6,11 +6,11 @@ public class PagurusEnterStateIfPlayerInSafeZone : AIStateHelper
 
     public void Update()
     {
-        if(controller.playerController.inMeleeSafeZone && previousState.aiEnabled == false)
+        if(Player.instance.inMeleeSafeZone && previousState.IsActiveState() == false)
         {
-            otherState.EnterState();
+            state.EnterState();
         }
-        else if(controller.playerController.inMeleeSafeZone == false && otherState.aiEnabled == true)
+        else if(Player.instance.inMeleeSafeZone == false && state.IsActiveState() == true)
         {
             previousState.EnterState();
         }

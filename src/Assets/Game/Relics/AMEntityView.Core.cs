@@ -87,6 +87,17 @@ public partial class EntityView : MonoBehaviour
         Flash(Color.yellow, 0.2f);
     }
 
+    public bool isVisible
+    {
+        get
+        {
+            foreach (Renderer r in renderers)
+                if (r != null && r.isVisible)
+                    return true;
+            return false;
+        }
+    }
+
     public void SetVisible(bool visible)
     {
         entityVisible = visible;

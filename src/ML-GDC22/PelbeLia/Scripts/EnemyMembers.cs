@@ -19,6 +19,14 @@ public partial class Enemy
     public UnityEvent<AIState> onAIStateEntered = new UnityEvent<AIState>();
     public UnityEvent<HitEvent> onHitboxSuccess = new UnityEvent<HitEvent>(), onKillEntity = new UnityEvent<HitEvent>();
     public UnityEvent onGrabSuccess = new UnityEvent();
+    public Action<HitEvent> onDamaged;
+    public override bool TakeDamage(HitEvent e)
+    {
+        if (!base.TakeDamage(e))
+            return false;
+        onDamaged?.Invoke(e);
+        return true;
+    }
     AnimationEvents _animationEvents;
     public AnimationEvents animationEvents => _animationEvents ??= new AnimationEvents(this);
     public bool grabSuccess => grabbedEntity != null;
@@ -363,6 +371,9 @@ public partial class Enemy
     // when the enemy last heard a fellow enemy's alert, and who raised it
     public float heardEnemy;
     public Enemy enemyWhoHeard;
+
+    // whether the enemy may be culled (subclasses narrow it)
+    public virtual bool canBeCulled => !neverCull;
 
     public event Action onBreakStart;
 

@@ -23,6 +23,14 @@ public class Lobster : Crab
 
     public bool fixedUpdatePassed = false;
 
+    public Transform headRotationTrasform;
+    public Vector3 lastTargetLook;
+    public AnimationCurve curve = AnimationCurve.Linear(0, 0, 1, 1);
+    public float gravityModifier = 1;
+    public bool stepLeft, isSwimming;
+    public Vector3 prevVelocity;
+    public Quaternion targetRotation = Quaternion.identity;
+
     public float actualLeanAmount = 0;
     public override void Awake()
     {
@@ -33,10 +41,10 @@ public class Lobster : Crab
     {
         base.UpdateEntity();
 
-        if (followCamera != null)
+        if (cameraController != null)
         {
             Vector3 lookAhead = transform.forward * 150;
-            Vector3 forwardTransform = Vector3.Lerp(lookAhead, followCamera.transform.forward, 0.6f);
+            Vector3 forwardTransform = Vector3.Lerp(lookAhead, cameraController.transform.forward, 0.6f);
             Vector3 targetLook = transform.position + forwardTransform;
             lastTargetLook = Vector3.Lerp(lastTargetLook, targetLook, 18 * Time.deltaTime);
 
@@ -44,12 +52,12 @@ public class Lobster : Crab
         }
 
         runnin = Mathf.Lerp(runnin, runParameter, 4.5f * Time.deltaTime);
-        if (anim != null)
+        if (animator != null)
         {
-            anim.SetFloat(runningParam, runnin);
+            animator.SetFloat(runningParam, runnin);
         }
 
-        if (input.GetAxis("Run") > 0 && !input.GetButton("Focus") && targetVector.magnitude > 0.1f)
+        if (ControlsManager.player.GetAxis("Run") > 0 && !ControlsManager.player.GetButton("Focus") && agent.velocity.magnitude > 0.1f)
         {
             runParameter = 1;
         }
@@ -58,20 +66,21 @@ public class Lobster : Crab
             runParameter = 0.5f;
         }
 
-        if (!BossFightManager.instance.isBossFight && aggro && input.GetButton("Focus") && Vector3.Distance(Player.transform.position, this.transform.position) > 1.4f)
+        if (!BossFightManager.instance.isBossFight && aggro && ControlsManager.player.GetButton("Focus") && Vector3.Distance(Player.instance.transform.position, this.transform.position) > 1.4f)
         {
             Vector3 forwardVel = Vector3.zero;
-            Vector3 toCrab = Player.transform.position - this.transform.position;
+            Vector3 toCrab = Player.instance.transform.position - this.transform.position;
             if (Vector3.Dot(toCrab.normalized, transform.forward) > 0.7f)
             {
-                forwardVel = Vector3.ProjectOnPlane(Player.instance.InputDirection * Player.maxChaseSpeed, toCrab);
+                forwardVel = Vector3.ProjectOnPlane(Player.instance.InputDirection * Player.instance.playerStats.velocityHardCap, toCrab);
             }
-            transform.position = Vector3.Lerp(transform.position, Player.transform.position - Vector3.Normalize(toCrab) * 0.75f + forwardVel * Time.deltaTime, 2 * Time.deltaTime);
-            targetVector = Vector3.zero;
+            transform.position = Vector3.Lerp(transform.position, Player.instance.transform.position - Vector3.Normalize(toCrab) * 0.75f + forwardVel * Time.deltaTime, 2 * Time.deltaTime);
+            agent.velocity = Vector3.zero;
         }
     }
     public override void PhysicsUpdate()
     {
+        prevVelocity = velocity;
         base.PhysicsUpdate();
 
         if (velocity.magnitude > 0.1f)
@@ -91,7 +100,7 @@ public class Lobster : Crab
 
 
         float curveMax = 25;
-        float value = Remap(Mathf.Max(curveMax - Mathf.Abs(Vector3.SignedAngle(prevLookVector, transform.forward, Vector3.up)), 0), 0, curveMax, 0f, 1f, curve);
+        float value = curve.Evaluate(Mathf.Max(curveMax - Mathf.Abs(Vector3.SignedAngle(prevLookVector, transform.forward, Vector3.up)), 0).Remap(0, curveMax, 0f, 1f));
 
         if (curveMax - Mathf.Abs(Vector3.SignedAngle(prevLookVector, transform.forward, Vector3.up)) < 0)
         {
@@ -102,7 +111,7 @@ public class Lobster : Crab
 
         leanAmount = Mathf.Lerp(leanAmount, value, 2 * Time.deltaTime);
 
-        proceduralTilt = isGrabbed ? false : Input.GetKey(controlsInstance.instance.keycodes["UseCrazyTilt"]);
+        proceduralTilt = state == CHARACTERSTATE.Grabbed ? false : ControlsManager.player.GetButton("UseCrazyTilt");
 
         Vector3 targetAcceleration;
         if (velocity.magnitude == 0)

@@ -20,6 +20,9 @@ public class Pagurus : Crab
 
     public float executeHPThreshold;
 
+    // the point the player holds on by; its hurtbox is off while Pagurus hides
+    public Transform grabPoint;
+
     public override bool canBeFocused
     {
         get { return !BossFightManager.instance.introCutsceneGoing && !Player.gloryKill; }
@@ -37,12 +40,12 @@ public class Pagurus : Crab
 
     public override bool canBeGrabbed
     {
-        get { return health <= (maxHealth * 0.33f); }
+        get { return health <= (startingHealth * 0.33f); }
     }
 
     public override Entity.TEAM team
     {
-        get { return _team; }
+        get { return base.team; }
     }
 
     public override void Awake()
@@ -54,8 +57,8 @@ public class Pagurus : Crab
 
         if (hidden)
         {
-            SetColliderMask(Drop);
-            grabPoint.GetComponent<Hurtbox>()?.SetColliderMask(hidden);
+            DisableEntityColliders();
+            grabPoint.GetComponent<Hurtbox>()?.hurtboxActive = !hidden;
         }
     }
 
@@ -63,7 +66,7 @@ public class Pagurus : Crab
     {
         if (aggro)
         {
-            ChangeState(States.idle);
+            TransitionStates(activeAIState, p_idleState);
         }
 
         aggro = false;
@@ -77,8 +80,8 @@ public class Pagurus : Crab
             return;
         }
 
-        SetColliderMask(Levels.Level);
-        grabPoint.GetComponent<Hurtbox>()?.SetColliderMask(hidden);
+        EnableEntityColliders();
+        grabPoint.GetComponent<Hurtbox>()?.hurtboxActive = !hidden;
         hidden = false;
 
 
@@ -86,8 +89,8 @@ public class Pagurus : Crab
 
     public void Hide()
     {
-        SetColliderMask(Drop);
-        grabPoint.GetComponent<Hurtbox>()?.SetColliderMask(hidden);
+        DisableEntityColliders();
+        grabPoint.GetComponent<Hurtbox>()?.hurtboxActive = !hidden;
 
         hidden = true;
     }
@@ -122,6 +125,6 @@ public class Pagurus : Crab
     {
         base.GrabEntity(e, grabTransform, grabCameraTransform);
 
-        Player.movement.GrabOntoCrab(grabTransform, grabCameraTransform, this, 0.15f, true);
+        Player.instance.GetGrabbed(grabTransform, grabCameraTransform);
     }
 }

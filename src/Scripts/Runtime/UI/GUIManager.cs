@@ -69,6 +69,7 @@ public partial class GUIManager : MonoBehaviour
 
 	public Image focusDot;
 	public Image dispatchDot;
+	public Image passengerTrainingIcon;
 
 	public Transform glideMeterObject;
 	public Image glideMeter;

@@ -3,6 +3,11 @@ using UnityEngine.EventSystems;
 
 public class LevelMenuButtonFlag : ButtonFlag
 {
+    public UnityEngine.UI.Graphic background;
+    public Color selectedColor = Color.white, nonselectedColor = Color.gray;
+    public string selectLeftSound, selectRightSound;
+    bool alreadySelected;
+
     public void Start()
     {
         if (EventSystem.current.currentSelectedGameObject != this.gameObject)

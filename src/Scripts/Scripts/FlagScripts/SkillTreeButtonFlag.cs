@@ -44,17 +44,22 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
     public static bool hasQueuedTutorials;
 
     public SkillTreeWindow skillTreePanel => this._skillTree;
+    // set by the window while the tree's skills can be refunded
+    public bool refundMode;
+
+    // the first of the button's skills not learned yet (null once all are)
+    public SkillTreeData nextData => Array.Find(selectedData, d => !d.skill.IsUnlocked());
 
     public bool purchased
     {
-        get { return CrabManager.instance.GetSkill(selectedData); }
+        get { return this.nextData == null; }
     }
 
     public bool meetsPurchasablePrereqs
     {
         get
         {
-            return (preReq == null || preReq.purchased) && (selectedData[0].abilityRequirement == null || CrabManager.instance.GetActiveCrabData().HasAbility(selectedData[0].abilityRequirement));
+            return (preReq == null || preReq.purchased) && (selectedData[0].abilityRequirement == null || selectedData[0].abilityRequirement.skill.IsUnlocked());
         }
     }
 
@@ -62,13 +67,13 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
     {
         get
         {
-            return (preReq == null || preReq.purchased || preReq.meetsPurchasablePrereqs) && (selectedData[0].abilityRequirement == null || CrabManager.instance.GetActiveCrabData().HasAbility(selectedData[0].abilityRequirement));
+            return (preReq == null || preReq.purchased || preReq.meetsPurchasablePrereqs) && (selectedData[0].abilityRequirement == null || selectedData[0].abilityRequirement.skill.IsUnlocked());
         }
     }
 
     public override void Awake()
     {
-        this.skillTreePanel.buttons.Add(this);
+        if (!this.skillTreePanel.buttons.Contains(this)) this.skillTreePanel.buttons.Add(this);
     }
 
     public override void OnEnable()
@@ -85,12 +90,12 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
     public void UpdateButton(SkillTreeData newData)
     {
         this.skillTreePanel.selectedData = newData;
-        this.skillTreePanel.title.localizationKey = newData.title;
-        this.skillTreePanel.progression.localizationKey = newData.progressOverview;
-        this.skillTreePanel.description.localizationKey = newData.description;
-        this.skillTreePanel.costText.localizationKey = newData.cost;
-        this.skillTreePanel.image.sprite = newData.icon;
-        this.skillTreePanel.costIcon.sprite = newData.costIcon;
+        this.skillTreePanel.thumbnail.titleText = newData.displayTitle.Localized();
+        this.skillTreePanel.counter.SetToAmount(StatManager.instance.statNeymPoints);
+        this.skillTreePanel.thumbnail.descriptionText = newData.buttonLabel.Localized();
+        this.skillTreePanel.cost.Initialize(CostIcon.CostType.umami, newData.cost);
+        this.skillTreePanel.thumbnail.sprite = newData.displayImage;
+        this.skillTreePanel.thumbnail.Refresh();
     }
 
     public void DataCheck()
@@ -135,7 +140,7 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
         {
             for (int i = selectedData.Length - 1; i >= 0; i--)
             {
-                if (CrabManager.instance.GetSkill(selectedData[i]))
+                if (selectedData[i].skill.IsUnlocked())
                 {
                     this.UpdateButton(selectedData[i]);
                     this._skillTree._transitioning = true;
@@ -164,13 +169,13 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
         }
 
         /*Activate appropriate effects*/
-        if (this.meetsPurchasablePrereqs || CrabManager.instance.GetSkill(selectedData))
+        if (this.meetsPurchasablePrereqs || this.purchased)
         {
             if (!this.activeObject.activeSelf)
             {
-                if (this.selectedData[0].tutorials != null && this.selectedData[0].tutorials.Count > 0)
+                if (this.selectedData[0].tutorial != null)
                 {
-                    this.skillTutorialData = this.selectedData[0].tutorials[0];
+                    this.skillTutorialData = this.selectedData[0].tutorial;
                     this.skillTutorialData.triggered = false;
                 }
 
@@ -190,32 +195,42 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
             this.inactiveObject.SetActive(true);
         }
 
+        /*Learned, affordable or not*/
+        SkillTreeData next = this.nextData;
+        foreach (Image image in this.purchaseImages) image.color = next == null ? this.purchasedColor : this.unpurchasedColor;
+        this.costObject.SetActive(next != null);
+        if (next != null)
+        {
+            this.cost.text = next.cost.ToString();
+            this.cost.color = next.CheckPurchase(next.skill) ? Color.white : Color.red;
+        }
+
         #endregion
 
         #region Loop Actions
 
         if (this.skillUnlockDialogue != String.Empty)
         {
-            if (!TrackedSkillTreeCategory.dialogTracked.Contains(this.skillUnlockDialogue) && DialogueLibrary.instance.TryGetDialogue(this.skillUnlockDialogue, out ConversableDialogue dialogue, out _))
+            if (!ProgressManager.Instance.CheckProgress(this.skillUnlockDialogue) && Dialogue.instance != null)
             {
-                ConversableCharacter.dialogueQueue.Clear();
-                if (dialogue.addToSkillTree && !SkillTreeWindow.hasUnlockDialogBeenAdded)
+                Dialogue.instance.EndDialogue();
+                if (!SkillTreeWindow.hasUnlockDialogBeenAdded)
                 {
-                    dialogue.overrideNonTalkingPlayer = Player.instance.transform;
-                    Fishbowlable.AddFishbowlMember(this.gameObject, dialogue);
+                    Dialogue.instance.speakingCharacterTransform = Player.instance.transform;
+                    this.PostUpgradeDialogue();
                     SkillTreeWindow.hasUnlockDialogBeenAdded = true;
                 }
 
-                if (control) ChatterManager.instance.StartConversation(dialogue);
+                if (control) Dialogue.instance.StartDialogue(this.skillUnlockDialogue);
                 //Immediately we play we say this dialogue is tracked
-                TrackedSkillTreeCategory.dialogTracked.Add(this.skillUnlockDialogue);
+                ProgressManager.Instance.SetProgress(this.skillUnlockDialogue);
                 //Now it's turned to null so we are sure that we don't come back from the dialogue and play again.
                 this.skillUnlockDialogue = string.Empty;
             }
         }
         else if (this.skillTutorialData && !this.skillTutorialData.triggered && (!this.preReq || this.preReq.purchased))
         {
-            if (ChatterManager.instance.isChattering)
+            if (Dialogue.isActive)
             {
                 this.StartCoroutine(PlayQueuedTutorialsRoutine());
                 hasQueuedTutorials = true;
@@ -227,7 +242,7 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
             }
             else
             {
-                ChatterManager.instance.StartCoroutine(ChatterManager.PlayPopupCollection(ChatterManager.instance.talkingPlayer, this.skillTutorialData.popups.ToArray()));
+                GUIManager.instance.StartCoroutine(PlayPopupCollection(this.skillTutorialData.popups.ToArray()));
                 this.skillTutorialData.triggered = true;
                 this.skillUnlockDialogue = String.Empty;
                 hasQueuedTutorials = false;
@@ -279,9 +294,9 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
     {
         if (control) FMODUnity.RuntimeManager.PlayOneShot(clickSound, this.transform.position);
         bool prev = this.purchased;
-        if (!CrabManager.instance.GetSkill(this.selectedData))
+        if (!this.purchased)
         {
-            if (this.buttonLock) return;
+            if (!this.meetsPurchasablePrereqs || !this.nextData.CheckPurchase(this.nextData.skill)) return;
             else
             {
                 int walkerType = -1;
@@ -299,14 +314,14 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
                 }
 
                 if (walkerType > -1)
-                    CrabManager.instance.PlayAnimation("Lvl" + (walkerType + 1) + "Up");
+                    Player.instance.animator.Play("Lvl" + (walkerType + 1) + "Up");
             }
-            if (this.control) CrabManager.instance.UnlockSkill(this.selectedData);
-            TrackedSkillTreeCategory.updateCount +=1;
-            Debug.Log("------------SKILL TREE STATUS-------------\n" + SkillTreeWindow.GetRandomUnlockPhrase());
+            if (this.control) this.nextData.TryPurchase();
+            SkillTreeData.CheckSkillTreeAchievements();
+            Debug.Log("------------SKILL TREE STATUS-------------\n" + this.skillTreePanel.GetCostTotal(true));
         }
-        if (this.selectedData[0].skillTitle != String.Empty && !prev)
-            Journal.Add(this.selectedData[0].skillTitle);
+        if (this.selectedData[0].tutorial != null && !prev)
+            CrabFile.TutorialSeen(this.selectedData[0].tutorial.tutorialType.ToString(), false);
         if (this.activeObject.activeSelf && this.closeWindowAfterUnlock)
             this.skillTreePanel.Close();
 
@@ -316,14 +331,26 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
         foreach (GameObject button in buttons) button.GetComponent<SkillTreeButtonFlag>().UpdateDisplay();
     }
 
+    // plays a tutorial's popups one after the other
+    public static IEnumerator PlayPopupCollection(TutorialData[] popups)
+    {
+        foreach (TutorialData popup in popups)
+        {
+            while (TutorialPopup.activePanelCount != 0)
+                yield return null;
+            TutorialPopup.ActivatePopUp(popup);
+            yield return null;
+        }
+    }
+
     public IEnumerator PlayQueuedTutorialsRoutine()
     {
-        while (ChatterManager.instance.isChattering)
+        while (Dialogue.isActive)
         {
             yield return null;
         }
 
-        ChatterManager.instance.StartCoroutine(ChatterManager.PlayPopupCollection(ChatterManager.instance.talkingPlayer, this.skillTutorialData.popups.ToArray()));
+        GUIManager.instance.StartCoroutine(PlayPopupCollection(this.skillTutorialData.popups.ToArray()));
         this.skillTutorialData.triggered = true;
         this.skillUnlockDialogue = String.Empty;
         
@@ -337,18 +364,18 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
         if (this.skillTutorialData && this.skillTutorialData.triggered && this.skillTutorialData.popups.Count >= 3)
         {
             yield return null;
-            while (TutorialPopup.activePanelCount != 0 || ChatterManager.instance.isChattering || UIManager.MenuActive())
+            while (TutorialPopup.activePanelCount != 0 || Dialogue.isActive || GUIManager.instance.windowOpen)
                 yield return null;
             //Wait some amount of time
-            yield return new WaitForSecondsRealtime(SkillTreeData.GetTimeOffsetAfterSkillMessage());
+            yield return new WaitForSecondsRealtime(GUIManager.instance.tutorialPopup.delay);
             //See if the title contains new in it.
-            if (this.selectedData[0].skillTitle.Contains("New"))
+            if (this.selectedData[0].displayTitle.Contains("New"))
             {
                 //Get the localized text
-                TutorialPopup popup = ChatterManager.instance.CreatePopup();
+                TutorialPopup popup = TutorialPopup.ActivatePopUp(this.selectedData[0].displayTitle, "", this.selectedData[0].displayImage);
                 popup.canDisappear = false;
                 popup.movie.alpha = 1;
-                popup.onCompleteMessage.AppendLine(this.selectedData[0].skillTitle.ToLocalized());
+                popup.onCompleteMessage.AppendLine(this.selectedData[0].displayTitle.Localized());
                 yield return new WaitForSecondsRealtime(6f);
                 popup.FadeAway();
             }

@@ -14,6 +14,6 @@ public partial class seagullAnimatorController : MonoBehaviour {
 
     [SerializeField] public Animator anim;
     public void Awake() {
-        StaticProgressEvents.ProgressUpdated += OnSavePointReached;
+        SaveDataMgr.OnProgressDataLoaded += OnSavePointReached;
     }
 }

@@ -335,4 +335,9 @@ public class CameraController : MonoBehaviour
     }
 
     public void AdjustYOffset(float y) => relativeTargetOffset.y = y - _lastTrackedPosition.y;
+
+    // the kelp heart unlock: the camera closes in, the outline glow (vignette volume) comes on and the wave shakes it
+    public void UnlockHeartCutscene() => EnterSlowZoom2D(0f, 0.3f, 0.25f).Exit(0.6f, 0.25f, false);
+    public void UnlockHeartOutlineOn(bool on) => vignettePostProcessing.weight = on ? 1f : 0f;
+    public void UnlockHeartWaveIncoming() => ScreenShake(0.5f, 0.3f);
 }

@@ -16,6 +16,8 @@ public class DispatchInteractable : EmoteInteractable
     public float enterTime;
     public float exitTime;
 
+    public UpgradesManager upgradesManager => UpgradesManager.instance;
+
     public override void OnEnable()
     {
         base.OnEnable();
@@ -69,6 +71,12 @@ public class DispatchInteractable : EmoteInteractable
         enemy = (Enemy)inc;
     }
 
+    //hands the bloodshell back, so the next stunned enemy's dispatch can be used
+    public void NextEnabledUpgradesInteractable()
+    {
+        upgradesManager.bloodshellLevel = null;
+    }
+
     public override void AnimationEnd()
     {
         NextEnabledUpgradesInteractable();
@@ -84,7 +92,7 @@ public class DispatchInteractable : EmoteInteractable
             {
                 HitEvent hitEvent = new HitEvent(enemy, enemy.transform.position, -enemy.transform.forward, 999f);
                 hitEvent.pauseTime = 0f;
-                hitEvent.directionalMode = HitEvent.DirectionalMode.FromBehindPrecise;
+                hitEvent.requireFDirectionCheck = false;
                 enemy.ProcessHitEvent(hitEvent);
             }
         }

@@ -35,6 +35,12 @@ public class ConsortiumKnot : Enemy
     {
         base.Awake();
     }
+
+    public override void Start()
+    {
+        base.Start();
+        if (consortium != null) consortium.knots.Add(this);
+    }
     public override bool canBeFocused
     {
         get
@@ -61,7 +67,7 @@ public class ConsortiumKnot : Enemy
     {
         get
         {
-            return base.interactable && consortium != null && consortium.isInPhaseTwo && consortium.levelManager._progressData.TalkedToConsortium() && Player.instance != null && Player.instance.isAttachedToKnot;
+            return base.interactable && consortium != null && consortium.isInPhaseTwo && ProgressReader.instance.GetProgress("TalkedToConsortium", choice) && Player.instance != null && Player.instance.climbing;
         }
     }
 
@@ -69,7 +75,7 @@ public class ConsortiumKnot : Enemy
     {
         get
         {
-            bool fc = !requireLOS || (focusable && (ForceFocused() || isVisible));
+            bool fc = !requireLOS || (base.canBeFocused && (isLockedTarget || enemyRenderer.isVisible));
             
             return fc && consortium != null && consortium.isInPhaseTwo && consortium.health <= 0f;
         }

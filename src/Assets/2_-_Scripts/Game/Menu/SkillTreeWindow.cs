@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using NaughtyAttributes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,48 +30,53 @@ public class SkillTreeWindow : MenuWindow
     [BoxGroup("SkillTreeWindow")]
     public bool isStandalone = false;
     public Menu_MoonSnail moonSnailMenu;
-    public SkillTreeButtonFlag[] buttons;
+    public List<SkillTreeButtonFlag> buttons = new List<SkillTreeButtonFlag>();
+    [HideInInspector]
+    public SkillTreeData selectedData;
+    [HideInInspector]
+    public bool _transitioning;
+    public static bool hasUnlockDialogBeenAdded;
 
     [HideInInspector]
     public bool preventUnlockingSkills = false;
 
     public void RefreshRefund()
     {  
-        for (int i = 0; i < buttons.Length; i++)
+        for (int i = 0; i < buttons.Count; i++)
         {   
-            buttons[i].refundMode = SkillTreeData.GetData(buttons[i].skillTreeFlag).subsequentPurchases.Length!=0;
+            buttons[i].refundMode = buttons[i].selectedData[0].skill.IsUnlocked();
         }
     }
     public override MenuWindow OpenWindow()
     {
-        for (int i = 0; i < buttons.Length; i++)
+        for (int i = 0; i < buttons.Count; i++)
         {   
-            buttons[i].refundMode = SkillTreeData.GetData(buttons[i].skillTreeFlag).subsequentPurchases.Length!=0;
-            buttons[i].RefreshAccess();
+            buttons[i].refundMode = buttons[i].selectedData[0].skill.IsUnlocked();
+            buttons[i].UpdateDisplay();
         }
         return base.OpenWindow();
     }
     public override void FinishClosing()
     {
-        for (int i = 0; i < buttons.Length; i++)
+        for (int i = 0; i < buttons.Count; i++)
         {   
-            buttons[i].RefreshAccess();
+            buttons[i].UpdateDisplay();
         }
         base.FinishClosing();
     }
     public void OnEnable()
     {
-        for (int i = 0; i < buttons.Length; i++)
+        for (int i = 0; i < buttons.Count; i++)
         {   
-            if(FlagManager.instance.GetFlag(buttons[i].skillTreeFlag)!=null)
+            if(buttons[i].selectedData.Length!=0)
             {
-                if(SkillTreeData.GetData(buttons[i].skillTreeFlag).subsequentPurchases.Length!=0)
+                if(buttons[i].selectedData[0].skill.IsUnlocked())
                 {
-                    buttons[i].refundMode = SkillTreeData.GetData(buttons[i].skillTreeFlag).subsequentPurchases.Length!=0;
+                    buttons[i].refundMode = buttons[i].selectedData[0].skill.IsUnlocked();
                 }
             }
         }
-        base.OnEnable();
+        base.Init();
     }
 
     // what the tree's skills cost in all (only the learned ones when onlyUnlocked)
@@ -94,12 +100,12 @@ public class SkillTreeWindow : MenuWindow
     [Button]
     public void CollectButtons()
     {
-        buttons = GetComponentsInChildren<SkillTreeButtonFlag>(includeInactive:true);
+        buttons = new List<SkillTreeButtonFlag>(GetComponentsInChildren<SkillTreeButtonFlag>(includeInactive:true));
     }
     [Button]
     public void UpdateAllButtonDisplays(bool canSpawn = false)
     {
-        for (int i = 0; i < buttons.Length; i++)
+        for (int i = 0; i < buttons.Count; i++)
         {
             buttons[i].UpdateDisplay(canSpawn);
         }
@@ -107,7 +113,7 @@ public class SkillTreeWindow : MenuWindow
     [Button]
     public void UpdateAllSticks()
     {
-        for (int i = 0; i < buttons.Length; i++)
+        for (int i = 0; i < buttons.Count; i++)
         {
             buttons[i].UpdateStick();
         }
@@ -115,9 +121,9 @@ public class SkillTreeWindow : MenuWindow
 
     public void SetThumbnail(SkillTreeData data, bool purchasePrereqsMet)
     {
-        if (purchasePrereqsMet && !PersistenceManager.instance.HasDoneSkillTreeAction((int)data.purchaseType, data.purchaseID))
+        if (purchasePrereqsMet && !data.skill.IsUnlocked())
         {
-            thumbnail.SetThumbnailData(data);
+            thumbnail.SetValuesImage(data.displayImage, data.displayTitle.Localized(), data.buttonLabel.Localized());
             thumbnail.gameObject.SetActive(true);
         }
         else

@@ -125,6 +125,7 @@ public class Player : Character
     public BufferedAction _bufferedAction = new BufferedAction(BufferedAction.ACTIONTYPE.MELEE, "");
     public Drag dragMode;
     public bool forceBleach;
+    public bool inMeleeSafeZone; // set by the zones where bosses can't reach the player in melee
     public float corruption, poise, maxPoise = 100f, poisePlushieDamageMultiplier = 1f, bleachTime, bleachLinger, blendTime = 0.1f, climbingMotionRate = 1f, glideStartHeight, stateTimer;
     public int forkType, forkLevel, barbedHookLevel, umamiLevel, heartkelpLevel, heartkelpUnlocked, currentHealthLevel, side, blocksCount, wallet, clips, powerLevel, stateNum;
     public int atk, def, res, resTech, atkTech, luck, judgement, higherUp, overallLevel;

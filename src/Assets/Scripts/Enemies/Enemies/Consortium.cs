@@ -16,6 +16,7 @@ public class Consortium : Crab
     public ParticleSystem knotDestroyedParticle;
     public List<Entity> knots;
     public float healthLossPerKnot;
+    public bool isInPhaseTwo => health <= 0f && knots.Any(); // its own health is gone: the knots hold it up
 
     public float tentacleLookPositionY;
 
@@ -41,12 +42,12 @@ public class Consortium : Crab
 
     public bool PlayerAtop()
     {
-        playerAtop = isAwake && player != null && Vector3.Distance(player.climbableRaycastTransform.position, transform.position) < 1f;
+        playerAtop = aggro && Player.instance != null && Vector3.Distance(Player.instance.climbDetector.transform.position, transform.position) < 1f;
         climbableBack.SetActive(playerAtop);
         
-        if (playerAtop && anim.GetCurrentAnimatorStateInfo(0).IsName("Walk01_Tentacles"))
+        if (playerAtop && animator.GetCurrentAnimatorStateInfo(0).IsName("Walk01_Tentacles"))
         {
-            tentacleLookTransform.position = new Vector3(tentacleLookTransform.position.x, player.climbableRaycastTransform.position.y, tentacleLookTransform.position.z);
+            tentacleLookTransform.position = new Vector3(tentacleLookTransform.position.x, Player.instance.climbDetector.transform.position.y, tentacleLookTransform.position.z);
         }
 
         return playerAtop;
@@ -61,7 +62,7 @@ public class Consortium : Crab
 
     public void UpdateKnots()
     {
-        if (!knots.Any() && anim.GetCurrentAnimatorStateInfo(0).IsName("Shoot_Gun01_V2"))
+        if (!knots.Any() && animator.GetCurrentAnimatorStateInfo(0).IsName("Shoot_Gun01_V2"))
         {
             Die();
         }
@@ -76,14 +77,14 @@ public class Consortium : Crab
 
             health -= healthLossPerKnot;
             
-            e.DealDamage(new HitEvent(null, e.damageReceiver, healthLossPerKnot, e.transform.position, Vector3.zero, null)
+            e.TakeDamage(new HitEvent(e, e.transform.position, Vector3.zero, healthLossPerKnot)
             {
-                force = 400f,
-                stagger = 1f,
-                staggerTime = UnityEngine.Random.Range(1f, 3f),
+                knockbackScale = 400f,
+                poiseDamage = 1f,
+                pauseTime = UnityEngine.Random.Range(1f, 3f),
             });
             
-            if(e is Spire spire) spire.Die();
+            if(e is ConsortiumKnot spire) spire.Die();
             knotDestroyedParticle.transform.position = e.transform.position;
             knotDestroyedParticle.Play(false);
         }
@@ -101,7 +102,7 @@ public class Consortium : Crab
         {
             foreach (Entity entity in knots)
             {
-                if (entity && entity is Spire spire) spire.Die();
+                if (entity && entity is ConsortiumKnot spire) spire.Die();
             }
         }
     }
@@ -117,7 +118,7 @@ public class Consortium : Crab
         Vector3 dir = tentacleLookTransform.localToWorldMatrix.GetColumn(2); // world .forward
         Vector3 p = tentacleLookTransform.position;
         
-        float dot = Mathf.Clamp01(Vector3.Dot(player.transform.position - p, dir) / dir.sqrMagnitude);
+        float dot = Mathf.Clamp01(Vector3.Dot(Player.instance.transform.position - p, dir) / dir.sqrMagnitude);
 
         tentacleFollowTransform.position = p + dir * dot;
     }

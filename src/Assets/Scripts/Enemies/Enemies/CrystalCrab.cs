@@ -24,7 +24,7 @@ public class CrystalCrab : Crab
     
     public void SlamTrigger()
     {
-        if(!attackState.entityTarget) return;
+        if(!aggroTarget) return;
         
         SummonCrystalCircle(crystalSlam_Radius);
         GetComponent<LookAtTarget>().enabled = false;
@@ -32,12 +32,12 @@ public class CrystalCrab : Crab
 
     public void PreThrowTrigger()
     {
-        if(!attackState.entityTarget) return;
+        if(!aggroTarget) return;
         
-        Vector3 pos = focusT.position;
-        Vector3 direction = (attackState.entityTarget.t.position - pos).normalized;
+        Vector3 pos = focusTransform.position;
+        Vector3 direction = (aggroTarget.transform.position - pos).normalized;
 
-        bool hitSomething = Physics.Raycast(pos, direction, out raycastHit, Mathf.Infinity, GameplayData.StaticInstance.redGreenLayers);
+        bool hitSomething = Physics.Raycast(pos, direction, out raycastHit, Mathf.Infinity, GameManager.GetTerrainDetectionLayermask());
         
 
         if (hitSomething)
@@ -70,7 +70,7 @@ public class CrystalCrab : Crab
         {
             Vector3 newPos = raycastHit.point - hitReverse * ((distance / lines) * i);
             Vector3 newPosOppo = raycastHit.point + hitReverse * ((distance / lines) * i);
-            if(Physics.Raycast(newPos + (Vector3.up * 2.5f), Vector3.down, out var newHit,1, GameplayData.StaticInstance.redGreenLayers))
+            if(Physics.Raycast(newPos + (Vector3.up * 2.5f), Vector3.down, out var newHit,1, GameManager.GetTerrainDetectionLayermask()))
             {
                 GameObject newCrystal = Instantiate(crystalSummon, newHit.point, Quaternion.identity);
                 newCrystal.transform.up = newHit.normal;
@@ -79,7 +79,7 @@ public class CrystalCrab : Crab
 
                 StartCoroutine(ShatterCrystal(newCrystal, Random.Range(crystalLifetime.x, crystalLifetime.y), crystalBreakParticle));
             }
-            if(Physics.Raycast(newPosOppo + (Vector3.up * 2.5f), Vector3.down, out var newHitOppo,1, GameplayData.StaticInstance.redGreenLayers))
+            if(Physics.Raycast(newPosOppo + (Vector3.up * 2.5f), Vector3.down, out var newHitOppo,1, GameManager.GetTerrainDetectionLayermask()))
             {
                 GameObject newCrystal = Instantiate(crystalSummon, newHitOppo.point, Quaternion.identity);
                 newCrystal.transform.up = newHitOppo.normal;
@@ -97,14 +97,14 @@ public class CrystalCrab : Crab
 
         float section = 360f / crystalSlam_Count;
         StartCoroutine(ShatterCrystal(crystalSummon, Random.Range(crystalLifetime.x, crystalLifetime.y), crystalBreakParticle));
-        crystalSummon.transform.position = attackState.entityTarget.transform.position;
+        crystalSummon.transform.position = aggroTarget.transform.position;
         
         for (int i = 0; i < crystalSlam_Count; i++)
         {
-            Vector3 direction = Quaternion.AngleAxis(section * i, Vector3.up) * t.forward;
+            Vector3 direction = Quaternion.AngleAxis(section * i, Vector3.up) * transform.forward;
             
-            Ray newRay = new Ray(attackState.entityTarget.transform.position - (direction * radius), Vector3.up * 50);
-            Physics.Raycast(newRay, out RaycastHit finalHit, 100, GameplayData.StaticInstance.redGreenLayers);
+            Ray newRay = new Ray(aggroTarget.transform.position - (direction * radius), Vector3.up * 50);
+            Physics.Raycast(newRay, out RaycastHit finalHit, 100, GameManager.GetTerrainDetectionLayermask());
             
             DrawExtentions.Wait(5);
             for (int j = 1; j < circles; j++)
@@ -112,9 +112,9 @@ public class CrystalCrab : Crab
                 float lerpScale = j * j; // Exponential scaling
                 float totalLerpScale = circles * circles;
 
-                Vector3 newPos = Vector3.Lerp(attackState.entityTarget.transform.position - (direction * radius), attackState.entityTarget.transform.position, lerpScale / totalLerpScale);
+                Vector3 newPos = Vector3.Lerp(aggroTarget.transform.position - (direction * radius), aggroTarget.transform.position, lerpScale / totalLerpScale);
                 
-                if(Physics.Raycast(newPos + (Vector3.up * 2.5f), Vector3.down, out var newHit,1, GameplayData.StaticInstance.redGreenLayers))
+                if(Physics.Raycast(newPos + (Vector3.up * 2.5f), Vector3.down, out var newHit,1, GameManager.GetTerrainDetectionLayermask()))
                 {
                     GameObject newCrystal = Instantiate(crystalSummon, newHit.point, Quaternion.identity);
                     newCrystal.transform.up = newHit.normal;
@@ -157,7 +157,7 @@ public class CrystalCrab : Crab
     {
         yield return new WaitForSeconds(lifetime);
         
-        StudioEvents.CrystalDestroy.Play2D();
+        AudioManager.PlayOneShot("event:/SFX/Enemies/CrystalDestroy");
         GameObject splatter = Instantiate(breakParticle, crystal.transform.position, Quaternion.identity);
         splatter.transform.up = crystal.transform.up;
         Destroy(crystal);

@@ -25,7 +25,7 @@ public class Cuttlefish : Crab
         if (!focusBlocker.TryGetComponent(out Cloner _))
         {
             Cloner cloner = focusBlocker.AddComponent<Cloner>();
-            cloner.direction = focusBlockSpawnPoint.position - t.position;
+            cloner.direction = focusBlockSpawnPoint.position - transform.position;
             cloner.raycast = true;
             cloner.onlyRetextureFloors = true;
         }
@@ -48,18 +48,18 @@ public class Cuttlefish : Crab
 
     public void SpawnMissile(bool left)
     {
-        if (!attackState.entityTarget) return;
+        if (!aggroTarget) return;
         
         Transform missileSpawn = left ? missileSpawnPointL : missileSpawnPointR;
-        missile.Spawn(missileSpawn.position, Quaternion.identity).SetTargetAndFire(attackState.entityTarget.entity,
-            ((attackState.entityTarget.t.position - missileSpawn.position).normalized * missileSpeed));
+        Instantiate(missile, missileSpawn.position, Quaternion.identity).Launch(this,
+            ((aggroTarget.transform.position - missileSpawn.position).normalized * missileSpeed), aggroTarget);
     }
 
     public void SpawnInkCloud()
     {
         Ray newRay = new Ray(focusBlockSpawnPoint.position, -focusBlockSpawnPoint.up);
 
-        if (Physics.Raycast(newRay, out RaycastHit hit, 100, GameplayData.StaticInstance.redGreenLayers))
+        if (Physics.Raycast(newRay, out RaycastHit hit, 100, GameManager.GetTerrainDetectionLayermask()))
         {
             GameObject focus = Instantiate(focusBlocker, hit.point, Quaternion.identity);
             Destroy(focus, focusBlockerLifeTime);

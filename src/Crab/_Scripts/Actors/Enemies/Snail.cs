@@ -4,17 +4,25 @@ using UnityEngine;
 public class Snail : Lobster 
 {
 	public ExtendStateTimeOnHit extendHitHelper;
+	public float shellHealth = 30f;
+
+	// the shell takes the hit; once broken the snail leaves its shell state
+	public void DecrimentShellHealth(HitEvent e)
+	{
+		shellHealth -= e.damage;
+		if (shellHealth <= 0f && extendHitHelper != null) extendHitHelper.state.ExitState();
+	}
 
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override bool ProcessHitEvent(HitEvent e)
 	{
-		if (this.GetState("Shell").initialized)
+		if (states.Find(s => s.name == "Shell")?.IsActiveState() == true)
 		{
 			if (e.hitbox.hitboxTag == HitboxTag.SPEAR)
 			{
 				// these should be rolls, shell should not be decrimented
-				ExtendStateTimeOnHit(e);
+				extendHitHelper.Extend();
 			}
 			else
 			{

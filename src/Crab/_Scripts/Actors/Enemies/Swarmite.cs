@@ -33,7 +33,7 @@ public class Swarmite : Crab
 			{
 				return;
 			}
-			Player p = e.entity as Player;
+			Player p = e.target as Player;
 
 			if (p != null)
 			{
@@ -52,22 +52,22 @@ public class Swarmite : Crab
 			// Move between targets, override ai target with latched target on any check
 			if (target != null && target != latchedEntity)
 			{
-				target = null;
+				newTarget = null;
 			}
 			
 			
-			if (Vector3.Distance(targetPosition, transform.position) < 0.1f || target == null)
+			if (Vector3.Distance(aggroTargetPosition, transform.position) < 0.1f || target == null)
 			{
-				TryState("Attack");
+				SetState("Attack");
 			}
 			
 			// Turn autospeed off, cause it's causing trouble
-			autoSpeed = false;
+			agent.autoBraking = false;
 		}
 		else
 		{
 			// Restore autospeed
-			autoSpeed = true;
+			agent.autoBraking = true;
 		}
 	}
 
@@ -98,8 +98,8 @@ public class Swarmite : Crab
 			onDamaged = null;
 			
 			Vector3 movePos = p.GetComponent<Collider>().ClosestPoint(transform.position) + offset;
-			Game.instance.onPlayerSpawned += TestPlayerRolled;
-			onDeath += (h) => { Game.instance.onPlayerSpawned -= TestPlayerRolled; };
+			EventManager.instance.OnPlayerRespawned += TestPlayerRolled;
+			DeathEvent.AddListener((h) => { EventManager.instance.OnPlayerRespawned -= TestPlayerRolled; });
 
 			p.MoveToPosition(movePos, "Wrenched Object", 10f);
 		}
@@ -118,9 +118,9 @@ public class Swarmite : Crab
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void TestPlayerRolled()
 	{
-		if (latchedEntity != null && Game.instance.state.currentState.stateName == "Stage_Pause")
+		if (latchedEntity != null && GameManager.instance.IsPaused())
 		{
-			if (previousScene != Game.instance.currentScene)
+			if (previousScene != UnityEngine.SceneManagement.SceneManager.GetActiveScene())
 			{
 				latchedEntity.RemoveStatusEffect(name);				
 				latchedEntity.body.velocity = Vector3.zero;
@@ -132,13 +132,13 @@ public class Swarmite : Crab
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public IEnumerator Detatch()
 	{
-		yield return state.WaitForSeconds(0.5f);
+		yield return new WaitForSeconds(0.5f);
 
 		latchedEntity.RemoveStatusEffect(name);
 		latchedSwarmites.Remove(this);
 		latchedEntity = null;
 
-		yield return state.WaitForSeconds(detatchCooldownTime);
+		yield return new WaitForSeconds(detatchCooldownTime);
 
 		yield break;
 	}

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using NaughtyAttributes;
@@ -19,6 +20,8 @@ public class Topoda : Crab
 
 	public List<Transform> patrolNodes;
 
+	public StaticHitbox landingHitbox;
+
 	public bool sandstormActive;
 	public ParticleSystem sandstormParticles;
 	public DynamicBone dynamicBone;
@@ -30,7 +33,7 @@ public class Topoda : Crab
 	public override bool currentlySpearable
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		get { return spearable && isAggro && state is TopodaChill && onestep && !invulnerable && !dead; }
+		get { return canBeSpeared && aggro && activeAIState.name == "TopodaChill" && onGround && !invulnerable && !dead; }
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -38,7 +41,7 @@ public class Topoda : Crab
 	{
 		try
 		{
-			spearTether.onDetach -= DropAggro;
+			NoLongerSpears -= DropAggro;
 		}
 		catch
 		{
@@ -50,7 +53,7 @@ public class Topoda : Crab
 	public override void Start()
 	{
 		base.Start();
-		spearTether.onDetach += DropAggro;
+		NoLongerSpears += DropAggro;
 
 		if (patrolNodes.Count == 0)
 		{
@@ -86,10 +89,10 @@ public class Topoda : Crab
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void UpdateEntity()
 	{
-		block = currentlySpearable || isAggro;
-		defence = currentlySpearable || isAggro;
+		tough = currentlySpearable || aggro;
+		Interruptible = !(currentlySpearable || aggro);
 		base.UpdateEntity();
-		throwAnimationSpeed = runParameter;
+		animator.SetFloat(runningParam, runParameter);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -99,7 +102,14 @@ public class Topoda : Crab
 		sandstormParticles.Play();
 		StartCoroutine(this.WaitForAnimation());
 
-		TryState("MegaFlutter");
+		SetState("MegaFlutter");
+	}
+
+	// waits until the animation playing now has run to its end
+	public IEnumerator WaitForAnimation()
+	{
+		yield return null;
+		yield return new WaitForSeconds(animator.GetCurrentAnimatorStateInfo(0).length);
 	}
 
 	// When Topoda loses track of the player
@@ -107,7 +117,7 @@ public class Topoda : Crab
 	public override void DropAggro()
 	{
 		// calling this method twice, once by detach, once by state
-		if (!isAggro) 
+		if (!aggro) 
 		{
 			return;
 		}
@@ -129,7 +139,7 @@ public class Topoda : Crab
 		PlayAggroBanter();
 
 		// don't trigger aggro when on a wall (or, don't flutter / zoom, at least)
-		if (!state.stateName.Equals("TopodaChillOnWall"))
+		if (!activeAIState.name.Equals("TopodaChillOnWall"))
 		{
 			ActivateSandstorm();
 		}
@@ -148,10 +158,10 @@ public class Topoda : Crab
 	{
 		RuntimeManager.PlayOneShot(FMODEvents.instance.topodaFinalStand, transform.position);
 
-		disableOnDeath.Add(landingHitbox.hitbox.gameObject);
-		invulnerable = true; // prevent headbonking
-		CutscenePlayer player = CutscenePlayer.Create(Instantiate(endCutscene), transform);
-		player.onContentComplete += delegate { base.Die(killEvent); };
+		hideOnDeath = hideOnDeath.Append(landingHitbox.gameObject).ToArray();
+		MakeInvincible(float.MaxValue); // prevent headbonking
+		CutsceneContent player = Instantiate(endCutscene, transform);
+		player.OnCutsceneFinish += delegate { base.Die(killEvent); };
 	}
 
 	// modified cache code from PatrolNodes::GenerateNodes

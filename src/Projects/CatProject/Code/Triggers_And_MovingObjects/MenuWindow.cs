@@ -166,6 +166,8 @@ public class MenuWindow : MonoBehaviour {
 
     public bool closing;
 
+    public bool selected; // set by windows whose list takes the selection on opening
+
     public float menuCloseTime;
 
     public bool showCanvasGroup => canvasFadeIn || canvasFadeOut;

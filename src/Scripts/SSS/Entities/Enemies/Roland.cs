@@ -32,9 +32,16 @@ public class Roland : Crab
 	[BoxGroup("etc")]
 	public CutsceneContent endCutscene;
 
+	[BoxGroup("etc")]
+	public CutsceneContent deathCutscene;
+
 	public Vector3 prevLookVector = Vector3.forward;
 
 	public float legLayerWeight = 1f;
+
+	// the animator layer the roll plays on; the leg layer is the one after it
+	[BoxGroup("AI")]
+	public int rollLayer;
 
 	[ReadOnly]
 	public float angularDelta;
@@ -64,9 +71,9 @@ public class Roland : Crab
 		animator.SetFloat("Running", velocityZ);
 		animator.SetFloat("VelocityX", velocityX);
 		prevLookVector = velocity.normalized;
-		if (GetCurrentAIState() == rollState)
+		if (activeAIState == rollState)
 		{
-			int index = state.GetCurrentIndex();
+			int index = rollLayer;
             AnimatorStateInfo nextAnimatorStateInfo = animator.GetNextAnimatorStateInfo(index);
             if (nextAnimatorStateInfo.fullPathHash == AnimParam.ROLAND_ROLL || nextAnimatorStateInfo.fullPathHash == AnimParam.ROLAND_ROLL_LOOP || nextAnimatorStateInfo.fullPathHash == AnimParam.ROLAND_ROLL_END)
             {
@@ -92,7 +99,7 @@ public class Roland : Crab
                 return;
             }
         }
-		animator.SetLayerWeight(state.GetCurrentIndex() + 1, 0f);
+		animator.SetLayerWeight(rollLayer + 1, 0f);
 	}
 
     public event BumpedWallDel OnBumpedWall;
@@ -102,7 +109,7 @@ public class Roland : Crab
 	public void TriggerBumpedWall(Vector3 normal)
 	{
 		OnBumpedWall?.Invoke(normal);
-		ResetTrigger(AnimParam.HitWallTrig);
+		animator.ResetTrigger(AnimParam.HitWallTrig);
 		animator.SetTrigger(AnimParam.HitWallTrig);
 	}
 
@@ -131,16 +138,16 @@ public class Roland : Crab
 
 	public override bool TryGetBouncedByBumper(Bumper bumper)
 	{
-		if ((GetCurrentAIState() == rollState || completedStates.Contains(rollState)) && !_bumped)
+		if ((activeAIState == rollState || rollState.playedState) && !_bumped)
 		{
 			if (!bumpTriggerSuccess)
 			{
 				agent.velocity = (transform.position - bumper.transform.position).normalized * agent.velocity.magnitude;
 				agent.speed = agent.velocity.magnitude;
 				prevLookVector = velocity.normalized;
-				currentAIState = null;
+				_currentAIState = null;
 				TriggerBumpedBumper(bumper);
-				state.SetState(rollState);
+				TransitionStates(null, rollState);
 				bumpTriggerSuccess = true;
 				return true;
 			}
@@ -153,10 +160,16 @@ public class Roland : Crab
 	{
 		if (deathCutscene)
 		{
-			LogicDirector.instance.PushCutscene(endCutscene);
-			LogicDirector.instance.PushCutscene(deathCutscene);
+			StartCoroutine(PlayCutscenes(endCutscene, deathCutscene));
 		}
-		DestroyEntity();
+		base.Die(killEvent);
+	}
+
+	public IEnumerator PlayCutscenes(params CutsceneContent[] cutscenes)
+	{
+		foreach (CutsceneContent c in cutscenes)
+			if (c)
+				yield return c.Play();
 	}
 
 	public override IEnumerator DieRoutine(HitEvent killEvent)

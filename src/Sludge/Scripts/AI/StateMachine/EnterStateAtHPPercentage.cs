@@ -32,7 +32,7 @@ public class EnterStateAtHPPercentage : AIStateHelper
 
         if (character.healthRatio < percentage)
         {
-            state.enemy.TransitionStates(state.enemy.activeAIState, previousState);
+            state.enemy.TransitionStates(state.enemy.activeAIState, state);
             character.MakeInvincible(makeInvincible);
         }
     }

@@ -9,7 +9,7 @@ public class CopyLocLookAt : MonoBehaviour
     {
         if (lookAtTarget == null)
         {
-            lookAtTarget = MoonSnailShell.me.transform;
+            lookAtTarget = Player.instance.transform;
         }
         setTransform();
     }

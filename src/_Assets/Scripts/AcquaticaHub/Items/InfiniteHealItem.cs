@@ -2,10 +2,12 @@ using UnityEngine;
 
 public class InfiniteHealItem : InteractableEntity
 {
+    public Animator[] attributes;
+
     public override void Interact()
     {
         base.Interact();
-        if(MoonSnailShell.me.hit.healthState.slotCount < MoonSnailShell.me.hit.healthState.maxSlotCount)
+        if(CrabFile.current.inventoryData.GetAmount("Heartkelp") < Player.instance.heartkelpMax)
         {
             foreach (Animator a in attributes)
             {
@@ -14,8 +16,8 @@ public class InfiniteHealItem : InteractableEntity
                     a.SetTrigger("Use");
                 }
             }
-            MoonSnailShell.me.hit.healthState.slotCount = MoonSnailShell.me.hit.healthState.maxSlotCount;
-            MoonSnailShell.me.hit.healthState.DeclareEvent(HealthState.StateEvent.CreatureDamaged, null);
+            CrabFile.current.inventoryData.SetAmount("Heartkelp", Player.instance.heartkelpMax);
+            CrabFile.current.inventoryData.OnInventoryUpdated();
         }
     }
 }

@@ -150,7 +150,8 @@ public partial class Boss : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Awake()
     {
-        return;
+        this.enemy ??= this.GetComponent<Enemy>();
+        this.enemy.bossScript = this;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -8,6 +8,7 @@ public class BottleBruiser : Crab
     public GameObject[] oldHitboxes;
     public GameObject[] newHitboxes;
     public bool isBroken;
+    public bool hasRooted;
     public bool isTutorialBoss;
     public static bool playedGrabTutorial;
 

@@ -52,6 +52,14 @@ public class Voltai : Enemy
     public Transform postedUpTransform;
 
     public List<int> possiblePositions = new List<int>();
+
+    public GameObject colliderCanvasGameObject, entityCanvas, shellVFX, deadGunkedPrefab;
+    public Transform heart, arms, bones, playerMask, pivot, pluggedSpot, gunkSummonSpot;
+    public GameObject[] positionIndications;
+    public VoltaiPlug[] plugConductors;
+    public ProjectileEntity Baseball_cache;
+    public string[] shootGoopSounds, emergeBurstSounds;
+    public string hiddenMove, toasterRingLaunch, chinSlamPlugRemove, toasterShoot, yanksound;
     #endregion
 
     #region Config
@@ -65,7 +73,7 @@ public class Voltai : Enemy
         {
             if (state != value)
             {
-                fsm.ChangeState(fsm.currentStack.PeekTop());
+                TransitionStates(activeAIState, activeAIState);
             }
             _state = value;
 
@@ -107,22 +115,22 @@ public class Voltai : Enemy
     public override void Awake()
     {
         base.Awake();
-        healthbarCanvas.SetActive(false);
+        healthbarTransform.gameObject.SetActive(false);
     }
 
-    public override void SetRelativeFocusCameraTarget() => targetGroup.AddMember(poured.transform, 3 * small, 10 * small);
+    public override void SetRelativeFocusCameraTarget() => relativeFocusCameraTarget = heart.position - Player.instance.transform.position;
 
     public override void UpdateEntity()
     {
         base.UpdateEntity();
 
-        fsm.UpdateMachine();
+        UpdateAggroTarget();
 
         foreach (var plug in plugConductors)
         {
-            plug.UpdatePlug();
+            plug.LateUpdate();
         }
-        entityCanvas.transform.SetPositionAndRotation(heart.transform.position, Quaternion.LookRotation(heart.transform.position - (MainCamera.instance.transform.position), Vector3.up));
+        entityCanvas.transform.SetPositionAndRotation(heart.transform.position, Quaternion.LookRotation(heart.transform.position - (Camera.main.transform.position), Vector3.up));
         entityCanvas.transform.localRotation = Quaternion.Euler(Vector3.zero);
         entityCanvas.transform.localRotation = Quaternion.Euler(0, entityCanvas.transform.localEulerAngles.y, 0);
 
@@ -137,7 +145,7 @@ public class Voltai : Enemy
         {
             return;
         }
-        arms.position = new Vector3(arms.position.x, TerrainManager.instance.GetTerrainHeight(arms.position) + 5, arms.position.z);
+        arms.position = new Vector3(arms.position.x, Terrain.activeTerrains[0].SampleHeight(arms.position) + 5, arms.position.z);
         arms.localRotation = Quaternion.Euler(Vector3.zero);
         arms.rotation = Quaternion.Euler(-82, arms.rotation.eulerAngles.y, arms.rotation.eulerAngles.z);
     }
@@ -145,167 +153,54 @@ public class Voltai : Enemy
     public override void BreakAI()
     {
         state = CHARACTERSTATE.STUNNED;
-        movement.rootMotionmode = NavMeshAgentRootMotion.ROOTMOTIONMODE.OFF;
+        animator.applyRootMotion = false;
         transform.localPosition = Vector3.zero;
-        movement.ResetPose();
+        animator.Rebind();
         agent.enabled = false;
 
         boingBones.transform.parent = transform;
-        float bonusY = transform.position.y - TerrainManager.instance.GetTerrainHeight(transform.position);
-        boingBones.transform.position = new Vector3(toasterSpot.position.x, TerrainManager.instance.GetTerrainHeight(toasterSpot.position) + toasterSpotHeight + bonusY, toasterSpot.position.z);
+        float bonusY = transform.position.y - Terrain.activeTerrains[0].SampleHeight(transform.position);
+        boingBones.transform.position = new Vector3(toasterSpot.position.x, Terrain.activeTerrains[0].SampleHeight(toasterSpot.position) + toasterSpotHeight + bonusY, toasterSpot.position.z);
         boingBones.transform.rotation = toasterSpot.rotation;
         boingBones.transform.localScale = Vector3.one;
         boingBones.settings.Delay = 25;
         bones.gameObject.SetActive(true);
 
-        boingBones.GetComponent<AttackHitbox>().Activate( new HitboxOptions()
-        {
-            attackOptions = new AttackOptions()
-            {
-                damageOptions = new DamageOptions()
-                {
-                    cause = DamageOptions.Cause.Attack,
-                    causeSource = this,
-                    damageSource = this,
-                    effectFlags = EffectFlags.ignoreCurrentCombo,
-                    intensityFlags = IntensityFlags.damageArmor,
-                    damage = 1f,
-                    parry = true,
-                    magnitude = Vector3.zero
-                },
-                effects = new List<Effect>()
-                {
-                    new Effect()
-                    {
-                        effectR = new RegionalEffect()
-                        {
-                            activationFlags = new EffectActivationFlags() { cancelOnEffectHit = true, cancelOnPropHit = true, cancelOnTerrainHit = true, cancelOnWorldHit = true, cancelOnHit = true },
-                            effectFlags = EffectFlags.nullifying | EffectFlags.negating,
-                            elementType = ElementType.COLD,
-                            intensity = 2.5f,
-                            radius = 2.5f,
-                            regionType = RegionType.SPHERE,
-                            regionOffset = Vector3.zero,
-                            tickInterval = 0.02f
-                        },
-                        type = Effect.EffectType.REGIONAL
-                    }
-                }
-            },
-            hitboxType = HitboxOptions.HitboxType.STAY,
-            lifetime = 0,
-            delay = 0,
-            canParryProjectiles = false
-        });
+        StaticHitbox hitbox = boingBones.GetComponent<StaticHitbox>();
+        hitbox.damage = 1f;
+        hitbox.parryable = true;
+        hitbox.knockback = 0;
+        hitbox.isPersistentHitbox = true;
+        hitbox.hitboxEnabled = true;
 
-        DOTween.To(() => boingBones.transform.position, x => boingBones.transform.position = x, new Vector3(toasterSpot.position.x, TerrainManager.instance.GetTerrainHeight(toasterSpot.position) + 10, toasterSpot.position.z), 2)
+        DOTween.To(() => boingBones.transform.position, x => boingBones.transform.position = x, new Vector3(toasterSpot.position.x, Terrain.activeTerrains[0].SampleHeight(toasterSpot.position) + 10, toasterSpot.position.z), 2)
             .SetEase(Ease.OutSine)
-            .OnComplete(() => DOTween.To(() => boingBones.transform.position, x => boingBones.transform.position = x, new Vector3(toasterSpot.position.x, TerrainManager.instance.GetTerrainHeight(toasterSpot.position) + toasterSpotHeight, toasterSpot.position.z), 2)
+            .OnComplete(() => DOTween.To(() => boingBones.transform.position, x => boingBones.transform.position = x, new Vector3(toasterSpot.position.x, Terrain.activeTerrains[0].SampleHeight(toasterSpot.position) + toasterSpotHeight, toasterSpot.position.z), 2)
                 .SetEase(Ease.OutBack)
             );
     }
 
     public void Unplug()
     {
-        float coldMult = adjustEffectsBasedOnBane ? 1 + coldBaneMultiplier : 1;
-        HitboxOptions options = new HitboxOptions()
-        {
-            attackOptions = new AttackOptions()
-            {
-                damageOptions = new DamageOptions()
-                {
-                    cause = DamageOptions.Cause.Attack,
-                    causeSource = this,
-                    damageSource = this,
-                    effectFlags = EffectFlags.ignoreCurrentCombo,
-                    intensityFlags = IntensityFlags.damageArmor,
-                    damage = 1f,
-                    parry = true,
-                    magnitude = transform.position - pluggedAppliance.plug.transform.position
-                },
-                effects = new List<Effect>() 
-                {
-                    new Effect()
-                    {
-                        effectR = new RegionalEffect()
-                        {
-                            activationFlags = new EffectActivationFlags() { cancelOnEffectHit = true, cancelOnPropHit = true, cancelOnTerrainHit = true, cancelOnWorldHit = true, cancelOnHit = true },
-                            effectFlags = EffectFlags.knockback,
-                            elementType = ElementType.COLD,
-                            intensity = 25,
-                            radius = 2.5f,
-                            regionType = RegionType.SPHERE,
-                            regionOffset = Vector3.zero,
-                            tickInterval = 0.02f
-                        },
-                        type = Effect.EffectType.REGIONAL
-                    },
-                    new Effect()
-                    {
-                        effectR = new RegionalEffect()
-                        {
-                            activationFlags = new EffectActivationFlags() { cancelOnEffectHit = true, cancelOnPropHit = true, cancelOnTerrainHit = true, cancelOnWorldHit = true, cancelOnHit = true },
-                            effectFlags = EffectFlags.nullifying | EffectFlags.negating,
-                            elementType = ElementType.COLD,
-                            intensity = 2.5f * coldMult,
-                            radius = 2.5f,
-                            regionType = RegionType.SPHERE,
-                            regionOffset = Vector3.zero,
-                            tickInterval = 0.02f
-                        },
-                        type = Effect.EffectType.REGIONAL
-                    }
-                }
-            },
-            hitboxType = HitboxOptions.HitboxType.SINGLE,
-            lifetime = 0,
-            delay = 0,
-            canParryProjectiles = false
-        };
+        StaticHitbox hitbox = boingBones.GetComponent<StaticHitbox>();
+        hitbox.damage = 1f;
+        hitbox.parryable = true;
+        hitbox.knockback = 25;
+        hitbox.knockbackDirectionOffset = transform.position - pluggedAppliance.plug.transform.position;
+        hitbox.isPersistentHitbox = false;
 
         switch (pluggedAppliance.GetType().Name)
         {
             case "VoltaiMassager":
-                options.attackOptions.damageOptions.intensityFlags = IntensityFlags.damageArmor;
-                options.attackOptions.damageOptions.damage = 2;
-                options.attackOptions.effects.Add(new Effect()
-                {
-                    effectR = new RegionalEffect()
-                    {
-                        activationFlags = new EffectActivationFlags() { cancelOnEffectHit = true, cancelOnPropHit = true, cancelOnTerrainHit = true, cancelOnWorldHit = true, cancelOnHit = true },
-                        effectFlags = EffectFlags.tremble,
-                        elementType = ElementType.COLD,
-                        intensity = 0.2f,
-                        radius = 2.5f,
-                        regionType = RegionType.SPHERE,
-                        regionOffset = Vector3.zero,
-                        tickInterval = 0.5f
-                    },
-                    type = Effect.EffectType.REGIONAL
-                });
+                hitbox.damage = 2;
                 break;
             case "VoltaiHairDryer":
-                options.attackOptions.effects.Add(new Effect()
-                {
-                    effectR = new RegionalEffect()
-                    {
-                        activationFlags = new EffectActivationFlags() { cancelOnEffectHit = true, cancelOnPropHit = true, cancelOnTerrainHit = true, cancelOnWorldHit = true, cancelOnHit = true },
-                        effectFlags = EffectFlags.freezing,
-                        elementType = ElementType.COLD,
-                        intensity = 3,
-                        radius = 2.5f,
-                        regionType = RegionType.SPHERE,
-                        regionOffset = Vector3.zero,
-                        tickInterval = 0.5f
-                    },
-                    type = Effect.EffectType.REGIONAL
-                });
-                options.attackOptions.damageOptions.knockbackExtraMod = 7.5f;
+                hitbox.knockback += 7.5f;
                 break;
         }
 
         StartCoroutine(pluggedAppliance.AttackRoutine(this));
-        boingBones.GetComponent<AttackHitbox>().Activate(options);
+        hitbox.hitboxEnabled = true;
     }
 
     public void SpawnShellsOnEmerge()
@@ -488,7 +383,7 @@ public class Voltai : Enemy
     {
         state = CHARACTERSTATE.STUNNED;
         agent.enabled = false;
-        movement.rootMotionmode = NavMeshAgentRootMotion.ROOTMOTIONMODE.OFF;
+        animator.applyRootMotion = false;
         AStar.instance.RemoveBlockingVolume(pos);
         transform.position = new Vector3(transform.position.x, Terrain.activeTerrains[0].SampleHeight(transform.position) + 1f, transform.position.z);
     }

@@ -15,7 +15,7 @@ public class SludgeTrigger : MonoBehaviour, ILiquidCollider
         while (gameObject)
         {
             Player player = Player.instance;
-            if (!player.transform.hasChanged && player.transform.position.y < transform.position.y && WorldManager.instance.PositionInMap(player.transform.position) && player.GetComponent<LiquidInteractions>().inGunk)
+            if (!player.transform.hasChanged && player.transform.position.y < transform.position.y && player.statusEffects.sludged)
             {
                 player.SetSludgeColor(effect.depthColors[(int)depth]);
                 player.TakeDamage((int)(gunkPerSecond * Time.deltaTime));

@@ -6,7 +6,7 @@ public class DisableFogWallOnEntry : AIStateHelper
 
     public Enemy enemy
     {
-        get => _enemy = _enemy != null && _enemy.markedAsDontReuse == false ? _enemy : GetComponent<Enemy>();
+        get => _enemy = _enemy != null && _enemy.dead == false ? _enemy : GetComponent<Enemy>();
         set => _enemy = value;
     }
 
@@ -18,7 +18,7 @@ public class DisableFogWallOnEntry : AIStateHelper
 
         if (enemy != null)
         {
-            enemy.health.onDeath += TryPlayBanter;
+            enemy.DeathEvent.AddListener(_ => TryPlayBanter());
         }
 
         if (enemy == null)
@@ -29,16 +29,16 @@ public class DisableFogWallOnEntry : AIStateHelper
 
     public void Update()
     {
-        if (state.owningMachine.currentState == state)
+        if (state.IsActiveState())
         {
-            enemy.canEnterAggroState = false;
-        }else if (state.owningMachine.IsNextState(state.groupName))
+            enemy.preventAggro = true;
+        }else if (enemy.activeAIState != null && enemy.activeAIState._next == state)
         {
-            enemy.canEnterAggroState = false;
+            enemy.preventAggro = true;
         }
         else
         {
-            enemy.canEnterAggroState = true;
+            enemy.preventAggro = false;
         }
     }
 
@@ -46,13 +46,13 @@ public class DisableFogWallOnEntry : AIStateHelper
     {
         if (enemy.aggroTarget == null) // if we haven't met the player, don't continue
             return;
-        if (enemy.aggroTarget.health.knockedOut)
+        if (enemy.aggroTarget.dead)
             return;
 
         if (enemy.aggroTarget.character == null)
             return;
 
-        if (enemy.aggroTarget.character.banter == null)
+        if (BanterMaster.instance == null)
             return;
     }
 }

@@ -3,14 +3,15 @@ using UnityEngine;
 public class SetAnimBoolOnEntry : AIStateHelper
 {
     public bool alwaysAnimate;
+    public string onEnterBool;
 
     public override void OnStateEntered()
     {
-        CharacterMoving character = (CharacterMoving)state.character;
+        Character character = state.character;
 
-        if (alwaysAnimate || character.characterController.isGrounded)
+        if (alwaysAnimate || character.onGround)
         {
-            character.characterMovingAnimator.SetBool(state.enemy.onEnterBool, true);
+            character.animator.SetBool(onEnterBool, true);
         }
     }
 }

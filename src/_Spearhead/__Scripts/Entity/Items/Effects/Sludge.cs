@@ -11,6 +11,8 @@ public class Sludge : StatusEffect
     public Character c;
 
     public bool readyToRemove;
+    // the tint each depth of sludge gives whoever stands in it
+    public Color[] depthColors = new Color[2];
     public float gunkPerSecond;
 
     public override void OnApplied(Entity target)

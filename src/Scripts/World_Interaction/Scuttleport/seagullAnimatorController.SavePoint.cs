@@ -1,0 +1,13 @@
+public partial class seagullAnimatorController
+{
+    // progress was saved or loaded: the seagulls play their save-point reaction
+    public void OnSavePointReached(ProgressData data)
+    {
+        anim.SetTrigger("SavePointReached");
+    }
+
+    public void OnDestroy()
+    {
+        SaveDataMgr.OnProgressDataLoaded -= OnSavePointReached;
+    }
+}
