@@ -27,9 +27,11 @@ public static class TitleScene
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent, false);
-        go.AddComponent<Canvas>();
+        var canvas = go.AddComponent<Canvas>();
         go.SetActive(active);
-        return go.AddComponent<T>();
+        var window = go.AddComponent<T>();
+        window.canvas = canvas;
+        return window;
     }
 
     static ButtonFlag Button(string name, Transform parent)
@@ -45,13 +47,43 @@ public static class TitleScene
     {
         var prefab = Engine.NewPrefab("Player");
         prefab.AddComponent<Rigidbody>();
+        Make<GroundDetector>("GroundDetector", prefab.transform);
         prefab.AddComponent<CapsuleCollider>();
         prefab.AddComponent<Animator>();
         var player = prefab.AddComponent<Player>();
+        player.playerStats = ScriptableObject.CreateInstance<PlayerStats>();
         player.animator = prefab.GetComponent<Animator>();
         prefab.AddComponent<ComponentsController>().stepSoundPlayer = prefab.AddComponent<AudioSource>();
         prefab.AddComponent<PlayerInputRewired>();
         return prefab;
+    }
+
+    // The GUI of every scene: windows, HUD, prompts and the EventSystem with its input module.
+    static GUIManager BuildGUI()
+    {
+        var gui = Make<GUIManager>("GUIManager");
+        gui._eventSystem = Make<EventSystem>("EventSystem", gui.transform);
+        gui._eventSystem.gameObject.AddComponent<StandaloneInputModule>();
+        gui.gameplayCanvas = Make<Canvas>("GameplayCanvas", gui.transform);
+        gui.promptCanvas = Make<Canvas>("PromptCanvas", gui.transform);
+        gui.letterboxTop = Make<RectTransform>("LetterboxTop", gui.gameplayCanvas.transform);
+        gui.letterboxBottom = Make<RectTransform>("LetterboxBottom", gui.gameplayCanvas.transform);
+        gui.HUD = Make<HUDManager>("HUD", gui.gameplayCanvas.transform);
+        gui.HUD.canvas = gui.gameplayCanvas;
+        gui.HUD.healthBar = Make<UIBar>("HealthBar", gui.HUD.transform);
+        gui.HUD.healthBar.fill = Make<Image>("Fill", gui.HUD.healthBar.transform);
+        gui.HUD.addedClipsText = Make<TextMeshProUGUI>("AddedClips", gui.HUD.transform);
+        gui.glideMeter = Make<Image>("GlideMeterFill", gui.gameplayCanvas.transform);
+        gui.pauseMenu = Window<PauseMenuManager>("PauseMenu", gui.gameplayCanvas.transform, false);
+        gui.pauseMenu.saveFileThumbnail = Make<SaveFileButtonFlag>("SaveThumbnail", gui.pauseMenu.transform);
+        gui.pauseMenu.SetStartingSelectedObject(Button("Resume", gui.pauseMenu.transform).button);
+        gui.contextPrompt = Make<ContextPrompt>("ContextPrompt", gui.promptCanvas.transform);
+        gui.subtitleText = Make<TextMeshProUGUI>("Subtitles", gui.gameplayCanvas.transform);
+        gui.videoPlayer = gui.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
+        gui.videoTexture = Make<RawImage>("Video", gui.gameplayCanvas.transform);
+        gui.glideMeterObject = Make<RectTransform>("GlideMeter", gui.gameplayCanvas.transform);
+
+        return gui;
     }
 
     static void Build()
@@ -61,8 +93,7 @@ public static class TitleScene
         var events = Make<EventManager>("EventManager");
         var passengers = Make<PassengerManager>("PassengerManager");
 
-        var gui = Make<GUIManager>("GUIManager");
-        gui._eventSystem = Make<EventSystem>("EventSystem", gui.transform);
+        BuildGUI();
 
         var noClip = Engine.NewPrefab("NoClipCam");
         noClip.SetActive(false);
@@ -101,7 +132,7 @@ public static class TitleScene
         splash.startButtons = Window<MenuWindow>("StartButtons", splash.transform);
         var newGame = Button("New Game", splash.startButtons.transform);
         splash.startButtons.SetStartingSelectedObject(newGame.button);
-        newGame.onClick.AddListener(splash.NewGame);
+        ((Button)newGame.button).onClick.AddListener(splash.NewGame);
 
         var start = Make<StartScreen>("StartScreen", canvas);
         start.sceneToLoad = FirstLevel;
@@ -111,7 +142,7 @@ public static class TitleScene
         start.presetWindow = Window<MenuWindow>("Presets", canvas, false);
         start.saveFileWindow = start.savemenu = Window<SaveMenu>("SaveMenu", canvas, false);
         start.continueButton = Button("Continue", splash.startButtons.transform);
-        start.continueButton.onClick.AddListener(start.LoadLastUsedSlot);
+        ((Button)start.continueButton.button).onClick.AddListener(start.LoadLastUsedSlot);
         start.presetCrabFiles = new CrabFile[0];
         start.overridePresetName = new string[0];
     }
@@ -125,5 +156,7 @@ public static class TitleScene
         camera.gameObject.AddComponent<AmplifyColorBase>();
         camera.gameObject.AddComponent<CameraController>();
         Make<PlayerSpawnPoint>("PlayerSpawnPoint").transform.position = new Vector3(0f, 1f, 0f);
+        Make<BossFightManager>("BossFightManager");
+        BuildGUI();
     }
 }

@@ -256,6 +256,41 @@ public class PagedButtonList : AutoPopulatedList
 		this.list = new Selectable[0];
 	}
 
+	// capsule lists (techs, stowaways): takes away the spawned capsule buttons before they are spawned again
+	public void ClearCapsules()
+	{
+		foreach (Transform child in this.unlockedPanel)
+		{
+			Destroy(child.gameObject);
+		}
+		this.navigationList.Clear();
+		this.buttonList.Clear();
+		this.frameArray.Clear();
+		this.allUnlocked = true;
+	}
+
+	// a locked capsule's button stays in the list but can't be pressed
+	public void SetUpButton(Button button, bool unlocked)
+	{
+		button.interactable = unlocked;
+	}
+
+	public Transform unlockedPanel;
+
+	public Image emptyDisplay;
+
+	public List<UIBehaviour> navigationList = new List<UIBehaviour>();
+
+	public List<Button> buttonList = new List<Button>();
+
+	public List<ButtonFlag> frameArray = new List<ButtonFlag>();
+
+	public bool allUnlocked = true;
+
+	public bool isEmpty;
+
+	public int oldCapsuleCount;
+
 	// Token: 0x040002F4 RID: 756
 	public int itemsPerPage;
 

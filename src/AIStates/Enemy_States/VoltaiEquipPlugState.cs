@@ -18,28 +18,28 @@ public class VoltaiEquipPlugState : VoltaiState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override IEnumerator UpdateStateRoutine()
     {
-        while (voltai.notFinishedSpawning)
+        while (voltai.state == Character.CHARACTERSTATE.TRANSITION)
         {
             yield return null;
         }
         if(currentAppliance == null)
         {
-            End();
+            ExitState();
             yield break;
         }
 
         // wait for self plug animation
 
-        anim.PlayAnimationByName("EquipPlug", crossFadeTime: 0.1f);
-        ai.cc.velocity = Vector3.zero;
-        ai.cc.destinationHeading = transform.forward;
-        ai.cc.autoRotate = false;
-        var rotTween = ai.body.DOLookAt(mainAIState.currentTarget.transform.position, 0.5f);
-        while (anim.IsPlayingAnimation("EquipPlug"))
+        enemy.animator.CrossFade("EquipPlug", 0.1f);
+        enemy.velocity = Vector3.zero;
+        enemy.SetLook(transform.forward);
+        enemy.agent.updateRotation = false;
+        var rotTween = enemy.transform.DOLookAt(enemy.aggroTarget.transform.position, 0.5f);
+        while (enemy.animator.GetCurrentAnimatorStateInfo(0).IsName("EquipPlug"))
         {
             yield return null;
         }
-        TryChangeState(extendedChinSlamState, true);
+        enemy.TransitionStates(this, extendedChinSlamState);
     }
     #endregion
 }

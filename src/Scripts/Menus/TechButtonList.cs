@@ -7,6 +7,7 @@ public class TechButtonList : PagedButtonList {
 
     public override void OnEnable() {
         base.OnEnable();
+        SpawnCapsules();
     }
 
     public override void SpawnCapsules() {

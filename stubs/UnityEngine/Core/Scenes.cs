@@ -72,7 +72,7 @@ namespace UnityEngine.SceneManagement
             if (!scene.IsValid()) return false;
             var old = GetActiveScene();
             s_Active = scene.handle;
-            activeSceneChanged?.Invoke(old, scene);
+            Raise(activeSceneChanged, h => h(old, scene));
             return true;
         }
         public static Scene GetSceneAt(int index) => new Scene(s_Scenes.Where(s => s.handle != s_DontDestroy).ElementAt(index).handle);
@@ -110,7 +110,7 @@ namespace UnityEngine.SceneManagement
             var scene = new Scene(data.handle);
             foreach (var root in scene.GetRootGameObjects()) Engine.UpdateActivation(root);
             if (mode == LoadSceneMode.Single) { s_Active = data.handle; Time.LevelLoaded(); }
-            sceneLoaded?.Invoke(scene, mode);
+            Raise(sceneLoaded, h => h(scene, mode));
         }
 
         static void Unload(Data d)
@@ -119,7 +119,7 @@ namespace UnityEngine.SceneManagement
             d.loaded = false;
             s_Scenes.Remove(d);
             if (s_Active == d.handle) s_Active = 0;
-            sceneUnloaded?.Invoke(new Scene(d.handle));
+            Raise(sceneUnloaded, h => h(new Scene(d.handle)));
         }
 
         public static AsyncOperation UnloadSceneAsync(string name) => UnloadSceneAsync(GetSceneByName(name));
@@ -131,6 +131,14 @@ namespace UnityEngine.SceneManagement
             var op = new AsyncOperation();
             s_Pending.Add((op, () => Unload(d)));
             return op;
+        }
+
+        // As Unity does, a listener that throws is logged and the others still run.
+        static void Raise<T>(T handlers, Action<T> call) where T : Delegate
+        {
+            if (handlers == null) return;
+            foreach (T h in handlers.GetInvocationList())
+                try { call(h); } catch (Exception e) { Debug.LogException(e); }
         }
 
         internal static void ProcessPending()

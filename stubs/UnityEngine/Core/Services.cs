@@ -151,7 +151,7 @@ namespace UnityEngine
         public static bool isFocused => true;
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static string persistentDataPath => Engine.PersistentDataPath;
+        public static string persistentDataPath => Directory.CreateDirectory(Engine.PersistentDataPath).FullName;
         public static string dataPath => AppContext.BaseDirectory;
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string version => "1.0";

@@ -45,6 +45,7 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
         public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter((PointerEventData)d);
         public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit((PointerEventData)d);
+        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
 
         // Calls functor on every handler of type T on target whose component is active and enabled (plain components always).
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
@@ -96,6 +97,36 @@ namespace UnityEngine.EventSystems
                 ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
             }
             finally { alreadySelecting = false; }
+        }
+    }
+
+    // Stand-in for the input module on the scene's EventSystem: Return submits the selected object, the up and down
+    // arrows move the selection along the Selectable's navigation or, without one, to the previous/next Selectable
+    // under the same parent.
+    public class StandaloneInputModule : UIBehaviour
+    {
+        void Update()
+        {
+            var es = EventSystem.current;
+            var selected = es != null ? es.currentSelectedGameObject : null;
+            if (selected == null) return;
+            if (Input.GetKeyDown(KeyCode.Return)) ExecuteEvents.Execute(selected, new BaseEventData(es), ExecuteEvents.submitHandler);
+            else if (Input.GetKeyDown(KeyCode.DownArrow)) Move(es, selected, 1);
+            else if (Input.GetKeyDown(KeyCode.UpArrow)) Move(es, selected, -1);
+        }
+
+        static void Move(EventSystem es, GameObject selected, int step)
+        {
+            var s = selected.GetComponent<UnityEngine.UI.Selectable>();
+            if (s == null) return;
+            var next = step > 0 ? s.navigation.selectOnDown : s.navigation.selectOnUp;
+            if (next == null && s.transform.parent != null)
+            {
+                var all = s.transform.parent.GetComponentsInChildren<UnityEngine.UI.Selectable>();
+                int i = System.Array.IndexOf(all, s) + step;
+                if (i >= 0 && i < all.Length) next = all[i];
+            }
+            if (next != null && next.IsInteractable()) es.SetSelectedGameObject(next.gameObject);
         }
     }
 }

@@ -33,6 +33,7 @@ public class VoltaiToaster : VoltaiAppliance
     public float toastVelocity;
 
     public int toastsShot;
+    public Transform[] floatPoints, restPoints;
 
     public override void Awake()
     {
@@ -53,7 +54,7 @@ public class VoltaiToaster : VoltaiAppliance
 
         toastsShot = 0;
 
-        HapticsManager.LightHaptic();
+        GameManager.instance.AddRumble(0.25f, 0.1f);
 
         while (toastsShot < 2)
         {
@@ -69,44 +70,44 @@ public class VoltaiToaster : VoltaiAppliance
 
         attacking = false;
 
-        HapticsManager.SoftHaptic();
+        GameManager.instance.AddRumble(0.15f, 0.2f);
 
         yield return new WaitForSeconds(waitAfterShoot);
 
-        voltai.RemoveSubState(this);
-        voltai.inAnimation = false;
+        voltai.pluggedAppliance = null;
+        voltai.attacking = false;
     }
 
     public IEnumerator ShootRoutine()
     {
         yield return new WaitForSeconds(1f);
-                HapticsManager.MediumHaptic();
+                GameManager.instance.AddRumble(0.5f, 0.15f);
         ShootToast(toastSpot1);
     }
     public override void Unplug()
     {
-        voltai.GoToState<VoltaiDeath>();
+        voltai.SetState("VoltaiDeath");
     }
 
     public void ShootToast(Transform toastSpot)
     {
         ProjectileEntity t = Instantiate(toast, toastSpot.position, transform.localRotation);
         t.transform.localRotation = transform.localRotation;
-        t.Init(this.body.hitbox);
+        t.Launch(voltai, Vector3.zero);
         t.GetComponentInChildren<Rigidbody>().velocity = (Player.instance.OverChestControlNode.position - t.transform.position).normalized * toastVelocity;
-        HapticsManager.LightHaptic();
+        GameManager.instance.AddRumble(0.25f, 0.1f);
         toastsShot++;
     }
 
     public void FloatToAttackPosition()
     {
-        this.transform.DOLocalMove(System.Array.Find(dungeonRoom.floatPoints, f => f.id == floatPoints[0]).spot.transform.position + floatOffset, 1f);
+        this.transform.DOLocalMove(floatPoints[0].position + floatOffset, 1f);
         this.transform.DORotateQuaternion(Quaternion.LookRotation((Player.instance.OverChestControlNode.position - transform.position).normalized, Vector3.up), 1f);
     }
 
     public void FloatToIdlePosition()
     {
-        this.transform.DOLocalMove(System.Array.Find(dungeonRoom.floatPoints, f => f.id == restPoints[0]).spot.transform.position, 1f);
+        this.transform.DOLocalMove(restPoints[0].position, 1f);
     }
 
     public void AimAtPlayer()

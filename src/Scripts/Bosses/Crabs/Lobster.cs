@@ -29,7 +29,6 @@ public class Lobster : Crab
     public float gravityModifier = 1;
     public bool stepLeft, isSwimming;
     public Vector3 prevVelocity;
-    public Quaternion targetRotation = Quaternion.identity;
 
     public float actualLeanAmount = 0;
     public override void Awake()
@@ -184,7 +183,7 @@ public class Lobster : Crab
 
         Quaternion rotation = Quaternion.AngleAxis(angular * val * 2 * Time.deltaTime, Vector3.up);
 
-        targetRotation = targetRotation * rotation;
+        transform.rotation = transform.rotation * rotation;
     }
 
 }

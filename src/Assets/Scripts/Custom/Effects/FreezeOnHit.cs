@@ -15,7 +15,7 @@ public class FreezeOnHit : MonoBehaviour
             Debug.LogError("Freeze On Hit Hitbox is null!");
             return;
         }
-        hitbox.OnEntityHit += ProcessEntityHit;
+        hitbox.OnHit += ProcessEntityHit;
     }
     public void OnDisable()
     {
@@ -24,20 +24,20 @@ public class FreezeOnHit : MonoBehaviour
             Debug.LogError("Freeze On Hit Hitbox is null!");
             return;
         }
-        hitbox.OnEntityHit -= ProcessEntityHit;
+        hitbox.OnHit -= ProcessEntityHit;
     }
     public void ProcessEntityHit(HitEvent e)
     {
-        if (e.victim as KrilHead != null && Player.instance.stateNum == (int)Character.STATE.BOUNCE)
+        if (e.target as KrilHead != null && Player.instance.stateNum == (int)Character.STATE.BOUNCE)
         {
-            e.victim.stateTimer = 0;
-            e.victim.hitStun = 10f;
-            e.victim.ApplyEffect(new Freeze(2.5f, .1f));
+            e.target.stateTimer = 0;
+            e.target.hitStun = 10f;
+            e.target.ApplyEffect(new Freeze(2.5f, .1f));
         }
-        else if (e.victim as Enemy != null && e.victim.tags.Contains("FrostyImmune") == false)
+        else if (e.target as Enemy != null && e.target.tags.Contains("FrostyImmune") == false)
         {
-            e.victim.hitStun = 10f;
-            e.victim.ApplyEffect(new Freeze(2.5f, .1f));
+            e.target.hitStun = 10f;
+            e.target.ApplyEffect(new Freeze(2.5f, .1f));
         }
         
     }

@@ -31,10 +31,10 @@ public class BottleBruiser : Crab
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void PlayCrushTutorial()
     {
-        if (!BottleBruiser.playedGrabTutorial && InGameInputHintHandler.instance != null && InputHintHandler.instance != null)
+        if (!BottleBruiser.playedGrabTutorial && GUIManager.instance != null && TutorialCollection.HasUnread(TutorialCollection.Tutorials.CrushPeril))
         {
             this.isBroken = true;
-            InGameInputHintHandler.PlayHint(MonoSingleton<InputHintsContentLibrary>.instance.postBruiserFight, 1f, 3, false, Vector3.zero, Quaternion.identity, null, null);
+            TutorialPopup.ActivatePopUp(TutorialCollection.Tutorials.CrushPeril, 1f);
             BottleBruiser.playedGrabTutorial = true;
         }
     }
@@ -44,22 +44,22 @@ public class BottleBruiser : Crab
     {
         if (!this.isTutorialBoss)
         {
-            if (Achievements.instance != null)
+            if (AchievementManager.noDevToolsUsed)
             {
-                Player.instance.meleeNotify.KillData++;
+                AchievementManager.AddProgress("BruiserFight");
             }
             if (AudioManager.instance != null)
             {
                 AudioManager.PlayOneShot("event:/Dialogue/POI_BruiserFight");
             }
         }
-        GameplayData.Submit("BruiserFight", "", 1f, base.gameObject, null);
+        ProgressWriter.instance.SetProgress("BruiserFight", ProgressReaderBase.ChoiceEnum.None);
         this.intactBottle.SetActive(false);
         this.brokenBottle.SetActive(true);
-        DropItemsOnDeath.SetFoundBottleFlag();
+        ProgressWriter.instance.SetProgress("FoundBottle", ProgressReaderBase.ChoiceEnum.None);
         if (!this.isTutorialBoss)
         {
-            SaveData.AddToProgress(this.enemy.id, Resources.Load<ItemData>("Items/BrokenBottle"));
+            CrabFile.current.inventoryData.AdjustAmount(Resources.Load<CollectableItemData>("Items/BrokenBottle"), 1);
         }
     }
 

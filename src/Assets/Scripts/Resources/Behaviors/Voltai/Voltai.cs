@@ -59,6 +59,8 @@ public class Voltai : Enemy
     public VoltaiPlug[] plugConductors;
     public ProjectileEntity Baseball_cache;
     public string[] shootGoopSounds, emergeBurstSounds;
+    public bool adjustEffectsBasedOnBane;
+    public float coldBaneMultiplier;
     public string hiddenMove, toasterRingLaunch, chinSlamPlugRemove, toasterShoot, yanksound;
     #endregion
 
@@ -215,34 +217,25 @@ public class Voltai : Enemy
             float angle = (180 / spawnCount * i) + UnityEngine.Random.Range(-15f, 15f);
             var shell = Instantiate(UnityEngine.Random.Range(0f, 1f) <= 0.25f ? shellsThatCanSpawn[1] : shellsThatCanSpawn[0], spawnShellSpot.position, Quaternion.identity);
             shell.transform.position = new Vector3(shell.transform.position.x + UnityEngine.Random.Range(-1f, 1f), shell.transform.position.y + UnityEngine.Random.Range(-1f, 1f), shell.transform.position.z + UnityEngine.Random.Range(-1f, 1f));
-            shell.state = GunkedEntity.CHARACTERSTATE.STUNNED;
-            shell.TransitionToTransform();
-            shell.cooldown = 30;
+            shell.state = Shell.ShellState.Travelling;
+            shell.Activate();
+            shell.startingAggressor = this;
             float randomLaunchXOffset = UnityEngine.Random.Range(2f, 3.5f);
             float randomLaunchZOffset = UnityEngine.Random.Range(2f, 3.5f);
             Vector3 target = spawnShellSpot.transform.position + (Quaternion.AngleAxis(angle, Vector3.up) * new Vector3(randomLaunchXOffset * newRadius, 0, randomLaunchZOffset * newRadius));
-            Vector3 magnitude = TrajectoryHelper.FindVelocityFromVector(shell.transform.position, target, velocity, 40, new TrajectoryHelperConfig()
-            {
-                allowHoming = false,
-                collisionRadius = 0.25f,
-                ignoreTriggerModes = true,
-                windEffect = true,
-                ignoreCollision = true,
-                health = 1,
-                linecastWithLayerAfterSpawn = false,
-                raycastWithLayerAfterSpawn = false,
-                useGravity = 0.4f
-            });
+            Vector3 toTarget = target - shell.transform.position;
+            float flightTime = new Vector3(toTarget.x, 0, toTarget.z).magnitude / velocity;
+            Vector3 magnitude = new Vector3(toTarget.x / flightTime, toTarget.y / flightTime - 0.5f * Physics.gravity.y * flightTime, toTarget.z / flightTime);
 
-            shell.velocity = new Vector3(magnitude.x + UnityEngine.Random.Range(-0.75f, 0.75f), magnitude.y, magnitude.z + UnityEngine.Random.Range(-0.75f, 0.75f));
-            SoundManager.instance.PlayRandomOneShotWithIndex(shootGoopSounds, 0.75f, 1.25f);
+            shell.BecomeProjectile(new Vector3(magnitude.x + UnityEngine.Random.Range(-0.75f, 0.75f), magnitude.y, magnitude.z + UnityEngine.Random.Range(-0.75f, 0.75f)));
+            AudioManager.PlayOneShot(shootGoopSounds[UnityEngine.Random.Range(0, shootGoopSounds.Length)], shell.transform.position);
             shell.transform.localScale = Vector3.one;
 
             shell.GetComponent<Animator>().SetTrigger("happyShort");
 
             DOVirtual.DelayedCall(0.5f, () =>
             {
-                SoundManager.instance.PlayRandomOneShotWithIndex(emergeBurstSounds, 0.75f, 1.25f);
+                AudioManager.PlayOneShot(emergeBurstSounds[UnityEngine.Random.Range(0, emergeBurstSounds.Length)], shellExplosionPosition.position);
                 Collider[] colliders = Physics.OverlapSphere(shellExplosionPosition.position, spawnShellExplosionRadius);
 
                 foreach (Collider collider in colliders)
@@ -256,24 +249,7 @@ public class Voltai : Enemy
 
                     float mult = adjustEffectsBasedOnBane ? 1 + coldBaneMultiplier : 1;
 
-                    entity.ChangeHP(1.5f * mult, DamageOptions.Cause.Combo, this, DamageOptions.Cause.None, new ChangeHPOptions(), new AttackOptions()
-                    {
-                        damageOptions = new DamageOptions()
-                        {
-                            damage = 1,
-                            damageSource = this,
-                            causeSource = this,
-                            cause = DamageOptions.Cause.Attack,
-                            effectFlags = EffectFlags.ignoreCurrentCombo,
-                            parry = true,
-                            intensityFlags = IntensityFlags.damageArmor,
-                            magnitude = (entity.transform.position - shellExplosionPosition.position).normalized,
-                        },
-                        effects = new List<Effect>()
-                        {
-                            new Effect() { effectR = new RegionalEffect() { effectFlags = EffectFlags.negating | EffectFlags.nullifying, elementType = ElementType.COLD, intensity = 2.5f * mult, radius = 10, regionType = RegionType.CONE, regionOffset = Vector3.zero }, type = Effect.EffectType.REGIONAL },
-                        }
-                    });
+                    entity.RegisterHitEvent(new HitEvent(entity, entity.transform.position, (entity.transform.position - shellExplosionPosition.position).normalized, 1.5f * mult) { source = this });
                 }
             });
         }
@@ -282,7 +258,7 @@ public class Voltai : Enemy
         {
             foreach (Shell shell in Shell.allShells.ToArray())
             {
-                shell.ChangeHP(-3.5f, DamageOptions.Cause.Moment, this);
+                shell.TakeDamage(3.5f);
             }
         });
     }
@@ -295,7 +271,7 @@ public class Voltai : Enemy
     [NaughtyAttributes.Button]
     public void SummonGunk()
     {
-        Instantiate(VoltaiManager.instance.deadGunkedPrefab, VoltaiManager.instance.gunkSummonSpot.position, Quaternion.identity);
+        Instantiate(deadGunkedPrefab, gunkSummonSpot.position, Quaternion.identity);
     }
 
     public override bool canBeDamaged => damageable;
@@ -324,10 +300,10 @@ public class Voltai : Enemy
     {
         if (currentPosition >= 0 && currentPosition <= 8)
         {
-            positionIndications[currentPosition].DestroySelf();
+            Destroy(positionIndications[currentPosition]);
         }
         currentPosition = newPosition;
-        positionIndications[newPosition].DestroySelf();
+        Destroy(positionIndications[newPosition]);
         AudioManager.PlayOneShot(hiddenMove, transform.position);
         yield break;
     }
@@ -350,8 +326,8 @@ public class Voltai : Enemy
             }
             else
             {
-                playerMask.position = player.transform.position;
-                playerMask.RotateAround(playerPosition.position, Vector3.up, -GridUtils.FindAngle(transform.position, playerPosition.position, player.transform.position));
+                playerMask.position = Player.instance.transform.position;
+                playerMask.RotateAround(playerPosition.position, Vector3.up, -Vector3.SignedAngle(transform.position - playerPosition.position, Player.instance.transform.position - playerPosition.position, Vector3.up));
             }
             return base.withinAggroRadius;
         }
@@ -361,9 +337,9 @@ public class Voltai : Enemy
     {
         ringSpawnRotator.LookAt(Player.instance.transform.position, Vector3.up);
         var ringCache = Instantiate(ring, ringSpawnPosition.position, ringSpawnRotator.rotation).GetComponent<ProjectileEntity>();
-        ringCache.maskedObject = LayerMask.NameToLayer("RPGTrigger");
+        ringCache.gameObject.layer = LayerMask.NameToLayer("RPGTrigger");
         ringCache.source = this;
-        ringCache.GetComponent<FollowedByCamera>().target = ringCache.transform;
+        CameraController.instance.targetGroup.AddMember(ringCache.transform, 1, 1);
         Baseball_cache = ringCache;
         AudioManager.PlayOneShot(toasterRingLaunch);
     }
@@ -377,14 +353,15 @@ public class Voltai : Enemy
     #region Reactions
     public override IEnumerator GetSpearYankedRoutine(Player yanker)
     {
-        yield return ReactRoutine(pierced_yanked, yanksound, this);
+        AudioManager.PlayOneShot(yanksound, gameObject);
+        yield return base.GetSpearYankedRoutine(yanker);
     }
-    public override void GetStunnedFromFishing()
+    public override void GetStunned()
     {
         state = CHARACTERSTATE.STUNNED;
         agent.enabled = false;
         animator.applyRootMotion = false;
-        AStar.instance.RemoveBlockingVolume(pos);
+        agent.ResetPath();
         transform.position = new Vector3(transform.position.x, Terrain.activeTerrains[0].SampleHeight(transform.position) + 1f, transform.position.z);
     }
     public override void Die(HitEvent e)
@@ -401,26 +378,26 @@ public class Voltai : Enemy
     {
         if (!damageable || (e.damageType != null && e.damageType.ToString().Contains("PARRYABLE")))
         {
-            SummonParticle(shellVFX, e.point + e.normal * 0.3f, transform);
-            (UIManager.instance as UIManagerCombat).ShowArrows();
+            Instantiate(shellVFX, e.contactPoint - e.knockbackDirection * 0.3f, Quaternion.identity, transform);
+            PlayBlockEffect(e);
 
             if (e.source is Player)
             {
-                (UIManager.instance as UIManagerCombat).ShakeArrows();
+                CameraController.instance.AddCameraShake(1f);
             }
 
             return false;
         }
 
-        Voltaiish voltaiish = e.source.GetComponent<Voltaiish>();
-        if (voltaiish != null && (voltaiish.GetType().IsAssignableFrom(typeof(VoltaiAppliance)) || voltaiish is ProjectileEntity || voltaiish is Shell || voltaiish is MiniVoltai || voltaiish is VoltaiPlug))
+        Entity voltaiish = e.source;
+        if (voltaiish != null && (voltaiish is ProjectileEntity projectile && projectile.source == this || voltaiish is Shell shell && shell.startingAggressor == this))
         {
             return false;
         }
 
-        if (e.source is Player && (e.actions.longAxe && e.actions.longAxe.action == Player.instance.actions.longAXE.pray || voltaiEventSystem.reactAction == Player.instance.actions.longAXE.parry || e.asweat != null && e.asweat.action == Player.instance.actions.longAXE.pray || !damageable))
+        if (e.source is Player && (Player.instance.parriedThisFrame || !damageable))
         {
-            voltaiEventSystem.DoReaction(e.point);
+            Wiggle();
             return false;
         }
 

@@ -95,16 +95,16 @@ public class VoltaiHairDryer : VoltaiAppliance
     {
         var projectileCache = Instantiate(projectile, projectileSpawn.position + (anim.transform.forward), Quaternion.identity);
         projectileCache.health = 1;
-        projectileCache.destroyOnHardTerrainCollide = true;
-        projectileCache.disableCheckAfterHittingTerrain = true;
-        projectileCache.parryCooldown = 0.5f;
-        projectileCache.maskedObject = LayerMask.NameToLayer("RPGEntityAndWorldTrigger");
-        projectileCache.GetComponent<Entity>().healthbarCanvas.SetActive(false);
+        projectileCache.destroyOnHit = true;
+        projectileCache.stick = false;
+        projectileCache.canBeParried = true;
+        projectileCache.gameObject.layer = LayerMask.NameToLayer("RPGEntityAndWorldTrigger");
+        projectileCache.GetComponent<Entity>().HideActivatableUIIcon();
         projectileCache.source = voltai;
-        projectileCache.GetComponent<FollowedByCamera>().target = projectileCache.transform;
-        voltai.Bactiller_cache = projectileCache;
+        CameraController.instance.targetGroup.AddMember(projectileCache.transform, 1, 1);
+        voltai.Baseball_cache = projectileCache;
 
-        var gridedEntity = projectileCache.GetComponent<GridedProjectileEntity>();
+        var gridedEntity = projectileCache;
         gridedEntity.velocity = anim.transform.up * projectileSpeed;
         AudioManager.PlayOneShot(voltai.toasterShoot);
     }

@@ -63,42 +63,9 @@ public class VoltaiMassager : VoltaiAppliance
         hitbox.gameObject.SetActive(true);
         anim.SetBool("poking", true);
         vfx.Play();
-        SoundManager.instance.attachedSounds.AddRange(new[]
-        {
-            new SoundManager.AttachedSound
-            {
-                attached = massager,
-                followPosition = true,
-                followRotation = false,
-                pos = massager.localPosition,
-                soundName = "voltaiMassagerTrigger",
-                volume = 0.65f
-            },
-            new SoundManager.AttachedSound
-            {
-                attached = massager,
-                followPosition = true,
-                followRotation = false,
-                pos = massager.localPosition,
-                soundName = "voltaiMassagerLoopLow",
-                volume = 0.65f,
-                loop = true,
-                randomPitchMin = 0.95f,
-                randomPitchMax = 1.05f
-            },
-            new SoundManager.AttachedSound
-            {
-                attached = massager,
-                followPosition = true,
-                followRotation = false,
-                pos = massager.localPosition,
-                soundName = "voltaiMassagerLoopHigh",
-                volume = 0.65f,
-                loop = true,
-                randomPitchMin = 0.95f,
-                randomPitchMax = 1.05f
-            }
-        });
+        AudioManager.PlayOneShot("voltaiMassagerTrigger", massager.gameObject);
+        AudioManager.StartLoop("voltaiMassagerLoopLow", massager);
+        AudioManager.StartLoop("voltaiMassagerLoopHigh", massager);
 
         while (activeTime > 0)
         {
@@ -109,6 +76,8 @@ public class VoltaiMassager : VoltaiAppliance
 
         vfx.gameObject.SetActive(false);
         hitbox.gameObject.SetActive(false);
+        AudioManager.StopLoop("voltaiMassagerLoopLow", massager);
+        AudioManager.StopLoop("voltaiMassagerLoopHigh", massager);
         yield return new WaitForSeconds(waitAfterShoot);
 
         anim.enabled = false;

@@ -26,7 +26,7 @@ public class VoltaiPlug : MonoBehaviour
     {
         origPos = transform.localPosition;
         origRot = transform.localRotation;
-        SoundManager.instance.GetAudioSourceOfSound("voltaiRailTravel", "voltaiRailTravel_LOOP").loop = true;
+        AudioManager.CreateInstance(AudioManager.GetEventPath("voltaiRailTravel_LOOP"));
     }
 
     public void LateUpdate()

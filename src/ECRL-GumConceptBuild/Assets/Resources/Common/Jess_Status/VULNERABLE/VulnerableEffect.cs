@@ -8,12 +8,12 @@ public class VulnerableEffect : StatusEffect
 
     public override void SubscribeToEvents()
     {
-        EventManager.StartListening<HitEvent>(ModifyHitEvent, .1f);
+        target.Subscribe<HitEvent>(ModifyHitEvent);
     }
 
     public override void UnsubscribeFromEvents()
     {
-        EventManager.StopListening<HitEvent>(ModifyHitEvent);
+        target.Unsubscribe<HitEvent>(ModifyHitEvent);
     }
 
     public void ModifyHitEvent(HitEvent e)
