@@ -380,6 +380,7 @@ public class CutsceneContent : MonoBehaviour
 
 		if(Application.isEditor)
 			print("     Play ended...");
+		CutsceneManager.TrackCutscene(this, false);
 		
 		if(visibilityHelper != null)
 			visibilityHelper.Disable(Player.cutsceneContentsHidden);

@@ -6,7 +6,7 @@ using UnityEngine;
 public class MovingPlatform : MonoBehaviour
 {
     [SerializeField] public List<Entity> movingEntities;
-    public Dictionary<Entity, float> entitiesToRemove;
+    public Dictionary<Entity, float> entitiesToRemove = new Dictionary<Entity, float>();
     public bool runInFixedUpdate = true;
     public Rigidbody rb; //This must have constraints Freeze Position X and Z, and Freeze Rotation X and Z.
     public Vector3 oldPos;

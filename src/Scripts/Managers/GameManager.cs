@@ -671,7 +671,7 @@ public class GameManager : MonoBehaviour
 		// Start coroutine to fetch data so we can check before we try to save
 		yield return StartCoroutine(LoadCrabfileForCheck());
 
-		int result = lastCrabfile.CompareCrabdata();
+		int result = lastCrabfile?.CompareCrabdata() ?? -1;
 
 		if (result != -1)
 		{
@@ -689,11 +689,11 @@ public class GameManager : MonoBehaviour
 
 	public IEnumerator LoadCrabfileForCheck()
 	{
-		string path = GetSavePath(1);
+		string path = GetSavePath(saveSlot);
 
 		if (File.Exists(path))
 		{
-			Task<CrabFile> loadAttempt = Task.Factory.StartNew<CrabFile>(() => SaveDataMgr.Load(1));
+			Task<CrabFile> loadAttempt = Task.Factory.StartNew<CrabFile>(() => SaveDataMgr.Load(saveSlot));
 
 			while (!loadAttempt.IsCompleted)
 			{

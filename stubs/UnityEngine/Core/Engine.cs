@@ -500,8 +500,9 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return SerializableType(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
-            if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract) return false;
-            return IsStandIn(t) || t.IsSerializable;
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || typeof(IEnumerable).IsAssignableFrom(t)) return false;
+            if (typeof(YieldInstruction).IsAssignableFrom(t)) return false; // Unity never serializes a Coroutine, wait or AsyncOperation
+            return IsStandIn(t) || t.IsSerializable && t.Namespace != "System";
         }
 
         // As Unity's serializer does: serialized strings, arrays, lists and [Serializable] class fields are never null.

@@ -44,6 +44,7 @@ public class SettingsOptionsStruct
         {
             if (!UserSettings.current.valueTable.ContainsKey(option.stringIndex))
                 UserSettings.SetInt(option.stringIndex, option.defaultValue);
+            UserSettings._defaults?.valueTable.TryAdd(option.stringIndex, option.defaultValue);
         }
     }
 }

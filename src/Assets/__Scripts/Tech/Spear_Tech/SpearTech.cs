@@ -374,7 +374,7 @@ public partial class SpearTech
             return false;
         }
 
-        Entity _entity = targetable.transform.root.GetComponent<Entity>();
+        Entity _entity = targetable.transform.root.GetComponent<Entity>() ?? targetable;
         if (_entity == null) { return false; }
 
         if (!_entity.IsOfEntityGroup(EntityGroup.Targetable))

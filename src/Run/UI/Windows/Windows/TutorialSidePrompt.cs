@@ -74,9 +74,9 @@ public partial class TutorialSidePrompt : MonoBehaviour
 
     public IEnumerator Appear()
     {
+        yield return null;
         if (!data.completed)
         {
-            yield return null;
 
             while (manager.sidePrompts.Count > 0 && manager.sidePrompts[0] != this)
                 yield return null;

@@ -87,6 +87,7 @@ public class ProgressReaderBase : ReaderBase
         {
             if (delayActivate)
             {
+                SaveDataMgr.OnSaveDataFinishedLoad -= IsUnlocked;
                 SaveDataMgr.OnSaveDataFinishedLoad += IsUnlocked;
             }
             else
