@@ -22,6 +22,7 @@ public class Encounter : MonoBehaviour
     public bool additiveSpawn;
 
     public bool hasEnemies => spawnedEnemies.Count > 0;
+    public bool finishedEncounter => currentState == EncounterState.CombatComplete;
 
     public void Start()
     {
@@ -110,6 +111,7 @@ public class Encounter : MonoBehaviour
     [Button]
     public void StartEncounter()
     {
+        currentState = EncounterState.CombatActive;
         foreach (var enemySpawn in spawnedEnemies) {
             if (enemySpawn == null) continue;
             enemySpawn.SetState("Follow");
@@ -122,6 +124,7 @@ public class Encounter : MonoBehaviour
     public void DeathListener(Enemy e)
     {
         spawnedEnemies.Remove(e);
+        FightclubMenu.RecordScore(encounter, 1f - spawnedEnemies.Count / (float)encounter.enemySpawns.Length);
 
         if (spawnedEnemies.Count <= 0) {
             EndCombat();
@@ -130,6 +133,7 @@ public class Encounter : MonoBehaviour
 
     public void EndCombat()
     {
+        currentState = EncounterState.CombatComplete;
         interact.OnInteract();
         print($"Encounter {name}: Complete");
     }

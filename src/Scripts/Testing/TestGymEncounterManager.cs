@@ -12,9 +12,16 @@ public partial class TestGymEncounterManager : MonoBehaviour
             GameObject go = Instantiate(buttonPrefab.gameObject);
             go.transform.parent = transform;
             Encounter enc = go.GetComponent<Encounter>();
-            enc.encounterName = encName;
+            enc.encounter = DataLookup.LookUpMidBoss(encName);
             go.name = "Encounter " + encName;
         }
+    }
+
+    // the encounters the test gym offers, by name
+    public System.Collections.Generic.IEnumerable<string> GetProperEncounters()
+    {
+        foreach (EncounterData data in DataLookup.encounters)
+            yield return data.name;
     }
 
     public void Update()
@@ -30,7 +37,7 @@ public partial class TestGymEncounterManager : MonoBehaviour
                     {
                         transform.GetChild(i).gameObject.SetActive(false);
                         transform.GetChild(i + 1).gameObject.SetActive(true);
-                        Player.MovementState = Encounter._instance.captain.originalMovementState;
+                        Player.instance.SetPhysicsMode(Player.PhysicsMode.NORMAL);
                         EventSystem.current.SetSelectedGameObject(transform.GetChild(i + 1).gameObject);
                         break;
                     }
@@ -53,7 +60,7 @@ public partial class TestGymEncounterManager : MonoBehaviour
                     {
                         transform.GetChild(i - 1).gameObject.SetActive(false);
                         transform.GetChild(i).gameObject.SetActive(true);
-                        Player.MovementState = Encounter._instance.captain.originalMovementState;
+                        Player.instance.SetPhysicsMode(Player.PhysicsMode.NORMAL);
                         EventSystem.current.SetSelectedGameObject(transform.GetChild(i).gameObject);
                         break;
                     }

@@ -6,6 +6,7 @@ using UnityEngine;
 public class EncounterData : ScriptableObject {
     public string displayName;
     [TextArea(2, 5)] public string description;
+    public Sprite icon;
     [SerializeField] public Spawn[] enemySpawns;
 
     [Serializable]

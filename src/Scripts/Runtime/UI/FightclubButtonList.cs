@@ -6,6 +6,7 @@ using FMOD.Studio;
 using Random = UnityEngine.Random;
 using UnityEngine.EventSystems;
 using NaughtyAttributes;
+using UnityEngine.UI;
 
 public class FightclubButtonList : PagedButtonList
 {
@@ -15,6 +16,8 @@ public class FightclubButtonList : PagedButtonList
 
     public Encounter testGymEncounter;
 
+    public FightclubMenu fightclubMenu;
+
     public override void Initialize()
     {
         SpawnCapsules();
@@ -23,5 +26,18 @@ public class FightclubButtonList : PagedButtonList
     public override void SpawnCapsules()
     {
         InitializeCapsules();
+    }
+
+    // one button for each encounter the club offers
+    public void InitializeCapsules()
+    {
+        foreach (EncounterData data in encounterDatas)
+        {
+            FightClubButtonFlag flag = Instantiate(buttonPrefab.gameObject, listTransform).GetComponent<FightClubButtonFlag>();
+            flag.Initialize(this, data);
+            flag.gameObject.SetActive(true);
+            listElements.Add(flag.GetComponent<Selectable>());
+        }
+        nothingHereObject.SetActive(encounterDatas.Count == 0);
     }
 }

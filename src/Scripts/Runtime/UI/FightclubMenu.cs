@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 // The fight club's window: its list shows the encounters, the chosen one is fought in the club's encounter.
@@ -5,6 +6,20 @@ public class FightclubMenu : MenuWindow
 {
     public Encounter encounter;
     public EncounterData selected;
+
+    // the best share of each encounter's enemies beaten so far
+    public static Dictionary<EncounterData, float> bestScores = new Dictionary<EncounterData, float>();
+
+    public static void RecordScore(EncounterData data, float score)
+    {
+        if (!bestScores.TryGetValue(data, out float best) || score > best)
+            bestScores[data] = score;
+    }
+
+    public static string GetScorePercent(EncounterData data)
+    {
+        return Mathf.RoundToInt((bestScores.TryGetValue(data, out float score) ? score : 0f) * 100f) + "%";
+    }
 
     public void Select(EncounterData data)
     {

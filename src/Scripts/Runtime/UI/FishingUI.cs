@@ -437,7 +437,6 @@ public partial class FishingUI : MonoBehaviour
             else if (currentFailurePercentage >= 99 || fishedEntity.health <= 0)
             {
                 state = STATE.Failure;
-                fishedEntity.FishFightFailure();
             }
             else if (gameTimeStarted + timeBeforeScoreStarts < Time.time && closeEnough)
             {

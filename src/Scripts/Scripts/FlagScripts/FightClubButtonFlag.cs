@@ -1,11 +1,15 @@
 using FMODUnity;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using TMPro;
 
 public class FightClubButtonFlag : ButtonFlag
 {
     public FightclubButtonList list;
     public EncounterData data;
+    public Image icon;
+    public TextMeshProUGUI amountText;
 
     public void Initialize(FightclubButtonList list, EncounterData data)
     {

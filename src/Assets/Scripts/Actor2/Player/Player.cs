@@ -532,8 +532,10 @@ public class Player : Character
 
     public void TakeShell(GameObject shellObject)
     {
+        if (shell != null && shell.gameObject != shellObject) shell.OnRemove(shell.isHammer);
         currentShell = shellObject;
         shell = shellObject != null ? shellObject.GetComponent<Shell>() : null;
+        if (shell != null) shell.OnWear(transform);
         onShellChange?.Invoke(shell);
     }
 

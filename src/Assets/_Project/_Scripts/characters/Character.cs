@@ -421,7 +421,7 @@ public class Character : InteractableEntity
 
     #region Stun, Grab and Damage
 
-    public override void GetStunned(HitEvent e)
+    public override void GetStunned()
     {
         lastStunned = Time.time;
         stunEndTime = Time.time + Mathf.Max(poiseBreakTime, 0.1f);
