@@ -107,6 +107,15 @@ public class Crab : Enemy
 		if (fwd != Vector3.zero) transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(fwd), rotateSpeed * aimSpeedMultiplier * Time.deltaTime);
 	}
 
+	// true when the ground drops more than minCliffHeight at distance along dir
+	public virtual bool FacingCliff(Vector3 dir, float distance, float minCliffHeight, bool detailed = false, float minDetailedDistance = 5f, bool debug = false)
+	{
+		Vector3 ahead = transform.position + dir.normalized * distance + Vector3.up;
+		if (debug)
+			Debug.DrawRay(ahead, Vector3.down * (minCliffHeight + 1f), Color.yellow);
+		return !Physics.Raycast(ahead, Vector3.down, minCliffHeight + 1f, GameManager.instance.lmask_Default, QueryTriggerInteraction.Ignore);
+	}
+
 	public void PhysicsJump(Vector3 force)
 	{
 		rb.AddForce(force, ForceMode.Impulse);

@@ -29,6 +29,8 @@ public class Duchess : Crab
 	public bool dragging;
 	public Vector3 gunkZfightOffset;
 	public bool playedGrabBanter;
+	public ProjectileEntity vomitProjectile;
+	public StaticHitbox faceHitbox;
 
 	public override void Awake()
 	{
@@ -41,7 +43,7 @@ public class Duchess : Crab
 	public override void UpdateEntity()
 	{
 		base.UpdateEntity();
-		if(patrol && !seekTarget.bodySpawned) return;
+		if(!aggro) return;
 		UpdateDebtBallPosition();
 		
 		if (dragging)
@@ -53,9 +55,9 @@ public class Duchess : Crab
 	public override void PhysicsUpdate()
 	{
 		base.PhysicsUpdate();
-		if(patrol && !seekTarget.bodySpawned) return;
+		if(!aggro) return;
 		
-		if (!flinching)
+		if (!isFlinching)
 		{
 			UpdateMovement();
 		}
@@ -64,7 +66,7 @@ public class Duchess : Crab
 	public override void UpdateEntityLate()
 	{
 		base.UpdateEntityLate();
-		if(patrol && !seekTarget.bodySpawned) return;
+		if(!aggro) return;
 		SetTeaballPosition();
 	}
 
@@ -72,11 +74,11 @@ public class Duchess : Crab
 	{
 		debtBallTarget.gameObject.SetActive(true);
 		if (Physics.Raycast(debtBallChainOrigin.position, -debtBallChainOrigin.up, out RaycastHit rcH2,
-			    100, GameplayData.StaticInstance.redGreenLayersNoFocus)
+			    100, GameManager.instance.lmask_Default)
 		    && (!Physics.Raycast(debtBallChainOrigin.position, debtBallChainOrigin.up, out RaycastHit _, 100,
-			    GameplayData.StaticInstance.redGreenLayers)
+			    GameManager.instance.lmask_Default)
 		        || (debtBallChainOrigin.position - debtBallFollowTarget.position).magnitude > 2)
-		    && !_stationary)
+		    && agent.velocity.sqrMagnitude > 0.01f)
 		{
 			debtBallTarget.enabled = false;
 			debtBallFollowTarget.position = rcH2.point + rcH2.normal * 2;
@@ -90,15 +92,15 @@ public class Duchess : Crab
 	public void SetTeaballPosition()
 	{
 		rig.enabled = true;
-		if (Physics.Raycast(teaBallCenter.position, teaBallCenter.up, out RaycastHit r0, 100, GameplayData.StaticInstance.atopLayers))
+		if (Physics.Raycast(teaBallCenter.position, teaBallCenter.up, out RaycastHit r0, 100, GameManager.instance.lmask_Default))
 		{
 			teaBallIK.transform.position = r0.point;
 		}
-		else if (Physics.Raycast(teaBallCenter.position, -teaBallCenter.up, out RaycastHit r1, 100, GameplayData.StaticInstance.atopLayers))
+		else if (Physics.Raycast(teaBallCenter.position, -teaBallCenter.up, out RaycastHit r1, 100, GameManager.instance.lmask_Default))
 		{
 			teaBallIK.transform.position = r1.point;
 		}
-		else if (Physics.Raycast(debtBallChainOrigin.position, -debtBallChainOrigin.up, out RaycastHit r2, 100, GameplayData.StaticInstance.atopLayers))
+		else if (Physics.Raycast(debtBallChainOrigin.position, -debtBallChainOrigin.up, out RaycastHit r2, 100, GameManager.instance.lmask_Default))
 		{
 			// Fallback when the tea ball finds no floor, e.g. while on a wall
 			teaBallIK.transform.position = r2.point;
@@ -134,18 +136,18 @@ public class Duchess : Crab
 	public void SpawnGunkPuddleVomit()
 	{
 		if (Physics.Raycast(vomitSpot.position, -vomitSpot.up, out RaycastHit rcH2,
-			    100, GameplayData.StaticInstance.redGreenLayersNoFocus))
+			    100, GameManager.instance.lmask_Default))
 		{
-			GameObject proj = attackHitboxes[6].atkPrefab.Spawn(vomitSpot.position, Quaternion.identity);
+			GameObject proj = Instantiate(vomitProjectile.gameObject, vomitSpot.position, Quaternion.identity);
             
 			Vector3 velocity = Vector3.right * rb.velocity.x + Vector3.forward * rb.velocity.z + Vector3.up * 10;
 
-			proj.GetComponent<ProjectileEntity>().SetTargetAndFire(entityTarget.entity, velocity);
+			proj.GetComponent<ProjectileEntity>().Launch(this, velocity, aggroTarget);
 			
 			DrawExtentions.Wait(1, () =>
 			{
 				GameObject puddle = Instantiate(gunkPuddle.gameObject, rcH2.point + rcH2.normal * 0.01f, Quaternion.identity);
-				puddle.transform.up = t.forward;
+				puddle.transform.up = rcH2.normal;
 				gunkPuddles.Add(puddle.GetComponent<GunkPuddle>());
 			});
 		}
@@ -176,7 +178,7 @@ public class Duchess : Crab
 
 	public IEnumerator DestroyGunkPuddleAfterTimer(GunkPuddle p)
 	{
-		p.DoSlowlyDissolve(3f);
+		p.Die();
 		yield return new WaitForSeconds(3f);
 		if(p)Destroy(p.gameObject);
 	}
@@ -215,9 +217,9 @@ public class Duchess : Crab
 	{
 		// We'll allow Duchess to grab attacks early without any banter. Attacking early is uncommon, and they say
 		// "they're not even *trying* to grab me", which would be confusing if you got her with 1 grab.
-		if (health <= MaxHealth * 0.5f)
+		if (health <= startingHealth * 0.5f)
 		{
-			dialogueAgent.PlayDialogueEvent("ZanfukeInkCatHit_Interruptable");
+			DialogueManager.instance?.RunDialogueIndex("ZanfukeInkCatHit_Interruptable");
 		}
 
 		playedGrabBanter = true;
@@ -225,11 +227,11 @@ public class Duchess : Crab
 	
 	public void HitSelfInFace()
 	{
-		if(attackState.entityTarget) DealDirectHitToEntity(attackState.entityTarget.entity);
+		if(aggroTarget) aggroTarget.ProcessHitEvent(new HitEvent(this, aggroTarget, faceHitbox));
 	}
 	
 	public override bool FacingCliff(Vector3 dir, float distance, float minCliffHeight, bool detailed = false, float minDetailedDistance = 5f, bool debug = false)
 	{
-		return base.FacingCliff(-movementController.GetFacingVector() * 1.5f, 1.5f, detectionController.minCliffHeight, true);
+		return base.FacingCliff(-forward * 1.5f, 1.5f, stats.defaultLedgeAvoidanceHeight, true);
 	}
 }
