@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
@@ -21,6 +23,205 @@ namespace Tests
 
             Assert.Equal(0f, snail.startingForce);
             Assert.True(go.transform.position.z > 0.5f, $"z = {go.transform.position.z}");
+        }
+
+        public WorldTests() { Player.instance = null; LevelManager.instance = null; ZoneManager.instance = null; WorldData._worldData = null; }
+
+        static Player NewPlayer(Vector3 at)
+        {
+            var go = new GameObject("Player");
+            go.tag = "Player";
+            go.layer = 8;
+            go.transform.position = at;
+            go.AddComponent<CapsuleCollider>();
+            var rb = go.AddComponent<Rigidbody>();
+            rb.useGravity = false;
+            return go.AddComponent<Player>();
+        }
+
+        static LoadingZone Zone(int section, Vector3 at)
+        {
+            var go = new GameObject("LoadingZone" + section);
+            go.transform.position = at;
+            go.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+            var zone = go.AddComponent<LoadingZone>();
+            zone.sectionIndex = section;
+            zone.loadSections = new int[0];
+            return zone;
+        }
+
+        // A level of two sections (scenes "Reef" and "Cave"), each loaded by the world point of the same index.
+        static LevelManager TwoSectionLevel()
+        {
+            var world = ScriptableObject.CreateInstance<WorldData>();
+            WorldData._worldData = world;
+            var data = ScriptableObject.CreateInstance<LevelData>();
+            foreach (var name in new[] { "Reef", "Cave" })
+            {
+                Engine.AddScene(name, () => new GameObject(name + "Rock"));
+                world.globalSections.Add(new LevelData.SectionData { scene = new TextAsset { name = name } });
+                var point = new GameObject("WorldPoint");
+                point.SetActive(false);
+                var wp = point.AddComponent<WorldPoint>();
+                wp.loadSections = new[] { world.globalSections.Count - 1 };
+                data.worldPoints.Add(wp);
+            }
+            Engine.AddResource("ScriptableObjects/ScenesData/LevelData/Shallows", data);
+            new GameObject("ZoneManager").AddComponent<ZoneManager>();
+            var go = new GameObject("LevelManager");
+            go.SetActive(false);
+            var level = go.AddComponent<Level>();
+            level.levelName = "_Shallows";
+            var manager = go.AddComponent<LevelManager>();
+            manager.level = level;
+            go.SetActive(true);
+            return manager;
+        }
+
+        // J5: the player crossing a loading zone makes the level manager load that zone's section scene, and the next
+        // zone's section replaces it.
+        [Fact]
+        public void LoadingZone_crossed_by_the_player_loads_its_section_and_unloads_the_last()
+        {
+            var manager = TwoSectionLevel();
+            Zone(0, new Vector3(0f, 0f, 5f));
+            Zone(1, new Vector3(0f, 0f, 10f));
+            var player = NewPlayer(Vector3.zero);
+            Engine.Run(2);
+
+            player.transform.position = new Vector3(0f, 0f, 5f);
+            Engine.Run(5);
+            Assert.True(SceneManager.GetSceneByName("Reef").isLoaded);
+            Assert.NotNull(GameObject.Find("ReefRock"));
+
+            player.transform.position = new Vector3(0f, 0f, 10f);
+            Engine.Run(5);
+            Assert.True(SceneManager.GetSceneByName("Cave").isLoaded);
+            Assert.False(SceneManager.GetSceneByName("Reef").isLoaded);
+            Assert.Equal(1, ZoneManager.instance.currentSection);
+            Assert.False(manager.isLoading);
+        }
+
+        // J7: an entity standing on a moving platform is carried by the platform's motion.
+        [Fact]
+        public void MovingPlatform_carries_the_entity_standing_on_it()
+        {
+            var platform = new GameObject("Platform");
+            platform.AddComponent<BoxCollider>();
+            var moving = platform.AddComponent<MovingPlatform>();
+            moving.rb = platform.AddComponent<Rigidbody>();
+            moving.rb.isKinematic = true;
+            var crate = new GameObject("Crate").AddComponent<Entity>();
+            crate.transform.position = new Vector3(0f, 1f, 0f);
+            Engine.Run(2);
+
+            Assert.True(MovingPlatform.TrySendPlatformEntryMessage(platform, crate));
+            platform.transform.position = new Vector3(3f, 0f, 0f);
+            Engine.Run(2);
+
+            Assert.Equal(3f, crate.transform.position.x, 3);
+            Assert.True(MovingPlatform.TrySendPlatformExitMessage(platform, crate));
+            platform.transform.position = new Vector3(6f, 0f, 0f);
+            Engine.Run(2);
+            Assert.Equal(3f, crate.transform.position.x, 3);
+        }
+
+        // J17: a damaging death pit hurts the player that falls in; a killing one calls the GameManager's death.
+        [Fact]
+        public void DeathPit_hurts_or_kills_the_player_that_falls_in()
+        {
+            var player = NewPlayer(new Vector3(0f, 5f, 0f));
+            player.startingHealth = 5f;
+            player.SetHealth(5f);
+            var pit = new GameObject("Pit");
+            pit.AddComponent<BoxCollider>().isTrigger = true;
+            pit.AddComponent<DeathPit>().dealDamage = true;
+            Engine.Run(2);
+
+            player.transform.position = Vector3.zero;
+            Engine.Run(2);
+            Assert.Equal(4f, player.health);
+
+            var gm = new GameObject("GameManager");
+            gm.SetActive(false);
+            GameManager.instance = gm.AddComponent<GameManager>();
+            bool died = false;
+            GameManager.instance.onPlayerDie.AddListener(() => died = true);
+            pit.GetComponent<DeathPit>().dealDamage = false;
+            player.transform.position = new Vector3(0f, 5f, 0f);
+            Engine.Run(2);
+            player.transform.position = Vector3.zero;
+            Engine.Run(2);
+            GameManager.instance = null;
+            Assert.True(died);
+        }
+
+        // J30: a breakable prop hit by a melee attack swaps its intact model for the broken one.
+        [Fact]
+        public void BreakableProp_breaks_on_a_melee_hit()
+        {
+            var prop = new GameObject("Vase").AddComponent<BreakableProp>();
+            prop.intactObjectParent = new GameObject("Intact");
+            prop.brokenObjectParent = new GameObject("Broken");
+            prop.brokenObjectParent.SetActive(false);
+            prop.brokenRigidbodies = new Rigidbody[0];
+            prop.renderProperties = new DynamicRenderProperties[0];
+            prop.renderPropertiesToDespawnImmediate = new DynamicRenderProperties[0];
+            prop.objectsToDestroy = new GameObject[0];
+            Engine.Run(2);
+
+            Assert.True(prop.ProcessHitEvent(new HitEvent(prop, prop.transform.position, Vector3.zero, 1f) { damageType = HitEvent.DAMAGETYPE.MELEE }));
+            Engine.Run(2);
+
+            Assert.False(prop.intactObjectParent.activeSelf);
+            Assert.True(prop.brokenObjectParent.activeSelf);
+        }
+
+        // J16: resting at a Moon Snail Shell heals the player, makes the shell the save's respawn point and opens the MSS menu.
+        [Fact]
+        public void MoonSnailShell_Rest_heals_sets_the_respawn_shell_and_opens_the_menu()
+        {
+            var gm = new GameObject("GameManager");
+            gm.SetActive(false);
+            GameManager.instance = gm.AddComponent<GameManager>();
+            GameManager.instance.activeCrabfile = ScriptableObject.CreateInstance<CrabFile>();
+            var gui = new GameObject("GUI");
+            gui.SetActive(false);
+            GUIManager._instance = gui.AddComponent<GUIManager>();
+            var menu = new GameObject("MSSMenu");
+            menu.AddComponent<Canvas>();
+            GUIManager._instance.MSSMenuManager = menu.AddComponent<MSSMenuManager>();
+            var player = NewPlayer(Vector3.zero);
+            player.startingHealth = 5f;
+            player.SetHealth(2f);
+            var shell = new GameObject("MSS").AddComponent<MoonSnailShell>();
+            shell.nameID = "ReefShell";
+            Engine.Run(2);
+
+            shell.Rest();
+            Engine.Run(2);
+            GameManager.instance = null;
+            GUIManager._instance = null;
+
+            Assert.Equal(5f, player.health);
+            Assert.Equal("ReefShell", gm.GetComponent<GameManager>().activeCrabfile.currShellName);
+            Assert.True(menu.GetComponent<MSSMenuManager>().windowActive);
+        }
+    
+        // J29: the caustics controller hands its height and depth to every shader that takes caustics, as it wakes.
+        [Fact]
+        public void CausticsController_sets_the_global_caustics_height_and_depth_when_enabled()
+        {
+            var go = new GameObject("Caustics");
+            go.SetActive(false);
+            var caustics = go.AddComponent<CausticsController>();
+            caustics.causticsHeight = 4f;
+            caustics.causticsDepth = 12f;
+
+            go.SetActive(true);
+
+            Assert.Equal(4f, Shader.GetGlobalFloat(CausticsController.CAUSTICS_HEIGHT_ID));
+            Assert.Equal(12f, Shader.GetGlobalFloat("_CausticsDepth"));
         }
     }
 }

@@ -28,16 +28,16 @@ public class FreezeOnHit : MonoBehaviour
     }
     public void ProcessEntityHit(HitEvent e)
     {
-        if (e.target as KrilHead != null && Player.instance.stateNum == (int)Character.STATE.BOUNCE)
+        if (e.target as Player != null && Player.instance.stateNum == (int)Character.STATE.BOUNCE)
         {
-            e.target.stateTimer = 0;
-            e.target.hitStun = 10f;
-            e.target.ApplyEffect(new Freeze(2.5f, .1f));
+            Player.instance.stateTimer = 0;
+            Player.instance.GetStunned();
+            e.target.statusEffects.AddStatusEffect(new Freeze(2.5f, .1f));
         }
-        else if (e.target as Enemy != null && e.target.tags.Contains("FrostyImmune") == false)
+        else if (e.target as Enemy != null && e.target.CompareTag("FrostyImmune") == false)
         {
-            e.target.hitStun = 10f;
-            e.target.ApplyEffect(new Freeze(2.5f, .1f));
+            ((Enemy)e.target).GotStunned(10f);
+            e.target.statusEffects.AddStatusEffect(new Freeze(2.5f, .1f));
         }
         
     }

@@ -48,6 +48,9 @@ public class Character : InteractableEntity
         TRANSITION
     }
 
+    // the player's numbered states (Player.stateNum)
+    public enum STATE { BOUNCE = 1, BIND }
+
     public enum CHARACTERWEIGHT
     {
         Small,

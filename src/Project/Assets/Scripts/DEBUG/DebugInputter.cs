@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Cinemachine;
 
-using static SettingsBindings;
+using static Settings;
 public class DebugInputter : MonoBehaviour
 {
 	[System.Serializable]
@@ -39,8 +39,7 @@ public class DebugInputter : MonoBehaviour
 
 	public void TestProne()
 	{
-		playerController.stateMachine.TransitionToState(
-			new Prone( playerController.stateMachine )
-		);
+		// prone is the player's stun (PlayerProneBehavior is a CharacterStunBehavior)
+		Player.instance.GetStunned();
 	}
 }

@@ -1,0 +1,326 @@
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+namespace Tests
+{
+    // J8 hits, J10 shells, J11 techs and status effects, in a scene with a camera, the crab and the game's managers.
+    public class CombatTests : LoopTest, System.IDisposable
+    {
+        public CombatTests()
+        {
+            var gm = new GameObject("GameManager");
+            gm.SetActive(false);
+            GameManager.instance = gm.AddComponent<GameManager>();
+            new GameObject("DialogueManager").AddComponent<DialogueManager>();
+            EventManager.instance = null;
+            new GameObject("EventManager").AddComponent<EventManager>();
+        }
+
+        public void Dispose()
+        {
+            Engine.Reset();
+            GameManager.instance = null; Player.instance = null; DialogueManager.instance = null; EventManager.instance = null;
+        }
+
+        static GameObject Inactive(string name, Transform parent = null, Vector3 at = default)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            if (parent != null) go.transform.SetParent(parent);
+            go.transform.localPosition = at;
+            return go;
+        }
+
+        static Player World(float health = 10f)
+        {
+            var cam = new GameObject("Camera");
+            cam.tag = "MainCamera";
+            cam.AddComponent<Camera>();
+            cam.AddComponent<CameraController>();
+            var go = Inactive("Player");
+            go.AddComponent<CapsuleCollider>();
+            go.AddComponent<Rigidbody>().useGravity = false;
+            new GameObject("Ground").AddComponent<GroundDetector>().transform.SetParent(go.transform);
+            var p = go.AddComponent<Player>();
+            p.playerStats = ScriptableObject.CreateInstance<PlayerStats>();
+            p.startingHealth = health;
+            go.SetActive(true);
+            return p;
+        }
+
+        static Enemy NewEnemy(Vector3 at, float health = 10f, bool ally = false)
+        {
+            var go = Inactive("Enemy", null, at);
+            go.layer = Enemy.LAYER;
+            go.AddComponent<CapsuleCollider>();
+            go.AddComponent<Rigidbody>().useGravity = false;
+            go.AddComponent<NavMeshAgent>();
+            go.AddComponent<EntityStatusEffects>();
+            Inactive("Model", go.transform).AddComponent<SkinnedMeshRenderer>().gameObject.SetActive(true);
+            var e = go.AddComponent<Enemy>();
+            e.stats = ScriptableObject.CreateInstance<EnemyStats>();
+            e.startingHealth = e._health = health;
+            e.isAlly = ally;
+            go.SetActive(true);
+            return e;
+        }
+
+        // a hitbox one unit in front of its owner, hitting what stands on the given layers
+        static T Claw<T>(Entity owner, float damage, int layers) where T : StaticHitbox
+        {
+            var go = Inactive("Claw", owner.transform, Vector3.forward);
+            go.AddComponent<BoxCollider>().includeLayers = layers;
+            var hb = go.AddComponent<T>();
+            hb.damage = damage;
+            hb.knockback = 5f;
+            hb.hitWeight = HITWEIGHT.MEDIUM;
+            return hb;
+        }
+
+        static Shell NewShell(Vector3 at)
+        {
+            var go = Inactive("Shell", null, at);
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<Rigidbody>().useGravity = false;
+            var shell = go.AddComponent<Shell>();
+            shell.SHELLSTATS = ScriptableObject.CreateInstance<ShellStats>();
+            shell.kintsugiEffect = Engine.NewPrefab("Kintsugi");
+            go.SetActive(true);
+            return shell;
+        }
+
+        static void Swing(StaticHitbox hb, int frames = 4) { hb.gameObject.SetActive(true); Engine.Run(frames); }
+
+        // J8: the crab's claw hitbox overlaps an enemy: the hit is registered, then dealt as damage and knockback.
+        [Fact]
+        public void Hitbox_on_the_players_claw_hurts_and_knocks_back_an_enemy_it_overlaps()
+        {
+            var player = World();
+            var enemy = NewEnemy(new Vector3(0f, 0f, 1.8f));
+            Engine.Run(2);
+
+            Swing(Claw<Hitbox>(player, 4f, 1 << Enemy.LAYER));
+
+            Assert.Equal(6f, enemy.health);
+            Assert.True(enemy.velocity.z > 0f, $"knockback {enemy.velocity}");
+            Assert.False(enemy.dead);
+        }
+
+        [Fact]
+        public void Lethal_hit_kills_the_enemy_and_raises_its_death_event()
+        {
+            var player = World();
+            var enemy = NewEnemy(new Vector3(0f, 0f, 1.8f), 3f);
+            int deaths = 0;
+            enemy.DeathEvent.AddListener(_ => deaths++);
+            Engine.Run(2);
+
+            Swing(Claw<Hitbox>(player, 4f, 1 << Enemy.LAYER), 10);
+
+            Assert.True(enemy.dead);
+            Assert.Equal(Character.CHARACTERSTATE.Dead, enemy.state);
+            Assert.Equal(1, deaths);
+        }
+
+        [Fact]
+        public void Hitbox_spares_allies_and_enemies_whose_hurtbox_is_off()
+        {
+            var player = World();
+            var ally = NewEnemy(new Vector3(0.6f, 0f, 1.8f), ally: true);
+            var guarded = NewEnemy(new Vector3(-0.6f, 0f, 1.8f));
+            guarded.gameObject.AddComponent<Hurtbox>().hurtboxActive = false;
+            Engine.Run(2);
+
+            var claw = Claw<Hitbox>(player, 4f, 1 << Enemy.LAYER);
+            claw.GetComponent<BoxCollider>().size = new Vector3(3f, 1f, 1f);
+            Swing(claw);
+
+            Assert.Equal(10f, ally.health);
+            Assert.Equal(10f, guarded.health);
+        }
+
+        [Fact]
+        public void Hitbox_whose_layers_leave_out_the_victim_deals_no_damage()
+        {
+            var player = World();
+            var enemy = NewEnemy(new Vector3(0f, 0f, 1.8f));
+            Engine.Run(2);
+
+            Swing(Claw<Hitbox>(player, 4f, 0));
+
+            Assert.Equal(10f, enemy.health);
+        }
+
+        // an enemy's claw on the crab: a lethal blow kills it, unless it blocks (the death block saves it)
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Enemy_hitbox_kills_the_player_unless_it_blocks(bool blocking)
+        {
+            var player = World(5f);
+            var enemy = NewEnemy(new Vector3(0f, 0f, 1.8f));
+            enemy.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            player.blocking = blocking;
+            Engine.Run(2);
+
+            Swing(Claw<StaticHitbox>(enemy, 8f, ~0));
+
+            Assert.Equal(!blocking, player.dead);
+            Assert.Equal(blocking ? Player.PlayerState.Normal : Player.PlayerState.Dead, player.pState);
+        }
+
+        [Fact]
+        public void Projectile_launched_by_an_enemy_flies_into_the_player_and_breaks_on_it()
+        {
+            var player = World();
+            var enemy = NewEnemy(new Vector3(0f, 0f, 10f));
+            var prefab = Engine.NewPrefab("Bolt");
+            prefab.AddComponent<SphereCollider>().radius = 0.25f;
+            prefab.AddComponent<Rigidbody>().useGravity = false;
+            var bolt = prefab.AddComponent<ProjectileEntity>();
+            bolt.maxRange = 20f;
+            bolt.defaultSpeed = 20f;
+            bolt.hitbox = Claw<Hitbox>(bolt, 3f, ~0);
+            bolt.hitbox.transform.localPosition = Vector3.zero;
+            bolt.hitbox.gameObject.SetActive(true);
+            Engine.Run(2);
+
+            var shot = ProjectileEntity.Create(bolt, enemy, new Vector3(0f, 0f, 8f), Quaternion.identity, Vector3.back);
+            Engine.Run(40);
+
+            Assert.Equal(7f, player.health);
+            Assert.True(shot == null);
+        }
+
+        // J10: interacting with a shell on the ground puts it on the crab; another one takes its place.
+        [Fact]
+        public void Shell_Interact_puts_the_shell_on_the_player_and_another_swaps_it()
+        {
+            var player = World();
+            var first = NewShell(new Vector3(0f, 0f, 1f));
+            var second = NewShell(new Vector3(1f, 0f, 1f));
+            Engine.Run(2);
+
+            first.Interact();
+            Assert.Same(first, player.shell);
+            Assert.True(first.worn);
+            Assert.False(first.interactable);
+            Assert.Equal(Entity.TEAM.Player, first.team);
+
+            second.Interact();
+            Engine.Run(2);
+            Assert.Same(second, player.shell);
+            Assert.False(first.enabled);
+        }
+
+        [Fact]
+        public void Shell_Interact_is_ignored_while_a_dialogue_runs()
+        {
+            var player = World();
+            var shell = NewShell(new Vector3(0f, 0f, 1f));
+            DialogueManager.instance.dialogueIsRunning = true;
+            Engine.Run(2);
+
+            shell.Interact();
+
+            Assert.Null(player.shell);
+        }
+
+        [Fact]
+        public void Broken_shell_comes_off_the_player_and_is_destroyed()
+        {
+            var player = World();
+            var shell = NewShell(new Vector3(0f, 0f, 1f));
+            Engine.Run(2);
+            shell.Interact();
+
+            shell.Die(new HitEvent(null, shell, null));
+            Engine.Run(90);
+
+            Assert.Null(player.shell);
+            Assert.True(shell == null);
+        }
+
+        [Fact]
+        public void Thrown_shell_flies_off_then_comes_to_rest()
+        {
+            World();
+            var shell = NewShell(new Vector3(0f, 0f, 3f));
+            Engine.Run(2);
+
+            shell.BecomeProjectile(new Vector3(0f, 0f, 10f));
+            Engine.Run(10);
+            Assert.True(shell.isProjectile);
+            Assert.True(shell.transform.position.z > 4f, $"z = {shell.transform.position.z}");
+
+            Engine.Run(70);
+            Assert.False(shell.isProjectile);
+            Assert.True(shell.rb.isKinematic);
+        }
+
+        // J11: the Freeze tech stuns the enemies in front of the crab, until their stun runs out.
+        [Fact]
+        public void TechHolder_Freeze_stuns_the_enemies_in_front_of_the_player_for_a_while()
+        {
+            var player = World();
+            player.playerStats.autoAimMask = ~0;
+            var enemy = NewEnemy(new Vector3(0f, 0f, 5f));
+            var view = Inactive("View", player.transform);
+            view.AddComponent<Animator>();
+            var techs = player.gameObject.AddComponent<TechHolder>();
+            techs.player = player;
+            techs.stats = player.playerStats;
+            techs.view = view.AddComponent<PlayerView>();
+            techs.view.player = player;
+            techs.shockParticle = Engine.NewPrefab("Shock").AddComponent<ParticleSystem>();
+            view.SetActive(true);
+            Engine.Run(2);
+
+            var freeze = ScriptableObject.CreateInstance<UmamiAttack>();
+            freeze.shellTech = TechHolder.ShellTech.Freeze;
+            techs.InvokeTech(freeze);
+            Engine.Run(2);
+            Assert.True(enemy.stunned);
+            Assert.Equal(Character.CHARACTERSTATE.Stunned, enemy.state);
+
+            Engine.Run(160);
+            Assert.False(enemy.stunned);
+        }
+
+        // J11: a hit dealing fear frightens the enemy; the fear wears off after the affliction's time.
+        [Fact]
+        public void Hit_dealing_fear_frightens_the_enemy_until_it_wears_off()
+        {
+            var player = World();
+            var enemy = NewEnemy(new Vector3(0f, 0f, 1.8f));
+            Engine.Run(2);
+            var claw = Claw<Hitbox>(player, 1f, 1 << Enemy.LAYER);
+            claw.afflictionType = HitEvent.AFFLICTIONTYPE.FEAR;
+            claw.afflictionDamage = 0.5f;
+
+            Swing(claw);
+            Assert.True(enemy.statusEffects.HasEffectOfType(typeof(FearEffect)));
+
+            Engine.Run(40);
+            Assert.False(enemy.statusEffects.HasEffectOfType(typeof(FearEffect)));
+        }
+
+        [Fact]
+        public void Effect_applied_again_restarts_its_time_instead_of_adding_a_second()
+        {
+            World();
+            var effects = NewEnemy(Vector3.zero).statusEffects;
+            Engine.Run(2);
+
+            var fear = effects.AddEffect(HitEvent.AFFLICTIONTYPE.FEAR, 1f);
+            Engine.Run(40);
+            Assert.Same(fear, effects.AddEffect(HitEvent.AFFLICTIONTYPE.FEAR, 1f));
+            Engine.Run(40);
+            Assert.Single(effects.allEffects);
+
+            Engine.Run(30);
+            Assert.Empty(effects.allEffects);
+        }
+    }
+}

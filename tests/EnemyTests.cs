@@ -1,0 +1,376 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class EnemyTests : LoopTest, System.IDisposable
+    {
+        // the scene's game manager (vision layers, save file) and player are singletons: set here, cleared after each test
+        public EnemyTests()
+        {
+            var gm = new GameObject("GameManager");
+            gm.SetActive(false);
+            GameManager.instance = gm.AddComponent<GameManager>();
+            EventManager.instance = null;  // the last test's, destroyed by the reset
+            new GameObject("EventManager").AddComponent<EventManager>();
+        }
+        public void Dispose() { GameManager.instance = null; Player.instance = null; Boss.currentActiveBosses.Clear(); }
+
+        static Player NewPlayer(Vector3 at)
+        {
+            new GameObject("Camera").AddComponent<CameraController>();
+            var go = new GameObject("Player");
+            go.tag = "Player";
+            go.transform.position = at;
+            new GameObject("Ground").AddComponent<GroundDetector>().transform.SetParent(go.transform);
+            go.AddComponent<CapsuleCollider>();
+            return go.AddComponent<Player>();
+        }
+
+        // an enemy as its prefab is built: inactive until its fields are set
+        static T NewEnemy<T>(GameObject go = null) where T : Enemy
+        {
+            go ??= new GameObject("Enemy");
+            go.SetActive(false);
+            go.AddComponent<Animator>();
+            go.AddComponent<UnityEngine.AI.NavMeshAgent>();
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            new GameObject("Model").AddComponent<SkinnedMeshRenderer>().transform.SetParent(go.transform);
+            var e = go.AddComponent<T>();
+            e.stats = ScriptableObject.CreateInstance<EnemyStats>();
+            e.startingHealth = e._health = 10f;
+            return e;
+        }
+
+        static S AddState<S>(Enemy e, string name) where S : AIState
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(e.transform);
+            var s = go.AddComponent<S>();
+            s.enabled = false;
+            s._e = e;
+            s.name = name;
+            e.aiStates = e.aiStates == null ? new AIState[] { s } : System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Append(e.aiStates, s));
+            return s;
+        }
+
+        // Idle checks Melee's distance requirement (0..3 from the target) and falls back to Chase
+        static Enemy NewMeleeCrab(out AIState melee, out AIState chase)
+        {
+            var e = NewEnemy<Enemy>();
+            var idle = AddState<AIState>(e, "Idle");
+            melee = AddState<AIState>(e, "Melee");
+            chase = AddState<AIState>(e, "Chase");
+            var near = melee.gameObject.AddComponent<DistanceFromTargetRequirement>();
+            near.maxDistance = 3f;
+            idle._ers = new AIStateValidityCheck[] { near };
+            idle.nextState = chase;
+            e.p_startingState = idle;
+            e.gameObject.SetActive(true);
+            return e;
+        }
+
+        static HitEvent Hit(Entity target, float damage) => new HitEvent(Player.instance, target, null) { damage = damage };
+
+        // J21: the AI leaves its state for the one whose requirement the target meets.
+        [Fact]
+        public void AIState_enters_the_state_whose_requirement_the_player_meets()
+        {
+            NewPlayer(new Vector3(0, 0, 2));
+            var e = NewMeleeCrab(out var melee, out _);
+            Engine.Run(5);
+            Assert.Same(melee, e.activeAIState);
+            Assert.Equal(1, melee.timesEntered);
+        }
+
+        [Fact]
+        public void AIState_falls_back_to_its_next_state_when_no_requirement_is_met()
+        {
+            NewPlayer(new Vector3(0, 0, 10));
+            var e = NewMeleeCrab(out _, out var chase);
+            Engine.Run(5);
+            Assert.Same(chase, e.activeAIState);
+        }
+
+        [Fact]
+        public void AIState_picks_only_among_weighted_transitions_with_weight()
+        {
+            NewPlayer(new Vector3(0, 0, 10));
+            var e = NewEnemy<Enemy>();
+            var idle = AddState<AIState>(e, "Idle");
+            var a = AddState<AIState>(e, "A");
+            var b = AddState<AIState>(e, "B");
+            idle.transitionType = AIState.TRANSITIONTYPE.RandomOnExit;
+            idle.possibleNextStates = new[] { new WeightedStateTransition { state = a, weight = 0 }, new WeightedStateTransition { state = b, weight = 3 } };
+            e.p_startingState = idle;
+            e.gameObject.SetActive(true);
+            Engine.Run(5);
+            Assert.Same(b, e.activeAIState);
+        }
+
+        // Idle (random exit) nominates Enraged through the requirement on it
+        static Enemy NewEnragingCrab<C>(out C check, out AIState idle, out AIState enraged) where C : AIStateValidityCheck
+        {
+            NewPlayer(new Vector3(0, 0, 10));
+            var e = NewEnemy<Enemy>();
+            idle = AddState<AIState>(e, "Idle");
+            enraged = AddState<AIState>(e, "Enraged");
+            check = enraged.gameObject.AddComponent<C>();
+            idle._ers = new AIStateValidityCheck[] { check };
+            idle.transitionType = AIState.TRANSITIONTYPE.RandomOnExit;
+            idle.smartWeights = true;
+            e.p_startingState = idle;
+            e.gameObject.SetActive(true);
+            return e;
+        }
+
+        [Fact]
+        public void HPPercentageRequirement_lets_a_state_in_only_below_its_percentage()
+        {
+            var e = NewEnragingCrab<HPPercentageRequirement>(out var hurt, out var idle, out var enraged);
+            hurt.percentage = 0.5f;
+            hurt.requireBelowPercentage = true;
+            e.TakeDamage(Hit(e, 4f));
+            Engine.Run(10);
+            Assert.Same(idle, e.activeAIState);
+            e.TakeDamage(Hit(e, 2f));
+            Engine.Run(3);
+            Assert.Same(enraged, e.activeAIState);
+        }
+
+        [Fact]
+        public void CooldownRequirement_keeps_a_state_out_until_it_has_cooled_down()
+        {
+            var e = NewEnragingCrab<CooldownRequirement>(out var cooldown, out var idle, out var enraged);
+            cooldown.cooldown = 2f;
+            cooldown.currentCooldown = 0.5f;
+            Engine.Run(20);
+            Assert.Same(idle, e.activeAIState);
+            Engine.Run(20);
+            Assert.Same(enraged, e.activeAIState);
+            Assert.True(cooldown.currentCooldown > 1.5f);   // entering restarts it
+        }
+
+        // J21: the player walking into its aggro trigger alerts the enemy after its alert delay.
+        [Fact]
+        public void EnemyAggroTrigger_aggroes_its_enemy_when_the_player_enters()
+        {
+            var player = NewPlayer(new Vector3(0, 0, 20));
+            player.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            var e = NewEnemy<Enemy>();
+            e.stats.behavior.secondsUntilAlerted = 0.5f;
+            e.gameObject.SetActive(true);
+            var zone = new GameObject("AggroZone");
+            zone.AddComponent<SphereCollider>().isTrigger = true;
+            ((SphereCollider)zone.GetComponent<Collider>()).radius = 5f;
+            zone.AddComponent<EnemyAggroTrigger>().enemy = e;
+            Engine.Run(5);
+            Assert.False(e.aggro);
+
+            player.transform.position = new Vector3(0, 0, 2);
+            Engine.Run(10);
+            Assert.False(e.aggro);
+            Engine.Run(30);
+            Assert.True(e.aggro);
+        }
+
+        // J21: damage takes health; lethal damage kills the enemy once, fires its death event and stops its AI.
+        [Fact]
+        public void Enemy_dies_once_when_its_health_runs_out()
+        {
+            NewPlayer(new Vector3(0, 0, 2));
+            var e = NewMeleeCrab(out _, out _);
+            int deaths = 0;
+            e.DeathEvent.AddListener(_ => deaths++);
+            Engine.Run(3);
+
+            Assert.True(e.TakeDamage(Hit(e, 4f)));
+            Assert.Equal(6f, e.health);
+            Assert.False(e.dead);
+            e.TakeDamage(Hit(e, 8f));
+            e.TakeDamage(Hit(e, 8f));
+            Engine.Run(3);
+            Assert.True(e.dead);
+            Assert.Equal(Character.CHARACTERSTATE.Dead, e.state);
+            Assert.Equal(1, deaths);
+            Assert.False(e.agent.enabled);
+        }
+
+        [Fact]
+        public void Enemy_that_is_invincible_takes_no_damage()
+        {
+            NewPlayer(new Vector3(0, 0, 2));
+            var e = NewMeleeCrab(out _, out _);
+            Engine.Run(2);
+            e.MakeInvincible(1f);
+            Assert.False(e.TakeDamage(Hit(e, 20f)));
+            Assert.False(e.dead);
+        }
+
+        // a crab walks on procedural legs under its body
+        static PistolShrimp NewShrimp()
+        {
+            var shrimp = NewEnemy<PistolShrimp>();
+            var legs = shrimp.gameObject.AddComponent<ProceduralLegController>();
+            legs.character = shrimp;
+            legs.body = legs.lookTiltTransform = shrimp.GetComponentInChildren<SkinnedMeshRenderer>(true).transform;
+            legs.legTargetHolder = new GameObject("LegTargets");
+            legs.legTargetHolder.transform.SetParent(shrimp.transform);
+            return shrimp;
+        }
+
+        // J22: the pistol shrimp's attack frame fires a shot at the player.
+        [Fact]
+        public void PistolShrimp_fires_a_shot_at_the_player_on_its_attack_frame()
+        {
+            NewPlayer(new Vector3(0, 0, 10));
+            var bullet = Engine.NewPrefab("Bullet");
+            bullet.AddComponent<Rigidbody>().useGravity = false;
+            bullet.AddComponent<SphereCollider>().isTrigger = true;
+            var shot = bullet.AddComponent<ProjectileEntity>();
+            var shrimp = NewShrimp();
+            shrimp.arrow = shot;
+            shrimp.bulletSpeed = 20f;
+            shrimp.bulletSpawnPoint = shrimp.transform;
+            shrimp.gameObject.AddComponent<EnemyView>();
+            shrimp.gameObject.SetActive(true);
+            Engine.Run(2);
+
+            shrimp.AnimationTrigger((int)AnimationTriggerBroadcaster.EventType.Attack);  // its animation's attack event
+            var fired = Object.FindObjectOfType<ProjectileEntity>();
+            Assert.NotNull(fired);
+            Assert.Same(shrimp, fired.bulletOwner);
+            Assert.True(fired.rb.velocity.z > 19f, $"v = {fired.rb.velocity}");
+        }
+
+        [Fact]
+        public void PistolShrimp_that_is_dead_does_not_fire()
+        {
+            NewPlayer(new Vector3(0, 0, 10));
+            var shrimp = NewShrimp();
+            shrimp.gameObject.SetActive(true);
+            Engine.Run(2);
+            shrimp.Die(Hit(shrimp, 100f));
+            shrimp.AnimationTrigger((int)AnimationTriggerBroadcaster.EventType.Attack);
+            Assert.Null(Object.FindObjectOfType<ProjectileEntity>());
+        }
+
+        static Boss NewBoss(out FogWall fog)
+        {
+            var e = NewEnemy<Enemy>();
+            var boss = e.gameObject.AddComponent<Boss>();
+            boss.enemy = e;
+            fog = new GameObject("FogWall").AddComponent<FogWall>();
+            boss.fogWall = fog.transform;
+            return boss;
+        }
+
+        // J23: aggro starts the boss fight: the fog wall rises and the boss becomes an active boss.
+        [Fact]
+        public void Boss_starts_its_fight_when_it_aggroes()
+        {
+            NewPlayer(new Vector3(0, 0, 5));
+            var boss = NewBoss(out var fog);
+            boss.gameObject.SetActive(true);
+            Engine.Run(3);
+            Assert.False(boss.bossAggroed);
+
+            boss.enemy.aggro = true;
+            Engine.Run(3);
+            Assert.True(boss.bossAggroed);
+            Assert.True(fog.extruding);
+            Assert.Contains(boss, Boss.currentActiveBosses);
+        }
+
+        // J23: below its HP threshold the boss leaves phase one for phase two.
+        [Fact]
+        public void EnterStateAtHPPercentage_moves_the_boss_to_its_next_phase()
+        {
+            NewPlayer(new Vector3(0, 0, 5));
+            var boss = NewBoss(out _);
+            var e = boss.enemy;
+            var phase1 = AddState<AIState>(e, "Phase1");
+            var phase2 = AddState<AIState>(e, "Phase2");
+            var at = phase2.gameObject.AddComponent<EnterStateAtHPPercentage>();
+            at.percentage = 0.5f;
+            at.character = e;
+            e.p_startingState = phase1;
+            boss.gameObject.SetActive(true);
+            Engine.Run(3);
+            e.TakeDamage(Hit(e, 4f));
+            Engine.Run(3);
+            Assert.Same(phase1, e.activeAIState);
+
+            e.TakeDamage(Hit(e, 2f));
+            Engine.Run(3);
+            Assert.Same(phase2, e.activeAIState);
+            Assert.False(phase1.enabled);
+        }
+
+        // J23: the boss's defeat ends the fight, lowers the fog wall and sets its story progress.
+        [Fact]
+        public void Boss_defeat_lowers_the_fog_wall_and_sets_its_progress()
+        {
+            GameManager.instance.activeCrabfile = ScriptableObject.CreateInstance<CrabFile>();
+            GameManager.instance.activeCrabfile.NewGameInitial();
+            var player = NewPlayer(new Vector3(0, 0, 5));
+            var boss = NewBoss(out var fog);
+            boss.postDeathChatterIndex = "1";
+            boss.choice = new ProgressReaderBase.ChoiceEnum { constant = "BossBeaten" };
+            boss.gameObject.SetActive(true);
+            boss.enemy.aggro = true;
+            Engine.Run(3);
+            Assert.True(fog.extruding);
+
+            boss.enemy.TakeDamage(Hit(boss.enemy, 50f));
+            Engine.Run(10);
+            Assert.Equal(Character.CHARACTERSTATE.Dead, boss.state);
+            Assert.False(fog.extruding);
+            Assert.Equal(1, ProgressManager.Instance.CheckChoice(boss.choice));
+        }
+
+        // J24: the encounter spawns its enemies at their spawn points, respawns them fresh, and ends once they are all dead.
+        [Fact]
+        public void Encounter_spawns_its_enemies_and_ends_when_they_are_dead()
+        {
+            NewPlayer(new Vector3(0, 0, 30));
+            var prefab = NewEnemy<Enemy>(Engine.NewPrefab("Crab"));
+            prefab.gameObject.SetActive(true);
+            prefab._health = 0f;
+            var data = ScriptableObject.CreateInstance<EncounterData>();
+            data.enemySpawns = new[]
+            {
+                new EncounterData.Spawn { enemyPrefab = prefab, position = new Vector3(3, 0, 0) },
+                new EncounterData.Spawn { enemyPrefab = prefab, position = new Vector3(-3, 0, 0) },
+            };
+            var go = new GameObject("Encounter");
+            go.SetActive(false);
+            var encounter = go.AddComponent<Encounter>();
+            encounter.encounter = data;
+            encounter.interact = go.AddComponent<InteractableEntity>();
+            int ended = 0;
+            encounter.interact.onInteract.AddListener(() => ended++);
+            go.SetActive(true);
+            Engine.Run(2);
+            Assert.Equal(2, encounter.spawnedEnemies.Count);
+            var old = encounter.spawnedEnemies[0];
+
+            encounter.SpawnHere();
+            Engine.Run(2);
+            Assert.True(old == null);
+            Assert.Equal(2, encounter.spawnedEnemies.Count);
+            var first = encounter.spawnedEnemies[0];
+            var second = encounter.spawnedEnemies[1];
+            Assert.Equal(new Vector3(3, 0, 0), first.transform.position);
+            Assert.Equal(10f, first.health);
+
+            first.TakeDamage(Hit(first, 10f));
+            Engine.Run(2);
+            Assert.Equal(0, ended);
+            second.TakeDamage(Hit(second, 10f));
+            Engine.Run(2);
+            Assert.Equal(1, ended);
+            Assert.Empty(encounter.spawnedEnemies);
+        }
+    }
+}

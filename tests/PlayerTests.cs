@@ -1,0 +1,357 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class PlayerTests : LoopTest
+    {
+        public PlayerTests()
+        {
+            Player.instance = null; Player.isControllable = true; EventManager.instance = null;
+            new GameObject("EventManager").AddComponent<EventManager>();
+        }
+
+        // the player prefab: a capsule body with a rigidbody, Rewired input and a ground detector at its feet
+        static Player NewPlayer(Vector3 at)
+        {
+            var prefab = Engine.NewPrefab("Player");
+            prefab.AddComponent<CapsuleCollider>();
+            prefab.AddComponent<Rigidbody>();
+            prefab.AddComponent<PlayerInputRewired>();
+            var feet = new GameObject("Feet");
+            feet.transform.SetParent(prefab.transform, false);
+            var ground = feet.AddComponent<GroundDetector>();
+            ground.radius = 0.2f; ground.testGround = true; ground.offset = new Vector3(0f, -1f, 0f);
+            var player = prefab.AddComponent<Player>();
+            player.startingHealth = 5;
+            var stats = player.playerStats = ScriptableObject.CreateInstance<PlayerStats>();
+            stats.walkAccelerationRate = stats.walkAccelerationRateAir = 40f;
+            stats.groundDragMoving = stats.groundDragStatic = 5f;
+            stats.jumpForce = 8f; stats.timeBetwenJumps = 0.2f;
+            stats.initDodgeSpeedMed = 15f; stats.dodgeForceTimeMed = 0.3f; stats.dodgeInvincibilityFramesMed = 10; stats.dodgeCooldown = 1f;
+            stats.maxSpearRange = 20f; stats.spearHitMask = ~0;
+            var hand = new GameObject("SpearHand");
+            hand.transform.SetParent(prefab.transform, false);
+            player.spearHandVisual = hand.transform;
+            return Object.Instantiate(prefab, at, Quaternion.identity).GetComponent<Player>();
+        }
+
+        static void NewGround() => new GameObject("Ground").AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+
+        // the main camera with its controller, following 5 m behind and 1 m above its target
+        static CameraController NewCamera()
+        {
+            var cam = new GameObject("Main Camera") { tag = "MainCamera" };
+            cam.transform.position = new Vector3(0f, 2f, -6f);
+            cam.AddComponent<Camera>();
+            var controller = cam.AddComponent<CameraController>();
+            controller.settings = ScriptableObject.CreateInstance<CameraSettings>();
+            controller.settings.maxZoom = 5f; controller.settings.trackingVerticalOffset = 1f; controller.settings.BaseYawGain = 90f;
+            return controller;
+        }
+
+        // J6: holding a move key drives the player along the camera's forward.
+        [Fact]
+        public void Player_walks_forward_while_the_move_key_is_held()
+        {
+            NewGround();
+            NewCamera();
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            Engine.Run(10);
+            Assert.True(player.onGround);
+
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(60);
+            Engine.HoldKey(KeyCode.W, false);
+
+            Assert.True(player.transform.position.z > 1f, $"z = {player.transform.position.z}");
+            Assert.True(Mathf.Abs(player.transform.position.x) < 0.1f);
+        }
+    
+        // J6: the ground detector finds the floor under the feet, never the player's own body.
+        [Fact]
+        public void Player_is_grounded_only_once_it_lands()
+        {
+            NewGround();
+            var player = NewPlayer(new Vector3(0f, 6f, 0f));
+            Engine.Run(5);
+            Assert.False(player.onGround);
+
+            Engine.Run(90);
+            Assert.True(player.onGround);
+            Assert.Equal("Ground", player.groundDetector.groundObject.name);
+        }
+
+        // J6: jump leaves the ground; a second press in the air adds nothing.
+        [Fact]
+        public void Player_jumps_from_the_ground_but_not_again_in_the_air()
+        {
+            NewGround();
+            NewCamera();
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            Engine.Run(10);
+
+            Engine.PressKey(KeyCode.Space);
+            Engine.Run(15);
+            Assert.False(player.onGround);
+            float vy = player.rb.velocity.y;
+            Assert.True(vy > 1f, $"vy = {vy}");
+
+            Engine.PressKey(KeyCode.Space);
+            Engine.Run(1);
+            Assert.True(player.rb.velocity.y < vy);
+            Engine.Run(90);
+            Assert.True(player.onGround);
+        }
+
+        // J6: dodge bursts along the held direction, invincible for its frames; a second one waits for the cooldown.
+        [Fact]
+        public void Player_dodges_invincibly_along_the_held_direction_once_per_cooldown()
+        {
+            NewGround();
+            NewCamera();
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            Engine.Run(10);
+
+            Engine.HoldKey(KeyCode.D, true);
+            Engine.Run(1);
+            Engine.PressKey(KeyCode.C);
+            Engine.Run(2);
+            Assert.True(player.inDodge);
+            Assert.False(player.canBeDamaged);
+            Assert.True(player.rb.velocity.x > 10f, $"vx = {player.rb.velocity.x}");
+
+            Engine.Run(25);
+            Assert.False(player.inDodge);
+            Assert.True(player.canBeDamaged);
+            Engine.PressKey(KeyCode.C);
+            Engine.Run(2);
+            Engine.HoldKey(KeyCode.D, false);
+            Assert.False(player.inDodge);
+        }
+
+        [Fact]
+        public void Player_ignores_the_move_keys_while_its_input_is_disabled()
+        {
+            NewGround();
+            NewCamera();
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            Engine.Run(10);
+            player.input.DisableControls();
+
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(40);
+            Engine.HoldKey(KeyCode.W, false);
+
+            Assert.Equal(Vector3.zero, player.InputDirection);
+            Assert.True(Mathf.Abs(player.transform.position.z) < 0.05f);
+        }
+
+        // J6: the camera keeps behind the player as it walks, and turning it turns where "forward" walks.
+        [Fact]
+        public void Camera_follows_the_player_and_turns_its_walking_direction()
+        {
+            NewGround();
+            var camera = NewCamera();
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(60);
+            Vector3 p = player.transform.position;
+            Assert.True(p.z > 1f);
+            Assert.True(Vector3.Distance(camera.transform.position, p + new Vector3(0f, 1f, -5f)) < 0.5f, $"camera {camera.transform.position}, player {p}");
+
+            Engine.HoldKey(KeyCode.W, false);
+            Engine.HoldKey(KeyCode.RightArrow, true);
+            Engine.Run(60);
+            Engine.HoldKey(KeyCode.RightArrow, false);
+            Engine.Run(30);
+            float x = player.transform.position.x;
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(60);
+            Engine.HoldKey(KeyCode.W, false);
+            Assert.True(player.transform.position.x > x + 1f, $"x {x} -> {player.transform.position.x}");
+        }
+
+        // J6: a spawn point set to auto-spawn puts the player on it when the scene starts; another one doesn't.
+        [Fact]
+        public void PlayerSpawnPoint_places_the_player_only_when_set_to_auto_spawn()
+        {
+            var player = NewPlayer(Vector3.zero);
+            player.rb.isKinematic = true;
+            new GameObject("Other spawn") { transform = { position = new Vector3(-8f, 0f, 0f) } }.AddComponent<PlayerSpawnPoint>();
+            var spawn = new GameObject("Spawn").AddComponent<PlayerSpawnPoint>();
+            spawn.transform.position = new Vector3(10f, 3f, -4f);
+            spawn.autoSpawnPlayerHere = true;
+
+            Engine.Run(2);
+
+            Assert.Equal(spawn.transform.position, player.transform.position);
+        }
+    
+        // a grapple point hanging from its reel, with the rope that holds it
+        static GrapplePointEntity NewGrapplePoint(Vector3 at)
+        {
+            var go = new GameObject("GrapplePoint");
+            go.transform.position = at;
+            go.AddComponent<SphereCollider>();
+            var point = go.AddComponent<GrapplePointEntity>();
+            point.rope = go.AddComponent<GrappleRope>();
+            return point;
+        }
+
+        // J9: holding focus aims the fork at the grapple point in front of the player; pressing it locks on.
+        [Fact]
+        public void Player_targets_and_locks_on_the_grapple_point_it_aims_at()
+        {
+            var camera = NewCamera();
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            player.rb.isKinematic = true;
+            player.cameraController = camera;
+            var point = NewGrapplePoint(new Vector3(0f, 2f, 8f));
+            Engine.Run(3);
+
+            Engine.PressKey(KeyCode.Tab);
+            Engine.Run(1);
+            Assert.Same(point, player.spearTech.currentSpearTarget);
+            Assert.Same(point, player.focusTarget);
+            Assert.Equal(CameraController.CameraState.Focusing, camera._state);
+
+            Engine.Run(2);
+            Assert.Null(player.spearTech.currentSpearTarget);
+            Assert.Null(player.focusTarget);
+            Assert.Equal(CameraController.CameraState.TrackingPlayer, camera._state);
+        }
+
+        [Fact]
+        public void Player_targets_by_area_scan_off_the_aim_line_but_not_beyond_fork_range()
+        {
+            NewCamera();
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            player.rb.isKinematic = true;
+            var near = NewGrapplePoint(new Vector3(3f, 2f, 10f));
+            NewGrapplePoint(new Vector3(-1f, 2f, 30f));
+            Engine.HoldKey(KeyCode.Tab, true);
+            Engine.Run(3);
+            Assert.Same(near, player.spearTech.currentSpearTarget);
+
+            near.gameObject.SetActive(false);
+            Engine.Run(2);
+            Engine.HoldKey(KeyCode.Tab, false);
+            Assert.Null(player.spearTech.currentSpearTarget);
+        }
+
+        // J9: a grapple point flies back up to its start on the reel and can't be aimed at until it is there.
+        [Fact]
+        public void GrapplePoint_cannot_be_targeted_while_it_flies_back_to_its_start()
+        {
+            NewCamera();
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            player.rb.isKinematic = true;
+            var reel = new GameObject("Reel");
+            reel.transform.position = new Vector3(0f, 2f, 8f);
+            var point = NewGrapplePoint(new Vector3(0f, 2f, 8f));
+            point.transform.SetParent(reel.transform, true);
+            point.initialFlyPos = new GameObject("Start").transform;
+            point.initialFlyPos.localPosition = new Vector3(0f, 3f, 0f);
+            point.flySpeed = 1f;
+            Engine.Run(2);
+
+            point.Fly();
+            Engine.HoldKey(KeyCode.Tab, true);
+            Engine.Run(90);
+            Assert.True(point.IsFlying());
+            Assert.Null(player.spearTech.currentSpearTarget);
+
+            Engine.Run(60);
+            Engine.HoldKey(KeyCode.Tab, false);
+            Assert.False(point.IsFlying());
+            Assert.Equal(new Vector3(0f, 5f, 8f), point.transform.position);
+            Assert.Same(point, player.spearTech.currentSpearTarget);
+        }
+    
+        // the fishing minigame's canvas and a speared fish held still (accuracy 0: it never darts) on three difficulty steps
+        static FishingUI NewFishingGame(out TheFish fish)
+        {
+            NewCamera();
+            NewPlayer(Vector3.zero).rb.isKinematic = true;
+            new GameObject("Colors").AddComponent<CharacterColorManager>();
+            var fishGo = new GameObject("Fish");
+            fishGo.AddComponent<UnityEngine.AI.NavMeshAgent>();
+            fish = fishGo.AddComponent<TheFish>();
+            fish.startingHealth = 3; fish.InitializeHealth();
+            fish.state = Character.CHARACTERSTATE.Spearred; // on the fork's line
+            fish.stats = ScriptableObject.CreateInstance<EnemyStats>();
+            fish.anim = fishGo.AddComponent<Animator>();
+            fish.sfx = fishGo.AddComponent<FXEmitter>();
+            fish.sfx.derigFX = new[] { new FXEmitter.DerigFX { enabled = false } };
+            fish.catchDifficultyChange = new[] { new FishingUI.CatchDifficulty(), new FishingUI.CatchDifficulty(), new FishingUI.CatchDifficulty() };
+            var ui = new GameObject("FishingUI", typeof(RectTransform)).AddComponent<FishingUI>();
+            RectTransform Rect(string name) => (RectTransform)new GameObject(name, typeof(RectTransform)) { transform = { parent = ui.transform } }.transform;
+            ui.uiObject = Rect("Panel").gameObject;
+            ui.uiObject.SetActive(false);
+            ui.targetCircle = Rect("Target").gameObject.AddComponent<UnityEngine.UI.Image>();
+            ui.targetCircle.gameObject.AddComponent<ImageDetail>().sprites = new Sprite[2];
+            ui.range = Rect("Range").gameObject.AddComponent<UnityEngine.UI.Image>();
+            ui.playerBarRB = Rect("Bar").gameObject.AddComponent<Rigidbody2D>();
+            ui.targetFishRB = Rect("FishBar").gameObject.AddComponent<Rigidbody2D>();
+            ui.fishingLine = Rect("Line"); ui.fishOffset = Rect("Offset"); ui.center = Rect("Center"); ui.theFishHolder = Rect("Holder"); ui.reel = Rect("Reel");
+            ui.potentialThrowIcons = new System.Collections.Generic.List<UnityEngine.UI.Image>();
+            for (int i = 0; i < 3; i++) ui.potentialThrowIcons.Add(Rect("Throw").gameObject.AddComponent<UnityEngine.UI.Image>());
+            ui.successCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            ui.fishAccuracy = 0f;
+            return ui;
+        }
+
+        // J9: keeping the aim on the fish fills the catch: the fish is landed and interacted with.
+        [Fact]
+        public void FishingGame_lands_the_fish_the_player_keeps_aiming_at()
+        {
+            var ui = NewFishingGame(out var fish);
+            bool landed = false;
+            fish.onInteract.AddListener(() => landed = true);
+            ui.StartCoroutine(ui.FishingGameRoutine(fish));
+            Engine.HoldKey(KeyCode.UpArrow, true);
+            Engine.Run(30);
+            Assert.True(ui.uiObject.activeSelf);
+            Assert.Equal(FishingUI.STATE.InProgress, ui.state);
+
+            Engine.Run(150);
+            Engine.HoldKey(KeyCode.UpArrow, false);
+            Assert.Equal(FishingUI.STATE.Success, ui.state);
+            Assert.True(landed);
+        }
+
+        [Fact]
+        public void FishingGame_snaps_the_line_pulled_too_hard_and_raises_the_difficulty_one_step()
+        {
+            var ui = NewFishingGame(out var fish);
+            ui.StartCoroutine(ui.FishingGameRoutine(fish));
+            Engine.HoldKey(KeyCode.UpArrow, true);
+            Engine.HoldKey(KeyCode.E, true);
+            Engine.Run(100);
+            Engine.HoldKey(KeyCode.E, false);
+            Engine.HoldKey(KeyCode.UpArrow, false);
+            Assert.Equal(FishingUI.STATE.Failure, ui.state);
+
+            Engine.Run(240);
+            Assert.True(ui == null);
+            Assert.Equal(1, fish.alreadyThrownToDifficultyIndex);
+        }
+
+        // J9: past the timeout the line homes in on the fish, even with the aim away from it.
+        [Fact]
+        public void FishingGame_past_its_timeout_lands_the_fish_the_aim_missed()
+        {
+            var ui = NewFishingGame(out var fish);
+            ui.timeoutTime = 2f;
+            ui.StartCoroutine(ui.FishingGameRoutine(fish));
+            Engine.HoldKey(KeyCode.DownArrow, true);
+            Engine.Run(115);
+            Assert.Equal(FishingUI.STATE.InProgress, ui.state);
+
+            Engine.Run(120);
+            Engine.HoldKey(KeyCode.DownArrow, false);
+            Assert.Equal(FishingUI.STATE.Success, ui.state);
+        }
+    }
+}

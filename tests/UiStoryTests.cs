@@ -1,0 +1,500 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.Animations.Rigging;
+using UnityEngine.EventSystems;
+using UnityEngine.Events;
+using UnityEngine.Playables;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    // A cutscene's timeline asset of half a second.
+    public class HalfSecondTimeline : PlayableAsset { public override double duration => 0.5; }
+
+    public class UiStoryTests : LoopTest
+    {
+        public UiStoryTests()
+        {
+            Player.instance = null; GUIManager._instance = null; EventManager.instance = null; Dialogue.instance = null; DialogueManager.instance = null;
+            Dialogue.OnDialogueStarted.RemoveAllListeners(); CutsceneContent.currentCutscenes.Clear();
+            TutorialData.database.Clear(); NPC.allNPCs.Clear(); PlayableNPC.npcs.Clear();
+        }
+
+        static T Make<T>(string name, Transform parent = null) where T : Component
+        {
+            var go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go.AddComponent<T>();
+        }
+
+        // The player as its prefab is built (start/TitleScene.cs), with a new game's save active.
+        static Player NewPlayerAndSave()
+        {
+            Make<EventManager>("EventManager");
+            var gm = new GameObject("GameManager");
+            gm.SetActive(false);
+            GameManager.instance = gm.AddComponent<GameManager>();
+            ScriptableObject.CreateInstance<CrabFile>().NewGameInitial();
+            var go = new GameObject("Player");
+            go.tag = "PlayerMain";
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            go.AddComponent<CapsuleCollider>();
+            go.AddComponent<Animator>();
+            Make<GroundDetector>("Ground", go.transform);
+            var player = go.AddComponent<Player>();
+            player.playerStats = ScriptableObject.CreateInstance<PlayerStats>();
+            player.startingHealth = 10;
+            player.InitializeHealth();
+            go.AddComponent<PlayerInputRewired>();
+            player.mouthTransform = player.Head = Make<Transform>("Head", go.transform);
+            var camera = Make<Camera>("Main Camera");
+            camera.tag = "MainCamera";
+            camera.gameObject.AddComponent<CameraController>();
+            return player;
+        }
+
+        static Dialogue NewDialogue(out LocalizedText textBox)
+        {
+            var go = new GameObject("Dialogue");
+            var dialogue = go.AddComponent<Dialogue>();
+            go.AddComponent<DialogueManager>().textBox = textBox = Make<LocalizedText>("TextBox", go.transform);
+            return dialogue;
+        }
+
+        static Notification NewNotification(string name, Transform parent)
+        {
+            var n = Make<Notification>(name, parent);
+            n.smallName = Make<LocalizedText>("Name", n.transform);
+            n.smallAmount = Make<TextMeshProUGUI>("Amount", n.transform);
+            n.smallIcon = Make<Image>("Icon", n.transform);
+            n.bg = n.gameObject.AddComponent<Image>();
+            n.anim = n.gameObject.AddComponent<Animator>();
+            n.prompt = new GameObject("Prompt");
+            n.prompt.SetActive(false);
+            n.prompt.transform.SetParent(n.transform);
+            n.prompt.AddComponent<PromptTimer>().fill = n.prompt.AddComponent<Image>();
+            return n;
+        }
+
+        // The GUI and its HUD as the game scene holds them; the pause menu waits inactive.
+        static GUIManager NewGui()
+        {
+            Make<LevelDirector>("LevelDirector");
+            var gui = Make<GUIManager>("GUIManager");
+            gui._eventSystem = Make<EventSystem>("EventSystem", gui.transform);
+            gui._eventSystem.gameObject.AddComponent<StandaloneInputModule>();
+            gui.gameplayCanvas = Make<Canvas>("GameplayCanvas", gui.transform);
+            gui.promptCanvas = Make<Canvas>("PromptCanvas", gui.transform);
+            gui.letterboxTop = Make<RectTransform>("LetterboxTop", gui.gameplayCanvas.transform);
+            gui.letterboxBottom = Make<RectTransform>("LetterboxBottom", gui.gameplayCanvas.transform);
+            gui.glideMeter = Make<Image>("GlideMeter", gui.gameplayCanvas.transform);
+            gui.contextPrompt = Make<ContextPrompt>("ContextPrompt", gui.promptCanvas.transform);
+            gui.contextPrompt.prompt = Make<LocalizedText>("Prompt", gui.contextPrompt.transform);
+            gui.contextPrompt.button = Make<LocalizedText>("Button", gui.contextPrompt.transform);
+            var pause = new GameObject("PauseMenu");
+            pause.SetActive(false);
+            gui.pauseMenu = pause.AddComponent<PauseMenuManager>();
+            gui.menuWindowStack = new System.Collections.Generic.List<MenuWindow>();
+
+            var hudGo = new GameObject("HUD");
+            hudGo.transform.SetParent(gui.gameplayCanvas.transform, false);
+            hudGo.SetActive(false);
+            var hud = gui.HUD = hudGo.AddComponent<HUDManager>();
+            hud.canvas = hudGo.AddComponent<Canvas>();
+            hud.healthBar = Make<UIBar>("HealthBar", hudGo.transform);
+            hud.healthBar.fill = Make<Image>("Fill", hud.healthBar.transform);
+            hud.compassTransform = Make<Transform>("Compass", hudGo.transform);
+            hud.compassRose = Make<Transform>("Rose", hud.compassTransform);
+            hud.compassArrow = Make<Transform>("Arrow", hud.compassTransform);
+            hud.NSEW = new Transform[0];
+            hud.loadingPrompt = new GameObject("Loading");
+            hud.addedClipsText = Make<TextMeshProUGUI>("AddedClips", hudGo.transform);
+            hud.itemNotification = NewNotification("ItemNotification", hudGo.transform);
+            hud.tutorialNotification = NewNotification("TutorialNotification", hudGo.transform);
+            hud.tutorialPromptContainer = Make<Transform>("SidePrompts", hudGo.transform);
+            gui.hudEnabled = true;
+            hudGo.SetActive(true);
+            return gui;
+        }
+
+        // ---------- J19: cutscenes and dialogue ----------
+
+        // J19: the player walking into a chatter trigger starts its dialogue, counts its progress choice and spends the trigger.
+        [Fact]
+        public void CutsceneTrigger_starts_its_dialogue_and_sets_its_progress_when_the_player_enters()
+        {
+            var player = NewPlayerAndSave();
+            NewDialogue(out var textBox);
+            var zone = new GameObject("Trigger");
+            var box = zone.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one * 4f;
+            zone.AddComponent<DialogueTrigger>();
+            var trigger = zone.AddComponent<CutsceneTrigger>();
+            trigger.dialogueIndex = "ShallowsChatter";
+            trigger.setProgressBoolTrue = true;
+            trigger.progressChoice = new ProgressReaderBase.ChoiceEnum { constant = "ShallowsChatterCount" };
+            Engine.Run(3);
+
+            Assert.True(Dialogue.isActive);
+            Assert.Equal("ShallowsChatter", textBox.text);
+            Assert.True(textBox.gameObject.activeSelf);
+            Assert.True(ProgressManager.Instance.CheckProgress("ShallowsChatter"));
+            Assert.Equal(1, CrabFile.current.GetInt("ShallowsChatterCount"));
+            Assert.False(box.enabled);
+
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(3);
+            Assert.False(Dialogue.isActive);
+            Assert.False(textBox.gameObject.activeSelf);
+        }
+
+        // J19: a playing cutscene holds the player's controls, gives them back when its timeline ends and marks its index seen.
+        [Fact]
+        public void CutsceneContent_takes_control_while_it_plays_and_gives_it_back_with_its_progress()
+        {
+            var player = NewPlayerAndSave();
+            Make<PlayerSpawnPoint>("Spawn").transform.position = new Vector3(0f, 0f, 5f);
+            var go = new GameObject("Cutscene");
+            go.AddComponent<PlayableDirector>();
+            var cutscene = go.AddComponent<CutsceneContent>();
+            cutscene.playable = ScriptableObject.CreateInstance<HalfSecondTimeline>();
+            cutscene.dialogueIndex = "WakeUpInTheDeep";
+            cutscene.updateProgressOnEnd = true;
+            cutscene.unParentOnEnd = new Transform[0];
+            cutscene.eventOnEnd = new UnityEvent();
+            bool finished = false;
+            cutscene.OnCutsceneFinish += () => finished = true;
+            Engine.Run(1);
+
+            cutscene.StartPlayRoutine();
+            Engine.Run(5);
+            Assert.False(player.hasControl);
+            Assert.False(finished);
+
+            Engine.Run(40);
+            Assert.True(finished);
+            Assert.True(player.hasControl);
+            Assert.True(ProgressManager.Instance.CheckProgress("WakeUpInTheDeep"));
+            Assert.Equal(new Vector3(0f, 0f, 5f), player.transform.position);
+        }
+
+        // J19: lines shown one after another each raise the dialogue events, and what was read is in the saved file.
+        [Fact]
+        public void Dialogue_lines_raise_their_events_in_turn_and_are_remembered_in_the_save()
+        {
+            NewPlayerAndSave();
+            var dialogue = NewDialogue(out var textBox);
+            int started = 0, ended = 0;
+            Dialogue.OnDialogueStarted.AddListener(() => started++);
+            dialogue.onDialogueEnded.AddListener(() => ended++);
+            Engine.Run(1);
+
+            foreach (var line in new[] { "Firth_Line1", "Firth_Line2" })
+            {
+                dialogue.StartDialogue(line);
+                Engine.Run(2);
+                Assert.Equal(line, textBox.text);
+                Engine.PressKey(KeyCode.Return);
+                Engine.Run(2);
+            }
+            Assert.Equal(2, started);
+            Assert.Equal(2, ended);
+            Assert.False(textBox.gameObject.activeSelf);
+
+            SaveDataMgr.SaveGameData();
+            var loaded = GameManager.instance.LoadCrabFileFromSlot(GameManager.instance.saveSlot);
+            Assert.Equal(new[] { "Firth_Line1", "Firth_Line2" }, loaded.progressData.speachHistoryList);
+        }
+
+        // ---------- J20: NPCs ----------
+
+        static NPC NewNpc(out EyeTracker eyes, bool headLook = false)
+        {
+            var go = new GameObject("Shromp");
+            go.SetActive(false);
+            go.transform.position = new Vector3(0f, 0f, 3f);
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            go.AddComponent<Animator>();
+            var npc = go.AddComponent<NPC>();
+            npc.dialogueIndex = "Shromp_Hello";
+            npc.Head = npc.mouthTransform = Make<Transform>("Head", go.transform);
+            npc.lookTarget = Make<Transform>("LookTarget", go.transform);
+            eyes = Make<EyeTracker>("Eyes", go.transform);
+            eyes.eyeMeshRenderer = eyes.gameObject.AddComponent<MeshRenderer>();
+            eyes.eyeTrackString = "_EyeTrack";
+            eyes.weight = 1f;
+            if (headLook) npc.headLook = Make<MultiAimConstraint>("HeadLook", go.transform);
+            go.SetActive(true);
+            return npc;
+        }
+
+        // J20: talking to an NPC starts its dialogue with it as the speaker, its eyes on the player's mouth until the end.
+        [Fact]
+        public void NPC_interact_starts_its_dialogue_and_looks_at_the_player_until_it_ends()
+        {
+            var player = NewPlayerAndSave();
+            var dialogue = NewDialogue(out var textBox);
+            var npc = NewNpc(out var eyes);
+            Engine.Run(2);
+
+            npc.Interact();
+            Engine.Run(2);
+            Assert.Same(npc, dialogue.speakingNPC);
+            Assert.Equal("Shromp_Hello", textBox.text);
+            Assert.Same(player.mouthTransform, eyes.targetTransform);
+            Assert.True(npc.blockControls);
+            // the pupils point back at the player (the NPC stands 3 m ahead of it along z)
+            var block = new MaterialPropertyBlock();
+            eyes.eyeMeshRenderer.GetPropertyBlock(block, 0);
+            Assert.True(block.GetVector("_EyeTrack").z < -0.9f, block.GetVector("_EyeTrack").ToString());
+
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(2);
+            Assert.Null(dialogue.speakingNPC);
+            Assert.False(npc.blockControls);
+            Assert.NotSame(player.mouthTransform, eyes.targetTransform);
+            Assert.True(ProgressManager.Instance.CheckProgress("Shromp_Hello"));
+        }
+
+        // J20: an NPC with silent vocals plays the speaker's silent variant of its dialogue.
+        [Fact]
+        public void NPC_with_vocals_off_plays_the_silent_dialogue()
+        {
+            NewPlayerAndSave();
+            NewDialogue(out var textBox);
+            var npc = NewNpc(out _);
+            npc.speakerID = "Shromp";
+            var vocality = SettingsData.data.vocality;
+            SettingsData.data.vocality = SettingsData.Vocality.Off;
+            try
+            {
+                Engine.Run(1);
+                npc.Interact();
+                Engine.Run(2);
+                Assert.Equal("Shromp_Shromp_Hello_Silent", textBox.text);
+            }
+            finally { SettingsData.data.vocality = vocality; }
+        }
+
+        // J20: an NPC's head turns to a player inside its look radius and away from one outside it.
+        [Fact]
+        public void NPC_turns_its_head_to_a_player_within_its_look_radius()
+        {
+            var player = NewPlayerAndSave();
+            NewDialogue(out _);
+            var npc = NewNpc(out _, true);
+            npc.lookTarget.position = Vector3.zero;
+            npc.Head.rotation = Quaternion.LookRotation(Vector3.back);
+            Engine.Run(60);
+            Assert.True(npc.headLook.weight > 0.9f, npc.headLook.weight.ToString());
+
+            player.transform.position = new Vector3(0f, 0f, -20f);
+            Engine.Run(60);
+            Assert.True(npc.headLook.weight < 0.1f, npc.headLook.weight.ToString());
+        }
+
+        // ---------- J25: HUD ----------
+
+        // J25: the HUD's health bar follows the player's health each frame.
+        [Fact]
+        public void HealthBar_follows_the_players_health()
+        {
+            var player = NewPlayerAndSave();
+            var gui = NewGui();
+            Engine.Run(2);
+            Assert.Equal(10, gui.HUD.healthBar.maxAmount);
+            Assert.Equal(1f, gui.HUD.healthBar.fill.fillAmount, 3);
+
+            player.health = 4;
+            Engine.Run(90);
+            Assert.Equal(4, gui.HUD.healthBar.currentAmount);
+            Assert.Equal(0.4f, gui.HUD.healthBar.fill.fillAmount, 3);
+        }
+
+        // J25: a notification shows its text, goes after its display time, and the one queued behind it shows next.
+        [Fact]
+        public void Notification_play_shows_then_dismisses_and_shows_the_queued_one()
+        {
+            NewPlayerAndSave();
+            var n = NewNotification("Notification", null);
+            Engine.Run(1);
+
+            n.Play("ITEM_KELP_HEART");
+            n.SpawnPrompt("TUTORIAL_NEXT", PromptTimer.FIXED, 1f);
+            Engine.Run(2);
+            Assert.Equal("ITEM_KELP_HEART", n.smallName.text);
+            Assert.True(n.anim.GetBool("Open"));
+
+            Engine.Run(200);
+            Assert.Equal("TUTORIAL_NEXT", n.smallName.text);
+            Engine.Run(70);
+            Assert.True(n.dismissed);
+            Assert.False(n.anim.GetBool("Open"));
+        }
+
+        // J25: the context prompt names what the player can interact with and hides when there is nothing.
+        [Fact]
+        public void ContextPrompt_shows_the_interactable_verb_and_hides_without_one()
+        {
+            NewPlayerAndSave();
+            var gui = NewGui();
+            var chest = Make<InteractableEntity>("Chest");
+            chest.interactVerb = "OPEN";
+            Engine.Run(1);
+
+            gui.lastInteractableEntity = chest;
+            Assert.Equal(chest.interactVerb, gui.contextPrompt.prompt.text);
+            Assert.True(gui.contextPrompt.button.gameObject.activeSelf);
+
+            gui.lastInteractableEntity = null;
+            Assert.False(gui.contextPrompt.button.gameObject.activeSelf);
+        }
+
+        // ---------- J26: menus ----------
+
+        // J26: a button list selects its first usable button and a click on the selected button runs its action.
+        [Fact]
+        public void ButtonList_selects_its_first_usable_button_and_the_click_runs_it()
+        {
+            Make<EventSystem>("EventSystem").gameObject.AddComponent<StandaloneInputModule>();
+            var window = Make<Canvas>("Window").gameObject.AddComponent<MenuWindow>();
+            var listGo = new GameObject("List");
+            listGo.SetActive(false);
+            listGo.transform.SetParent(window.transform);
+            var list = listGo.AddComponent<ButtonList>();
+            list.listTransform = listGo.transform;
+            int clicks = 0;
+            var flags = new ButtonFlag[3];
+            for (int i = 0; i < 3; i++)
+            {
+                flags[i] = Make<ButtonFlag>("Button" + i, listGo.transform);
+                var button = flags[i].gameObject.AddComponent<Button>();
+                flags[i].button = button;
+                button.onClick.AddListener(flags[i].OnClick);
+                list.listElements.Add(button);
+            }
+            flags[0].interactable = false;
+            flags[1].onClick.AddListener(() => clicks++);
+            window.startingSelectedElement = list;
+            listGo.SetActive(true);
+            Engine.Run(3);
+
+            window.OpenWindow();
+            Engine.Run(2);
+            Assert.Same(flags[1].gameObject, EventSystem.current.currentSelectedGameObject);
+            Assert.Same(flags[2].button, flags[1].button.navigation.selectOnDown);
+
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(1);
+            Assert.Equal(1, clicks);
+            Assert.True(flags[1].clicked);
+        }
+
+        // ---------- J27: tutorials ----------
+
+        static TutorialData NewTutorial(TutorialCollection.Tutorials type, tutorialCategory category)
+        {
+            var data = ScriptableObject.CreateInstance<TutorialData>();
+            data.name = type.ToString();
+            data.tutorialType = type;
+            data.tutorialCategory = category;
+            data.title = "TUT_" + type + "_TITLE";
+            data.copy = "TUT_" + type + "_BODY";
+            data.prompt = "TUT_" + type + "_PROMPT";
+            return data;
+        }
+
+        static TutorialPopup NewPopup(TutorialCollection collection, Transform parent)
+        {
+            var go = new GameObject("TutorialPopup");
+            go.transform.SetParent(parent, false);
+            go.AddComponent<Canvas>();
+            var popup = go.AddComponent<TutorialPopup>();
+            popup.tutorials = collection;
+            popup.title = Make<LocalizedText>("Title", go.transform);
+            popup.body = Make<LocalizedText>("Body", go.transform);
+            popup.type = Make<LocalizedText>("Type", go.transform);
+            popup.image = Make<Image>("Image", go.transform);
+            popup.exitPrompt = Make<TextMeshProUGUI>("Exit", go.transform);
+            popup.buttonFill = Make<Image>("Fill", go.transform);
+            popup.panel = new GameObject("Panel");
+            popup.canvas.enabled = false;
+            return popup;
+        }
+
+        // J27: entering a tutorial zone shows its showstopper popup once, marks it seen in the save, and lists it as unlocked.
+        [Fact]
+        public void TutorialTriggerZone_shows_its_popup_and_the_tutorial_is_seen_and_listed()
+        {
+            var player = NewPlayerAndSave();
+            var gui = NewGui();
+            var jump = NewTutorial(TutorialCollection.Tutorials.Jump, tutorialCategory.OPTIONAL);
+            var collection = ScriptableObject.CreateInstance<TutorialCollection>();
+            collection.tutorials = new[] { jump };
+            collection.OnEnable();
+            gui.tutorialPopup = NewPopup(collection, gui.transform);
+            var panelGo = new GameObject("TutorialPanel");
+            panelGo.SetActive(false);
+            var panel = panelGo.AddComponent<TutorialPanel>();
+            Assert.False(panel.HasUnlockedAny());
+
+            var zoneGo = new GameObject("JumpZone");
+            zoneGo.SetActive(false);
+            var zone = zoneGo.AddComponent<TutorialTriggerZone>();
+            zone.hasShowstopper = true;
+            zone.tutorial = zone.showstopper = TutorialCollection.Tutorials.Jump;
+            var box = zoneGo.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one * 4f;
+            zoneGo.SetActive(true);
+            var feet = Make<SphereCollider>("Feet", player.transform);
+            Engine.Run(3);
+
+            Assert.True(gui.tutorialPopup.windowActive);
+            Assert.Equal("TUT_Jump_TITLE", gui.tutorialPopup.title.text);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.True(TutorialCollection.SeenTutorial(TutorialCollection.Tutorials.Jump));
+            Assert.True(TutorialCollection.Seen("Jump"));
+            Assert.True(panel.HasUnlockedAny());
+            Time.timeScale = 1f;
+        }
+
+        // J27: a mini-prompt zone puts the tutorial's side prompt on the HUD with its prompt text.
+        [Fact]
+        public void TutorialTriggerZone_with_a_mini_prompt_spawns_the_side_prompt()
+        {
+            var player = NewPlayerAndSave();
+            var gui = NewGui();
+            var dodge = NewTutorial(TutorialCollection.Tutorials.Dodge, tutorialCategory.TUTORIAL);
+            dodge.copy = "";
+            var collection = ScriptableObject.CreateInstance<TutorialCollection>();
+            collection.tutorials = new[] { dodge };
+            collection.OnEnable();
+            var prefab = Engine.NewPrefab("SidePrompt");
+            var side = prefab.AddComponent<TutorialSidePrompt>();
+            side.tutorialCollection = collection;
+            prefab.AddComponent<Animator>();
+            Make<LocalizedText>("Body", prefab.transform);
+            gui.HUD.tutorialSidePromptPrefab = side;
+
+            var zoneGo = new GameObject("DodgeZone");
+            zoneGo.SetActive(false);
+            var zone = zoneGo.AddComponent<TutorialTriggerZone>();
+            zone.hasMiniPrompt = true;
+            zone.tutorial = TutorialCollection.Tutorials.Dodge;
+            var box = zoneGo.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one * 4f;
+            zoneGo.SetActive(true);
+            Make<SphereCollider>("Feet", player.transform);
+            Engine.Run(3);
+
+            Assert.Single(gui.HUD.sidePrompts);
+            Assert.Equal("TUT_Dodge_PROMPT", gui.HUD.sidePrompts[0].bodyText.text);
+            Assert.Same(gui.HUD.tutorialPromptContainer, gui.HUD.sidePrompts[0].transform.parent);
+            Assert.True(gui.HUD.sidePrompts[0].anim.GetBool("Appear"));
+        }
+    }
+}
