@@ -49,11 +49,11 @@ public class OpenOceanManager : LevelManager
     
     public void TrySpawnPagurus()
     {
-        if (PagurusController.instance.aggro || PagurusController.instance.joeMove != null) return;
+        if (Pagurus.instance.aggro || Pagurus.instance.joeMove != null) return;
     
         if (Player.instance.Underwater || Player.instance.grabTransform)
         {
-            PagurusController.instance.transform.position = GetPagurusSpawnPosition();
+            Pagurus.instance.transform.position = GetPagurusSpawnPosition();
         }
     }
     public RaycastHit pagurusSpawnHit;

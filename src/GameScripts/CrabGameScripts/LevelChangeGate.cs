@@ -16,7 +16,7 @@ public class LevelChangeGate : MonoBehaviour
             GameManager.instance.ToggleToilet();
         }
         else {
-            LevelLoadingScreen.instance.LoadLevel(dest, worldIndex);
+            LoadingScreen.instance.Load(false, null, new[] { LevelDirector.SwapLevelRoutine(dest, worldIndex) }, 0);
         }
     }
     

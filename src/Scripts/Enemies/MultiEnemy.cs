@@ -3,7 +3,7 @@ using Dreamteck.Splines;
 using FMODUnity;
 using NaughtyAttributes;
 using UnityEngine;
-using static AISplineController;
+using static UnityEngine.Mathf;
 
 public class MultiEnemy : Enemy
 {
@@ -42,7 +42,7 @@ public class MultiEnemy : Enemy
     public override void InitializeHealth()
     {
         health = enemies.Count;
-        maxHealth = health;
+        startingHealth = health;
     }
 
     public void UpdateHealth()
@@ -50,7 +50,7 @@ public class MultiEnemy : Enemy
         enemies.RemoveAll(e => e == null);
 
         health = enemies.Count;
-        maxHealth = health;
+        startingHealth = health;
     }
 
     public void UpdateAggro()

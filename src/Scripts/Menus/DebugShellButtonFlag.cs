@@ -15,8 +15,8 @@ public class DebugShellButtonFlag : ButtonFlag {
     public void Initialize(DebugShellList list, InventoryData.InventorySlot item) {
         this.list = list;
         this.item = item;
-        thumbnail.sprite = SpriteCollection.GetSprite(item.i.spriteName);
-        amountText.text = item.i.displayName + "(" + DataLookup.LookUpJunk(item.i.junkCollectibleId).junkData.junkType.ToString() + ")" + "- " + item.i.data.amount.ToString();
+        thumbnail.sprite = item.LookupItem().GetIcon();
+        amountText.text = item.LookupItem().displayName + "(" + item.LookupItem().category.ToString() + ")" + "- " + item.amount.ToString();
     }
 
 

@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class ItemButtonFlag : ListedButtonFlag
 {
-    [HideInInspector] public InventoryList list;
+    [HideInInspector] public ShopButtonList list;
 
-    public void Initialize(InventoryList list, InventoryData.InventorySlot item)
+    public void Initialize(ShopButtonList list, InventoryData.InventorySlot item)
     {
         this.list = list;
         this.item = item;
@@ -14,6 +14,6 @@ public class ItemButtonFlag : ListedButtonFlag
 
     public void Select()
     {
-        this.list.inventory.UpdateHoverItem(this.item);
+        this.list.UpdateBuyout(this);
     }
 }

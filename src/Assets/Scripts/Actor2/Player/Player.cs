@@ -333,6 +333,15 @@ public class Player : Character
         if (cameraController != null && cameraController._state == CameraController.CameraState.Focusing) cameraController._state = CameraController.CameraState.TrackingPlayer;
     }
 
+    // focus the camera on a given target (e.g. an enemy's cutscene); null ends the focus
+    public void SetFocusTarget(Entity target)
+    {
+        if (target == null) { EndFocus(); return; }
+        if (target != focusTarget && target is Enemy focused) focused.onFocusEvent?.Invoke(this);
+        focusTarget = target;
+        if (cameraController != null) cameraController._state = CameraController.CameraState.Focusing;
+    }
+
     public void SetLockOnActive(bool active, bool instant)
     {
         if (!active) EndFocus();

@@ -24,7 +24,7 @@ public class CutsceneState : EnemyState
 
         enemy.animationEvents.Trigger(anim);
         if(focusOnEnemy)
-            character.intentionalCharacterStateController.SetFocusTarget(PickFocusTarget());
+            Player.instance.SetFocusTarget(PickFocusTarget());
         yield return new WaitForSecondsRealtime(waitTimeRange.y);
 
     }
@@ -36,15 +36,15 @@ public class CutsceneState : EnemyState
             base.OnBreak();
             return;
         }
-        character.intentionalCharacterStateController.SetFocusTarget(character.intentionalCharacterStateController.focusTarget);
+        Player.instance.SetFocusTarget(Player.instance.focusTarget);
         base.OnBreak();
         
     }
 
     public Enemy PickFocusTarget()
     {
-        if(_originalFocusTarget.lifeform != null)
-            _originalFocusTarget = _originalFocusTarget.lifeform.enemies[0];
+        if(_originalFocusTarget is MultiEnemy lifeform)
+            _originalFocusTarget = lifeform.enemies[0];
         return _originalFocusTarget;
     }
 }
