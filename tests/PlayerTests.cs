@@ -268,7 +268,58 @@ namespace Tests
             Assert.Equal(new Vector3(0f, 5f, 8f), point.transform.position);
             Assert.Same(point, player.spearTech.currentSpearTarget);
         }
-    
+
+        // the player with its view and the spear projectile its prefab holds: a small ball flying at 20 m/s
+        static Player NewThrower(int forkLevel)
+        {
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            player.rb.isKinematic = true;
+            var view = player.gameObject.AddComponent<PlayerView>();
+            view.player = player; player._view = view;
+            var spear = Engine.NewPrefab("Spear");
+            spear.AddComponent<SphereCollider>().radius = 0.1f;
+            spear.AddComponent<Rigidbody>().useGravity = false;
+            var projectile = spear.AddComponent<ProjectileEntity>();
+            projectile.maxRange = 20f; projectile.defaultSpeed = 20f;
+            player.spearProjectile = spear;
+            player.forkLevel = forkLevel; player.playerStats.throwCooldown = 0.5f;
+            return player;
+        }
+
+        // J9: with the fork, the throw key launches the spear projectile at the grapple point aimed at.
+        [Fact]
+        public void Player_throws_the_fork_at_the_target_it_aims_at()
+        {
+            NewCamera();
+            var player = NewThrower(1);
+            var point = NewGrapplePoint(new Vector3(3f, 2f, 10f));
+            Engine.HoldKey(KeyCode.Tab, true);
+            Engine.Run(3);
+            Engine.PressKey(KeyCode.K);
+            Engine.Run(10);
+            Engine.HoldKey(KeyCode.Tab, false);
+
+            var thrown = Object.FindObjectOfType<ProjectileEntity>();
+            Assert.NotNull(thrown);
+            Assert.True(player.throwingSpear);
+            Assert.Same(player, thrown.source);
+            Vector3 to = point.transform.position - thrown.transform.position, v = thrown.rb.velocity;
+            Assert.True(Vector3.Distance(thrown.transform.position, point.transform.position) < 8f, $"spear at {thrown.transform.position}");
+            Assert.True(Vector3.Angle(new Vector3(v.x, 0f, v.z), new Vector3(to.x, 0f, to.z)) < 3f, $"v {v}, to {to}");
+        }
+
+        [Fact]
+        public void Player_throws_nothing_before_it_has_a_fork()
+        {
+            NewCamera();
+            var player = NewThrower(0);
+            Engine.Run(3);
+            Engine.PressKey(KeyCode.K);
+            Engine.Run(5);
+            Assert.False(player.throwingSpear);
+            Assert.Null(Object.FindObjectOfType<ProjectileEntity>());
+        }
+
         // the fishing minigame's canvas and a speared fish held still (accuracy 0: it never darts) on three difficulty steps
         static FishingUI NewFishingGame(out TheFish fish)
         {

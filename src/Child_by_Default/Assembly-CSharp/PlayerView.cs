@@ -720,6 +720,7 @@ public class PlayerView : EntityView
         var toThrow = projectile.GetComponent<ProjectileEntity>();
         if (toThrow != null)
             toThrow.Facing = player.attackData.direction != null ? player.attackData.direction.normalized : player.transform.forward;
+        toThrow.Launch(player, toThrow.Facing);
 
         //counteract gravity in y direction so the spear flies straight forward
         Vector3 grav = player.state.data.gravity * Time.fixedDeltaTime * PhotoMetro.FrameRateWarp(player.state.data);

@@ -217,7 +217,7 @@ public class IdleState : EnemyState
     public void Awake()
     {
         aggroAnimation = setAnimationTriggerOnEntry;
-        baseAcceleration = enemy.agent.acceleration;
+        baseAcceleration = enemy.agent ? enemy.agent.acceleration : 0f;
         InitPatrolRoute();
         lastHeardEnemy = -999.0f;
     }

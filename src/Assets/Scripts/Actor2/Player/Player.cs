@@ -243,6 +243,18 @@ public class Player : Character
         blocking = canBlock && input.BlockHeld();
         nakedBlocking = blocking && shell == null;
         if (input.FirePressed() && !isAttacking && !inDodge) TryHeavyAttack();
+        if (input.AltAttackPressed() && forkLevel > 0 && !throwingSpear && pv != null) StartCoroutine(ThrowSpearRoutine());
+    }
+
+    // the fork flies at the spear target aimed at (or the focused one), else straight ahead; the next throw waits out the cooldown
+    IEnumerator ThrowSpearRoutine()
+    {
+        throwingSpear = true;
+        Entity aim = spearTech.currentSpearTarget != null ? spearTech.currentSpearTarget : focusTarget;
+        attackData.direction = aim != null ? aim.GetSpearPoint() - state.data.feetLocation : transform.forward;
+        pv.ThrowSpear();
+        yield return WaitFor(playerStats.throwCooldown);
+        throwingSpear = false;
     }
 
     public void FixedUpdate()

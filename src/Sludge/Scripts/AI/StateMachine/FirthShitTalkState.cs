@@ -17,13 +17,13 @@ public class FirthShitTalkState : AIState
     public override void OnEnable()
     {
         base.OnEnable();
-        Damageable.OnDamageTaken += TryTeleport;
+        enemy.Subscribe<HitEvent>(TryTeleport);
     }
 
     public override void OnDisable()
     {
         base.OnDisable();
-        Damageable.OnDamageTaken -= TryTeleport;
+        enemy.Unsubscribe<HitEvent>(TryTeleport);
     }
 
     public void TryTeleport(HitEvent hit)
@@ -42,10 +42,10 @@ public class FirthShitTalkState : AIState
             else
             {
                 Vector3 lookDir = (enemy.transform.position - enemy.aggroTarget.transform.position).normalized;
-                character.intentionalCharacterStateController.SetFocusTarget(null);
+                enemy.forceAimAtTarget = false;
             
 
-                character.eyeController.transform.rotation = Quaternion.Slerp(character.eyeController.transform.rotation, Quaternion.LookRotation(lookDir, Vector3.up), aimSpeed * BetterTime.deltaTime);
+                character.transform.rotation = Quaternion.Slerp(character.transform.rotation, Quaternion.LookRotation(lookDir, Vector3.up), aimSpeed * Time.deltaTime);
             }
 
             yield return null;
