@@ -1697,7 +1697,7 @@ public class GameManager : MonoBehaviour
 		//set self as parent
 		spawn.transform.SetParent(transform);
 		//Stop player doubling 
-		playerPrefab.SetActive(false);
+		if (player) player.gameObject.SetActive(false);
 
 		// Reset camera and sparkle filter
 		CameraController.instance._followPitchYaw = Vector2.zero;
