@@ -223,5 +223,175 @@ namespace Tests
             Assert.Equal(4f, Shader.GetGlobalFloat(CausticsController.CAUSTICS_HEIGHT_ID));
             Assert.Equal(12f, Shader.GetGlobalFloat("_CausticsDepth"));
         }
+
+        // ---- J16 fast travel, J17 respawn and corpse, J5 area zones ----
+
+        // A Moon Snail Shell as a level holds it: the player comes out at its spawn transform, 2 m in front of it.
+        static MoonSnailShell Shell(string id, int number, Vector3 at, Transform parent = null)
+        {
+            var go = new GameObject("MSS " + id);
+            go.transform.SetParent(parent, false);
+            go.transform.position = at;
+            var shell = go.AddComponent<MoonSnailShell>();
+            shell.nameID = id;
+            shell.mssNumber = number;
+            shell.playerSpawnTransform = new GameObject("PlayerSpawn").transform;
+            shell.playerSpawnTransform.SetParent(go.transform, false);
+            shell.playerSpawnTransform.localPosition = new Vector3(0f, 0f, 2f);
+            return shell;
+        }
+
+        // J16: in the MSS menu's teleport panel, picking a zone, then a shell's button, moves the player to that shell.
+        [Fact]
+        public void TeleportPanel_moves_the_player_to_the_shell_picked_in_the_MSS_menu()
+        {
+            new GameObject("OptionsManager").AddComponent<OptionsManager>();
+            var manager = TwoSectionLevel();
+            manager.moonSnailShells = new List<MoonSnailShell> { Shell("ReefShell", 1, Vector3.zero), Shell("CaveShell", 2, new Vector3(30f, 0f, 10f)) };
+            var player = NewPlayer(Vector3.zero);
+            var panelGo = new GameObject("TeleportPanel");
+            var panel = panelGo.AddComponent<TeleportPanel>();
+            panel.canvas = panelGo.AddComponent<Canvas>();
+            var zone = new GameObject("ShallowsButton").AddComponent<MSSZoneButton>();
+            zone.teleportPanel = panel;
+            zone.zoneSelection = TeleportPanel.ZoneSelection.TheShallows;
+            var shellButton = new GameObject("CaveShellButton").AddComponent<MSSShellButton>();
+            shellButton.teleportPanel = panel;
+            shellButton.index = 2;
+            Engine.Run(2);
+
+            zone.SelectZone();
+            Assert.Equal(TeleportPanel.ZoneSelection.TheShallows, panel.currentSelection);
+            Assert.Same(zone, panel.buttonsInUse[(int)TeleportPanel.ZoneSelection.TheShallows]);
+            shellButton.Teleport();
+            Engine.Run(2);
+            OptionsManager.instance = null;
+
+            Assert.Equal(new Vector3(30f, 0f, 12f), player.transform.position);
+        }
+
+        // J17: the player rests at a shell, walks off and dies: a new player is made at that shell and the old one is put
+        // away; a corpse holding a shell (made as a saved corpse is restored: death makes none) gives it and its clip back.
+        [Fact]
+        public void GameManager_respawns_the_dead_player_at_the_last_rested_shell_and_its_corpse_gives_the_shell_back()
+        {
+            var ground = new GameObject("Ground").AddComponent<BoxCollider>();
+            ground.size = new Vector3(200f, 1f, 200f);
+            ground.transform.position = new Vector3(0f, -1f, 0f);
+            new GameObject("OptionsManager").AddComponent<OptionsManager>();
+            new GameObject("ControlsManager").AddComponent<ControlsManager>();
+            var guiGo = new GameObject("GUIManager");
+            guiGo.SetActive(false);
+            GUIManager._instance = guiGo.AddComponent<GUIManager>();
+            GUIManager._instance._eventSystem = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            var menu = new GameObject("MSSMenu");
+            menu.AddComponent<Canvas>();
+            GUIManager._instance.MSSMenuManager = menu.AddComponent<MSSMenuManager>();
+            var cam = new GameObject("Main Camera");
+            cam.tag = "MainCamera";
+            cam.AddComponent<Camera>();
+            cam.AddComponent<AmplifyColorBase>();
+            cam.AddComponent<CameraController>();
+            var world = new GameObject("World").transform;
+            var entities = new GameObject("Entities").transform;
+            entities.SetParent(world);
+            var onesies = new GameObject("Onesies").transform;
+            onesies.SetParent(entities);
+            new GameObject("FaceCrabbing").transform.SetParent(onesies);
+            var go = new GameObject("GameManager");
+            go.SetActive(false);
+            var gm = go.AddComponent<GameManager>();
+            gm._events = new GameObject("EventManager").AddComponent<EventManager>();
+            gm._pm = new GameObject("PassengerManager").AddComponent<PassengerManager>();
+            gm.noClipCamObj = Engine.NewPrefab("NoClipCam");
+            gm.noClipCamObj.SetActive(false);
+            gm.noClipCamObj.AddComponent<NoClipCam>();
+            gm.playerPrefab = Engine.NewPrefab("Player");
+            gm.playerPrefab.tag = "Player";
+            gm.playerPrefab.AddComponent<Rigidbody>();
+            new GameObject("GroundDetector").AddComponent<GroundDetector>().transform.SetParent(gm.playerPrefab.transform);
+            gm.playerPrefab.AddComponent<CapsuleCollider>();
+            gm.playerPrefab.AddComponent<Animator>();
+            gm.playerPrefab.AddComponent<Player>().playerStats = ScriptableObject.CreateInstance<PlayerStats>();
+            gm.playerPrefab.AddComponent<ComponentsController>().stepSoundPlayer = gm.playerPrefab.AddComponent<AudioSource>();
+            gm.playerPrefab.AddComponent<Lifecycle>();
+            go.AddComponent<CheckpointController>();
+            var ui = go.AddComponent<UIReferences>();
+            ui.blackImage = new GameObject("Black").AddComponent<UnityEngine.UI.Image>();
+            ui.saveIndicatorController = go.AddComponent<SaveIndicatorController>();
+            go.AddComponent<NoClip>();
+            go.AddComponent<GlobalAnimatorController>();
+            go.SetActive(true);
+            gm.activeCrabfile = ScriptableObject.CreateInstance<CrabFile>();
+            TwoSectionLevel();
+            var shell = Shell("ReefShell", 1, new Vector3(20f, 1f, 0f));
+            var lost = Engine.NewPrefab("Conch").AddComponent<Shell>();
+            Engine.AddResource("Shells/Conch", lost);
+            gm.CreatePlayer(new Vector3(0f, 1f, 0f), Vector3.forward);
+            Engine.Run(10);
+            var first = Player.instance;
+
+            shell.Rest();
+            first.transform.position = new Vector3(-10f, 1f, 0f);
+            Engine.Run(5);
+            gm.PlayerDied();
+            Engine.Run(60);
+
+            Assert.NotSame(first, Player.instance);
+            Assert.False(first.gameObject.activeInHierarchy);
+            Assert.True(Player.instance.gameObject.activeInHierarchy);
+            Assert.Equal(20f, Player.instance.transform.position.x, 1);
+            Assert.False(Player.instance.inputLocked);
+            Assert.Null(Player.instance.shell);
+
+            PlayerCorpse.Init(new PlayerCorpse.CorpseData(new Vector3(-10f, 1f, 0f), "Conch", 1, 1, Level.instance));
+            Engine.Run(2);
+            var corpse = PlayerCorpse.currentCorpse;
+            Assert.Equal("Conch corpse", corpse.name);
+            corpse.Interact();
+            Engine.Run(30);
+            GameManager.instance = null; GUIManager._instance = null; OptionsManager.instance = null;
+
+            Assert.Equal("Conch", Player.instance.shell.name.Replace("(Clone)", ""));
+            Assert.Null(PlayerCorpse.currentCorpse);
+            Assert.True(corpse == null);
+            Assert.Equal(1, Player.instance.clips);
+        }
+
+        // J5: the player entering an area zone shows the area's name and starts the area's music.
+        [Fact]
+        public void AreaZone_entered_by_the_player_shows_the_area_name_and_starts_its_music()
+        {
+            AudioManager.currentMusicName = "";
+            AreaZone.Reset();
+            new GameObject("OptionsManager").AddComponent<OptionsManager>();
+            var title = new GameObject("AreaTitle").AddComponent<AreaTextScript>();
+            title.areaText = new GameObject("AreaText").AddComponent<LocalizedText>();
+            var go = new GameObject("Reef");
+            go.transform.position = new Vector3(0f, 0f, 10f);
+            var box = go.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(4f, 4f, 4f);
+            var zone = go.AddComponent<AreaZone>();
+            zone.displayName = "The Reef";
+            zone.areaMusic = "Music/Reef";
+            zone.mss = Shell("ReefShell", 1, go.transform.position, go.transform);
+            var player = NewPlayer(Vector3.zero);
+            var feet = new GameObject("Feet");
+            feet.transform.SetParent(player.transform, false);
+            feet.AddComponent<SphereCollider>();
+            Engine.Run(2);
+
+            player.transform.position = go.transform.position;
+            Engine.Run(3);
+            OptionsManager.instance = null;
+
+            Assert.Same(zone, AreaZone.currentZone);
+            Assert.True(title.areaText.gameObject.activeSelf);
+            Assert.Equal("The Reef", title.areaText.text);
+            Assert.Equal("Music/Reef", AudioManager.currentMusicName);
+            AudioManager.musicInstance.getPlaybackState(out var state);
+            Assert.Equal(FMOD.Studio.PLAYBACK_STATE.PLAYING, state);
+        }
     }
 }

@@ -161,7 +161,7 @@ public class PlayerCorpse : InteractableEntity {
         asc.autoFindRelevantValues = false;
         asc.hideAxisShear = 0.1f;
         asc.bobAxisShear = 0.15f;
-        this.name = $"{Player.instance.shell.name} corpse";
+        this.name = $"{currentShell.name} corpse";
     }
     [Button]
     public void SnapToSurface() {
