@@ -20,10 +20,10 @@ public class ComboShell : MonoBehaviour
     {
         if (Player.instance.comboShell == null)
             return;
-        if (SceneCameraManager.instance.activeSceneCamera == null)
+        if (CameraController.instance._timelineCamera == null)
             transform.position = Player.instance.comboShell.transform.position;
         else
-            transform.position = SceneCameraManager.instance.activeSceneCamera.transform.position;
+            transform.position = CameraController.instance._timelineCamera.transform.position;
 
         transform.rotation = Player.instance.comboShell.transform.rotation;
     }

@@ -36,6 +36,7 @@ public class DemoManager : MonoBehaviour
     public Animator introAnimation;
     public Transform introAnimationCam;
     public static bool playedIntro = false;
+    public static int deathCount;
 
     public void Awake()
     {
@@ -155,6 +156,7 @@ public class DemoManager : MonoBehaviour
 
     public void PlayerDied()
     {
+        deathCount++;
         StartCoroutine(PlayerDiedRoutine());
     }
 
@@ -254,6 +256,18 @@ public class DemoManager : MonoBehaviour
     public static void RestartDemo()
     {
         instance.respawns[instance.currentRespawnIndex].SetPlayerToCheckpoint();
+    }
+
+    // back to the last checkpoint, or to the demo's end once it is over; a hard reset goes back to the first checkpoint
+    public static void SoftReset(bool hard, bool toEndScreen)
+    {
+        if (toEndScreen)
+        {
+            instance.EndDemo();
+            return;
+        }
+        if (hard) instance.currentRespawnIndex = 0;
+        RestartDemo();
     }
 
     public void EndDemo()

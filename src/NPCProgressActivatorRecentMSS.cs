@@ -14,7 +14,7 @@ public class NPCProgressActivatorRecentMSS : NPCProgressActivator
     {
         base.UpdateState(data);
         {
-            if (data.boolValue)
+            if (data.ReachedChoice(boolProgress.choice))
             {
 
                

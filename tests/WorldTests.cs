@@ -25,7 +25,7 @@ namespace Tests
             Assert.True(go.transform.position.z > 0.5f, $"z = {go.transform.position.z}");
         }
 
-        public WorldTests() { Player.instance = null; LevelManager.instance = null; ZoneManager.instance = null; WorldData._worldData = null; }
+        public WorldTests() { Player.instance = null; LevelManager.instance = null; ZoneManager.instance = null; WorldData._worldData = null; PlayerCorpse.currentCorpse = null; }
 
         static Player NewPlayer(Vector3 at)
         {
@@ -270,10 +270,9 @@ namespace Tests
             Assert.Equal(new Vector3(30f, 0f, 12f), player.transform.position);
         }
 
-        // J17: the player rests at a shell, walks off and dies: a new player is made at that shell and the old one is put
-        // away; a corpse holding a shell (made as a saved corpse is restored: death makes none) gives it and its clip back.
-        [Fact]
-        public void GameManager_respawns_the_dead_player_at_the_last_rested_shell_and_its_corpse_gives_the_shell_back()
+        // A game manager with a player made from its prefab, in a two-section level holding the moon snail shell ReefShell at
+        // x = 20; the shell prefab Conch is a resource.
+        static (GameManager gm, MoonSnailShell shell, Shell lost) DeathWorld()
         {
             var ground = new GameObject("Ground").AddComponent<BoxCollider>();
             ground.size = new Vector3(200f, 1f, 200f);
@@ -323,12 +322,25 @@ namespace Tests
             go.AddComponent<GlobalAnimatorController>();
             go.SetActive(true);
             gm.activeCrabfile = ScriptableObject.CreateInstance<CrabFile>();
+            gm.activeCrabfile.locationData = ScriptableObject.CreateInstance<PlayerLocationData>();
             TwoSectionLevel();
             var shell = Shell("ReefShell", 1, new Vector3(20f, 1f, 0f));
             var lost = Engine.NewPrefab("Conch").AddComponent<Shell>();
+            lost.prefabName = "Conch";
             Engine.AddResource("Shells/Conch", lost);
+            Engine.AddResource("Materials/_2D/SpriteDefault", new Material((Shader)null));
             gm.CreatePlayer(new Vector3(0f, 1f, 0f), Vector3.forward);
             Engine.Run(10);
+            return (gm, shell, lost);
+        }
+
+        // J17: the player rests at a shell, walks off and dies: a new player is made at that shell and the old one is put
+        // away; a shell-less death leaves no corpse; one holding a shell (made as a saved corpse is restored) gives it and
+        // its clip back.
+        [Fact]
+        public void GameManager_respawns_the_dead_player_at_the_last_rested_shell_and_its_corpse_gives_the_shell_back()
+        {
+            var (gm, shell, _) = DeathWorld();
             var first = Player.instance;
 
             shell.Rest();
@@ -343,6 +355,7 @@ namespace Tests
             Assert.Equal(20f, Player.instance.transform.position.x, 1);
             Assert.False(Player.instance.inputLocked);
             Assert.Null(Player.instance.shell);
+            Assert.Null(PlayerCorpse.currentCorpse);
 
             PlayerCorpse.Init(new PlayerCorpse.CorpseData(new Vector3(-10f, 1f, 0f), "Conch", 1, 1, Level.instance));
             Engine.Run(2);
@@ -356,6 +369,36 @@ namespace Tests
             Assert.Null(PlayerCorpse.currentCorpse);
             Assert.True(corpse == null);
             Assert.Equal(1, Player.instance.clips);
+        }
+
+        // J17: a shelled player with a clip dies of a lethal hit: it respawns at the last rested shell, and a corpse holding
+        // its shell and clip is left (and saved) where it died.
+        [Fact]
+        public void Player_killed_by_a_hit_respawns_at_the_rested_shell_leaving_a_corpse_with_its_shell_and_clips()
+        {
+            var (_, shell, lost) = DeathWorld();
+            var first = Player.instance;
+            first.TakeShell(Object.Instantiate(lost.gameObject));
+            first.clips = 1;
+            shell.Rest();
+            first.transform.position = new Vector3(-10f, 1f, 0f);
+            Engine.Run(5);
+
+            first.TakeDamage(1000f);
+            Engine.Run(60);
+            var corpse = PlayerCorpse.currentCorpse;
+            var saved = CrabFile.current.locationData;
+            GameManager.instance = null; GUIManager._instance = null; OptionsManager.instance = null;
+
+            Assert.True(first.dead);
+            Assert.NotSame(first, Player.instance);
+            Assert.Equal(20f, Player.instance.transform.position.x, 1);
+            Assert.Null(Player.instance.shell);
+            Assert.Equal(-10f, corpse.transform.position.x, 1);
+            Assert.Same(lost, corpse.currentShell);
+            Assert.Equal(1, corpse.breadClips);
+            Assert.True(saved.hasCorpse);
+            Assert.Equal("Conch", saved.corpseData.shellName);
         }
 
         // J5: the player entering an area zone shows the area's name and starts the area's music.

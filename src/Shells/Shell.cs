@@ -15,6 +15,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public readonly Dictionary<string, float> values = new Dictionary<string, float>();
     public void SetValue(string key, float value) => values[key] = value;
     public bool housewarmingUsed = false;
+    public float announceTime = 3f; // how long the shell's name stays up when it is picked up
     public ENUMS.SHELLMOVES shellMove;
     public const string shellLayerName = "Shells";
     public bool worn;

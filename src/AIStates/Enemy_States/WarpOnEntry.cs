@@ -9,11 +9,11 @@ public class WarpOnEntry : AIStateHelper
     public override void OnStateEntered()
     {
         Vector3 forward = Player.instance.transform.forward.WithY(0f).normalized;
-        ai.Teleport(BarbShooter.ValidLiquidFromToPlayer(Player.instance, forward * positionRelativeToPlayer.z));
+        enemy.Teleport(BarbShooter.ValidLiquidFromToPlayer(Player.instance, forward * positionRelativeToPlayer.z));
 
-        if (ai is Sparring && ((Sparring)ai).currentSpar is TopodaSpar)
+        if (enemy is Sparring && ((Sparring)enemy).currentSpar is TopodaSpar)
         {
-            TopodaSpar topodaSpar = (TopodaSpar)((Sparring)ai).currentSpar;
+            TopodaSpar topodaSpar = (TopodaSpar)((Sparring)enemy).currentSpar;
             topodaSpar.topoda.gameObject.SetActive(false);
         }
 

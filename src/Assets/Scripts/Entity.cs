@@ -606,6 +606,9 @@ public class Entity : MonoBehaviour
         Die(null);
     }
 
+    //its time is up: it dies where it stands
+    public void Timeout() => Die();
+
     public virtual void Die(HitEvent killEvent)
     {
         health = 0;

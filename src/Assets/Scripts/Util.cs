@@ -90,6 +90,9 @@ public static class Util {
         }
     }
 
+    // whether the team is the hostile enemies' (not the player's allies)
+    public static bool IsPelbeLia(Entity.TEAM team) => team == Entity.TEAM.Enemy;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool Coinflip() {
         return (random.Next() % 2 == 0);

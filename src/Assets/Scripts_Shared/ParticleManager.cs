@@ -138,6 +138,12 @@ public partial class ParticleManager : MonoBehaviour {
         return particle;
     }
 
+    public GameObject FXLarge(Vector3 pos, float scale = 1f) {
+        GameObject particle = this.Spawn(this.bigSandBurst, pos);
+        particle.transform.localScale *= scale;
+        return particle;
+    }
+
     public GameObject Spawn(GameObject go, Vector3 pos) {
         GameObject particle = this.Spawn(go, pos, Vector3.up);
         User(particle, 10f);

@@ -16,6 +16,8 @@ public class BleachedBowman : Bowman {
     [BoxGroup("ClawShoot")] public float clawMaxDistance = 15f;
     [BoxGroup("ClawShoot")] public float clawVerticalVelocity;
     [BoxGroup("ClawShoot")] public Vector3 clawVelocityRandomization;
+    [BoxGroup("ClawShoot")] public int daggersAmount;
+    [BoxGroup("ClawShoot")] public float minCloseDistance = 5f, maxCloseDistance = 15f;
 
     [BoxGroup("Ballista")] public Transform ballistaSpawnPoint;
     [BoxGroup("Ballista")] public float ballistaAimCorrection = 1f;
@@ -31,20 +33,20 @@ public class BleachedBowman : Bowman {
         base.Start();
 
         if(startAtBallista){
-            GoToState(ballistaState);
+            TransitionStates(_currentAIState, ballistaState);
             daggersAmount = 0;
         } else {
-            GoToState(defaultState);
+            TransitionStates(_currentAIState, defaultState);
         }
     }
 
     public override void UpdateEntity(){
-        if(currentState is BowmanShootArrow_B boB){
-            float d = UnityEngine.Vector3.Distance(currentTarget.center.position, boB.predictionArrow.projectile.startPos);
+        if(_currentAIState is BowmanShootArrow_B boB){
+            float d = UnityEngine.Vector3.Distance(aggroTarget.GetCenter(), boB.predictionArrow.projectile.startingPosition);
             bool shouldAim = (d >= minCloseDistance && d <= maxCloseDistance);
 
             if(shouldAim){
-                boB.predictionArrow.projectile.transform.LookAt(currentTarget.center.position + (UnityEngine.Random.insideUnitSphere * (1f - boB.aimCorrection)));
+                boB.predictionArrow.projectile.transform.LookAt(aggroTarget.GetCenter() + (UnityEngine.Random.insideUnitSphere * (1f - boB.aimCorrection)));
             }
         }
 

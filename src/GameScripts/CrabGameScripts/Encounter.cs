@@ -24,6 +24,14 @@ public class Encounter : MonoBehaviour
     public bool hasEnemies => spawnedEnemies.Count > 0;
     public bool finishedEncounter => currentState == EncounterState.CombatComplete;
 
+    // what keeps the encounter from being fought, or null when it is ready
+    public string ErrorCheckEncounter()
+    {
+        if (encounter == null) return $"Encounter {name}: no encounter data";
+        if (spawnedEnemies.Count == 0 || spawnedEnemies[0] == null) return $"Encounter {name}: no enemies spawned";
+        return null;
+    }
+
     public void Start()
     {
         if (interact == null) { interact = GetComponent<InteractableEntity>(); }

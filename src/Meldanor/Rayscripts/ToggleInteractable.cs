@@ -10,6 +10,9 @@ public class ToggleInteractable : SaveStateInteractableEntity
     [BoxGroup("Faucet")] public bool activated = true;
     [BoxGroup("Faucet")] public float disableTime;
     public float timeLastDisabled;
+    public bool temporaryDisable;
+    public Animator interactText;
+    [BoxGroup("Faucet")] public ProgressData data;
 
     [BoxGroup("Faucet")] public MeshRenderer faucetMR;
     [BoxGroup("Faucet")] public Material coldFaucet;
@@ -105,13 +108,15 @@ public class ToggleInteractable : SaveStateInteractableEntity
     public override void OnEnable()
     {
         base.OnEnable();
-        EventManager.StartListening<PhaseEvent>(e => { Reactivate(); });
+        EventManager.StartListening<PhaseEvent>(OnPhaseEvent);
     }
+
+    public void OnPhaseEvent(PhaseEvent e) => Reactivate();
 
     public override void OnDisable()
     {
         base.OnDisable();
 
-        EventManager.StopListening<PhaseEvent>(e => { Reactivate(); });
+        EventManager.StopListening<PhaseEvent>(OnPhaseEvent);
     }
 }

@@ -21,7 +21,7 @@ public class MiniStunOnOtherEnemyAttack : MonoBehaviour
     {
         if (this.enemy == null) return;
         if (e == this.enemy) return;
-        if (!Utilities.IsPelbeLia(e.faction) && !Utilities.IsPelbeLia(this.enemy.faction)) return;
+        if (!Util.IsPelbeLia(e.team) && !Util.IsPelbeLia(this.enemy.team)) return;
 
         if (Vector3.Distance(e.transform.position, this.enemy.transform.position) < radius)
         {

@@ -141,6 +141,8 @@ public class GameManager : MonoBehaviour
 	[BoxGroup("Debug Settings")]
 	public bool godMode = false;
 
+	public EnemyCounter enemyCounter = new EnemyCounter();
+
 	public bool devConsoleVisible = false;
 
 	[Foldout("Save Data Debug Info"), ReadOnly]
@@ -1207,6 +1209,13 @@ public class GameManager : MonoBehaviour
 		godmodeRoutine = null;
 	}
 
+	// sitting on the toilet: the furniture effect holds the game still until it is toggled off again
+	public void ToggleToilet()
+	{
+		furnitureEffect = !furnitureEffect;
+		UpdateTimeScale();
+	}
+
 	public void ToggleKinematic()
 	{
 		Player.instance.GetComponent<CharacterController>().isKinematic = !Player.instance.GetComponent<CharacterController>().isKinematic;
@@ -1324,6 +1333,7 @@ public class GameManager : MonoBehaviour
 		Debug.Log("PlayerDied");
 		onPlayerDie.Invoke();
 		PlayerCorpse.OnPlayerDeath?.Invoke();
+		if (Player.instance.shell != null) PlayerCorpse.Init();
 		StartCoroutine(PlayerDiedRoutine());
 	}
 

@@ -14,7 +14,7 @@ public class GroundedWizardOLD : Wizard
     {
         base.Start();
         navAgent = GetComponent<UnityEngine.AI.NavMeshAgent>();
-        navAgent.speed = moveForce;
+        navAgent.speed = walkSpeed;
     }
 
     public override bool pathfinding
@@ -68,16 +68,33 @@ public class GroundedWizardOLD : Wizard
         RotateTowards(navAgent.steeringTarget);
     }
 
+    public void RotateTowards(Vector3 point)
+    {
+        Vector3 dir = (point - transform.position)._YToZero();
+        if (dir != Vector3.zero) rotateTo = Quaternion.LookRotation(dir, Vector3.up);
+    }
+
+    public void DisableRootMotion()
+    {
+        anim.applyRootMotion = false;
+    }
+
+    public void Unstun()
+    {
+        _stunned = false;
+        if (state == State.stun) state = State.walk;
+    }
+
     public virtual IEnumerator JumpRoutine()
     {
         float time = 0.2f;
-        water.timeMultiplier = 0.2f;
+        timeScale = 0.2f;
         yield return new WaitForSeconds(time);
         rb.AddForce(Vector3.up * jumpForce*6);
         rb.AddForce(transform.forward * jumpForceForward*2);
         pathfinding = false;
         yield return new WaitUntil(() => rb.velocity.y < 0);
-        water.timeMultiplier = 1f;
+        timeScale = 1f;
         DisableRootMotion();
         yield return new WaitForSeconds(time);
         rb.AddForce(transform.forward * jumpForceForward);

@@ -15,4 +15,10 @@ public static class CustomPhysics
         bool hit = Physics.Raycast(point + Vector3.up * up, Vector3.down, out RaycastHit info, up + down, mask, QueryTriggerInteraction.Ignore);
         return new Point { hit = hit, position = hit ? info.point : point, normal = hit ? info.normal : Vector3.up };
     }
+
+    // a sphere of the radius swept from origin along direction for distance
+    public static bool SphereRaycast(Vector3 origin, Vector3 direction, float distance, out RaycastHit hit, float radius, int mask)
+    {
+        return Physics.SphereCast(origin, radius, direction, out hit, distance, mask, QueryTriggerInteraction.Ignore);
+    }
 }

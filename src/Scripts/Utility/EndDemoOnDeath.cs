@@ -33,7 +33,7 @@ public class EndDemoOnDeath : MonoBehaviour
 
     public IEnumerator EndDemoRoutine(GameObject spawn)
     {
-        if (titlescreen.deathCount == 0 && PlayerLoader.instance != null && PlayerLoader.instance.players.Count > 0)
+        if (DemoManager.deathCount == 0 && PlayerLoader.instance != null && PlayerLoader.instance.players.Count > 0)
         {
             Destroy(PlayerLoader.instance);
         }
@@ -41,16 +41,16 @@ public class EndDemoOnDeath : MonoBehaviour
         yield return new WaitUntil(() => spawn == null);
 
         // If the player died at least twice
-        if(titlescreen.deathCount >= 2)
+        if(DemoManager.deathCount >= 2)
         {
             // Activate endscreen
-            DebugScript.DemoSuccess();
+            DemoManager.instance.EndDemo();
         }
         // Else we didnt die 2 times yet, hit soft reset
         else
         {
             // Only go to endscreen if boss was defeated
-            titlescreen.SoftReset(false, boss != null);
+            DemoManager.SoftReset(false, boss != null);
         }
     }
 }

@@ -51,6 +51,12 @@ public class EventManager : MonoBehaviour
 		}
 	}
 
+	// listeners of an event by its class (e.g. PhaseEvent): TriggerEvent passes the event to each of them
+	static readonly Dictionary<Type, Delegate> listeners = new Dictionary<Type, Delegate>();
+	public static void StartListening<T>(Action<T> listener) => listeners[typeof(T)] = Delegate.Combine(listeners.GetValueOrDefault(typeof(T)), listener);
+	public static void StopListening<T>(Action<T> listener) => listeners[typeof(T)] = Delegate.Remove(listeners.GetValueOrDefault(typeof(T)), listener);
+	public static void TriggerEvent<T>(T e) => (listeners.GetValueOrDefault(typeof(T)) as Action<T>)?.Invoke(e);
+
 	// I use System.Action for messages that don't take any parameters so it's really easy to do so without creating a procedure
 
 	public void PlayerDied() {
@@ -123,6 +129,9 @@ public class EventManager : MonoBehaviour
 			OnEnemyAggroed(e);
 		}
 	}
+
+	// an enemy's hitbox struck another enemy; the attacker is passed
+	public UnityEngine.Events.UnityEvent<Enemy> onEnemyHitAnother = new UnityEngine.Events.UnityEvent<Enemy>();
 
 	public delegate void UmamiRegenDel(UmamiRegenEvent e);
 	public event UmamiRegenDel OnUmamiRegen;
@@ -197,6 +206,15 @@ public class EventManager : MonoBehaviour
 	public void TriggerShellAbilityUsed(TechHolder.ShellTech shellTech) {
 		if(OnShellAbilityUsed != null) {
 			OnShellAbilityUsed(shellTech);
+		}
+	}
+
+	public event CrabDel OnReachedFirstShell;
+
+	public void TriggerReachedFirstShell() {
+		if (CrabFile.current != null) SaveDataMgr.SetProgress(ProgressData.ShallowsProgress.GotFirstShell, true);
+		if (OnReachedFirstShell != null) {
+			OnReachedFirstShell();
 		}
 	}
 

@@ -90,6 +90,8 @@ public class CutsceneTrigger : MonoBehaviour
         return true;
     }
 
+    public void DestroyCutsceneTrigger() => Destroy(gameObject);
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Start()
     {

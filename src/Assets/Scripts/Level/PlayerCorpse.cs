@@ -53,10 +53,12 @@ public class PlayerCorpse : InteractableEntity {
         Player.instance.spearThrowingTargets.Remove(this);
     }
     public static void Init() {
-        Init(Player.instance.transform.position.DirectionTo(-Player.instance.transform.position.normalized * 1000f) * 100f,
-            Player.instance.shell.name,
+        var data = new CorpseData(Player.instance.transform.position,
+            Player.instance.shell.prefabName,
             (int)Player.instance.currentHealth,
-            Player.instance.clips);
+            Player.instance.clips, LevelManager.instance.level);
+        CrabFile.current.locationData.AssignCorpseData(data);
+        Init(data);
     }
     public static string[] AssignRandomStowaway() {
         if (currentCorpse != null) {
@@ -182,6 +184,7 @@ public class PlayerCorpse : InteractableEntity {
         }
         else {
             Player.instance.TakeCorpse();
+            CrabFile.current.locationData.RemoveCorpseData();
             Vanish();
         }
     }

@@ -1989,6 +1989,13 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         entityDestroyed?.Invoke(this);
     }
 
+    public void Teleport(Vector3 position)
+    {
+        controller.enabled = false;
+        transform.position = position;
+        controller.enabled = true;
+    }
+
     public void WarpToAggroTarget(float radius)
     {
         if (NavMesh.SamplePosition(aggroTargetPosition, out NavMeshHit hit, radius, NavMesh.AllAreas))

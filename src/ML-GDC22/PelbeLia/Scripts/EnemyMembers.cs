@@ -113,7 +113,9 @@ public partial class Enemy
         to.enabled = true;
         to.EnterState();
         onAIStateEntered.Invoke(to);
+        OnStateChange?.Invoke(from, to);
     }
+    public event Action<AIState, AIState> OnStateChange;
 
     public void SetState(string stateName)
     {

@@ -15,13 +15,13 @@ public class NPC_FightClub : NPC
 
         QuestHandler.instance.CheckEncounterQuests(Encounter);
 		
-		var enem0 = Encounter.encounterEnemies[0].GetCharacterReference(false);
+		var enem0 = Encounter.spawnedEnemies[0];
         enem0.gameObject.SetActive(true);
 		
         var window = Instantiate(menuPrefab);
-        var menu = window.GetComponentInChildren<Menu_Encounter>();
+        var menu = window.GetComponentInChildren<FightclubMenu>();
         menu.fighter = Player.instance;
-        menu.enemies = Encounter.encounterEnemies;
+        menu.enemies = Encounter.spawnedEnemies;
         menu.encounter = Encounter;
 
         window.OpenWindow();

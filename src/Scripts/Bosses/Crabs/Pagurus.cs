@@ -16,6 +16,9 @@ public class Pagurus : Crab
 
     public static Pagurus instance;
 
+    // the move Pagurus is making across the ocean while it runs; none while it waits to be placed
+    public Coroutine joeMove;
+
     public bool hidden;
 
     public float executeHPThreshold;
@@ -51,6 +54,7 @@ public class Pagurus : Crab
     public override void Awake()
     {
         base.Awake();
+        instance = this;
 
         
 

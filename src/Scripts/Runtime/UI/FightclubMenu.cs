@@ -6,6 +6,8 @@ public class FightclubMenu : MenuWindow
 {
     public Encounter encounter;
     public EncounterData selected;
+    public Player fighter;
+    public List<Enemy> enemies;
 
     // the best share of each encounter's enemies beaten so far
     public static Dictionary<EncounterData, float> bestScores = new Dictionary<EncounterData, float>();

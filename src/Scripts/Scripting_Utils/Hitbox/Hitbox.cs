@@ -27,6 +27,28 @@ public class Hitbox : StaticHitbox
 
     public bool hideDirectionalKnockback => directionalKnockbackRatio == 0;
 
+    public float swingStrength = 1f;
+    public System.Func<HitEvent, Vector3> swingFrom;
+    public float swingStart, swingEnd;
+    public void SetHitboxActive(bool on) { enabled = on; if (collider != null) collider.enabled = on; if (!on) Clear(); }
+    // on for time seconds, then off again unless stayOn
+    public System.Collections.IEnumerator ActiveHitbox(float time, bool stayOn) { SetHitboxActive(true); yield return new WaitForSeconds(time); if (!stayOn) SetHitboxActive(false); }
+    // off for time seconds, then on again
+    public void DisableEntity(float time) { StartCoroutine(DisableRoutine(time)); }
+    System.Collections.IEnumerator DisableRoutine(float time) { SetHitboxActive(false); yield return new WaitForSeconds(time); SetHitboxActive(true); }
+    // the hits landed from delay to delay + time seconds from now knock away from the point from(e)
+    public void Swing(System.Func<HitEvent, Vector3> from, float time, float delay)
+    {
+        swingFrom = from; swingStart = Time.time + delay; swingEnd = swingStart + time;
+        OnHit -= ApplySwing; OnHit += ApplySwing;
+    }
+    void ApplySwing(HitEvent e)
+    {
+        if (Time.time < swingStart || Time.time > swingEnd) return;
+        e.knockbackFromPosition = swingFrom(e);
+        e.knockback = (e.target.transform.position - e.knockbackFromPosition).normalized * e.knockback.magnitude;
+    }
+
     public override void OnEnable()
     {
         base.OnEnable();

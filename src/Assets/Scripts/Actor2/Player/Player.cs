@@ -429,6 +429,7 @@ public class Player : Character
         playerDying = true;
         pState = PlayerState.Dead;
         SetInputLock(true);
+        GameManager.instance.PlayerDied();
     }
 
     public override void InitializeHealth()

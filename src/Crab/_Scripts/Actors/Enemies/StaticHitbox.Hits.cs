@@ -40,6 +40,8 @@ public partial class StaticHitbox : MonoBehaviour
 		victim.RegisterHitEvent(e);
 		OnHit?.Invoke(e);
 		(entity as Enemy)?.onHitboxSuccess.Invoke(e);
+		if (entity is Enemy && victim is Enemy && EventManager.instance)
+			EventManager.instance.onEnemyHitAnother.Invoke((Enemy)entity);
 		PlayFX();
 
 		if (selfKnockback > 0.0f && entity != null)

@@ -103,6 +103,32 @@ public class PrayaDubia : Crab
 	public RaycastHit hitInfo;
 
 	public Renderer[] EnviroPrayaRenderers;
+
+	public MeshRenderer myMR;
+
+	public SkinnedMeshRenderer myMMR;
+
+	public Material myMat;
+
+	public Material raisedMat;
+
+	public ParticleSystem myPart;
+
+	public GameObject stinger;
+
+	public bool phaseTwoDone;
+
+	public bool alreadyDied;
+
+	public bool vulnerable;
+
+	// only raised is it open to hits
+	public void SetVulnerability(bool value)
+	{
+		vulnerable = value;
+	}
+
+	public override bool HitValid(HitEvent e) => vulnerable && base.HitValid(e);
 	
 	public override bool canBeFocused => phaseTwo;
 
@@ -119,7 +145,7 @@ public class PrayaDubia : Crab
 			myMat = myMMR.sharedMaterials[0];
 			raisedMat = myMMR.sharedMaterials[1];
 		}
-		if (SaveSystem.IsCrabSaved(id) || (_entityData != null && _entityData.GetVariableValue("killed")=="true"))
+		if (saveState.killedPreviously || saveState.entityInactive)
 		{
 			enemiesToSpawn+= 2;
 			alreadyDied = true;
@@ -148,8 +174,8 @@ public class PrayaDubia : Crab
 	public override void Aggro()
 	{
 		base.Aggro();
-		SetBossHealthbar(true, id);
-		GetEntityData(pickupswritten);
+		GUIManager.instance.HUD.SpawnBossHealthBar(this);
+		saveState.LoadFromFile();
 	}
 	
 	public IEnumerator PhaseTwo()
@@ -157,14 +183,14 @@ public class PrayaDubia : Crab
 		phaseTwo = true;
 		StopAllCoroutines();
 		animator.enabled = false;
-	    itemDropper.coinsToDrop = 50;
+	    overrideUmamiValue = 50;
 		FloorArena_PrayaDubia arena = transform.parent.parent.gameObject.GetComponentInChildren<FloorArena_PrayaDubia>();
 		if (arena)
 			arena.ShootCrystalTowers();
 		
 		yield return TickDownHealth();
-		SaveSystem.SaveCrab(id);
-		DOTween.To(() => currentHealth, x => currentHealth = x, totalMaxHealth, 2f).SetLoops(2, LoopType.Yoyo).SetId<Tweener>(this);
+		saveState.entityInactive = true;
+		DOTween.To(() => currentHealth, x => health = x, startingHealth, 2f).SetLoops(2, LoopType.Yoyo).SetId<Tweener>(this);
 	}
 
 	public IEnumerator TickDownHealth()
@@ -177,11 +203,11 @@ public class PrayaDubia : Crab
 			float elapsed = Time.time - phaseTwoStartTime;
 			agent.destination = transform.position;
 			agent.angularSpeed = 0; 
-			currentHealth -= Time.deltaTime * (percentPerSecond * elapsed) * totalMaxHealth;
-			if (currentHealth < totalMaxHealth * totalPhaseTwoPercent) //half
+			health -= Time.deltaTime * (percentPerSecond * elapsed) * startingHealth;
+			if (currentHealth < startingHealth * totalPhaseTwoPercent) //half
 			{
 			    phaseTwoDone = true;
-                itemDropper.coinsToDrop = 10;
+                overrideUmamiValue = 10;
 				yield break;
 			}
 			yield return null;
@@ -232,7 +258,7 @@ public class PrayaDubia : Crab
 		for (int i = 0; i < 8; i++)
 		{
 			float delay = 1f;
-			if (Application.isEditor && Player.instance.machineGun.godMode)
+			if (Application.isEditor && GameManager.instance.godMode)
 			{
 				delay = 0.1f;
 			}
@@ -320,14 +346,14 @@ public class PrayaDubia : Crab
 		ProjectileAimable projectileAimable;
 		try
 		{
-			projectileAimable = EntityPool.GetOrAdd(medusabomb.gameObject, medusabombSpawnTF.position, medusabombSpawnTF.rotation).GetComponent<ProjectileAimable>();
+			projectileAimable = PoolManager.instance.InstantiateFromPool(medusabomb.gameObject, medusabombSpawnTF.position, medusabombSpawnTF.rotation).GetComponent<ProjectileAimable>();
 		}
 		catch (Exception ex)
 		{
 			Debug.LogError(ex.ToString(), this);
 			return;
 		}
-		Vector3 aimDirection = (Player.instance.climbable.GetAttachPoint() - medusabombSpawnTF.position).normalized;
+		Vector3 aimDirection = (Player.instance.GetFocusPos() - medusabombSpawnTF.position).normalized;
 		Vector3 velocity = aimDirection * (medusabombSpeed * Random.Range(1f, 1.2f));
 		projectileAimable.Init(null, velocity, aimDirection, velocityRange, medusaBombAngleVariance, HIT.BLUE1, false, 0f);
 	}
@@ -336,9 +362,9 @@ public class PrayaDubia : Crab
 	{
 		if (Player.instance.currentlyGrounded)
 		{
-			Vector3 targetPos = Player.instance.climbable.GetAttachPoint();
+			Vector3 targetPos = Player.instance.GetFocusPos();
 			targetPos += new Vector3(Random.Range(-orbitalLaserSpawnRadius, orbitalLaserSpawnRadius), 0f, Random.Range(-orbitalLaserSpawnRadius, orbitalLaserSpawnRadius));
-			OrbitalLaser laser = EntityPool.GetOrAdd(orbitalLaser.gameObject, targetPos, transform.rotation).GetComponent<OrbitalLaser>();
+			OrbitalLaser laser = PoolManager.instance.InstantiateFromPool(orbitalLaser.gameObject, targetPos, transform.rotation).GetComponent<OrbitalLaser>();
 			laser.owner = null;
 			laser.warnDuration = 2f;
 			laser.hitRadius = 8f;
@@ -361,12 +387,12 @@ public class PrayaDubia : Crab
 
 	public void SummonCrystal(Vector3 position)
 	{
-		EntityPool.GetOrAdd(crystalSummon.gameObject, position, Quaternion.identity);
+		PoolManager.instance.InstantiateFromPool(crystalSummon.gameObject, position, Quaternion.identity);
 	}
 
 	public void SpawnSlashwave(Transform tf, bool repeat = false, float angle = 0)
 	{
-		PrayaDubiaSlashwave slashwaveEntity = EntityPool.GetOrAdd(slashwave.gameObject, tf.position, transform.rotation).GetComponent<PrayaDubiaSlashwave>();
+		PrayaDubiaSlashwave slashwaveEntity = PoolManager.instance.InstantiateFromPool(slashwave.gameObject, tf.position, transform.rotation).GetComponent<PrayaDubiaSlashwave>();
 		if (repeat)
 		{
 			repeatVelocity = tf.forward * slashwaveSpeed;
@@ -473,12 +499,12 @@ public class PrayaDubia : Crab
 				enemy = enemies[Random.Range(0, enemies.Count)];
 			}
 			
-			Entity entity = EntityPool.GetOrAdd(enemy.gameObject, transform.position + new Vector3(Random.Range(0f - rangoonSpawnRadius, rangoonSpawnRadius), 0f, Random.Range(0f - rangoonSpawnRadius, rangoonSpawnRadius)), Quaternion.Euler(0f, Random.Range(-180, 180), 0f)).GetComponent<Entity>();
-			entity.canBeDamaged = true;
+			Entity entity = PoolManager.instance.InstantiateFromPool(enemy.gameObject, transform.position + new Vector3(Random.Range(0f - rangoonSpawnRadius, rangoonSpawnRadius), 0f, Random.Range(0f - rangoonSpawnRadius, rangoonSpawnRadius)), Quaternion.Euler(0f, Random.Range(-180, 180), 0f)).GetComponent<Entity>();
+			entity.CancelInvincibility();
 			Enemy spawnedEnemy = entity.GetComponent<Enemy>();
 			spawnedEnemy.canSpawnDrops = false;
 			spawnedEnemy.killWithFloorArena = true;
-			AudioManager.Play("LogicOctopus_Spawn", transform);
+			AudioManager.PlayOneShot("LogicOctopus_Spawn", gameObject);
 			if (i == aggroIndex)
 			{
 				GameManager.instance.enemyCounter.AddEnemy(spawnedEnemy);
@@ -489,7 +515,7 @@ public class PrayaDubia : Crab
 
 	public void Spawn(Enemy enemy)
 	{
-		EntityPool.GetOrAdd(enemy.gameObject, base.transform.position + new Vector3(Random.Range(0f - rangoonSpawnRadius, rangoonSpawnRadius), 0f, Random.Range(0f - rangoonSpawnRadius, rangoonSpawnRadius)), Quaternion.Euler(0f, Random.Range(-180, 180), 0f)).GetComponent<Enemy>().Aggro();
+		PoolManager.instance.InstantiateFromPool(enemy.gameObject, base.transform.position + new Vector3(Random.Range(0f - rangoonSpawnRadius, rangoonSpawnRadius), 0f, Random.Range(0f - rangoonSpawnRadius, rangoonSpawnRadius)), Quaternion.Euler(0f, Random.Range(-180, 180), 0f)).GetComponent<Enemy>().Aggro();
 	}
 	
 	public override void Die(HitEvent killEvent)

@@ -8,6 +8,8 @@ public class ExtraFocusTarget : Enemy
 	[Required]
 	[SerializeField]
 	public Enemy parentEnemy;
+	// this target's death starts the next phase: the health bar stays for it
+	public bool isPhase2Start;
 
     public override float health { get { return parentEnemy.health; } }
     public override bool canBeDamaged { get { if (base.canBeDamaged == false) return false; else return parentEnemy.canBeDamaged; } }
@@ -18,7 +20,7 @@ public class ExtraFocusTarget : Enemy
 
 			
 
-			parentEnemy.hp.OnDeathWithHit += CheckEntityDied;
+			parentEnemy.onKillEntity.AddListener(CheckEntityDied);
 		}
 	}
 
@@ -27,30 +29,30 @@ public class ExtraFocusTarget : Enemy
 		if (parentEnemy != null) {
 
 			
-			parentEnemy.hp.OnDeathWithHit -= CheckEntityDied;
+			parentEnemy.onKillEntity.RemoveListener(CheckEntityDied);
 		}
 	}
 
     // spawn the enemy's hp bar
     public override void SpawnEnemyHealthBar()
     {
-        if (healthBarPrefab == null) return;
-        GameObject g = Instantiate(healthBarPrefab);
-        g.transform.SetParent(WorldspaceUIManager.instance.transform);
-        enemyHealthBar = g.GetComponent<HealthBarUI>();
-        enemyHealthBar.Initialize(parentEnemy);
+        if (GUIManager.instance.HUD.enemyHealthBarPrefab == null) return;
+        GameObject g = Instantiate(GUIManager.instance.HUD.enemyHealthBarPrefab);
+        g.transform.SetParent(GUIManager.instance.HUD.enemyHealthBarTF);
+        ehb = g.GetComponent<EnemyHealthBar>();
+        ehb.Initialize(parentEnemy);
     }
     public void CheckEntityDied(HitEvent e)
 	{
-		if (FXManager.instance != null) GameManager.instance.fxManager.FXLarge(transform.position, 3f);
+		if (ParticleManager.instance != null) ParticleManager.instance.FXLarge(transform.position, 3f);
 
-		if (enemyHealthBar != null && !isPhase2Start) Destroy(enemyHealthBar.gameObject);
+		if (ehb != null && !isPhase2Start) Destroy(ehb.gameObject);
 		if (parentEnemy != null)
 		{
 			AudioManager.PlayOneShot(FMODEvents.instance.extraFocusTargetDeath, this.gameObject);
-			foreach (var hitbox in parentEnemy.hitboxDict)
+			foreach (var hitbox in parentEnemy.hitboxes)
 			{
-				foreach (var collider in hitbox.Value.colliders)
+				foreach (var collider in hitbox.GetComponents<Collider>())
 				{
 					Destroy(collider.gameObject);
 				}
@@ -59,8 +61,8 @@ public class ExtraFocusTarget : Enemy
 
 		// call OnDeath here
 		parentEnemy.Die(e);
-		parentEnemy.focusable = false;
-		parentEnemy.focusTarget.enabled = false;
+		parentEnemy.canBeTargetedWithSpear = false;
+		parentEnemy._hasFocusTransform = false;
 	}
 
     public override void AddCollidersToDictionary()

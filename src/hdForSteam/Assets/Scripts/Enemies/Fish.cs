@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using NaughtyAttributes;
 
 public class Fish : Crab
@@ -16,6 +17,8 @@ public class Fish : Crab
     [ShowIf("bark")]
     public Vector2 barkTimeRange;
     public bool barkReady;
+    public UnityEvent<CharacterPackage> OnCharacterImpact = new UnityEvent<CharacterPackage>();
+    public Vector3 normalizedVelocity => rb.velocity / Mathf.Max(agent.speed, 1f);
     // ===========================================================
     #region  BUILT-IN UNITY FUNCTIONS
     public override void Awake()
@@ -25,13 +28,13 @@ public class Fish : Crab
 
     public override void OnEnable()
     {
-        aiStateMachine.OnStateChange += TryBark;
+        OnStateChange += TryBark;
         base.OnEnable();
     }
     #endregion
     public void TryBark(AIState previous, AIState next)
     {
-        if (barkReady && previous != next && previous == aggroState)
+        if (barkReady && previous != next && previous == chaseState)
         {
 
             StartCoroutine(BarkRoutine());
@@ -41,7 +44,7 @@ public class Fish : Crab
     public IEnumerator BarkRoutine()
     {
         barkReady = false;
-        GameManager.instance.fxManager.FXLarge(coreCollider.bounds.center);
+        ParticleManager.instance.FXLarge(collider.bounds.center);
         print("Returning");
         OnCharacterImpact.Invoke(new CharacterPackage());
         yield return new WaitForSeconds(UnityEngine.Random.Range(barkTimeRange.x, barkTimeRange.y));
@@ -51,7 +54,7 @@ public class Fish : Crab
     public override void UpdateEntity()
     {
         base.UpdateEntity();
-        if (uniqueMove == Vector3.zero) animator.SetFloat(genericMovementParameter, aiStateMachine.normalizedVelocity.magnitude, .025f, Time.fixedDeltaTime);
+        if (!attacking) animator.SetFloat(runningParam, normalizedVelocity.magnitude, .025f, Time.fixedDeltaTime);
     }
 
     #endregion

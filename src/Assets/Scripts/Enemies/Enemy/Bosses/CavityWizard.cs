@@ -9,6 +9,9 @@ public class CavityWizard : GroundedWizard
     public float biteRotationSpeed;
     public float biteAngle;
     public float preBiteTime;
+    public Hitbox attackHitbox1, blockLeft, blockRight;
+    public Transform spikeEnd;
+    public Vector3 lookAtRotation;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void AnimationTrigger(int index)
@@ -44,7 +47,7 @@ public class CavityWizard : GroundedWizard
         this.StartCoroutine(this.blockLeft.ActiveHitbox(blockDuration, false));
         this.StartCoroutine(this.blockRight.ActiveHitbox(blockDuration, false));
         FMODUnity.RuntimeManager.PlayOneShot("event:/Enemies/Crickitt_Bite", this.transform.position);
-        this.attackHitbox1.Swing((HitEvent e) => base.transform.position - this.rigid.velocity + swingDirection * this.attackHitbox1.swingStrength, 0.5f, 0f);
+        this.attackHitbox1.Swing((HitEvent e) => base.transform.position - this.rb.velocity + swingDirection * this.attackHitbox1.swingStrength, 0.5f, 0f);
         this.attackHitbox1.StartCoroutine(this.attackHitbox1.ActiveHitbox(0.5f, false));
         yield break;
     }

@@ -16,7 +16,7 @@ public partial class FirstShell : MonoBehaviour
     public void OnEnable()
     {
         shell = GetComponent<Shell>();
-        EventManager.instance.onShellNoLongerTrapped += TestShellEquipped;
+        EventManager.instance.OnShellEquipped += TestShellEquipped;
         ResetCutscene();
         if (cutsceneTrigger != null) cutsceneTrigger.gameObject.SetActive(true);
 
@@ -29,7 +29,7 @@ public partial class FirstShell : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnDisable()
     {
-        EventManager.instance.onShellNoLongerTrapped -= TestShellEquipped;
+        EventManager.instance.OnShellEquipped -= TestShellEquipped;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -47,7 +47,7 @@ public partial class FirstShell : MonoBehaviour
             return;
         }
 
-        if (s == GameManager.instance.mm.currentGenesis && !skipDialogue)
+        if (s == shell && !skipDialogue)
         {
             EventManager.instance.TriggerReachedFirstShell();
 

@@ -53,6 +53,12 @@ public class ChatBubble : MonoBehaviour
 
         visible = true;
     }
+    // closes the bubble once the delay has passed
+    public System.Collections.IEnumerator ClearDialogueRoutine(float delay)
+    {
+        yield return new WaitForSeconds(delay);
+        Close();
+    }
     public void Close()
     {
         if(visible == false)

@@ -22,6 +22,9 @@ public partial class ProgressData
 
     public ShallowsCompletionData shallowsCompletionData = new ShallowsCompletionData();
     public OpenOceanCompletionData openOceanCompletionData = new OpenOceanCompletionData();
+    // a toggled object's state (e.g. a faucet's): which of its states it is in, and its progress towards the next
+    public int currentState, state;
+    public float progressAmount;
 
     // saved states of scene objects, per scene, by object id
     [Serializable]

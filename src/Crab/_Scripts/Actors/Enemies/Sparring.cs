@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// an enemy that spars with the player in the form of another (a TopodaSpar...)
+public class Sparring : Enemy
+{
+    public MonoBehaviour currentSpar;
+}

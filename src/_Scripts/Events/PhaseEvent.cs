@@ -1,0 +1,4 @@
+// Raised (EventManager.TriggerEvent) when the game moves on to a new phase.
+public class PhaseEvent
+{
+}
