@@ -91,7 +91,7 @@ public class Firth : Crab
         base.Awake();
         phase2Instance = this;
         triggerDamage = 40f;
-        (viewPrefab as FirthView).blockClipCountTransform.parent.gameObject.SetActive(true);
+        (view as FirthView).blockClipCountTransform.parent.gameObject.SetActive(true);
     }
 
     public override void OnEnable()
@@ -110,14 +110,14 @@ public class Firth : Crab
 
     public void CheckTaunt()
     {
-        if (GetEntityState(tauntState))
+        if (activeAIState == tauntState)
             return;
 
-        if (!targetInDetectionRange)
+        if (!withinAggroRadius)
             return;
 
-        if (HasPlayerLineOfSight(180f))
-            SetEntityState(tauntState);
+        if (hasLineOfSight)
+            TransitionStates(activeAIState, tauntState);
 
     }
 
@@ -139,7 +139,7 @@ public class Firth : Crab
 
 
             if (trashWeaponActive)
-                trashWeaponAnimator.SetFloat("Crabness", Mathf.Sin(currentTime * 5f) / 2f + .5f);
+                trashWeaponAnimator.SetFloat("Crabness", Mathf.Sin(Time.time * 5f) / 2f + .5f);
         }
         else
         {
@@ -166,7 +166,7 @@ public class Firth : Crab
 
         for (int i = 0; i < shellSpots.Length; i++)
         {
-            if (Shell.total < 15)
+            if (Shell.allShells.Count < 15)
             {
                 Shell tempShell = Instantiate(randomShells[UnityEngine.Random.Range(0, randomShells.Length)], GameplayUtility.RandomPointAroundCircleRadius(shellSpots[i].position, radius), Quaternion.identity);
                 tempShell.groundReference = shellSpots[i].position;
@@ -205,10 +205,10 @@ public class Firth : Crab
     public void DestroyTrashWeapon()
     {
         trashWeaponAnimator.CrossFadeInFixedTime("FirthSlam Shatter", .1f);
-        if (Player.instance.IsInBackFlipState())
+        if (Player.instance.directional == Directional.Backward)
         {
-            HitEvent hitEvent = new(Player.instance, ActiveWeapon.instance, trashWeaponHurtbox, 150f, false);
-            Entity.ProcessHitEvent(hitEvent);
+            HitEvent hitEvent = new(this, Player.instance, trashWeaponHurtbox) { damage = 150f };
+            hitEvent.target.ProcessHitEvent(hitEvent);
         }
     }
 
@@ -235,11 +235,11 @@ public class Firth : Crab
         if (!Application.isPlaying)
             return;
 
-        forwardVel = Vector3.Angle(transform.forward, controller.currentVelocity.normalized) / 90f * controller.currentVelocity.magnitude;
+        forwardVel = Vector3.Angle(transform.forward, velocity.normalized) / 90f * velocity.magnitude;
 
-        acceleration = (prevLookVector - controller.lookVector);
+        acceleration = (prevLookVector - transform.forward);
 
-        prevLookVector = controller.lookVector;
+        prevLookVector = transform.forward;
 
         lerpedAcceleration = Vector3.Lerp(lerpedAcceleration, acceleration, .1f);
         if (isPhase2)
@@ -247,7 +247,7 @@ public class Firth : Crab
             animator.SetFloat(Firth.crabnessParam, crabness);
             tentacleWeight = Mathf.Lerp(0f, 1f, crabness);
 
-            if(spearTarget != null)
+            if(aggroTarget != null)
             {
                 animator.SetLookAtPosition(Player.GetPlayerHeadPosition());
                 animator.SetLookAtWeight(crabness);
@@ -272,7 +272,7 @@ public class Firth : Crab
     {
         base.Die(killEvent);
 
-        GameManager.instance.currentBattle = null;
+        BossFightManager.instance.currentBossFight = null;
 
         disableThumbmap.SetActive(false);
 
@@ -303,10 +303,10 @@ public class Firth : Crab
         StandMaster.instance.DeactivateStand(this);
 
 
-        ai.DestroyMeAfterSeconds(0);
+        activeAIState.DestroyMeAfterSeconds(0);
         Destroy(this);
 
-        signPostHandler.Disable();
+        signPostHandler.enabled = false;
 
         foreach (var item in uiAnchorLinks)
         {
@@ -316,13 +316,13 @@ public class Firth : Crab
 
     public void KrilPicksUpWhorl()
     {
-        aiAnimator.CrossFadeInFixedTime("PerfectWhorlDropped", .1f);
+        animator.CrossFadeInFixedTime("PerfectWhorlDropped", .1f);
 
     }
 
     public void DropPerfectWhorl(HitEvent killEvent)
     {
-        aiAnimator.CrossFadeInFixedTime("PerfectWhorlDropped", .1f);
+        animator.CrossFadeInFixedTime("PerfectWhorlDropped", .1f);
 
         perfectWhorl.transform.parent = null;
         perfectWhorl.enabled = true;
@@ -331,7 +331,7 @@ public class Firth : Crab
         perfectWhorl.rb.linearVelocity = Vector3.zero;
         perfectWhorl.rb.AddExplosionForce(50f, killEvent.hurtbox.transform.position, 5f);
         perfectWhorl.sounds.Death();
-        WorldSaveGameManager.currentSave.AddShell(perfectWhorl);
+        perfectWhorl.DiscoverShell();
 
         Quest.GetQuest("FirthFirst").SetObjectiveCompleted(0);
     }
@@ -388,9 +388,9 @@ public class Firth : Crab
         base.UpdateView();
 
         if (blockFloat >= .5f)
-            (viewPrefab as FirthView).blockMR.material = (viewPrefab as FirthView).parryMaterial;
+            (view as FirthView).blockMR.material = (view as FirthView).parryMaterial;
         else
-            (viewPrefab as FirthView).blockMR.material = (viewPrefab as FirthView).blockMaterial;
+            (view as FirthView).blockMR.material = (view as FirthView).blockMaterial;
     }
 
     public void CancelBlock()
@@ -411,33 +411,33 @@ public class Firth : Crab
 
         EnterShell();
 
-        aiAnimator.CrossFadeInFixedTime("StaggerStart", .25f);
+        animator.CrossFadeInFixedTime("StaggerStart", .25f);
 
-        ai.enabled = false;
+        activeAIState.enabled = false;
 
-        GetTotalSlomoHitPause(.5f);
+        EnterHitPause(.5f);
 
         SetPhysicalCollidersActive(false);
         SetViewPietyActive(false);
 
-        (viewPrefab as FirthView).firthView.SetActive(false);
-        (viewPrefab as FirthView).shellView.SetActive(true);
+        (view as FirthView).firthView.SetActive(false);
+        (view as FirthView).shellView.SetActive(true);
 
-        (viewPrefab as FirthView).blockClipCountTransform.GetChild(0).gameObject.SetActive(false);
-        (viewPrefab as FirthView).blockClipCountTransform.GetChild(1).gameObject.SetActive(false);
-        (viewPrefab as FirthView).blockClipCountTransform.GetChild(2).gameObject.SetActive(false);
+        (view as FirthView).blockClipCountTransform.GetChild(0).gameObject.SetActive(false);
+        (view as FirthView).blockClipCountTransform.GetChild(1).gameObject.SetActive(false);
+        (view as FirthView).blockClipCountTransform.GetChild(2).gameObject.SetActive(false);
 
     }
 
     public void EnterShell()
     {
-        aiAnimator.Play("BlockEnter");
+        animator.Play("BlockEnter");
 
         GetShell();
     }
     public void ExitShell()
     {
-        aiAnimator.Play("BlockExit");
+        animator.Play("BlockExit");
 
         GetStand();
     }
@@ -471,7 +471,7 @@ public class Firth : Crab
 
     public override bool ProcessHitEvent(HitEvent e)
     {
-        if (e.receiver != this)
+        if (e.target != this)
             return false;
         var baseResult = base.ProcessHitEvent(e);
         if (dead)
@@ -485,16 +485,16 @@ public class Firth : Crab
         if (e.hurtbox == spearableSlapCollider)
         {
 
-            if (GameplayMaster.instance.activeEntity == this)
+            if (Player.instance.focusTarget == this)
             {
                 DestroyTrashWeapon();
-                TriggerBlockStagger();
+                BreakAI();
 
                 TriggerAggro();
             }
             else
             {
-                StartChase();
+                TransitionStates(activeAIState, chaseState);
             }
 
             return true;
@@ -533,6 +533,76 @@ public class Firth : Crab
     [BoxGroup("Firth Teleport")] public ParticleSystem teleportSparks;
     [BoxGroup("Firth Teleport")] public ParticleSystem teleportStar;
     public UrchinTossUrchin urchin;
+    [BoxGroup("Firth")] public Animator trashWeaponAnimator;
+    [BoxGroup("Firth")] public StaticHitbox trashWeaponHurtbox;
+    [BoxGroup("Firth")] public Hurtbox spearableSlapCollider;
+    [BoxGroup("Firth")] public StaticHitbox bodyCollider;
+    [BoxGroup("Firth")] public GameObject disableThumbmap;
+    [BoxGroup("Firth")] public CompassTarget signPostHandler;
+    [BoxGroup("Firth")] public List<Transform> uiAnchorLinks;
+    [BoxGroup("Firth Phase 2")] public AIState splinterAttackState;
+    [BoxGroup("Firth Phase 2")] public AIState spinState;
+    [BoxGroup("Firth Phase 2")] public ProjectileEntity bubbleBulletPrefab;
+    [BoxGroup("Firth Teleport")] public AIState teleportOutOfTornado;
+    [BoxGroup("Firth Teleport")] public AIState teleportBehindPlayer2;
+    [BoxGroup("Firth Teleport")] public int tornadoParriesToTeleport;
+    public int currentTornadoIteration;
+    public int numberTimesTeleportDone;
+    public float lastBlockedAttackTime;
+    public float lastMagnitudeAgainstUs;
+    public float setInvisibleTimer;
+
+    public float GetKnockback(StaticHitbox hitbox) => knockback * knockbackMultiplier;
+
+    public void BlockHit(HitEvent e)
+    {
+        lastBlockedAttackTime = Time.time;
+        e.blocked = true;
+        PlayBlockEffect(e);
+        if (e.source != null)
+            e.source.TakeSelfKnockback(this, knockback);
+    }
+
+    public void TriggerRegularParry(HitEvent e)
+    {
+        PlayBlockEffect(e);
+        lastParriedPlayer = Time.time;
+        cantParryWindowTimer = Time.time + cantParryWindow;
+        if (e.source != null)
+        {
+            e.source.GetParried(e);
+            e.source.TakeSelfKnockback(this, parryKnockback);
+        }
+    }
+
+    public void SetViewPietyActive(bool active)
+    {
+        (view as FirthView).pietyView.SetActive(active);
+    }
+
+    public void GetShell()
+    {
+        (view as FirthView).firthView.SetActive(false);
+        (view as FirthView).shellView.SetActive(true);
+    }
+
+    public void GetStand()
+    {
+        (view as FirthView).shellView.SetActive(false);
+        (view as FirthView).firthView.SetActive(true);
+    }
+
+    public void CleanupStand()
+    {
+        if (firthRoyalWave != null)
+            Destroy(firthRoyalWave.gameObject);
+    }
+
+    public void HandleWave(StandEntity stand)
+    {
+        firthRoyalWave = stand;
+        stand.Launch(this, aggroTarget.transform.position - stand.transform.position);
+    }
 
     public float GetChanceToTeleportAway()
     {
@@ -548,7 +618,7 @@ public class Firth : Crab
     {
         if (e.hurtbox == Player.instance.bodyCollider)
         {
-            EventLog log = WorldSaveGameManager.quests.GetQuest("FirthFought").log;
+            EventLog log = Quest.GetQuest("FirthFought").log;
             if (log.IsLoggedItemStatModified(Player.instance.healthStat))
             {
                 (log.GetLoggedItemOfStat(Player.instance.healthStat) as StatModifierLogEvent).statModifier.modifier += parryDamage;
@@ -569,12 +639,12 @@ public class Firth : Crab
 
                 if (numberTimesTeleportDone == 0)
                 {
-                    SetEntityState(teleportOutOfTornado);
+                    TransitionStates(activeAIState, teleportOutOfTornado);
                 }
                 else
                 {
                     TriggerRegularParry(e);
-                    SetEntityState(teleportBehindPlayer2);
+                    TransitionStates(activeAIState, teleportBehindPlayer2);
                 }
 
             }
@@ -604,7 +674,7 @@ public class Firth : Crab
         GameObject waveGameObject = Instantiate(offhandTransform.GetComponentInChildren<AbilityMeter>().pressureWavePrefab, offhandTransform.position, Quaternion.identity).gameObject;
         StandEntity stand = waveGameObject.GetComponent<StandEntity>();
         StandMaster.instance.DeactivateStand(this);
-        stand.SetParameters(offhandTransform.GetComponentInChildren<AbilityMeter>().pressureWavePrefab.speed * 2f, false);
+        stand.SetParameters(offhandTransform.GetComponentInChildren<AbilityMeter>().pressureWavePrefab.defaultSpeed * 2f, false);
         stand.SetLeadEntity(this);
         stand.lead = this;
         stand.wave.gameObject.EnsureComponent(out ParticleScaler scaler);
@@ -616,20 +686,20 @@ public class Firth : Crab
 
     public void LaunchBubbleBullet()
     {
-        Vector3 offset = targetTransform.position - aiTransform.forward * crabTransform.localScale.x * 8;
-        ProjectileEntity bullet = ProjectileEntity.CreateProjectile(bubbleBulletPrefab, (offset - bubbleBulletPrefab.spear.spawnTransform.forward * 2f), bubbleBulletPrefab.spear.spawnTransform.rotation, bubbleBulletPrefab.speed, this);
+        Vector3 offset = aggroTarget.transform.position - transform.forward * visuals.localScale.x * 8;
+        ProjectileEntity bullet = ProjectileEntity.Create(bubbleBulletPrefab, (offset - bubbleBulletPrefab.transform.forward * 2f), bubbleBulletPrefab.transform.rotation);
         bullet.SetInvisible();
         bullet.enabled = false;
         IEnumerator BulletDelayRoutine()
         {
             FeedbackMaster.instance.GenericFeedbackEffect("SpearFireThumbnail", bullet.transform);
             yield return new WaitForSeconds(.05f);
-            bullet.transform.localScale = Vector3.one * crabTransform.localScale.x;
+            bullet.transform.localScale = Vector3.one * visuals.localScale.x;
             ParticleScaler scaler = bullet.gameObject.EnsureComponent<ParticleScaler>();
             scaler.AutoRefresh();
             bullet.enabled = true;
             bullet.SetVisible(true);
-            bullet.Launch();
+            bullet.Launch(this, bullet.transform.forward);
         }
         StartCoroutine(BulletDelayRoutine());
     }
@@ -640,17 +710,17 @@ public class Firth : Crab
         {
             var projectileObject = Instantiate(waterTornado.gameObject, blockingShieldBox.transform.position, Quaternion.identity);
             newTornado = projectileObject.GetComponent<ProjectileEntity>();
-            newTornado.overrideNoImmunityOnHit = true;
-            newTornado.stunAmount = -2000f;
+            newTornado.hitbox.isPersistentHitbox = true;
+            newTornado.hitbox.poiseDamageOverride = -2000f;
             newTornado.transform.parent = blockingShieldBox.transform;
 
-            DebugText.LogError("SPAWNED NEW TORNADO" + newTornado.gameObject.name + " EnTITY: " + newTornado.gameObject.GetInstanceID(), this);
+            Debug.LogError("SPAWNED NEW TORNADO" + newTornado.gameObject.name + " EnTITY: " + newTornado.gameObject.GetInstanceID(), this);
 
             float shrinkRate = 1f / 2f;
             float expand2 = 1f / 1.5f;
             float expand3 = 1f / 1.5f;
 
-            yield return new WaitUntil(() => GetEntityState(splinterAttackState));
+            yield return new WaitUntil(() => activeAIState == splinterAttackState);
             newTornado.transform.localScale = Vector3.one * shrinkRate;
 
             yield return new WaitUntil(() => blockingShieldBox.hitEvents.Count > 0);
@@ -720,7 +790,7 @@ public class Firth : Crab
                 turned = new Vector3(tornado.transform.localPosition.x + UnityEngine.Random.Range(-15f, 15f), tornado.transform.localPosition.y, randStart);
                 break;
             }
-            tornado.transform.localPosition = Vector3.Lerp(tornado.transform.localPosition, new Vector3(tornado.transform.localPosition.x, tornado.transform.localPosition.y, tornado.transform.localPosition.z + (this.waterTornadoSpeed + (this.controller.currentVelocity.magnitude * 2f)) * Time.deltaTime), .5f);
+            tornado.transform.localPosition = Vector3.Lerp(tornado.transform.localPosition, new Vector3(tornado.transform.localPosition.x, tornado.transform.localPosition.y, tornado.transform.localPosition.z + (this.waterTornadoSpeed + (this.velocity.magnitude * 2f)) * Time.deltaTime), .5f);
 
             yield return new WaitForFixedUpdate();
         }
@@ -825,25 +895,25 @@ public class Firth : Crab
 
     public void TeleportBehindPlayer()
     {
-        HitEvent e = new(Player.instance, this, bodyCollider, 0f, false);
+        HitEvent e = new(Player.instance, this, bodyCollider);
         Teleport(Player.instance.targetTransform.position - Vector3.up * (controller.height / 2) + Vector3.up * 2.5f - Player.instance.targetTransform.forward * distanceBehindPlayer);
-        aiAnimator.CrossFadeInFixedTime("TeleportExit", 0f);
+        animator.CrossFadeInFixedTime("TeleportExit", 0f);
         FeedbackMaster.instance.GenericFeedback("CrabTeleportExit", e);
         StartCoroutine(TeleportRoutine(Player.instance.targetTransform.position - Vector3.up * (controller.height / 2) + Vector3.up * 2.5f - Player.instance.targetTransform.forward * distanceBehindPlayer));
     }
 
     public void TeleportInfrontOfPlayer(float distance = 10f)
     {
-        HitEvent e = new(Player.instance, this, bodyCollider, 0f, false);
+        HitEvent e = new(Player.instance, this, bodyCollider);
         Teleport(Player.instance.targetTransform.position - Vector3.up * (controller.height / 2) + Vector3.up * 2.5f + Player.instance.targetTransform.forward * distance);
-        aiAnimator.CrossFadeInFixedTime("TeleportExit", 0f);
+        animator.CrossFadeInFixedTime("TeleportExit", 0f);
         FeedbackMaster.instance.GenericFeedback("CrabTeleportExit", e);
         StartCoroutine(TeleportRoutine(Player.instance.targetTransform.position - Vector3.up * (controller.height / 2) + Vector3.up * 2.5f + Player.instance.targetTransform.forward * distance));
     }
 
     public void TeleportAwayFromPlayer()
     {
-        HitEvent e = new(Player.instance, this, bodyCollider, 0f, false);
+        HitEvent e = new(Player.instance, this, bodyCollider);
         Vector3 direction = transform.position - Player.GetPlayerChestPosition();
         Vector3 position = Player.GetPlayerChestPosition() + direction.normalized * UnityEngine.Random.Range(16f, 20f);
 
@@ -851,7 +921,7 @@ public class Firth : Crab
 
         Teleport(position);
 
-        aiAnimator.CrossFadeInFixedTime("TeleportExit", 0f);
+        animator.CrossFadeInFixedTime("TeleportExit", 0f);
         FeedbackMaster.instance.GenericFeedback("CrabTeleportExit", e);
         IEnumerator TeleportRoutine()
         {
@@ -872,11 +942,12 @@ public class Firth : Crab
 
     public void Teleport(Vector3 pos)
     {
+        numberTimesTeleportDone++;
         IEnumerator TeleportPreloadRoutine()
         {
             yield return new WaitForEndOfFrame();
-            DebugText.LogError("TELEPORT PRELOAD START");
-            aiAnimator.CrossFadeInFixedTime("TeleportStart", .2f);
+            Debug.LogError("TELEPORT PRELOAD START");
+            animator.CrossFadeInFixedTime("TeleportStart", .2f);
             yield return new WaitForSeconds(.5f);
 
             AntDaProjectile antDaProjectile = urchin as AntDaProjectile;
@@ -884,7 +955,7 @@ public class Firth : Crab
             {
                 antDaProjectile.CrossfadeTeleport();
             }
-            HitEvent e = new(Player.instance, this, bodyCollider, 0f, false);
+            HitEvent e = new(Player.instance, this, bodyCollider);
             FeedbackMaster.instance.GenericFeedback("CrabTeleportStart", e);
             yield return new WaitForSeconds(.5f);
             var main = teleportSparks.main;
@@ -902,11 +973,11 @@ public class Firth : Crab
 
             Color tempColor = new(1, 1, 1, 1);
 
-            Material[] crabMaterials = new Material[crabTransform.GetComponentsInChildren<MeshRenderer>().Length];
+            Material[] crabMaterials = new Material[visuals.GetComponentsInChildren<MeshRenderer>().Length];
 
-            for (int i = 0; i < crabTransform.GetComponentsInChildren<MeshRenderer>().Length; i++)
+            for (int i = 0; i < visuals.GetComponentsInChildren<MeshRenderer>().Length; i++)
             {
-                MeshRenderer renderer = crabTransform.GetComponentsInChildren<MeshRenderer>()[i];
+                MeshRenderer renderer = visuals.GetComponentsInChildren<MeshRenderer>()[i];
                 crabMaterials[i] = renderer.material;
                 MainTextureZoom scroll = renderer.gameObject.EnsureComponent<MainTextureZoom>();
 
@@ -924,7 +995,7 @@ public class Firth : Crab
             {
                 Player.instance.SetLockOnActive(false, false);
 
-                foreach (MeshRenderer renderer in crabTransform.GetComponentsInChildren<MeshRenderer>())
+                foreach (MeshRenderer renderer in visuals.GetComponentsInChildren<MeshRenderer>())
                 {
                     tempColor.a -= 0.1f;
 
@@ -937,9 +1008,9 @@ public class Firth : Crab
                 }
                 yield return new WaitForFixedUpdate();
             }
-            foreach (MeshRenderer renderer in crabTransform.GetComponentsInChildren<MeshRenderer>())
+            foreach (MeshRenderer renderer in visuals.GetComponentsInChildren<MeshRenderer>())
             {
-                renderer.material = crabMaterials[Array.IndexOf(crabTransform.GetComponentsInChildren<MeshRenderer>(), renderer)];
+                renderer.material = crabMaterials[Array.IndexOf(visuals.GetComponentsInChildren<MeshRenderer>(), renderer)];
                 renderer.gameObject.GetComponent<MainTextureZoom>().DestroyMe();
             }
 
@@ -958,13 +1029,13 @@ public class Firth : Crab
             teleportStar.Play();
             yield return new WaitForSeconds(.1f);
             transform.position = pos;
-            SetView(true);
-            SetColliders(true);
+            SetVisible(true);
+            SetPhysicalCollidersActive(true);
             gameObject.SetActive(true);
             yield return new WaitForSeconds(.3f);
-            yield return new WaitUntil(() => targetTransform != null);
-            LookAtPostion(targetTransform.position);
-            HitEvent e2 = new(Player.instance, this, bodyCollider, 0f, false);
+            yield return new WaitUntil(() => aggroTarget != null);
+            transform.LookAt(aggroTarget.transform.position);
+            HitEvent e2 = new(Player.instance, this, bodyCollider);
 
             Color tempColor3 = new(1, 1, 1, 0);
 
@@ -972,7 +1043,7 @@ public class Firth : Crab
             {
                 tempColor3.a += .01f;
 
-                foreach (MeshRenderer renderer in crabTransform.GetComponentsInChildren<MeshRenderer>())
+                foreach (MeshRenderer renderer in visuals.GetComponentsInChildren<MeshRenderer>())
                 {
                     if (teleportMaterial)
                     {
@@ -983,13 +1054,13 @@ public class Firth : Crab
                 }
                 yield return new WaitForFixedUpdate();
             }
-            foreach (MeshRenderer renderer in crabTransform.GetComponentsInChildren<MeshRenderer>())
+            foreach (MeshRenderer renderer in visuals.GetComponentsInChildren<MeshRenderer>())
             {
-                renderer.material = crabMaterials[Array.IndexOf(crabTransform.GetComponentsInChildren<MeshRenderer>(), renderer)];
+                renderer.material = crabMaterials[Array.IndexOf(visuals.GetComponentsInChildren<MeshRenderer>(), renderer)];
                 renderer.gameObject.GetComponent<MainTextureZoom>().DestroyMe();
             }
 
-            aiAnimator.CrossFadeInFixedTime("TeleportEnd", .05f);
+            animator.CrossFadeInFixedTime("TeleportEnd", .05f);
             FeedbackMaster.instance.GenericFeedback("CrabTeleportEnd", e2);
         }
 
@@ -1007,8 +1078,7 @@ public class Firth : Crab
             currentTimer += Time.deltaTime;
             if (currentTimer >= invisibleYield)
             {
-                SetVisible();
-                SetView(true);
+                SetVisible(true);
                 break;
             }
             yield return new WaitForFixedUpdate();
@@ -1023,7 +1093,7 @@ public class Firth : Crab
         }
         else
         {
-            FeedbackMaster.instance.GenericFeedback("UrchinEject", new HitEvent(urchinSpawnTransform.GetComponentInChildren<SavedWeaponPickup>().spawnedWeapon.GetComponent<Entity>(), this, ActiveWeapon.instance, false));
+            FeedbackMaster.instance.GenericFeedback("UrchinEject", new HitEvent(urchinSpawnTransform.GetComponentInChildren<SavedWeaponPickup>().spawnedWeapon.GetComponent<Entity>(), this, null));
             urchin = Instantiate(urchinTossPrefab, urchinSpawnTransform.position, urchinSpawnTransform.rotation);
             urchin.transform.parent = urchinSpawnTransform;
         }
@@ -1032,9 +1102,9 @@ public class Firth : Crab
     public void LaunchUrchinToss()
     {
         urchin.transform.parent = null;
-        urchin.trawl.SetCollidersActive(true);
-        urchin.trawl.ResetCollisions();
-        urchin.trawl.minVelocity = 5;
+        urchin.SetCollidersActive(true);
+        urchin.ResetCollisions();
+        urchin.minVelocity = 5;
         urchin.ResetToOriginal();
     }
 

@@ -1,9 +1,16 @@
+using System.Collections;
 using UnityEngine;
 
 public class BleachedCrab : Crab {
     public Crab moltedCrab;
     public Hurtbox moltedCrabHurtbox;
     public Transform moltedCrabSpawnPosition;
+    public Transform bones;
+    public Animator bonesAnimator;
+    public float moltInvulnTime = 1.5f;
+    public new bool invulnerable;
+    public bool canCheckIfGrounded = true;
+    public override bool onGround => canCheckIfGrounded && base.onGround;
 
     public override void Awake() {
         base.Awake();
@@ -21,6 +28,33 @@ public class BleachedCrab : Crab {
 
     public void EnableGravity(){
         body.detectCollisions = true;
+    }
+
+    // the shell's hit invincibility while the molted crab gets out, counted down by the entity
+    public IEnumerator invulnTimer(){
+        MakeInvincible(moltInvulnTime);
+        while(isInvincible) yield return null;
+    }
+
+    // the rigidbody is gone after the molt: from time on the empty shell falls by itself until it lands
+    public IEnumerator FakeEnableGravityAfter(float time){
+        yield return new WaitForSeconds(time);
+        float speed = 0f;
+        while(!Physics.Raycast(transform.position + Vector3.up * 0.1f, Vector3.down, 0.1f + speed * Time.deltaTime, GameManager.instance.lmask_Default, QueryTriggerInteraction.Ignore)){
+            speed += -Physics.gravity.y * Time.deltaTime;
+            transform.position += Vector3.down * speed * Time.deltaTime;
+            yield return null;
+        }
+    }
+
+    // the enemy's death visuals, then onDone
+    public void AddDeathEffect(System.Action onDone){
+        StartCoroutine(DeathEffectRoutine(onDone));
+    }
+
+    public IEnumerator DeathEffectRoutine(System.Action onDone){
+        yield return DieVisuallyRoutine();
+        onDone();
     }
 
     public void Molt(){
@@ -44,7 +78,7 @@ public class BleachedCrab : Crab {
 
         moltedCrab.gameObject.SetActive(true);
 
-        moltedCrabHurtbox.owner = moltedCrab;
+        moltedCrabHurtbox.lockedEntity = moltedCrab;
         moltedCrabHurtbox.ownerLink = null;
         moltedCrab.SetHurtboxes(moltedCrabHurtbox);
 

@@ -16,6 +16,7 @@ public class HitEvent {
         DETECTION,
         NONE
     }
+    public enum DamageContext { GENERAL, PARRY }
     public enum HITTYPE {
         HITTER,
         SHELL,

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using NaughtyAttributes;
 using UnityEngine;
+using UnityEngine.Events;
 
 public class MoonHermit : HermitMimic
 {
@@ -22,9 +23,32 @@ public class MoonHermit : HermitMimic
 
     public float moonHermitAdditiveFloat;
 
+    // the parts that turn to face the player while it blocks
+    [System.Serializable]
+    public class BlockJoint
+    {
+        public Transform forwardTransform;
+    }
+
+    public BlockJoint[] joints;
+
+    public List<Behaviour> proxyHandlers;
+
+    public UnityEvent onEnableBanter;
+
+    public bool isHolding, isDeflatting, flipping, impossible, hasFloppedOut;
+
+    // the player's attach point, brought level with the given transform
+    public Vector3 FlatPlayerAttachPosition(Transform from)
+    {
+        Vector3 point = Player.instance.GetFocusPos();
+        point.y = from.position.y;
+        return point;
+    }
+
     public override bool canBeFocused
     {
-        get { return !isHolding && !isDeflatting && !FadeOut.instance.fading && !Player.gloryKill && (Vector3.Distance(transform.position, cam.transform.position) >= 3f || blocking); }
+        get { return !isHolding && !isDeflatting && !ScreenFader.isFading && !Player.gloryKill && (Vector3.Distance(transform.position, Camera.main.transform.position) >= 3f || blocking); }
     }
 
     public override void Awake()
@@ -47,7 +71,7 @@ public class MoonHermit : HermitMimic
 
     public override bool currentlySpearable
     {
-        get { return !FadeOut.instance.fading; }
+        get { return !ScreenFader.isFading; }
 
     }
 
@@ -76,7 +100,7 @@ public class MoonHermit : HermitMimic
         GetComponent<InstancedMeshGrassWindDisplacement>().enabled = true;
         proxyHandlers.ForEach(p => p.enabled = true);
 
-        ai.OverrideState(AIState.Grounded);
+        SetState("Grounded");
     }
 
     public override void TriggerMimic()
@@ -86,17 +110,17 @@ public class MoonHermit : HermitMimic
     }
     public IEnumerator EnterShellRoutine()
     {
-        if (Vector3.Distance(Player.transform.position, transform.position) < 0.75f)
+        if (Vector3.Distance(Player.instance.transform.position, transform.position) < 0.75f)
         {
-            float distance = Vector3.Distance(Player.transform.position, transform.position);
+            float distance = Vector3.Distance(Player.instance.transform.position, transform.position);
 
-            Vector3 fromDir = Player.transform.position - transform.position;
+            Vector3 fromDir = Player.instance.transform.position - transform.position;
 
-            Vector3 targetPos = Player.transform.position - fromDir.normalized * (distance - 0.75f);
+            Vector3 targetPos = Player.instance.transform.position - fromDir.normalized * (distance - 0.75f);
 
             LeanTween.value(0, 1, 0.15f).setOnUpdate((v) =>
             {
-                Player.transform.position = Vector3.Lerp(Player.transform.position, targetPos, v * Time.deltaTime * 2);
+                Player.instance.transform.position = Vector3.Lerp(Player.instance.transform.position, targetPos, v * Time.deltaTime * 2);
 
             });
         }
@@ -119,12 +143,12 @@ public class MoonHermit : HermitMimic
 
         interacted = true;
 
-        Player.updateUIToLockOnTarget(this);
+        Player.instance.SetFocusTarget(this);
 
-        ai.OverrideState(AIState.Starting);
+        SetState("Starting");
 
 
-        onEnableBanter.TryInvoke();
+        onEnableBanter?.Invoke();
 
         yield return null;
     }
@@ -141,7 +165,7 @@ public class MoonHermit : HermitMimic
         Shell shell = GetComponentInChildren<Shell>();
         if (shell != null)
         {
-            shell.Extract();
+            shell.Pop(this);
         }
     }
 
@@ -156,7 +180,7 @@ public class MoonHermit : HermitMimic
 
     public override void UpdateBlocking()
     {
-        if (Vector3.Dot((Player.transform.position - transform.position).normalized, transform.forward) > 0.8f)
+        if (Vector3.Dot((Player.instance.transform.position - transform.position).normalized, transform.forward) > 0.8f)
         {
             blocking = true;
             if (Player.controlsDisabled)
@@ -168,16 +192,16 @@ public class MoonHermit : HermitMimic
             }
             else
             {
-                joints[3].forwardTransform.forward = (Player.transform.position - joints[3].forwardTransform.position).normalized;
-                joints[2].forwardTransform.forward = (Player.transform.position - joints[2].forwardTransform.position).normalized;
-                joints[1].forwardTransform.forward = (Player.transform.position - joints[1].forwardTransform.position).normalized;
-                joints[0].forwardTransform.forward = (Player.transform.position - joints[0].forwardTransform.position).normalized;
+                joints[3].forwardTransform.forward = (Player.instance.transform.position - joints[3].forwardTransform.position).normalized;
+                joints[2].forwardTransform.forward = (Player.instance.transform.position - joints[2].forwardTransform.position).normalized;
+                joints[1].forwardTransform.forward = (Player.instance.transform.position - joints[1].forwardTransform.position).normalized;
+                joints[0].forwardTransform.forward = (Player.instance.transform.position - joints[0].forwardTransform.position).normalized;
             }
 
-            DebugDrawer.Arrow(joints[3].forwardTransform.position, joints[3].forwardTransform.forward, 0, prims: 2f);
-            DebugDrawer.Arrow(joints[2].forwardTransform.position, joints[2].forwardTransform.forward, 0, prims: 2f);
-            DebugDrawer.Arrow(joints[1].forwardTransform.position, joints[1].forwardTransform.forward, 0, prims: 2f);
-            DebugDrawer.Arrow(joints[0].forwardTransform.position, joints[0].forwardTransform.forward, 0, prims: 2f);
+            Debug.DrawRay(joints[3].forwardTransform.position, joints[3].forwardTransform.forward * 2f);
+            Debug.DrawRay(joints[2].forwardTransform.position, joints[2].forwardTransform.forward * 2f);
+            Debug.DrawRay(joints[1].forwardTransform.position, joints[1].forwardTransform.forward * 2f);
+            Debug.DrawRay(joints[0].forwardTransform.position, joints[0].forwardTransform.forward * 2f);
 
         }
         else

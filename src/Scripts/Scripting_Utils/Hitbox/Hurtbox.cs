@@ -15,6 +15,7 @@ public class Hurtbox : MonoBehaviour
 
     public float attackerKnockback = 0f;
     [HideInInspector] public Entity lockedEntity;
+    [HideInInspector] public Entity ownerLink;
     public float damageMultiplier = 1f;
     public float physicalDamageMultiplier = 1f;
     public float umamiDamageMultiplier = 1f;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
 
@@ -158,6 +159,26 @@ public class Crab : Enemy
 	}
 	
 	public bool droppedAggro;
+
+	public List<SourceImmunity> immunities = new List<SourceImmunity>();
+
+	// no damage from the immunity's source (any, if null) in its context, for its time
+	public void ActivateGeneralImmunity(SourceImmunity immunity)
+	{
+		immunity.endTime = Time.time + immunity.time;
+		immunities.Add(immunity);
+	}
+
+	public override bool HitValid(HitEvent e)
+	{
+		immunities.RemoveAll(i => Time.time >= i.endTime);
+		return base.HitValid(e) && !immunities.Exists(i => i.Covers(e));
+	}
+
+	public void SetHurtboxes(params Hurtbox[] hurtboxes)
+	{
+		foreach (Hurtbox h in hurtboxes) h.LockEntity(this);
+	}
 	
 	public override void UpdateFacing()
 	{

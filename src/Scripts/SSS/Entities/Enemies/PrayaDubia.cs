@@ -145,7 +145,7 @@ public class PrayaDubia : Crab
 			myMat = myMMR.sharedMaterials[0];
 			raisedMat = myMMR.sharedMaterials[1];
 		}
-		if (saveState.killedPreviously || saveState.entityInactive)
+		if ((saveState ??= GetComponent<SaveStateKillableEntity>()) != null && (saveState.killedPreviously || saveState.entityInactive))
 		{
 			enemiesToSpawn+= 2;
 			alreadyDied = true;
@@ -175,7 +175,7 @@ public class PrayaDubia : Crab
 	{
 		base.Aggro();
 		GUIManager.instance.HUD.SpawnBossHealthBar(this);
-		saveState.LoadFromFile();
+		saveState?.LoadFromFile();
 	}
 	
 	public IEnumerator PhaseTwo()
@@ -189,7 +189,7 @@ public class PrayaDubia : Crab
 			arena.ShootCrystalTowers();
 		
 		yield return TickDownHealth();
-		saveState.entityInactive = true;
+		SetSaveDataOnDeath();
 		DOTween.To(() => currentHealth, x => health = x, startingHealth, 2f).SetLoops(2, LoopType.Yoyo).SetId<Tweener>(this);
 	}
 
