@@ -81,6 +81,12 @@ public partial class ProjectileEntity : Entity, ISpawned
     //set loose where it stands as the player's (a cloud, a strike from above); Go then sends it off
     public void Spawn() => Launch(Player.instance, Vector3.zero);
 
+    public void SetCollidersActive(bool active)
+    {
+        foreach (Collider c in GetComponentsInChildren<Collider>(true))
+            c.enabled = active;
+    }
+
     public void Go(Vector3 direction, float range, float speed)
     {
         maxRange = range;

@@ -35,6 +35,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
     public Vector3? cachedCenterLocal;
     public Vector3 storedScale = Vector3.zero; //used for shell flipping
+    public Vector3 groundReference; //the point on the ground it was spawned around
 
     public bool dontResetScaleOnRemoval;
 

@@ -14,6 +14,7 @@ public partial class ShellStats : ScriptableObject
     [Localized] public string description;
     [SerializeField] public WEIGHT weight;
     public float startingHealth;
+    [Range(0, SevenWonders.gradeCount - 1)] public int grade;
 
     [BoxGroup("Damage Resist")] public int defStat;
     public Vector3 initialRollRotation;

@@ -793,6 +793,8 @@ public class Entity : MonoBehaviour
         {
             Broadcast(e);
             validDamage = TakeDamage(e);
+            if (e.hurtbox != null) e.hurtbox.hitEvents.Add(e);
+            if (validDamage && isPlayer) GlobalEvents.OnPlayerHit?.Invoke();
 
             OnSuccessfulHit(e);
 
@@ -848,6 +850,9 @@ public class Entity : MonoBehaviour
     public Action NoLongerSpears;
 
     //stealth: the view stays hidden while a StealthEffect is on this entity
+    public void SetVisible(bool visible) { if (hasView) view.SetVisible(visible); }
+    public void SetInvisible() => SetVisible(false);
+
     public void StartInvisibiltyCo()
     {
         StartCoroutine(InvisibilityRoutine());

@@ -314,6 +314,17 @@ public class Firth : Crab
         }
     }
 
+    public void Unarm()
+    {
+        trashWeapon.SetActive(false);
+    }
+
+    public void Unwear()
+    {
+        perfectWhorl.transform.parent = null;
+        perfectWhorl.enabled = true;
+    }
+
     public void KrilPicksUpWhorl()
     {
         animator.CrossFadeInFixedTime("PerfectWhorlDropped", .1f);
@@ -330,7 +341,7 @@ public class Firth : Crab
 
         perfectWhorl.rb.linearVelocity = Vector3.zero;
         perfectWhorl.rb.AddExplosionForce(50f, killEvent.hurtbox.transform.position, 5f);
-        perfectWhorl.sounds.Death();
+        AudioManager.PlayOneShot(perfectWhorlSounds.shellBreak, perfectWhorl.gameObject);
         perfectWhorl.DiscoverShell();
 
         Quest.GetQuest("FirthFirst").SetObjectiveCompleted(0);

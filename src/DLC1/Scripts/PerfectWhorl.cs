@@ -11,6 +11,7 @@ public class PerfectWhorl : Shell
     public GameObject wholeObject;
     [Tooltip("The object containing the shell's collider, cosmetic representation, skeleton and ArmorConstraints")]
     public GameObject crackedObject;
+    public Animator animator;
 
     public override void OnWear(Transform wearSpot, bool wearAsHammer = false)
     {

@@ -43,6 +43,12 @@ public static class EnumerableExtensions
         return item;
     }
 
+    // The last item of the list, or the default when it is empty.
+    public static T PeekTail<T>(this List<T> list)
+    {
+        return list.Count > 0 ? list[list.Count - 1] : default;
+    }
+
     // Moves the item at oldIndex to newIndex, shifting the items between.
     public static void Move<T>(this List<T> list, int oldIndex, int newIndex)
     {

@@ -89,6 +89,7 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
+        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
         public int renderQueue { get => m_Queue >= 0 ? m_Queue : 2000; set => m_Queue = value; }
 
         public bool HasProperty(string name) => P.ContainsKey(Id(name));
@@ -122,6 +123,8 @@ namespace UnityEngine
         Vector4 ST(string name) => P.TryGetValue(Id(name + "_ST"), out var v) && v is Vector4 st ? st : new Vector4(1f, 1f, 0f, 0f);
         public void SetTextureOffset(string name, Vector2 value) { var st = ST(name); st.z = value.x; st.w = value.y; P[Id(name + "_ST")] = st; }
         public Vector2 GetTextureOffset(string name) { var st = ST(name); return new Vector2(st.z, st.w); }
+        public void SetTextureScale(string name, Vector2 value) { var st = ST(name); st.x = value.x; st.y = value.y; P[Id(name + "_ST")] = st; }
+        public Vector2 GetTextureScale(string name) { var st = ST(name); return new Vector2(st.x, st.y); }
 
         public void EnableKeyword(string keyword) { _ = P; m_Keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { _ = P; m_Keywords.Remove(keyword); }

@@ -8,6 +8,8 @@ public class BanterMaster : MonoBehaviour
 
     public void Awake() => instance = this;
 
+    public void RequestPresetBanter(string banter) => DialogueManager.instance.RunDialogueIndex(banter);
+
     public void SayBanterNearPoint(string dialogueIndex, Vector3 point)
     {
         if (Player.instance != null && Vector3.Distance(Player.instance.transform.position, point) <= hearingDistance)

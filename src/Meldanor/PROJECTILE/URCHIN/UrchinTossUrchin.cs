@@ -146,6 +146,25 @@ public class UrchinTossUrchin : ProjectileEntity, ISpawned
         return pull;
     }
 
+    public float minVelocity;
+
+    public void ResetCollisions()
+    {
+        hitSomething = false;
+        stuckEntity = null;
+    }
+
+    //thrown again as when it first came out: its starting arc, no slower than minVelocity
+    public void ResetToOriginal()
+    {
+        urchinDead = false;
+        rb.isKinematic = false;
+        rb.linearVelocity = Vector3.up * startingAngle.x - transform.forward * startingAngle.y;
+        if (rb.linearVelocity.magnitude < minVelocity)
+            rb.linearVelocity = (rb.linearVelocity.sqrMagnitude > 0f ? rb.linearVelocity.normalized : -transform.forward) * minVelocity;
+        launched = true;
+    }
+
     public override void OnCollisionEnter(Collision coll)
     {
         base.OnCollisionEnter(coll);

@@ -20,6 +20,7 @@ public class Hurtbox : MonoBehaviour
     public float physicalDamageMultiplier = 1f;
     public float umamiDamageMultiplier = 1f;
     public bool hurtboxActive = true;
+    [HideInInspector] public System.Collections.Generic.List<HitEvent> hitEvents = new System.Collections.Generic.List<HitEvent>();
     public virtual bool blocksAttacks => false;
 
     public Entity rootEntity => lockedEntity != null ? lockedEntity : GetComponentInParent<Entity>();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using NaughtyAttributes;
 using UnityEngine;
@@ -21,6 +22,7 @@ public class ShopItem
     public bool hasBeenIncreased;
     public bool isLostStowaway;
     public int cachedAdd;
+    public List<GameObject> mySpawnedObjects = new List<GameObject>();
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public Cost GetCost()

@@ -135,6 +135,8 @@ public class Player : Character
     public GameObject model;
     public Cloth clothGothic; // the cloak, blown by updrafts
     public Entity focusTarget;
+    public Hurtbox bodyCollider;
+    public StatBlock.GameStat healthStat = new StatBlock.GameStat(StatBlock.TYPE.PERSONAL, StatBlock.STAT.HEALTH, "Health", "HP");
     public bool _prone, stole;
     // the attack being made (PlayerAttackBehavior) and the effects every attack carries
     public Attack activeAttack;

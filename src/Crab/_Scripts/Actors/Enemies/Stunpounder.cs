@@ -9,6 +9,7 @@ public class Stunpounder : Crab
 	public Transform electrocuteTransform;
 	public ProjectileEntity ringPrefab;
 	public Explosion electrocuteAOEPrefab;
+	public ElectrocuteOnHit landingHitbox;
 	public float maxDistance;
 
 	public int shockTimes;
@@ -21,7 +22,7 @@ public class Stunpounder : Crab
 		// Spawn the small electrocuation ring
 		ProjectileEntity ring = LeanPool.Spawn(ringPrefab, spawnTransform.position, spawnTransform.rotation);
 
-		ring.required = false;
+		ring.destroyOnHit = false;
 		ring.source = this;
 		
 		// Start the Lightning lines
@@ -88,8 +89,8 @@ public class Stunpounder : Crab
 	{
 		Explosion bigElectro = LeanPool.Spawn(electrocuteAOEPrefab, electrocuteTransform.position, Quaternion.identity);
 		bigElectro.gameObject.SetActive(true);
-		bigElectro.damage = 15;
+		bigElectro.hitbox.damage = 15;
 		bigElectro.source = this;
-		bigElectro.Explode();
+		bigElectro.Activate();
 	}
 }

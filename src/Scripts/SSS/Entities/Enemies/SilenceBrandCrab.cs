@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using FMODUnity;
 using UnityEngine;
 using UnityEngine.AI;
@@ -56,6 +57,18 @@ public class SilenceBrandCrab : Crab
     public float raycastOffset;
 
     public Vector3 lerpedRaycastDir;
+
+    public PickupDisguise attachedDisguise;
+
+    public Vector3 lastContactDirection;
+
+    public float contactDamping = 2f;
+
+    public List<StickyShell> stickyShellList = new List<StickyShell>();
+
+    public bool attachmentExcluded;
+
+    public bool vulnerable = true;
     
     public override void Start()
     {
@@ -132,7 +145,7 @@ public class SilenceBrandCrab : Crab
             Vector3 position = base.transform.position;
             RaycastHit hit;
             if (attachedDisguise && Physics.Raycast(transform.position, transform.up, out hit, 1.5f,
-                    Game.environmentLayer))
+                    GameManager.instance.lmask_Default))
             {
                 position = hit.point + hit.normal * 0.75f;
             }
@@ -209,6 +222,35 @@ public class SilenceBrandCrab : Crab
         }
     }
 
+    // the push off the surface the crab clings to fades out
+    public Vector3 UpdateVelocity(Vector3 contactDirection)
+    {
+        return Vector3.Lerp(contactDirection, Vector3.zero, contactDamping * Time.deltaTime);
+    }
+
+    public void DoAttachment(Vector3 contactDirection)
+    {
+        lastContactDirection = contactDirection;
+        animator.SetBool(AnimParam.ATTACHED, true);
+    }
+
+    public void FacePlayer()
+    {
+        FaceAngle(Quaternion.FromToRotation(Vector3.forward, Player.instance.transform.position - transform.position));
+    }
+
+    public void FaceAnimation(Vector3 velocity)
+    {
+        animator.SetFloat(AnimParam.WalkingT, velocity.magnitude / Mathf.Max(agent.speed, 0.01f));
+    }
+
+    public void SetVulnerability(bool value)
+    {
+        vulnerable = value;
+    }
+
+    public override bool HitValid(HitEvent e) => vulnerable && base.HitValid(e);
+
     public void LateUpdate()
     {
     }
@@ -231,7 +273,7 @@ public class SilenceBrandCrab : Crab
         beamAimTransform.rotation = Quaternion.RotateTowards(beamAimTransform.rotation, targetRotation, 100f * Time.deltaTime);
     }
 
-    public override bool FacingWall(Vector3 dir, float distance)
+    public virtual bool FacingWall(Vector3 dir, float distance)
     {
         Vector3 start = transform.position + new Vector3(0f, 0.2f, 0f);
         Vector3 start2 = start + new Vector3(0.25f, 0.1f, 0f);

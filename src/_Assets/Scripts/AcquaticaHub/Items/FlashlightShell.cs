@@ -8,6 +8,7 @@ public class FlashlightShell : Shell
 {
     public const string subSurfColorParam = "_SubsurfaceColor";
 
+    public ShellNest nest;
     public Light flashLight;
     public PostProcessVolume ppZone;
     [ColorUsage(false, true)]

@@ -4,6 +4,8 @@ using UnityEngine;
 
 public class BottomFeedersShopButtonList : ShopButtonList
 {
+    public List<ShopItemPrefab> shopItemPrefabs;
+
     public override void SpawnCapsules()
     {
         var display = FindFirstObjectByType<BottomfeedersPurchaseDisplay>(FindObjectsInactive.Include);
@@ -17,7 +19,7 @@ public class BottomFeedersShopButtonList : ShopButtonList
             if(item != null)
             {
                 item.isInventory = true;
-                InitializeItem(item);
+                InitializeItem(item.shopItem);
                 listElements.Add(item);
                 if(i < 4) display.animator.SetBool(anims[i], true);
             }

@@ -1,0 +1,5 @@
+//a hit that carries how hard it landed
+public class HitEventWithMagnitude : HitEvent
+{
+    public float magnitude;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//the ability an entity holds in hand, with the wave it sends out
+public class AbilityMeter : MonoBehaviour
+{
+    public StandEntity pressureWavePrefab;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GameplayMaster : MonoBehaviour
+{
+    public static GameplayMaster instance;
+    public float shellRespawnDistance = 10f;
+
+    public void Awake() => instance = this;
+
+    //ends the slow motion of a killing blow
+    public void StopKill() => GameManager.instance.EndSlowMo();
+}

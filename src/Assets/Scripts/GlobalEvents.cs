@@ -1,0 +1,7 @@
+using System;
+
+//events of the whole game that anything may listen to
+public static class GlobalEvents
+{
+    public static Action OnPlayerHit;
+}

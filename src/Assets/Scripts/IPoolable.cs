@@ -1,0 +1,5 @@
+//an object handed back to its pool instead of being destroyed
+public interface IPoolable
+{
+    void DestroyMe();
+}

@@ -1,0 +1,8 @@
+using UnityEngine.UI;
+
+// a shop list's prefab button for one ShopItem
+public class ShopItemPrefab : Selectable
+{
+    public ShopItem shopItem;
+    public bool isInventory;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// a shell stuck to an enemy, with the normal of the surface it stuck on
+public class StickyShell : MonoBehaviour
+{
+    public Vector3 normal;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class OxidizableShell : MonoBehaviour
+{
+    [Range(0, 1)] public float oxidizedProgress;
+    public bool oxidized => oxidizedProgress >= 1;
+}
