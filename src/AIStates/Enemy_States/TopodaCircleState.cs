@@ -31,6 +31,7 @@ public class TopodaCircleState : EnemyState
 
     public List<Transform> currentPatrolCycle;
     public List<Transform> nextPatrolCycle;
+    public int currentNode;
 
     #region Functions
 
@@ -79,37 +80,37 @@ public class TopodaCircleState : EnemyState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override IEnumerator UpdateStateRoutine()
     {
-        ai.cc.autoRotate = false;
-        anim.PlayAnimationByName("Walk", crossFadeTime: 0.25f);
+        enemy.agent.updateRotation = false;
+        enemy.animator.CrossFade("Walk", 0.25f);
         if (sandstormCircling)
         {
             float distanceFromTopoda = 0f;
-            float distanceFromPath = Vector3.Distance(Util.GetFloor(ai.transform), GetCurrentTargetPosition());
+            float distanceFromPath = Vector3.Distance(Util.GetFloor(enemy.transform), GetCurrentTargetPosition());
             while (distanceFromPath > 1f)
             {
                 if (patrolLookRotationOffset == Vector3.zero)
                 {
-                    ai.animancerLook.SetAimTarget(ai.nextTarget.transform.position + ai.nextTarget.transform.forward * 1f);
+                    enemy._forward = enemy.aggroTarget.transform.position + enemy.aggroTarget.transform.forward * 1f - enemy.transform.position;
                 }
                 else
                 {
-                    ai.animancerLook.SetAimTarget(GetCurrentTargetPosition() + GetCurrentTargetForward() * 1f);
+                    enemy._forward = GetCurrentTargetPosition() + GetCurrentTargetForward() * 1f - enemy.transform.position;
                 }
 
                 yield return null;
 
-                distanceFromPath = Vector3.Distance(Util.GetFloor(ai.transform), GetCurrentTargetPosition());
+                distanceFromPath = Vector3.Distance(Util.GetFloor(enemy.transform), GetCurrentTargetPosition());
             }
-            distanceFromTopoda = Vector3.Distance(Util.GetFloor(ai.transform), ai.player.transform.position);
+            distanceFromTopoda = Vector3.Distance(Util.GetFloor(enemy.transform), Player.instance.transform.position);
             float sneakTime = Random.Range(sneakTimeMinMax.x, sneakTimeMinMax.y) * Time.fixedDeltaTime;
             bool goingRandomDir = Random.value <= 0.5f;
             bool flipFlop = false;
 
-            DevConsole.Log("[TopodaStates:TopodaCircleState:UpdateStateRoutine] sandstorm sneak time! " + sneakTime + GetCurrentTargetForward());
+            Debug.Log("[TopodaStates:TopodaCircleState:UpdateStateRoutine] sandstorm sneak time! " + sneakTime + GetCurrentTargetForward());
             while (sneakTime > 0f)
             {
-                Vector3 diffVector = Util.GetFloorAt(ai.nextTarget.transform.position).position - Util.GetFloorAt(ai.transform.position).position;
-                distanceFromTopoda = Vector3.Distance(Util.GetFloor(ai.transform), Util.GetFloor(ai.player.transform));
+                Vector3 diffVector = Util.GetFloor(enemy.aggroTarget.transform) - Util.GetFloor(enemy.transform);
+                distanceFromTopoda = Vector3.Distance(Util.GetFloor(enemy.transform), Util.GetFloor(Player.instance.transform));
                 Vector3 goalVector = (diffVector.normalized * distanceFromTopoda)/2f;
                 Vector3 sideVector = Vector3.Cross(Vector3.up, goalVector).normalized;
 
@@ -140,12 +141,12 @@ public class TopodaCircleState : EnemyState
                 {
                     if (goingRandomDir)
                     {
-                        anim.AnimateStrafe(sideVector);
+                        AnimateStrafe(sideVector);
                         Debug.DrawRay(transform.position, sideVector * 2f, Color.yellow);
                     }
                     else
                     {
-                        anim.AnimateStrafe(-sideVector);
+                        AnimateStrafe(-sideVector);
                         Debug.DrawRay(transform.position, -sideVector * 2f, Color.red);
                     }
                 }
@@ -162,7 +163,7 @@ public class TopodaCircleState : EnemyState
 
             while (true)
             {
-                Debug.DrawRay(gameObject.transform.position, gameObject.transform.position - ai.nextTarget.transform.position, Color.cyan, 1f);
+                Debug.DrawRay(gameObject.transform.position, gameObject.transform.position - enemy.aggroTarget.transform.position, Color.cyan, 1f);
                 Debug.DrawRay(gameObject.transform.position, GetPatrolVector().normalized, Color.red, 1f);
 
                 bool lowIntensity = Random.value < 0.5f;
@@ -170,30 +171,30 @@ public class TopodaCircleState : EnemyState
                 {
                     if (Random.Range(0f, 100f) < 0.05f)
                     {
-                        topoda.kickSand.Attack(ai.body.forward);
-                        DevConsole.Log("taunting...");
+                        topoda.kickSand.Attack(enemy.forward);
+                        Debug.Log("taunting...");
                     }
-                    ai.cc.autoRotate = false;
+                    enemy.agent.updateRotation = false;
 
-                    if(distanceToPlayer >= losStopThreshold || elapsedTime < 1f)
+                    if(enemy.DistanceFromTarget >= losStopThreshold || elapsedTime < 1f)
                     {
                         if (patrolLookRotationOffset == Vector3.zero)
                         {
-                            ai.animancerLook.SetAimTarget(ai.nextTarget.transform.position + ai.nextTarget.transform.forward * 1f);
+                            enemy._forward = enemy.aggroTarget.transform.position + enemy.aggroTarget.transform.forward * 1f - enemy.transform.position;
                         }
                         else
                         {
-                            ai.animancerLook.SetAimTarget(GetCurrentTargetPosition() + GetCurrentTargetForward() * 1f);
+                            enemy._forward = GetCurrentTargetPosition() + GetCurrentTargetForward() * 1f - enemy.transform.position;
                         }
                     }
 
-                    if (!ai.animancer.cc.virtualMovement)
+                    if (!enemy.agent.enabled)
                     {
-                        ai.animancer.cc.velocity = (GetPatrolGoal() * ai.speed * patrolSpeedMultiplier);
+                        enemy.rb.velocity = (GetPatrolGoal() * enemy.agent.speed * patrolSpeedMultiplier);
                     }
                     else
                     {
-                        ai.cc.destination = GetPatrolGoal() * 2f;
+                        enemy.agent.destination = enemy.transform.position + GetPatrolGoal() * 2f;
                     }
                     bool conditionAhead = ConditionSphereTrue(new Vector3(0f, 0f, 1.1f), 1f);
                     bool conditionBehind = ConditionSphereTrue(new Vector3(0f, 0f, -0.5f), 0.5f);
@@ -208,11 +209,11 @@ public class TopodaCircleState : EnemyState
 
                     if (goingRandomDir)
                     {
-                        anim.AnimateStrafe((sideVector * 0.5f));
+                        AnimateStrafe((sideVector * 0.5f));
                     }
                     else
                     {
-                        anim.AnimateStrafe(-sideVector * 0.5f);
+                        AnimateStrafe(-sideVector * 0.5f);
                     }
 
                     elapsedTime += Time.fixedDeltaTime;
@@ -223,35 +224,35 @@ public class TopodaCircleState : EnemyState
                 {
                     if (Random.Range(0f, 100f) <= 0.05f)
                     {
-                        topoda.kickSand.Attack(ai.body.forward);
-                        DevConsole.Log("taunting...");
+                        topoda.kickSand.Attack(enemy.forward);
+                        Debug.Log("taunting...");
                     }
-                    if (distanceToPlayer >= losStopThreshold || elapsedTime < 1f)
+                    if (enemy.DistanceFromTarget >= losStopThreshold || elapsedTime < 1f)
                     {
                         if (patrolLookRotationOffset == Vector3.zero)
                         {
-                            ai.animancerLook.SetAimTarget(ai.nextTarget.transform.position + ai.nextTarget.transform.forward * 1f);
+                            enemy._forward = enemy.aggroTarget.transform.position + enemy.aggroTarget.transform.forward * 1f - enemy.transform.position;
                         }
                         else
                         {
-                            ai.animancerLook.SetAimTarget(GetCurrentTargetPosition() + GetCurrentTargetForward() * 1f);
+                            enemy._forward = GetCurrentTargetPosition() + GetCurrentTargetForward() * 1f - enemy.transform.position;
                         }
                     }
 
-                    ai.cc.autoRotate = true;
+                    enemy.agent.updateRotation = true;
 
-                    if (!ai.animancer.cc.virtualMovement)
+                    if (!enemy.agent.enabled)
                     {
-                        ai.animancer.cc.velocity = (GetPatrolGoal() * ai.speed * patrolSpeedMultiplier);
+                        enemy.rb.velocity = (GetPatrolGoal() * enemy.agent.speed * patrolSpeedMultiplier);
                     }
                     else
                     {
-                        ai.cc.destination = GetPatrolGoal() * 2f;
+                        enemy.agent.destination = enemy.transform.position + GetPatrolGoal() * 2f;
                     }
 
                     
-                    anim.AimLocomotion(0f);
-                    anim.ActLocomotion(1f);
+                    enemy.forceAimAtTarget = false;
+                    topoda.runParameter = 1f;
 
                     bool conditionAhead = ConditionSphereTrue(new Vector3(0f, 0f, 1.1f), 1f);
                     bool conditionBehind = ConditionSphereTrue(new Vector3(0f, 0f, -0.5f), 0.5f);
@@ -324,7 +325,41 @@ public class TopodaCircleState : EnemyState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnBreak()
     {
-        ai.cc.autoRotate = true;
+        enemy.agent.updateRotation = true;
+    }
+    public Vector3 GetCurrentTargetPosition()
+    {
+        return currentPatrolCycle[currentNode].position;
+    }
+
+    public Vector3 GetCurrentTargetForward()
+    {
+        Vector3 forward = Quaternion.Euler(patrolLookRotationOffset) * currentPatrolCycle[currentNode].forward;
+        return reverseLookOnReturn && pingPongReturnJourney ? -forward : forward;
+    }
+
+    public Vector3 GetPatrolVector()
+    {
+        return GetCurrentTargetPosition() - Util.GetFloor(enemy.transform);
+    }
+
+    // the flat direction to the current node; a node reached hands over to the next one
+    public Vector3 GetPatrolGoal()
+    {
+        if (GetPatrolVector().magnitude < 1f)
+            AdvancePatrolNode();
+        return Vector3.ProjectOnPlane(GetPatrolVector(), Vector3.up).normalized;
+    }
+
+    public bool ConditionSphereTrue(Vector3 localOffset, float radius)
+    {
+        return Physics.CheckSphere(enemy.transform.TransformPoint(localOffset), radius, GameManager.GetTerrainDetectionLayermask(), QueryTriggerInteraction.Ignore);
+    }
+
+    public void AnimateStrafe(Vector3 direction)
+    {
+        enemy.agent.Move(direction * enemy.agent.speed * Time.fixedDeltaTime);
+        topoda.runParameter = direction.magnitude;
     }
     #endregion
 }

@@ -6,6 +6,12 @@ using MoreMountains.Feedbacks;
 
 public class TopodaKickSandState : MeleeAttackState
 {
+    // kicks sand towards direction, now
+    public void Attack(Vector3 direction)
+    {
+        enemy._forward = direction;
+        enemy.TransitionStates(enemy.activeAIState, this);
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnBreak()

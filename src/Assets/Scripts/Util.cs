@@ -505,6 +505,11 @@ public static class Util {
         return Vector2.Distance(a.ToXZ(), b.ToXZ());
     }
 
+    // the ground point under t, or t's own position when no ground lies below
+    public static Vector3 GetFloor(Transform t) {
+        return Physics.Raycast(t.position + Vector3.up * 0.5f, Vector3.down, out RaycastHit hit, 100f, GameManager.GetTerrainDetectionLayermask(), QueryTriggerInteraction.Ignore) ? hit.point : t.position;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void DestroyChildren(Transform parent) {
         for (int i = parent.childCount - 1; i >= 0; i--) {

@@ -46,7 +46,7 @@ public class BoingBoneHitboxHelper : MonoBehaviour {
                 Debug.Log("Hit");
 
                 Vector3 sourcePos = e.GetSourcePosition(out bool found);
-                (entity as Enemy).RecieveHit(new HitEvent(
+                (entity as Enemy).RegisterHitEvent(new HitEvent(
                     sourcePos,
                     9f,
                     1,

@@ -33,7 +33,7 @@ public class TestGymSetup : MonoBehaviour
 
     public void Awake()
     {
-        var activeCrabfiles = GameManager.instance.crabFiles;
+        var activeCrabfiles = PreloadSlots.slots;
         foreach(var cf in activeCrabfiles) {
             if(cf !=null) {
                 activeCrabfile = cf;

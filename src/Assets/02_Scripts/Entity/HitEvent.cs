@@ -150,8 +150,20 @@ public class HitEvent {
         this.damage = damage;
     }
 
+    public HitEvent(Vector3 sourcePosition, float damage, float knockback, DamageContext context, Entity source) : this(source, null, null) {
+        knockbackFromPosition = sourcePosition;
+        this.damage = damage;
+        knockbackScale = knockback;
+        damageType = context == DamageContext.PARRY ? DAMAGETYPE.PARRY : DAMAGETYPE.MELEE;
+    }
+
 
     #region METHODS
+    public Vector3 GetSourcePosition(out bool found) {
+        Transform t = source != null ? source.transform : hitbox != null ? hitbox.transform : null;
+        found = t != null;
+        return found ? t.position : contactPoint;
+    }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Invalidate() {
         hitValid = false;

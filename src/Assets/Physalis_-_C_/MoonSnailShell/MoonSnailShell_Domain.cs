@@ -11,6 +11,8 @@ public class MoonSnailShell_Domain : MoonSnailShell
 {
     [FormerlySerializedAs("fallbackData")]
     public MSSCollectable fallbackCollectable;
+    // collected the first time this shell activates
+    public Collectable trackCollectable;
 
     public override bool interactable
     {
@@ -53,9 +55,9 @@ public class MoonSnailShell_Domain : MoonSnailShell
 
         if (skipAnimation == false)
         {
-            if (Badge.InDemo)
+            if (OptionsManager.instance.demoModeEnabled)
             {
-                if (PlayerSpawnManager.player != null)
+                if (Player.instance != null)
                 {
                     var firstShardSpawn = DomainSpawn.GetDomainSpawnAt(DomainSpawn.SpawnDomain.Cloud);
                     firstShardSpawn.Spawn(this);
@@ -70,7 +72,7 @@ public class MoonSnailShell_Domain : MoonSnailShell
         {
             if (trackCollectable != null)
             {
-                trackCollectable.Collect(false);
+                trackCollectable.Collect();
             }
         }
 
@@ -80,12 +82,12 @@ public class MoonSnailShell_Domain : MoonSnailShell
         }
         else
         {
-            ShellCamera.Activate(loadInCameraTransform);
+            CameraController.instance.AddCutscene(loadInCameraTransform, 4f, 0f, 0f, false, null);
 
             yield return new WaitForSeconds(1f);
         }
 
-        PlayerSpawnManager.SpawnPlayer(playerSpawnTransform);
+        SpawnPlayer();
 
         if (reader.trackReader == null)
         {
@@ -108,7 +110,7 @@ public class MoonSnailShell_Domain : MoonSnailShell
 
     public override void OnShellEnterEnd()
     {
-        ShellCamera.Deactivate(1f);
+        CameraController.instance.CutsceneComplete(true, 1f);
 
         reader.Read();
 
@@ -119,8 +121,8 @@ public class MoonSnailShell_Domain : MoonSnailShell
 
     public IEnumerator ShelleportPopUp()
     {
-        Transform p = PlayerSpawnManager.PlayerTransform;
-        Transform v = PlayerSpawnManager.view.view;
+        Transform p = Player.instance.transform;
+        Transform v = Player.instance.pv.transform;
 
         GameObject particle = Resources.Load<GameObject>("ShellBiz/ShelleportPopUp");
 

@@ -5,6 +5,9 @@ public class LockPositionAndRotationFixed : MonoBehaviour
     public bool locked;
     public Vector3 lockedPosition;
     public Quaternion lockedRotation;
+    public Hitbox hitbox;
+    public Transform target;
+    public int skipFrame;
 
     public void FixedUpdate()
     {

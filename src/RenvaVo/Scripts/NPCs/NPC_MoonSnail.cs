@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using GameManager;
+using static GameManager;
 using Menu;
 using NaughtyAttributes;
 using UnityEngine;

@@ -30,6 +30,23 @@ public class Hitbox : StaticHitbox
     public float swingStrength = 1f;
     public System.Func<HitEvent, Vector3> swingFrom;
     public float swingStart, swingEnd;
+    public void DisableCollider() { enabled = false; if (collider != null) collider.enabled = false; }
+    // the first hurtbox of another entity this hitbox's collider overlaps, as a hit on it
+    public bool CheckHurtboxCollision(out HitEvent e, out Hurtbox hurtbox)
+    {
+        e = null; hurtbox = null;
+        if (collider == null) return false;
+        Bounds b = collider.bounds;
+        foreach (Collider c in Physics.OverlapSphere(b.center, b.extents.magnitude, 1 << Hurtbox.LAYER, QueryTriggerInteraction.Collide))
+        {
+            Hurtbox h = c.GetComponentInParent<Hurtbox>();
+            if (h == null || !h.hurtboxActive || h.rootEntity == entity) continue;
+            hurtbox = h;
+            e = new HitEvent(entity, h.rootEntity, this) { hurtbox = h, contactPoint = c.ClosestPoint(b.center) };
+            return true;
+        }
+        return false;
+    }
     public void SetHitboxActive(bool on) { enabled = on; if (collider != null) collider.enabled = on; if (!on) Clear(); }
     // on for time seconds, then off again unless stayOn
     public System.Collections.IEnumerator ActiveHitbox(float time, bool stayOn) { SetHitboxActive(true); yield return new WaitForSeconds(time); if (!stayOn) SetHitboxActive(false); }

@@ -73,6 +73,8 @@ public class Player : Character
 
     [Header("References")]
     public PlayerStats playerStats;
+    // the shell nest it carries (its shell, battery and UI spot)
+    public ShellNest nest;
     public ItemEffectDatabase itemDatabase;
     public PlayerInputRewired input;
     public new Collider collider;

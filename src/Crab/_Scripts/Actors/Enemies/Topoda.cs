@@ -18,6 +18,19 @@ public class Topoda : Crab
 	public float flutterTime;
 	public float flutterSpeed;
 
+	public enum TailState { None, Left, Right }
+	public bool alwaysKickSand;
+	public TopodaKickSandState kickSand;
+
+	// the side of the tail the player stands behind, None while they are not behind Topoda within its radius
+	public TailState TestNeedSand()
+	{
+		Vector3 toPlayer = Player.instance.transform.position - transform.position;
+		if (toPlayer.magnitude > radius || Vector3.Dot(transform.forward, toPlayer) >= 0f)
+			return TailState.None;
+		return Vector3.Dot(transform.right, toPlayer) < 0f ? TailState.Left : TailState.Right;
+	}
+
 	public List<Transform> patrolNodes;
 
 	public StaticHitbox landingHitbox;

@@ -4,6 +4,17 @@ using NaughtyAttributes;
 public class UmbrellaRangoon : Crab
 {
     public bool _blocking;
+    public bool defence;
+    public GameObject reactorObject;
+    public float nearPlayerRange = 6f;
+    public bool nearPlayer => Player.instance != null && Vector3.Distance(transform.position, Player.instance.transform.position) <= nearPlayerRange;
+
+    // the umbrella's animator state
+    public bool block
+    {
+      get => view && view.anim && view.anim.GetBool("Block");
+      set { if (view && view.anim) view.anim.SetBool("Block", value); }
+    }
 
     public bool blocking
     {
@@ -25,6 +36,14 @@ public class UmbrellaRangoon : Crab
     	block = _blocking;
         defence = _blocking;
         base.UpdateView();
+    }
+
+    public override bool ProcessHitEvent(HitEvent e)
+    {
+      if (!defence) return base.ProcessHitEvent(e);
+      e.blocked = true;
+      PlayBlockEffect(e);
+      return false;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

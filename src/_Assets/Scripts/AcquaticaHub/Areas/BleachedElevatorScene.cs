@@ -17,12 +17,12 @@ public class BleachedElevatorScene : MonoBehaviour
 
     public void Awake()
     {
-        sittingKonche.interact.interactable = false;
-        if (globalStats.levelProgress[1] >= 1)
+        sittingKonche.blockInteraction = true;
+        if (ProgressManager.Instance.finishedArea2)
         {
             Sound.Postprocessing("Corps Dreams");
-            sittingKonche.interact.interactable = true;
-            sittingKonche.pickUpID = "LookAtCitySummitSeen";
+            sittingKonche.blockInteraction = false;
+            sittingKonche.dialogueIndex = "LookAtCitySummitSeen";
             sittingKonche.pickedUpEvent = "event:/Dialogue/Cryptid_escaped";
             sittingKonche.startFloatingAtEndOfOutAnim = true;
         }
@@ -46,7 +46,7 @@ public class BleachedElevatorScene : MonoBehaviour
 
     public IEnumerator ElevatorDescentRoutine()
     {
-        MoonSnailShell.me.body.body.isKinematic = true;
+        Player.instance.rb.isKinematic = true;
         progressReader.debounce = true;
         AudioManager.SetParameter("Corps2_EndCutsceneLoop", 0);
         Sound.UpdateSnapshot(false);
@@ -54,16 +54,16 @@ public class BleachedElevatorScene : MonoBehaviour
         while (anim.GetCurrentAnimatorStateInfo(0).length > anim.GetCurrentAnimatorStateInfo(0).normalizedTime)
         {
             yield return new WaitForFixedUpdate();
-            MoonSnailShell.me.body.transform.position = cameraTransform.position;
-            MoonSnailShell.me.body.transform.rotation = cameraTransform.rotation;
-            MoonSnailShell.me.body.rb.velocity = cameraTransform.position - cameraTransform.position + cameraTransform2.position - cameraTransform2.position;
+            Player.instance.transform.position = cameraTransform.position;
+            Player.instance.transform.rotation = cameraTransform.rotation;
+            Player.instance.rb.velocity = cameraTransform.position - cameraTransform.position + cameraTransform2.position - cameraTransform2.position;
         }
         AudioManager.PlayOneShot("event:/Environment/Corps2_ElevatorEnd_NiagaraPowerHum");
         StartLoop();
         progressReader.debounce = false;
         progressReader.ReadProgress();
-        MoonSnailShell.me.nest.position.position = new Vector2(0.5f, 0.5f);
-        MoonSnailShell.me.nest.position.anchoredPosition = Vector2.zero;
-        MoonSnailShell.me.body.body.isKinematic = false;
+        Player.instance.nest.position.position = new Vector2(0.5f, 0.5f);
+        Player.instance.nest.position.anchoredPosition = Vector2.zero;
+        Player.instance.rb.isKinematic = false;
     }
 }

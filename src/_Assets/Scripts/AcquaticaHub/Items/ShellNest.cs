@@ -8,6 +8,7 @@ public class ShellNest : MonoBehaviour
     public Battery battery = new Battery();
     public ParticleSystem flashlightParticle;
     public UIData uiData = new UIData();
+    public RectTransform position;
 
     [Serializable] public class Battery { [Range(0, 1)] public float energy = 1; }
     [Serializable] public class UIData { public bool displayGrade; }

@@ -27,6 +27,8 @@ public class ProgressReaderBase : ReaderBase
     public int intValue;
     // keep reading after the flag has been read once
     public bool boolEnable;
+    // a save flag set once the reader's owner has run its first dialogue (see MoonSnailShell_Domain)
+    public PersistenceManager.SetBoolReader trackReader;
 
     // choices an entity fills in (see overrideChoiceValues)
     public bool updateChoiceValues;

@@ -36,6 +36,9 @@ public class NPC : Character, ICullable
     public bool alwaysTalking;
     // whether its menu can still be opened
     public bool active = true;
+    // the sound played when it is talked to, and whether it floats off once its dialogue ends
+    public string pickedUpEvent;
+    public bool startFloatingAtEndOfOutAnim;
 
 
     public Transform lookTarget;
@@ -356,6 +359,10 @@ public class NPC : Character, ICullable
             eyeTracker.blinkStrength = 0;
             eyeTracker.targetTransform = lookTarget;
         }
+        if (startFloatingAtEndOfOutAnim && rb != null)
+        {
+            rb.useGravity = false;
+        }
     }
     #endregion
 
@@ -407,6 +414,10 @@ public class NPC : Character, ICullable
 
         }
 
+        if (!string.IsNullOrEmpty(pickedUpEvent))
+        {
+            AudioManager.PlayOneShot(pickedUpEvent, gameObject);
+        }
         Dialogue.instance.EnterDialogueMode(finalDialogueIndex, this);
     }
 

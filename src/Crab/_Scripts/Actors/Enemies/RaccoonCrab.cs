@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RaccoonCrab : Crab
+{
+	// Fran, the raccoon crab of the scene, if there is one
+	public static RaccoonCrab GetFranInScene() => FindObjectOfType<RaccoonCrab>();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// a conversation asset: the dialogue index of each of its chapters (see DiegeticUIDisplay)
+public class Conversation : ScriptableObject
+{
+    public string[] chapters;
+}
