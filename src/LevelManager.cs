@@ -25,6 +25,7 @@ public class LevelManager : MonoBehaviour
     [BoxGroup("Debug Tools")]
     public bool isLoaded;
     public bool isLoading;
+    public readonly ShellManager shellManager = new ShellManager();
 
     public PlayerCorpse activeCorpse;
 

@@ -15,6 +15,7 @@ public partial class ShellStats : ScriptableObject
     [SerializeField] public WEIGHT weight;
     public float startingHealth;
     [Range(0, SevenWonders.gradeCount - 1)] public int grade;
+    public ShellClass.DefaultShellVariables.itemTypes itemType;
 
     [BoxGroup("Damage Resist")] public int defStat;
     public Vector3 initialRollRotation;

@@ -48,15 +48,15 @@ public class RolandBallState : EnemyState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnEnable() {
         base.OnEnable();
-        EntityEvents.OnWallBumped += BumpWall;
-        EntityEvents.OnEntityCollided += TryBumpBumper;
+        roland.OnBumpedWall += BumpWall;
+        roland.OnBumpedBumper += TryBumpBumper;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnDisable() {
         base.OnDisable();
-        EntityEvents.OnWallBumped -= BumpWall;
-        EntityEvents.OnEntityCollided -= TryBumpBumper;
+        roland.OnBumpedWall -= BumpWall;
+        roland.OnBumpedBumper -= TryBumpBumper;
     }
 
     public Vector3 rollTargetForward
@@ -67,10 +67,10 @@ public class RolandBallState : EnemyState
             if (targetBumper != null) {
                 targetPoint = GetBumperTarget(targetBumper);
             } else {
-                targetPoint = mainAIState.currentTarget.transform.position;
+                targetPoint = enemy.aggroTarget.transform.position;
             }
-            Vector3 mindedTargetPoint = AIStateManager.MindPlayerVelocity(targetPoint, mainAIState.ai.transform.position, Mathf.Max(0.5f, rollForce/3f));
-            Vector3 ret = (mindedTargetPoint - mainAIState.ai.transform.position).normalized;
+            Vector3 mindedTargetPoint = AIStateManager.MindPlayerVelocity(targetPoint, enemy.transform.position, Mathf.Max(0.5f, rollForce/3f));
+            Vector3 ret = (mindedTargetPoint - enemy.transform.position).normalized;
             if (targetBumper == null) {
                 ret.y = 0f;
                 ret.Normalize();
@@ -82,9 +82,9 @@ public class RolandBallState : EnemyState
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnBreak() {
-        anim.PlayAnimationByName("RollEnd", crossFadeTime:0f);
-        roland.graphicsOnly.transform.localEulerAngles = Vector3.zero;
-        roland.ragdoll.RestoreDefault();
+        enemy.animator.CrossFade("RollEnd", 0f);
+        roland.visuals.localEulerAngles = Vector3.zero;
+        roland.ragDoll.RestoreDefault();
         vfx.ballVFX.SetActive(false);
         roland.editorSplineNodes.deletable = true;
         roland.movementPattern.enabled = true;
@@ -96,7 +96,7 @@ public class RolandBallState : EnemyState
     {
         crashed = false;
 
-        DialogueManager.Instance.EndCurrentLine();
+        DialogueManager.instance.EndCurrentLine();
         roland.ball.roll.ResetForces();
         roland.ball.roll.ballUpAxis = Vector3.up;
         vfx.ballVFX.SetActive(true);
@@ -106,12 +106,12 @@ public class RolandBallState : EnemyState
         roland.damage.enabled = false;
         roland.ball.bounce.entityToIgnoreCollisionsWith = Player.instance.nodeLayers;
 
-        anim.PlayAnimationByName(initialAnimationTrigger);
-        anim.plainAnimancer.AnimState.SetNormalizedTime(0f);
+        enemy.animator.Play(initialAnimationTrigger);
+        enemy.animator.Play(0, -1, 0f);
         state = "ChargeRoll";
         yield return IntUtil.WaitFixedFrames(15);
 
-        lastStartedRolling = TimeManager.CurrentTime;
+        lastStartedRolling = Time.time;
         MMSoundManager.Instance.PlayAtLocation(roland.transform.position, roland.sounds.mrrousDashGrunt, roland.ball.roll.ballAnimSync);
         roland.headDMGCollider.SetActive(true);
         roland.editorSplineNodes.deletable = false;
@@ -129,7 +129,7 @@ public class RolandBallState : EnemyState
         while (rolling == false)
             yield return null;
 
-        anim.PlayAnimationByName("RollLoop");
+        enemy.animator.Play("RollLoop");
         state = "Roll";
         yield return new WaitForSeconds(bumperHitPauseTime);
     }
@@ -137,7 +137,7 @@ public class RolandBallState : EnemyState
     public bool readyToFlop {
         [MethodImpl(MethodImplOptions.NoInlining)]
         get {
-            return GameManager.Instance.playerIsGrounded && mainAIState.distanceToPlayer.Intersects(bellyFlopRadius);
+            return GameManager.instance.playerIsGrounded && enemy.DistanceFromTarget.Intersects(bellyFlopRadius);
         }
     }
 
@@ -250,7 +250,7 @@ public class RolandBallState : EnemyState
         if (!rolling)
             return;
 
-        GameManager.Instance.SmallHitFreeze();
+        GameManager.instance.SmallHitFreeze();
         MMCameraShakeEvent.Trigger(15f, 0.1f, Time.deltaTime * 15f, 0.1f, 0.8f);
         bumped = true;
         rolling = true;
@@ -265,7 +265,7 @@ public class RolandBallState : EnemyState
         rolling = false;
         roland.vfx.enrage.SetActive(false);
         roland.ball.roll.enabled = false;
-        anim.PlayAnimationByName("HitWall");
+        enemy.animator.SetTrigger(AnimParam.HitWallTrig);
         roland.comp.Unroll();
         crashed = true;
         bounces = currentMaxBounces;

@@ -20,6 +20,8 @@ public class Hurtbox : MonoBehaviour
     public float physicalDamageMultiplier = 1f;
     public float umamiDamageMultiplier = 1f;
     public bool hurtboxActive = true;
+    public Data data = new Data();
+    [System.Serializable] public class Data { public bool lethal; }
     [HideInInspector] public System.Collections.Generic.List<HitEvent> hitEvents = new System.Collections.Generic.List<HitEvent>();
     public virtual bool blocksAttacks => false;
 

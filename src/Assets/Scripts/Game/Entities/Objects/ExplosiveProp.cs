@@ -21,6 +21,12 @@ public class ExplosiveProp : Entity
     /// </summary>
     [BoxGroup("Explosion")] public float waitTime = 0;
     public bool exploded = false;
+    public Hurtbox hurtbox => GetComponentInChildren<Hurtbox>(true);
+
+    public void IgnoreCollision(bool ignore)
+    {
+        foreach (Collider c in physicalColliders) c.enabled = !ignore;
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool ProcessHitEvent(HitEvent e)
@@ -42,8 +48,8 @@ public class ExplosiveProp : Entity
         {
             GameObject newExplosion = Instantiate(explosion, explosionPosition != null ? explosionPosition.position : transform.position, Quaternion.identity);
             KillZone kz = newExplosion.GetComponentInChildren<KillZone>();
-            float knockback = e.knockback * hitEventKnockbackMultiplier;
-            kz.Init(e.damage, knockback, e.spearForce * hitEventKnockbackMultiplier, e.spearPos + (e.dir * knockback));
+            float knockback = e.knockback.magnitude * hitEventKnockbackMultiplier;
+            kz.Init(e.damage, knockback, e.knockbackScale * hitEventKnockbackMultiplier, e.contactPoint + (e.knockbackDirection * knockback));
 
             exploded = true;
 
@@ -61,7 +67,7 @@ public class ExplosiveProp : Entity
         yield return new WaitForSeconds(waitTime);
 
         GameObject newExplosion = Instantiate(explosion, explosionPosition != null ? explosionPosition.position : transform.position, Quaternion.identity);
-        newExplosion.GetComponentInChildren<KillZone>()?.Init(hurtbox.handler, hurtbox.data);
+        newExplosion.GetComponentInChildren<KillZone>()?.Init(hurtbox.rootEntity, hurtbox.data);
 
         exploded = true;
 
@@ -73,7 +79,7 @@ public class ExplosiveProp : Entity
     public void Break()
     {
         GameObject newExplosion = Instantiate(explosion, explosionPosition != null ? explosionPosition.position : transform.position, Quaternion.identity);
-        newExplosion.GetComponentInChildren<KillZone>()?.Init(hurtbox.handler, hurtbox.data);
+        newExplosion.GetComponentInChildren<KillZone>()?.Init(hurtbox.rootEntity, hurtbox.data);
 
         exploded = true;
 

@@ -23,7 +23,7 @@ public class HouseOfCards : Entity
         if(other.TryGetComponent<Hurtbox>(out Hurtbox hurtbox))
         {
             if(hb.data.lethal && LevelManager.instance.shellManager.currentShellType == ShellClass.DefaultShellVariables.itemTypes.KNIGHT
-                && hurtbox.handler.GetType() == typeof(Player) && Player.instance.attacking && !Player.instance.crouching)
+                && hurtbox.rootEntity.GetType() == typeof(Player) && Player.instance.attacking && !Player.instance.crouching)
             {
                 foreach(Rigidbody card in cards)
                 {
@@ -43,7 +43,7 @@ public class HouseOfCards : Entity
 
                 item.gameObject.SetActive(true);
 
-                Player.instance.attacking = false;
+                Player.instance._attacking = false;
 
                 if(!LevelManager.instance.isLoading)
                 {

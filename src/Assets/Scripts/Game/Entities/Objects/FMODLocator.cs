@@ -1,0 +1,12 @@
+using UnityEngine;
+
+// plays its event attached to (located at) this object whenever it gets enabled
+public class FMODLocator : MonoBehaviour
+{
+    public string eventPath;
+
+    public void OnEnable()
+    {
+        if (!string.IsNullOrEmpty(eventPath)) AudioManager.PlayOneShot(eventPath, gameObject);
+    }
+}

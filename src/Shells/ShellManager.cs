@@ -1,0 +1,6 @@
+// which kind of shell the player wears now
+public class ShellManager
+{
+    public ShellClass.DefaultShellVariables.itemTypes currentShellType => Player.instance != null && Player.instance.shell != null
+        ? Player.instance.shell.stats.itemType : ShellClass.DefaultShellVariables.itemTypes.DEFAULT;
+}
