@@ -30,6 +30,22 @@ public partial class AudioManager : MonoBehaviour
         SetParameter("CombatMusicWeight", combatMusicWeight);
     }
 
+    // the mix snapshot of the place the player is in: Postprocessing picks it by name, UpdateSnapshot switches it on or off
+    public static EventInstance postprocessingSnapshot;
+
+    public static void Postprocessing(string name)
+    {
+        postprocessingSnapshot.stop(STOP_MODE.ALLOWFADEOUT);
+        postprocessingSnapshot.release();
+        postprocessingSnapshot = RuntimeManager.CreateInstance("snapshot:/" + name);
+    }
+
+    public static void UpdateSnapshot(bool active)
+    {
+        if (active) postprocessingSnapshot.start();
+        else postprocessingSnapshot.stop(STOP_MODE.ALLOWFADEOUT);
+    }
+
     public static void CaptureMusic()
     {
         capturedMusicName = currentMusicName;

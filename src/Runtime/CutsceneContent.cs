@@ -47,6 +47,8 @@ public class CutsceneContent : MonoBehaviour
 	[BoxGroup("Required references")] public PlayableAsset playable;
 	[BoxGroup("Required references")] public List<PlayableAsset> additionalPlayables;
 	[BoxGroup("Required references")] public Transform content;
+	// a fresh copy of its content, to be placed and played on its own
+	public Transform CreateContent() => Instantiate(content);
 	[BoxGroup("Optional references")] public CinemachineBrain overrideCinemachineBrain;
 	[BoxGroup("Optional references")] public bool enemiesAlwaysAnimate;
 

@@ -57,6 +57,15 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     // a vending machine can's worth: it drops once the player's umami level reaches it
     public int productValue;
     public Spot spot;
+    public Hurtbox hurtCaller => GetComponentInChildren<Hurtbox>(true);
+    public bool grounded, hasHome;
+    ShellTransition _forceTransition;
+    // a transition forced on this shell: runs once set, null stops it
+    public ShellTransition forceTransition { get => _forceTransition; set { _forceTransition = value; if (value != null) StartCoroutine(value.Run(this)); } }
+    public Shell Spawn() => Instantiate(this);
+    // back to the origin of the spot it sits in, which becomes its home
+    public void ReturnSpot() { transform.localPosition = Vector3.zero; transform.localRotation = Quaternion.identity; hasHome = true; }
+    public void Sleep() { if (rb != null) rb.Sleep(); }
     public PlugSpawner respawner;
     public ProgressReaderBase.ChoiceEnum response;
     public enum ShellState { Idle, Travelling }

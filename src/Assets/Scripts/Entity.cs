@@ -11,6 +11,8 @@ public class Entity : MonoBehaviour
     public enum TEAM
     { Player, Enemy, Neutral, SHELL, BOTH, VOID }
 
+    public enum GameProgressTags { Electrocuted_ShellingPointE, Electrocuted_ShellingPointY, Electrocuted_ShellingPointA, Talked_Roammare, Talked_Orange, Talked_Green, Talked_Sandwich, ToldPlayerAboutShelling }
+
     public static List<Entity> ALL_ENTITIES = new List<Entity>();
 
     //Entities spawned dynamically need a reference to their spawner

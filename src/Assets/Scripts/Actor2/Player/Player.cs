@@ -75,6 +75,14 @@ public class Player : Character
     public PlayerStats playerStats;
     // the shell nest it carries (its shell, battery and UI spot)
     public ShellNest nest;
+    // the state it is held in (bound in a cutscene's grip): its controls stay locked until it is set back to null
+    public BindState bindState;
+    public void SetState(BindState state)
+    {
+        bindState = state;
+        controlsLocked = state != null;
+        stateTimer = state != null ? state.duration : 0;
+    }
     public ItemEffectDatabase itemDatabase;
     public PlayerInputRewired input;
     public new Collider collider;
@@ -118,6 +126,8 @@ public class Player : Character
     public GameObject currentShell;
     public Transform comboShell;
     public Shell movementAbility;
+    public Max max;
+    public readonly GameProgressTracker progressTracker = new GameProgressTracker();
     public int canUseShell;
     public bool controlsLocked, inputLocked, inCutscene, respawning, isNoClipMode, Underwater, isSwimming, walliding, emoting, interrupted;
     public bool blocking, nakedBlocking, swappingShell, canBlock = true, _drinking, _grabbingItem, inDodge, stepbackDodge, dodgeInvincibility;
@@ -415,6 +425,10 @@ public class Player : Character
     }
 
     public void HealFull() => Heal(startingHealth - health, true);
+
+    // KNOCKBACK modifiers add to the percent of knockback the player takes
+    public readonly ModifierSource modifierSource = new ModifierSource();
+    public override void ApplyKnockback(Vector3 knockback) => base.ApplyKnockback(knockback * Mathf.Max(0, modifierSource.Apply(ModifierType.KNOCKBACK, 100)) / 100);
 
     public override void Heal(float healAmount, bool force = false)
     {

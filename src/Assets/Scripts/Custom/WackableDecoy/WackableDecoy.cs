@@ -11,6 +11,19 @@ public class WackableDecoy : Character
     public Transform shellSpot;
 
     public List<Enemy> localEnemies = new List<Enemy>();
+    public float normalDmg;
+
+    // scales the decoy by curve over time seconds
+    public System.Collections.IEnumerator EaseRoutine(AnimationCurve curve, float time)
+    {
+        Vector3 scale = transform.localScale;
+        for (float t = 0; t < time; t += Time.deltaTime)
+        {
+            transform.localScale = scale * curve.Evaluate(t / time);
+            yield return null;
+        }
+        transform.localScale = scale * curve.Evaluate(1);
+    }
 
     public override bool bouncePlayer
     {
@@ -100,9 +113,9 @@ public class WackableDecoy : Character
         {
             piece.Splode();
         }
-        (Player.instance.motor as PlayerMotor).propulsionForce = (Player.instance.motor as PlayerMotor).bounceVelocity * 3;
+        Player.instance.ApplyKnockback(Vector3.up * Player.instance.playerStats.jumpForce * 3);
         Player.instance.stateTimer = 0;
-        dead = true;
+        _health = 0;
         AnimationCurve newCurve = new AnimationCurve();
         newCurve.keys = new Keyframe[3] {
             new Keyframe(0.0f, 1.00f),

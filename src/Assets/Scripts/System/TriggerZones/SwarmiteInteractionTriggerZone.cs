@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using DG.Tweening;
 using UnityEngine;
 
 public class SwarmiteInteractionTriggerZone : TriggerZone
@@ -17,25 +18,26 @@ public class SwarmiteInteractionTriggerZone : TriggerZone
 
     public Transform krilWakeUpSpot;
     public Transform krilWakeUpContent;
+    public KrilHead krilHead;
 
     public CutsceneContent nemmaSaviorCutscene;
     public static bool playingInteraction;
 
     public void OnEnable()
     {
-        
+        EventManager.instance.OnEntityHit += RefreshSwarmiteList;
     }
 
     public void OnDisable()
     {
-        
+        EventManager.instance.OnEntityHit -= RefreshSwarmiteList;
     }
     
     public void RefreshSwarmiteList(HitEvent ev)
     {
         if (playingInteraction)
         {
-            var enemy = ev.victim;
+            var enemy = ev.target;
             if (enemy is Swarmite swarmite)
             {
                 swarmite.DisableHurt();
@@ -95,7 +97,7 @@ public class SwarmiteInteractionTriggerZone : TriggerZone
             yield return new WaitUntil(() => krilHead.krilState == KrilHead.KRIL_STATE.DEAD);
             Transform cutsceneContent = nemmaSaviorCutscene.CreateContent();
             cutsceneContent.transform.position = krilWakeUpContent.position;
-            var highDropOff = cutsceneContent.GetComponentInChildren<HighDropOff>(true);
+            var highDropOff = cutsceneContent.GetComponentInChildren<DeathPit>(true);
             if (highDropOff != null)
             {
                 highDropOff.enabled = true;
@@ -133,7 +135,7 @@ public class SwarmiteInteractionTriggerZone : TriggerZone
             }
             ShaderHUD.Open();
             var tutorial = TutorialCollection.GetTutorial(TutorialCollection.Tutorials.SWARMITE_INTERACTIONS);
-            yield return HUD.singleton.chatter.Play(HUD.singleton.chatter.ChatterBoxFromRawText(tutorial.raw));
+            yield return DialogueManager.instance.RunDialogueRoutine(tutorial.copy);
             
             if (instantiatedShaders != null) Destroy(instantiatedShaders.gameObject);
             ShaderHUD.Close();

@@ -20,7 +20,7 @@ public class BleachedElevatorScene : MonoBehaviour
         sittingKonche.blockInteraction = true;
         if (ProgressManager.Instance.finishedArea2)
         {
-            Sound.Postprocessing("Corps Dreams");
+            AudioManager.Postprocessing("Corps Dreams");
             sittingKonche.blockInteraction = false;
             sittingKonche.dialogueIndex = "LookAtCitySummitSeen";
             sittingKonche.pickedUpEvent = "event:/Dialogue/Cryptid_escaped";
@@ -31,7 +31,7 @@ public class BleachedElevatorScene : MonoBehaviour
     public void StartLoop()
     {
         AudioManager.PlayOneShot("event:/Environment/Corps2_EndCutsceneLoop");
-        Sound.UpdateSnapshot(true);
+        AudioManager.UpdateSnapshot(true);
     }
 
     public void StopLoop()
@@ -49,7 +49,7 @@ public class BleachedElevatorScene : MonoBehaviour
         Player.instance.rb.isKinematic = true;
         progressReader.debounce = true;
         AudioManager.SetParameter("Corps2_EndCutsceneLoop", 0);
-        Sound.UpdateSnapshot(false);
+        AudioManager.UpdateSnapshot(false);
         AudioManager.PlayOneShot("event:/Environment/Corps2_ElevatorMove_MelnovelCrib");
         while (anim.GetCurrentAnimatorStateInfo(0).length > anim.GetCurrentAnimatorStateInfo(0).normalizedTime)
         {

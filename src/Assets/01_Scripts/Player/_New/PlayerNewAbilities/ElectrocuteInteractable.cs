@@ -62,7 +62,7 @@ public class EelectrocuteInteractable : SaveStateInteractableEntity
     {
         AudioManager.PlayOneShot(FMODEvents.instance.eelgleamHit, transform.position);
         StartCoroutine(ActivateEvent());
-        StartCoroutine(max.AnimPatrick.PatrickPickupRoutine(clawString));
+        StartCoroutine(Player.instance.max.AnimPatrick.PatrickPickupRoutine(clawString));
 
         eventOnInteract.Invoke();
     }
@@ -75,12 +75,12 @@ public class EelectrocuteInteractable : SaveStateInteractableEntity
 
         if (Entities.AllHaveTag(Entity.GameProgressTags.Electrocuted_ShellingPointE, Entity.GameProgressTags.Electrocuted_ShellingPointY, Entity.GameProgressTags.Electrocuted_ShellingPointA))
         {
-            if (player.progressTracker.AlreadyHasTag(Entity.GameProgressTags.Talked_Roammare) || player.progressTracker.AlreadyHasTag(Entity.GameProgressTags.Talked_Orange) || player.progressTracker.AlreadyHasTag(Entity.GameProgressTags.Talked_Green) || player.progressTracker.AlreadyHasTag(Entity.GameProgressTags.Talked_Sandwich))
+            if (Player.instance.progressTracker.AlreadyHasTag(Entity.GameProgressTags.Talked_Roammare) || Player.instance.progressTracker.AlreadyHasTag(Entity.GameProgressTags.Talked_Orange) || Player.instance.progressTracker.AlreadyHasTag(Entity.GameProgressTags.Talked_Green) || Player.instance.progressTracker.AlreadyHasTag(Entity.GameProgressTags.Talked_Sandwich))
             {
-                if (!player.progressTracker.AlreadyHasTag(Entity.GameProgressTags.ToldPlayerAboutShelling))
+                if (!Player.instance.progressTracker.AlreadyHasTag(Entity.GameProgressTags.ToldPlayerAboutShelling))
                 {
-                    player.progressTracker.AddGameProgressTag(Entity.GameProgressTags.ToldPlayerAboutShelling);
-                    StartCoroutine(player.max.PlayBadEndingDialogueRoutine());
+                    Player.instance.progressTracker.AddGameProgressTag(Entity.GameProgressTags.ToldPlayerAboutShelling);
+                    StartCoroutine(Player.instance.max.PlayBadEndingDialogueRoutine());
                 }
             }
         }
@@ -89,7 +89,7 @@ public class EelectrocuteInteractable : SaveStateInteractableEntity
         {
             StartCoroutine(ActivateEvent());
             if(clawString != "")
-                StartCoroutine(max.AnimPatrick.PatrickPickupRoutine(clawString));
+                StartCoroutine(Player.instance.max.AnimPatrick.PatrickPickupRoutine(clawString));
         }
     }
 

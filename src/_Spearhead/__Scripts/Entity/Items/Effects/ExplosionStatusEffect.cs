@@ -11,24 +11,24 @@ public class ExplosionStatusEffect : StatusEffect
     {
         floatingTimer = 0;
 
-        Vector3 direction = player.skinMeshes.transform.position - target.transform.position;
+        Vector3 direction = player.model.transform.position - target.transform.position;
         direction.y = target.transform.position.y;
 
         var expl = Instantiate(explosion, target.transform.position, Quaternion.identity);
         expl.GetComponent<MashBuddyExplosion>().damagingEntity = target;
         expl.GetComponent<MashBuddyExplosion>().direction = direction;
 
-        player.AddJumpState(new AirbornState(jumpForce, player, JumpCancelable.JumpCancelTypes.BufferableJump), false);
+        player.rb.AddForce(Vector3.up * jumpForce, ForceMode.VelocityChange);
 
         player.modifierSource.AddModifier(ModifierType.KNOCKBACK, new Modifier(-300, ModifierOperation.ADD, 50, this));
-        player.AddState(new KnockbackState(direction, knockback * 0.75f, 0.5f, player), false);
+        player.rb.AddForce(direction.normalized * knockback * 0.75f, ForceMode.VelocityChange);
 
-        player.resources.CreateInkDeplete(5, transform.position);
+        player.ChangeUmami(-5);
 
-        effectParticles.Add(target.transform.Find("Effect Anchor").transform
+        particleSystem = (target.transform.Find("Effect Anchor").transform
             .GetChild(target.transform.Find("Effect Anchor").transform.childCount - 1).GetComponent<ParticleSystem>());
 
-        active = false;
+        applied = false;
     }
 
     public override void UpdateEffect(Entity target)
