@@ -28,6 +28,9 @@ public class LevelManager : MonoBehaviour
     public readonly ShellManager shellManager = new ShellManager();
 
     public PlayerCorpse activeCorpse;
+    // the worth of the items brought in so far this level
+    public int quotaResult;
+    public void ChangeQuotaResult(int amount) => quotaResult += amount;
 
     [SerializeField] public string currentGameScene
     {

@@ -50,11 +50,14 @@ public partial class ProjectileEntity : Entity, ISpawned
         hitbox.OnHit += HitSomething;
     }
 
+    //where on the homing target it aims, from its center
+    public Vector3 offset;
+
     //turns the flight towards the homing target, at most homingRate radians per second
     public void Home()
     {
         if (homingTarget == null) return;
-        Vector3 to = homingTarget.GetCenter() - transform.position;
+        Vector3 to = homingTarget.GetCenter() + offset - transform.position;
         if (homingXZOnly) to.y = 0f;
         body.velocity = Vector3.RotateTowards(body.velocity, to, homingRate * Time.fixedDeltaTime, 0f);
     }

@@ -22,4 +22,29 @@ public class PassengerBehaviour : MonoBehaviour
 	public float scaleFloat;
 
 	public Animator anim;
+
+	// rides with the player's passengers (once the player exists)
+	public void Register()
+	{
+		if (Player.instance && !Player.instance.passengers.Contains(this))
+			Player.instance.passengers.Add(this);
+	}
+
+	public virtual void OnEnable() => Register();
+
+	public virtual void Update() => Register();
+
+	public virtual void OnRemovedFromShell()
+	{
+		if (Player.instance)
+			Player.instance.passengers.Remove(this);
+		state = PassengerState.Inventory;
+		shell = null;
+	}
+
+	// a point brought down onto the ground below it
+	public Vector3 RespectifyPoint(Vector3 point)
+	{
+		return Physics.Raycast(point + Vector3.up * 5f, Vector3.down, out RaycastHit hit, 50f) ? hit.point : point;
+	}
 }

@@ -79,6 +79,8 @@ public class Item : InteractableEntity
         }
     }
     public bool hasItemData { get { return item != null; } }
+    public string itemName => DisplayName;
+    public void ShowNotification() => GUIManager.instance.HUD.itemNotification.Play(DisplayName, item.isStowaway, item.icon, "", amount);
     // where the item lies: inside the level's water, cave or ocean volumes, or on a destructible ledge (a wrong placement)
     public bool inWater { get { return InVolume("Water"); } }
     public bool inCave { get { return InVolume("Cave"); } }

@@ -86,6 +86,7 @@ public class CutsceneContent : MonoBehaviour
 	[BoxGroup("End")]public UnityEngine.Events.UnityEvent eventOnEnd;
 	[BoxGroup("etc")]public bool preventRumble;
 	[BoxGroup("etc")]public bool preventSFX;
+	[BoxGroup("etc")]public bool disableCinematicBars;
 	#endregion
 	#region Trigger
 	[BoxGroup("Trigger")]public string dialogueIndex;

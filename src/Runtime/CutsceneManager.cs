@@ -29,6 +29,12 @@ public class CutsceneManager
 	// A cutscene triggered by progress plays while its dialogue is unseen.
 	public bool CheckProgressCutscene(string dialogueIndex) => !ProgressManager.Instance.CheckProgress(dialogueIndex);
 
+	// how much of a cinematic's lead-in is skipped
+	public static float cinematicIntroSkipAmount;
+
+	// forgets who waits for the current dialogue to end
+	public static void ClearMemory() => Instance.OnDialogueEnd = null;
+
 	public void DialogueEnded()
 	{
 		Action onEnd = OnDialogueEnd;

@@ -36,7 +36,8 @@ public class StatBlock
             this.level = level;
         }
 
-        public void SetValue(float v) => level = v;
+        public event Action OnChanged;
+        public void SetValue(float v) { level = v; OnChanged?.Invoke(); }
 
         //the base level plus every active modifier
         public float value

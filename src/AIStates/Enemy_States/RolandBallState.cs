@@ -37,6 +37,8 @@ public class RolandBallState : EnemyState
     public int currentMaxBounces;
     public bool forceRollAtPlayer;
     public float lastStartedRolling;
+    [HideInInspector] public string state;
+    public int ID => GetInstanceID();
 
     [Button("Init Refs")]
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -85,7 +87,7 @@ public class RolandBallState : EnemyState
         enemy.animator.CrossFade("RollEnd", 0f);
         roland.visuals.localEulerAngles = Vector3.zero;
         roland.ragDoll.RestoreDefault();
-        vfx.ballVFX.SetActive(false);
+        roland.vfx.ballVFX.SetActive(false);
         roland.editorSplineNodes.deletable = true;
         roland.movementPattern.enabled = true;
         TimeManager.Instance.ClearTimeScaleOverride(ID);
@@ -99,7 +101,7 @@ public class RolandBallState : EnemyState
         DialogueManager.instance.EndCurrentLine();
         roland.ball.roll.ResetForces();
         roland.ball.roll.ballUpAxis = Vector3.up;
-        vfx.ballVFX.SetActive(true);
+        roland.vfx.ballVFX.SetActive(true);
         roland.editorSplineNodes.deletable = transform.forward == Vector3.zero;
         roland.movementPattern.enabled = false;
         TimeManager.Instance.SetTimeScaleOverride(0.25f, blendTime: 0.25f, ID: ID);
@@ -122,7 +124,7 @@ public class RolandBallState : EnemyState
         roland.ball.bounce.OnBumped.AddListener(delegate {
             if (roland.ball.bounce.forceScale >= 50f) {
                 BumpWall(Util.GetFloor(transform));
-                vfx.bounceVFX.Spawn(transform.position, Vector3.up);
+                roland.vfx.bounceVFX.Spawn(transform.position, Vector3.up);
             }
         });
 
@@ -137,7 +139,7 @@ public class RolandBallState : EnemyState
     public bool readyToFlop {
         [MethodImpl(MethodImplOptions.NoInlining)]
         get {
-            return GameManager.instance.playerIsGrounded && enemy.DistanceFromTarget.Intersects(bellyFlopRadius);
+            return Player.instance.currentlyGrounded && enemy.DistanceFromTarget.Intersects(bellyFlopRadius);
         }
     }
 
@@ -184,7 +186,7 @@ public class RolandBallState : EnemyState
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SelectTargetBumper(Vector3 forward, float maxAngle = -1f)
     {
-        targetBumper = Player.instance.nearestBumpers.FirstValid(bumper => {
+        targetBumper = Player.instance.nearestBumpers.Find(bumper => {
             if (bumper.pad.stepOn == false)
                 return false;
             if (!CanTargetBumper(bumper))
@@ -196,7 +198,7 @@ public class RolandBallState : EnemyState
         });
 
         if (targetBumper == null)
-            targetBumper = Player.instance.nearestBumpers.FirstValid(
+            targetBumper = Player.instance.nearestBumpers.Find(
                 bumper => bumper.pad.stepOn && CanTargetBumper(bumper));
     }
 

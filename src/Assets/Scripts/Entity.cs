@@ -289,6 +289,10 @@ public class Entity : MonoBehaviour
     {
         ALL_ENTITIES.Remove(this);
     }
+
+    // joins/leaves the set of entities the game updates
+    public void EnterActivePlane() { if (!ALL_ENTITIES.Contains(this)) ALL_ENTITIES.Add(this); }
+    public void ExitActivePlane() => ALL_ENTITIES.Remove(this);
     #endregion
 
     #region spatial

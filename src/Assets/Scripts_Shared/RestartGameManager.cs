@@ -21,7 +21,7 @@ public class RestartGameManager : MonoBehaviour {
 
     [Button]
     public static void ResetManagers() {
-        Entities ent = Entities.instance;
+        EntityManager ent = EntityManager.instance;
         if(ent != null) {
             DestroyImmediate(StatsManager.instance, true);
         }
@@ -29,7 +29,7 @@ public class RestartGameManager : MonoBehaviour {
         DestroyImmediate(PostProcessManager.instance, true);
         DestroyImmediate(PassengerManager.instance, true);
         
-        UIManager.instance.gameObject.damp_destroy_any(1.5f);
+        GUIManager.instance.gameObject.damp_destroy(1.5f);
     }
 
     public static RestartGameManager instance {
@@ -52,8 +52,8 @@ public class RestartGameManager : MonoBehaviour {
             Time.timeScale = 1f;
         }
 
-        if(UIManager.instance != null) {
-            SceneManager.MoveGameObjectToScene(UIManager.instance.gameObject, SceneManager.GetActiveScene());
+        if(GUIManager.instance != null) {
+            SceneManager.MoveGameObjectToScene(GUIManager.instance.gameObject, SceneManager.GetActiveScene());
         }
 
         if(MixtapeLoaderCustom.instance == null || MixtapeLoaderCustom.instance.CurrentLevel == 0) {

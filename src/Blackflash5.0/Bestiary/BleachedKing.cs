@@ -26,6 +26,7 @@ public class BleachedKing : Crab {
     [Space(10)]
     [BoxGroup("VFX")] public ParticleSystem clawParticle;
     [BoxGroup("VFX")] public ParticleSystem scepterParticle;
+    [BoxGroup("VFX")] public ParticleSystem destroyParticle;
 
     [Space(10)]
     [BoxGroup("Ground Shockwave")] public ProjectileEntity groundShockwaveObject;
@@ -42,6 +43,11 @@ public class BleachedKing : Crab {
         if(aimingScepter && currentTarget != null){
             FaceInGravityDirection(-(currentTarget.center.position - transform.position).normalized, 20f * 30f);
         }
+    }
+
+    // turns the king so its up points along dir, at most speed degrees a second
+    public void FaceInGravityDirection(Vector3 dir, float speed){
+        transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.FromToRotation(transform.up, dir) * transform.rotation, speed * Time.fixedDeltaTime);
     }
 
     public void UnparentScepter(){
@@ -66,11 +72,11 @@ public class BleachedKing : Crab {
     }
 
     public override bool currentlySpearable { get {
-        return base.currentlySpearable && hasVisualSource;
+        return base.currentlySpearable && hasLineOfSight;
     }}
 
     public override bool canBeFocused { get {
-        return !moltedKing.isDead;
+        return !moltedKing.dead;
     }}
 
     public void PlayLegStabSound(){
@@ -90,7 +96,7 @@ public class BleachedKing : Crab {
     public override void SetRelativeFocusCameraTarget(){
         base.SetRelativeFocusCameraTarget();
 
-        CameraController.instance.SetRelativeTargetOffset(new Vector3(-1.5f, 3f, 0f), () => moltedKing.isDead);
+        CameraController.instance.SetRelativeTargetOffset(new Vector3(-1.5f, 3f, 0f), () => moltedKing.dead);
     }
 
     public void SpawnBubbleDir(float dir = 1){
@@ -125,7 +131,7 @@ public class BleachedKing : Crab {
     }
 
     public void GroundShockwave(){
-        Vector3 dirA = (McUtility.RandomXZDirection() + Vector3.down).normalized;
+        Vector3 dirA = (Util.RandomAngleVector3().ToXZ() + Vector3.down).normalized;
         Vector3 dirB = -dirA;
 
         ProjectileEntity spawnA = EntityV2.SpawnProjectile(groundShockwaveObject, groundShockwaveSpawnPosition.position, dirA, null, new List<ModifierV2>() {});

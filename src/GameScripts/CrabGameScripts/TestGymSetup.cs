@@ -22,12 +22,12 @@ public class TestGymSetup : MonoBehaviour
     public void Update()
     {
         if (Input.GetKeyDown(KeyCode.P)) {
-            Debug.Log(activeCrabfile.OpenCrabfile("Krill"));
+            Debug.Log(SaveDataMgr.Load(GameManager.instance.saveSlot));
         }
         if (Input.GetKeyDown(KeyCode.O))
         {
-            Debug.Log(activeCrabfile.WriteCrabfile());
-            Debug.Log($"amigo {activeCrabfile.progressData.itemIds.Count}");
+            SaveDataMgr.Save(activeCrabfile, GameManager.instance.saveSlot);
+            Debug.Log($"amigo {activeCrabfile.inventoryData.inventory.Count}");
         }
     }
 
@@ -44,7 +44,7 @@ public class TestGymSetup : MonoBehaviour
 
     public void OnDestroy()
     {
-        activeCrabfile.WriteCrabfile();
+        SaveDataMgr.Save(activeCrabfile, GameManager.instance.saveSlot);
     }
 
     [Button("Init Enemies")]
@@ -62,7 +62,7 @@ public class TestGymSetup : MonoBehaviour
                 continue;
             }
             enemy.Setup(2f);
-            DebugState.instance.FightClubMenu.AddJoinableItem(enemy.enemyIcon, $"{enemy.enemyName} Icon", $"This enemy is {enemy.enemyName} and is stubborn in their ways",
+            DebugState.instance.FightClubMenu.AddJoinableItem(enemy.enemyIcon, $"{enemy.label} Icon", $"This enemy is {enemy.label} and is stubborn in their ways",
                 enemy.idle);
         }
     }

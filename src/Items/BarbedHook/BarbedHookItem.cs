@@ -5,6 +5,8 @@ using MoreMountains.Tools;
 
 public class BarbedHookItem : Item
 {
+    public int ItemID;
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void ObtainItem()
     {

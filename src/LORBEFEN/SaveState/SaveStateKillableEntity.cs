@@ -8,6 +8,12 @@ public class SaveStateKillableEntity : SaveStateObject
     // the entity is gone for good (taken or killed): its saved state is set; where it last stood
     public bool entityInactive { get { LoadFromFile(); return state != 0; } set => SaveToFile(value ? 1 : 0); }
     public Vector3 position, eulers;
+    // the progress goals this entity waits on
+    public SaveProgress saveProgress = new SaveProgress();
+    [System.Serializable] public class SaveProgress { public ProgressGoal progressIfLessThanEqualsProgressGoal, progressIfEqualsProgressGoal; }
+    // its state was saved already (an autosave marks it done)
+    public bool alreadyExecuted => entityInactive;
+    public void OnAutoSave() => entityInactive = true;
     
     // Check if a level is already killed, thus whether to load killed flag or not
     public bool killedPreviously

@@ -46,6 +46,12 @@ public static class GameObjectExtensions
         Object.Destroy(gameObject, delay);
     }
 
+    // Makes a copy of this prefab at position, its forward along the given direction.
+    public static GameObject Spawn(this GameObject prefab, Vector3 position, Vector3 forward)
+    {
+        return Object.Instantiate(prefab, position, Quaternion.LookRotation(forward));
+    }
+
     // Activates a freshly made object and lets each of its scripts run its own Initialize().
     public static void Initialize(this GameObject gameObject)
     {

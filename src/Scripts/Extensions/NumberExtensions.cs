@@ -21,4 +21,7 @@ public static class NumberExtensions
             offset += range;
         return min + offset;
     }
+
+    // True when value lies within [range.x, range.y].
+    public static bool Intersects(this float value, Vector2 range) => value >= range.x && value <= range.y;
 }

@@ -64,6 +64,7 @@ public class GameManager : MonoBehaviour
 	public WorldData worldData;
 	public bool overworldLoading;
 	public static bool Rt_respawnFromFell;
+	public static HashSet<string> bossesKilled = new HashSet<string>();
 
 	[Foldout("Refs"), Required, EnableIf(nameof(mssCollectionNull))]
 	public MSSCollection mssCollection;

@@ -13,6 +13,9 @@ public static class DataLookup {
     // Every adaptation of the active file's inventory, in its order.
     public static System.Collections.Generic.List<AdaptationCollectable> adaptationCollectables => CrabFile.current.inventoryData.umamiAttacks.ConvertAll(s => s.LookupItem() as AdaptationCollectable);
 
+    // Every stowaway of the active file's inventory, in its order.
+    public static System.Collections.Generic.List<StowawayCollectable> stowawayCollectables => CrabFile.current.inventoryData.passengers.ConvertAll(s => s.LookupItem() as StowawayCollectable);
+
     // The encounters the test gym and the fight club load, kept under Resources/Encounters.
     public static EncounterData[] encounters => Resources.LoadAll<EncounterData>("Encounters");
 

@@ -7,6 +7,11 @@ public class PassengerButtonList : PagedButtonList {
     public StowawaySize selectedSize;
 
     public StowawayCollectable startingSelection;
+    public Transform searchResultsPanel;
+    public bool allStickers, allPlushies, allTrading;
+    public StowawayWeightCounter stickerLimit;
+    public LoadoutButtonFlag[] quickLoadouts;
+    public ButtonFlag mouseTopButton;
 
     public void SetStartingSelection(StowawayCollectable startingCapsule) {
         startingSelection = startingCapsule;
@@ -46,12 +51,12 @@ public class PassengerButtonList : PagedButtonList {
                 allUnlocked = false;
                 allStickers = false;
             }
-            else if (cap.storeBonus > 0) {
+            else if (cap.weight > 0) {
                 unlockedCounter.gameObject.SetActive(true);
                 unlockedCounter.GetComponent<CapsuleCounterFlag>().text.text = "X" + capsuleCount.ToString();
                 if (!cap.plushie) allPlushies = false;
             }
-            else if (cap.storeBonus <= 0) {
+            else if (cap.weight <= 0) {
                 unlockedCounter.gameObject.SetActive(true);
                 unlockedCounter.GetComponent<CapsuleCounterFlag>().text.text = "X" + capsuleCount.ToString();
                 if (!cap.sticker) allTrading = false;
@@ -65,19 +70,19 @@ public class PassengerButtonList : PagedButtonList {
 
             // adding this capsule to the scene
             cap.playerCanAfford = true;
-            if (cap.storeBonus > (int)selectedSize) {
-            } else if (cap.storeBonus <= 0) {
+            if (cap.weight > (int)selectedSize) {
+            } else if (cap.weight <= 0) {
                 if (stickerLimit != null) {
-                    cap.playerCanAfford = cap.storeBonus + GameDataStorage.tradeBonusCurrent <= stickerLimit.stickerLimit;
+                    cap.playerCanAfford = cap.weight + GameDataStorage.tradeBonusCurrent <= stickerLimit.stickerLimit;
                 }
                 RT.anchoredPosition = new Vector2(0, RT.anchoredPosition.y);
             } else {
-                if (cap.storeBonus + GameDataStorage.stowawayWeightCurrent > GameDataStorage.stowawayWeightMax) {
+                if (cap.weight + GameDataStorage.stowawayWeightCurrent > GameDataStorage.stowawayWeightMax) {
                     cap.playerCanAfford = false;
                 }
-                if (cap.storeBonus == (int)selectedSize)
+                if (cap.weight == (int)selectedSize)
                     RT.anchoredPosition = new Vector2(0, RT.anchoredPosition.y);
-                else if (cap.storeBonus == 1)
+                else if (cap.weight == 1)
                     RT.anchoredPosition = new Vector2(500 + 60, 25 / 2f);
                 else
                     RT.anchoredPosition = new Vector2(560 + 60, 14 / 2f);
@@ -85,18 +90,18 @@ public class PassengerButtonList : PagedButtonList {
 
             bool unlocked;
             if (startingSelection != null && cap.ID == startingSelection.ID) {
-                startingObject = RT.GetComponent<Selectable>();
+                _startingSelectedObject = RT.GetComponent<Selectable>();
                 unlocked = true;
             }
             else if (GameDataStorage.equippedStowaways.Contains(cap)) {
-                if (!startingObject) startingObject = RT.GetComponent<Selectable>();
+                if (!_startingSelectedObject) _startingSelectedObject = RT.GetComponent<Selectable>();
                 unlocked = true;
             }
             else unlocked = cap.unlocked = GameDataStorage.capsulePurchaseCount[cap.ID] > 0;
 
             if (allUnlocked && cap.unlocked == false)
                 allUnlocked = false;
-            if (allStickers && cap.storeBonus <= 0 && cap.unlocked == false)
+            if (allStickers && cap.weight <= 0 && cap.unlocked == false)
                 allStickers = false;
 
             SetUpButton(capsuleButton.button, unlocked);
@@ -142,8 +147,8 @@ public class PassengerButtonList : PagedButtonList {
 
     public void UpdateStowawayButtons() {
         for (int flag = 0; flag < frameArray.Count; flag++) {
-            PassengerButton f = (PassengerButton)frameArray[flag];
-            f.UpdateStowawayButton();
+            PassengerButton f = frameArray[flag] as PassengerButton;
+            f?.UpdateStowawayButton();
         }
     }
 

@@ -78,4 +78,43 @@ public class PassengerMenu : MenuWindow {
         slot = choice;
     }
 
+    // the stowaways of the file's inventory
+    public List<InventoryData.InventorySlot> stowaways => CrabFile.current.inventoryData.passengers;
+
+    // per slot, the stowaways held that may go in it: not equipped in another slot
+    public List<InventoryData.InventorySlot>[] stowawaysInInventory {
+        get {
+            string[] equipped = CrabFile.current.inventoryData.equippedStowaways;
+            var perSlot = new List<InventoryData.InventorySlot>[equipped.Length];
+            for (int i = 0; i < perSlot.Length; i++) {
+                int s = i;
+                perSlot[i] = stowaways.FindAll(st => st.amount > 0 && (System.Array.IndexOf(equipped, st.name) < 0 || equipped[s] == st.name));
+            }
+            return perSlot;
+        }
+    }
+
+    // equips the stowaway in the chosen slot, or takes it off if it is already on
+    public void OnApplyStowaways(StowawayCollectable stowaway, InventoryData.InventorySlot inventorySlot) {
+        string[] equipped = CrabFile.current.inventoryData.equippedStowaways;
+        PassengerManager pm = PassengerManager.instance;
+        while (pm.activeStowaways.Count <= slot) pm.activeStowaways.Add(null);
+        if (stowaway.GetEquipped()) {
+            int at = pm.activeStowaways.IndexOf(stowaway);
+            pm.UnequipPassenger(at);
+            equipped[at] = InventoryData.EmptyStowawayName;
+        } else {
+            if (pm.activeStowaways[slot] != null) pm.UnequipPassenger(slot);
+            pm.EquipPassenger(stowaway, slot, false);
+            if (stowaway.GetEquipped()) equipped[slot] = inventorySlot.name;
+        }
+        SetWeight();
+    }
+
+    // shows the stowaway picked and every button's equipped state
+    public void SelectStowaway(PassengerButtonFlag flag) {
+        foreach (PassengerButtonFlag f in GetComponentsInChildren<PassengerButtonFlag>()) f.SetEquipped(f == flag);
+        thumbnail.SetValuesImage(flag.stowawayCollectable.icon, flag.stowawayCollectable.GetLocalizedName(), flag.stowawayCollectable.GetLocalizedDesc());
+    }
+
 }

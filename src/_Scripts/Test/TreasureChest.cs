@@ -88,9 +88,9 @@ public class TreasureChest : InteractableEntity
     /// </summary>
     public void LazyItemCheckRoutine(ProgressData data = null)
     {
-        foreach (ItemData d in CrabFile.current.inventoryData.obtainedItemDatas)
+        foreach (InventoryData.InventorySlot d in CrabFile.current.inventoryData.inventory)
         {
-            if (d.itemName == item.itemName)
+            if (d.name == item.itemName)
             {
                 saveState.OnAutoSave();
             }

@@ -274,6 +274,7 @@ public class HitEvent {
     /// Whether or not this was created by the player OR a player-allied entity (aggorbs, shell defenders, etc....)
     /// </summary>
     public bool createdByPlayer { [MethodImpl(MethodImplOptions.NoInlining)] get => source != null && source.team == Entity.TEAM.Player; }
+    public void LockOn(bool active) { if (source is Player p) p.SetLockOnActive(active, false); }
     public bool blockedByShield { [MethodImpl(MethodImplOptions.NoInlining)] get => blocked; }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -73,7 +73,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public float rotateSpeed => isAlly ? Player.instance.currentLookSmoothRate : 4800f;
 
-    public virtual float aggroRadius => 20f;
+    public virtual float aggroRadius { get; set; } = 20f;
 
     public float minChaseDistance => 10f;
 

@@ -14,6 +14,8 @@ public partial class Enemy
     }
 
     public AggroState aggroState => aggro ? AggroState.Aggroed : AggroState.Passive;
+    [Serializable] public class DeathSettings { public bool resetsCheckpointOnDeath, resetsLocationOnDeath, noDelay; }
+    public DeathSettings deathSettings = new DeathSettings();
     public event Action<Enemy> aggroStateChanged;
     public event Action<Entity> entityDestroyed;
     public UnityEvent<AIState> onAIStateEntered = new UnityEvent<AIState>();
@@ -41,6 +43,7 @@ public partial class Enemy
     public Transform damageThresholdTransform, weakspotTransform, aggroEyeTransform, attackTransform;
     public EnemyScaler enemyScaler;
     public Character target => aggro ? aggroTarget : null;
+    public EnemyTarget currentTarget => EnemyTarget.Of(this);
     // flinching from a hit; a tough enemy's flinch can be cut short, a throwable one can be speared mid-flinch
     public bool isFlinching, tough, isThrowable;
     public Coroutine flinchCoroutine;
@@ -73,6 +76,10 @@ public partial class Enemy
 
     [HideInInspector]
     public float aggroMultiplier = 1;
+    // a test gym's enemy, once made ready to join the fight club
+    public bool spawned;
+    public Sprite enemyIcon;
+    public void Setup(float aggroMultiplier) { this.aggroMultiplier = aggroMultiplier; spawned = true; }
     [HideInInspector]
     public float manualMiniStunTime;
     [HideInInspector]

@@ -71,7 +71,7 @@ public class MoltedKing : Crab
     {
         base.GrabEntity(e, grabTransform, grabCameraTransform);
 
-        Player.movement.GrabOntoCrab(grabTransform, grabCameraTransform, this, 0.14f, false);
+        Player.instance.GrabOntoCrab(grabTransform, grabCameraTransform, this, 0.14f, false);
     }
 
     public void StartBossfightVisuals()

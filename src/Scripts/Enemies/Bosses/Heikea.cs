@@ -8,6 +8,7 @@ public class Heikea : Crab
     public float endCutsceneTime;
     public bool showingCutscene;
     public bool bossAggroed;
+    public Arena nearestArena;
 
     public MeshRenderer chopstickMesh;
     public GameObject chopstickObject;
@@ -34,13 +35,36 @@ public class Heikea : Crab
 
     public override void TriggerAggro()
     {
-        if (aggroAudioString != null)
-            AudioManager.PlayOneShot(aggroAudioString);
+        if (stats.sounds.sfxAggro != null)
+            AudioManager.PlayOneShot(stats.sounds.sfxAggro);
         bool aggroBlocked = statusEffects.deepSleep.value > 0;
         if (!aggroBlocked)
         {
             BeginCutscene();
         }
+    }
+
+    //the boss drops its aggro while the English Patient status holds it
+    public void CheckEnglishPatient()
+    {
+        if (statusEffects.englishPatient.value > 0)
+            DropAggro();
+    }
+
+    public void BeginCutscene()
+    {
+        showingCutscene = bossAggroed = true;
+        rb.isKinematic = true;
+        rb.detectCollisions = false;
+        TransitionStates(_currentAIState, cutsceneState);
+        StartCoroutine(EndCutsceneAfter(endCutsceneTime));
+    }
+
+    public IEnumerator routine_combat()
+    {
+        yield return new WaitForFixedUpdate();
+        cutsceneState.enabled = false;
+        aggro = true;
     }
 
     public IEnumerator EndCutsceneAfter(float waitTime)
@@ -79,8 +103,8 @@ public class Heikea : Crab
             showingCutscene = false;
             //Restart
             StartCoroutine(routine_combat());
-            attackerRB.isKinematic = false;
-            attackerRB.detectCollisions = true;
+            rb.isKinematic = false;
+            rb.detectCollisions = true;
 
             AudioSwitch_Arena arena = null;
             if (nearestArena != null)
@@ -106,8 +130,8 @@ public class Heikea : Crab
 
     public override void Die(HitEvent killEvent)
     {
-        if(dieAudioString != null)
-            AudioManager.PlayOneShot(dieAudioString);
+        if(stats.sounds.sfxDeath != null)
+            AudioManager.PlayOneShot(stats.sounds.sfxDeath);
         base.Die(killEvent);
         GameManager.bossesKilled.Add("Heikea");
     }

@@ -23,6 +23,15 @@ public class FightclubMenu : MenuWindow
         return Mathf.RoundToInt((bestScores.TryGetValue(data, out float score) ? score : 0f) * 100f) + "%";
     }
 
+    // the enemies a test gym offers to fight
+    public class JoinableItem { public Sprite icon; public string title, description; public bool idle; }
+    public List<JoinableItem> joinableItems = new List<JoinableItem>();
+
+    public void AddJoinableItem(Sprite icon, string title, string description, bool idle)
+    {
+        joinableItems.Add(new JoinableItem { icon = icon, title = title, description = description, idle = idle });
+    }
+
     public void Select(EncounterData data)
     {
         selected = data;

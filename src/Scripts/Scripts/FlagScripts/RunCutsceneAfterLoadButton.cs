@@ -20,39 +20,39 @@ public class RunCutsceneAfterLoadButton : MonoBehaviour
 
     public void InitLoadListener()
     {
-        SaveLoadManager.instance.AddCallBackOnSceneLoad(this.sceneName, FindAndPlayCutscene);
+        SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == sceneName) FindAndPlayCutscene(); };
     }
 
     public static void FindAndPlayCutscene()
     {
         CutsceneManager.ClearMemory();
-        ChatterManager.instance.chatterStatus = ChatterManager.ChatterStatus.None;
+        DialogueManager.instance.dialogueIsRunning = false;
         Debug.Log("-----> Trying to find and play " + cutsceneTypeToLoad + ", " + sceneNameToLoad);
-        SaveLoadManager.instance.StandardDouble(FindAndPlayCutsceneRoutine());
+        GameManager.instance.StartCoroutine(FindAndPlayCutsceneRoutine());
     }
 
     public static IEnumerator FindAndPlayCutsceneRoutine()
     {
         if (cutsceneTypeToLoad == CUTSCENETYPE.Cinematic)
         {
-            if (CutsceneManager.TryGetCinematicClip(CutsceneManager.cinematicContentDirectory.Find(delegate (CutsceneContent c) { return c.cutsceneName == sceneNameToLoad; }), out CutscenePlayer cinematicPlayer))
+            if (System.Array.Find(Object.FindObjectsOfType<CutsceneContent>(true), delegate (CutsceneContent c) { return c.name == sceneNameToLoad; }) is CutsceneContent cinematicPlayer)
             {
-                if(!cinematicPlayer.cinematic.disableCinematicBars)
-                    CinematicBarManager.FadeBars(true);
+                if(!cinematicPlayer.disableCinematicBars)
+                    GUIManager.instance._letterboxActive = true;
                 yield return CoroutineExtensions.WaitForRealSeconds(1.5f - CutsceneManager.cinematicIntroSkipAmount);
                 cinematicPlayer.gameObject.SetActive(true);
                 Debug.Log("-->Playing Cutscene");
-                cinematicPlayer.Play();
+                cinematicPlayer.StartPlayRoutine();
                 CutsceneManager.ClearMemory();
             }
         }
         else if (cutsceneTypeToLoad == CUTSCENETYPE.Chatter)
         {
-            if (CutsceneManager.TryGetChatterCutscene(CutsceneManager.chatterContentDirectory.Find(delegate (CutsceneContent c) { return c.cutsceneName == sceneNameToLoad; }), out ConversableCharacter chatter))
+            if (System.Array.Find(Object.FindObjectsOfType<CutsceneContent>(true), delegate (CutsceneContent c) { return c.name == sceneNameToLoad; }) is CutsceneContent chatter)
             {
-                chatter.OverrideToCutsceneDefault();
-                chatter.overrideDialogueEndFunction = (() => CutsceneManager.ClearMemory());
-                ChatterManager.instance.PlayOverrideChatter(chatter);
+                chatter.gameObject.SetActive(true);
+                CutsceneManager.Instance.OnDialogueEnd = (() => CutsceneManager.ClearMemory());
+                chatter.StartPlayRoutine();
                 Debug.Log("-->Playing Chatter Cutscene");
             }
         }

@@ -27,6 +27,7 @@ public class PassengerButtonFlag : ButtonFlag
     public InventoryData.InventorySlot inventoryStowaway;
 
     public Image equipped;
+    public Animator boxAnimator;
 
     public bool canBeSelected
     {
@@ -34,7 +35,7 @@ public class PassengerButtonFlag : ButtonFlag
         {
             if (inventoryStowaway.amount > 0)
             {
-                return (menu.stowawaysInInventory[stowawayCollectable.pocketManager.selectedPocket].Contains(inventoryStowaway) &&
+                return (menu.stowawaysInInventory[menu.slot].Contains(inventoryStowaway) &&
                     stowawayCollectable.GetIfCanAddUp() &&
                     menu.stowaways.Contains(inventoryStowaway));
             }
@@ -46,11 +47,11 @@ public class PassengerButtonFlag : ButtonFlag
     {
         this.inventoryStowaway = inventoryStowaway;
         this.menu = menu;
-        stowawayCollectable = (StowawayCollectable)inventoryStowaway.itemTemplate;
+        stowawayCollectable = (StowawayCollectable)inventoryStowaway.item;
         SetEquipped(animate: false);
         SetThumbnail();
 
-        title.text = stowawayCollectable.itemName;
+        label.text = stowawayCollectable.GetLocalizedName();
         amountText.text = string.Concat("x ", inventoryStowaway.amount);
     }
 
@@ -59,12 +60,12 @@ public class PassengerButtonFlag : ButtonFlag
         bool i = IsEquipped();
 
         equipped.gameObject.SetActive(i);
-        title.color = i ? defaultColor : notSelectableColor;
+        label.color = i ? defaultColor : notSelectableColor;
         amountText.color = i ? defaultColor : notSelectableColor;
 
         if(animate)
         {
-            boxAnimator?.Play(string.Concat(i? "Equipped" : "Unequipped"), fadeLength: 0.025f);
+            boxAnimator?.CrossFade(string.Concat(i? "Equipped" : "Unequipped"), normalizedTransitionDuration: 0.025f);
         }
     }
 
@@ -93,7 +94,7 @@ public class PassengerButtonFlag : ButtonFlag
     }
     public void SelectFailed(bool becauseHasNone=false)
     {
-        VelviLio.UI.SoundbankUI.instance.FMODSilentSound(string.Concat("event:/", (inventoryStowaway.amount == 0 ? equipFailSound  : equipFailSound), "/", nameof(PassengerButtonFlag), "Denied").Replace(" ", ""));
+        FMODUnity.RuntimeManager.PlayOneShot(string.Concat("event:/", (inventoryStowaway.amount == 0 ? equipFailSound  : equipFailSound), "/", nameof(PassengerButtonFlag), "Denied").Replace(" ", ""));
     }
 
     public void SetThumbnail()

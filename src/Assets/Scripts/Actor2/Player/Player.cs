@@ -126,6 +126,9 @@ public class Player : Character
     public GameObject currentShell;
     public Transform comboShell;
     public Shell movementAbility;
+    // the stowaways riding the shell, and which of them acts
+    public int activePassenger;
+    public List<PassengerBehaviour> passengers = new List<PassengerBehaviour>();
     public Max max;
     public readonly GameProgressTracker progressTracker = new GameProgressTracker();
     public int canUseShell;
@@ -187,6 +190,7 @@ public class Player : Character
     public new PlayerMotionState state => _stateMachine ??= new PlayerMotionState(this);
     public CombatBuffsState combatBuffsData => new CombatBuffsState { isDrinking = _drinking };
     public bool isInCutscene => inCutscene;
+    public bool IsPlayingKril() => !isNoClipMode; // the crab is played, not the no-clip camera
     public bool hasControl => isControllable && !controlsLocked && !inputLocked && !inCutscene && !dead;
     public bool playerControlsActive => hasControl;
     public bool currentlyGrounded => onGround;
@@ -384,6 +388,20 @@ public class Player : Character
         inputLocked = locked;
         if (locked) InputDirection = Vector3.zero;
     }
+
+    //holds on to a crab at its grab point, blending there over blendTime; the input stays only if keepControl
+    public void GrabOntoCrab(Transform grabTransform, Transform grabCameraTransform, Crab crab, float blendTime, bool keepControl)
+    {
+        SetInputLock(!keepControl);
+        rb.isKinematic = true;
+        transform.SetParent(grabTransform, true);
+        DG.Tweening.ShortcutExtensions.DOLocalMove(transform, Vector3.zero, blendTime);
+        if (grabCameraTransform != null) cameraController.AdjustYOffset(grabCameraTransform.position.y);
+    }
+
+    public GameObject waypointSphere;
+    public static void EnableWaypointSphere() => instance.waypointSphere.SetActive(true);
+    public static void DisableWaypointSphere() => instance.waypointSphere.SetActive(false);
 
     public void TogglePlayerActive(bool active)
     {

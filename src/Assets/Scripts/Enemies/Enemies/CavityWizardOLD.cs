@@ -12,6 +12,19 @@ public class CavityWizardOLD : GroundedWizardOLD
 	public float biteAngle = 22.5f;
 	
 	public float preBiteTime = 1f;
+
+	public Hitbox[] attackHitboxes;
+	public float hitboxActiveTime = 0.5f, attackSpeed = 1f, actionTime = 1f;
+	public bool canAttack = true, _facingPlayer;
+	public int currentAttackIndex;
+	public bool attackPerformed;
+	public List<Entity> aggroedEnemies = new List<Entity>();
+	public Player player => Player.instance;
+
+	public void KillAttackHitboxes()
+	{
+		foreach (Hitbox h in attackHitboxes) h.SetHitboxActive(false);
+	}
 	
 	public override void AnimationTrigger(int index)
 	{
@@ -36,45 +49,45 @@ public class CavityWizardOLD : GroundedWizardOLD
 			if (currentAttackIndex == 0)
 			{
 				// CANNONBALL
-				attackState.anim.Play("Armscross_Cannonball_OLD");
+				anim.Play("Armscross_Cannonball_OLD");
 			}
 			else
 			{
 				// BITE
-				attackState.anim.Play("ArmscrossCannonballOLD");
+				anim.Play("ArmscrossCannonballOLD");
 			}
 			
 			yield return (object)new WaitForEndOfFrame();
 			yield return (object)new WaitUntil((Func<bool>)(() => AttackTrigger()));
-			Debuggg.Log($"{(Object)this} AttackRoutine TRIGGER", (Object)(object)attackState);
+			Debug.Log($"{(Object)this} AttackRoutine TRIGGER", (Object)(object)this);
 			KillAttackHitboxes();
 			
-			attackHitboxes[currentAttackIndex].Activate(hitEvent);
-			if (currentAttackIndex == 0) yield return (object)new WaitForSeconds(attackHitboxes[0].activeTime);
+			attackHitboxes[currentAttackIndex].SetHitboxActive(true);
+			if (currentAttackIndex == 0) yield return (object)new WaitForSeconds(hitboxActiveTime);
 			else
 			{
 				// Bite sequence
-				attackState.animationEvents.StartCoroutine(BiteRoutine());
+				StartCoroutine(BiteRoutine());
 				yield return new WaitForSeconds(biteTime);
 			}
 			
-			attackHitboxes[currentAttackIndex].KillHitBoxes();
-			yield return (object)new WaitUntil((Func<bool>)(() => attackState.anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 0.95f));
-			attackState.anim.CrossFade("Empty", 0.2f);
+			attackHitboxes[currentAttackIndex].SetHitboxActive(false);
+			yield return (object)new WaitUntil((Func<bool>)(() => anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 0.95f));
+			anim.CrossFade("Empty", 0.2f);
 			yield return (object)new WaitForSeconds(attackSpeed - 0.95f);
-			aggroedEnemies.Remove(attackState.entityTarget.entity);
-			if ((Object)(object)attackState.entityTarget == (Object)(object)player)
+			aggroedEnemies.Remove(target);
+			if ((Object)(object)target == (Object)(object)player)
 			{
-				yield return (object)new WaitUntil((Func<bool>)(() => (Object)(object)TargetNearest(player) != (Object)null));
+				yield return (object)new WaitUntil((Func<bool>)(() => (Object)(object)target != (Object)null));
 			}
 			else
 			{
-				yield return (object)new WaitForSeconds(attackState.actionTime);
+				yield return (object)new WaitForSeconds(actionTime);
 			}
 		}
 		finally
 		{
-			attackRoutine = null;
+			currentAction = Action.neutral;
 		}
 	}
 
@@ -86,7 +99,7 @@ public class CavityWizardOLD : GroundedWizardOLD
 		Vector3 biteAxis = UnityEngine.Random.rotation.eulerAngles.normalized;
 		while (timer < biteTime)
 		{
-			rb.velocity = new Vector3(movementController.GetFacingVector().x, 0, movementController.GetFacingVector().z).normalized * biteVelocity;
+			rb.velocity = new Vector3(transform.forward.x, 0, transform.forward.z).normalized * biteVelocity;
 			transform.Rotate(biteAxis, biteRotationSpeed, Space.World);
 			yield return new WaitForEndOfFrame();
 			timer += Time.deltaTime;
@@ -105,30 +118,30 @@ public class CavityWizardOLD : GroundedWizardOLD
 		{
 			return false;
 		}
-		if ((!_stationary && navAgent.isOnNavMesh && (navAgent.pathPending || navAgent.remainingDistance > attackState.range)) || movementController.isSlipping)
+		if ((pathfinding && navAgent.isOnNavMesh && (navAgent.pathPending || navAgent.remainingDistance > attackDistance)) || !grounded)
 		{
 			return false;
 		}
-		Vector3 attackPos = attackPosition();
-		if (detectionController.Sweep(attackState.range, sortEnemyTargets: !_homingAttack, attackPos, null, GameplayData.Layers.redGreenObject, drawDebug: false).Count == 0)
+		Vector3 attackPos = aggroTarget.transform.position;
+		if (Physics.OverlapSphere(attackPos, attackDistance, wallLayers).Length == 0)
 		{
-			if (!((Object)(object)v3Target == (Object)null) && attackState.entityTarget.m_EntityFlags.HasFlag(EntityFlags.MAPGEOMETRY) && !_stationary)
+			if (moveTarget != attackPos && target == null && pathfinding)
 			{
-				if (SimpleMovementController.OccupiedForward(detectionController.headT, attackState.range + 0.25f, GameplayData.Layers.redGreenObject))
+				if (obstacleInFace)
 				{
 					return false;
 				}
-				Debuggg.Log($"Was pathfinding to {v3Target}\n but now attacking {attackState.entityTarget}\n{v3Target == attackPos}", (Object)(object)this);
-				v3Target = attackPos;
+				Debug.Log($"Was pathfinding to {moveTarget}\n but now attacking {attackPos}\n{moveTarget == attackPos}", (Object)(object)this);
+				SetTargetPosition(attackPos);
 			}
-			if (!_stationary)
+			if (pathfinding)
 			{
 				_facingPlayer = false;
-				Quaternion rot = Quaternion.FromToRotation(Vector3.forward, attackState.entityTarget.t.position - detectionController.headT.position);
-				Debuggg.Log($"{MovementVector().normalized}\n{navAgent.velocity.normalized}\n{Vector3.SignedAngle(base.transform.forward, MovementVector(), Vector3.up)}", (Object)(object)base.transform);
-				FaceAngle(rot);
+				Quaternion rot = Quaternion.FromToRotation(Vector3.forward, attackPos - wizardBody.position);
+				Debug.Log($"{v.normalized}\n{navAgent.velocity.normalized}\n{Vector3.SignedAngle(base.transform.forward, v, Vector3.up)}", (Object)(object)base.transform);
+				rotateTo = rot;
 			}
-			Debuggg.Log($"{(Object)this} AttackTrigger pass", (Object)(object)this);
+			Debug.Log($"{(Object)this} AttackTrigger pass", (Object)(object)this);
 			attackPerformed = true;
 			return true;
 		}

@@ -16,6 +16,7 @@ public class Crab : Enemy
 	}
 	
 	public bool debugPathfinding;
+	public CrabConfig myConfig;
 	
 	public void OnDrawGizmos()
 	{

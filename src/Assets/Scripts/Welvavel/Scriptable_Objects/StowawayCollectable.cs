@@ -25,6 +25,23 @@ public class StowawayCollectable : CollectableItemData
     public GameObject head_down;
     public int pickup_count_mod;
     public float slot_size_mod = 1f;
+    // the stowaway menu: its capsule button, weight icon, kinds, and whether it can be afforded/is unlocked there
+    public PassengerButton passengerButtonPrefab;
+    public Texture2D iconWeight;
+    public bool plushie, sticker;
+    [System.NonSerialized] public bool playerCanAfford, unlocked;
+    public string ID => uniqueID;
+
+    public bool GetEquipped() => PassengerManager.instance != null && PassengerManager.instance.IsStowawayEquipped(this);
+    // worn already, or wearing it keeps the crab within the weight it can carry
+    public bool GetIfCanAddUp() => GetEquipped() || weight + GameDataStorage.stowawayWeightCurrent <= GameDataStorage.stowawayWeightMax;
+
+    public PassengerButton SpawnPassengerButton(Transform panel)
+    {
+        PassengerButton b = Object.Instantiate(passengerButtonPrefab, panel);
+        b.Initialize(this);
+        return b;
+    }
 
     // the mods' values by StowawayModType
     public float[] hitModifiers

@@ -48,6 +48,20 @@ public class Roland : Crab
 
 	public bool _bumped;
 
+	[BoxGroup("Ball")]
+	public RolandBall ball;
+	public RolandBall comp => ball;
+	[BoxGroup("Ball")]
+	public RolandVFX vfx;
+	[BoxGroup("Ball")]
+	public RolandSounds sounds;
+	[BoxGroup("Ball")]
+	public GameObject headDMGCollider;
+	[BoxGroup("Ball")]
+	public Behaviour damage, movementPattern;
+	[BoxGroup("Ball")]
+	public EditorSplineNodes editorSplineNodes;
+
 	public override bool currentlySpearable
 	{
 		get

@@ -43,7 +43,7 @@ public class Seahorse : Crab
 		}
 		var shootParams = pill.shootParams;
 		shootParams.Transform = arrowSpawnPoint;
-		PillProjectileEntity pillProjectileEntity = EntityPool.GetOrAdd(pill.gameObject, arrowSpawnPoint.position, arrowSpawnPoint.rotation).GetComponent<PillProjectileEntity>();
+		PillProjectileEntity pillProjectileEntity = LeanPool.Spawn(pill, arrowSpawnPoint.position, arrowSpawnPoint.rotation).GetComponent<PillProjectileEntity>();
 		pillProjectileEntity.Init(arrowSpawnPoint.forward, pillSpeed, pillShootDistance, arrowSpawnPoint.gameObject);
 		pillProjectileEntity.Shoot(shootParams);
 		pillProjectileEntity.transform.localScale = Vector3.one * UnityEngine.Random.Range(0.7f, 1.1f);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Cinemachine;
 using ScriptableData;
 using UnityEngine;
@@ -12,11 +13,16 @@ public class AreaZoneNC : AreaZone
 
     public static string currentAreaMusic;
 
+    public Level outAreaTo, outAreaFrom;
+    public string outAreaStopMusicName;
+    public bool musicPaused;
+    public MovingObjects movingObjects => MovingObjects.instance;
+
     public void OnEnable()
     {
         movingObjects.BecomeAreaTriggerNC(this);
-        NESTCamera nestCam = getCurrentSurfaceCam();
-        if (!nestCam || nestCam.area != outAreaTo)
+        Level nestCam = Level.instance;
+        if (!nestCam || nestCam != outAreaTo)
         {
             return;
         }
@@ -53,7 +59,7 @@ public class AreaZoneNC : AreaZone
     {
         if (mss.areaZone == this)
         {
-            TryStopMusic(mss.level);
+            TryStopMusic(mss.mssCollectable.level);
         }
     }
 
@@ -63,7 +69,7 @@ public class AreaZoneNC : AreaZone
         {
             return;
         }
-        if (outAreaTo == globalStats.levels[MoonSnailShell.me.currentIndex])
+        if (outAreaTo == MoonSnailShell.lastActivatedMSS.mssCollectable.level)
         {
             TryStopMusic(outAreaTo);
         }
@@ -82,6 +88,7 @@ public class AreaZoneNC : AreaZone
         if (musicInstance.isValid())
         {
             musicInstance.setParameterByName("muted", muteParamValue);
+            musicPaused = true;
         }
         if (stopLoops.Length > 0)
         {
@@ -97,14 +104,15 @@ public class AreaZoneNC : AreaZone
         if (musicInstance.isValid())
         {
             musicInstance.setParameterByName("muted", 0);
+            musicPaused = false;
         }
     }
 
     public override void StartMusic()
     {
         currentAreaMusic = outAreaStopMusicName;
-        NESTCamera nestCam = getCurrentSurfaceCam();
-        if (AudioManager.GetParameter("Level_INDEX") == 0 || (nestCam && nestCam.area == outAreaFrom))
+        Level nestCam = Level.instance;
+        if (AudioManager.GetParameter("Level_INDEX") == 0 || (nestCam && nestCam == outAreaFrom))
         {
             musicInstance = AudioManager.PlayOneShotSource("event:/Environment/area_music/enter_" + outAreaStopMusicName);
         }
@@ -121,10 +129,10 @@ public class AreaZoneNC : AreaZone
         int value = 0;
         if (!musicInstance.isValid())
         {
-            Debug.Log("Setting up loop param for area zone over invalid event instance for " + outAreaStopMusicName + " at " + DebugExtra.FullPath(gameObject));
+            Debug.Log("Setting up loop param for area zone over invalid event instance for " + outAreaStopMusicName + " at " + gameObject.GetPath());
             return;
         }
-        switch (Level.currentRun.currentLevel.savedPath)
+        switch (Level.instance.levelName)
         {
             case "AbyssalGarden":
                 value = 1;
@@ -148,10 +156,26 @@ public class AreaZoneNC : AreaZone
                 value = 7;
                 break;
         }
-        if (MoonSnailShell.me.currentIndex == 0)
+        if (MoonSnailShell.lastActivatedMSS.mssNumber == 0)
         {
             value = 0;
         }
         musicInstance.setParameterByName(loopParam, value);
     }
+}
+
+//which area-trigger zones are live, and the one the player stands in
+public class MovingObjects
+{
+    public static MovingObjects instance = new MovingObjects();
+    public List<AreaZoneNC> areaTriggers = new List<AreaZoneNC>();
+
+    public AreaZone tryGetAreaZone => AreaZone.currentZone is AreaZoneNC zone && areaTriggers.Contains(zone) ? zone : null;
+
+    public void BecomeAreaTriggerNC(AreaZoneNC zone)
+    {
+        if (!areaTriggers.Contains(zone)) areaTriggers.Add(zone);
+    }
+
+    public void TryLoseAreaZone() => areaTriggers.RemoveAll(z => !z || !z.isActiveAndEnabled);
 }

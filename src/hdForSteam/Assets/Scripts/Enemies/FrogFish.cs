@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using NaughtyAttributes;
 using UnityEngine;
+using UnityEngine.Events;
 
 public class FrogFish : Crab
 {
@@ -61,6 +63,12 @@ public class FrogFish : Crab
 
     public Vector3 currentWalkAnimVec;
 
+    [BoxGroup("FrogFish")]
+    public bool isFishGame;
+    [BoxGroup("FrogFish")]
+    public LayerMask groundLayers;
+    public QueryTriggerInteraction ignoreTriggers = QueryTriggerInteraction.Ignore;
+
     public override bool canBeFocused
     {
         get
@@ -111,7 +119,7 @@ public class FrogFish : Crab
         {
             rb.useGravity = false;
             rb.isKinematic = true;
-            coreCollider.enabled = false;
+            collider.enabled = false;
             hidden = true;
             aggroRadius = hiddenAggroRadiusOverride;
         }
@@ -130,6 +138,25 @@ public class FrogFish : Crab
     }
 
     #endregion
+
+    public System.Collections.IEnumerator FishGameRoutine()
+    {
+        yield return null;
+        FrogFishGame.instance.AssignFrogFish(this);
+    }
+
+    public void OnUnburrow()
+    {
+        hidden = false;
+        rb.useGravity = true;
+        rb.isKinematic = false;
+        collider.enabled = true;
+    }
+
+    public void OnMaterializeMeshStart()
+    {
+        foreach (Renderer r in GetComponentsInChildren<Renderer>(true)) r.enabled = true;
+    }
 
     public override void AnimationTrigger(int index)
     {
@@ -192,9 +219,9 @@ public class FrogFish : Crab
 
     public override void GrabEntity(Entity e, Transform grabTransform, Transform grabCameraTransform = null)
     {
-        if (hideOnStart && hidden && hp.health > executeHPThreshold)
+        if (hideOnStart && hidden && health > executeHPThreshold)
         {
-            e.Release();
+            e.GetReleased();
         }
         else
         {
@@ -210,11 +237,11 @@ public class FrogFish : Crab
 
     public void EatLichenRangoon(HitEvent hit)
     {
-        if (hit.attack.gameObject.GetComponent<PatrolBehavior>() != null)
+        if (hit.source.gameObject.GetComponent<IdleState>() != null)
         {
             OnUnburrow();
             Heal(50);
-            Destroy(hit.attack.gameObject);
+            Destroy(hit.source.gameObject);
         }
     }
 
@@ -248,5 +275,34 @@ public class FrogFish : Crab
         }
 
 
+    }
+}
+
+public class FrogFishGame : MonoBehaviour
+{
+    public static FrogFishGame _instance;
+    public static FrogFishGame instance => _instance ? _instance : _instance = new GameObject("FrogFishGame").AddComponent<FrogFishGame>();
+
+    public List<FrogFish> frogFish = new List<FrogFish>();
+    public bool completed;
+    public UnityEvent onCompleted = new UnityEvent();
+
+    public void Awake()
+    {
+        if (!_instance) _instance = this;
+    }
+
+    public void AssignFrogFish(FrogFish f)
+    {
+        if (!frogFish.Contains(f)) frogFish.Add(f);
+    }
+
+    public void DeassignFrogFish(FrogFish f) => frogFish.Remove(f);
+
+    public void CompleteGame()
+    {
+        if (completed) return;
+        completed = true;
+        onCompleted.Invoke();
     }
 }

@@ -31,6 +31,13 @@ public class BossFightManager : MonoBehaviour
         fight.setup?.Invoke();
     }
 
+    //a fight run along a spline: its setup starts the visuals, activates the run and calls the listeners
+    public void StartBossFight(AISplineController spline, UnityEngine.Events.UnityEvent calls, Action activate, Action onVictory, Action visuals)
+    {
+        if (spline) AISplineController.spline = spline;
+        StartBossFight(new BossFight { setup = () => { visuals?.Invoke(); activate?.Invoke(); calls?.Invoke(); }, onVictory = onVictory });
+    }
+
     public void DefeatBoss()
     {
         BossFight won = currentBossFight;

@@ -8,7 +8,7 @@ public class PassengerAllyBehavior : PassengerBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     override public void Update()
     {
-        CrabShellController controller = Player.instance;
+        Player controller = Player.instance;
 
         if (controller)
         {
@@ -36,9 +36,9 @@ public class PassengerAllyBehavior : PassengerBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SpawnAlly()
     {
-        CrabShellController controller = Player.instance;
+        Player controller = Player.instance;
     
-        Vector3 startPosition = controller.transform.position + -11 * controller.movement.direction;
+        Vector3 startPosition = controller.transform.position + -11 * controller.forward;
 
         currentAlly = Instantiate(allyPrefab, startPosition, Quaternion.identity);
         currentAlly.transform.position = RespectifyPoint(currentAlly.transform.position);

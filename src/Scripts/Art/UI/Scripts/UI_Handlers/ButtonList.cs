@@ -9,6 +9,7 @@ using System.Linq;
 
 public class ButtonList : MenuElement
 {
+    public static Color nullColor = Color.clear; // a highlight shown as nothing
     public Transform listTransform;
     public enum LISTLAYOUT {Vertical, Horizontal, Grid};
     public LISTLAYOUT layout;

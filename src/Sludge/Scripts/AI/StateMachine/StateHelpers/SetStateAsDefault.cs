@@ -6,10 +6,10 @@ public class SetStateAsDefault : AIStateHelper
     {
         if (state.character.dead)
         {
-            state.enemy.health.resetsCheckpointOnDeath = true;
-            state.enemy.health.resetsLocationOnDeath = false;
-            state.enemy.content.heightMapInteraction.rb.SetKinematicSafe(false);
-            state.enemy.health.noDelay = true;
+            state.enemy.deathSettings.resetsCheckpointOnDeath = true;
+            state.enemy.deathSettings.resetsLocationOnDeath = false;
+            state.enemy.rb.isKinematic = false;
+            state.enemy.deathSettings.noDelay = true;
         }
     }
 }

@@ -53,6 +53,8 @@ public class EntityStatusEffects : MonoBehaviour
 
     public StatBlock.GameStat strength = new StatBlock.GameStat(name: "Strength");
     public StatBlock.GameStat shell = new StatBlock.GameStat(name: "Shell");
+    public StatBlock.GameStat englishPatient = new StatBlock.GameStat(name: "English Patient");
+    public StatBlock.GameStat deepSleep = new StatBlock.GameStat(name: "Deep Sleep");
 
     public void Awake()
     {

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Arena : MonoBehaviour
+{
+    public AudioSwitch_Arena arenaSwitch;
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+// the debug scene's holder of its menus
+public class DebugState : MonoBehaviour
+{
+    public static DebugState instance;
+
+    public FightclubMenu FightClubMenu;
+
+    public void Awake()
+    {
+        instance = this;
+    }
+}
