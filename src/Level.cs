@@ -18,6 +18,9 @@ public class Level : MonoBehaviour
     public LevelData[] levelData;
     public GameObject levelTransition;
     public LevelMusic levelMusic;
+    // its area music event name, whether its area music gives way on entering it, whether its island hides the spooky sidekick
+    public string stopMusicName;
+    public bool collapsable, concealIslandSpookySidekick;
     // buying levels at a Moon Snail Shell: refund mode, and the microplastics a refund gives back
     public bool levelBuyMode;
     public int microplasticsFromRefund;

@@ -17,14 +17,14 @@ public class Ally : MonoBehaviour
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnEnable()
     {
-        MessageBus.Register<AIState, AIState>(TestReturnToIdle);
-        MessageBus.Register(TestLongDistance);
+        enemy.OnStateChange += TestReturnToIdle;
+        EventManager.instance.OnPlayerRespawned += TestLongDistance;
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void OnDisable()
     {
-        MessageBus.Unregister<AIState, AIState>(TestReturnToIdle);
-        MessageBus.Unregister(TestLongDistance);
+        enemy.OnStateChange -= TestReturnToIdle;
+        EventManager.instance.OnPlayerRespawned -= TestLongDistance;
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void WarpToPlayer()
@@ -55,23 +55,23 @@ public class Ally : MonoBehaviour
         if (nextState.GetType() == typeof(IdleState)) {
             enemy.DeactivateWithFX();
         } else if (prevState != null && prevState.GetType() == typeof(IdleState)) {
-            enemy.View.IntroFadeIn();
+            enemy.view.IntroFadeIn();
         }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void TestLongDistance()
     {
-        if (Player.instance.currentLiquid == swimToPlayer)
+        if (Player.instance.Underwater == swimToPlayer)
         {
             XRObjectSpawner.Instance.ArchiveObject(enemy.gameObject);
             return;
         }
         if (enemy.distance2DToTarget > 80f)
         {
-            if (enemy.animancer.animancer != null)
+            if (enemy.view.anim != null)
             {
-                enemy.animancer.animancer.enabled = false;
+                enemy.view.anim.enabled = false;
             }
             XRObjectSpawner.Instance.ArchiveObject(enemy.gameObject);
         }

@@ -44,6 +44,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public TEAM _team = TEAM.Neutral;
     public bool isHammer, isDestroyed, isBeingRemoved, isHeavyShell, hitstunable = true, uniqueFlag;
     public GameObject kintsugiEffect;
+    public ParticleSystem shatterParticle; // bursts where the shell is torn off
     public GameObject jessShell, shellKnight; //the spectral look and the spot its gunk bursts from
     public Transform eyes;
     Renderer[] _renderers;

@@ -192,7 +192,7 @@ public class RolandBallState : EnemyState
             if (!CanTargetBumper(bumper))
                 return false;
             if (maxAngle > 0f) {
-                return Vector3.Angle(forward, GetBumperTarget(bumper) - ai.cc.transform.position) < maxAngle;
+                return Vector3.Angle(forward, GetBumperTarget(bumper) - enemy.transform.position) < maxAngle;
             }
             return true;
         });
@@ -201,6 +201,10 @@ public class RolandBallState : EnemyState
             targetBumper = Player.instance.nearestBumpers.Find(
                 bumper => bumper.pad.stepOn && CanTargetBumper(bumper));
     }
+
+    // the next bumper to roll at is never the one already aimed at (just bounced off)
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool CanTargetBumper(Bumper bumper) => bumper != targetBumper;
 
     public bool bumped {
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -993,6 +993,14 @@ public class Entity : MonoBehaviour
         }
     }
 
+    // a push from outside sets the velocity: speed along direction plus upSpeed up, at most maxSpeed
+    public void TakeExternalVelocityAdjust(Vector3 direction, float speed, float maxSpeed, float upSpeed, bool shouldCameraShake = true)
+    {
+        velocity = Vector3.ClampMagnitude(direction * speed + transform.up * upSpeed, maxSpeed);
+        if (shouldCameraShake)
+            CameraController.instance.ScreenShake(0.5f);
+    }
+
     public virtual void ApplyKnockback(Vector3 knockback)
     {
         if (_rb != null)

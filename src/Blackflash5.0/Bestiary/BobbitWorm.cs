@@ -8,6 +8,9 @@ public class BobbitWorm : Enemy {
     // the burrow it heads for and the spline it follows through: hidden while it burrows
     public Transform targetBurrow, followThroughSpline;
     public float animatorSpeed = 1.65f;
+    public BobbitGrabHitbox grabHitbox;
+    public ParticleSystem trackParticle;
+    public SandVolume sandVolume;
 
     public override void Start() {
         base.Start();
@@ -18,10 +21,10 @@ public class BobbitWorm : Enemy {
     public void ExecuteGrabbedEntity(){
         if(grabbedEntity == null){ return; }
 
-        if(grabbedEntity.GetComponent<Shell>() is Shell s && s != null && s.shellType != Shell.ShellType.HERMIT_CRAB){
-            StartCoroutine(TakePlayerShellRoutine(grabbedEntity.GetComponent<Player>()));
+        if(grabbedEntity is Player p && p.shell != null){
+            StartCoroutine(TakePlayerShellRoutine(p));
         } else {
-            grabbedEntity.Hurt(new HitEvent(grabTransform.transform.position, damage));
+            grabbedEntity.TakeDamage(new HitEvent(grabbedEntity, grabTransform.transform.position, Vector3.zero, grabHitbox.scaledDamage));
             grabbedEntity.TakeExternalVelocityAdjust((-transform.up).normalized, 0f, 1000000f, 0f, shouldCameraShake: false);
         }
     }
@@ -36,6 +39,29 @@ public class BobbitWorm : Enemy {
         Die();
 
         trackParticle.Pause();
+    }
+
+    public void UnparentPart(Transform part){
+        part.SetParent(null);
+    }
+
+    // pulled out of its burrow by the spear
+    public void SpearYank(){
+        burrowed = false;
+        onSuccessfulHit.Invoke();
+    }
+
+    // after delay, plays part index of its moveset (the animator's "MovesetPart") and waits till it has played
+    public IEnumerator MovesetPart(int index, float delay, bool lookAtPlayer, bool rootMotion, bool burrowAfter){
+        yield return new WaitForSeconds(delay);
+        animator.applyRootMotion = rootMotion;
+        animator.SetInteger("MovesetPart", index);
+        yield return null;
+        while(animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f){
+            if(lookAtPlayer){ LookAtPlayer(); }
+            yield return null;
+        }
+        burrowed = burrowAfter;
     }
 
     public void LookAtPlayer(){
@@ -59,39 +85,39 @@ public class BobbitWorm : Enemy {
     }
 
     public override bool onGround { get {
-        return Physics.Raycast(transform.position, -transform.up, out RaycastHit info, 0.2f, Helper.GetRockMask());
+        return Physics.Raycast(transform.position, -transform.up, out RaycastHit info, 0.2f, GameManager.instance.lmask_Default);
     }}
     
     public void PlayerTryEscape(){
-        if(currentState is not BobbitWormIdle){ Debug.LogWarning("No."); return; }
+        if(activeAIState is not BobbitWormIdle){ Debug.LogWarning("No."); return; }
 
-        Player player = InputDatabase.inst.players[0];
+        Player player = Player.instance;
 
-        if(!player.HasEntity(null)){ Debug.LogWarning("No."); return; }
+        if(player.entity == null){ Debug.LogWarning("No."); return; }
 
         StartCoroutine(TakePlayerShellRoutine(player));
     }
 
     public IEnumerator TakePlayerShellRoutine(Player p){
-        if(!p.HasEntity(null)){ Debug.LogWarning("No."); yield break; }
+        if(p.entity == null){ Debug.LogWarning("No."); yield break; }
 
         p.GetComponentInChildren<SlamParryHitbox>().enabled = false;
 
-        shakeAmount = 0.55f;
+        CameraController.instance.ScreenShake(0.55f);
 
         AudioObject destroy = AudioManager.instance.CreateAudioObject("PlayerDestroyShell", grabHitbox.transform.position, grabHitbox.transform).SetPitch(0.75f).Play();
         AudioObject suck = AudioManager.instance.CreateAudioObject("PlayerRipShell", grabHitbox.transform.position, grabHitbox.transform).SetPitch(0.75f).Play();
 
-        Shell s = p.entity.GetComponent<Shell>();
+        Shell s = p.shell;
 
         if(s == null){
             Debug.LogWarning("No.");
             yield break;
         }
 
-        ParticleSystem destroyParticle = Instantiate(s.shatterParticle, s.transform.position, Quaternion.LookRotation(transform.up, McUtility.RandomXZDirection()), null);
+        ParticleSystem destroyParticle = Instantiate(s.shatterParticle, s.transform.position, Quaternion.LookRotation(transform.up, Util.RandomAngleVector3().ToXZ()), null);
 
-        s.DestroyShell();
+        s.Die();
 
         yield return null;
 

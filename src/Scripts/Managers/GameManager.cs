@@ -1296,6 +1296,9 @@ public class GameManager : MonoBehaviour
 		slowMoRoutine = StartCoroutine(SlowMoRoutine(scale, time));
 	}
 
+	// a brief near-stop of time on a light impact
+	public void SmallHitFreeze() => SlowMo(0.05f, 0.05f);
+
 	public void SetTimeScale(float value)
 	{
 		Time.timeScale = value;

@@ -131,7 +131,36 @@ public static class NewDebugInfo
 	public static float minFrametime = 16.6667f, normalFramerate;
 }
 
-public class TimeManager : MonoBehaviour { public bool LockTimeScale; }
+public class TimeManager : MonoBehaviour
+{
+	public bool LockTimeScale;
+	static TimeManager _instance;
+	public static TimeManager Instance => _instance != null ? _instance : _instance = new GameObject("TimeManager").AddComponent<TimeManager>();
+	// time scales asked for by their owners; the latest one holds, blended into over its blend time
+	readonly List<(int ID, float scale, float blendTime)> overrides = new List<(int, float, float)>();
+
+	public void Awake() => _instance = this;
+
+	public void SetTimeScaleOverride(float scale, float blendTime = 0f, int ID = 0)
+	{
+		overrides.RemoveAll(o => o.ID == ID);
+		overrides.Add((ID, scale, blendTime));
+	}
+
+	public void ClearTimeScaleOverride(int ID)
+	{
+		if (overrides.RemoveAll(o => o.ID == ID) > 0 && overrides.Count == 0)
+			Time.timeScale = GameManager.instance.defaultTimeScale;
+	}
+
+	public void Update()
+	{
+		if (LockTimeScale || overrides.Count == 0 || GameManager.instance.IsPaused())
+			return;
+		var o = overrides[overrides.Count - 1];
+		Time.timeScale = o.blendTime > 0f ? Mathf.MoveTowards(Time.timeScale, o.scale, Time.unscaledDeltaTime / o.blendTime) : o.scale;
+	}
+}
 
 public class CullingManager : MonoBehaviour
 {

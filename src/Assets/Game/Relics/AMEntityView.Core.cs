@@ -106,6 +106,19 @@ public partial class EntityView : MonoBehaviour
                 r.enabled = visible;
     }
 
+    // shows the entity again, its renderers fading in from clear
+    public void IntroFadeIn(float time = 0.5f)
+    {
+        SetVisible(true);
+        foreach (Renderer r in renderers)
+        {
+            if (r == null) continue;
+            Color c = r.material.color;
+            r.material.color = new Color(c.r, c.g, c.b, 0f);
+            DG.Tweening.ShortcutExtensionsRendering.DOColor(r.material, c, time);
+        }
+    }
+
     public virtual void PlayFootstep()
     {
     }

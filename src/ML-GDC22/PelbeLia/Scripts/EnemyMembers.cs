@@ -123,6 +123,14 @@ public partial class Enemy
         OnStateChange?.Invoke(from, to);
     }
     public event Action<AIState, AIState> OnStateChange;
+    // the effect left behind when the enemy is put away
+    public GameObject deactivateFX;
+    public void DeactivateWithFX()
+    {
+        if (deactivateFX != null) Instantiate(deactivateFX, transform.position, transform.rotation);
+        gameObject.SetActive(false);
+    }
+    public float distance2DToTarget { get { Vector3 d = aggroTargetPosition - transform.position; d.y = 0f; return d.magnitude; } }
 
     public void SetState(string stateName)
     {

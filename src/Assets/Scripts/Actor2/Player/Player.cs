@@ -194,6 +194,12 @@ public class Player : Character
     public bool hasControl => isControllable && !controlsLocked && !inputLocked && !inCutscene && !dead;
     public bool playerControlsActive => hasControl;
     public bool currentlyGrounded => onGround;
+    // the player's own colliders, which rolling enemies pass through
+    public Collider[] nodeLayers => GetComponentsInChildren<Collider>();
+    public List<Bumper> nearestBumpers { get {
+        var list = new List<Bumper>(Bumper.allBumpers);
+        list.Sort((a, b) => (a.transform.position - transform.position).sqrMagnitude.CompareTo((b.transform.position - transform.position).sqrMagnitude));
+        return list; } }
     public PlayerSpear spear => currentSpear;
     public Entity entity => this;
     public PlayerView pv => GetView();

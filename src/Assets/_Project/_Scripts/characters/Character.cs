@@ -14,6 +14,8 @@ using Vector3 = UnityEngine.Vector3;
 
 public class Character : InteractableEntity
 {
+    public CharacterControl cc => _cc ?? (_cc = new CharacterControl(this));
+    CharacterControl _cc;
     #region Static Variables
 
     public static List<Character> allChars;

@@ -6,11 +6,25 @@ public class AreaZone_Shallows : AreaZone {
     public string spookyMusic = "Shallows_SpookyMusic";
     public bool enableOnlyDuringSpookyTime = false;
     public bool disableDuringSpookyTime = false;
+    public bool outAreaTo_static;
+    public FMOD.Studio.EventInstance musicInstance;
+    public static string currentAreaMusic;
+
+    LevelData DataOf(Level l) => WorldData.globalWorldData.GetDataFromLevel(l);
+
+    public void StopMusic()
+    {
+        if (musicInstance.isValid())
+        {
+            musicInstance.setParameterByName("Level_EXIT", 1);
+            AudioManager.PlayOneShot("event:/Environment/area_music/exit_" + outAreaTo.stopMusicName);
+        }
+    }
 
     public override void EnterZone() {
-        TriggerEntities();
-        if ((movingObjects.area == outAreaFrom && spookyTime && globalStats.archived[globalStats.levels.IndexOf(outAreaTo)]) || (movingObjects.area == outAreaTo && movingObjects.nest.shellSet && Level.currentRun.currentLevel == outAreaFrom.data && (spookyTime || Level.debug.map))) {
-            if ((movingObjects.area == outAreaTo) && spookyTime) {
+        entered = true;
+        if ((Level.instance == outAreaFrom && spookyTime && DataOf(outAreaTo).sceneComplete) || (Level.instance == outAreaTo && Player.instance.nest.shell && LevelDirector.instance.loadedLevel == outAreaFrom && (spookyTime || CrabFile.current.debugModeOn))) {
+            if ((Level.instance == outAreaTo) && spookyTime) {
                 outAreaFrom.concealIslandSpookySidekick = false;
                 StopMusic();
                 FMOD.Studio.EventInstance event_ = AudioManager.PlayOneShotSource("event:/Environment/" + spookyMusic + "_END");
@@ -18,9 +32,9 @@ public class AreaZone_Shallows : AreaZone {
                 event_.setParameterByName("Reflected_Look", 0);
                 event_.setParameterByName("Reflected_All", 0);
 
-                if (Level.currentRun.currentLevel == outAreaFrom.data)
+                if (LevelDirector.instance.loadedLevel == outAreaFrom)
                 {
-                    Achievements.Unlock("Shallows_SpookySidekicks");
+                    AchievementManager.AddProgress("Shallows_SpookySidekicks");
                 }
             }
 
@@ -33,14 +47,14 @@ public class AreaZone_Shallows : AreaZone {
                 return;
             }
 
-            if (!outAreaTo_static && (outAreaTo.collapsable || globalStats.levelProgress[globalStats.levels.IndexOf(outAreaTo)] < 0.9f))
+            if (!outAreaTo_static && (outAreaTo.collapsable || !DataOf(outAreaTo).sceneComplete))
             {
-                if (AreaZone.outAreaOld != outAreaFrom || globalStats.previousLevel != outAreaTo)
+                if (AreaZone.outAreaOld != outAreaFrom || AudioManager.GetParameter("Level_INDEX") != DataOf(outAreaTo).worldIndex)
                 {
                     StopMusic();
                 }
                 outAreaOld = outAreaTo;
-                AudioManager.SetParameter("Level_INDEX", (float)globalStats.levels.IndexOf(outAreaTo));
+                AudioManager.SetParameter("Level_INDEX", (float)DataOf(outAreaTo).worldIndex);
             }
         }
     }
@@ -48,12 +62,12 @@ public class AreaZone_Shallows : AreaZone {
     public override void StartMusic()
     {
         currentAreaMusic = outAreaTo.stopMusicName;
-        if (!Level.currentRun)
+        if (CrabFile.current == null)
         {
             Debug.LogWarning("Uh oh -- looks like an area zone tried to start music with no active run? Wtf??");
             return;
         }
-        if ((movingObjects.area == outAreaFrom && spookyTime && globalStats.archived[globalStats.levels.IndexOf(outAreaTo)]) || (movingObjects.area == outAreaTo && movingObjects.nest.shellSet && Level.currentRun.currentLevel == outAreaFrom.data && (spookyTime || Level.debug.map))) {
+        if ((Level.instance == outAreaFrom && spookyTime && DataOf(outAreaTo).sceneComplete) || (Level.instance == outAreaTo && Player.instance.nest.shell && LevelDirector.instance.loadedLevel == outAreaFrom && (spookyTime || CrabFile.current.debugModeOn))) {
             if (disableDuringSpookyTime && spookyTime)
             {
                 return;
@@ -63,18 +77,18 @@ public class AreaZone_Shallows : AreaZone {
                 return;
             }
 
-            if (MoonSnailShell.me)
+            if (mss)
             {
-                MoonSnailShell.me.areaZone = this;
+                mss._az = this;
             }
-            if (AudioManager.GetParameter("Level_INDEX") == 0 || (movingObjects.area == outAreaFrom && AudioManager.GetParameter("Level_INDEX") == globalStats.levels.IndexOf(outAreaFrom)))
+            if (AudioManager.GetParameter("Level_INDEX") == 0 || (Level.instance == outAreaFrom && AudioManager.GetParameter("Level_INDEX") == DataOf(outAreaFrom).worldIndex))
             {
                 AudioManager.PlayOneShot("event:/Environment/area_music/enter_" + outAreaTo.stopMusicName);
             }
-            else if (movingObjects.tryGetAreaZone == this)
+            else if (currentZone == this)
             {
                 musicInstance = AudioManager.CreateInstance("event:/Environment/area_music/loop-loops/" + outAreaTo.stopMusicName);
-                if (!spookyPlaying)
+                if (!spookyTime)
                 {
                     musicInstance.start();
                 }
@@ -82,5 +96,5 @@ public class AreaZone_Shallows : AreaZone {
         }
     }
 
-    public bool spookyTime => Level.currentRun && outAreaFrom.data == Level.currentRun.currentLevel && Level.currentRun.currentTripTime > 60.0f * (Level.currentRun.timerStarted ? 15.0f : 10.0f);
+    public bool spookyTime => CrabFile.current != null && LevelDirector.instance.loadedLevel == outAreaFrom && CrabFile.current.timeInRun > 60.0f * (CrabFile.current.timeAttack.isOn ? 15.0f : 10.0f);
 }
