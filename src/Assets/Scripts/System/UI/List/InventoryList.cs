@@ -1,8 +1,13 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;
 
 public class InventoryList : PagedButtonList
 {
+    public ListFromQuestTag type;
+    public Transform spawnHolder;
+    public List<GameObject> pool = new List<GameObject>();
+
     public override void SpawnCapsules()
     {
         if (ListFromQuestTag.ANY_LOST == type)
@@ -14,7 +19,7 @@ public class InventoryList : PagedButtonList
             GameObject r;
             if (pool.Count == 0)
             {
-                r = Instantiate(buttonPrefab, spawnHolder);
+                r = Instantiate(buttonPrefab.gameObject, spawnHolder);
             }
             else
             {
