@@ -21,8 +21,8 @@ public class AdaptationButtonFlag : ShopButtonFlag
         this.adaptationData = adaptationData;
         this.adaptationShop = l;
 
-        boughtText.text = adaptationData.levelToPurchase.ToString();
-        purchaseCost = adaptationData.cost;
+        amountText.text = adaptationData.levelToPurchase.ToString();
+        purchaseCost = adaptationData.scrapCost;
 
         RefreshButtonUI();
     }
@@ -40,18 +40,18 @@ public class AdaptationButtonFlag : ShopButtonFlag
     {
         if (adaptationData.levelToPurchase == 0)
         {
-            title.text = adaptationData.nextAdaptationTypeName;
+            label.text = adaptationData.GetLocalizedName();
         }
         else
         {
-            title.text = adaptationData.upgradedName;
+            label.text = adaptationData.upgradedName;
         }
     }
 
     public void UpdateCost()
     {
-        int shellInt = Player.instance.health == null ? 0 : Player.instance.health.shell.shellInt;
-        costIcon.SetTo(purchaseCost, adaptationShop.inventory.currencyInInventory[shellInt]);
+        var currency = InventoryData.CURRENCY.UmamiCrystals;
+        costIcon.SetTo(purchaseCost, adaptationShop.inventory.wallet[currency]);
 
         levelToPurchase = adaptationData.levelToPurchase;
     }
@@ -65,7 +65,7 @@ public class AdaptationButtonFlag : ShopButtonFlag
     {
         //do visual stuff
         adaptationShop.parent.SetActive(false);
-        adaptationShop.instrumentTable.BringUpPurchaseConfirmation(this);
+        adaptationShop.PurchaseCostPrompt(this);
         adaptationData.GainIndefiniteExposure(); //when adaptation button is clicked on
 
 
@@ -75,12 +75,17 @@ public class AdaptationButtonFlag : ShopButtonFlag
 
     public void UpdateLevelDisplay()
     {
-        boughtText.text = adaptationData.levelToPurchase.ToString();
+        amountText.text = adaptationData.levelToPurchase.ToString();
     }
 
     public void UpdateAdaptIcon()
     {
         icon.sprite = adaptationData.icon;
+    }
+
+    public bool CanPurchase()
+    {
+        return adaptationShop.inventory.wallet[InventoryData.CURRENCY.UmamiCrystals] >= purchaseCost;
     }
 
     public override void TryPurchase()
@@ -100,14 +105,14 @@ public class AdaptationButtonFlag : ShopButtonFlag
                 //levelUP
                 if (adaptationData.levelToPurchase == 0)
                 {
-                    BeginGain(); //shell gain on first time purchase
+                    CrabFile.current.inventoryData.TryShowStopper(adaptationData); //shell gain on first time purchase
                 }
 
                 adaptationData.levelToPurchase += 1; //incriment the level
                 adaptationData.RepresentLevelGained(); //unique for each shell
 
                 adaptationShop.EquipShellAdaptation(this, true);
-                adaptationShop.inventory.RemoveCurrencyFromShell(adaptationData.shell.shellInt, purchaseCost);
+                adaptationShop.inventory.wallet.AddCurrency(InventoryData.CURRENCY.UmamiCrystals, -purchaseCost);
 
                 RefreshButtonUI();
 

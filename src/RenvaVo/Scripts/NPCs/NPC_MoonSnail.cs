@@ -31,7 +31,7 @@ public class NPC_MoonSnail : NPC_Shopkeeper
     public void UnlockShellSpells()
     {
         GetComponent<Collider>().enabled = false;
-        GetComponent<HoverUserInterface>().active = false;
+        chatBubble.gameObject.SetActive(false);
         active = false;
         Dialogue.instance.onDialogueEnded.AddListenerOnce(PlayDialogueAfterGhost);
         QuestHandler.instance.levelInvokes.AddListenerOnce(ZapPlayer);			
@@ -41,6 +41,20 @@ public class NPC_MoonSnail : NPC_Shopkeeper
     {
         EventManager.onGameEvent += ignore => StartCoroutine(DisableObject());
         Dialogue.instance.EnterDialogueMode($"{speakerID}_GhostTutorial2");
+    }
+
+    // once its talk is over the snail leaves
+    public IEnumerator DisableObject()
+    {
+        yield return new WaitUntil(() => Dialogue.instance.state == Dialogue.DialogueState.Ended);
+        gameObject.SetActive(false);
+    }
+
+    // every shell use is bought: the prompt's pin is taken and the snail is done
+    public void PinDismiss()
+    {
+        active = false;
+        StartCoroutine(DisableObject());
     }
 
     public void ZapPlayer()
@@ -68,12 +82,12 @@ public class NPC_MoonSnail : NPC_Shopkeeper
 		
 		if (isGhost) { Destroy(gameObject); return; }
 
-        var window = Instantiate(promptMenu, Canvas_UI.instance.transform);
+        var window = Instantiate(promptMenu, GUIManager.instance.transform);
         var menu = window.GetComponentInChildren<Menu_Confirmation>();
-        var oldCost = EatingShell_Head.ShellPriceByInt(Player.instance.canUseShell);
-        var costToggle = menu.costToggle.GetComponent<CostToggle>();
-        costToggle.lastCost = oldCost;
-        costToggle.UpdateEntry(ShopListing.Currency.rawShell);
+        var oldCost = Player.ShellPriceByInt(Player.instance.canUseShell);
+        var costToggle = menu.costToggle.GetComponent<CostIcon>();
+        costToggle.amount = oldCost;
+        costToggle.Initialize(CostIcon.CostType.clips, oldCost);
        
         if (Player.instance.canUseShell >= 4 && promptMenu != null)
         {
@@ -86,7 +100,7 @@ public class NPC_MoonSnail : NPC_Shopkeeper
         {
             if (Player.instance.wallet < oldCost)
             {
-                costToggle.SetColor(Color.red);
+                costToggle.amountText.color = Color.red;
             }
 
             menu.onYes += inter => {
@@ -107,7 +121,7 @@ public class NPC_MoonSnail : NPC_Shopkeeper
                 break;
             case "Catcoon_ShellTutorial":
                 base.Interact();
-                if (Player.instance.manifestDendrite < (uint)EatingShell_Player.SpellType.Return)
+                if (Player.instance.manifestDendrite < (uint)Player.SpellType.Return)
                     UnlockShelleport();
                 break;
             case "Catcoon_ShellTutorial_Yes":
@@ -133,9 +147,9 @@ public class NPC_MoonSnail : NPC_Shopkeeper
     
     public void UnlockShelleport()
     {
-        var normalStatue = new ShellStatueSpell(EatingShell_Player.SpellType.Return, transform.position);
+        var normalStatue = new ShellStatueSpell(Player.SpellType.Return, transform.position);
         normalStatue.SpawnSealStatue();
-        var statue = new ShellStatueSpell(EatingShell_Player.SpellType.Possess, transform.position);
+        var statue = new ShellStatueSpell(Player.SpellType.Possess, transform.position);
         statue.SpawnSealStatue();     
     }
 

@@ -132,6 +132,11 @@ public class Player : Character
     public Max max;
     public readonly GameProgressTracker progressTracker = new GameProgressTracker();
     public int canUseShell;
+    // the shell spells the moon snail gives, in order, and the highest one the player holds
+    public enum SpellType { None, Return, Possess }
+    public uint manifestDendrite;
+    // what the moon snail asks for the next shell use, doubling each time
+    public static int ShellPriceByInt(int shells) => 100 << shells;
     public bool controlsLocked, inputLocked, inCutscene, respawning, isNoClipMode, Underwater, isSwimming, walliding, emoting, interrupted;
     public bool blocking, nakedBlocking, swappingShell, canBlock = true, _drinking, _grabbingItem, inDodge, stepbackDodge, dodgeInvincibility;
     public bool isAttacking, beingSoftDamage, _alertLocationDefault, dontSetChain, hasHeldThing, hasEgg, hasHackysack, crouching, parriedThisFrame;

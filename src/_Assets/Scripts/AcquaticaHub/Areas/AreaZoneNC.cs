@@ -13,7 +13,6 @@ public class AreaZoneNC : AreaZone
 
     public static string currentAreaMusic;
 
-    public Level outAreaTo, outAreaFrom;
     public string outAreaStopMusicName;
     public bool musicPaused;
     public MovingObjects movingObjects => MovingObjects.instance;
