@@ -98,6 +98,17 @@ public partial class InventoryData
         return true;
     }
 
+    // an adaptation bought in Topoda's shop joins the adaptations once
+    public void AddUniqueShellAdaptation(AdaptationCollectable adaptation)
+    {
+        InventorySlot slot = this[adaptation];
+        if (slot == null) inventory.Add(slot = new InventorySlot(adaptation));
+        if (!umamiAttacks.Contains(slot)) umamiAttacks.Add(slot);
+    }
+
+    public int questProgress;
+    public void SetQuestProgress(int step) => questProgress = Mathf.Max(questProgress, step);
+
     // sells amount of the slot's item for its clip price
     public void DoSellTransaction(InventorySlot slot, int amount)
     {

@@ -52,6 +52,12 @@ public class CostIcon : MonoBehaviour {
         else Initialize(CostType.item, cost.itemCost[0].amount, cost.itemCost[0]);
     }
 
+    // an umami price beside what the player holds: red when it can't be paid
+    public void SetTo(int cost, int held) {
+        Initialize(CostType.umami, cost);
+        amountText.color = held >= cost ? Color.black : Color.red;
+    }
+
     public void UpdateAmountText() {
         amountText.text = amount.ToString();
     }
