@@ -251,10 +251,17 @@ namespace Tests
 
         // ---- J28: audio ----
 
+        // The first start writes the settings file and wakes at the default volumes; a later start wakes at the saved ones.
         [Fact]
         public void AudioManager_sets_the_VCA_volumes_from_the_settings_when_the_game_wakes()
         {
+            NewGameManager();
+            Assert.True(System.IO.File.Exists(UserSettings.MAINPATH));
+            Assert.Equal(0.66f, AudioManager.musicVol);
+
             UserSettings.SetSlider("MusicVolume", 0.25f);
+            Engine.Reset();
+            ClearSingletons();
             NewGameManager();
 
             Assert.Equal(0.25f, AudioManager.musicVol);

@@ -5,10 +5,16 @@ using Xunit;
 
 namespace Tests
 {
-    // The engine stand-in's loop is global, as Unity's is: each test starts from an empty world.
+    // The engine stand-in's loop is global, as Unity's is: each test starts from an empty world, with its own data folder
+    // and so its own settings file.
     public abstract class LoopTest
     {
-        protected LoopTest() { Engine.Reset(); Engine.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "crab-tests-" + System.Guid.NewGuid().ToString("N")); }
+        protected LoopTest()
+        {
+            Engine.Reset();
+            Engine.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "crab-tests-" + System.Guid.NewGuid().ToString("N"));
+            UserSettings.MAINPATH = Application.persistentDataPath + "/settings.dat";
+        }
     }
 
     public class EngineLoopTests : LoopTest

@@ -16,7 +16,6 @@ namespace Tests
         // the game manager awake as the title scene holds it (see TitleScene), with its settings and a new game active
         public SaveTests()
         {
-            UserSettings.MAINPATH = Application.persistentDataPath + "/settings.dat";
             UserSettings._current = null;
             AudioManager.bussesInitialized = false;
             new GameObject("OptionsManager").AddComponent<OptionsManager>();
@@ -244,13 +243,6 @@ namespace Tests
             AudioManager.InitBusses();
             Assert.Equal(0.25f, AudioManager.musicVol);
             Assert.Equal(0.25f, NewVolumeOption(list).slider.value);
-        }
-
-        [Fact]
-        public void GameManager_wakes_on_first_start_with_default_volumes_and_writes_the_settings_file()
-        {
-            Assert.Equal(0.66f, AudioManager.musicVol);
-            Assert.True(File.Exists(UserSettings.MAINPATH));
         }
 
         // ---- J18: progress flags ----

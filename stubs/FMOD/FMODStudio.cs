@@ -344,6 +344,13 @@ namespace FMOD.Studio
         static readonly Dictionary<string, float> s_Volumes = new Dictionary<string, float>();
         static readonly HashSet<string> s_Muted = new HashSet<string>();
 
+        // A new world starts with every VCA at full volume, unmuted.
+        internal static void ResetAll()
+        {
+            s_Volumes.Clear();
+            s_Muted.Clear();
+        }
+
         public bool isValid() => !string.IsNullOrEmpty(path);
         public RESULT setVolume(float volume)
         {

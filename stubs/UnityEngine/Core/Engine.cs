@@ -92,6 +92,7 @@ namespace UnityEngine
             SceneManager.ResetAll();
             Input.ResetAll();
             Time.ResetAll();
+            FMOD.Studio.VCA.ResetAll();
             QuitRequested = false;
         }
 
