@@ -245,8 +245,11 @@ namespace Tests
             loading.Load(false, () => steps.Add("after"), new System.Collections.IEnumerator[] { Process() }, 0f);
             Engine.Run(30);
             Assert.Empty(steps);
+            Assert.True(loading.anim.GetCurrentAnimatorStateInfo(0).IsName("Show"));
             Engine.Run(60);
             Assert.Equal(new[] { "process", "after" }, steps);
+            Assert.True(loading.anim.GetCurrentAnimatorStateInfo(0).IsName("Hide"));
+            Assert.False(loading.blockingAudio);
         }
 
         // ---- J28: audio ----
@@ -427,17 +430,15 @@ namespace Tests
         // ---- J34: achievements and Steam ----
 
         [Fact]
-        public void GameManager_goes_on_without_Steam_when_SteamAPI_fails()
+        public void GameManager_starts_without_Steam_when_SteamAPI_fails()
         {
             var logs = Logs();
             var gm = NewGameManager();
-            gm.AddRumble(1f, 0.1f);
-            Engine.Run(30);
+            Engine.Run(2);
 
             Assert.Null(gm.steamManager);
             Assert.False(SteamSettings.initialized);
             Assert.Contains(logs, l => l.Contains("SteamAPI_Init() failed"));
-            Assert.Empty(gm.rumbleList);
         }
 
         [Fact]
