@@ -107,8 +107,9 @@ namespace Tests
             Assert.False(enemy.dead);
         }
 
+        // a lethal hit kills the enemy once (a blow to the dead body kills it no more) and stops its AI
         [Fact]
-        public void Lethal_hit_kills_the_enemy_and_raises_its_death_event()
+        public void Lethal_hit_kills_the_enemy_once_and_raises_its_death_event()
         {
             var player = World();
             var enemy = NewEnemy(new Vector3(0f, 0f, 1.8f), 3f);
@@ -117,18 +118,23 @@ namespace Tests
             Engine.Run(2);
 
             Swing(Claw<Hitbox>(player, 4f, 1 << Enemy.LAYER), 10);
+            enemy.TakeDamage(new HitEvent(player, enemy, null) { damage = 4f });
+            Engine.Run(3);
 
             Assert.True(enemy.dead);
             Assert.Equal(Character.CHARACTERSTATE.Dead, enemy.state);
             Assert.Equal(1, deaths);
+            Assert.False(enemy.agent.enabled);
         }
 
+        // one swing across three: the enemy is hurt, the ally and the enemy whose hurtbox is off are spared
         [Fact]
         public void Hitbox_spares_allies_and_enemies_whose_hurtbox_is_off()
         {
             var player = World();
-            var ally = NewEnemy(new Vector3(0.6f, 0f, 1.8f), ally: true);
-            var guarded = NewEnemy(new Vector3(-0.6f, 0f, 1.8f));
+            var ally = NewEnemy(new Vector3(1f, 0f, 1.8f), ally: true);
+            var enemy = NewEnemy(new Vector3(0f, 0f, 1.8f));
+            var guarded = NewEnemy(new Vector3(-1f, 0f, 1.8f));
             guarded.gameObject.AddComponent<Hurtbox>().hurtboxActive = false;
             Engine.Run(2);
 
@@ -136,6 +142,7 @@ namespace Tests
             claw.GetComponent<BoxCollider>().size = new Vector3(3f, 1f, 1f);
             Swing(claw);
 
+            Assert.Equal(6f, enemy.health);
             Assert.Equal(10f, ally.health);
             Assert.Equal(10f, guarded.health);
         }

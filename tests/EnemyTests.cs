@@ -174,28 +174,6 @@ namespace Tests
             Assert.True(e.aggro);
         }
 
-        // J21: damage takes health; lethal damage kills the enemy once, fires its death event and stops its AI.
-        [Fact]
-        public void Enemy_dies_once_when_its_health_runs_out()
-        {
-            NewPlayer(new Vector3(0, 0, 2));
-            var e = NewMeleeCrab(out _, out _);
-            int deaths = 0;
-            e.DeathEvent.AddListener(_ => deaths++);
-            Engine.Run(3);
-
-            Assert.True(e.TakeDamage(Hit(e, 4f)));
-            Assert.Equal(6f, e.health);
-            Assert.False(e.dead);
-            e.TakeDamage(Hit(e, 8f));
-            e.TakeDamage(Hit(e, 8f));
-            Engine.Run(3);
-            Assert.True(e.dead);
-            Assert.Equal(Character.CHARACTERSTATE.Dead, e.state);
-            Assert.Equal(1, deaths);
-            Assert.False(e.agent.enabled);
-        }
-
         [Fact]
         public void Enemy_that_is_invincible_takes_no_damage()
         {
@@ -207,7 +185,7 @@ namespace Tests
             Assert.False(e.dead);
         }
 
-        // a crab walks on procedural legs under its body
+        // a pistol shrimp on procedural legs under its body, armed with its bullet prefab and the point it fires from
         static PistolShrimp NewShrimp()
         {
             var shrimp = NewEnemy<PistolShrimp>();
@@ -216,6 +194,14 @@ namespace Tests
             legs.body = legs.lookTiltTransform = shrimp.GetComponentInChildren<SkinnedMeshRenderer>(true).transform;
             legs.legTargetHolder = new GameObject("LegTargets");
             legs.legTargetHolder.transform.SetParent(shrimp.transform);
+            var bullet = Engine.NewPrefab("Bullet");
+            bullet.AddComponent<Rigidbody>().useGravity = false;
+            bullet.AddComponent<SphereCollider>().isTrigger = true;
+            shrimp.arrow = bullet.AddComponent<ProjectileEntity>();
+            shrimp.bulletSpeed = 20f;
+            shrimp.bulletSpawnPoint = shrimp.transform;
+            shrimp.gameObject.AddComponent<EnemyView>();
+            shrimp.gameObject.SetActive(true);
             return shrimp;
         }
 
@@ -224,16 +210,7 @@ namespace Tests
         public void PistolShrimp_fires_a_shot_at_the_player_on_its_attack_frame()
         {
             NewPlayer(new Vector3(0, 0, 10));
-            var bullet = Engine.NewPrefab("Bullet");
-            bullet.AddComponent<Rigidbody>().useGravity = false;
-            bullet.AddComponent<SphereCollider>().isTrigger = true;
-            var shot = bullet.AddComponent<ProjectileEntity>();
             var shrimp = NewShrimp();
-            shrimp.arrow = shot;
-            shrimp.bulletSpeed = 20f;
-            shrimp.bulletSpawnPoint = shrimp.transform;
-            shrimp.gameObject.AddComponent<EnemyView>();
-            shrimp.gameObject.SetActive(true);
             Engine.Run(2);
 
             shrimp.AnimationTrigger((int)AnimationTriggerBroadcaster.EventType.Attack);  // its animation's attack event
@@ -248,7 +225,6 @@ namespace Tests
         {
             NewPlayer(new Vector3(0, 0, 10));
             var shrimp = NewShrimp();
-            shrimp.gameObject.SetActive(true);
             Engine.Run(2);
             shrimp.Die(Hit(shrimp, 100f));
             shrimp.AnimationTrigger((int)AnimationTriggerBroadcaster.EventType.Attack);
@@ -263,23 +239,6 @@ namespace Tests
             fog = new GameObject("FogWall").AddComponent<FogWall>();
             boss.fogWall = fog.transform;
             return boss;
-        }
-
-        // J23: aggro starts the boss fight: the fog wall rises and the boss becomes an active boss.
-        [Fact]
-        public void Boss_starts_its_fight_when_it_aggroes()
-        {
-            NewPlayer(new Vector3(0, 0, 5));
-            var boss = NewBoss(out var fog);
-            boss.gameObject.SetActive(true);
-            Engine.Run(3);
-            Assert.False(boss.bossAggroed);
-
-            boss.enemy.aggro = true;
-            Engine.Run(3);
-            Assert.True(boss.bossAggroed);
-            Assert.True(fog.extruding);
-            Assert.Contains(boss, Boss.currentActiveBosses);
         }
 
         // J23: below its HP threshold the boss leaves phase one for phase two.
@@ -307,9 +266,10 @@ namespace Tests
             Assert.False(phase1.enabled);
         }
 
-        // J23: the boss's defeat ends the fight, lowers the fog wall and sets its story progress.
+        // J23: aggro starts the boss fight (the fog wall rises, the boss is an active boss); its defeat ends the fight,
+        // lowers the fog wall and sets its story progress.
         [Fact]
-        public void Boss_defeat_lowers_the_fog_wall_and_sets_its_progress()
+        public void Boss_fight_starts_on_aggro_and_its_defeat_lowers_the_fog_wall_and_sets_its_progress()
         {
             GameManager.instance.activeCrabfile = ScriptableObject.CreateInstance<CrabFile>();
             GameManager.instance.activeCrabfile.NewGameInitial();
@@ -318,9 +278,15 @@ namespace Tests
             boss.postDeathChatterIndex = "1";
             boss.choice = new ProgressReaderBase.ChoiceEnum { constant = "BossBeaten" };
             boss.gameObject.SetActive(true);
+            Engine.Run(3);
+            Assert.False(boss.bossAggroed);
+            Assert.False(fog.extruding);
+
             boss.enemy.aggro = true;
             Engine.Run(3);
+            Assert.True(boss.bossAggroed);
             Assert.True(fog.extruding);
+            Assert.Contains(boss, Boss.currentActiveBosses);
 
             boss.enemy.TakeDamage(Hit(boss.enemy, 50f));
             Engine.Run(10);
