@@ -168,6 +168,7 @@ namespace Tests
             light.modList = new[] { new StowawayMod { stowawayModType = StowawayModType.Luck, modValue = 2f } };
             light.stats = new StatBlock.GameStat[0];
             var heavy = Item<StowawayCollectable>("Barnacle");
+            heavy.weight = 2;
 
             pm.EquipPassenger(light, 0, false);
             Assert.Same(light, pm.activeStowaways[0]);
