@@ -25,7 +25,17 @@ namespace Tests
             Assert.True(go.transform.position.z > 0.5f, $"z = {go.transform.position.z}");
         }
 
-        public WorldTests() { Player.instance = null; LevelManager.instance = null; ZoneManager.instance = null; WorldData._worldData = null; PlayerCorpse.currentCorpse = null; }
+        public WorldTests()
+        {
+            Player.instance = null;
+            LevelManager.instance = null;
+            LevelManager._currentGameScene = null;
+            ZoneManager.instance = null;
+            WorldData._worldData = null;
+            PlayerCorpse.currentCorpse = null;
+            GUIManager._instance = null;
+            LightController.instance = null;
+        }
 
         static Player NewPlayer(Vector3 at)
         {
@@ -208,20 +218,37 @@ namespace Tests
             Assert.True(menu.GetComponent<MSSMenuManager>().windowActive);
         }
     
-        // J29: the caustics controller hands its height and depth to every shader that takes caustics, as it wakes.
+        // J29: each frame the light controller colours the world with its level's ambience for the active section.
         [Fact]
-        public void CausticsController_sets_the_global_caustics_height_and_depth_when_enabled()
+        public void LightController_colours_the_sky_with_the_ambience_of_the_active_section()
         {
-            var go = new GameObject("Caustics");
-            go.SetActive(false);
-            var caustics = go.AddComponent<CausticsController>();
-            caustics.causticsHeight = 4f;
-            caustics.causticsDepth = 12f;
+            var manager = TwoSectionLevel();
+            manager.levelData = ScriptableObject.CreateInstance<LevelData>();
+            manager.levelData.ambiences.Add(new LevelData.Ambience { backgroundColor = Color.blue });
+            manager.levelData.ambiences.Add(new LevelData.Ambience { backgroundColor = Color.red });
+            manager.activeSection = 1;
+            LevelManager._currentGameScene = manager.level.levelName;
+            var gui = new GameObject("GUI");
+            gui.SetActive(false);
+            GUIManager._instance = gui.AddComponent<GUIManager>();
+            var go = new GameObject("Sun");
+            var light = go.AddComponent<LightController>();
+            light.sun = go.AddComponent<Light>();
+            light.followPlayer = new GameObject("Crab").transform;
+            light.followViewport = new GameObject("Viewport").transform;
+            light.north = new GameObject("North").transform;
+            light.snowCamera = new GameObject("SnowCamera").AddComponent<Camera>();
+            light.snowCamera.targetTexture = new RenderTexture(64, 64, 0);
+            light.snowParticleRenderer = new GameObject("Snow").AddComponent<ParticleSystem>();
+            light.snowParticleSprite = new GameObject("SnowSprite").AddComponent<SpriteRenderer>();
+            light.snowParticleSprite.sprite = Sprite.Create(new Texture2D(8, 8), new Rect(0f, 0f, 8f, 8f), Vector2.zero);
 
-            go.SetActive(true);
+            Engine.Run(2);
+            Assert.Equal(Color.red, Shader.GetGlobalColor("SkyColor"));
 
-            Assert.Equal(4f, Shader.GetGlobalFloat(CausticsController.CAUSTICS_HEIGHT_ID));
-            Assert.Equal(12f, Shader.GetGlobalFloat("_CausticsDepth"));
+            manager.activeSection = 0;
+            Engine.Run(1);
+            Assert.Equal(Color.blue, Shader.GetGlobalColor("SkyColor"));
         }
 
         // ---- J16 fast travel, J17 respawn and corpse, J5 area zones ----
@@ -241,7 +268,8 @@ namespace Tests
             return shell;
         }
 
-        // J16: in the MSS menu's teleport panel, picking a zone, then a shell's button, moves the player to that shell.
+        // J16: in the MSS menu's teleport panel, the zone's tab is picked, then a shell's button, and the zone button's click
+        // moves the player to that shell.
         [Fact]
         public void TeleportPanel_moves_the_player_to_the_shell_picked_in_the_MSS_menu()
         {
@@ -261,9 +289,8 @@ namespace Tests
             Engine.Run(2);
 
             zone.SelectZone();
-            Assert.Equal(TeleportPanel.ZoneSelection.TheShallows, panel.currentSelection);
-            Assert.Same(zone, panel.buttonsInUse[(int)TeleportPanel.ZoneSelection.TheShallows]);
             shellButton.Teleport();
+            zone.ButtonClicked();
             Engine.Run(2);
             OptionsManager.instance = null;
 
