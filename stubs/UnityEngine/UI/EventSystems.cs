@@ -27,6 +27,14 @@ namespace UnityEngine.EventSystems
         public InputButton button { get; set; }
     }
 
+    public enum MoveDirection { Left, Up, Right, Down, None }
+
+    public class AxisEventData : BaseEventData
+    {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public MoveDirection moveDir { get; set; }
+    }
+
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
@@ -36,6 +44,7 @@ namespace UnityEngine.EventSystems
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
     public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
 
     public static class ExecuteEvents
     {
@@ -46,6 +55,7 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter((PointerEventData)d);
         public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit((PointerEventData)d);
         public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
+        public static EventFunction<IMoveHandler> moveHandler { get; } = (h, d) => h.OnMove((AxisEventData)d);
 
         // Calls functor on every handler of type T on target whose component is active and enabled (plain components always).
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
@@ -102,7 +112,7 @@ namespace UnityEngine.EventSystems
 
     // Stand-in for the input module on the scene's EventSystem: Return submits the selected object, the up and down
     // arrows move the selection along the Selectable's navigation or, without one, to the previous/next Selectable
-    // under the same parent.
+    // under the same parent; the left and right arrows send the selected object a move (a slider steps its value).
     public class StandaloneInputModule : UIBehaviour
     {
         void Update()
@@ -113,6 +123,8 @@ namespace UnityEngine.EventSystems
             if (Input.GetKeyDown(KeyCode.Return)) ExecuteEvents.Execute(selected, new BaseEventData(es), ExecuteEvents.submitHandler);
             else if (Input.GetKeyDown(KeyCode.DownArrow)) Move(es, selected, 1);
             else if (Input.GetKeyDown(KeyCode.UpArrow)) Move(es, selected, -1);
+            else if (Input.GetKeyDown(KeyCode.LeftArrow)) ExecuteEvents.Execute(selected, new AxisEventData(es) { moveDir = MoveDirection.Left }, ExecuteEvents.moveHandler);
+            else if (Input.GetKeyDown(KeyCode.RightArrow)) ExecuteEvents.Execute(selected, new AxisEventData(es) { moveDir = MoveDirection.Right }, ExecuteEvents.moveHandler);
         }
 
         static void Move(EventSystem es, GameObject selected, int step)

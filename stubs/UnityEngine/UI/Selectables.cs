@@ -121,7 +121,7 @@ namespace UnityEngine.UI
         public virtual void OnSubmit(BaseEventData eventData) => InternalToggle();
     }
 
-    public class Slider : Selectable
+    public class Slider : Selectable, IMoveHandler
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
@@ -135,6 +135,15 @@ namespace UnityEngine.UI
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
         public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
         public virtual float value { get => m_Value; set => Set(value); }
+
+        // Left and right step the value by a tenth of its range (by one for whole numbers).
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            float step = m_WholeNumbers ? 1f : (m_MaxValue - m_MinValue) * 0.1f;
+            if (eventData.moveDir == MoveDirection.Left) Set(m_Value - step);
+            else if (eventData.moveDir == MoveDirection.Right) Set(m_Value + step);
+        }
 
         void Set(float input)
         {
