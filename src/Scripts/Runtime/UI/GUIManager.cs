@@ -853,6 +853,10 @@ public partial class GUIManager : MonoBehaviour
 			pauseMenu.gameObject.SetActive(true);
 			pauseMenu.OpenWindow();
 		}
+		if (pauseMenu.windowActive != isPaused)
+		{
+			GameManager.instance.PauseGame(pauseMenu.windowActive);
+		}
 		isPaused = pauseMenu.windowActive;
 	}
 
