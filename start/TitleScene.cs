@@ -36,29 +36,164 @@ public static class TitleScene
 
     static ButtonFlag Button(string name, Transform parent)
     {
-        var flag = Make<ButtonFlag>(name, parent);
+        return Button<ButtonFlag>(name, parent);
+    }
+
+    static T Button<T>(string name, Transform parent) where T : ButtonFlag
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.SetActive(false);
+        var flag = go.AddComponent<T>();
         flag.button = flag.gameObject.AddComponent<Button>();
         flag.label = Make<TextMeshProUGUI>("Label", flag.transform);
         flag.label.text = name;
+        go.SetActive(true);
         return flag;
+    }
+
+    // The player's data asset: plain values for walking, air control, drag, gravity, jumping, dodging and the fork.
+    static PlayerStats Stats()
+    {
+        var stats = ScriptableObject.CreateInstance<PlayerStats>();
+        stats.walkAccelerationRate = 40f;
+        stats.walkAccelerationRateAir = 20f;
+        stats.maxAirControlVelocity = 8f;
+        stats.sprintAccelerationRate = 20f;
+        stats.blockAccelerationMultiplier = 0.5f;
+        stats.groundDragStatic = 5f;
+        stats.groundDragMoving = 5f;
+        stats.airDrag = 1f;
+        stats.gravity = 20f;
+        stats.viewLerpRateWalking = 10f;
+        stats.viewLerpRateSprinting = 8f;
+        stats.jumpForce = 8f;
+        stats.timeBetwenJumps = 0.2f;
+        stats.initDodgeSpeedMed = 15f;
+        stats.dodgeForceTimeMed = 0.3f;
+        stats.dodgeInvincibilityFramesMed = 10;
+        stats.initDodgeSpeedAir = 12f;
+        stats.dodgeForceTimeAir = 0.25f;
+        stats.airDodgeUpwardForce = 2f;
+        stats.dodgeCooldown = 1f;
+        stats.stepbackDodgeStats = new StepbackDodgeStats(6, 0.2f, 0.2f, 10f, 0.2f);
+        stats.maxSpearRange = 20f;
+        stats.spearHitMask = ~0;
+        stats.throwCooldown = 0.5f;
+        return stats;
+    }
+
+    // The fork the player throws: a small ball flying at 20 m/s.
+    static GameObject SpearPrefab()
+    {
+        var prefab = Engine.NewPrefab("Spear");
+        prefab.AddComponent<SphereCollider>().radius = 0.1f;
+        prefab.AddComponent<Rigidbody>().useGravity = false;
+        var projectile = prefab.AddComponent<ProjectileEntity>();
+        projectile.maxRange = 20f;
+        projectile.defaultSpeed = 20f;
+        return prefab;
     }
 
     static GameObject PlayerPrefab()
     {
         var prefab = Engine.NewPrefab("Player");
+        prefab.tag = "Player";
+        prefab.layer = 8;
         prefab.AddComponent<Rigidbody>();
-        Make<GroundDetector>("GroundDetector", prefab.transform);
+        var ground = Make<GroundDetector>("GroundDetector", prefab.transform);
+        ground.radius = 0.2f;
+        ground.offset = new Vector3(0f, -1f, 0f);
+        ground.testGround = true;
         prefab.AddComponent<CapsuleCollider>();
+        // The body that trigger zones and cutscene triggers feel: a child collider tagged PlayerMain
+        var body = Make<SphereCollider>("Body", prefab.transform);
+        body.isTrigger = true;
+        body.tag = "PlayerMain";
         prefab.AddComponent<Animator>();
         var player = prefab.AddComponent<Player>();
-        player.playerStats = ScriptableObject.CreateInstance<PlayerStats>();
+        player.startingHealth = 5;
+        player.playerStats = Stats();
         player.animator = prefab.GetComponent<Animator>();
+        player.spearProjectile = SpearPrefab();
+        player.spearHandVisual = Make<Transform>("SpearHand", prefab.transform);
+        prefab.AddComponent<PlayerView>().player = player;
         prefab.AddComponent<ComponentsController>().stepSoundPlayer = prefab.AddComponent<AudioSource>();
         prefab.AddComponent<PlayerInputRewired>();
+        prefab.AddComponent<Lifecycle>();
+        prefab.AddComponent<KrillInteractablesDetector>();
         return prefab;
     }
 
-    // The GUI of every scene: windows, HUD, prompts and the EventSystem with its input module.
+    // The rows of an options window that the options code reads: a slider for each volume the settings keep.
+    static void OptionRows(MenuWindow window)
+    {
+        var list = Make<AutoPopulatedList>("List", window.transform);
+        list.listTransform = Make<Transform>("Spawned", list.transform);
+        list.nothingHereObject = new GameObject("NothingHere");
+        list.nothingHereObject.transform.SetParent(list.transform, false);
+        foreach (string index in UserSettings.allSliderOptions)
+        {
+            var row = new GameObject(index);
+            row.SetActive(false);
+            row.transform.SetParent(list.transform, false);
+            var option = row.AddComponent<OptionsMenuOption>();
+            option.optionType = OptionsMenuOption.OPTIONTYPE.Slider;
+            option.optionIndex = index;
+            option.slider = row.AddComponent<Slider>();
+            option.slider.onValueChanged.AddListener(option.SetSlider);
+            option.sliderValueText = Make<TextMeshProUGUI>("Value", row.transform);
+            option.displayAsPercentage = true;
+            option.percentageMultiplier = 100;
+            option.enumButton = Make<Button>("Preset", row.transform);
+            option.enumButton.gameObject.AddComponent<BasicMenuButton>().interact = option.enumButton;
+            option.enumButton.gameObject.SetActive(false);
+            row.SetActive(true);
+            if (window.GetStartingSelectedObject() == null)
+            {
+                window.SetStartingSelectedObject(option.slider);
+            }
+        }
+    }
+
+    static Notification NotificationView(string name, Transform parent)
+    {
+        var notification = Make<Notification>(name, parent);
+        notification.smallName = Make<LocalizedText>("Name", notification.transform);
+        notification.smallAmount = Make<TextMeshProUGUI>("Amount", notification.transform);
+        notification.smallIcon = Make<Image>("Icon", notification.transform);
+        notification.bg = notification.gameObject.AddComponent<Image>();
+        notification.anim = notification.gameObject.AddComponent<Animator>();
+        var prompt = Make<PromptTimer>("Prompt", notification.transform);
+        prompt.fill = Make<Image>("Fill", prompt.transform);
+        notification.prompt = prompt.gameObject;
+        return notification;
+    }
+
+    // The pause menu's save thumbnail: the views SaveFileButtonFlag.Init fills from the active file.
+    static SaveFileButtonFlag SaveThumbnail(Transform parent)
+    {
+        var thumbnail = Button<SaveFileButtonFlag>("SaveThumbnail", parent);
+        thumbnail.fileText = Make<TextMeshProUGUI>("File", thumbnail.transform);
+        thumbnail.playtimeText = Make<TextMeshProUGUI>("Playtime", thumbnail.transform);
+        thumbnail.dateText = Make<TextMeshProUGUI>("Date", thumbnail.transform);
+        thumbnail.levelText = Make<TextMeshProUGUI>("Level", thumbnail.transform);
+        thumbnail.areaText = Make<LocalizedText>("Area", thumbnail.transform);
+        thumbnail.subAreaText = Make<LocalizedText>("SubArea", thumbnail.transform);
+        thumbnail.lastSavedTime = Make<LocalizedText>("LastSaved", thumbnail.transform);
+        thumbnail.thumbnail = Make<Image>("Thumbnail", thumbnail.transform);
+        thumbnail.existingGame = new GameObject("ExistingGame");
+        thumbnail.existingGame.transform.SetParent(thumbnail.transform, false);
+        thumbnail.continueText = new GameObject("Continue");
+        thumbnail.continueText.transform.SetParent(thumbnail.transform, false);
+        thumbnail.breadCounter = Make<CurrencyCounter>("Clips", thumbnail.transform);
+        thumbnail.breadCounter.amountText = Make<TextMeshProUGUI>("Amount", thumbnail.breadCounter.transform);
+        thumbnail.umamiCounter = Make<CurrencyCounter>("Umami", thumbnail.transform);
+        thumbnail.umamiCounter.amountText = Make<TextMeshProUGUI>("Amount", thumbnail.umamiCounter.transform);
+        return thumbnail;
+    }
+
+    // The level's GUI: windows, HUD, prompts and the EventSystem with its input module.
     static GUIManager BuildGUI()
     {
         var gui = Make<GUIManager>("GUIManager");
@@ -73,10 +208,36 @@ public static class TitleScene
         gui.HUD.healthBar = Make<UIBar>("HealthBar", gui.HUD.transform);
         gui.HUD.healthBar.fill = Make<Image>("Fill", gui.HUD.healthBar.transform);
         gui.HUD.addedClipsText = Make<TextMeshProUGUI>("AddedClips", gui.HUD.transform);
+        gui.HUD.compassTransform = Make<RectTransform>("Compass", gui.HUD.transform);
+        gui.HUD.compassRose = Make<RectTransform>("Rose", gui.HUD.compassTransform);
+        gui.HUD.compassArrow = Make<RectTransform>("Arrow", gui.HUD.compassTransform);
+        gui.HUD.itemNotification = NotificationView("ItemNotification", gui.HUD.transform);
+        gui.HUD.tutorialNotification = NotificationView("TutorialNotification", gui.HUD.transform);
+        var areaText = Make<AreaTextScript>("AreaTitle", gui.HUD.transform);
+        areaText.areaText = Make<LocalizedText>("Text", areaText.transform);
+        areaText.areaText.gameObject.SetActive(false);
+        var deathTimer = Make<DeathTimerController>("DeathTimer", gui.gameplayCanvas.transform);
+        deathTimer.canvas = deathTimer.gameObject.AddComponent<Canvas>();
+        deathTimer.parent = Make<RectTransform>("Timer", deathTimer.transform).gameObject;
+        deathTimer.timerText = Make<TextMeshProUGUI>("Text", deathTimer.parent.transform);
         gui.glideMeter = Make<Image>("GlideMeterFill", gui.gameplayCanvas.transform);
+        gui.tutorialPopup = Window<TutorialPopup>("TutorialPopup", gui.gameplayCanvas.transform, false);
+        gui.tutorialPopup.tutorials = ScriptableObject.CreateInstance<TutorialCollection>();
+        gui.tutorialPopup.title = Make<LocalizedText>("Title", gui.tutorialPopup.transform);
+        gui.tutorialPopup.body = Make<LocalizedText>("Body", gui.tutorialPopup.transform);
+        gui.tutorialPopup.exitPrompt = Make<TextMeshProUGUI>("ExitPrompt", gui.tutorialPopup.transform);
         gui.pauseMenu = Window<PauseMenuManager>("PauseMenu", gui.gameplayCanvas.transform, false);
-        gui.pauseMenu.saveFileThumbnail = Make<SaveFileButtonFlag>("SaveThumbnail", gui.pauseMenu.transform);
-        gui.pauseMenu.SetStartingSelectedObject(Button("Resume", gui.pauseMenu.transform).button);
+        gui.pauseMenu.gameObject.AddComponent<CanvasGroup>();
+        gui.pauseMenu.pauseWhileOpen = true;
+        gui.pauseMenu.saveFileThumbnail = SaveThumbnail(gui.pauseMenu.transform);
+        gui.pauseMenu.options = Window<OptionsMenu>("Options", gui.pauseMenu.transform);
+        gui.pauseMenu.tabs = new System.Collections.Generic.List<MenuWindow> { gui.pauseMenu.options };
+        gui.pauseMenu.tutorialPanel = Window<TutorialPanel>("Tutorials", gui.pauseMenu.transform, false);
+        gui.pauseMenu.debugPanel = Window<DebugPanel>("Debug", gui.pauseMenu.transform, false);
+        gui.pauseMenu.testGymPanel = Window<TestGymPanel>("TestGym", gui.pauseMenu.transform, false);
+        var resume = Button("Resume", gui.pauseMenu.transform);
+        ((Button)resume.button).onClick.AddListener(gui.pauseMenu.Close);
+        gui.pauseMenu.SetStartingSelectedObject(resume.button);
         gui.contextPrompt = Make<ContextPrompt>("ContextPrompt", gui.promptCanvas.transform);
         gui.subtitleText = Make<TextMeshProUGUI>("Subtitles", gui.gameplayCanvas.transform);
         gui.videoPlayer = gui.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
@@ -92,8 +253,9 @@ public static class TitleScene
         Make<ControlsManager>("ControlsManager");
         var events = Make<EventManager>("EventManager");
         var passengers = Make<PassengerManager>("PassengerManager");
-
-        BuildGUI();
+        Make<EventSystem>("EventSystem").gameObject.AddComponent<StandaloneInputModule>();
+        // The GUI the game manager reads; switched off here, where there is no player and no pause menu
+        Make<GUIManager>("GUIManager").enabled = false;
 
         var noClip = Engine.NewPrefab("NoClipCam");
         noClip.SetActive(false);
@@ -111,7 +273,11 @@ public static class TitleScene
         Make<TextMeshProUGUI>("Text", warning.transform);
         manager.saveFailedWarningWindow = warning;
         gm.AddComponent<CheckpointController>();
-        gm.AddComponent<UIReferences>();
+        var references = gm.AddComponent<UIReferences>();
+        references.blackImage = Make<Image>("Black", gm.transform);
+        references.saveIndicatorController = Make<SaveIndicatorController>("SaveIndicator", gm.transform);
+        gm.AddComponent<NoClip>();
+        gm.AddComponent<GlobalAnimatorController>();
         gm.SetActive(true);
 
         var loading = Make<LoadingScreen>("LoadingScreen");
@@ -138,25 +304,39 @@ public static class TitleScene
         start.sceneToLoad = FirstLevel;
         start.splashScreen = splash;
         start.startWindow = splash.startButtons;
-        start.optionsWindow = Window<MenuWindow>("Options", canvas, false);
+        start.optionsWindow = Window<OptionsMenu>("Options", canvas, false);
+        OptionRows(start.optionsWindow);
         start.presetWindow = Window<MenuWindow>("Presets", canvas, false);
         start.saveFileWindow = start.savemenu = Window<SaveMenu>("SaveMenu", canvas, false);
         start.continueButton = Button("Continue", splash.startButtons.transform);
         ((Button)start.continueButton.button).onClick.AddListener(start.LoadLastUsedSlot);
+        var options = Button("Options", splash.startButtons.transform);
+        ((Button)options.button).onClick.AddListener(start.OptionsButton);
+        ((Button)options.button).onClick.AddListener(start.optionsWindow.OpenWithButton);
+        var quit = Button("Quit", splash.startButtons.transform);
+        ((Button)quit.button).onClick.AddListener(start.QuitButton);
         start.presetCrabFiles = new CrabFile[0];
         start.overridePresetName = new string[0];
     }
 
     static void BuildFirstLevel()
     {
+        Make<Level>("Level").levelName = FirstLevel;
         Make<BoxCollider>("Ground").size = new Vector3(200f, 1f, 200f);
         var camera = Make<Camera>("Main Camera");
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0f, 4f, -8f);
         camera.gameObject.AddComponent<AmplifyColorBase>();
-        camera.gameObject.AddComponent<CameraController>();
+        var controller = camera.gameObject.AddComponent<CameraController>();
+        controller.settings = ScriptableObject.CreateInstance<CameraSettings>();
+        controller.settings.maxZoom = 5f;
+        controller.settings.trackingVerticalOffset = 1f;
+        controller.settings.BaseYawGain = 90f;
         Make<PlayerSpawnPoint>("PlayerSpawnPoint").transform.position = new Vector3(0f, 1f, 0f);
         Make<BossFightManager>("BossFightManager");
+        Make<LevelDirector>("LevelDirector");
+        var entities = Make<Transform>("Entities", Make<Transform>("World"));
+        Make<Transform>("FaceCrabbing", Make<Transform>("Onesies", entities));
         BuildGUI();
     }
 }

@@ -1,48 +1,105 @@
+using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
-    public class MenuTests : LoopTest
+    public class MenuTests : LoopTest, IDisposable
     {
-        static MenuWindow NewWindow(out Button button)
+        // The settings file the tests before used: the options written here stay in this test's own
+        readonly string settingsPath = UserSettings.MAINPATH;
+
+        public MenuTests()
         {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            var go = new GameObject("Window");
-            go.AddComponent<Canvas>().enabled = false;
-            var window = go.AddComponent<MenuWindow>();
-            var b = new GameObject("Button");
-            b.transform.SetParent(go.transform);
-            button = b.AddComponent<Button>();
-            window.SetStartingSelectedObject(button);
-            return window;
+            ClearSingletons();
         }
 
-        // J26: a window opens with its first button selected and closes on the cancel button.
-        [Fact]
-        public void MenuWindow_opens_on_its_first_button_and_closes_on_cancel()
+        public void Dispose()
         {
-            var window = NewWindow(out var button);
-            Engine.Run(2);
+            ClearSingletons();
+            UserSettings.MAINPATH = settingsPath;
+        }
 
-            window.OpenWindow();
-            Engine.Run(2);
+        internal static void ClearSingletons()
+        {
+            GameManager.instance = null;
+            EventManager.instance = null;
+            OptionsManager.instance = null;
+            ControlsManager.instance = null;
+            GUIManager.instance = null;
+            UIReferences.instance = null;
+            LoadingScreen.instance = null;
+            StartScreen.instance = null;
+            Loader.instance = null;
+            Loader.hasLoaded = false;
+            Player.instance = null;
+            Player.isControllable = true;
+            AudioManager.bussesInitialized = false;
+            UserSettings._current = null;
+            Time.timeScale = 1f;
+        }
+
+        // The start's title scene (start/TitleScene.cs) with its start buttons shown.
+        internal static void Title()
+        {
+            UserSettings.MAINPATH = Application.persistentDataPath + "/settings.dat";
+            TitleScene.Register();
+            SceneManager.LoadScene(0);
+            Engine.Run(30);
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(30);
+        }
+
+        // The start's first level after New Game, with the player made from the start's prefab standing on its ground.
+        internal static Player NewGame()
+        {
+            Title();
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(120);
+            return Player.instance;
+        }
+
+        // J26: the title's Options button opens the options window on its first volume; the right arrow raises it, applied
+        // and written to the settings file; the cancel key closes the window back onto the Options button.
+        [Fact]
+        public void Title_options_open_on_the_first_volume_which_the_arrow_raises_and_cancel_closes()
+        {
+            Title();
+            Engine.PressKey(KeyCode.DownArrow);
+            Engine.Run(1);
+            Assert.Equal("Options", EventSystem.current.currentSelectedGameObject.name);
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(3);
+            var window = StartScreen.instance.optionsWindow;
+            var master = (Slider)window.GetStartingSelectedObject();
             Assert.True(window.windowActive);
-            Assert.True(window.canvas.enabled);
-            Assert.Same(button.gameObject, EventSystem.current.currentSelectedGameObject);
+            Assert.Same(master.gameObject, EventSystem.current.currentSelectedGameObject);
+            float before = master.value;
+
+            Engine.PressKey(KeyCode.RightArrow);
+            Engine.Run(1);
+            Assert.Equal(before + 0.1f, AudioManager.masterVol, 3);
+            UserSettings._current = null;
+            Assert.Equal(before + 0.1f, UserSettings.GetSlider("MasterVolume"), 3);
 
             Engine.PressKey(KeyCode.Escape);
             Engine.Run(3);
             Assert.False(window.windowActive);
             Assert.False(window.gameObject.activeSelf);
+            Assert.Equal("Options", EventSystem.current.currentSelectedGameObject.name);
         }
 
         [Fact]
         public void MenuWindow_that_prevents_manual_closing_stays_open_on_cancel()
         {
-            var window = NewWindow(out _);
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            var go = new GameObject("Window");
+            go.AddComponent<Canvas>();
+            var window = go.AddComponent<MenuWindow>();
+            window.SetStartingSelectedObject(new GameObject("Button") { transform = { parent = go.transform } }.AddComponent<Button>());
             window.preventManualClosing = true;
             window.OpenWindow();
             Engine.Run(2);
@@ -50,6 +107,34 @@ namespace Tests
             Engine.PressKey(KeyCode.Escape);
             Engine.Run(3);
             Assert.True(window.windowActive);
+        }
+
+        // J26: in the level, Escape opens the pause menu and pauses the game; Escape again closes it and play goes on.
+        [Fact]
+        public void PauseMenu_opens_on_escape_in_the_level_pausing_the_game_and_closes_on_escape_again()
+        {
+            var player = NewGame();
+            // The file New Game should have filled and dated (waits on the boot mend: BootSave.needsPopulate is read by nothing)
+            CrabFile.current.NewGameInitial();
+            CrabFile.current.locationData.analytics.SavePlaytime();
+            var pauseMenu = GUIManager.instance.pauseMenu;
+
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Run(3);
+            Assert.True(pauseMenu.windowActive);
+            Assert.True(pauseMenu.gameObject.activeInHierarchy);
+            Assert.True(GameManager.instance.IsPaused());
+            Vector3 at = player.transform.position;
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(30);
+            Assert.Equal(at, player.transform.position);
+
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Run(30);
+            Engine.HoldKey(KeyCode.W, false);
+            Assert.False(pauseMenu.windowActive);
+            Assert.False(GameManager.instance.IsPaused());
+            Assert.True(player.transform.position.z > at.z + 0.5f);
         }
     }
 }

@@ -50,24 +50,6 @@ namespace Tests
             return controller;
         }
 
-        // J6: holding a move key drives the player along the camera's forward.
-        [Fact]
-        public void Player_walks_forward_while_the_move_key_is_held()
-        {
-            NewGround();
-            NewCamera();
-            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
-            Engine.Run(10);
-            Assert.True(player.onGround);
-
-            Engine.HoldKey(KeyCode.W, true);
-            Engine.Run(60);
-            Engine.HoldKey(KeyCode.W, false);
-
-            Assert.True(player.transform.position.z > 1f, $"z = {player.transform.position.z}");
-            Assert.True(Mathf.Abs(player.transform.position.x) < 0.1f);
-        }
-    
         // J6: the ground detector finds the floor under the feet, never the player's own body.
         [Fact]
         public void Player_is_grounded_only_once_it_lands()
@@ -147,17 +129,20 @@ namespace Tests
             Assert.True(Mathf.Abs(player.transform.position.z) < 0.05f);
         }
 
-        // J6: the camera keeps behind the player as it walks, and turning it turns where "forward" walks.
+        // J6: in the start's first level, holding W walks the player straight along the camera's forward with the camera
+        // keeping behind it; turning the camera turns where "forward" walks.
         [Fact]
-        public void Camera_follows_the_player_and_turns_its_walking_direction()
+        public void Player_walks_along_the_camera_that_follows_it_and_turns_with_it()
         {
-            NewGround();
-            var camera = NewCamera();
-            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            MenuTests.ClearSingletons();
+            var player = MenuTests.NewGame();
+            var camera = CameraController.instance;
+            Assert.True(player.onGround);
             Engine.HoldKey(KeyCode.W, true);
             Engine.Run(60);
             Vector3 p = player.transform.position;
-            Assert.True(p.z > 1f);
+            Assert.True(p.z > 1f, $"z = {p.z}");
+            Assert.True(Mathf.Abs(p.x) < 0.1f);
             Assert.True(Vector3.Distance(camera.transform.position, p + new Vector3(0f, 1f, -5f)) < 0.5f, $"camera {camera.transform.position}, player {p}");
 
             Engine.HoldKey(KeyCode.W, false);
@@ -170,6 +155,7 @@ namespace Tests
             Engine.Run(60);
             Engine.HoldKey(KeyCode.W, false);
             Assert.True(player.transform.position.x > x + 1f, $"x {x} -> {player.transform.position.x}");
+            MenuTests.ClearSingletons();
         }
 
         // J6: a spawn point set to auto-spawn puts the player on it when the scene starts; another one doesn't.
