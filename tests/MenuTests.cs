@@ -39,6 +39,7 @@ namespace Tests
             Player.isControllable = true;
             AudioManager.bussesInitialized = false;
             UserSettings._current = null;
+            TutorialData.database.Clear();
             Time.timeScale = 1f;
         }
 
