@@ -258,6 +258,7 @@ public partial class FishingUI : MonoBehaviour
     {
         state = STATE.InProgress;
         this.fishedEntity = fishedEntity;
+        fishedEntity.fishingUI = this;
 
         yield return null;
 
@@ -437,6 +438,7 @@ public partial class FishingUI : MonoBehaviour
             else if (currentFailurePercentage >= 99 || fishedEntity.health <= 0)
             {
                 state = STATE.Failure;
+                fishedEntity.FishFightFailure();
             }
             else if (gameTimeStarted + timeBeforeScoreStarts < Time.time && closeEnough)
             {

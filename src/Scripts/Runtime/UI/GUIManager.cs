@@ -625,8 +625,8 @@ public partial class GUIManager : MonoBehaviour
 
 			if(fishingUI)
 			{
-				fishingUI.uiObject.transform.localScale = Vector3.zero;
-				fishingUI.uiObject.transform.DOScaleY(1.0f, 0.2f);
+				fishingUI.heightTransform.localScale = Vector3.zero;
+				fishingUI.heightTransform.DOScaleY(1.0f, 0.2f);
 			}
 
 			currentFishingTarget = newEntity;
@@ -635,7 +635,7 @@ public partial class GUIManager : MonoBehaviour
 
 		InteractableEntity entity = newEntity as InteractableEntity;
 
-		if(entity && ( newEntity!=_f || !entity.fishingUI || entity.fishingUI!=fishingUI || fishingUI.uiObject.transform.localScale == Vector3.one ))
+		if(entity && ( newEntity!=_f || !entity.fishingUI || entity.fishingUI!=fishingUI || fishingUI.heightTransform.localScale == Vector3.one ))
 		{
 			_f = entity;
 
@@ -643,14 +643,14 @@ public partial class GUIManager : MonoBehaviour
 
 			if(fishingUI)
 			{
-				fishingUI.uiObject.transform.localScale = Vector3.zero;
-				fishingUI.uiObject.transform.DOScaleY(1.0f, 0.2f);
+				fishingUI.heightTransform.localScale = Vector3.zero;
+				fishingUI.heightTransform.DOScaleY(1.0f, 0.2f);
 			}
 		}
 
 		if(fishingUI)
 		{
-			fishingUI.UpdatePotentialThrowTargets();
+			fishingUI.UpdateTimerUI();
 		}
 	}
 
@@ -842,13 +842,13 @@ public partial class GUIManager : MonoBehaviour
 	#region PauseMenu
 	public bool anyButtonPressedThisFrame;
 
-	// The menu button opens the pause menu when no other window is open; the pause menu closes itself on it.
+	// The menu button opens the pause menu when no other window is open and no-clip has not locked it; the pause menu closes itself on it.
 	public void UpdatePause()
 	{
 		F.pauseMenu = pauseMenu;
 		F.menuInputBlocked = cutsceneMode || tempFreezes > 0;
 		PauseMenuManager.pausePressed = uiInputPlayer.GetButtonDown("Menu");
-		if (PauseMenuManager.pausePressed && !pauseMenu.windowActive && pauseMenu.lastToggleFrame != Time.frameCount && !windowOpen)
+		if (PauseMenuManager.pausePressed && !pauseMenu.windowActive && pauseMenu.lastToggleFrame != Time.frameCount && !windowOpen && !PauseManager.instance.pauseLocked)
 		{
 			pauseMenu.gameObject.SetActive(true);
 			pauseMenu.OpenWindow();

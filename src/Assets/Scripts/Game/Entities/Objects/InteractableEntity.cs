@@ -83,7 +83,16 @@ public class InteractableEntity : Entity
     public FishingUI.CatchDifficulty[] catchDifficultyChange = new FishingUI.CatchDifficulty[0];
     public int alreadyThrownToDifficultyIndex;
     public virtual void FishFightSuccess() => Interact();
-    public virtual void FishFightFailure() { alreadyThrownToDifficultyIndex = Mathf.Min(alreadyThrownToDifficultyIndex + 1, catchDifficultyChange.Length); fishingUI = null; }
+    // The line snaps once a fight: the first call raises the catch difficulty one step
+    public virtual void FishFightFailure()
+    {
+        if (fishingUI == null)
+        {
+            return;
+        }
+        alreadyThrownToDifficultyIndex = Mathf.Min(alreadyThrownToDifficultyIndex + 1, catchDifficultyChange.Length);
+        fishingUI = null;
+    }
     public virtual void FishFightCancel() => fishingUI = null;
 
     public bool showInteractableIndicator;
