@@ -289,6 +289,10 @@ public class Character : InteractableEntity
     public CharacterController _controller;
     public CharacterController controller => _controller ? _controller : _controller = GetComponent<CharacterController>();
     public CharacterController enemyCollider => controller;
+    public CharacterController characterController
+    {
+        get { return controller; }
+    }
     public SkinnedMeshRenderer _enemyRenderer;
     public SkinnedMeshRenderer enemyRenderer => _enemyRenderer ? _enemyRenderer : _enemyRenderer = GetComponentInChildren<SkinnedMeshRenderer>();
 

@@ -19,7 +19,7 @@ public class FirthMeleeAttackState : MeleeAttackState
                                  (character.transform.position - enemy.aggroTarget.character.transform.position) *
                                  0.5f ;
 
-            firth.Teleport(fleeTarget);
+            firth.characterController.TeleportBasedOnTargetting(fleeTarget, firthTeleportDistance, 2);
         }
         base.EnterState();
     }
