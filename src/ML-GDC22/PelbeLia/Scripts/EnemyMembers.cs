@@ -176,6 +176,18 @@ public partial class Enemy
         targetState.idleRotation.YaxisOrientation = rotation.eulerAngles.y;
     }
 
+    // The fight starts over: the enemy calms down, heals and stands at its spawn again
+    public void Respawn()
+    {
+        aggro = false;
+        InitializeHealth();
+        if (agent && agent.enabled)
+        {
+            agent.Warp(spawnPos);
+        }
+        transform.position = spawnPos;
+    }
+
     [Serializable]
     public struct IdleRotation
     {

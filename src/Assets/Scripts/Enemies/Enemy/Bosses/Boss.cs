@@ -216,7 +216,7 @@ public partial class Boss : MonoBehaviour
                     {
                         this.bossAggroed = false;
                     }
-                    this.enemy.aggro = false;
+                    this.enemy.Respawn();
                 }
             }
             this.spawnedFogWall = false;
