@@ -55,8 +55,16 @@ public static class PCI_VCam { public enum JUMP_STATE { none, pop_up } }
 public static class CheckpointManager
 {
 	public static string cpMarkerID = "";
-	public static string currentCheckpoint;
-	public static void SetCheckpoint(string checkpoint) => currentCheckpoint = checkpoint;
+
+	// The player respawns next at the checkpoint of that name, where the level has one
+	public static void SetCheckpoint(string checkpoint)
+	{
+		GameObject point = GameObject.Find(checkpoint);
+		if (point != null)
+		{
+			Level.DefaultNextRespawnData = new Player.RespawnData(point.transform.position, point.transform.forward);
+		}
+	}
 }
 
 public static class NewUtilityShell
@@ -365,11 +373,20 @@ public class SoundtrackManager : MonoBehaviour
 	public static SoundtrackManager i;
 	public AudioMixerGroup content;
 	public string levelTypeState;
-	public bool channelsPaused, atEndState;
 	public void Awake() => i = this;
 	public static SoundtrackManager FindInstance() => i != null ? i : (i = FindObjectOfType<SoundtrackManager>());
-	public void PauseChannels(bool pause) => channelsPaused = pause;
-	public void SnapToEndState() => atEndState = true;
+
+	// The music channels pause with the game and play on where they stopped
+	public void PauseChannels(bool pause)
+	{
+		AudioManager.SetMusicPaused(pause);
+	}
+
+	// A fight's music ends at once, leaving the level's own music
+	public void SnapToEndState()
+	{
+		AudioManager.StopCombatMusic(FMOD.Studio.STOP_MODE.IMMEDIATE);
+	}
 	public void ClearLevelTypeState() => levelTypeState = null;
 }
 
