@@ -44,8 +44,12 @@ public class TechHolder : MonoBehaviour
 
     // the passive techs the player holds (ReverseThirdHit: a dispatch heals half again as much)
     public enum TechName { ReverseThirdHit }
-    public static readonly HashSet<TechName> heldTechs = new HashSet<TechName>();
-    public static bool Get(TechName tech) => heldTechs.Contains(tech);
+
+    // A tech is held while one of the save's umami slots has it equipped
+    public static bool Get(TechName tech)
+    {
+        return System.Array.Exists(CrabFile.current.unlocks.umamiSlots, slot => slot.name == tech.ToString());
+    }
 
     public void Start()
     {

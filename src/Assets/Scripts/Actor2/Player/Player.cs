@@ -267,11 +267,12 @@ public class Player : Character
         spearTech.currentSpearTargetResult = input.FocusHeld() && spearHandVisual != null ? spearTech.UpdatePotentialSpearTargetable() : null;
         if (input.FocusPressed()) SetLockOnActive(true, false);
         else if (!input.FocusHeld() && focusTarget != null) EndFocus();
-        if (input.JumpPressed()) Jump();
-        if (input.DodgePressed()) Dodge();
+        UpdateAttackWindows();
+        if (input.JumpPressed() && (!isAttacking || attackData.canCancelAttack)) Jump();
+        if (input.DodgePressed() && (!isAttacking || attackData.canCancelAttack)) Dodge();
         blocking = canBlock && input.BlockHeld();
         nakedBlocking = blocking && shell == null;
-        if (input.FirePressed() && !isAttacking && !inDodge) TryHeavyAttack();
+        if (input.FirePressed() && (!isAttacking || attackData.allowCancel) && !inDodge) TryHeavyAttack();
         if (input.AltAttackPressed() && forkLevel > 0 && !throwingSpear && pv != null) StartCoroutine(ThrowSpearRoutine());
     }
 
@@ -350,8 +351,26 @@ public class Player : Character
         if (!hasControl) return;
         isAttacking = true;
         attackData.direction = InputDirection != Vector3.zero ? InputDirection : transform.forward;
+        // A new attack opens its own windows: the clip's events open the cancel and lunge windows, a jump or dodge may cancel it until they close
+        attackData.allowCancel = false;
+        attackData.canCancelAttack = true;
+        attackData.allowLunge = false;
+        attackData.forceLunge = false;
         if (animator != null) animator.SetTrigger("Attack");
         StartCoroutine(EndAttackRoutine());
+    }
+
+    // The attack's lunge window carries the crab at the focused target, or along the attack when the lunge is forced
+    public void UpdateAttackWindows()
+    {
+        if (attackData.allowLunge && (attackData.forceLunge || focusTarget != null))
+        {
+            currentLungeVector = focusTarget != null ? focusTarget.transform.position - transform.position : attackData.direction;
+            currentLungeVector.y = 0f;
+            InitLunge();
+        }
+        attackData.allowLunge = false;
+        attackData.forceLunge = false;
     }
 
     IEnumerator EndAttackRoutine()
