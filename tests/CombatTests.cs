@@ -170,6 +170,39 @@ namespace Tests
             Assert.Equal(blocking ? Player.PlayerState.Normal : Player.PlayerState.Dead, player.pState);
         }
 
+        // J23: Voltai's unplug hit carries the cold: the crab it hits is frozen, walking slowed, until it thaws.
+        [Fact]
+        public void Voltai_unplug_hit_freezes_the_player_until_it_thaws()
+        {
+            var player = World();
+            player.gameObject.AddComponent<EntityStatusEffects>();
+            player.gameObject.AddComponent<Animator>();
+            var go = Inactive("Voltai", null, new Vector3(0f, 0f, 1.8f));
+            go.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            go.AddComponent<NavMeshAgent>();
+            var voltai = go.AddComponent<Voltai>();
+            voltai.stats = ScriptableObject.CreateInstance<EnemyStats>();
+            voltai.startingHealth = voltai._health = 10f;
+            voltai.healthbarTransform = Inactive("Healthbar", go.transform).transform;
+            voltai.boingBones = Claw<StaticHitbox>(voltai, 1f, ~0).gameObject.AddComponent<BoingKit.BoingBones>();
+            voltai.plugConductors = new VoltaiPlug[0];
+            voltai.entityCanvas = Inactive("Canvas", go.transform);
+            voltai.heart = go.transform;
+            voltai.pluggedAppliance = Inactive("Appliance").AddComponent<VoltaiAppliance>();
+            voltai.pluggedAppliance.plug = Inactive("Plug").AddComponent<VoltaiPlug>();
+            go.SetActive(true);
+            Engine.Run(2);
+
+            voltai.Unplug();
+            Swing(voltai.boingBones.GetComponent<StaticHitbox>());
+            Assert.True(player.Shocked);
+            Assert.True(player.moveTimeScale < 0.9f, $"move time scale {player.moveTimeScale}");
+
+            Engine.Run(200);
+            Assert.False(player.Shocked);
+            Assert.Equal(1f, player.moveTimeScale);
+        }
+
         [Fact]
         public void Projectile_launched_by_an_enemy_flies_into_the_player_and_breaks_on_it()
         {

@@ -73,7 +73,7 @@ namespace FMOD.Studio
             public IntPtr userData;
             public UnityEngine.Transform attachedTo;
             public ATTRIBUTES_3D attributes;
-            public float pitch = 1f;
+            public float pitch = 1f, volume = 1f;
         }
 
         internal static readonly Dictionary<IntPtr, Instance> instances = new Dictionary<IntPtr, Instance>();
@@ -235,6 +235,21 @@ namespace FMOD.Studio
         {
             var i = Get();
             pitch = i?.pitch ?? 0f;
+            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
+        }
+
+        public RESULT setVolume(float volume)
+        {
+            var i = Get();
+            if (i == null) return RESULT.ERR_INVALID_HANDLE;
+            i.volume = volume;
+            return RESULT.OK;
+        }
+
+        public RESULT getVolume(out float volume)
+        {
+            var i = Get();
+            volume = i?.volume ?? 0f;
             return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
 

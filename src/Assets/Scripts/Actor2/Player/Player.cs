@@ -300,6 +300,7 @@ public class Player : Character
         if (_drinking) accel = playerStats.walkAccelerationRateDrinking;
         bool sprinting = input != null && input.SprintHeld() && onGround;
         if (sprinting) accel += playerStats.sprintAccelerationRate;
+        accel *= moveTimeScale;
         rb.AddForce(InputDirection * accel, ForceMode.Acceleration);
         Vector3 v = rb.velocity;
         Vector3 flat = new Vector3(v.x, 0f, v.z);

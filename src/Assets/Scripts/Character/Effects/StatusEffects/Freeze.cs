@@ -22,7 +22,7 @@ public class Freeze : StatusEffect
 
             c.timeScale -= c.timeScale * num;
             c.moveTimeScale -= c.moveTimeScale * num;
-            (c as Enemy).Interruptible = false;
+            (c as Enemy)?.Interruptible = false;
             c.animator.SetBool("IsFrozen", true);
             c.Shocked = true;
             ParticlePool.InstantiateParticle("IceParticleSystem", target.transform.position, target.transform.rotation, c.transform);           
@@ -38,7 +38,7 @@ public class Freeze : StatusEffect
 
             c.timeScale += c.timeScale * num;
             c.moveTimeScale += c.moveTimeScale * num;
-            (c as Enemy).Interruptible = true;
+            (c as Enemy)?.Interruptible = true;
             c.animator.SetBool("IsFrozen", false);
             c.Shocked = false;
             c.ResetShocked();

@@ -62,6 +62,8 @@ public class Voltai : Enemy
     public bool adjustEffectsBasedOnBane;
     public float coldBaneMultiplier;
     public string hiddenMove, toasterRingLaunch, chinSlamPlugRemove, toasterShoot, yanksound;
+    // The cold the toaster's hit carries: how long it freezes what it hits and how hard; the massager's also makes it tremble
+    public float coldTime, coldSlowdown, trembleStrength;
     #endregion
 
     #region Config
@@ -118,6 +120,20 @@ public class Voltai : Enemy
     {
         base.Awake();
         healthbarTransform.gameObject.SetActive(false);
+        boingBones.GetComponent<StaticHitbox>().OnHit += ChillHitTarget;
+    }
+
+    // The hit's cold freezes what it hits; the massager's hit makes it tremble too
+    public void ChillHitTarget(HitEvent e)
+    {
+        if (e.target.statusEffects != null)
+        {
+            e.target.statusEffects.AddStatusEffect(new Freeze(coldTime, coldSlowdown));
+        }
+        if (trembleStrength > 0)
+        {
+            CameraController.Shake(trembleStrength, e.target.transform.position, 0f);
+        }
     }
 
     public override void SetRelativeFocusCameraTarget() => relativeFocusCameraTarget = heart.position - Player.instance.transform.position;
@@ -173,6 +189,9 @@ public class Voltai : Enemy
         hitbox.parryable = true;
         hitbox.knockback = 0;
         hitbox.isPersistentHitbox = true;
+        coldTime = 2.5f;
+        coldSlowdown = 0.1f;
+        trembleStrength = 0;
         hitbox.hitboxEnabled = true;
 
         DOTween.To(() => boingBones.transform.position, x => boingBones.transform.position = x, new Vector3(toasterSpot.position.x, Terrain.activeTerrains[0].SampleHeight(toasterSpot.position) + 10, toasterSpot.position.z), 2)
@@ -184,6 +203,10 @@ public class Voltai : Enemy
 
     public void Unplug()
     {
+        float coldMult = adjustEffectsBasedOnBane ? 1 + coldBaneMultiplier : 1;
+        coldTime = 2.5f * coldMult;
+        coldSlowdown = 0.1f;
+        trembleStrength = 0;
         StaticHitbox hitbox = boingBones.GetComponent<StaticHitbox>();
         hitbox.damage = 1f;
         hitbox.parryable = true;
@@ -195,9 +218,12 @@ public class Voltai : Enemy
         {
             case "VoltaiMassager":
                 hitbox.damage = 2;
+                trembleStrength = 0.2f;
                 break;
             case "VoltaiHairDryer":
                 hitbox.knockback += 7.5f;
+                coldTime = Mathf.Max(coldTime, 3);
+                coldSlowdown = 1;
                 break;
         }
 
@@ -250,6 +276,10 @@ public class Voltai : Enemy
                     float mult = adjustEffectsBasedOnBane ? 1 + coldBaneMultiplier : 1;
 
                     entity.RegisterHitEvent(new HitEvent(entity, entity.transform.position, (entity.transform.position - shellExplosionPosition.position).normalized, 1.5f * mult) { source = this });
+                    if (entity.statusEffects != null)
+                    {
+                        entity.statusEffects.AddStatusEffect(new Freeze(2.5f * mult, 0.1f));
+                    }
                 }
             });
         }

@@ -1,3 +1,4 @@
+using FMOD.Studio;
 using NaughtyAttributes;
 using System.Collections;
 using UnityEngine;
@@ -63,9 +64,13 @@ public class VoltaiMassager : VoltaiAppliance
         hitbox.gameObject.SetActive(true);
         anim.SetBool("poking", true);
         vfx.Play();
-        AudioManager.PlayOneShot("voltaiMassagerTrigger", massager.gameObject);
-        AudioManager.StartLoop("voltaiMassagerLoopLow", massager);
-        AudioManager.StartLoop("voltaiMassagerLoopHigh", massager);
+        AudioManager.PlayOneShotSource("voltaiMassagerTrigger", massager.gameObject).setVolume(0.65f);
+        EventInstance loopLow = AudioManager.StartLoop("voltaiMassagerLoopLow", massager);
+        loopLow.setVolume(0.65f);
+        loopLow.setPitch(UnityEngine.Random.Range(0.95f, 1.05f));
+        EventInstance loopHigh = AudioManager.StartLoop("voltaiMassagerLoopHigh", massager);
+        loopHigh.setVolume(0.65f);
+        loopHigh.setPitch(UnityEngine.Random.Range(0.95f, 1.05f));
 
         while (activeTime > 0)
         {
