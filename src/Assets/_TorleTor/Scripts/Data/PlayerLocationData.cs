@@ -459,6 +459,36 @@ public class PlayerLocationData : ScriptableObject
         {
             hammer = Instantiate(AssetListCollection.GetShellPrefab(hammerID).gameObject).GetComponent<Shell>();
 
+            // Assign equipped ability
+            for (int i = 0; i < CrabFile.current.unlocks.umamiSlots.Length; i++)
+            {
+                var umamiSlot = CrabFile.current.unlocks.umamiSlots[i];
+
+                yield return null;
+
+                if (umamiSlot == null) { 
+                    continue; 
+                }
+
+                if (umamiSlot.name == null) { 
+                    continue; 
+                }
+
+                if (InventoryData.LookupItem(umamiSlot.name) != null)
+                {
+
+                    Debug.Log($"Ability -{umamiSlot.name}- set for slot #{i}");
+                    if (i == 0)
+                    {
+                        CrabFile.current.inventoryData.equippedUmamiAttackA = umamiSlot.name;
+                    }
+                    else
+                    {
+                        CrabFile.current.inventoryData.equippedUmamiAttackB = umamiSlot.name;
+                    }
+                }
+            }
+                        
             yield return null;
             Player.instance.TakeShell(hammer.gameObject);
 
