@@ -6,15 +6,12 @@ public class StatManager
 {
     public enum StatType { UMAMI, UMAMI_BALANCE_BOX, NEYMPOINTS }
 
-    public const string INT_UMAMI = "statUmami";
-    public const string INT_UMAMI_BOX = "statUmamiBox";
     public const string INT_NEYMPOINTS = "statNeymPoints";
 
     public static readonly StatManager instance = new StatManager();
 
     // purchases made at a shop pay through their Cost, not with skill points
     public bool atShop;
-    public int shellIntegrityLevel;
 
     static CrabFile file => CrabFile.current;
 

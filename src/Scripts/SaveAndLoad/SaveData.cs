@@ -337,6 +337,14 @@ public partial class SaveData
         fileToSave.currLocation = SceneManager.GetActiveScene().name;
         fileToSave.filePath = GetPathToSaveFile(fileName);
 
+        // A fresh start here: the worn shell whole, half an umami meter
+        var shell = AssetListCollection.GetShellPrefab(fileToSave.locationData.shellID);
+        if (shell != null)
+        {
+            fileToSave.locationData.shellHealth = shell.SHELL_HP_MAX;
+        }
+        fileToSave.locationData.umami = 50;
+
         string json = null;
         
         string message;
