@@ -54,14 +54,6 @@ public static class PathExtensions
         string backupName = Path.GetFileNameWithoutExtension(filePath) + "_bu" + Path.GetExtension(filePath);
         return string.IsNullOrEmpty(folder) ? backupName : Path.Combine(folder, backupName);
     }
-
-    // A path relative to the game's persistent data folder made absolute.
-    public static string ToPersistentPath(this string path)
-    {
-        if (Path.IsPathRooted(path))
-            return path;
-        return Path.Combine(Application.persistentDataPath, path);
-    }
 }
 
 public static class HashExtensions

@@ -38,7 +38,6 @@ public class SaveDataMgr
 
     public static bool SlotExists(int slot) => File.Exists(GetSavePath(slot));
 
-    public static List<int> GetUsedSlots() => Enumerable.Range(0, SLOT_COUNT).Where(SlotExists).ToList();
 
     public static void Save(CrabFile file, int slot)
     {

@@ -14,8 +14,6 @@ public class LocalizationManager
     // only the EFIGSP font is being loaded
     public bool loadFontOnly;
 
-    public static LocalizedText.Language currentLanguage => (LocalizedText.Language)UserSettings.GetInt(LANGUAGE_KEY);
-
     public static List<LocalizedText.Language> GetLanguageList() => Enum.GetValues(typeof(LocalizedText.Language)).Cast<LocalizedText.Language>().ToList();
 
     public static void SetCurrentLanguage(string language)

@@ -5,7 +5,15 @@ public class Toolbox
 {
     public static readonly Toolbox instance = new Toolbox();
 
-    public bool inDebugConsole;
+    // The debug console is open while a console shows the game's log
+    public bool inDebugConsole
+    {
+        get
+        {
+            ConsoleToGUI console = Object.FindObjectOfType<ConsoleToGUI>();
+            return console != null && console.doShow;
+        }
+    }
 
     static readonly Dictionary<float, WaitForSeconds> waits = new Dictionary<float, WaitForSeconds>();
 

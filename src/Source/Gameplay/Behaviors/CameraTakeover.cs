@@ -1,10 +1,8 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 public class CameraTakeover : MonoBehaviour
 {
     public Transform follow;
-    public Transform lookAt;
 }
 
 public class CinemachineBlendOverride : MonoBehaviour
@@ -14,5 +12,4 @@ public class CinemachineBlendOverride : MonoBehaviour
 
 public class FocusTargetDetector<T> where T : Entity
 {
-    public readonly List<T> candidates = new List<T>();
 }

@@ -302,7 +302,7 @@ public partial class Boss : MonoBehaviour
         {
             Steamworks.SteamUserStats.SetAchievement("BossFight");
         }
-        if (this.spawnHealthBarAutomatically && this.enemy.GetComponent<MinimumEnemyHealth>() == null && GUIManager.instance != null)
+        if (this.spawnHealthBarAutomatically && this.enemy.GetComponent<MinimumEnemyHealth>() == null && !Toolbox.instance.inDebugConsole && GUIManager.instance != null)
         {
             GUIManager.instance.HUD.SpawnBossHealthBar(this.enemy);
         }
