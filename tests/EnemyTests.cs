@@ -282,6 +282,26 @@ namespace Tests
             Assert.Contains(boss, Boss.currentActiveBosses);
         }
 
+        // J23: a boss that can't de-aggro whose fight is dropped (the crab died) starts over: back at its spawn, healed, calm.
+        [Fact]
+        public void Boss_whose_fight_is_dropped_respawns_healed_at_its_spawn()
+        {
+            NewPlayer(new Vector3(0, 0, 5));
+            var boss = NewBoss(out _);
+            boss.gameObject.SetActive(true);
+            boss.enemy.aggro = true;
+            Engine.Run(3);
+            boss.enemy.TakeDamage(Hit(boss.enemy, 4f));
+            boss.transform.position = new Vector3(3, 0, 0);
+            Engine.Run(3);
+
+            boss.enemy.aggro = false;
+            Engine.Run(3);
+            Assert.Equal(Vector3.zero, boss.transform.position);
+            Assert.Equal(10f, boss.enemy.health);
+            Assert.False(boss.enemy.aggro);
+        }
+
         // J23: below its HP threshold the boss leaves phase one for phase two.
         [Fact]
         public void EnterStateAtHPPercentage_moves_the_boss_to_its_next_phase()

@@ -130,6 +130,39 @@ namespace Tests
             Assert.False(player.inDodge);
         }
 
+        // J8: the attack clip's events set its windows: a forced lunge carries the crab along the attack; once the
+        // non-attack cancel window closes, a dodge no longer cuts the attack short.
+        [Fact]
+        public void Attack_windows_lunge_the_player_and_keep_a_dodge_from_cancelling_the_attack()
+        {
+            NewGround();
+            NewCamera();
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            player.currentLungeDistance = 2f;
+            var view = new GameObject("View");
+            view.SetActive(false);
+            view.transform.SetParent(player.transform, false);
+            view.AddComponent<Animator>();
+            var pv = view.AddComponent<PlayerView>();
+            pv.player = player;
+            view.SetActive(true);
+            Engine.Run(10);
+
+            Engine.PressKey(KeyCode.J);
+            Engine.Run(2);
+            float z = player.transform.position.z;
+            pv.ForceAttackLunge();
+            pv.DisableNonAttackCancelling();
+            Engine.HoldKey(KeyCode.D, true);
+            Engine.Run(1);
+            Engine.PressKey(KeyCode.C);
+            Engine.Run(2);
+            Engine.HoldKey(KeyCode.D, false);
+            Assert.False(player.inDodge);
+            Engine.Run(17);
+            Assert.True(player.transform.position.z > z + 1.5f, $"z = {player.transform.position.z}");
+        }
+
         [Fact]
         public void Player_ignores_the_move_keys_while_its_input_is_disabled()
         {
