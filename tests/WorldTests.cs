@@ -102,28 +102,39 @@ namespace Tests
             Assert.False(manager.isLoading);
         }
 
-        // J7: an entity standing on a moving platform is carried by the platform's motion.
+        // J7: a player that lands on a moving platform rides it; once it stands on other ground, the platform leaves it.
         [Fact]
-        public void MovingPlatform_carries_the_entity_standing_on_it()
+        public void MovingPlatform_carries_the_player_that_lands_on_it_until_it_steps_off()
         {
             var platform = new GameObject("Platform");
-            platform.AddComponent<BoxCollider>();
+            platform.AddComponent<BoxCollider>().size = new Vector3(4f, 1f, 4f);
             var moving = platform.AddComponent<MovingPlatform>();
             moving.rb = platform.AddComponent<Rigidbody>();
             moving.rb.isKinematic = true;
-            var crate = new GameObject("Crate").AddComponent<Entity>();
-            crate.transform.position = new Vector3(0f, 1f, 0f);
-            Engine.Run(2);
+            new GameObject("Ground").AddComponent<BoxCollider>().transform.position = new Vector3(-10f, 0f, 0f);
+            var player = NewPlayer(new Vector3(0f, 3f, 0f));
+            player.rb.useGravity = true;
+            var feetObject = new GameObject("Feet");
+            feetObject.transform.SetParent(player.transform, false);
+            var feet = feetObject.AddComponent<GroundDetector>();
+            feet.radius = 0.2f;
+            feet.testGround = true;
+            feet.offset = new Vector3(0f, -1f, 0f);
+            Engine.Run(60);
+            Assert.Same(platform, feet.groundObject);
 
-            Assert.True(MovingPlatform.TrySendPlatformEntryMessage(platform, crate));
-            platform.transform.position = new Vector3(3f, 0f, 0f);
-            Engine.Run(2);
+            for (int i = 0; i < 60; i++)
+            {
+                platform.transform.position += new Vector3(0.05f, 0f, 0f);
+                Engine.Run(1);
+            }
+            Assert.Equal(3f, player.transform.position.x, 1);
 
-            Assert.Equal(3f, crate.transform.position.x, 3);
-            Assert.True(MovingPlatform.TrySendPlatformExitMessage(platform, crate));
-            platform.transform.position = new Vector3(6f, 0f, 0f);
-            Engine.Run(2);
-            Assert.Equal(3f, crate.transform.position.x, 3);
+            player.transform.position = new Vector3(-10f, 1.5f, 0f);
+            Engine.Run(5);
+            platform.transform.position += new Vector3(3f, 0f, 0f);
+            Engine.Run(5);
+            Assert.Equal(-10f, player.transform.position.x, 1);
         }
 
         // J17: a damaging death pit hurts the player that falls in; a killing one calls the GameManager's death.

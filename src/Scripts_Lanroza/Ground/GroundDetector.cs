@@ -141,6 +141,14 @@ public class GroundDetector : MonoBehaviour
 				groundHeight = hitInfo.point.y;
 			}
 			else groundNormal = Vector3.up;
+			// A moving platform carries what lands on it until it leaves
+			if (groundObject != previousGroundObject && MovingPlatform.ALLPLATFORMOBJECTS != null)
+			{
+				if (previousGroundObject != null)
+					MovingPlatform.TrySendPlatformExitMessage(previousGroundObject, cachedCharacter);
+				if (groundObject != null)
+					MovingPlatform.TrySendPlatformEntryMessage(groundObject, cachedCharacter);
+			}
 			if (debugPrints && groundObject != previousGroundObject) Debug.Log(name + " ground: " + (groundObject != null ? groundObject.name : "none"));
 		}
 		if (testWater) UpdateLiquids(origin);
