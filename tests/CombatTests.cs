@@ -193,22 +193,31 @@ namespace Tests
             Assert.True(shot == null);
         }
 
-        // J10: interacting with a shell on the ground puts it on the crab; another one takes its place.
+        // J10: pressing Interact by a shell on the ground puts it on the crab; by another one, that one takes its place.
         [Fact]
-        public void Shell_Interact_puts_the_shell_on_the_player_and_another_swaps_it()
+        public void Interact_key_by_a_shell_puts_it_on_the_player_and_by_another_swaps_it()
         {
             var player = World();
-            var first = NewShell(new Vector3(0f, 0f, 1f));
-            var second = NewShell(new Vector3(1f, 0f, 1f));
+            player.input = player.gameObject.AddComponent<PlayerInputRewired>();
+            player.grabRadius = Inactive("GrabRadius", player.transform).AddComponent<GrabRadius>();
+            player.grabRadius.player = player;
+            player.grabRadius.radius = 2f;
+            player.grabRadius.gameObject.SetActive(true);
+            var first = NewShell(new Vector3(0f, 0f, 1.5f));
+            var second = NewShell(new Vector3(0f, 0f, 6f));
             Engine.Run(2);
 
-            first.Interact();
+            Engine.PressKey(KeyCode.E);
+            Engine.Run(2);
             Assert.Same(first, player.shell);
             Assert.True(first.worn);
             Assert.False(first.interactable);
             Assert.Equal(Entity.TEAM.Player, first.team);
 
-            second.Interact();
+            player.transform.position = new Vector3(0f, 0f, 4.5f);
+            Engine.Run(2);
+            Assert.Same(first, player.shell);
+            Engine.PressKey(KeyCode.E);
             Engine.Run(2);
             Assert.Same(second, player.shell);
             Assert.False(first.enabled);

@@ -334,22 +334,43 @@ namespace Tests
             Assert.False(n.anim.GetBool("Open"));
         }
 
-        // J25: the context prompt names what the player can interact with and hides when there is nothing.
+        // J25: the context prompt names the interactable in the player's reach and hides out of it; Interact there talks to the NPC.
         [Fact]
-        public void ContextPrompt_shows_the_interactable_verb_and_hides_without_one()
+        public void ContextPrompt_names_the_NPC_in_reach_and_the_Interact_key_starts_its_dialogue()
         {
-            NewPlayerAndSave();
+            var player = NewPlayerAndSave();
             var gui = NewGui();
-            var chest = Make<InteractableEntity>("Chest");
-            chest.interactVerb = "OPEN";
-            Engine.Run(1);
-
-            gui.lastInteractableEntity = chest;
-            Assert.Equal(chest.interactVerb, gui.contextPrompt.prompt.text);
+            NewDialogue(out var textBox);
+            var npc = NewNpc(out _);
+            npc.interactVerb = "TALK";
+            npc.gameObject.AddComponent<CapsuleCollider>();
+            Make<BoxCollider>("Ground").transform.position = new Vector3(0f, -1.5f, 0f);
+            CameraController.instance.transform.position = new Vector3(0f, 2f, -6f);
+            player.groundDetector.testGround = true;
+            player.groundDetector.radius = 0.2f;
+            player.groundDetector.offset = new Vector3(0f, -1f, 0f);
+            player.input = player.GetComponent<PlayerInputRewired>();
+            player.grabRadius = Make<GrabRadius>("GrabRadius", player.transform);
+            player.grabRadius.player = player;
+            player.grabRadius.radius = 2f;
+            player.transform.position = new Vector3(0f, 0f, 1.5f);
+            Engine.Run(3);
+            Assert.Equal("TALK", gui.contextPrompt.prompt.text);
             Assert.True(gui.contextPrompt.button.gameObject.activeSelf);
 
-            gui.lastInteractableEntity = null;
+            player.transform.position = new Vector3(0f, 0f, -5f);
+            Engine.Run(3);
             Assert.False(gui.contextPrompt.button.gameObject.activeSelf);
+            Engine.PressKey(KeyCode.E);
+            Engine.Run(2);
+            Assert.Null(Dialogue.instance.speakingNPC);
+
+            player.transform.position = new Vector3(0f, 0f, 1.5f);
+            Engine.Run(3);
+            Engine.PressKey(KeyCode.E);
+            Engine.Run(2);
+            Assert.Same(npc, Dialogue.instance.speakingNPC);
+            Assert.Equal("Shromp_Hello", textBox.text);
         }
 
         // ---------- J26: menus ----------

@@ -237,6 +237,7 @@ public class Player : Character
         if (climbDetector == null) climbDetector = GetComponentInChildren<ClimbDetector>();
         if (stairDetector == null) stairDetector = GetComponentInChildren<StairDetector>();
         if (animator == null) animator = GetComponentInChildren<Animator>();
+        if (grabRadius == null) grabRadius = GetComponentInChildren<GrabRadius>();
         if (grabRadius != null) grabRadius.player = this;
         if (spearTech == null) spearTech = new SpearTech();
         spearTech.player = this;
@@ -257,6 +258,9 @@ public class Player : Character
     public override void UpdateMovement()
     {
         UpdateInvincibleTime();
+        // The context prompt names the interactable in reach while the player has control
+        if (grabRadius != null && GUIManager.instance != null)
+            GUIManager.instance.lastInteractableEntity = hasControl ? grabRadius.closestInteractable : null;
         if (!hasControl || input == null) { InputDirection = Vector3.zero; return; }
         Vector2 axis = input.GetMovementAxisController();
         Camera cam = GetCurrentCamera();
@@ -273,8 +277,9 @@ public class Player : Character
         nakedBlocking = blocking && shell == null;
         if (input.FirePressed() && !isAttacking && !inDodge) TryHeavyAttack();
         if (input.AltAttackPressed() && forkLevel > 0 && !throwingSpear && pv != null) StartCoroutine(ThrowSpearRoutine());
+        if (input.InteractPressed() && grabRadius != null && grabRadius.closestInteractable != null)
+            grabRadius.closestInteractable.Interact();
     }
-
     // the fork flies at the spear target aimed at (or the focused one), else straight ahead; the next throw waits out the cooldown
     IEnumerator ThrowSpearRoutine()
     {
