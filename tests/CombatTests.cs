@@ -268,30 +268,36 @@ namespace Tests
             Assert.True(shell.rb.isKinematic);
         }
 
-        // J11: the Freeze tech stuns the enemies in front of the crab, until their stun runs out.
+        // J11: the shell ability key runs the worn shell's tech: Freeze stuns the enemies in front of the crab, until their stun runs out.
         [Fact]
-        public void TechHolder_Freeze_stuns_the_enemies_in_front_of_the_player_for_a_while()
+        public void ShellAbility_key_runs_the_worn_shells_Freeze_that_stuns_the_enemies_in_front_for_a_while()
         {
             var player = World();
+            player.input = player.gameObject.AddComponent<PlayerInputRewired>();
             player.playerStats.autoAimMask = ~0;
             var enemy = NewEnemy(new Vector3(0f, 0f, 5f));
             var view = Inactive("View", player.transform);
             view.AddComponent<Animator>();
-            var techs = player.gameObject.AddComponent<TechHolder>();
+            var techs = player.techHolder = player.gameObject.AddComponent<TechHolder>();
             techs.player = player;
             techs.stats = player.playerStats;
             techs.view = view.AddComponent<PlayerView>();
             techs.view.player = player;
             techs.shockParticle = Engine.NewPrefab("Shock").AddComponent<ParticleSystem>();
             view.SetActive(true);
+            var shell = NewShell(Vector3.zero);
+            shell.SHELLSTATS.umamiAbility = ScriptableObject.CreateInstance<UmamiAttack>();
+            shell.SHELLSTATS.umamiAbility.shellTech = TechHolder.ShellTech.Freeze;
+            TechHolder.ShellTech? used = null;
+            EventManager.instance.OnShellAbilityUsed += tech => used = tech;
             Engine.Run(2);
+            player.TakeShell(shell.gameObject);
 
-            var freeze = ScriptableObject.CreateInstance<UmamiAttack>();
-            freeze.shellTech = TechHolder.ShellTech.Freeze;
-            techs.InvokeTech(freeze);
+            Engine.PressKey(KeyCode.Q);
             Engine.Run(2);
             Assert.True(enemy.stunned);
             Assert.Equal(Character.CHARACTERSTATE.Stunned, enemy.state);
+            Assert.Equal(TechHolder.ShellTech.Freeze, used);
 
             Engine.Run(160);
             Assert.False(enemy.stunned);

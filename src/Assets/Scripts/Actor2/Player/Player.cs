@@ -92,6 +92,8 @@ public class Player : Character
     public ClimbDetector climbDetector;
     public StairDetector stairDetector;
     public GrabRadius grabRadius;
+    // Runs the worn shell's ability
+    public TechHolder techHolder;
 
     [Header("Spear")]
     public LayerMask lineOfSightLayerMask = ~0;
@@ -239,6 +241,7 @@ public class Player : Character
         if (animator == null) animator = GetComponentInChildren<Animator>();
         if (grabRadius == null) grabRadius = GetComponentInChildren<GrabRadius>();
         if (grabRadius != null) grabRadius.player = this;
+        if (techHolder == null) techHolder = GetComponentInChildren<TechHolder>();
         if (spearTech == null) spearTech = new SpearTech();
         spearTech.player = this;
         InitializeHealth();
@@ -279,7 +282,22 @@ public class Player : Character
         if (input.AltAttackPressed() && forkLevel > 0 && !throwingSpear && pv != null) StartCoroutine(ThrowSpearRoutine());
         if (input.InteractPressed() && grabRadius != null && grabRadius.closestInteractable != null)
             grabRadius.closestInteractable.Interact();
+        if (input.DrinkPressed() && pv != null)
+            pv.Drink();
+        if (input.ShellAbilityPressed() && shell != null && shell.SHELLSTATS.umamiAbility != null && techHolder != null)
+            UseShellAbility();
+        if (input.CycleTechniquePressed() && GUIManager.instance != null)
+            GUIManager.instance.HUD.SwapUmamiTechniques(HUDManager.nonCurrentUmamiTechIndex != -1);
     }
+
+    // The worn shell's ability is its umami attack, run by the tech holder; the tutorials hear of it
+    void UseShellAbility()
+    {
+        UmamiAttack ability = shell.SHELLSTATS.umamiAbility;
+        techHolder.InvokeTech(ability);
+        EventManager.instance.TriggerShellAbilityUsed(ability.shellTech);
+    }
+
     // the fork flies at the spear target aimed at (or the focused one), else straight ahead; the next throw waits out the cooldown
     IEnumerator ThrowSpearRoutine()
     {
