@@ -286,7 +286,7 @@ public class Player : Character
             pv.Drink();
         if (input.ShellAbilityPressed() && shell != null && shell.SHELLSTATS.umamiAbility != null && techHolder != null)
             UseShellAbility();
-        if (input.CycleTechniquePressed() && GUIManager.instance != null)
+        if (input.CycleTechniquePressed() && PlayerShell.local != null && GUIManager.instance != null)
             GUIManager.instance.HUD.SwapUmamiTechniques(HUDManager.nonCurrentUmamiTechIndex != -1);
     }
 
