@@ -48,6 +48,7 @@ public static class TitleScene
         var prefab = Engine.NewPrefab("Player");
         prefab.AddComponent<Rigidbody>();
         Make<GroundDetector>("GroundDetector", prefab.transform);
+        Make<GrabRadius>("GrabRadius", prefab.transform).radius = 2f;
         prefab.AddComponent<CapsuleCollider>();
         prefab.AddComponent<Animator>();
         var player = prefab.AddComponent<Player>();
@@ -78,6 +79,8 @@ public static class TitleScene
         gui.pauseMenu.saveFileThumbnail = Make<SaveFileButtonFlag>("SaveThumbnail", gui.pauseMenu.transform);
         gui.pauseMenu.SetStartingSelectedObject(Button("Resume", gui.pauseMenu.transform).button);
         gui.contextPrompt = Make<ContextPrompt>("ContextPrompt", gui.promptCanvas.transform);
+        gui.contextPrompt.prompt = Make<LocalizedText>("Prompt", gui.contextPrompt.transform);
+        gui.contextPrompt.button = Make<LocalizedText>("Button", gui.contextPrompt.transform);
         gui.subtitleText = Make<TextMeshProUGUI>("Subtitles", gui.gameplayCanvas.transform);
         gui.videoPlayer = gui.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
         gui.videoTexture = Make<RawImage>("Video", gui.gameplayCanvas.transform);
