@@ -105,6 +105,7 @@ public static class TitleScene
         ground.radius = 0.2f;
         ground.offset = new Vector3(0f, -1f, 0f);
         ground.testGround = true;
+        Make<GrabRadius>("GrabRadius", prefab.transform).radius = 2f;
         prefab.AddComponent<CapsuleCollider>();
         // The body that trigger zones and cutscene triggers feel: a child collider tagged PlayerMain
         var body = Make<SphereCollider>("Body", prefab.transform);
@@ -239,6 +240,8 @@ public static class TitleScene
         ((Button)resume.button).onClick.AddListener(gui.pauseMenu.Close);
         gui.pauseMenu.SetStartingSelectedObject(resume.button);
         gui.contextPrompt = Make<ContextPrompt>("ContextPrompt", gui.promptCanvas.transform);
+        gui.contextPrompt.prompt = Make<LocalizedText>("Prompt", gui.contextPrompt.transform);
+        gui.contextPrompt.button = Make<LocalizedText>("Button", gui.contextPrompt.transform);
         gui.subtitleText = Make<TextMeshProUGUI>("Subtitles", gui.gameplayCanvas.transform);
         gui.videoPlayer = gui.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
         gui.videoTexture = Make<RawImage>("Video", gui.gameplayCanvas.transform);

@@ -92,6 +92,8 @@ public class Player : Character
     public ClimbDetector climbDetector;
     public StairDetector stairDetector;
     public GrabRadius grabRadius;
+    // Runs the worn shell's ability
+    public TechHolder techHolder;
 
     [Header("Spear")]
     public LayerMask lineOfSightLayerMask = ~0;
@@ -237,7 +239,9 @@ public class Player : Character
         if (climbDetector == null) climbDetector = GetComponentInChildren<ClimbDetector>();
         if (stairDetector == null) stairDetector = GetComponentInChildren<StairDetector>();
         if (animator == null) animator = GetComponentInChildren<Animator>();
+        if (grabRadius == null) grabRadius = GetComponentInChildren<GrabRadius>();
         if (grabRadius != null) grabRadius.player = this;
+        if (techHolder == null) techHolder = GetComponentInChildren<TechHolder>();
         if (spearTech == null) spearTech = new SpearTech();
         spearTech.player = this;
         InitializeHealth();
@@ -257,6 +261,9 @@ public class Player : Character
     public override void UpdateMovement()
     {
         UpdateInvincibleTime();
+        // The context prompt names the interactable in reach while the player has control
+        if (grabRadius != null && GUIManager.instance != null)
+            GUIManager.instance.lastInteractableEntity = hasControl ? grabRadius.closestInteractable : null;
         if (!hasControl || input == null) { InputDirection = Vector3.zero; return; }
         Vector2 axis = input.GetMovementAxisController();
         Camera cam = GetCurrentCamera();
@@ -274,6 +281,22 @@ public class Player : Character
         nakedBlocking = blocking && shell == null;
         if (input.FirePressed() && (!isAttacking || attackData.allowCancel) && !inDodge) TryHeavyAttack();
         if (input.AltAttackPressed() && forkLevel > 0 && !throwingSpear && pv != null) StartCoroutine(ThrowSpearRoutine());
+        if (input.InteractPressed() && grabRadius != null && grabRadius.closestInteractable != null)
+            grabRadius.closestInteractable.Interact();
+        if (input.DrinkPressed() && pv != null)
+            pv.Drink();
+        if (input.ShellAbilityPressed() && shell != null && shell.SHELLSTATS.umamiAbility != null && techHolder != null)
+            UseShellAbility();
+        if (input.CycleTechniquePressed() && PlayerShell.local != null && GUIManager.instance != null)
+            GUIManager.instance.HUD.SwapUmamiTechniques(HUDManager.nonCurrentUmamiTechIndex != -1);
+    }
+
+    // The worn shell's ability is its umami attack, run by the tech holder; the tutorials hear of it
+    void UseShellAbility()
+    {
+        UmamiAttack ability = shell.SHELLSTATS.umamiAbility;
+        techHolder.InvokeTech(ability);
+        EventManager.instance.TriggerShellAbilityUsed(ability.shellTech);
     }
 
     // the fork flies at the spear target aimed at (or the focused one), else straight ahead; the next throw waits out the cooldown
