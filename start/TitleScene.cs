@@ -118,7 +118,9 @@ public static class TitleScene
         player.animator = prefab.GetComponent<Animator>();
         player.spearProjectile = SpearPrefab();
         player.spearHandVisual = Make<Transform>("SpearHand", prefab.transform);
-        prefab.AddComponent<PlayerView>().player = player;
+        var view = prefab.AddComponent<PlayerView>();
+        view.player = player;
+        view.footstepsRunParticle = Make<ParticleSystem>("FootstepsRun", prefab.transform);
         prefab.AddComponent<ComponentsController>().stepSoundPlayer = prefab.AddComponent<AudioSource>();
         prefab.AddComponent<PlayerInputRewired>();
         prefab.AddComponent<Lifecycle>();

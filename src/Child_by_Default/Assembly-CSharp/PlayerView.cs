@@ -120,6 +120,7 @@ public class PlayerView : EntityView
         {
             rigs[i].weight = 0.773f;
         }
+		emissionModule = footstepsRunParticle.emission;
 	}
 
 	public void OnEnable()
