@@ -12,7 +12,7 @@ namespace Tests
     {
         public BootTests() => ClearSingletons();
 
-        static void ClearSingletons()
+        internal static void ClearSingletons()
         {
             GameManager.instance = null; EventManager.instance = null; OptionsManager.instance = null; GUIManager.instance = null;
             LoadingScreen.instance = null; StartScreen.instance = null; Loader.instance = null; Loader.hasLoaded = false;
@@ -47,6 +47,28 @@ namespace Tests
             TitleScene.Register();
             SceneManager.LoadScene(0);
             Engine.Run(3);
+        }
+
+        // The start's title, then Return and New Game, as a new user plays it. The start's player prefab gets here what
+        // it lacks so far: stats, health, feet on the ground and a collider on them, the lifecycle the death reads.
+        internal static Player NewGame()
+        {
+            Title();
+            var prefab = GameManager.instance.playerPrefab;
+            var player = prefab.GetComponent<Player>();
+            player.startingHealth = 5f;
+            var stats = player.playerStats;
+            stats.walkAccelerationRate = stats.walkAccelerationRateAir = 40f;
+            stats.groundDragMoving = stats.groundDragStatic = 5f;
+            var feet = prefab.GetComponentInChildren<GroundDetector>();
+            feet.radius = 0.2f; feet.testGround = true; feet.offset = new Vector3(0f, -1f, 0f);
+            feet.gameObject.AddComponent<SphereCollider>().radius = 0.3f;
+            prefab.AddComponent<Lifecycle>();
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(10);
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(240);
+            return Player.instance;
         }
 
         static List<string> Logs()
@@ -195,28 +217,76 @@ namespace Tests
             Assert.Equal(TitleScene.FirstLevel, SceneManager.GetActiveScene().name);
             Assert.True(Loader.hasLoaded);
             Assert.True(Player.instance != null);
-            Assert.NotNull(CrabFile.current);
+            var file = CrabFile.current;
+            Assert.NotNull(file.unlocks);
+            Assert.NotNull(file.storeData);
+            Assert.NotNull(file.locationData.analytics);
+            Assert.Equal(0, file.inventoryData.wallet.clips);
+            Assert.False(file.progressData[ProgressData.ShallowsProgress.EnteredShallows].unlocked);
+            Assert.Equal(file.VERSION, file.progressData.version);
         }
 
+        // J3: in a new game the crab walks into the level's save zone, which saves the zone's world point as the place to
+        // come back to; after a restart, Continue on the title loads that save and the crab comes back at the point.
         [Fact]
-        public void Continue_loads_the_slot_that_an_earlier_new_game_saved()
+        public void Continue_brings_the_crab_back_to_where_a_save_zone_saved_it()
         {
             var dataPath = Engine.PersistentDataPath;
-            Title();
-            StartScreen.instance.VeryFirstNewGame();
+            NewGame();
+            // The level's save zone, its threshold world point and the managers they read, as a scene holds them
+            new GameObject("AreaManager").AddComponent<AreaManager>();
+            WorldData._worldData = ScriptableObject.CreateInstance<WorldData>();
+            var levelGo = new GameObject("LevelManager");
+            levelGo.SetActive(false);
+            var level = levelGo.AddComponent<LevelManager>();
+            level.level = levelGo.AddComponent<Level>();
+            level.level.levelName = "_Tutorial";
+            level.customSpawnPoints = new Transform[2];
+            levelGo.SetActive(true);
+            var gate = new GameObject("ThresholdGate").AddComponent<LoadingZone>();
+            gate.worldPointPosition = new Vector3(3f, 1.5f, 20f);
+            var pointGo = new GameObject("ThresholdPoint");
+            pointGo.SetActive(false);
+            pointGo.transform.position = new Vector3(3f, 1.5f, 20f);
+            var point = pointGo.AddComponent<WorldPoint>();
+            point.loadingGate = gate;
+            pointGo.SetActive(true);
+            WorldData._worldData.globalWorldPoints.Add(point);
+            var checkpointsGo = new GameObject("ShallowsCheckpoints");
+            checkpointsGo.SetActive(false);
+            var checkpoints = checkpointsGo.AddComponent<ShallowsCheckpoints>();
+            checkpoints.levelManager = level;
+            checkpoints.thresholdWorldPoint = checkpoints.shallowsWorldPoint = point;
+            checkpoints.thresholdGate = checkpoints.shallowsGate = gate;
+            checkpointsGo.SetActive(true);
+            var zone = new GameObject("SaveZone");
+            zone.transform.position = new Vector3(0f, 1f, 5f);
+            var box = zone.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(8f, 4f, 2f);
+            zone.AddComponent<SaveTriggerZone>().isThresholdTrigger = true;
+
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(90);
+            Engine.HoldKey(KeyCode.W, false);
             Assert.True(SaveDataMgr.SlotExists(0));
 
             Engine.Reset();
             ClearSingletons();
+            WorldData._worldData = null;
             Engine.PersistentDataPath = dataPath;
             Title();
-            Assert.True(StartScreen.instance.continueButton.gameObject.activeSelf);
-
-            StartScreen.instance.LoadLastUsedSlot();
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(10);
+            Engine.PressKey(KeyCode.DownArrow);
+            Engine.Run(2);
+            Engine.PressKey(KeyCode.Return);
             Engine.Run(240);
+
             Assert.Equal(TitleScene.FirstLevel, SceneManager.GetActiveScene().name);
             Assert.Equal(1, CrabFile.current.locationData.analytics.timesSaved);
-            Assert.True(Player.instance != null);
+            Assert.Equal(3f, Player.instance.transform.position.x, 1);
+            Assert.Equal(20f, Player.instance.transform.position.z, 1);
         }
 
         [Fact]

@@ -1859,6 +1859,23 @@ public class GameManager : MonoBehaviour
 			}
 		}
 
+		// Without a shell: the world point the save holds, else the level's own spawn point
+		if (res.mss == null)
+		{
+			PlayerLocationData location = activeCrabfile.locationData;
+			PlayerSpawnPoint spawnPoint = FindObjectOfType<PlayerSpawnPoint>();
+			if (location.useWorldIndex)
+			{
+				res.spawnPoint = location.spawnPos;
+				res.spawnForward = location.spawnFDir;
+			}
+			else if (spawnPoint != null)
+			{
+				res.spawnPoint = spawnPoint.transform.position;
+				res.spawnForward = spawnPoint.transform.forward;
+			}
+		}
+
 		return res;
 	}
 

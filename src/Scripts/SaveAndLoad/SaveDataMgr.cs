@@ -62,6 +62,8 @@ public class SaveDataMgr
     public static void SaveGameData()
     {
         Save(CrabFile.current, GameManager.instance.saveSlot);
+        // Continue on the title loads the slot saved last
+        PlatformCalls.instance.WriteLastSlot("Auto", GetSavePath(GameManager.instance.saveSlot));
     }
 
     /// <summary> Writes a progress flag into the active file and lets the readers update. </summary>

@@ -34,12 +34,38 @@ public class Loader : MonoBehaviour
     IEnumerator LoadFirstLevel()
     {
         string scene = StartScreen.instance != null && !string.IsNullOrEmpty(StartScreen.instance.sceneToLoad) ? StartScreen.instance.sceneToLoad : firstScene;
+        // A new game's file is filled before its first level wakes and reads it
+        if (BootSave.needsPopulate)
+        {
+            BootSave.needsPopulate = false;
+            CrabFile.current.NewGameInitial();
+        }
         LoadScene.numOfScenesCurrentlyLoading++;
         AsyncOperation op = SceneManager.LoadSceneAsync(scene, LoadSceneMode.Single);
         yield return new WaitUntil(() => op.isDone);
         LoadScene.numOfScenesCurrentlyLoading--;
         PlayerSpawnPoint spawn = FindObjectOfType<PlayerSpawnPoint>();
-        GameManager.instance.CreatePlayer(spawn != null ? spawn.transform.position : spawnPosition, spawn != null ? spawn.transform.forward : Vector3.forward);
+        if (CrabFile.current.isNewGame)
+        {
+            GameManager.instance.CreatePlayer(spawn != null ? spawn.transform.position : spawnPosition, spawn != null ? spawn.transform.forward : Vector3.forward);
+        }
+        else
+        {
+            // A saved file comes back where a respawn would put it: its rested shell, else its saved place
+            GameManager.SpawnData place = GameManager.instance.SpawnAtShell();
+            if (place.mss == null)
+            {
+                place = GameManager.instance.SpawnAtWorldIndex();
+            }
+            GameManager.instance.CreatePlayer(place.spawnPoint, place.spawnForward);
+        }
+        // A new game opens on the level's intro cutscene
+        IntroCutscene intro = FindObjectOfType<IntroCutscene>();
+        if (BootSave.needsIntro && intro != null)
+        {
+            intro.OnSceneLoaded();
+        }
+        BootSave.needsIntro = false;
         Debug.Log("Loaded " + scene + " and created the player");
     }
 }
