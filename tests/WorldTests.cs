@@ -334,45 +334,48 @@ namespace Tests
             return (gm, shell, lost);
         }
 
-        // J17: the player rests at a shell, walks off and dies: a new player is made at that shell and the old one is put
-        // away; a shell-less death leaves no corpse; one holding a shell (made as a saved corpse is restored) gives it and
-        // its clip back.
+        // J17: in a new game the crab walks into a death pit: with no rested shell and no corpse to leave, it comes back at
+        // the level's spawn point, lands there and takes the keys again.
         [Fact]
-        public void GameManager_respawns_the_dead_player_at_the_last_rested_shell_and_its_corpse_gives_the_shell_back()
+        public void Crab_that_walks_into_a_death_pit_comes_back_at_the_levels_spawn_point()
         {
-            var (gm, shell, _) = DeathWorld();
-            var first = Player.instance;
+            var first = BootTests.NewGame();
+            // What the death and the respawn read that the start's scene does not hold yet
+            var gm = GameManager.instance;
+            gm.gameObject.AddComponent<NoClip>();
+            gm.gameObject.AddComponent<GlobalAnimatorController>();
+            UIReferences.instance.blackImage = new GameObject("Black").AddComponent<UnityEngine.UI.Image>();
+            UIReferences.instance.saveIndicatorController = gm.gameObject.AddComponent<SaveIndicatorController>();
+            var onesies = new GameObject("Onesies").transform;
+            onesies.SetParent(new GameObject("Entities").transform);
+            onesies.parent.SetParent(new GameObject("World").transform);
+            new GameObject("FaceCrabbing").transform.SetParent(onesies);
+            Object.FindObjectOfType<PlayerSpawnPoint>().transform.position = new Vector3(4f, 1.5f, -3f);
+            var pit = new GameObject("DeathPit");
+            pit.transform.position = new Vector3(0f, 1f, 5f);
+            var box = pit.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = new Vector3(8f, 4f, 2f);
+            pit.AddComponent<DeathPit>();
 
-            shell.Rest();
-            first.transform.position = new Vector3(-10f, 1f, 0f);
-            Engine.Run(5);
-            gm.PlayerDied();
+            Engine.HoldKey(KeyCode.W, true);
+            for (int i = 0; i < 120 && Player.instance == first; i++) Engine.Step();
+            Engine.HoldKey(KeyCode.W, false);
             Engine.Run(60);
+            var crab = Player.instance;
+            BootTests.ClearSingletons();
 
-            Assert.NotSame(first, Player.instance);
+            Assert.NotSame(first, crab);
             Assert.False(first.gameObject.activeInHierarchy);
-            Assert.True(Player.instance.gameObject.activeInHierarchy);
-            Assert.Equal(20f, Player.instance.transform.position.x, 1);
-            Assert.False(Player.instance.inputLocked);
-            Assert.Null(Player.instance.shell);
+            Assert.Equal(4f, crab.transform.position.x, 1);
+            Assert.Equal(-3f, crab.transform.position.z, 1);
+            Assert.True(crab.onGround);
+            Assert.False(crab.inputLocked);
             Assert.Null(PlayerCorpse.currentCorpse);
-
-            PlayerCorpse.Init(new PlayerCorpse.CorpseData(new Vector3(-10f, 1f, 0f), "Conch", 1, 1, Level.instance));
-            Engine.Run(2);
-            var corpse = PlayerCorpse.currentCorpse;
-            Assert.Equal("Conch corpse", corpse.name);
-            corpse.Interact();
-            Engine.Run(30);
-            GameManager.instance = null; GUIManager._instance = null; OptionsManager.instance = null;
-
-            Assert.Equal("Conch", Player.instance.shell.name.Replace("(Clone)", ""));
-            Assert.Null(PlayerCorpse.currentCorpse);
-            Assert.True(corpse == null);
-            Assert.Equal(1, Player.instance.clips);
         }
 
         // J17: a shelled player with a clip dies of a lethal hit: it respawns at the last rested shell, and a corpse holding
-        // its shell and clip is left (and saved) where it died.
+        // its shell and clip is left (and saved) where it died; the new crab takes them back from it.
         [Fact]
         public void Player_killed_by_a_hit_respawns_at_the_rested_shell_leaving_a_corpse_with_its_shell_and_clips()
         {
@@ -388,17 +391,25 @@ namespace Tests
             Engine.Run(60);
             var corpse = PlayerCorpse.currentCorpse;
             var saved = CrabFile.current.locationData;
-            GameManager.instance = null; GUIManager._instance = null; OptionsManager.instance = null;
 
             Assert.True(first.dead);
+            Assert.False(first.gameObject.activeInHierarchy);
             Assert.NotSame(first, Player.instance);
             Assert.Equal(20f, Player.instance.transform.position.x, 1);
+            Assert.False(Player.instance.inputLocked);
             Assert.Null(Player.instance.shell);
             Assert.Equal(-10f, corpse.transform.position.x, 1);
             Assert.Same(lost, corpse.currentShell);
             Assert.Equal(1, corpse.breadClips);
             Assert.True(saved.hasCorpse);
             Assert.Equal("Conch", saved.corpseData.shellName);
+
+            corpse.Interact();
+            Engine.Run(30);
+            GameManager.instance = null; GUIManager._instance = null; OptionsManager.instance = null;
+            Assert.Equal("Conch", Player.instance.shell.name.Replace("(Clone)", ""));
+            Assert.Null(PlayerCorpse.currentCorpse);
+            Assert.Equal(1, Player.instance.clips);
         }
 
         // J5: the player entering an area zone shows the area's name and starts the area's music.
