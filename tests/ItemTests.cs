@@ -46,20 +46,34 @@ namespace Tests
             return flag;
         }
 
-        // J13: a currency collectable the player reaches is collected into the save's wallet and disappears.
+        // J13: in a new game from the title, a clip lying near the crab zooms to it, goes into the save's wallet and shows
+        // on the HUD's clip counter.
         [Fact]
-        public void CurrencyCollectable_adds_its_clips_to_the_wallet_when_the_player_reaches_it()
+        public void Clip_collected_in_a_new_game_goes_to_the_wallet_and_shows_on_the_HUD()
         {
-            var clip = new GameObject("Clip").AddComponent<CurrencyCollectable>();
+            GameManager.instance = null; Player.instance = null; PassengerManager._instance = null;
+            BootTests.NewGame();
+            // The HUD's counters, which the start's HUD does not hold yet
+            var hud = GUIManager.instance.HUD;
+            hud.clipsText = new GameObject("Clips").AddComponent<TMPro.TextMeshProUGUI>();
+            hud.clipsCounterRect = new GameObject("ClipsCounter").AddComponent<RectTransform>();
+            hud.umamiCrystalText = new GameObject("Umami").AddComponent<TMPro.TextMeshProUGUI>();
+            hud.umamiCounterRect = new GameObject("UmamiCounter").AddComponent<RectTransform>();
+            hud.umamiChargeHolder = new GameObject("UmamiCharge");
+            var go = new GameObject("Clip");
+            go.transform.position = Player.instance.transform.position + new Vector3(0f, 0f, 1.5f);
+            go.AddComponent<Rigidbody>().useGravity = false;
+            var clip = go.AddComponent<CurrencyCollectable>();
             clip.currencyType = InventoryData.CURRENCY.Clips;
             clip.amount = 5;
-            clip.transform.position = player.transform.position;
-            int before = inv.wallet.clips;
 
-            Engine.Run(3);
+            Engine.Run(60);
+            var wallet = CrabFile.current.inventoryData.wallet;
+            BootTests.ClearSingletons();
 
-            Assert.Equal(before + 5, inv.wallet.clips);
             Assert.True(clip == null);
+            Assert.Equal(5, wallet.clips);
+            Assert.Equal("5", hud.clipsText.text);
         }
 
         [Fact]

@@ -61,6 +61,10 @@ public partial class InventoryData : ScriptableObject
                     UmamiCrystals += amt;
                     break;
             }
+            if (updateCurrencyText && GUIManager.instance != null)
+            {
+                GUIManager.instance.HUD.UpdateCurrencyText(amt);
+            }
         }
     }
 
