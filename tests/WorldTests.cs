@@ -156,22 +156,42 @@ namespace Tests
             Assert.True(died);
         }
 
-        // J30: a breakable prop hit by a melee attack swaps its intact model for the broken one.
+        // J30: in a new game the crab walks, claw out, into a vase standing in the level: the claw's hit breaks it, its
+        // intact model giving way to the broken one.
         [Fact]
-        public void BreakableProp_breaks_on_a_melee_hit()
+        public void Vase_breaks_when_the_crab_walks_its_claw_into_it()
         {
-            var prop = new GameObject("Vase").AddComponent<BreakableProp>();
+            var crab = BootTests.NewGame();
+            // The claw's hitbox as an attack clip switches it on: one metre in front of the crab
+            var claw = new GameObject("Claw");
+            claw.SetActive(false);
+            claw.transform.SetParent(crab.transform, false);
+            claw.transform.localPosition = Vector3.forward;
+            claw.AddComponent<BoxCollider>().includeLayers = ~0;
+            var hitbox = claw.AddComponent<Hitbox>();
+            hitbox.damage = 1f;
+            hitbox.hitWeight = HITWEIGHT.MEDIUM;
+            claw.SetActive(true);
+            var vase = new GameObject("Vase");
+            vase.SetActive(false);
+            vase.transform.position = crab.transform.position + new Vector3(0f, 0f, 3f);
+            vase.AddComponent<BoxCollider>();
+            var prop = vase.AddComponent<BreakableProp>();
             prop.intactObjectParent = new GameObject("Intact");
+            prop.intactObjectParent.transform.SetParent(vase.transform, false);
             prop.brokenObjectParent = new GameObject("Broken");
+            prop.brokenObjectParent.transform.SetParent(vase.transform, false);
             prop.brokenObjectParent.SetActive(false);
             prop.brokenRigidbodies = new Rigidbody[0];
-            prop.renderProperties = new DynamicRenderProperties[0];
-            prop.renderPropertiesToDespawnImmediate = new DynamicRenderProperties[0];
+            prop.renderProperties = prop.renderPropertiesToDespawnImmediate = new DynamicRenderProperties[0];
             prop.objectsToDestroy = new GameObject[0];
-            Engine.Run(2);
+            vase.SetActive(true);
 
-            Assert.True(prop.ProcessHitEvent(new HitEvent(prop, prop.transform.position, Vector3.zero, 1f) { damageType = HitEvent.DAMAGETYPE.MELEE }));
-            Engine.Run(2);
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(40);
+            Engine.HoldKey(KeyCode.W, false);
+            Engine.Run(5);
+            BootTests.ClearSingletons();
 
             Assert.False(prop.intactObjectParent.activeSelf);
             Assert.True(prop.brokenObjectParent.activeSelf);

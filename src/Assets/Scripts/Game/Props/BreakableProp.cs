@@ -44,6 +44,15 @@ public class BreakableProp : Entity
 
     public override bool NeedsUpdate => true;
 
+    // A prop takes no side, as the shards do: the player's hits break it
+    public override TEAM team
+    {
+        get
+        {
+            return TEAM.Neutral;
+        }
+    }
+
     public override void OnEnable()
     {
         base.OnEnable();

@@ -51,7 +51,8 @@ public partial class StaticHitbox : MonoBehaviour
 
 	public bool ProcessHitterAndReceiverEntities(Entity victim)
 	{
-		if (victim == null || victim == entity || victim.dead)
+		// A dead character is not hit again; a prop, whose health nothing sets, still is
+		if (victim == null || victim == entity || (victim.dead && victim is Character))
 			return false;
 
 		Hurtbox hurtbox = victim.GetComponentInChildren<Hurtbox>();
