@@ -477,6 +477,30 @@ namespace Tests
         }
 
         [Fact]
+        public void F2_switches_the_crab_to_noclip_and_back()
+        {
+            var gm = NewGameManager();
+            var go = new GameObject("Player");
+            var body = go.AddComponent<Rigidbody>();
+            go.AddComponent<KrillInteractablesDetector>();
+            var crab = go.AddComponent<Player>();
+            crab.playerStats = ScriptableObject.CreateInstance<PlayerStats>();
+            Engine.Run(2);
+
+            Engine.PressKey(KeyCode.F2);
+            Engine.Run(2);
+            Assert.True(crab.isNoClipMode);
+            Assert.True(body.isKinematic);
+            Assert.True(gm.activeNoClipCam.active);
+
+            Engine.PressKey(KeyCode.F2);
+            Engine.Run(2);
+            Assert.False(crab.isNoClipMode);
+            Assert.False(body.isKinematic);
+            Assert.False(gm.activeNoClipCam.active);
+        }
+
+        [Fact]
         public void ToggleGodmode_is_ignored_while_a_furniture_effect_runs()
         {
             var gm = NewGameManager();

@@ -429,7 +429,7 @@ public class Player : Character
         foreach (Collider c in physicalColliders) c.enabled = !isNoClipMode;
     }
 
-    public void InitNoClipMode() => SetPhysicsMode(isNoClipMode ? PhysicsMode.NORMAL : PhysicsMode.NOCLIP);
+    public void InitNoClipMode() => SetPhysicsMode(isNoClipMode ? PhysicsMode.NOCLIP : PhysicsMode.NORMAL);
 
     public void MoveToPosition(Vector3 target, string stateName, float speed) => StartCoroutine(MoveToPositionRoutine(target, stateName, speed));
 
