@@ -61,7 +61,9 @@ namespace Tests
             stats.walkAccelerationRate = stats.walkAccelerationRateAir = 40f;
             stats.groundDragMoving = stats.groundDragStatic = 5f;
             var feet = prefab.GetComponentInChildren<GroundDetector>();
-            feet.radius = 0.2f; feet.testGround = true; feet.offset = new Vector3(0f, -1f, 0f);
+            feet.radius = 0.2f;
+            feet.testGround = true;
+            feet.offset = new Vector3(0f, -1f, 0f);
             feet.gameObject.AddComponent<SphereCollider>().radius = 0.3f;
             prefab.AddComponent<Lifecycle>();
             Engine.PressKey(KeyCode.Return);

@@ -51,7 +51,9 @@ namespace Tests
         [Fact]
         public void Clip_collected_in_a_new_game_goes_to_the_wallet_and_shows_on_the_HUD()
         {
-            GameManager.instance = null; Player.instance = null; PassengerManager._instance = null;
+            GameManager.instance = null;
+            Player.instance = null;
+            PassengerManager._instance = null;
             BootTests.NewGame();
             // The HUD's counters, which the start's HUD does not hold yet
             var hud = GUIManager.instance.HUD;
