@@ -49,30 +49,6 @@ namespace Tests
             Engine.Run(3);
         }
 
-        // The start's title, then Return and New Game, as a new user plays it. The start's player prefab gets here what
-        // it lacks so far: stats, health, feet on the ground and a collider on them, the lifecycle the death reads.
-        internal static Player NewGame()
-        {
-            Title();
-            var prefab = GameManager.instance.playerPrefab;
-            var player = prefab.GetComponent<Player>();
-            player.startingHealth = 5f;
-            var stats = player.playerStats;
-            stats.walkAccelerationRate = stats.walkAccelerationRateAir = 40f;
-            stats.groundDragMoving = stats.groundDragStatic = 5f;
-            var feet = prefab.GetComponentInChildren<GroundDetector>();
-            feet.radius = 0.2f;
-            feet.testGround = true;
-            feet.offset = new Vector3(0f, -1f, 0f);
-            feet.gameObject.AddComponent<SphereCollider>().radius = 0.3f;
-            prefab.AddComponent<Lifecycle>();
-            Engine.PressKey(KeyCode.Return);
-            Engine.Run(10);
-            Engine.PressKey(KeyCode.Return);
-            Engine.Run(240);
-            return Player.instance;
-        }
-
         static List<string> Logs()
         {
             var logs = new List<string>();
@@ -234,7 +210,7 @@ namespace Tests
         public void Continue_brings_the_crab_back_to_where_a_save_zone_saved_it()
         {
             var dataPath = Engine.PersistentDataPath;
-            NewGame();
+            MenuTests.NewGame();
             // The level's save zone, its threshold world point and the managers they read, as a scene holds them
             new GameObject("AreaManager").AddComponent<AreaManager>();
             WorldData._worldData = ScriptableObject.CreateInstance<WorldData>();
@@ -286,7 +262,8 @@ namespace Tests
             Engine.Run(240);
 
             Assert.Equal(TitleScene.FirstLevel, SceneManager.GetActiveScene().name);
-            Assert.Equal(1, CrabFile.current.locationData.analytics.timesSaved);
+            // Saved by the new game, then by the zone
+            Assert.Equal(2, CrabFile.current.locationData.analytics.timesSaved);
             Assert.Equal(3f, Player.instance.transform.position.x, 1);
             Assert.Equal(20f, Player.instance.transform.position.z, 1);
         }

@@ -54,7 +54,7 @@ namespace Tests
             GameManager.instance = null;
             Player.instance = null;
             PassengerManager._instance = null;
-            BootTests.NewGame();
+            MenuTests.NewGame();
             // The HUD's counters, which the start's HUD does not hold yet
             var hud = GUIManager.instance.HUD;
             hud.clipsText = new GameObject("Clips").AddComponent<TMPro.TextMeshProUGUI>();

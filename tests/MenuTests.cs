@@ -115,9 +115,6 @@ namespace Tests
         public void PauseMenu_opens_on_escape_in_the_level_pausing_the_game_and_closes_on_escape_again()
         {
             var player = NewGame();
-            // The file New Game should have filled and dated (waits on the boot mend: BootSave.needsPopulate is read by nothing)
-            CrabFile.current.NewGameInitial();
-            CrabFile.current.locationData.analytics.SavePlaytime();
             var pauseMenu = GUIManager.instance.pauseMenu;
 
             Engine.PressKey(KeyCode.Escape);

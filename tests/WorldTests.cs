@@ -182,7 +182,7 @@ namespace Tests
         [Fact]
         public void Vase_breaks_when_the_crab_walks_its_claw_into_it()
         {
-            var crab = BootTests.NewGame();
+            var crab = MenuTests.NewGame();
             // The claw's hitbox as an attack clip switches it on: one metre in front of the crab
             var claw = new GameObject("Claw");
             claw.SetActive(false);
@@ -397,7 +397,7 @@ namespace Tests
         [Fact]
         public void Crab_that_walks_into_a_death_pit_comes_back_at_the_levels_spawn_point()
         {
-            var first = BootTests.NewGame();
+            var first = MenuTests.NewGame();
             // What the death and the respawn read that the start's scene does not hold yet
             var gm = GameManager.instance;
             gm.gameObject.AddComponent<NoClip>();

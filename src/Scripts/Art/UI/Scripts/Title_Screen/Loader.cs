@@ -34,11 +34,12 @@ public class Loader : MonoBehaviour
     IEnumerator LoadFirstLevel()
     {
         string scene = StartScreen.instance != null && !string.IsNullOrEmpty(StartScreen.instance.sceneToLoad) ? StartScreen.instance.sceneToLoad : firstScene;
-        // A new game's file is filled before its first level wakes and reads it
+        // A new game's file is filled and saved, as the very first new game's is, before its first level wakes and reads it
         if (BootSave.needsPopulate)
         {
             BootSave.needsPopulate = false;
             CrabFile.current.NewGameInitial();
+            ExtStaticSave.AutosaveNoLastPos();
         }
         LoadScene.numOfScenesCurrentlyLoading++;
         AsyncOperation op = SceneManager.LoadSceneAsync(scene, LoadSceneMode.Single);
