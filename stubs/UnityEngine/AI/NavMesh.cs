@@ -30,11 +30,34 @@ namespace UnityEngine.AI
 
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            var p = sourcePosition; var n = Vector3.up;
+            hit = new NavMeshHit { position = Vector3.positiveInfinity, normal = Vector3.zero, distance = float.PositiveInfinity, hit = false };
+            // Ground right below (or just above) the point comes first, then the nearest static surface in reach.
             if (Physics.Cast(sourcePosition + Vector3.up * Lift, Vector3.down, 0f, Mathf.Min(maxDistance, 1000f) + Lift, Physics.DefaultRaycastLayers,
-                    QueryTriggerInteraction.Ignore, Static, out var rh, null)) { p = rh.point; n = rh.normal; }
-            hit = new NavMeshHit { position = p, normal = n, distance = (p - sourcePosition).magnitude, hit = true };
-            return true;
+                    QueryTriggerInteraction.Ignore, Static, out var rh, null) && (rh.point - sourcePosition).magnitude <= maxDistance)
+            {
+                hit = new NavMeshHit { position = rh.point, normal = rh.normal, distance = (rh.point - sourcePosition).magnitude, hit = true };
+                return true;
+            }
+            foreach (var c in Physics.OverlapSphere(sourcePosition, maxDistance, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore))
+            {
+                if (!Static(c))
+                {
+                    continue;
+                }
+                var p = c.ClosestPoint(sourcePosition);
+                float distance = (p - sourcePosition).magnitude;
+                if (distance < hit.distance)
+                {
+                    hit = new NavMeshHit { position = p, normal = Vector3.up, distance = distance, hit = true };
+                }
+            }
+            return hit.hit;
+        }
+
+        // Whether walkable ground lies within reach of a point, as an agent standing or heading there sees it.
+        internal static bool Near(Vector3 position)
+        {
+            return SamplePosition(position, out _, Lift * 2f, AllAreas);
         }
 
         public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
@@ -77,10 +100,27 @@ namespace UnityEngine.AI
         internal override void StandInAttached() { base.StandInAttached(); NavMesh.Add(this); }
         internal override void StandInDestroyed() { base.StandInDestroyed(); NavMesh.Remove(this); }
 
-        public bool isOnNavMesh => isActiveAndEnabled;
+        public bool isOnNavMesh
+        {
+            get
+            {
+                return isActiveAndEnabled && NavMesh.Near(nextPosition);
+            }
+        }
         public bool hasPath => pathSet;
         public bool pathPending => false;
-        public NavMeshPathStatus pathStatus => pathSet ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathInvalid;
+        public NavMeshPathStatus pathStatus
+        {
+            get
+            {
+                if (!pathSet)
+                {
+                    return NavMeshPathStatus.PathInvalid;
+                }
+                // A destination off the walkable ground is only reached in part.
+                return NavMesh.Near(dest) ? NavMeshPathStatus.PathComplete : NavMeshPathStatus.PathPartial;
+            }
+        }
         public NavMeshPath path => new NavMeshPath { points = pathSet ? new[] { nextPosition, dest } : new Vector3[0], state = pathStatus };
         public Vector3 destination { get => pathSet ? dest : nextPosition; set => SetDestination(value); }
         public Vector3 nextPosition
