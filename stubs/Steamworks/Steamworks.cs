@@ -1,47 +1,49 @@
-// Stand-in for Steamworks.NET (namespace Steamworks): SteamAPI and SteamUserStats — no Steam client here, so Init fails; stats and achievements are kept in memory.
-using System.Collections.Generic;
+// Stand-in for Steamworks.NET (namespace Steamworks): SteamAPI and SteamUserStats — no Steam client runs here, so Init fails and the stats and achievements calls are refused.
 
 namespace Steamworks
 {
     public static class SteamAPI
     {
-        public static bool Init() => false;
+        // There is no Steam client to connect to.
+        public static bool Init()
+        {
+            return false;
+        }
     }
 
+    // Without a successful Init, Steam answers every stats call with false and keeps nothing.
     public static class SteamUserStats
     {
-        static readonly Dictionary<string, int> s_Stats = new Dictionary<string, int>();
-        static readonly HashSet<string> s_Achievements = new HashSet<string>();
-
         public static bool SetStat(string pchName, int nData)
         {
-            if (string.IsNullOrEmpty(pchName)) return false;
-            s_Stats[pchName] = nData;
-            return true;
+            return false;
         }
 
         public static bool GetStat(string pchName, out int pData)
         {
             pData = 0;
-            return pchName != null && s_Stats.TryGetValue(pchName, out pData);
+            return false;
         }
 
         public static bool SetAchievement(string pchName)
         {
-            if (string.IsNullOrEmpty(pchName)) return false;
-            s_Achievements.Add(pchName);
-            return true;
+            return false;
         }
 
         public static bool GetAchievement(string pchName, out bool pbAchieved)
         {
-            pbAchieved = pchName != null && s_Achievements.Contains(pchName);
-            return !string.IsNullOrEmpty(pchName);
+            pbAchieved = false;
+            return false;
         }
 
-        public static bool ClearAchievement(string pchName) => pchName != null && s_Achievements.Remove(pchName);
+        public static bool ClearAchievement(string pchName)
+        {
+            return false;
+        }
 
-        // Nothing to upload to: the values already live in memory.
-        public static bool StoreStats() => true;
+        public static bool StoreStats()
+        {
+            return false;
+        }
     }
 }
