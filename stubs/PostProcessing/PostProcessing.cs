@@ -89,7 +89,7 @@ namespace UnityEngine.Rendering.PostProcessing
 
         public T AddSettings<T>() where T : PostProcessEffectSettings
         {
-            if (HasSettings<T>()) throw new InvalidOperationException("Effect already exists in the stack");
+            if (HasSettings<T>()) throw new InvalidOperationException($"The profile already has a {typeof(T).Name}.");
             T s = CreateInstance<T>();
             s.name = typeof(T).Name;
             s.enabled.value = true;

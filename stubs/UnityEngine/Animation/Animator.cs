@@ -177,22 +177,22 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => Floats[id] = value;
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => SetFloat(StringToHash(name), value, dampTime, deltaTime);
+        // Damped: the parameter springs towards the value and gets there in about dampTime.
         public void SetFloat(int id, float value, float dampTime, float deltaTime)
         {
-            float current = GetFloat(id);
-            if (dampTime <= 0f || deltaTime <= 0f) { Floats[id] = deltaTime <= 0f ? current : value; return; }
+            if (deltaTime <= 0f)
+            {
+                return;
+            }
+            if (dampTime <= 0f)
+            {
+                Floats[id] = value;
+                return;
+            }
             m_FloatVelocity ??= new Dictionary<int, float>();
-            m_FloatVelocity.TryGetValue(id, out float vel);
-            // critically damped spring towards the target, reaching it in about dampTime
-            float omega = 2f / dampTime, x = omega * deltaTime;
-            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            float change = current - value;
-            float temp = (vel + omega * change) * deltaTime;
-            vel = (vel - omega * temp) * exp;
-            float result = value + (change + temp) * exp;
-            if ((value - current > 0f) == (result > value)) { result = value; vel = 0f; }
-            m_FloatVelocity[id] = vel;
-            Floats[id] = result;
+            m_FloatVelocity.TryGetValue(id, out float velocity);
+            Floats[id] = value + Mathf.Spring(GetFloat(id) - value, ref velocity, dampTime, deltaTime);
+            m_FloatVelocity[id] = velocity;
         }
         public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => Floats.TryGetValue(id, out var v) ? v : 0f;

@@ -274,7 +274,7 @@ namespace UnityEngine
                     go.m_Destroyed = true;
                     break;
                 case Transform t:
-                    Debug.LogError("Destroying the transform component is not allowed.");
+                    Debug.LogError("A Transform goes only with its GameObject: destroy the GameObject instead.");
                     break;
                 case Component c:
                     if (c is MonoBehaviour mb && mb.m_EnableCalled) Disable(mb);
@@ -327,7 +327,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (owner.gameObject == null || !owner.gameObject.m_Live)
             {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
+                Debug.LogError($"StartCoroutine on '{owner.name}': its GameObject is inactive, so the coroutine doesn't start.");
                 return null;
             }
             var co = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };

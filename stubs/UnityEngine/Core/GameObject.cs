@@ -112,7 +112,7 @@ namespace UnityEngine
         {
             bool any = false;
             foreach (var mb in m_Components.OfType<MonoBehaviour>().ToArray()) any |= Engine.Call(mb, methodName, value, true);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver!");
+            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError($"No component of '{name}' has a method {methodName} for SendMessage to call.");
         }
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {

@@ -12,6 +12,23 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / PI;
         public static readonly float Epsilon = float.Epsilon;
 
+        // A critically damped spring (rate 2 / smoothTime) run on for dt, from its offset to the target and its velocity:
+        // the offset becomes (offset + (velocity + rate * offset) * dt) * e^(-rate * dt). Crossing the target stops on it.
+        internal static float Spring(float offset, ref float velocity, float smoothTime, float dt)
+        {
+            float rate = 2f / Math.Max(smoothTime, 0.0001f);
+            float decay = (float)Math.Exp(-rate * dt);
+            float pull = velocity + rate * offset;
+            float next = (offset + pull * dt) * decay;
+            velocity = (velocity - rate * pull * dt) * decay;
+            if (next * offset < 0f)
+            {
+                velocity = 0f;
+                return 0f;
+            }
+            return next;
+        }
+
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Acos(float f) => (float)Math.Acos(f);

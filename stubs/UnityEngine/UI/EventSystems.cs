@@ -87,7 +87,7 @@ namespace UnityEngine.EventSystems
 
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {
-            if (alreadySelecting) { Debug.LogError("Attempting to select " + selected + " while already selecting an object."); return; }
+            if (alreadySelecting) { Debug.LogError("Can't select " + selected + " while another selection is under way."); return; }
             if (selected == m_CurrentSelected) return;
             alreadySelecting = true;
             try

@@ -59,11 +59,25 @@ namespace UnityEngine.UI
             es.SetSelectedGameObject(gameObject);
         }
 
+        // Pressing the left button on it selects it, where it takes part in navigation.
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left) return;
-            var es = eventData.currentEventSystem != null ? eventData.currentEventSystem : EventSystem.current;
-            if (IsInteractable() && navigation.mode != Navigation.Mode.None && es != null) es.SetSelectedGameObject(gameObject, eventData);
+            EventSystem system = eventData.currentEventSystem;
+            if (system == null)
+            {
+                system = EventSystem.current;
+            }
+            bool selectable = navigation.mode != Navigation.Mode.None && IsInteractable();
+            if (eventData.button == PointerEventData.InputButton.Left && selectable && system != null)
+            {
+                system.SetSelectedGameObject(gameObject, eventData);
+            }
+        }
+
+        // Whether a click or a submit reaches it now.
+        internal bool Answers()
+        {
+            return IsActive() && IsInteractable();
         }
 
         public virtual void OnSelect(BaseEventData eventData) => hasSelection = true;
@@ -77,17 +91,22 @@ namespace UnityEngine.UI
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
 
-        void Press()
-        {
-            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
-        }
-
+        // A left click or a submit runs the click listeners.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left) Press();
+            if (eventData.button == PointerEventData.InputButton.Left && Answers())
+            {
+                m_OnClick.Invoke();
+            }
         }
 
-        public virtual void OnSubmit(BaseEventData eventData) => Press();
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            if (Answers())
+            {
+                m_OnClick.Invoke();
+            }
+        }
     }
 
     public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
@@ -108,17 +127,22 @@ namespace UnityEngine.UI
             }
         }
 
-        void InternalToggle()
-        {
-            if (IsActive() && IsInteractable()) isOn = !isOn;
-        }
-
+        // A left click or a submit flips it.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left) InternalToggle();
+            if (eventData.button == PointerEventData.InputButton.Left && Answers())
+            {
+                isOn = !isOn;
+            }
         }
 
-        public virtual void OnSubmit(BaseEventData eventData) => InternalToggle();
+        public virtual void OnSubmit(BaseEventData eventData)
+        {
+            if (Answers())
+            {
+                isOn = !isOn;
+            }
+        }
     }
 
     public class Slider : Selectable
