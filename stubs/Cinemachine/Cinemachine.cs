@@ -6,18 +6,10 @@ namespace Cinemachine
 {
     public interface ICinemachineCamera
     {
-        string Name { get; }
-        int Priority { get; set; }
-        Transform LookAt { get; set; }
-        Transform Follow { get; set; }
-        GameObject VirtualCameraGameObject { get; }
-        bool IsValid { get; }
     }
 
     public struct LensSettings
     {
-        public float FieldOfView, OrthographicSize, NearClipPlane, FarClipPlane;
-        public static LensSettings Default => new LensSettings { FieldOfView = 40f, OrthographicSize = 10f, NearClipPlane = 0.1f, FarClipPlane = 5000f };
     }
 
     public struct AxisState
@@ -52,7 +44,6 @@ namespace Cinemachine
     {
         [System.Serializable] public struct Target { public Transform target; public float weight, radius; }
         public Target[] m_Targets = new Target[0];
-        public bool IsEmpty { get { foreach (var t in m_Targets) if (t.target != null && t.weight > 0f) return false; return true; } }
 
         public int FindMember(Transform t) { for (int i = 0; i < m_Targets.Length; i++) if (m_Targets[i].target == t) return i; return -1; }
 
@@ -60,13 +51,6 @@ namespace Cinemachine
         {
             if (FindMember(t) >= 0) return;
             var list = new List<Target>(m_Targets) { new Target { target = t, weight = weight, radius = radius } };
-            m_Targets = list.ToArray();
-        }
-
-        public void RemoveMember(Transform t)
-        {
-            var list = new List<Target>(m_Targets);
-            list.RemoveAll(x => x.target == t);
             m_Targets = list.ToArray();
         }
 
@@ -97,12 +81,10 @@ namespace Cinemachine
         private Transform offsetFrom;
         private Vector3 followOffset;
 
-        public string Name => name;
         public int Priority { get => m_Priority; set => m_Priority = value; }
         public virtual Transform LookAt { get => m_LookAt; set => m_LookAt = value; }
         public virtual Transform Follow { get => m_Follow; set => m_Follow = value; }
         public GameObject VirtualCameraGameObject => this == null ? null : gameObject;
-        public bool IsValid => this != null;
         // False makes the next update cut to the target instead of damping there (this stand-in has no damping).
         public virtual bool PreviousStateIsValid { get; set; } = true;
 
@@ -127,13 +109,11 @@ namespace Cinemachine
 
     public class CinemachineVirtualCamera : CinemachineVirtualCameraBase
     {
-        public LensSettings m_Lens = LensSettings.Default;
         public T GetCinemachineComponent<T>() where T : CinemachineComponentBase => GetComponentInChildren<T>();
     }
 
     public class CinemachineFreeLook : CinemachineVirtualCameraBase
     {
-        public LensSettings m_Lens = LensSettings.Default;
     }
 
     public class CinemachineMixingCamera : CinemachineVirtualCameraBase { }
@@ -148,7 +128,6 @@ namespace Cinemachine
         private CinemachineBlendDefinition blend;
         private float blendElapsed = -1f;
 
-        public ICinemachineCamera ActiveVirtualCamera => active != null ? active : null;
         public bool IsBlending => active != null && blendElapsed >= 0f;
 
         private void LateUpdate() { ManualUpdate(); }

@@ -1,11 +1,2 @@
-// Stand-in for Cinemachine 2.x (Cinemachine.PostFX): the Post Processing v2 extension of a virtual camera (profile kept in memory).
-using UnityEngine;
-using UnityEngine.Rendering.PostProcessing;
-
-namespace Cinemachine.PostFX
-{
-    public class CinemachinePostProcessing : MonoBehaviour
-    {
-        public PostProcessProfile m_Profile;
-    }
-}
+// Stand-in for Cinemachine 2.x's Post Processing v2 extension (namespace Cinemachine.PostFX), which src/ names only in `using` lines: a marker so the namespace exists.
+namespace Cinemachine.PostFX { internal static class CinemachinePostFXNamespace { } }

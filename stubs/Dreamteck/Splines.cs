@@ -11,7 +11,6 @@ namespace Dreamteck.Splines
         public Vector3 position;
         public Vector3 normal;
         public float size;
-        public SplinePoint(Vector3 position) { this.position = position; normal = Vector3.up; size = 1f; }
     }
 
     public struct SplineSample
@@ -19,7 +18,6 @@ namespace Dreamteck.Splines
         public Vector3 position, up, forward;
         public float size;
         public double percent;
-        public Vector3 right => Vector3.Cross(up, forward).normalized;
         public Quaternion rotation => forward == Vector3.zero ? Quaternion.identity : Quaternion.LookRotation(forward, up);
     }
 
@@ -30,13 +28,6 @@ namespace Dreamteck.Splines
         // Length table: positions at evenly spaced percents and the running length up to each.
         [NonSerialized] Vector3[] samplePositions;
         [NonSerialized] float[] sampleLengths;
-
-        public SplinePoint[] GetPoints() => (SplinePoint[])points.Clone();
-        public void SetPoints(SplinePoint[] points)
-        {
-            this.points = points == null ? new SplinePoint[0] : (SplinePoint[])points.Clone();
-            samplePositions = null;
-        }
 
         public Vector3 EvaluatePosition(double percent) => Evaluate(percent).position;
 

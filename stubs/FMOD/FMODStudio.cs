@@ -9,7 +9,7 @@ namespace FMOD
 
     public struct VECTOR { public float x, y, z; }
 
-    public struct ATTRIBUTES_3D { public VECTOR position, velocity, forward, up; }
+    public struct ATTRIBUTES_3D { public VECTOR position, forward, up; }
 
     public enum DSP_SFXREVERB { DECAYTIME, EARLYDELAY, LATEDELAY, HFREFERENCE, HFDECAYRATIO, DIFFUSION, DENSITY, LOWSHELFFREQUENCY, LOWSHELFGAIN, HIGHCUT, EARLYLATEMIX, WETLEVEL, DRYLEVEL }
 
@@ -31,14 +31,7 @@ namespace FMOD
         State Get() { if (!s_States.TryGetValue(key, out var s)) s_States[key] = s = new State(); return s; }
 
         public RESULT setBypass(bool bypass) { if (key == null) return RESULT.ERR_INVALID_HANDLE; Get().bypass = bypass; return RESULT.OK; }
-        public RESULT getBypass(out bool bypass) { bypass = key != null && Get().bypass; return key == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK; }
         public RESULT setParameterFloat(int index, float value) { if (key == null) return RESULT.ERR_INVALID_HANDLE; Get().floats[index] = value; return RESULT.OK; }
-        public RESULT getParameterFloat(int index, out float value)
-        {
-            value = 0f;
-            if (key == null) return RESULT.ERR_INVALID_HANDLE;
-            return Get().floats.TryGetValue(index, out value) ? RESULT.OK : RESULT.ERR_INVALID_PARAM;
-        }
     }
 }
 
@@ -58,7 +51,7 @@ namespace FMOD.Studio
     public delegate RESULT EVENT_CALLBACK(EVENT_CALLBACK_TYPE type, IntPtr _event, IntPtr parameters);
 
     [global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Sequential)]
-    public struct TIMELINE_MARKER_PROPERTIES { public string name; public int position; }
+    public struct TIMELINE_MARKER_PROPERTIES { public string name; }
 
     // The in-memory state behind the handles: events, parameters (global and per instance), 3D-ness learnt from use.
     internal static class StudioState
@@ -199,13 +192,6 @@ namespace FMOD.Studio
             return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
 
-        public RESULT getDescription(out EventDescription description)
-        {
-            var i = Get();
-            description = new EventDescription { path = i?.path };
-            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
-
         // Placing an instance in the world makes its event 3D.
         public RESULT set3DAttributes(ATTRIBUTES_3D attributes)
         {
@@ -216,26 +202,12 @@ namespace FMOD.Studio
             return RESULT.OK;
         }
 
-        public RESULT get3DAttributes(out ATTRIBUTES_3D attributes)
-        {
-            var i = Get();
-            attributes = i?.attributes ?? default;
-            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
-        }
-
         public RESULT setPitch(float pitch)
         {
             var i = Get();
             if (i == null) return RESULT.ERR_INVALID_HANDLE;
             i.pitch = pitch;
             return RESULT.OK;
-        }
-
-        public RESULT getPitch(out float pitch)
-        {
-            var i = Get();
-            pitch = i?.pitch ?? 0f;
-            return i == null ? RESULT.ERR_INVALID_HANDLE : RESULT.OK;
         }
 
         public RESULT setPaused(bool paused)
@@ -285,12 +257,6 @@ namespace FMOD.Studio
         internal string path;
         public bool isValid() => !string.IsNullOrEmpty(path);
 
-        public RESULT getPath(out string path)
-        {
-            path = this.path;
-            return isValid() ? RESULT.OK : RESULT.ERR_INVALID_HANDLE;
-        }
-
         // An event counts as 3D once it has been placed in the world (attached or played at a position).
         public RESULT is3D(out bool is3D)
         {
@@ -322,13 +288,6 @@ namespace FMOD.Studio
         {
             if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
             s_Volumes[path] = volume;
-            return RESULT.OK;
-        }
-        public RESULT getVolume(out float volume)
-        {
-            volume = 1f;
-            if (!isValid()) return RESULT.ERR_INVALID_HANDLE;
-            if (s_Volumes.TryGetValue(path, out var v)) volume = v;
             return RESULT.OK;
         }
         public RESULT getChannelGroup(out ChannelGroup group)

@@ -1,4 +1,4 @@
-// Stand-in for the FMOD for Unity integration (FMODUnity: RuntimeManager, EventReference, StudioEventEmitter, StudioListener; legacy FMODAsset) — in-memory, no sound is made.
+// Stand-in for the FMOD for Unity integration (FMODUnity: RuntimeManager, EventReference, StudioEventEmitter, StudioListener) — in-memory, no sound is made.
 using System.Collections.Generic;
 using UnityEngine;
 using FMOD.Studio;
@@ -20,13 +20,6 @@ namespace FMODUnity
         {
             position = pos.ToFMODVector(), forward = Vector3.forward.ToFMODVector(), up = Vector3.up.ToFMODVector()
         };
-
-        public static FMOD.ATTRIBUTES_3D To3DAttributes(this Transform transform) => new FMOD.ATTRIBUTES_3D
-        {
-            position = transform.position.ToFMODVector(), forward = transform.forward.ToFMODVector(), up = transform.up.ToFMODVector()
-        };
-
-        public static FMOD.ATTRIBUTES_3D To3DAttributes(this GameObject go) => go.transform.To3DAttributes();
     }
 
     public static class RuntimeManager
@@ -39,13 +32,10 @@ namespace FMODUnity
 
         public static FMOD.Studio.System StudioSystem => new FMOD.Studio.System();
 
-        public static EventReference PathToEventReference(string path) => new EventReference { Path = path };
-
         public static EventInstance CreateInstance(string path) => StudioState.Create(path);
         public static EventInstance CreateInstance(EventReference eventReference) => StudioState.Create(eventReference.Path);
 
         public static EventDescription GetEventDescription(string path) => new EventDescription { path = string.IsNullOrEmpty(path) ? null : path };
-        public static EventDescription GetEventDescription(EventReference eventReference) => GetEventDescription(eventReference.Path);
 
         public static Bus GetBus(string path) => new Bus { path = string.IsNullOrEmpty(path) ? null : path };
         public static VCA GetVCA(string path) => new VCA { path = string.IsNullOrEmpty(path) ? null : path };
@@ -55,7 +45,6 @@ namespace FMODUnity
         public static void PlayOneShot(EventReference eventReference, Vector3 position = default) => Record(eventReference.Path, position, 1f, null);
 
         public static void PlayOneShotAttached(string path, GameObject gameObject) => Record(path, gameObject ? gameObject.transform.position : default, 1f, gameObject);
-        public static void PlayOneShotAttached(EventReference eventReference, GameObject gameObject) => PlayOneShotAttached(eventReference.Path, gameObject);
 
         static void Record(string path, Vector3 position, float volume, GameObject attachedTo)
         {
@@ -119,11 +108,4 @@ namespace FMODUnity
         void Awake() => instance = this;
         void OnDestroy() { if (instance == this) instance = null; }
     }
-}
-
-// Legacy FMOD 1.x asset reference, still put on objects as a component.
-public class FMODAsset : MonoBehaviour
-{
-    public string path;
-    public string id;
 }

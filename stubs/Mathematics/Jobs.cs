@@ -13,8 +13,6 @@ namespace Unity.Collections
     {
         private T[] items;
         public NativeArray(int length, Allocator allocator) { items = new T[length]; }
-        public int Length => items == null ? 0 : items.Length;
-        public bool IsCreated => items != null;
         public T this[int index] { get => items[index]; set => items[index] = value; }
         public void Dispose() { items = null; }
     }
@@ -35,22 +33,6 @@ namespace UnityEngine
     // Casts run when scheduled (see JobHandle).
     public struct RaycastCommand
     {
-        public Vector3 from, direction;
-        public float distance;
-        public int layerMask, maxHits;
-        public RaycastCommand(Vector3 from, Vector3 direction, float distance = float.MaxValue, int layerMask = Physics.DefaultRaycastLayers, int maxHits = 1)
-        { this.from = from; this.direction = direction; this.distance = distance; this.layerMask = layerMask; this.maxHits = maxHits; }
-
-        public static Unity.Jobs.JobHandle ScheduleBatch(Unity.Collections.NativeArray<RaycastCommand> commands, Unity.Collections.NativeArray<RaycastHit> results, int minCommandsPerJob, Unity.Jobs.JobHandle dependsOn = default)
-        {
-            for (int i = 0; i < commands.Length; i++)
-            {
-                RaycastCommand c = commands[i];
-                Physics.Raycast(c.from, c.direction, out RaycastHit hit, c.distance, c.layerMask);
-                results[i] = hit;
-            }
-            return default;
-        }
     }
 }
 
@@ -66,9 +48,7 @@ namespace UnityEngine.Jobs
     public struct TransformAccessArray : IDisposable
     {
         private Transform[] transforms;
-        public TransformAccessArray(Transform[] transforms) { this.transforms = (Transform[])transforms.Clone(); }
         public int length => transforms == null ? 0 : transforms.Length;
-        public bool isCreated => transforms != null;
         public Transform this[int index] { get => transforms[index]; set => transforms[index] = value; }
         public void Dispose() { transforms = null; }
     }

@@ -9,7 +9,6 @@ namespace NaughtyAttributes
     {
         public string AnimatorName { get; private set; }
         public AnimatorControllerParameterType? AnimatorParamType { get; private set; }
-        public AnimatorParamAttribute(string animatorName) { AnimatorName = animatorName; }
         public AnimatorParamAttribute(string animatorName, AnimatorControllerParameterType animatorParamType) { AnimatorName = animatorName; AnimatorParamType = animatorParamType; }
     }
 }

@@ -33,7 +33,6 @@ namespace NaughtyAttributes
     public class ShowIfAttribute : ConditionAttribute
     {
         public ShowIfAttribute(string condition) : base(condition) { }
-        public ShowIfAttribute(EConditionOperator conditionOperator, params string[] conditions) : base(conditionOperator, conditions) { }
         public ShowIfAttribute(string enumName, object enumValue) : base(enumName, enumValue) { }
     }
 
@@ -42,23 +41,18 @@ namespace NaughtyAttributes
     {
         public HideIfAttribute(string condition) : base(condition) { Inverted = true; }
         public HideIfAttribute(EConditionOperator conditionOperator, params string[] conditions) : base(conditionOperator, conditions) { Inverted = true; }
-        public HideIfAttribute(string enumName, object enumValue) : base(enumName, enumValue) { Inverted = true; }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
     public class EnableIfAttribute : ConditionAttribute
     {
         public EnableIfAttribute(string condition) : base(condition) { }
-        public EnableIfAttribute(EConditionOperator conditionOperator, params string[] conditions) : base(conditionOperator, conditions) { }
-        public EnableIfAttribute(string enumName, object enumValue) : base(enumName, enumValue) { }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
     public class DisableIfAttribute : ConditionAttribute
     {
         public DisableIfAttribute(string condition) : base(condition) { Inverted = true; }
-        public DisableIfAttribute(EConditionOperator conditionOperator, params string[] conditions) : base(conditionOperator, conditions) { Inverted = true; }
-        public DisableIfAttribute(string enumName, object enumValue) : base(enumName, enumValue) { Inverted = true; }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
@@ -154,15 +148,5 @@ namespace NaughtyAttributes
     {
         public string ValuesName { get; private set; }
         public DropdownAttribute(string valuesName) { ValuesName = valuesName; }
-    }
-
-    public interface IDropdownList : IEnumerable<KeyValuePair<string, object>> { }
-
-    public class DropdownList<T> : IDropdownList
-    {
-        private readonly List<KeyValuePair<string, object>> values = new List<KeyValuePair<string, object>>();
-        public void Add(string displayName, T value) { values.Add(new KeyValuePair<string, object>(displayName, value)); }
-        public IEnumerator<KeyValuePair<string, object>> GetEnumerator() { return values.GetEnumerator(); }
-        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 }

@@ -33,11 +33,9 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public T value;
         public ParameterOverride() : this(default(T), false) { }
-        public ParameterOverride(T value) : this(value, false) { }
         public ParameterOverride(T value, bool overrideState) { this.value = value; this.overrideState = overrideState; }
 
         public virtual T Interp(T from, T to, float t) => t > 0f ? to : from;
-        public void Override(T x) { overrideState = true; value = x; }
         internal override void InterpTowards(ParameterOverride to, float t) => value = Interp(value, ((ParameterOverride<T>)to).value, t);
         internal override void CopyFrom(ParameterOverride other) { value = ((ParameterOverride<T>)other).value; }
         public static implicit operator T(ParameterOverride<T> prop) => prop.value;
@@ -67,7 +65,6 @@ namespace UnityEngine.Rendering.PostProcessing
     [Serializable] public sealed class Bloom : PostProcessEffectSettings { }
     [Serializable] public sealed class AmbientOcclusion : PostProcessEffectSettings { }
     [Serializable] public sealed class DepthOfField : PostProcessEffectSettings { }
-    [Serializable] public sealed class MotionBlur : PostProcessEffectSettings { }
 
     [Serializable]
     public sealed class Vignette : PostProcessEffectSettings
@@ -112,7 +109,6 @@ namespace UnityEngine.Rendering.PostProcessing
 
         public PostProcessProfile sharedProfile;
         public bool isGlobal;
-        public float blendDistance;
         public float weight = 1f;
         public float priority;
         private PostProcessProfile m_InternalProfile;

@@ -9,7 +9,6 @@ namespace UnityEngine.Rendering.PostProcessing
     public abstract class PostProcessEffectRenderer<T> where T : PostProcessEffectSettings
     {
         public T settings { get; internal set; }
-        public virtual void Init() { }
         public abstract void Render(PostProcessRenderContext context);
     }
 

@@ -32,10 +32,8 @@ namespace Rewired
 
     public class ControllerStatusChangedEventArgs : EventArgs
     {
-        public string name { get; }
         public int controllerId { get; }
         public ControllerType controllerType { get; }
-        public ControllerStatusChangedEventArgs(string name, int controllerId, ControllerType controllerType) { this.name = name; this.controllerId = controllerId; this.controllerType = controllerType; }
     }
 
     public class ActionElementMap
@@ -217,13 +215,11 @@ namespace Rewired
         {
             public int playerCount => s_Players.Count;
             public Player GetPlayer(int playerId) => s_Players.Find(p => p.id == playerId);
-            public Player GetPlayer(string name) => s_Players.Find(p => p.name == name);
         }
 
         public class ControllerHelper
         {
             public int joystickCount => s_Joysticks.Count;
-            public IList<Joystick> Joysticks => s_Joysticks.AsReadOnly();
             public Controller GetControllerWithMostRecentInput() { Poll(); return s_LastActive; }
             public Controller GetController(ControllerType controllerType, int controllerId)
             {

@@ -25,7 +25,6 @@ namespace TMPro
         TMP_TextInfo m_textInfo = new TMP_TextInfo();
 
         public virtual string text { get => m_text; set => m_text = value; }
-        public void SetText(string sourceText) => text = sourceText;
         public TextOverflowModes overflowMode { get => m_overflowMode; set => m_overflowMode = value; }
         public TMP_TextInfo textInfo => m_textInfo;
 

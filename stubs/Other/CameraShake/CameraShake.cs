@@ -5,8 +5,6 @@ namespace CameraShake
 {
     public struct Displacement
     {
-        public Vector3 position;
-        public Vector3 eulerAngles;
     }
 
     public class CameraShaker : MonoBehaviour { }

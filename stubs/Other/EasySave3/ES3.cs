@@ -5,6 +5,5 @@ public static class ES3
 {
     static readonly Dictionary<string, object> s_Keys = new Dictionary<string, object>();
 
-    public static void Save<T>(string key, T value) => s_Keys[key] = value;
     public static bool KeyExists(string key) => key != null && s_Keys.ContainsKey(key);
 }

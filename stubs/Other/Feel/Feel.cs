@@ -9,9 +9,6 @@ namespace MoreMountains.Feedbacks
         public delegate void Delegate(float duration, float amplitude, float frequency, float amplitudeX, float amplitudeY, float amplitudeZ, bool infinite, bool useUnscaledTime);
         static event Delegate OnEvent;
 
-        public static void Register(Delegate callback) => OnEvent += callback;
-        public static void Unregister(Delegate callback) => OnEvent -= callback;
-
         public static void Trigger(float duration, float amplitude, float frequency, float amplitudeX, float amplitudeY, float amplitudeZ = 0f, bool infinite = false, bool useUnscaledTime = false)
             => OnEvent?.Invoke(duration, amplitude, frequency, amplitudeX, amplitudeY, amplitudeZ, infinite, useUnscaledTime);
     }

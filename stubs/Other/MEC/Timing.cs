@@ -4,8 +4,6 @@ using UnityEngine;
 
 namespace MEC
 {
-    public enum SingletonBehavior { Abort, Overwrite, Wait, AbortAndUnpause }
-
     public struct CoroutineHandle
     {
         internal readonly int id;
@@ -16,7 +14,6 @@ namespace MEC
     {
         sealed class Routine { public int id; public IEnumerator<float> body; public GameObject link; public bool linked; public float resumeAt; public Routine after; }
 
-        public const float WaitForOneFrame = float.NegativeInfinity;
         static Timing s_Runner;
         static readonly List<Routine> s_Routines = new List<Routine>();
         static int s_NextId = 1;
@@ -24,25 +21,7 @@ namespace MEC
         public static float LocalTime => Time.time;
         public static float WaitForSeconds(float waitTime) => LocalTime + (float.IsNaN(waitTime) ? 0f : waitTime);
 
-        public static CoroutineHandle RunCoroutine(IEnumerator<float> coroutine) => Start(coroutine, null, false, null);
         public static CoroutineHandle RunCoroutine(IEnumerator<float> coroutine, GameObject gameObj) => Start(coroutine, gameObj, gameObj != null, null);
-
-        public static CoroutineHandle RunCoroutineSingleton(IEnumerator<float> coroutine, GameObject gameObj, SingletonBehavior behaviorOnCollision)
-        {
-            var running = s_Routines.FindAll(r => r.linked && r.link == gameObj);
-            if (gameObj == null || running.Count == 0) return Start(coroutine, gameObj, gameObj != null, null);
-            switch (behaviorOnCollision)
-            {
-                case SingletonBehavior.Abort:
-                case SingletonBehavior.AbortAndUnpause:
-                    return new CoroutineHandle(running[0].id);
-                case SingletonBehavior.Overwrite:
-                    KillCoroutines(gameObj);
-                    return Start(coroutine, gameObj, true, null);
-                default:
-                    return Start(coroutine, gameObj, true, running[running.Count - 1]);
-            }
-        }
 
         public static CoroutineHandle CallDelayed(float delay, System.Action action, GameObject gameObj) => RunCoroutine(Delayed(delay, action), gameObj);
         static IEnumerator<float> Delayed(float delay, System.Action action) { yield return WaitForSeconds(delay); action(); }

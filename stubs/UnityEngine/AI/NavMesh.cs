@@ -107,7 +107,6 @@ namespace UnityEngine.AI
                 return isActiveAndEnabled && NavMesh.Near(nextPosition);
             }
         }
-        public bool hasPath => pathSet;
         public bool pathPending => false;
         public NavMeshPathStatus pathStatus
         {

@@ -18,7 +18,6 @@ namespace UnityEngine
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == m_Path || h == m_Name; }
         public bool IsTag(string tag) => Animator.StringToHash(tag) == m_Tag;
         public int fullPathHash => m_Path;
-        public int nameHash => m_Path;
         public int shortNameHash => m_Name;
         public float normalizedTime => m_Time;
         public float length => m_Length;
@@ -198,8 +197,6 @@ namespace UnityEngine
         public float GetFloat(int id) => Floats.TryGetValue(id, out var v) ? v : 0f;
         public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
         public void SetInteger(int id, int value) => Ints[id] = value;
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
-        public int GetInteger(int id) => Ints.TryGetValue(id, out var v) ? v : 0;
         public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
         public void SetBool(int id, bool value) => Bools[id] = value;
         public bool GetBool(string name) => GetBool(StringToHash(name));
@@ -211,8 +208,6 @@ namespace UnityEngine
         public void ResetTrigger(int id) => SetBool(id, false);
 
         // ---- layers ----
-        public int layerCount => Layers.Count;
-        public float GetLayerWeight(int layerIndex) => layerIndex >= 0 ? GetLayer(layerIndex).weight : 0f;
         public void SetLayerWeight(int layerIndex, float weight) { if (layerIndex >= 0) GetLayer(layerIndex).weight = weight; }
         public int GetLayerIndex(string layerName) => Layers.FindIndex(l => l.name == layerName);
 
@@ -254,12 +249,8 @@ namespace UnityEngine
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Start(null, stateNameHash, layer, normalizedTime, 0f, false);
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f)
             => Start(stateName, 0, layer, normalizedTimeOffset, normalizedTransitionDuration, false);
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity, float normalizedTransitionTime = 0f)
-            => Start(null, stateHashName, layer, normalizedTimeOffset, normalizedTransitionDuration, false);
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f)
             => Start(stateName, 0, layer, fixedTimeOffset, fixedTransitionDuration, true);
-        public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f, float normalizedTransitionTime = 0f)
-            => Start(null, stateHashName, layer, fixedTimeOffset, fixedTransitionDuration, true);
 
         AnimatorStateInfo Info(State s) => new AnimatorStateInfo
         {

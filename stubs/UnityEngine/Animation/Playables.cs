@@ -14,7 +14,6 @@ namespace UnityEngine.Playables
         public static readonly double DefaultDuration = double.PositiveInfinity;
         public string streamName { get; set; }
         public Object sourceObject { get; set; }
-        public Type outputTargetType { get; set; }
     }
 
     public struct PlayableGraph

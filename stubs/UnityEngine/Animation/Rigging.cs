@@ -1,11 +1,4 @@
-// Stand-in for Unity's Animation Rigging package (UnityEngine.Animations.Rigging: Rig, MultiAimConstraint, TwoBoneIKConstraint)
-// and UnityEngine.Animations (Axis) — plain, in-memory: weights kept, no poses solved.
-using System;
-
-namespace UnityEngine.Animations
-{
-    [Flags] public enum Axis { None = 0, X = 1, Y = 2, Z = 4 }
-}
+// Stand-in for Unity's Animation Rigging package (UnityEngine.Animations.Rigging: Rig, MultiAimConstraint, TwoBoneIKConstraint) — plain, in-memory: weights kept, no poses solved.
 
 namespace UnityEngine.Animations.Rigging
 {

@@ -1,47 +1,29 @@
-// Stand-in for the Unity engine (UnityEngine: AudioSource, AudioClip, AudioListener, AudioRolloffMode; UnityEngine.Audio:
-// AudioMixer, AudioMixerGroup) — plain, in-memory: no sound is output, playback time runs on Time.deltaTime.
+// Stand-in for the Unity engine (UnityEngine: AudioSource, AudioClip, AudioListener; UnityEngine.Audio: AudioMixerGroup) — plain, in-memory: no sound is output, playback time runs on Time.deltaTime.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Audio;
 
 namespace UnityEngine.Audio
 {
-    public class AudioMixer : Object
-    {
-        [NonSerialized] Dictionary<string, float> m_Values;
-        public AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public bool SetFloat(string name, float value) { (m_Values ??= new Dictionary<string, float>())[name] = value; return true; }
-        public bool GetFloat(string name, out float value) { value = 0f; return m_Values != null && m_Values.TryGetValue(name, out value); }
-        public bool ClearFloat(string name) => m_Values != null && m_Values.Remove(name);
-    }
-
     public class AudioMixerGroup : Object
     {
-        public AudioMixer audioMixer { get; set; }
     }
 }
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-
     public sealed class AudioClip : Object
     {
         AudioClip() { }
         public int samples { get; private set; }
-        public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
     }
 
     public class AudioBehaviour : Behaviour { }
 
     public sealed class AudioListener : AudioBehaviour
     {
-        public static float volume { get; set; } = 1f;
         public static bool pause { get; set; }
     }
 
@@ -54,36 +36,18 @@ namespace UnityEngine
         public float pitch { get => m_Pitch; set => m_Pitch = Mathf.Clamp(value, -3f, 3f); }
         public float spatialBlend { get => m_SpatialBlend; set => m_SpatialBlend = Mathf.Clamp01(value); }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool ignoreListenerPause { get; set; }
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
-        public AudioRolloffMode rolloffMode { get; set; }
 
         [NonSerialized] bool m_Playing, m_Paused, m_WasLive;
         [NonSerialized] float m_Delay;
         [NonSerialized] List<float> m_OneShots;
 
-        public float time
-        {
-            get => m_Time;
-            set => m_Time = clip == null ? 0f : Mathf.Clamp(value, 0f, clip.length);
-        }
         public bool isPlaying => !m_Paused && (m_Playing || m_OneShots != null && m_OneShots.Count > 0);
 
         public void Play() { if (clip == null) return; m_Time = 0f; m_Delay = 0f; Start(); }
-        public void PlayDelayed(float delay) { if (clip == null) return; m_Time = 0f; m_Delay = Math.Max(0f, delay); Start(); }
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null) return;
-            (m_OneShots ??= new List<float>()).Add(clip.length);
-            Hook();
-        }
         public void Stop() { m_Playing = m_Paused = false; m_Time = 0f; m_OneShots?.Clear(); }
         public void Pause() { if (m_Playing || m_OneShots != null && m_OneShots.Count > 0) m_Paused = true; }
-        public void UnPause() => m_Paused = false;
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => PlayClipAtPoint(clip, position, 1f);
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)

@@ -403,7 +403,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
             => s_Timers.Add((Time.time + time, () => Call(mb, name, null, false), mb, name, repeat));
         internal static void CancelInvoke(MonoBehaviour mb, string name) => s_Timers.RemoveAll(t => t.owner == (object)mb && (name == null || t.name == name));
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => s_Timers.Any(t => t.owner == (object)mb && (name == null || t.name == name));
         static void RunTimers()
         {
             foreach (var t in s_Timers.ToArray())

@@ -19,9 +19,7 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => Data?.buildIndex ?? -1;
         public bool isLoaded => Data?.loaded ?? false;
         public bool IsValid() => Data != null;
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects() { var h = m_Handle; return Engine.Objects.OfType<GameObject>().Where(g => g.transform.parent == null && g.m_SceneHandle == h).ToArray(); }
-        public void GetRootGameObjects(List<GameObject> roots) { roots.Clear(); roots.AddRange(GetRootGameObjects()); }
         public bool Equals(Scene other) => m_Handle == other.m_Handle;
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => m_Handle;
@@ -65,7 +63,6 @@ namespace UnityEngine.SceneManagement
         internal static void ResetAll() { s_Scenes.Clear(); s_Pending.Clear(); s_Builders.Clear(); s_Active = s_Loading = s_DontDestroy = 0; }
 
         public static int sceneCount => s_Scenes.Count(s => s.handle != s_DontDestroy);
-        public static int sceneCountInBuildSettings => s_Builders.Count;
         public static Scene GetActiveScene() => new Scene(ForNewObjects());
         public static bool SetActiveScene(Scene scene)
         {
@@ -77,18 +74,12 @@ namespace UnityEngine.SceneManagement
         }
         public static Scene GetSceneAt(int index) => new Scene(s_Scenes.Where(s => s.handle != s_DontDestroy).ElementAt(index).handle);
         public static Scene GetSceneByName(string name) => new Scene(s_Scenes.FirstOrDefault(s => s.name == name)?.handle ?? 0);
-        public static Scene GetSceneByBuildIndex(int index) => new Scene(s_Scenes.FirstOrDefault(s => s.buildIndex == index)?.handle ?? 0);
-        public static Scene CreateScene(string name) => new Scene(New(name, -1).handle);
         public static void MoveGameObjectToScene(GameObject go, Scene scene) => Engine.MoveToScene(go, scene.handle);
 
         static string NameOf(int index) => index >= 0 && index < s_Builders.Count ? s_Builders[index].name : null;
         public static void LoadScene(string name) => LoadSceneAsync(name, LoadSceneMode.Single);
-        public static void LoadScene(string name, LoadSceneMode mode) => LoadSceneAsync(name, mode);
         public static void LoadScene(int index) => LoadSceneAsync(NameOf(index), LoadSceneMode.Single);
-        public static void LoadScene(int index, LoadSceneMode mode) => LoadSceneAsync(NameOf(index), mode);
         public static AsyncOperation LoadSceneAsync(int index) => LoadSceneAsync(NameOf(index), LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode) => LoadSceneAsync(NameOf(index), mode);
-        public static AsyncOperation LoadSceneAsync(string name) => LoadSceneAsync(name, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
         {
             var op = new AsyncOperation();
@@ -123,7 +114,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation UnloadSceneAsync(string name) => UnloadSceneAsync(GetSceneByName(name));
-        public static AsyncOperation UnloadSceneAsync(int index) => UnloadSceneAsync(GetSceneByBuildIndex(index));
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             var d = scene.Data;

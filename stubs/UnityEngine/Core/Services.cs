@@ -15,10 +15,8 @@ namespace UnityEngine
         internal static float s_FixedTime;
         static float s_Time, s_Unscaled, s_Delta, s_UnscaledDelta, s_LevelLoad;
         public static float time => inFixedTimeStep ? s_FixedTime : s_Time;
-        public static double timeAsDouble => time;
         public static float deltaTime => inFixedTimeStep ? fixedDeltaTime : s_Delta;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float fixedTime => s_FixedTime;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale { get; set; } = 1f;
@@ -47,7 +45,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static bool isDebugBuild => true;
-        public static bool developerConsoleVisible { get; set; }
         static void Write(LogType type, object message)
         {
             var text = message?.ToString() ?? "Null";
@@ -56,16 +53,11 @@ namespace UnityEngine
         }
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
-        public static void Assert(bool condition, object message = null) { if (!condition) Write(LogType.Assert, message ?? "Assertion failed"); }
         // Lines and pauses are drawn and honoured by the Unity editor only; a player build has none.
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
@@ -108,18 +100,10 @@ namespace UnityEngine
         }
         internal static void ResetAll() { s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_Queued.Clear(); s_Release.Clear(); s_HoldChanges.Clear(); }
 
-        static KeyCode Parse(string name) => Enum.TryParse<KeyCode>(name.Replace(" ", ""), true, out var k) ? k : KeyCode.None;
         public static bool GetKey(KeyCode key) => s_Held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
-        public static bool GetKey(string name) => GetKey(Parse(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static bool anyKey => s_Held.Count > 0;
-        public static bool anyKeyDown => s_Down.Count > 0;
         public static bool mousePresent => false;
         public static Vector3 mousePosition { get; set; }
         public static string[] GetJoystickNames() => Array.Empty<string>();
@@ -133,8 +117,6 @@ namespace UnityEngine
             }
         }
         public static float GetAxis(string axisName) => GetAxisRaw(axisName);
-        public static bool GetButton(string buttonName) => buttonName switch { "Jump" => GetKey(KeyCode.Space), "Submit" => GetKey(KeyCode.Return), "Cancel" => GetKey(KeyCode.Escape), _ => false };
-        public static bool GetButtonDown(string buttonName) => buttonName switch { "Jump" => GetKeyDown(KeyCode.Space), "Submit" => GetKeyDown(KeyCode.Return), "Cancel" => GetKeyDown(KeyCode.Escape), _ => false };
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, PS4 = 25, XboxOne = 27, Switch = 32, GameCoreXboxSeries = 36, GameCoreXboxOne = 37, PS5 = 38, WindowsServer = 46, OSXServer = 47 }
@@ -148,19 +130,14 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static bool IsPlaying(Object obj) => true;
         public static bool isEditor => false;
-        public static bool isFocused => true;
-        public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
         public static string persistentDataPath => Directory.CreateDirectory(Engine.PersistentDataPath).FullName;
-        public static string dataPath => AppContext.BaseDirectory;
         public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string version => "1.0";
-        public static string productName => "Another Crab's Treasure";
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static event Action quitting;
         public static void Quit() { Engine.QuitRequested = true; quitting?.Invoke(); }
-        public static void Quit(int exitCode) => Quit();
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
     }
 
@@ -172,15 +149,8 @@ namespace UnityEngine
         static void Set(string key, object value) { Values[key] = value; Save(); }
         public static void Save() { Directory.CreateDirectory(Application.persistentDataPath); File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values)); }
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) ? Convert.ToInt32(v) : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) ? Convert.ToSingle(v) : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v.ToString() : defaultValue;
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
-        internal static void Forget() => s_Values = null;
     }
 
     public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
@@ -192,7 +162,6 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object => Load(path) as T;
         public static T[] LoadAll<T>(string path) where T : Object => Engine.s_Resources.Where(kv => kv.Key == path || kv.Key.StartsWith(path.TrimEnd('/') + "/")).Select(kv => kv.Value).OfType<T>().ToArray();
         public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             var r = new ResourceRequest { asset = Load(path, type) };
@@ -201,7 +170,6 @@ namespace UnityEngine
         }
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.Objects.OfType<T>().ToArray();
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
-        public static void UnloadAsset(Object asset) { }
     }
 
     public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
@@ -219,16 +187,12 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static float dpi => 96f;
         public static bool fullScreen { get; set; } = true;
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
         public static Resolution[] resolutions { get; } = { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1600, height = 900, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; fullScreen = fullscreen; }
         public static void SetResolution(int w, int h, bool fullscreen, int preferredRefreshRate) => SetResolution(w, h, fullscreen);
-        public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; fullScreen = mode != FullScreenMode.Windowed; }
-        public static void SetResolution(int w, int h, FullScreenMode mode, RefreshRate rate) => SetResolution(w, h, mode);
-        public static void SetResolution(int w, int h, FullScreenMode mode, int preferredRefreshRate) => SetResolution(w, h, mode);
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -253,10 +217,6 @@ namespace UnityEngine
             }
         }
         static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings { ContractResolver = new UnityFields(), ReferenceLoopHandling = ReferenceLoopHandling.Ignore, ObjectCreationHandling = ObjectCreationHandling.Replace };
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) => JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
-        public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, s_Settings);
-        public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, s_Settings);
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
     }
 
@@ -299,11 +259,4 @@ namespace Unity.Profiling
     }
 }
 
-namespace UnityEngine.Profiling
-{
-    public static class Profiler
-    {
-        public static void BeginSample(string name) => new Unity.Profiling.ProfilerMarker(name).Begin();
-        public static void EndSample() { }
-    }
-}
+namespace UnityEngine.Profiling { internal static class ProfilingNamespace { } }

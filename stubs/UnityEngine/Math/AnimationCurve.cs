@@ -37,7 +37,6 @@ namespace UnityEngine
             }
         }
         public int length => m_Keys.Count;
-        public Keyframe this[int index] => m_Keys[index];
 
         public int AddKey(Keyframe key)
         {
@@ -63,9 +62,6 @@ namespace UnityEngine
             m_Keys[i] = new Keyframe(time, value, tangent, tangent);
             return i;
         }
-
-        public void MoveKey(int index, Keyframe key) { m_Keys.RemoveAt(index); AddKey(key); }
-        public void RemoveKey(int index) => m_Keys.RemoveAt(index);
 
         public float Evaluate(float time)
         {

@@ -128,12 +128,9 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public float slopeLimit { get; set; } = 45f;
-        public float skinWidth { get; set; } = 0.08f;
-        public bool isKinematic { get; set; } // not Unity API: src/ toggles it; when set, Move ignores collisions
+        public bool isKinematic { get; set; } // not Unity API: src/ toggles it; nothing here moves a controller but its transform
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
 
         internal override bool Core(out Vector3 a, out Vector3 b, out float r)
         {
@@ -141,29 +138,6 @@ namespace UnityEngine
             r = radius * MaxAbs(s.x, s.z);
             float half = Mathf.Max(height * Mathf.Abs(s.y) * 0.5f, r) - r;
             a = c - Vector3.up * half; b = c + Vector3.up * half; return true;
-        }
-
-        public CollisionFlags Move(Vector3 motion)
-        {
-            var flags = CollisionFlags.None;
-            if (!Live) return flags;
-            var t = transform; var start = t.position; var hits = new List<ControllerColliderHit>();
-            Core(out _, out _, out var r);
-            var near = isKinematic ? null : Physics.Nearby(this, motion, skinWidth + 0.1f);
-            int n = Mathf.Clamp(Mathf.CeilToInt(motion.magnitude / Mathf.Max(r * 0.5f, 0.01f)), 1, 32);
-            for (int i = 0; i < n; i++)
-            {
-                t.position += motion / n;
-                if (!isKinematic) flags |= Physics.Depenetrate(this, near, hits, motion);
-            }
-            if (!isKinematic && (flags & CollisionFlags.Below) == 0 && motion.y <= 0f && Physics.GroundBelow(this, near, skinWidth + 0.02f))
-                flags |= CollisionFlags.Below;
-            float dt = Time.deltaTime;
-            velocity = dt > 0f ? (t.position - start) / dt : Vector3.zero;
-            collisionFlags = flags; isGrounded = (flags & CollisionFlags.Below) != 0;
-            foreach (var h in hits) if (this != null) gameObject.SendMessage("OnControllerColliderHit", h, SendMessageOptions.DontRequireReceiver);
-            Physics.TouchTriggers(this);
-            return flags;
         }
     }
 }

@@ -173,12 +173,6 @@ namespace UnityEngine
             return true;
         }
 
-        static bool Near(Collider a, Collider b, float m)
-        {
-            a.MinMax(out var amn, out var amx); b.MinMax(out var bmn, out var bmx);
-            return amn.x <= bmx.x + m && bmn.x <= amx.x + m && amn.y <= bmx.y + m && bmn.y <= amx.y + m && amn.z <= bmx.z + m && bmn.z <= amx.z + m;
-        }
-
         static bool Excluded(Collider a, Collider b)
             => ((int)a.excludeLayers & (1 << b.gameObject.layer)) != 0 || ((int)b.excludeLayers & (1 << a.gameObject.layer)) != 0;
 
@@ -265,69 +259,6 @@ namespace UnityEngine
             var go = c.gameObject; if (go == null) return;
             go.SendMessage(msg, arg, SendMessageOptions.DontRequireReceiver);
             var rb = c.rb; if (rb != null && rb.gameObject != go) rb.gameObject.SendMessage(msg, arg, SendMessageOptions.DontRequireReceiver);
-        }
-
-        // ---------- character controller support ----------
-        static bool Blocks(CharacterController cc, Collider c)
-            => c != null && c != cc && c.Live && !c.isTrigger && !c.transform.IsChildOf(cc.transform) && !ignored.Contains(Key(cc, c)) && !Excluded(cc, c)
-               && (c.rb == null || c.rb.detectCollisions);
-
-        // Solid colliders near the controller's path (its bounds swept by the motion).
-        internal static List<Collider> Nearby(CharacterController cc, Vector3 motion, float m)
-        {
-            cc.MinMax(out var mn, out var mx); var res = new List<Collider>();
-            mn = Vector3.Min(mn, mn + motion) - Vector3.one * m; mx = Vector3.Max(mx, mx + motion) + Vector3.one * m;
-            foreach (var c in colliders)
-            {
-                if (!Blocks(cc, c)) continue;
-                c.MinMax(out var cmn, out var cmx);
-                if (mn.x <= cmx.x && cmn.x <= mx.x && mn.y <= cmx.y && cmn.y <= mx.y && mn.z <= cmx.z && cmn.z <= mx.z) res.Add(c);
-            }
-            return res;
-        }
-
-        internal static CollisionFlags Depenetrate(CharacterController cc, List<Collider> near, List<ControllerColliderHit> hits, Vector3 motion)
-        {
-            var flags = CollisionFlags.None; float slope = Mathf.Cos(cc.slopeLimit * Mathf.Deg2Rad);
-            for (int it = 0; it < 4; it++)
-            {
-                bool moved = false;
-                foreach (var c in near)
-                {
-                    if (c == null || !c.Live || !Contact(cc, c, 0f, out var n, out var depth, out var pt) || depth <= 1e-5f) continue;
-                    cc.transform.position += n * depth; moved = true;
-                    flags |= n.y > slope ? CollisionFlags.Below : n.y < -slope ? CollisionFlags.Above : CollisionFlags.Sides;
-                    if (!hits.Exists(h => h.collider == c)) hits.Add(new ControllerColliderHit(cc, c, pt, n, motion));
-                }
-                if (!moved) break;
-            }
-            return flags;
-        }
-
-        internal static bool GroundBelow(CharacterController cc, List<Collider> near, float skin)
-        {
-            float slope = Mathf.Cos(cc.slopeLimit * Mathf.Deg2Rad);
-            foreach (var c in near)
-                if (c != null && c.Live && Contact(cc, c, skin, out var n, out _, out _) && n.y > slope) return true;
-            return false;
-        }
-
-        // Sends OnTriggerEnter at once for triggers a moved controller now overlaps; the step then sends Stay/Exit.
-        internal static void TouchTriggers(Collider self)
-        {
-            if (self == null || !self.Live) return;
-            self.rb = self.attachedRigidbody;
-            var entered = new List<Pair>();
-            foreach (var c in colliders.ToArray())
-            {
-                if (c == null || c == self || !c.Live) continue;
-                c.rb = c.attachedRigidbody;
-                if (!Candidate(self, c, out bool trig) || !trig || !Near(self, c, 0f) || !Contact(self, c, 0f, out _, out _, out _)) continue;
-                long k = Key(self, c);
-                if (pairs.ContainsKey(k)) continue;
-                var p = new Pair { a = self, b = c, trigger = true }; pairs[k] = p; entered.Add(p);
-            }
-            foreach (var p in entered) Dispatch(p, "Enter");
         }
     }
 }

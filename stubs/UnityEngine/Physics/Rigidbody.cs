@@ -70,7 +70,6 @@ namespace UnityEngine
         public void MoveRotation(Quaternion rot) => moveRot = rot;
         public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
         public void WakeUp() => sleeping = false;
-        public bool IsSleeping() => sleeping;
 
         internal void Integrate(float dt)
         {

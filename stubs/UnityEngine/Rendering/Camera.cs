@@ -5,11 +5,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     [Flags] public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2, MotionVectors = 4 }
     public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
     public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3, Disc = 4 }
-    public enum LightShadows { None, Hard, Soft }
     public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 
     public class Camera : Behaviour
@@ -21,8 +19,6 @@ namespace UnityEngine
         static IEnumerable<Camera> Live => s_All.Where(c => c && c.isActiveAndEnabled);
         public static Camera main => Live.FirstOrDefault(c => c.CompareTag("MainCamera"));
         public static Camera current { get; internal set; }   // set only while a camera renders; nothing renders here
-        public static Camera[] allCameras => Live.ToArray();
-        public static int allCamerasCount => Live.Count();
 
         float[] m_CullDistances = new float[32];
         float m_Aspect = -1f;
@@ -32,14 +28,10 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
         public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public float depth { get; set; }
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public DepthTextureMode depthTextureMode { get; set; }
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
-        public bool allowHDR { get; set; } = true;
         public float[] layerCullDistances { get => (float[])m_CullDistances.Clone(); set { if (value != null && value.Length == 32) m_CullDistances = (float[])value.Clone(); } }
 
         public int pixelWidth => Math.Max(1, (int)((targetTexture != null ? targetTexture.width : Screen.width) * rect.width));
@@ -56,7 +48,6 @@ namespace UnityEngine
 
         // Camera space looks down -Z (OpenGL convention), as in Unity.
         public Matrix4x4 worldToCameraMatrix => Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
-        public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
         public Matrix4x4 projectionMatrix
         {
             get
@@ -84,22 +75,8 @@ namespace UnityEngine
             Vector3 ndc = projectionMatrix.MultiplyPoint(c);
             return new Vector3(ndc.x * 0.5f + 0.5f, ndc.y * 0.5f + 0.5f, -c.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            float x = position.x * 2f - 1f, y = position.y * 2f - 1f, d = position.z;
-            float hh = orthographic ? orthographicSize : d * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad * 0.5f);
-            return cameraToWorldMatrix.MultiplyPoint3x4(new Vector3(x * hh * aspect, y * hh, -d));
-        }
-        public Vector3 ScreenToViewportPoint(Vector3 position) { var r = pixelRect; return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z); }
         public Vector3 ViewportToScreenPoint(Vector3 position) { var r = pixelRect; return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z); }
         public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
-        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            return new Ray(origin, orthographic ? transform.forward : origin - transform.position);
-        }
-        public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(ScreenToViewportPoint(position));
     }
 
     public static partial class GeometryUtility
@@ -112,24 +89,15 @@ namespace UnityEngine
         public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
-        public LightShadows shadows { get; set; }
     }
 
     public static class RenderSettings
     {
-        public static bool fog { get; set; }
         public static Color fogColor { get; set; } = Color.gray;
         public static float fogDensity { get; set; } = 0.01f;
-        public static float fogStartDistance { get; set; }
-        public static float fogEndDistance { get; set; } = 300f;
         public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
         public static Color ambientSkyColor { get; set; } = new Color(0.212f, 0.227f, 0.259f, 1f);
         public static Color ambientLight { get => ambientSkyColor; set => ambientSkyColor = value; }
-        public static Color ambientEquatorColor { get; set; } = new Color(0.114f, 0.125f, 0.133f, 1f);
-        public static Color ambientGroundColor { get; set; } = new Color(0.047f, 0.043f, 0.035f, 1f);
-        public static float ambientIntensity { get; set; } = 1f;
         public static Material skybox { get; set; }
         public static Light sun { get; set; }
     }
@@ -139,14 +107,11 @@ namespace UnityEngine
         public static int masterTextureLimit { get; set; }
         public static int vSyncCount { get; set; } = 1;
         static int s_Level = 2;
-        public static int GetQualityLevel() => s_Level;
         public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => s_Level = index;
     }
 
     public static class Graphics
     {
-        // Nothing is drawn; like Unity, a blit leaves its destination as the active render target.
-        public static void Blit(Texture source, RenderTexture dest) => RenderTexture.active = dest;
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) => RenderTexture.active = dest;
     }
 
@@ -167,20 +132,10 @@ namespace UnityEngine
             get => m_Heights.GetLength(0);
             set { int r = Math.Max(2, value); m_Heights = new float[r, r]; }
         }
-        public int alphamapResolution
-        {
-            get => m_Alphamaps.GetLength(0);
-            set => m_Alphamaps = new float[Math.Max(1, value), Math.Max(1, value), alphamapLayers];
-        }
         public int alphamapWidth => m_Alphamaps.GetLength(1);
         public int alphamapHeight => m_Alphamaps.GetLength(0);
         public int alphamapLayers => m_Alphamaps.GetLength(2);
 
-        // Heights are normalised [0,1], indexed [y, x] as in Unity.
-        public void SetHeights(int xBase, int yBase, float[,] heights)
-        {
-            for (int y = 0; y < heights.GetLength(0); y++) for (int x = 0; x < heights.GetLength(1); x++) m_Heights[yBase + y, xBase + x] = heights[y, x];
-        }
         // World-unit height at normalised coordinates (bilinear).
         public float GetInterpolatedHeight(float x, float y)
         {
@@ -197,11 +152,6 @@ namespace UnityEngine
             for (int j = 0; j < height; j++) for (int i = 0; i < width; i++) for (int l = 0; l < alphamapLayers; l++) r[j, i, l] = m_Alphamaps[y + j, x + i, l];
             return r;
         }
-        public void SetAlphamaps(int x, int y, float[,,] map)
-        {
-            if (map.GetLength(2) != alphamapLayers) m_Alphamaps = new float[alphamapHeight, alphamapWidth, map.GetLength(2)];
-            for (int j = 0; j < map.GetLength(0); j++) for (int i = 0; i < map.GetLength(1); i++) for (int l = 0; l < map.GetLength(2); l++) m_Alphamaps[y + j, x + i, l] = map[j, i, l];
-        }
     }
 
     public class Terrain : Behaviour
@@ -210,7 +160,6 @@ namespace UnityEngine
         internal override void StandInAttached() { if (!s_All.Contains(this)) s_All.Add(this); }
         internal override void StandInDestroyed() => s_All.Remove(this);
         public static Terrain[] activeTerrains => s_All.Where(t => t && t.isActiveAndEnabled).ToArray();
-        public static Terrain activeTerrain => activeTerrains.FirstOrDefault();
 
         public TerrainData terrainData { get; set; }
         public Vector3 GetPosition() => transform.position;

@@ -21,46 +21,35 @@ namespace UnityEngine
     public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout, Used = 12 }
     public class Event
     {
-        public static Event current { get; set; }
         public EventType type;
-        public KeyCode keyCode;
-        public Vector2 mousePosition;
         public void Use() => type = EventType.Used;
     }
 
     public class GUIStyleState
     {
         public Color textColor { get; set; } = Color.black;
-        public Texture2D background { get; set; }
     }
 
     public class GUIStyle
     {
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; }
-        public bool wordWrap { get; set; }
-        public bool richText { get; set; } = true;
         public GUIStyleState normal { get; set; } = new GUIStyleState();
     }
 
     public class GUIContent
     {
         public GUIContent() { }
-        public GUIContent(string text) { this.text = text; }
         public string text { get; set; } = "";
-        public Texture image { get; set; }
-        public string tooltip { get; set; } = "";
     }
 
     // OnGUI is never called by the loop; the immediate-mode calls keep the last content they were given.
     public static class GUI
     {
         public static bool enabled { get; set; } = true;
-        public static Color color { get; set; } = Color.white;
         public static string lastText { get; private set; }
         public static void Label(Rect position, string text) => lastText = text;
         public static void Label(Rect position, string text, GUIStyle style) => lastText = text;
-        public static void Box(Rect position, string text) => lastText = text;
         public static void Box(Rect position, string text, GUIStyle style) => lastText = text;
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         public static float F(Dictionary<int, object> d, int id) => d != null && d.TryGetValue(id, out var v) ? v is float f ? f : v is int i ? i : 0f : 0f;
         public static Vector4 V(Dictionary<int, object> d, int id) => d != null && d.TryGetValue(id, out var v) && v is Vector4 x ? x : default;
-        public static Texture T(Dictionary<int, object> d, int id) => d != null && d.TryGetValue(id, out var v) ? v as Texture : null;
     }
 
     public sealed class Shader : Object
@@ -42,21 +41,15 @@ namespace UnityEngine
 
         public static void SetGlobalFloat(string name, float value) => s_Globals[PropertyToID(name)] = value;
         public static void SetGlobalFloat(int id, float value) => s_Globals[id] = value;
-        public static void SetGlobalInt(string name, int value) => s_Globals[PropertyToID(name)] = (float)value;
-        public static void SetGlobalInt(int id, int value) => s_Globals[id] = (float)value;
         public static void SetGlobalColor(string name, Color value) => s_Globals[PropertyToID(name)] = (Vector4)value;
         public static void SetGlobalColor(int id, Color value) => s_Globals[id] = (Vector4)value;
         public static void SetGlobalVector(string name, Vector4 value) => s_Globals[PropertyToID(name)] = value;
-        public static void SetGlobalVector(int id, Vector4 value) => s_Globals[id] = value;
         public static void SetGlobalTexture(string name, Texture value) => s_Globals[PropertyToID(name)] = value;
         public static void SetGlobalTexture(int id, Texture value) => s_Globals[id] = value;
         public static void SetGlobalMatrix(string name, Matrix4x4 value) => s_Globals[PropertyToID(name)] = value;
         public static void SetGlobalMatrix(int id, Matrix4x4 value) => s_Globals[id] = value;
         public static float GetGlobalFloat(string name) => ShaderValues.F(s_Globals, PropertyToID(name));
         public static float GetGlobalFloat(int id) => ShaderValues.F(s_Globals, id);
-        public static Color GetGlobalColor(string name) => ShaderValues.V(s_Globals, PropertyToID(name));
-        public static Vector4 GetGlobalVector(string name) => ShaderValues.V(s_Globals, PropertyToID(name));
-        public static Texture GetGlobalTexture(string name) => ShaderValues.T(s_Globals, PropertyToID(name));
     }
 
     public class Material : Object
@@ -87,54 +80,31 @@ namespace UnityEngine
         static int Id(string n) => Shader.PropertyToID(n);
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
-        public int renderQueue { get => m_Queue >= 0 ? m_Queue : 2000; set => m_Queue = value; }
 
         public bool HasProperty(string name) => P.ContainsKey(Id(name));
-        public bool HasProperty(int id) => P.ContainsKey(id);
         public void SetFloat(string name, float value) => P[Id(name)] = value;
         public void SetFloat(int id, float value) => P[id] = value;
         public float GetFloat(string name) => ShaderValues.F(P, Id(name));
-        public float GetFloat(int id) => ShaderValues.F(P, id);
         public void SetInt(string name, int value) => P[Id(name)] = (float)value;
-        public void SetInt(int id, int value) => P[id] = (float)value;
-        public int GetInt(string name) => (int)ShaderValues.F(P, Id(name));
-        public int GetInt(int id) => (int)ShaderValues.F(P, id);
-        public void SetInteger(string name, int value) => P[Id(name)] = value;
-        public void SetInteger(int id, int value) => P[id] = value;
         public void SetColor(string name, Color value) => P[Id(name)] = (Vector4)value;
         public void SetColor(int id, Color value) => P[id] = (Vector4)value;
         public Color GetColor(string name) => ShaderValues.V(P, Id(name));
-        public Color GetColor(int id) => ShaderValues.V(P, id);
         public void SetVector(string name, Vector4 value) => P[Id(name)] = value;
-        public void SetVector(int id, Vector4 value) => P[id] = value;
-        public Vector4 GetVector(string name) => ShaderValues.V(P, Id(name));
-        public Vector4 GetVector(int id) => ShaderValues.V(P, id);
-        public void SetTexture(string name, Texture value) => P[Id(name)] = value;
         public void SetTexture(int id, Texture value) => P[id] = value;
-        public Texture GetTexture(string name) => ShaderValues.T(P, Id(name));
-        public Texture GetTexture(int id) => ShaderValues.T(P, id);
         public void SetMatrix(string name, Matrix4x4 value) => P[Id(name)] = value;
         public void SetMatrix(int id, Matrix4x4 value) => P[id] = value;
 
         // Texture scale/offset live in "<name>_ST" as (scale.x, scale.y, offset.x, offset.y), as in Unity's shaders.
         Vector4 ST(string name) => P.TryGetValue(Id(name + "_ST"), out var v) && v is Vector4 st ? st : new Vector4(1f, 1f, 0f, 0f);
         public void SetTextureOffset(string name, Vector2 value) { var st = ST(name); st.z = value.x; st.w = value.y; P[Id(name + "_ST")] = st; }
-        public Vector2 GetTextureOffset(string name) { var st = ST(name); return new Vector2(st.z, st.w); }
         public void SetTextureScale(string name, Vector2 value) { var st = ST(name); st.x = value.x; st.y = value.y; P[Id(name + "_ST")] = st; }
         public Vector2 GetTextureScale(string name) { var st = ST(name); return new Vector2(st.x, st.y); }
-
-        public void EnableKeyword(string keyword) { _ = P; m_Keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) { _ = P; m_Keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { _ = P; return m_Keywords.Contains(keyword); }
     }
 
     public sealed class MaterialPropertyBlock
     {
         internal Dictionary<int, object> m_Values = new Dictionary<int, object>();
-        public bool isEmpty => m_Values.Count == 0;
         public void Clear() => m_Values.Clear();
         internal void CopyFrom(Dictionary<int, object> source)
         {
@@ -143,19 +113,10 @@ namespace UnityEngine
         }
         static int Id(string n) => Shader.PropertyToID(n);
         public void SetFloat(string name, float value) => m_Values[Id(name)] = value;
-        public void SetFloat(int id, float value) => m_Values[id] = value;
         public float GetFloat(string name) => ShaderValues.F(m_Values, Id(name));
-        public float GetFloat(int id) => ShaderValues.F(m_Values, id);
-        public void SetInt(string name, int value) => m_Values[Id(name)] = (float)value;
         public void SetColor(string name, Color value) => m_Values[Id(name)] = (Vector4)value;
-        public void SetColor(int id, Color value) => m_Values[id] = (Vector4)value;
-        public Color GetColor(string name) => ShaderValues.V(m_Values, Id(name));
-        public Color GetColor(int id) => ShaderValues.V(m_Values, id);
         public void SetVector(string name, Vector4 value) => m_Values[Id(name)] = value;
-        public void SetVector(int id, Vector4 value) => m_Values[id] = value;
         public Vector4 GetVector(string name) => ShaderValues.V(m_Values, Id(name));
-        public Vector4 GetVector(int id) => ShaderValues.V(m_Values, id);
-        public void SetTexture(string name, Texture value) => m_Values[Id(name)] = value;
     }
 
     public class Texture : Object
@@ -227,9 +188,7 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-        public int depth { get; set; }
         RenderTexture() { }
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
     }
 
     public sealed class Sprite : Object
@@ -264,15 +223,9 @@ namespace UnityEngine
         public Mesh() { }
         static T[] Copy<T>(T[] a) => a == null ? new T[0] : (T[])a.Clone();
         public Vector3[] vertices { get => Copy(m_Vertices); set { m_Vertices = Copy(value); RecalculateBounds(); } }
-        public Vector3[] normals { get => Copy(m_Normals); set => m_Normals = Copy(value); }
-        public Vector2[] uv { get => Copy(m_UV); set => m_UV = Copy(value); }
-        public Color[] colors { get => Copy(m_Colors); set => m_Colors = Copy(value); }
         public int[] triangles { get => Copy(m_Triangles); set => m_Triangles = Copy(value); }
         public int vertexCount => m_Vertices.Length;
         public Bounds bounds { get; set; }
-
-        public void SetVertices(List<Vector3> inVertices) => vertices = inVertices?.ToArray();
-        public void SetTriangles(int[] inTriangles, int submesh) => triangles = inTriangles;
 
         public void Clear()
         {

@@ -9,7 +9,6 @@ namespace UnityEngine
     public enum ParticleSystemStopAction { None, Disable, Destroy, Callback }
     public enum ParticleSystemCurveMode { Constant, Curve, TwoCurves, TwoConstants }
     public enum ParticleSystemGradientMode { Color, Gradient, TwoColors, TwoGradients, RandomColor }
-    public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh, None }
 
     public sealed class ParticleSystem : Component
     {
@@ -20,10 +19,7 @@ namespace UnityEngine
             public float constantMin, constantMax, curveMultiplier;
             public AnimationCurve curveMin, curveMax;
             public MinMaxCurve(float constant) : this() { constantMax = constant; curveMultiplier = 1f; }
-            public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; curveMultiplier = 1f; }
-            public MinMaxCurve(float multiplier, AnimationCurve curve) : this() { mode = ParticleSystemCurveMode.Curve; curveMultiplier = multiplier; curveMax = curve; }
             public float constant { get => constantMax; set => constantMax = value; }
-            public AnimationCurve curve { get => curveMax; set => curveMax = value; }
             public float Evaluate(float time) => Evaluate(time, 1f);
             public float Evaluate(float time, float lerpFactor) => mode switch
             {
@@ -42,10 +38,6 @@ namespace UnityEngine
             public Color colorMin, colorMax;
             public Gradient gradientMin, gradientMax;
             public MinMaxGradient(Color color) : this() { colorMax = color; }
-            public MinMaxGradient(Color min, Color max) : this() { mode = ParticleSystemGradientMode.TwoColors; colorMin = min; colorMax = max; }
-            public MinMaxGradient(Gradient gradient) : this() { mode = ParticleSystemGradientMode.Gradient; gradientMax = gradient; }
-            public Color color { get => colorMax; set => colorMax = value; }
-            public Gradient gradient { get => gradientMax; set => gradientMax = value; }
             public Color Evaluate(float time) => Evaluate(time, 1f);
             public Color Evaluate(float time, float lerpFactor) => mode switch
             {
@@ -56,58 +48,43 @@ namespace UnityEngine
                 _ => colorMax,
             };
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
-            public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
         }
 
         public struct Particle
         {
             public Vector3 position, velocity;
-            public float startLifetime, remainingLifetime, startSize, rotation;
+            public float startLifetime, remainingLifetime, startSize;
             public Color32 startColor;
             public uint randomSeed;
-            public float lifetime { get => remainingLifetime; set => remainingLifetime = value; }
         }
 
         public struct MainModule
         {
             readonly ParticleSystem s;
             internal MainModule(ParticleSystem ps) { s = ps; }
-            public float duration { get => s.m_Duration; set => s.m_Duration = Math.Max(0.05f, value); }
-            public bool loop { get => s.m_Loop; set => s.m_Loop = value; }
-            public bool playOnAwake { get => s.m_PlayOnAwake; set => s.m_PlayOnAwake = value; }
-            public MinMaxCurve startLifetime { get => s.m_StartLifetime; set => s.m_StartLifetime = value; }
             public MinMaxCurve startSpeed { get => s.m_StartSpeed; set => s.m_StartSpeed = value; }
             public MinMaxCurve startSize { get => s.m_StartSize; set => s.m_StartSize = value; }
             public MinMaxGradient startColor { get => s.m_StartColor; set => s.m_StartColor = value; }
             public float simulationSpeed { get => s.m_SimulationSpeed; set => s.m_SimulationSpeed = value; }
             public ParticleSystemSimulationSpace simulationSpace { get => s.m_Space; set => s.m_Space = value; }
-            public int maxParticles { get => s.m_MaxParticles; set => s.m_MaxParticles = Math.Max(0, value); }
-            public ParticleSystemStopAction stopAction { get => s.m_StopAction; set => s.m_StopAction = value; }
         }
 
         public struct EmissionModule
         {
             readonly ParticleSystem s;
-            internal EmissionModule(ParticleSystem ps) { s = ps; }
             public bool enabled { get => s.m_EmissionEnabled; set => s.m_EmissionEnabled = value; }
-            public MinMaxCurve rateOverTime { get => s.m_Rate; set => s.m_Rate = value; }
-            public float rateOverTimeMultiplier { get => s.m_Rate.constantMax; set => s.m_Rate.constantMax = value; }
         }
 
         public struct TextureSheetAnimationModule
         {
             readonly ParticleSystem s;
             internal TextureSheetAnimationModule(ParticleSystem ps) { s = ps; }
-            public bool enabled { get => s.m_SheetEnabled; set => s.m_SheetEnabled = value; }
-            public int spriteCount => s.m_Sprites.Count;
-            public void AddSprite(Sprite sprite) => s.m_Sprites.Add(sprite);
-            public Sprite GetSprite(int index) => s.m_Sprites[index];
             public void SetSprite(int index, Sprite sprite) => s.m_Sprites[index] = sprite;
         }
 
         // Settings (module state).
         float m_Duration = 5f, m_SimulationSpeed = 1f;
-        bool m_Loop = true, m_PlayOnAwake = true, m_EmissionEnabled = true, m_SheetEnabled;
+        bool m_Loop = true, m_PlayOnAwake = true, m_EmissionEnabled = true;
         MinMaxCurve m_StartLifetime = 5f, m_StartSpeed = 5f, m_StartSize = 1f, m_Rate = 10f;
         MinMaxGradient m_StartColor = Color.white;
         ParticleSystemSimulationSpace m_Space;
@@ -115,7 +92,6 @@ namespace UnityEngine
         ParticleSystemStopAction m_StopAction;
         List<Sprite> m_Sprites = new List<Sprite> { null };
         public uint randomSeed { get; set; }
-        public bool useAutoRandomSeed { get; set; } = true;
 
         // Runtime state.
         List<Particle> m_Particles = new List<Particle>();
@@ -123,28 +99,11 @@ namespace UnityEngine
         bool m_Playing, m_Paused, m_Emitting, m_AwakePending, m_Hooked;
 
         public MainModule main => new MainModule(this);
-        public EmissionModule emission => new EmissionModule(this);
         public TextureSheetAnimationModule textureSheetAnimation => new TextureSheetAnimationModule(this);
         public Color startColor { get => m_StartColor.colorMax; set => m_StartColor = value; }
-        public float startLifetime { get => m_StartLifetime.constantMax; set => m_StartLifetime = value; }
-        public float startSpeed { get => m_StartSpeed.constantMax; set => m_StartSpeed = value; }
-        public float startSize { get => m_StartSize.constantMax; set => m_StartSize = value; }
-        public float duration => m_Duration;
-        public bool loop { get => m_Loop; set => m_Loop = value; }
-        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
 
-        public bool isPlaying { get { Wake(); return m_Playing && !m_Paused; } }
-        public bool isPaused { get { Wake(); return m_Paused; } }
-        public bool isStopped { get { Wake(); return !m_Playing && !m_Paused; } }
         public bool isEmitting { get { Wake(); return m_Emitting && !m_Paused; } }
         public int particleCount { get { Wake(); return m_Particles.Count; } }
-        public float time { get { Wake(); return m_Time; } set => m_Time = Mathf.Clamp(value, 0f, m_Duration); }
-        public bool IsAlive() => IsAlive(true);
-        public bool IsAlive(bool withChildren)
-        {
-            foreach (var ps in Family(withChildren)) { ps.Wake(); if (ps.m_Playing || ps.m_Particles.Count > 0) return true; }
-            return false;
-        }
 
         // Awake: a fresh (or cloned) system plays once its object is live, if playOnAwake.
         internal override void StandInAttached()
@@ -176,7 +135,6 @@ namespace UnityEngine
         public void Pause() => Pause(true);
         public void Pause(bool withChildren) { foreach (var ps in Family(withChildren)) { ps.Wake(); if (ps.m_Playing) ps.m_Paused = true; } }
         public void Stop() => Stop(true, ParticleSystemStopBehavior.StopEmitting);
-        public void Stop(bool withChildren) => Stop(withChildren, ParticleSystemStopBehavior.StopEmitting);
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior)
         {
             foreach (var ps in Family(withChildren))
@@ -203,18 +161,6 @@ namespace UnityEngine
             Spawn(count);
             if (!m_Playing && m_Particles.Count > 0) { m_Playing = true; Hook(); }
         }
-        public void Simulate(float t) => Simulate(t, true, true, true);
-        public void Simulate(float t, bool withChildren, bool restart = true, bool fixedTimeStep = true)
-        {
-            foreach (var ps in Family(withChildren))
-            {
-                ps.m_AwakePending = false;
-                if (restart) { ps.m_Particles.Clear(); ps.m_Playing = ps.m_Emitting = false; }
-                ps.Begin();
-                for (float left = t; left > 0f; left -= 0.02f) ps.Advance(Math.Min(0.02f, left));
-                if (ps.m_Playing) ps.m_Paused = true;
-            }
-        }
 
         public int GetParticles(Particle[] particles)
         {
@@ -223,7 +169,6 @@ namespace UnityEngine
             m_Particles.CopyTo(0, particles, 0, n);
             return n;
         }
-        public void SetParticles(Particle[] particles) => SetParticles(particles, particles.Length);
         public void SetParticles(Particle[] particles, int size)
         {
             Wake();
@@ -311,11 +256,7 @@ namespace UnityEngine
 
     public class ParticleSystemRenderer : Renderer
     {
-        public ParticleSystemRenderMode renderMode { get; set; }
         public float lengthScale { get; set; } = 2f;
-        public float velocityScale { get; set; }
-        public Mesh mesh { get; set; }
-        public Material trailMaterial { get; set; }
         internal override Bounds? LocalBounds
         {
             get

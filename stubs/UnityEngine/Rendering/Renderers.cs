@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
 
@@ -59,7 +58,6 @@ namespace UnityEngine
         }
         public void GetPropertyBlock(MaterialPropertyBlock dest) => dest.CopyFrom(m_Block);
         public void GetPropertyBlock(MaterialPropertyBlock dest, int materialIndex) => dest.CopyFrom(materialIndex < m_IndexBlocks.Length ? m_IndexBlocks[materialIndex] : null);
-        public bool HasPropertyBlock() => m_Block != null || Array.Exists(m_IndexBlocks, b => b != null);
 
         internal virtual Bounds? LocalBounds => null;
         internal virtual Bounds WorldBounds()
@@ -68,7 +66,6 @@ namespace UnityEngine
             return lb == null ? new Bounds(transform.position, Vector3.zero) : TransformBounds(transform.localToWorldMatrix, lb.Value);
         }
         public Bounds bounds => WorldBounds();
-        public Bounds localBounds => LocalBounds ?? new Bounds(Vector3.zero, Vector3.zero);
 
         internal static Bounds TransformBounds(Matrix4x4 m, Bounds b)
         {
@@ -104,15 +101,12 @@ namespace UnityEngine
     {
         float[] m_Weights = new float[0];
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
         internal override Bounds? LocalBounds => sharedMesh?.bounds;
         public void SetBlendShapeWeight(int index, float value)
         {
             if (index >= m_Weights.Length) Array.Resize(ref m_Weights, index + 1);
             m_Weights[index] = value;
         }
-        public float GetBlendShapeWeight(int index) => index < m_Weights.Length ? m_Weights[index] : 0f;
         public void BakeMesh(Mesh mesh) { if (mesh != null && sharedMesh != null) mesh.CopyFrom(sharedMesh); else mesh?.Clear(); }
     }
 
@@ -120,9 +114,6 @@ namespace UnityEngine
     {
         Vector3[] m_Positions = new Vector3[2];
         public bool useWorldSpace { get; set; } = true;
-        public bool loop { get; set; }
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public float widthMultiplier { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
@@ -144,20 +135,11 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
         internal override Bounds? LocalBounds => sprite?.bounds;
     }
 
@@ -183,23 +165,12 @@ namespace UnityEngine
 
     public struct LOD
     {
-        public float screenRelativeTransitionHeight;
-        public float fadeTransitionWidth;
         public Renderer[] renderers;
-        public LOD(float screenRelativeTransitionHeight, Renderer[] renderers)
-        {
-            this.screenRelativeTransitionHeight = screenRelativeTransitionHeight;
-            this.renderers = renderers;
-            fadeTransitionWidth = 0f;
-        }
     }
 
     public class LODGroup : Component
     {
         LOD[] m_LODs = new LOD[0];
-        public bool enabled { get; set; } = true;
-        public int lodCount => m_LODs.Length;
         public LOD[] GetLODs() => (LOD[])m_LODs.Clone();
-        public void SetLODs(LOD[] lods) => m_LODs = lods == null ? new LOD[0] : (LOD[])lods.Clone();
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine.Video
     {
         // Unity reads these from the asset; here they are set by whoever makes the clip.
         public double length { get; set; }
-        public double frameRate { get; set; } = 30.0;
     }
 
     public sealed class VideoPlayer : Behaviour
@@ -29,13 +28,9 @@ namespace UnityEngine.Video
         public bool isLooping { get; set; }
         public float playbackSpeed { get; set; } = 1f;
         public VideoRenderMode renderMode { get; set; } = VideoRenderMode.MaterialOverride;
-        public RenderTexture targetTexture { get; set; }
-        public Camera targetCamera { get; set; }
         public float targetCameraAlpha { get; set; } = 1f;
         public double time { get; set; }
         public bool isPrepared => m_Prepared;
-        public bool isPlaying => m_Playing;
-        public bool isPaused => m_Paused;
         // A URL video cannot be read here, so its length is 0.
         public double length => source == VideoSource.VideoClip && m_Clip != null ? m_Clip.length : 0.0;
 

@@ -13,13 +13,11 @@ namespace UnityEngine.UI
         public Mode mode { get; set; }
         public Selectable selectOnUp { get; set; }
         public Selectable selectOnDown { get; set; }
-        public Selectable selectOnLeft { get; set; }
-        public Selectable selectOnRight { get; set; }
 
         public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
     }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler
     {
         [SerializeField] Navigation m_Navigation = Navigation.defaultNavigation;
         [SerializeField] bool m_Interactable = true;
@@ -59,57 +57,28 @@ namespace UnityEngine.UI
             es.SetSelectedGameObject(gameObject);
         }
 
-        // Pressing the left button on it selects it, where it takes part in navigation.
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-            EventSystem system = eventData.currentEventSystem;
-            if (system == null)
-            {
-                system = EventSystem.current;
-            }
-            bool selectable = navigation.mode != Navigation.Mode.None && IsInteractable();
-            if (eventData.button == PointerEventData.InputButton.Left && selectable && system != null)
-            {
-                system.SetSelectedGameObject(gameObject, eventData);
-            }
-        }
-
-        // Whether a click or a submit reaches it now.
-        internal bool Answers()
-        {
-            return IsActive() && IsInteractable();
-        }
-
         public virtual void OnSelect(BaseEventData eventData) => hasSelection = true;
         public virtual void OnDeselect(BaseEventData eventData) => hasSelection = false;
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, ISubmitHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
         public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
 
-        // A left click or a submit runs the click listeners.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left && Answers())
-            {
-                m_OnClick.Invoke();
-            }
-        }
-
+        // Submitted while live and interactable, it runs its click listeners.
         public virtual void OnSubmit(BaseEventData eventData)
         {
-            if (Answers())
+            if (IsActive() && IsInteractable())
             {
                 m_OnClick.Invoke();
             }
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, ISubmitHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
@@ -127,18 +96,10 @@ namespace UnityEngine.UI
             }
         }
 
-        // A left click or a submit flips it.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left && Answers())
-            {
-                isOn = !isOn;
-            }
-        }
-
+        // Submitted while live and interactable, it flips.
         public virtual void OnSubmit(BaseEventData eventData)
         {
-            if (Answers())
+            if (IsActive() && IsInteractable())
             {
                 isOn = !isOn;
             }
@@ -155,9 +116,6 @@ namespace UnityEngine.UI
         [SerializeField] float m_Value;
         public SliderEvent onValueChanged = new SliderEvent();
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
         public virtual float value { get => m_Value; set => Set(value); }
 
         void Set(float input)
