@@ -47,7 +47,6 @@ namespace UnityEngine
 
         public void Play() { if (clip == null) return; m_Time = 0f; m_Delay = 0f; Start(); }
         public void Stop() { m_Playing = m_Paused = false; m_Time = 0f; m_OneShots?.Clear(); }
-        public void Pause() { if (m_Playing || m_OneShots != null && m_OneShots.Count > 0) m_Paused = true; }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => PlayClipAtPoint(clip, position, 1f);
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)

@@ -220,10 +220,10 @@ namespace UnityEngine
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
     }
 
+    // Nothing is drawn, so there is no picture to save.
     public static class ScreenCapture
     {
-        public static readonly List<string> captured = new List<string>();
-        public static void CaptureScreenshot(string filename) => captured.Add(filename);
+        public static void CaptureScreenshot(string filename) { }
     }
 
     public static class StackTraceUtility

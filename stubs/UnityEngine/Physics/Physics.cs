@@ -16,7 +16,7 @@ namespace UnityEngine
         static Dictionary<long, Pair> pairs = new Dictionary<long, Pair>(), next = new Dictionary<long, Pair>();
         static int lastId; static bool hooked;
 
-        class Pair { public Collider a, b; public bool trigger; public Vector3 n, point, velA, velB, impulse; public float depth; }
+        class Pair { public Collider a, b; public bool trigger; public Vector3 n, point, velA, velB, impulse; }
 
         static void Hook() { if (!hooked) { hooked = true; Engine.AfterFixedUpdate += () => Simulate(Time.fixedDeltaTime); } }
         internal static void Register(Collider c) { c.id = ++lastId; if (!colliders.Contains(c)) colliders.Add(c); Hook(); }
@@ -35,8 +35,6 @@ namespace UnityEngine
             => Cast(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction, null, out _, null);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Cast(origin, direction, 0f, maxDistance, layerMask, queryTriggerInteraction, null, out hitInfo, null);
-        public static bool Raycast(Ray ray, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Cast(ray.origin, ray.direction, 0f, maxDistance, layerMask, queryTriggerInteraction, null, out _, null);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Cast(ray.origin, ray.direction, 0f, maxDistance, layerMask, queryTriggerInteraction, null, out hitInfo, null);
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Inf, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -208,7 +206,7 @@ namespace UnityEngine
                     var a = live[i]; var b = live[j];
                     if (!Candidate(a, b, out bool trig)) continue;
                     if (!Contact(a, b, trig ? 0f : Skin, out var n, out var depth, out var pt)) continue;
-                    var p = new Pair { a = a, b = b, trigger = trig, n = n, depth = depth, point = pt, velA = Vel(a), velB = Vel(b) };
+                    var p = new Pair { a = a, b = b, trigger = trig, n = n, point = pt, velA = Vel(a), velB = Vel(b) };
                     if (!trig) p.impulse = Resolve(a, b, n, depth);
                     next[Key(a, b)] = p;
                 }

@@ -1,6 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Rendering): CommandBuffer, RenderTargetIdentifier, BuiltinRenderTextureType — commands are recorded, never executed.
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine (UnityEngine.Rendering): CommandBuffer, RenderTargetIdentifier, BuiltinRenderTextureType — no camera renders, so the commands have nothing to run on.
 namespace UnityEngine.Rendering
 {
     public enum BuiltinRenderTextureType { None = 0, CurrentActive = 1, CameraTarget = 2 }
@@ -15,7 +13,6 @@ namespace UnityEngine.Rendering
 
     public class CommandBuffer
     {
-        internal readonly List<(RenderTargetIdentifier source, RenderTargetIdentifier dest, Material material, int pass)> m_Blits = new List<(RenderTargetIdentifier, RenderTargetIdentifier, Material, int)>();
-        public void Blit(RenderTargetIdentifier source, RenderTargetIdentifier dest, Material mat, int pass = -1) => m_Blits.Add((source, dest, mat, pass));
+        public void Blit(RenderTargetIdentifier source, RenderTargetIdentifier dest, Material mat, int pass = -1) { }
     }
 }

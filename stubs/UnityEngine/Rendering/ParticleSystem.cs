@@ -20,7 +20,6 @@ namespace UnityEngine
             public AnimationCurve curveMin, curveMax;
             public MinMaxCurve(float constant) : this() { constantMax = constant; curveMultiplier = 1f; }
             public float constant { get => constantMax; set => constantMax = value; }
-            public float Evaluate(float time) => Evaluate(time, 1f);
             public float Evaluate(float time, float lerpFactor) => mode switch
             {
                 ParticleSystemCurveMode.TwoConstants => Mathf.Lerp(constantMin, constantMax, lerpFactor),
@@ -38,7 +37,6 @@ namespace UnityEngine
             public Color colorMin, colorMax;
             public Gradient gradientMin, gradientMax;
             public MinMaxGradient(Color color) : this() { colorMax = color; }
-            public Color Evaluate(float time) => Evaluate(time, 1f);
             public Color Evaluate(float time, float lerpFactor) => mode switch
             {
                 ParticleSystemGradientMode.TwoColors => Color.Lerp(colorMin, colorMax, lerpFactor),
