@@ -32,7 +32,7 @@ namespace UnityEngine.Rendering.PostProcessing
         private readonly Dictionary<Shader, PropertySheet> sheets = new Dictionary<Shader, PropertySheet>();
         public PropertySheet Get(Shader shader)
         {
-            if (shader == null) throw new ArgumentException("Invalid shader (null)");
+            if (shader == null) throw new ArgumentException("A property sheet needs a shader; none was given.");
             if (!sheets.TryGetValue(shader, out var sheet)) sheets[shader] = sheet = new PropertySheet(new Material(shader));
             return sheet;
         }

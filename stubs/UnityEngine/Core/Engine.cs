@@ -418,7 +418,7 @@ namespace UnityEngine
         // ---- Instantiate ----
         internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
         {
-            if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (!Object.Alive(original)) throw new ArgumentException("Instantiate was given no object to copy (null or destroyed).");
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             if (original is GameObject || original is Component)
             {

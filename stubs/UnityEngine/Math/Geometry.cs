@@ -94,7 +94,7 @@ namespace UnityEngine
         public static void CalculateFrustumPlanes(Matrix4x4 m, Plane[] planes)
         {
             if (planes == null) throw new ArgumentNullException(nameof(planes));
-            if (planes.Length != 6) throw new ArgumentException("Planes array must be of length 6.", nameof(planes));
+            if (planes.Length != 6) throw new ArgumentException($"A frustum has 6 planes; the array holds {planes.Length}.", nameof(planes));
             Vector4 r0 = m.GetRow(0), r1 = m.GetRow(1), r2 = m.GetRow(2), r3 = m.GetRow(3);
             Vector4[] eq = { r3 + r0, r3 - r0, r3 + r1, r3 - r1, r3 + r2, r3 - r2 }; // left, right, bottom, top, near, far
             for (int i = 0; i < 6; i++)
