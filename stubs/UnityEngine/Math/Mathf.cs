@@ -78,7 +78,11 @@ namespace UnityEngine
             t = -2f * t * t * t + 3f * t * t;
             return to * t + from * (1f - t);
         }
+        // Equal to within a millionth of the larger of the two, or a few float steps near zero.
         public static bool Approximately(float a, float b)
-            => Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
+        {
+            float scale = Max(Abs(a), Abs(b));
+            return Abs(a - b) < Max(scale * 1E-06f, Epsilon * 8f);
+        }
     }
 }
