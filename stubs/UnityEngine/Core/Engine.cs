@@ -275,7 +275,7 @@ namespace UnityEngine
                     go.m_Destroyed = true;
                     break;
                 case Transform t:
-                    Debug.LogError("Destroying the transform component is not allowed.");
+                    Debug.LogError("A Transform goes only with its GameObject: destroy the GameObject instead.");
                     break;
                 case Component c:
                     if (c is MonoBehaviour mb && mb.m_EnableCalled) Disable(mb);
@@ -328,7 +328,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (owner.gameObject == null || !owner.gameObject.m_Live)
             {
-                Debug.LogError($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
+                Debug.LogError($"StartCoroutine on '{owner.name}': its GameObject is inactive, so the coroutine doesn't start.");
                 return null;
             }
             var co = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
@@ -404,7 +404,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
             => s_Timers.Add((Time.time + time, () => Call(mb, name, null, false), mb, name, repeat));
         internal static void CancelInvoke(MonoBehaviour mb, string name) => s_Timers.RemoveAll(t => t.owner == (object)mb && (name == null || t.name == name));
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => s_Timers.Any(t => t.owner == (object)mb && (name == null || t.name == name));
         static void RunTimers()
         {
             foreach (var t in s_Timers.ToArray())
@@ -420,7 +419,7 @@ namespace UnityEngine
         // ---- Instantiate ----
         internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
         {
-            if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (!Object.Alive(original)) throw new ArgumentException("Instantiate was given no object to copy (null or destroyed).");
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             if (original is GameObject || original is Component)
             {
