@@ -33,6 +33,6 @@ public class UnlockItem : Item
 
     public virtual void Unlocked()
     {
-        CrabFile.current.unlocks[choiceItem].Complete();
+        FindObjectOfType<SkillWorldManager>().UnlockPower(choiceItem);
     }
 }

@@ -121,6 +121,12 @@ public static class TitleScene
         var view = prefab.AddComponent<PlayerView>();
         view.player = player;
         view.footstepsRunParticle = Make<ParticleSystem>("FootstepsRun", prefab.transform);
+        // The fork in its claw: one kind, a blank placeholder for its mesh and material
+        view.forkMF = Make<MeshFilter>("Fork", prefab.transform);
+        view.forkMR = view.forkMF.gameObject.AddComponent<MeshRenderer>();
+        view.forkMats = new[] { new Material(Shader.Find("Standard")) };
+        view.forkMR.sharedMaterial = view.forkMats[0];
+        view.forkMeshes = new[] { new Mesh() };
         prefab.AddComponent<ComponentsController>().stepSoundPlayer = prefab.AddComponent<AudioSource>();
         prefab.AddComponent<PlayerInputRewired>();
         prefab.AddComponent<Lifecycle>();
@@ -340,6 +346,7 @@ public static class TitleScene
         Make<PlayerSpawnPoint>("PlayerSpawnPoint").transform.position = new Vector3(0f, 1f, 0f);
         Make<BossFightManager>("BossFightManager");
         Make<LevelDirector>("LevelDirector");
+        Make<SkillWorldManager>("SkillWorldManager");
         var entities = Make<Transform>("Entities", Make<Transform>("World"));
         Make<Transform>("FaceCrabbing", Make<Transform>("Onesies", entities));
         BuildGUI();

@@ -327,16 +327,32 @@ namespace Tests
             Assert.True(Vector3.Angle(new Vector3(v.x, 0f, v.z), new Vector3(to.x, 0f, to.z)) < 3f, $"v {v}, to {to}");
         }
 
+        // J9: the crab throws nothing before it has a fork; the fork item picked up with the interact key gives it one.
         [Fact]
-        public void Player_throws_nothing_before_it_has_a_fork()
+        public void Player_throws_nothing_before_it_picks_up_a_fork_then_throws_it()
         {
-            NewCamera();
-            var player = NewThrower(0);
-            Engine.Run(3);
+            MenuTests.ClearSingletons();
+            var player = MenuTests.NewGame();
             Engine.PressKey(KeyCode.K);
             Engine.Run(5);
             Assert.False(player.throwingSpear);
-            Assert.Null(Object.FindObjectOfType<ProjectileEntity>());
+
+            var fork = new GameObject("Fork");
+            fork.SetActive(false);
+            fork.transform.position = player.transform.position + Vector3.forward;
+            fork.AddComponent<SphereCollider>().radius = 0.3f;
+            var item = fork.AddComponent<ForkItem>();
+            item.choiceItem = SkillWorldUnlocks.BasicFork;
+            item.hasParticle = true;
+            fork.SetActive(true);
+            Engine.Run(3);
+            Engine.PressKey(KeyCode.E);
+            Engine.Run(3);
+            Engine.PressKey(KeyCode.K);
+            Engine.Run(1);
+            Assert.True(CrabFile.current.unlocks[SkillWorldUnlocks.BasicFork].unlocked);
+            Assert.True(player.throwingSpear);
+            Assert.NotNull(Object.FindObjectOfType<ProjectileEntity>());
         }
 
         // the fishing minigame's canvas and a speared fish held still (accuracy 0: it never darts) on three difficulty steps
