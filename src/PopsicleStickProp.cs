@@ -19,6 +19,16 @@ public class PopsicleStickProp : Entity
             return false;
         }
     }
+
+    // A prop takes no side, as the shards do: the player's hits break it
+    public override TEAM team
+    {
+        get
+        {
+            return TEAM.Neutral;
+        }
+    }
+
     public override bool ProcessHitEvent(HitEvent e)
     {
         if (e.source && e.source.team == TEAM.Player && e.damageType == HitEvent.DAMAGETYPE.MELEE)

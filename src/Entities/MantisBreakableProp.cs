@@ -13,6 +13,15 @@ public class MantisBreakableProp : Entity
     public Entity origin;
     public float damageTaken;
 
+    // A prop takes no side, as the shards do: the player's hits break it
+    public override TEAM team
+    {
+        get
+        {
+            return TEAM.Neutral;
+        }
+    }
+
     public override bool ProcessHitEvent(HitEvent e)
     {
         if(!brokenProp.activeSelf)

@@ -28,6 +28,15 @@ public class ExplosiveProp : Entity
         foreach (Collider c in physicalColliders) c.enabled = !ignore;
     }
 
+    // A prop takes no side, as the shards do: the player's hits break it
+    public override TEAM team
+    {
+        get
+        {
+            return TEAM.Neutral;
+        }
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override bool ProcessHitEvent(HitEvent e)
     {

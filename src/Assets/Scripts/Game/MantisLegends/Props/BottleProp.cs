@@ -14,6 +14,15 @@ public class BottleProp : Entity
 
     public override bool NeedsUpdate => true;
 
+    // A prop takes no side, as the shards do: the player's hits break it
+    public override TEAM team
+    {
+        get
+        {
+            return TEAM.Neutral;
+        }
+    }
+
     public override bool ProcessHitEvent(HitEvent e)
     {
         if (damageOnHit)

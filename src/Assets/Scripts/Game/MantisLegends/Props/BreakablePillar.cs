@@ -10,6 +10,15 @@ public class BreakablePillar : Entity
 
     public int hits;
 
+    // A prop takes no side, as the shards do: the player's hits break it
+    public override TEAM team
+    {
+        get
+        {
+            return TEAM.Neutral;
+        }
+    }
+
     public override bool ProcessHitEvent(HitEvent e)
     {
         if (e.damageType == HitEvent.DAMAGETYPE.RANGED || e.damageType == HitEvent.DAMAGETYPE.MELEE)
