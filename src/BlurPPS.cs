@@ -1,7 +1,7 @@
 using System;
 using UnityEngine.Rendering.PostProcessing;
 
-// the depth-of-field blur of a depth
+// The depth-of-field blur of a depth
 [Serializable]
 public sealed class BlurPPS : PostProcessEffectSettings
 {

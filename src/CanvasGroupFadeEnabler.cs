@@ -1,7 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 
-// fades its canvas group in when enabled
+// Fades its canvas group in when enabled
 public class CanvasGroupFadeEnabler : MonoBehaviour
 {
     public float fadeTime = 0.5f;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a place the demo puts the player back at
+// A place the demo puts the player back at
 public class Checkpoint : MonoBehaviour
 {
     public void SetPlayerToCheckpoint()

@@ -1,6 +1,6 @@
 using System;
 
-// one voiced line of the demo's narrator, queued by DemoTrigger and played by DemoManager
+// One voiced line of the demo's narrator, queued by DemoTrigger and played by DemoManager
 [Serializable]
 public class DemoDialogueSnippet
 {

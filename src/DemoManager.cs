@@ -258,7 +258,7 @@ public class DemoManager : MonoBehaviour
         instance.respawns[instance.currentRespawnIndex].SetPlayerToCheckpoint();
     }
 
-    // back to the last checkpoint, or to the demo's end once it is over; a hard reset goes back to the first checkpoint
+    // Back to the last checkpoint, or to the demo's end once it is over; a hard reset goes back to the first checkpoint
     public static void SoftReset(bool hard, bool toEndScreen)
     {
         if (toEndScreen)

@@ -15,7 +15,7 @@ public sealed class DepthFogPPSSettings : PostProcessEffectSettings
     public FloatParameter DepthFogMaskDepth = new FloatParameter { value = 0f };
     public FloatParameter DepthFogMaskThickness = new FloatParameter { value = 1f };
 
-    // the looks of one depth of the ocean, which LightController copies onto the camera's layer and the shaders
+    // The looks of one depth of the ocean, which LightController copies onto the camera's layer and the shaders
     public LightingPPS lighting;
     public BlurPPS blur;
     public Caustics caustics;
@@ -51,14 +51,17 @@ public sealed class DepthFogPPSSettings : PostProcessEffectSettings
         public float density;
     }
 
-    // a box of the world with its own colours (Ambience) or its own reverb and plant colours (ReverbZone)
+    // A box of the world with its own colours (Ambience) or its own reverb and plant colours (ReverbZone)
     [Serializable]
     public class Zone
     {
         public string scene;
         public Bounds bounds;
 
-        public bool InZone(Vector3? position) => position.HasValue && bounds.Contains(position.Value);
+        public bool InZone(Vector3? position)
+        {
+            return position.HasValue && bounds.Contains(position.Value);
+        }
     }
 
     [Serializable]

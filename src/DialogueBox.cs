@@ -1,10 +1,10 @@
 using UnityEngine;
 
-// short messages typed out on the subtitle line beside the dialogue
+// Short messages typed out on the subtitle line beside the dialogue
 public static class DialogueBox
 {
     public const float charactersPerSecond = 30f;
-    // the next hide waits until the messages finish typing
+    // The next hide waits until the messages finish typing
     public static bool forceNextQueueOnAllConcurrentMessagesFinish;
     public static float typedUntil;
 
@@ -14,9 +14,12 @@ public static class DialogueBox
         typedUntil = Time.unscaledTime + message.Length / charactersPerSecond;
     }
 
-    public static bool IsCurrentlyTyping() => Time.unscaledTime < typedUntil;
+    public static bool IsCurrentlyTyping()
+    {
+        return Time.unscaledTime < typedUntil;
+    }
 
-    // hides the messages, once they are typed if so asked
+    // Hides the messages, once they are typed if so asked
     public static void ForceQueueHideAll()
     {
         GUIManager.instance.StartCoroutine(HideWhenTyped());

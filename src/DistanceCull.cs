@@ -1,11 +1,14 @@
 using UnityEngine;
 
-// an object whose children LightController turns off while the player is farther than cullDistance
+// An object whose children LightController turns off while the player is farther than cullDistance
 public class DistanceCull : MonoBehaviour
 {
     public float cullDistance = 100f;
 
-    public void Awake() => LightController.CULLABLE_OBJECTS.Add(this);
+    public void Awake()
+    {
+        LightController.CULLABLE_OBJECTS.Add(this);
+    }
 
     public void RunCullDistance()
     {

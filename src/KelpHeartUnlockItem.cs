@@ -41,7 +41,7 @@ public class KelpHeartUnlockItem : UnlockItem
         FMODUnity.RuntimeManager.PlayOneShotAttached("event:/SFX/CollectibleGet", gameObject);
     }
 
-    // the kelp's glowing outline
+    // The kelp's glowing outline
     public void ApplyBrightnessOutline(Material material, float brightness)
     {
         material.SetFloat("_OutlineBrightness", brightness);

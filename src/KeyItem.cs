@@ -14,7 +14,7 @@ public class KeyItem : Item
     public string acquireMusic;
     public bool destroyIfUnlocked;
     public string acquireDialogue;
-    // the progress the key item sets, the line said when its choice is taken, whether only the first pickup hides the claw's model
+    // The progress the key item sets, the line said when its choice is taken, whether only the first pickup hides the claw's model
     public string itemName, choiceDialogue;
     public bool firstDelayedPickupOnly;
 

@@ -5,7 +5,7 @@ public class Level : MonoBehaviour
 {
     public const Level none = null, NoLevel = null;
 
-    //the level the player is in
+    //The level the player is in
     public static Level instance;
     public static Player.RespawnData DefaultNextRespawnData;
     public static List<Shell> trackedShells = new List<Shell>();
@@ -13,22 +13,22 @@ public class Level : MonoBehaviour
 
     public string levelName;
     public bool hideGameplayUI, inLevelIntro;
-    //the section the level's gates belong to
+    //The section the level's gates belong to
     public int zoneData;
     public LevelData[] levelData;
     public GameObject levelTransition;
     public LevelMusic levelMusic;
-    // its area music event name, whether its area music gives way on entering it, whether its island hides the spooky sidekick
+    // Its area music event name, whether its area music gives way on entering it, whether its island hides the spooky sidekick
     public string stopMusicName;
     public bool collapsable, concealIslandSpookySidekick;
-    // buying levels at a Moon Snail Shell: refund mode, and the microplastics a refund gives back
+    // Buying levels at a Moon Snail Shell: refund mode, and the microplastics a refund gives back
     public bool levelBuyMode;
     public int microplasticsFromRefund;
-    // whether the level leads back (no air-pocket message then), the text shown on entering its first air pocket, and its body
+    // Whether the level leads back (no air-pocket message then), the text shown on entering its first air pocket, and its body
     public bool back;
     public string text;
     public GameObject body;
-    public int Levelpos => CrabFile.current.GetInt("playerLevel");
+    public int Levelpos { get { return CrabFile.current.GetInt("playerLevel"); } }
 
     [System.Serializable]
     public class LevelMusic

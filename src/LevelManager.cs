@@ -28,9 +28,13 @@ public class LevelManager : MonoBehaviour
     public readonly ShellManager shellManager = new ShellManager();
 
     public PlayerCorpse activeCorpse;
-    // the worth of the items brought in so far this level
+    // The worth of the items brought in so far this level
     public int quotaResult;
-    public void ChangeQuotaResult(int amount) => quotaResult += amount;
+
+    public void ChangeQuotaResult(int amount)
+    {
+        quotaResult += amount;
+    }
 
     [SerializeField] public string currentGameScene
     {
@@ -68,7 +72,7 @@ public class LevelManager : MonoBehaviour
 
     [BoxGroup("Level Setup")]
     [SerializeField] public Level level;
-    // the level lies outside, under the open sky (the fishcar only shows and grounds itself there)
+    // The level lies outside, under the open sky (the fishcar only shows and grounds itself there)
     public bool outside;
 
     [HideInInspector]
@@ -273,7 +277,11 @@ public class LevelManager : MonoBehaviour
 
         this.goalSections = goalSections;
     }
-    public string GetLevelName() => gameObject.scene.name;
+
+    public string GetLevelName()
+    {
+        return gameObject.scene.name;
+    }
 
     public void GetCurrentGameScene()
     {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
 
-// the lighting grade of a depth: exposure, lift and gain, shadow colour
+// The lighting grade of a depth: exposure, lift and gain, shadow colour
 [Serializable]
 public sealed class LightingPPS : PostProcessEffectSettings
 {

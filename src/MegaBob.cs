@@ -12,7 +12,10 @@ public class MegaBob : MonoBehaviour
     public Bob bob = new Bob();
     Vector3 start;
 
-    public void Awake() => start = transform.localPosition;
+    public void Awake()
+    {
+        start = transform.localPosition;
+    }
 
     public void Update()
     {

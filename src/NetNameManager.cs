@@ -7,7 +7,13 @@ public class NetNameManager
 
     public HashSet<MoonSnailShell> investedShells = new HashSet<MoonSnailShell>();
 
-    public void GiveOneNetName(MoonSnailShell mss) => investedShells.Add(mss);
+    public void GiveOneNetName(MoonSnailShell mss)
+    {
+        investedShells.Add(mss);
+    }
 
-    public bool IsInvested(MoonSnailShell mss) => investedShells.Contains(mss);
+    public bool IsInvested(MoonSnailShell mss)
+    {
+        return investedShells.Contains(mss);
+    }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public partial class ProjectileEntity : Entity, ISpawned
 {
-    //whoever fired (or last deflected) this projectile; its team is the projectile's team
+    //Whoever fired (or last deflected) this projectile; its team is the projectile's team
     public Entity bulletOwner;
     public bool doneLaunching;
     public bool playedImpactSound;
@@ -14,7 +14,7 @@ public partial class ProjectileEntity : Entity, ISpawned
         startingPosition = transform.position;
     }
 
-    //a physics hit or a spherecast hit: the projectile's hitbox hits the entity it met, then it sticks, breaks or flies on
+    //A physics hit or a spherecast hit: the projectile's hitbox hits the entity it met, then it sticks, breaks or flies on
     public virtual void OnCollisionEnter(Collider coll, bool fromSpherecast, Vector3 point, Vector3 normal)
     {
         if (broken || coll == null || (bulletOwner != null && coll.transform.IsChildOf(bulletOwner.transform)))
@@ -42,7 +42,7 @@ public partial class ProjectileEntity : Entity, ISpawned
         }
     }
 
-    //the projectile's hitbox reports its hits to HitSomething
+    //The projectile's hitbox reports its hits to HitSomething
     public void SubscribeToOnHit()
     {
         if (hitbox == null) return;
@@ -50,10 +50,10 @@ public partial class ProjectileEntity : Entity, ISpawned
         hitbox.OnHit += HitSomething;
     }
 
-    //where on the homing target it aims, from its center
+    //Where on the homing target it aims, from its center
     public Vector3 offset;
 
-    //turns the flight towards the homing target, at most homingRate radians per second
+    //Turns the flight towards the homing target, at most homingRate radians per second
     public void Home()
     {
         if (homingTarget == null) return;
@@ -62,7 +62,7 @@ public partial class ProjectileEntity : Entity, ISpawned
         body.velocity = Vector3.RotateTowards(body.velocity, to, homingRate * Time.fixedDeltaTime, 0f);
     }
 
-    //keeps a stuck projectile on its stick point
+    //Keeps a stuck projectile on its stick point
     public IEnumerator FollowAttachPoint()
     {
         Vector3 offset = transform.position - stickPoint.position;
@@ -81,8 +81,11 @@ public partial class ProjectileEntity : Entity, ISpawned
         return newProj;
     }
 
-    //set loose where it stands as the player's (a cloud, a strike from above); Go then sends it off
-    public void Spawn() => Launch(Player.instance, Vector3.zero);
+    //Set loose where it stands as the player's (a cloud, a strike from above); Go then sends it off
+    public void Spawn()
+    {
+        Launch(Player.instance, Vector3.zero);
+    }
 
     public void SetCollidersActive(bool active)
     {
@@ -97,7 +100,7 @@ public partial class ProjectileEntity : Entity, ISpawned
         Launch(source, direction);
     }
 
-    //a spawned effect belongs to the pool it came from and is gone after its lifetime (none: it stays)
+    //A spawned effect belongs to the pool it came from and is gone after its lifetime (none: it stays)
     public static void EstablishPoolReferences(GameObject obj, float lifetime = 0f)
     {
         obj.AddOrGetComponent<PooledObject>().InitialSetup(true, obj.transform.position, obj);

@@ -52,8 +52,20 @@ public partial class ProjectileEntity : Entity, ISpawned
 
     [BoxGroup("Projectile")]
     public float defaultSpeed = 30f;
-    public Vector3 Facing { get => transform.forward; set => transform.forward = value; }
-    public Rigidbody RB => rb;
+
+    public Vector3 Facing
+    {
+        get
+        {
+            return transform.forward;
+        }
+        set
+        {
+            transform.forward = value;
+        }
+    }
+
+    public Rigidbody RB { get { return rb; } }
     [BoxGroup("Projectile")]
     public float drag = 0f;
 

@@ -29,10 +29,10 @@ public class SaveStateInteractableEntity : InteractableEntity
 
     public ProgressReaderBase.ChoiceEnum choice;
 
-    // interaction opens at canInteractBeforeTime and closes after canInteractAfterTime (fixed time)
+    // Interaction opens at canInteractBeforeTime and closes after canInteractAfterTime (fixed time)
     public float canInteractBeforeTime, canInteractAfterTime = float.MaxValue;
 
-    // restores its health instead of dying while the player is there
+    // Restores its health instead of dying while the player is there
     public bool failSafe;
 
     public override Entity.TEAM team

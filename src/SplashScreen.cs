@@ -34,11 +34,13 @@ public class SplashScreen : MenuWindow
             NewGame();
         }
     }
+
     public void Activate(StartScreen startScreen)
     {
         gameObject.SetActive(true);
         startButtons = startScreen.startWindow;
     }
+
     public void NewGame()
     {
         StartScreen.instance.PlayGameWithFile(CrabFile.current ?? new CrabFile(true));

@@ -13,7 +13,7 @@ public class WorldPoint : MonoBehaviour {
 	public Quaternion rotation;
 	public int[] loadSections = new int[0];
 	public float[] connectedness;
-	//the scenes this point is placed in, and where it stands in each
+	//The scenes this point is placed in, and where it stands in each
 	public List<string> worldDataIndex = new List<string>();
 	public List<Pose> worldData = new List<Pose>();
 
@@ -33,7 +33,7 @@ public class WorldPoint : MonoBehaviour {
 		}
 	}
 
-	// the active file respawns the player here
+	// The active file respawns the player here
 	public void ChangeSaveSpawn()
 	{
 		var location = CrabFile.current.locationData;

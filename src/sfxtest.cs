@@ -1,12 +1,25 @@
 using UnityEngine;
 
-// plays the test sound on its AudioSource
+// Plays the test sound on its AudioSource
 public class sfxtest : MonoBehaviour
 {
     static sfxtest _instance;
-    public static sfxtest instance => _instance != null ? _instance : _instance = new GameObject("sfxtest").AddComponent<AudioSource>().gameObject.AddComponent<sfxtest>();
 
-    public void Awake() => _instance = this;
+    public static sfxtest instance
+    {
+        get
+        {
+            return _instance != null ? _instance : _instance = new GameObject("sfxtest").AddComponent<AudioSource>().gameObject.AddComponent<sfxtest>();
+        }
+    }
 
-    public void testwav() => GetComponent<AudioSource>().Play();
+    public void Awake()
+    {
+        _instance = this;
+    }
+
+    public void testwav()
+    {
+        GetComponent<AudioSource>().Play();
+    }
 }

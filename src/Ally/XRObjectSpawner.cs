@@ -5,10 +5,21 @@ using UnityEngine;
 public class XRObjectSpawner : MonoBehaviour
 {
     static XRObjectSpawner _instance;
-    public static XRObjectSpawner Instance => _instance != null ? _instance : _instance = new GameObject("XRObjectSpawner").AddComponent<XRObjectSpawner>();
+
+    public static XRObjectSpawner Instance
+    {
+        get
+        {
+            return _instance != null ? _instance : _instance = new GameObject("XRObjectSpawner").AddComponent<XRObjectSpawner>();
+        }
+    }
+
     public readonly List<GameObject> archived = new List<GameObject>();
 
-    public void Awake() => _instance = this;
+    public void Awake()
+    {
+        _instance = this;
+    }
 
     public void ArchiveObject(GameObject go)
     {

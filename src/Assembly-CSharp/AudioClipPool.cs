@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// pooled AudioSources: Request(name) hands out an idle one to play the clip of that name from a sound table
+// Pooled AudioSources: Request(name) hands out an idle one to play the clip of that name from a sound table
 public class AudioClipPool : MonoBehaviour
 {
     static readonly List<AudioClipPool> pool = new List<AudioClipPool>();

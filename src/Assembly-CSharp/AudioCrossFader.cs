@@ -8,11 +8,17 @@ public class AudioCrossFader : MonoBehaviour
     public float fadeSpeed = 1f;
     int overrideNumber = -1;
 
-    public int currentNumber => overrideNumber >= 0 ? overrideNumber : defaultNumber;
+    public int currentNumber { get { return overrideNumber >= 0 ? overrideNumber : defaultNumber; } }
 
-    public void OverrideCrossfaederNumber(int number) => overrideNumber = number;
+    public void OverrideCrossfaederNumber(int number)
+    {
+        overrideNumber = number;
+    }
 
-    public void RevertToDefaultNumberOverride() => overrideNumber = -1;
+    public void RevertToDefaultNumberOverride()
+    {
+        overrideNumber = -1;
+    }
 
     public void Update()
     {

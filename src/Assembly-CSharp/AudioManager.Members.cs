@@ -5,7 +5,7 @@ using FMOD.Studio;
 
 public partial class AudioManager : MonoBehaviour
 {
-    // the sum of the combat weights of the enemies fighting the player, read by FMOD as "CombatMusicWeight"
+    // The sum of the combat weights of the enemies fighting the player, read by FMOD as "CombatMusicWeight"
     public static int combatMusicWeight;
     public static string capturedMusicName = "";
     public int liquidLayer = 4;
@@ -30,7 +30,7 @@ public partial class AudioManager : MonoBehaviour
         SetParameter("CombatMusicWeight", combatMusicWeight);
     }
 
-    // the mix snapshot of the place the player is in: Postprocessing picks it by name, UpdateSnapshot switches it on or off
+    // The mix snapshot of the place the player is in: Postprocessing picks it by name, UpdateSnapshot switches it on or off
     public static EventInstance postprocessingSnapshot;
 
     public static void Postprocessing(string name)
@@ -59,7 +59,7 @@ public partial class AudioManager : MonoBehaviour
             StartAreaMusic(capturedMusicName);
     }
 
-    // stops every playing instance of the event
+    // Stops every playing instance of the event
     public static void StopEvent(string path)
     {
         RuntimeManager.GetEventDescription(GetEventPath(path)).getInstanceList(out EventInstance[] instances);
@@ -89,7 +89,7 @@ public partial class AudioManager : MonoBehaviour
     }
 }
 
-// one sound placed in the world, set up before it plays
+// One sound placed in the world, set up before it plays
 public class AudioObject
 {
     public EventInstance eventInstance;

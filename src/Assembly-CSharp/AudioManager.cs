@@ -11,7 +11,7 @@ using NaughtyAttributes;
 public partial class AudioManager
 {
     public static AudioManager instance;
-    // the title menu's music, paused by the menu-music option
+    // The title menu's music, paused by the menu-music option
     public EventInstance menuBGMusicEvent;
 
 

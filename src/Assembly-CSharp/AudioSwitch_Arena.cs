@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//the music of an arena: entering it starts its combat music
+//The music of an arena: entering it starts its combat music
 public class AudioSwitch_Arena : MonoBehaviour
 {
     public static AudioSwitch_Arena current;

@@ -1,12 +1,19 @@
 using System;
 using UnityEngine;
 
-// the game's tables of plain audio clips, found by name (Resources/SoundDB)
+// The game's tables of plain audio clips, found by name (Resources/SoundDB)
 [CreateAssetMenu(menuName = "Game Data/Sound DB")]
 public class SoundDB : ScriptableObject
 {
     static SoundDB _singleton;
-    public static SoundDB singleton => _singleton != null ? _singleton : _singleton = Resources.Load<SoundDB>("SoundDB");
+
+    public static SoundDB singleton
+    {
+        get
+        {
+            return _singleton != null ? _singleton : _singleton = Resources.Load<SoundDB>("SoundDB");
+        }
+    }
 
     public SoundTable characterTable = new SoundTable();
 
@@ -14,6 +21,10 @@ public class SoundDB : ScriptableObject
     public class SoundTable
     {
         public AudioClip[] clips = new AudioClip[0];
-        public AudioClip Get(string clipName) => Array.Find(clips, c => c != null && c.name == clipName);
+
+        public AudioClip Get(string clipName)
+        {
+            return Array.Find(clips, c => c != null && c.name == clipName);
+        }
     }
 }

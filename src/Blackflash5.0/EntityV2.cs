@@ -3,14 +3,21 @@ using UnityEngine;
 
 public static partial class EntityV2
 {
-    // the entity hits come from when nothing in the world sent them
+    // The entity hits come from when nothing in the world sent them
     public class GenericSender : Entity
     {
         static GenericSender _instance;
-        public static GenericSender instance => _instance != null ? _instance : _instance = new GameObject("GenericSender").AddComponent<GenericSender>();
+
+        public static GenericSender instance
+        {
+            get
+            {
+                return _instance != null ? _instance : _instance = new GameObject("GenericSender").AddComponent<GenericSender>();
+            }
+        }
     }
 
-    // sends a projectile off along direction from source (nobody: the generic sender), with its modifiers applied
+    // Sends a projectile off along direction from source (nobody: the generic sender), with its modifiers applied
     public static ProjectileEntity SpawnProjectile(ProjectileEntity prefab, Vector3 position, Vector3 direction, Entity source, List<ModifierV2> modifiers)
     {
         ProjectileEntity spawn = ProjectileEntity.Create(prefab, position, Quaternion.LookRotation(direction));

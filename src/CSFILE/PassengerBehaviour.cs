@@ -23,16 +23,22 @@ public class PassengerBehaviour : MonoBehaviour
 
 	public Animator anim;
 
-	// rides with the player's passengers (once the player exists)
+	// Rides with the player's passengers (once the player exists)
 	public void Register()
 	{
 		if (Player.instance && !Player.instance.passengers.Contains(this))
 			Player.instance.passengers.Add(this);
 	}
 
-	public virtual void OnEnable() => Register();
+	public virtual void OnEnable()
+	{
+		Register();
+	}
 
-	public virtual void Update() => Register();
+	public virtual void Update()
+	{
+		Register();
+	}
 
 	public virtual void OnRemovedFromShell()
 	{
@@ -42,7 +48,7 @@ public class PassengerBehaviour : MonoBehaviour
 		shell = null;
 	}
 
-	// a point brought down onto the ground below it
+	// A point brought down onto the ground below it
 	public Vector3 RespectifyPoint(Vector3 point)
 	{
 		return Physics.Raycast(point + Vector3.up * 5f, Vector3.down, out RaycastHit hit, 50f) ? hit.point : point;

@@ -3,16 +3,16 @@ using UnityEngine;
 public class AdaptationShopButtonList : ShopButtonList
 {
 	public TopodaMenu menu;
-	public GameObject parent; // the shop's panel, hidden while a purchase is confirmed
+	public GameObject parent; // The shop's panel, hidden while a purchase is confirmed
 
-	public InventoryData inventory => CrabFile.current.inventoryData;
+	public InventoryData inventory { get { return CrabFile.current.inventoryData; } }
 
 	void Start()
 	{
 		confirmPrompt.OnComplete += w => parent.SetActive(true);
 	}
 
-	// a button per adaptation for sale
+	// A button per adaptation for sale
 	public override void SpawnCapsules()
 	{
 		foreach (AdaptationCollectable adaptation in DataLookup.adaptationCollectables)
@@ -31,7 +31,7 @@ public class AdaptationShopButtonList : ShopButtonList
 		buyoutDescription.text = button.adaptationData.GetLocalizedDesc();
 	}
 
-	// a bought adaptation goes into the first umami slot
+	// A bought adaptation goes into the first umami slot
 	public void EquipShellAdaptation(AdaptationButtonFlag button, bool equip)
 	{
 		if (equip) inventory.equippedUmamiAttackA = button.adaptationData.displayName;

@@ -256,7 +256,7 @@ public class PagedButtonList : AutoPopulatedList
 		this.list = new Selectable[0];
 	}
 
-	// capsule lists (techs, stowaways): takes away the spawned capsule buttons before they are spawned again
+	// Capsule lists (techs, stowaways): takes away the spawned capsule buttons before they are spawned again
 	public void ClearCapsules()
 	{
 		foreach (Transform child in this.unlockedPanel)
@@ -269,7 +269,7 @@ public class PagedButtonList : AutoPopulatedList
 		this.allUnlocked = true;
 	}
 
-	// a locked capsule's button stays in the list but can't be pressed
+	// A locked capsule's button stays in the list but can't be pressed
 	public void SetUpButton(Button button, bool unlocked)
 	{
 		button.interactable = unlocked;

@@ -7,7 +7,7 @@ public class PromptTimer : MonoBehaviour
 	public Image fill;
 	public float rateOfFill = 1f;
 
-	// a prompt that goes by itself once its time is up (not one waiting to be dismissed)
+	// A prompt that goes by itself once its time is up (not one waiting to be dismissed)
 	public const bool FIXED = true;
 
 	public void OnEnable()

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // One stowaway training sold in turn at the Moon Snail: what it trains and what it costs. The trainings are the
-// assets under Resources/StowawayUpgrades, in name order.
+// Assets under Resources/StowawayUpgrades, in name order.
 [CreateAssetMenu(menuName = "Game Data/Stowaway Upgrade")]
 public class StowawayUpgradeData : ScriptableObject
 {
@@ -11,5 +11,12 @@ public class StowawayUpgradeData : ScriptableObject
 	public int cost;
 
 	static StowawayUpgradeData[] _upgradeData;
-	public static StowawayUpgradeData[] upgradeData => _upgradeData ??= Resources.LoadAll<StowawayUpgradeData>("StowawayUpgrades");
+
+	public static StowawayUpgradeData[] upgradeData
+	{
+		get
+		{
+			return _upgradeData ??= Resources.LoadAll<StowawayUpgradeData>("StowawayUpgrades");
+		}
+	}
 }

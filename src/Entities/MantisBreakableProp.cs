@@ -8,7 +8,7 @@ public class MantisBreakableProp : Entity
     public Rigidbody[] brokenPropPieces;
     public bool cracked;
     public bool damageOnHit = false;
-    // where and from where the last hit came, who dealt it and all the damage taken
+    // Where and from where the last hit came, who dealt it and all the damage taken
     public Vector3 damagePos, direction;
     public Entity origin;
     public float damageTaken;

@@ -31,17 +31,23 @@ public class Item : InteractableEntity
         player.hasHeldThing = true;
     }
 
-    // lets go of the item the player held
+    // Lets go of the item the player held
     public void Handle(Player player)
     {
         player.hasHeldThing = false;
         transform.SetParent(null);
     }
 
-    public void Deactivate() => gameObject.SetActive(false);
+    public void Deactivate()
+    {
+        gameObject.SetActive(false);
+    }
 
-    // the item's line in the dialogue box; its key starts with the speaker
-    public void DOText(string dialogue, string speaker) => DialogueManager.instance.RunDialogueIndex(string.IsNullOrEmpty(speaker) ? dialogue : speaker + "/" + dialogue);
+    // The item's line in the dialogue box; its key starts with the speaker
+    public void DOText(string dialogue, string speaker)
+    {
+        DialogueManager.instance.RunDialogueIndex(string.IsNullOrEmpty(speaker) ? dialogue : speaker + "/" + dialogue);
+    }
 
     public void FadeObjectFromWhite(MeshRenderer mr, float time)
     {
@@ -50,7 +56,10 @@ public class Item : InteractableEntity
         mr.material.DOColor(color, time);
     }
 
-    public void PlayPerkSound(Item perk, string eventPath) => FMODUnity.RuntimeManager.PlayOneShot(eventPath ?? "event:/Perk", perk.transform.position);
+    public void PlayPerkSound(Item perk, string eventPath)
+    {
+        FMODUnity.RuntimeManager.PlayOneShot(eventPath ?? "event:/Perk", perk.transform.position);
+    }
 
     public void PlayEffect(GameObject fx)
     {
@@ -79,14 +88,23 @@ public class Item : InteractableEntity
         }
     }
     public bool hasItemData { get { return item != null; } }
-    public string itemName => DisplayName;
-    public void ShowNotification() => GUIManager.instance.HUD.itemNotification.Play(DisplayName, item.isStowaway, item.icon, "", amount);
-    // where the item lies: inside the level's water, cave or ocean volumes, or on a destructible ledge (a wrong placement)
+    public string itemName { get { return DisplayName; } }
+
+    public void ShowNotification()
+    {
+        GUIManager.instance.HUD.itemNotification.Play(DisplayName, item.isStowaway, item.icon, "", amount);
+    }
+
+    // Where the item lies: inside the level's water, cave or ocean volumes, or on a destructible ledge (a wrong placement)
     public bool inWater { get { return InVolume("Water"); } }
     public bool inCave { get { return InVolume("Cave"); } }
     public bool inOcean { get { return InVolume("Ocean"); } }
     public bool placedOnDestructibleLedge { get { return Physics.Raycast(transform.position + Vector3.up * 0.5f, Vector3.down, 1.5f, LayerMask.GetMask("EnvironmentDestructible"), QueryTriggerInteraction.Ignore); } }
-    bool InVolume(string layer) => Physics.CheckSphere(transform.position, 0.1f, LayerMask.GetMask(layer), QueryTriggerInteraction.Collide);
+
+    bool InVolume(string layer)
+    {
+        return Physics.CheckSphere(transform.position, 0.1f, LayerMask.GetMask(layer), QueryTriggerInteraction.Collide);
+    }
     public override bool interactable
     {
         get
@@ -107,7 +125,15 @@ public class Item : InteractableEntity
         }
     }
     public override bool NeedsUpdate { get { return base.NeedsUpdate || hasItemData; } }
-    public override bool requireFishingGame { get => fishingMinigameStats != null && fishingMinigameStats.requireFishingGame; }
+
+    public override bool requireFishingGame
+    {
+        get
+        {
+            return fishingMinigameStats != null && fishingMinigameStats.requireFishingGame;
+        }
+    }
+
     public EnemyStats fishingMinigameStats { get { return overrideFishingMinigameStats != null ? overrideFishingMinigameStats : item.enemyStats; } }
     public override SpearTech.SPEARHITTYPE spearableType { get { return SpearTech.SPEARHITTYPE.COLLECTABLE; } }
 
@@ -447,7 +473,8 @@ public class Item : InteractableEntity
             }
         }
 
-        CrabFile.current.inventoryData.AdjustAmount(item, amount); completedAction?.Invoke();
+        CrabFile.current.inventoryData.AdjustAmount(item, amount);
+        completedAction?.Invoke();
 
         Destroy();
 

@@ -5,12 +5,23 @@ using UnityEngine;
 public class ItemManager : MonoBehaviour
 {
     static ItemManager _main;
-    public static ItemManager main => _main != null ? _main : _main = new GameObject("ItemManager").AddComponent<ItemManager>();
+
+    public static ItemManager main
+    {
+        get
+        {
+            return _main != null ? _main : _main = new GameObject("ItemManager").AddComponent<ItemManager>();
+        }
+    }
+
     public static readonly Dictionary<Item, float> raycastAttempts = new Dictionary<Item, float>();
     public float raycastUntilTime = 10f;
     public bool raycastDestroySelf = true;
 
-    public void Awake() => _main = this;
+    public void Awake()
+    {
+        _main = this;
+    }
 
     public void RaycastToItem(Item item)
     {

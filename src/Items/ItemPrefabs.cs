@@ -8,5 +8,8 @@ public class ItemPrefabs : ScriptableObject
     public GameObject GenericParticles;
     public GameObject ItemCollectedNotification;
 
-    public void OnEnable() => main = this;
+    public void OnEnable()
+    {
+        main = this;
+    }
 }

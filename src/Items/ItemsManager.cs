@@ -5,12 +5,26 @@ using UnityEngine;
 public class ItemsManager : MonoBehaviour
 {
     static ItemsManager _instance;
-    public static ItemsManager instance => _instance != null ? _instance : _instance = new GameObject("ItemsManager").AddComponent<ItemsManager>();
+
+    public static ItemsManager instance
+    {
+        get
+        {
+            return _instance != null ? _instance : _instance = new GameObject("ItemsManager").AddComponent<ItemsManager>();
+        }
+    }
+
     public readonly List<InventoryItem> items = new List<InventoryItem>();
 
-    public void Awake() => _instance = this;
+    public void Awake()
+    {
+        _instance = this;
+    }
 
-    public InventoryItem SetItemObtained(string itemName) => SetItemObtained(InventoryData.LookupItem(itemName));
+    public InventoryItem SetItemObtained(string itemName)
+    {
+        return SetItemObtained(InventoryData.LookupItem(itemName));
+    }
 
     public InventoryItem SetItemObtained(CollectableItemData data)
     {

@@ -1,4 +1,4 @@
-// the zones of the story the map pieces belong to
+// The zones of the story the map pieces belong to
 public class NitroliteParentReader
 {
     public enum ProgressionZone { None, IceBridge, Crag, Raycaster }

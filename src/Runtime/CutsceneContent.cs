@@ -47,8 +47,13 @@ public class CutsceneContent : MonoBehaviour
 	[BoxGroup("Required references")] public PlayableAsset playable;
 	[BoxGroup("Required references")] public List<PlayableAsset> additionalPlayables;
 	[BoxGroup("Required references")] public Transform content;
-	// a fresh copy of its content, to be placed and played on its own
-	public Transform CreateContent() => Instantiate(content);
+
+	// A fresh copy of its content, to be placed and played on its own
+	public Transform CreateContent()
+	{
+		return Instantiate(content);
+	}
+
 	[BoxGroup("Optional references")] public CinemachineBrain overrideCinemachineBrain;
 	[BoxGroup("Optional references")] public bool enemiesAlwaysAnimate;
 
@@ -102,8 +107,8 @@ public class CutsceneContent : MonoBehaviour
 	[BoxGroup("Trigger")]public bool loadSceneOnPlay;
 	[BoxGroup("Trigger")]public string nextScene;
 	public System.Action OnCutsceneFinish;
-	public GameObject obj => content.gameObject;
-	public IEnumerable<Transform> cutscene => content.GetComponentsInChildren<Transform>(true);
+	public GameObject obj { get { return content.gameObject; } }
+	public IEnumerable<Transform> cutscene { get { return content.GetComponentsInChildren<Transform>(true); } }
 
 	#endregion
 	#region Debug

@@ -27,13 +27,19 @@ public class CutsceneManager
 	}
 
 	// A cutscene triggered by progress plays while its dialogue is unseen.
-	public bool CheckProgressCutscene(string dialogueIndex) => !ProgressManager.Instance.CheckProgress(dialogueIndex);
+	public bool CheckProgressCutscene(string dialogueIndex)
+	{
+		return !ProgressManager.Instance.CheckProgress(dialogueIndex);
+	}
 
-	// how much of a cinematic's lead-in is skipped
+	// How much of a cinematic's lead-in is skipped
 	public static float cinematicIntroSkipAmount;
 
-	// forgets who waits for the current dialogue to end
-	public static void ClearMemory() => Instance.OnDialogueEnd = null;
+	// Forgets who waits for the current dialogue to end
+	public static void ClearMemory()
+	{
+		Instance.OnDialogueEnd = null;
+	}
 
 	public void DialogueEnded()
 	{

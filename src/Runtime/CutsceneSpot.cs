@@ -5,7 +5,7 @@ public class CutsceneSpot : MonoBehaviour
 {
 	public CutsceneContent content;
 
-	public bool active => content != null && content.cutsceneRunning;
+	public bool active { get { return content != null && content.cutsceneRunning; } }
 
 	public void Awake()
 	{

@@ -1,13 +1,16 @@
 using UnityEngine;
 
-//shrinks its object away over time (shell debris)
+//Shrinks its object away over time (shell debris)
 public class Fades : MonoBehaviour
 {
     public float time = 15f;
     float t;
     Vector3 startScale;
 
-    void Start() => startScale = transform.localScale;
+    void Start()
+    {
+        startScale = transform.localScale;
+    }
 
     void Update()
     {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-//listeners of one kind of event, called in the order of their priority (modifiers first)
+//Listeners of one kind of event, called in the order of their priority (modifiers first)
 public class HitRegistry<T>
 {
     public enum PRIORITY { MODIFIER, NORMAL, LATE }
@@ -15,13 +15,23 @@ public class HitRegistry<T>
 
     public class ListenerList : List<Listener>
     {
-        public Listener Find(Action<T> action) => Find(l => l.action == action);
+        public Listener Find(Action<T> action)
+        {
+            return Find(l => l.action == action);
+        }
     }
 
     public readonly ListenerList registry = new ListenerList();
 
-    public void Add(Action<T> action, PRIORITY priority = PRIORITY.NORMAL) => registry.Add(new Listener { action = action, priority = priority });
-    public void Remove(Action<T> action) => registry.RemoveAll(l => l.action == action);
+    public void Add(Action<T> action, PRIORITY priority = PRIORITY.NORMAL)
+    {
+        registry.Add(new Listener { action = action, priority = priority });
+    }
+
+    public void Remove(Action<T> action)
+    {
+        registry.RemoveAll(l => l.action == action);
+    }
 
     public void Invoke(T e)
     {
@@ -30,7 +40,7 @@ public class HitRegistry<T>
     }
 }
 
-//the player's hit and umami-regen listeners, which worn shells modify
+//The player's hit and umami-regen listeners, which worn shells modify
 public class PlayerMonoBehaviourActions
 {
     public readonly HitRegistry<HitEvent> onSuccessfulHit = new HitRegistry<HitEvent>();

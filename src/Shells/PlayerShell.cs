@@ -22,5 +22,8 @@ public class PlayerShell : MonoBehaviour
         local = this;
     }
 
-    public bool HasItemFromInventoryType(int inventoryType) => passengerInventory.Exists(x => x.inventoryType == inventoryType);
+    public bool HasItemFromInventoryType(int inventoryType)
+    {
+        return passengerInventory.Exists(x => x.inventoryType == inventoryType);
+    }
 }

@@ -1,2 +1,2 @@
-//the kinds of modifier a shell mod gives (shop and shell stats name them)
+//The kinds of modifier a shell mod gives (shop and shell stats name them)
 public enum SHELLMODTYPE { None }

@@ -8,14 +8,24 @@ using FMODUnity;
 public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 {
     public static Shell gunShell;
-    public static Shell GetShellByName(string shellName) => Resources.Load<Shell>($"Shells/{shellName}");
+
+    public static Shell GetShellByName(string shellName)
+    {
+        return Resources.Load<Shell>($"Shells/{shellName}");
+    }
+
     public static List<Shell> allShells = new List<Shell>();
-    // the most health the shell holds; values skills set on it by key
-    public float SHELL_HP_MAX => SHELLSTATS.startingHealth;
+    // The most health the shell holds; values skills set on it by key
+    public float SHELL_HP_MAX { get { return SHELLSTATS.startingHealth; } }
     public readonly Dictionary<string, float> values = new Dictionary<string, float>();
-    public void SetValue(string key, float value) => values[key] = value;
+
+    public void SetValue(string key, float value)
+    {
+        values[key] = value;
+    }
+
     public bool housewarmingUsed = false;
-    public float announceTime = 3f; // how long the shell's name stays up when it is picked up
+    public float announceTime = 3f; // How long the shell's name stays up when it is picked up
     public ENUMS.SHELLMOVES shellMove;
     public const string shellLayerName = "Shells";
     public bool worn;
@@ -35,7 +45,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
     public Vector3? cachedCenterLocal;
     public Vector3 storedScale = Vector3.zero; //used for shell flipping
-    public Vector3 groundReference; //the point on the ground it was spawned around
+    public Vector3 groundReference; //The point on the ground it was spawned around
 
     public bool dontResetScaleOnRemoval;
 
@@ -44,36 +54,63 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public TEAM _team = TEAM.Neutral;
     public bool isHammer, isDestroyed, isBeingRemoved, isHeavyShell, hitstunable = true, uniqueFlag;
     public GameObject kintsugiEffect;
-    public ParticleSystem shatterParticle; // bursts where the shell is torn off
-    public GameObject jessShell, shellKnight; //the spectral look and the spot its gunk bursts from
+    public ParticleSystem shatterParticle; // Bursts where the shell is torn off
+    public GameObject jessShell, shellKnight; //The spectral look and the spot its gunk bursts from
     public Transform eyes;
     Renderer[] _renderers;
-    public Renderer[] renderers => _renderers ??= GetComponentsInChildren<Renderer>(true);
-    // in a shell pile or stuck shell (its model shows once it leaves), or a plug its spawner keeps in play
+    public Renderer[] renderers { get { return _renderers ??= GetComponentsInChildren<Renderer>(true); } }
+    // In a shell pile or stuck shell (its model shows once it leaves), or a plug its spawner keeps in play
     public ShellPile pile;
-    public Renderer model => renderers.Length > 0 ? renderers[0] : null;
+    public Renderer model { get { return renderers.Length > 0 ? renderers[0] : null; } }
     public bool partOfShellPile;
     public Transform dungeonRoom;
     public int sireneNodeIndex;
-    // a vending machine can's worth: it drops once the player's umami level reaches it
+    // A vending machine can's worth: it drops once the player's umami level reaches it
     public int productValue;
     public Spot spot;
-    public Hurtbox hurtCaller => GetComponentInChildren<Hurtbox>(true);
+    public Hurtbox hurtCaller { get { return GetComponentInChildren<Hurtbox>(true); } }
     public bool grounded, hasHome;
     ShellTransition _forceTransition;
-    // a transition forced on this shell: runs once set, null stops it
-    public ShellTransition forceTransition { get => _forceTransition; set { _forceTransition = value; if (value != null) StartCoroutine(value.Run(this)); } }
-    public Shell Spawn() => Instantiate(this);
-    // back to the origin of the spot it sits in, which becomes its home
-    public void ReturnSpot() { transform.localPosition = Vector3.zero; transform.localRotation = Quaternion.identity; hasHome = true; }
+
+    // A transition forced on this shell: runs once set, null stops it
+    public ShellTransition forceTransition
+    {
+        get
+        {
+            return _forceTransition;
+        }
+        set
+        {
+            _forceTransition = value;
+            if (value != null) StartCoroutine(value.Run(this));
+        }
+    }
+
+    public Shell Spawn()
+    {
+        return Instantiate(this);
+    }
+
+    // Back to the origin of the spot it sits in, which becomes its home
+    public void ReturnSpot()
+    {
+        transform.localPosition = Vector3.zero;
+        transform.localRotation = Quaternion.identity;
+        hasHome = true;
+    }
+
     public void Sleep() { if (rb != null) rb.Sleep(); }
     public PlugSpawner respawner;
     public ProgressReaderBase.ChoiceEnum response;
     public enum ShellState { Idle, Travelling }
     public ShellState state;   // Travelling: on its way down a scuttleport's tube
-    public void ResetBounds() => _renderers = null;
 
-    // thrown out of its pile with a push and a spin
+    public void ResetBounds()
+    {
+        _renderers = null;
+    }
+
+    // Thrown out of its pile with a push and a spin
     public void PulseDie(Vector3 force, Vector3 torque)
     {
         rb.isKinematic = false;
@@ -81,8 +118,9 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         rb.AddTorque(torque, ForceMode.Impulse);
     }
 
-    // a plug flashes the given times when it's socketed damaged; false stops it
+    // A plug flashes the given times when it's socketed damaged; false stops it
     Coroutine flashes;
+
     public void SetFlashes(bool on, int times)
     {
         if (flashes != null) StopCoroutine(flashes);
@@ -101,7 +139,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public override SpearTech.SPEARHITTYPE spearableType => SpearTech.SPEARHITTYPE.Shell;
 
     public ShellStats stats => SHELLSTATS;
-    // the health the shell's insurance still covers
+    // The health the shell's insurance still covers
     public float amountInsured;
 
     public override bool interactableDetailed => false;
@@ -231,8 +269,8 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
             lowHealthRoutine = StartCoroutine(LowHealthFlashRoutine());
     }
 
-    public bool isLowHealth => currentHealth < startingHealth * 0.6f && currentHealth > 0;
-    public bool isSuperLowHealth => currentHealth < startingHealth * 0.33f && currentHealth > 0;
+    public bool isLowHealth { get { return currentHealth < startingHealth * 0.6f && currentHealth > 0; } }
+    public bool isSuperLowHealth { get { return currentHealth < startingHealth * 0.33f && currentHealth > 0; } }
 
     public IEnumerator LowHealthFlashRoutine()
     {
@@ -479,10 +517,16 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         }
     }
 
-    public void OnPlayerStatsUpdated() => CheckLowHealth();
+    public void OnPlayerStatsUpdated()
+    {
+        CheckLowHealth();
+    }
 
-    //wear on a shell used as a hammer: the amount is the share of its health it loses
-    public void WearDurability(float amount) => TakeSelfInflictedDamage(amount * startingHealth);
+    //Wear on a shell used as a hammer: the amount is the share of its health it loses
+    public void WearDurability(float amount)
+    {
+        TakeSelfInflictedDamage(amount * startingHealth);
+    }
 
     public void Kintsugi()
     {
@@ -491,15 +535,39 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         StartCoroutine(KintsugiRoutine());
     }
 
-    public void wear() => worn = true;
-    public void DisallowInteractions() { isHammer = true; blockInteraction = true; }
-    public void AllowInteractions() { isHammer = false; blockInteraction = false; }
+    public void wear()
+    {
+        worn = true;
+    }
 
-    //a worn shell's boing bones stop wobbling, a removed one's wobble again as the options say
-    public void BreakBones() { foreach (var bone in bones) { bone.ResetBones(false); bone.enabled = false; } }
-    public void RepairBones() => OptionsChanged("noindex");
+    public void DisallowInteractions()
+    {
+        isHammer = true;
+        blockInteraction = true;
+    }
 
-    public void EnsureSpawnEffectIsPlayed() => AudioManager.PlayOneShot(SHELLSTATS.sounds.spawn, gameObject);
+    public void AllowInteractions()
+    {
+        isHammer = false;
+        blockInteraction = false;
+    }
+
+    //A worn shell's boing bones stop wobbling, a removed one's wobble again as the options say
+    public void BreakBones() { foreach (var bone in bones)
+    {
+        bone.ResetBones(false);
+        bone.enabled = false;
+    } }
+
+    public void RepairBones()
+    {
+        OptionsChanged("noindex");
+    }
+
+    public void EnsureSpawnEffectIsPlayed()
+    {
+        AudioManager.PlayOneShot(SHELLSTATS.sounds.spawn, gameObject);
+    }
 
     public Vector3 AdjustKnockback(Vector3 knockback)
     {
@@ -546,8 +614,15 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         }
     }
 
-    public void Activate() => gameObject.SetActive(true);
-    public void Aside() => gameObject.SetActive(false);
+    public void Activate()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void Aside()
+    {
+        gameObject.SetActive(false);
+    }
 
     public void DiscoverShell()
     {
@@ -660,7 +735,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     public bool shellCanKintsugi;
     [HideInInspector] public bool isMimicShell;
 
-    // a hermit mimic takes this shell on at its shell spot
+    // A hermit mimic takes this shell on at its shell spot
     public void Equip(HermitMimic mimic)
     {
         isMimicShell = true;
@@ -668,13 +743,14 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         mimic.currentShell = this;
     }
 
-    // the mimic's shell pops off its back
+    // The mimic's shell pops off its back
     public void Pop(HermitMimic mimic)
     {
         mimic.currentShell = null;
         transform.SetParent(null, true);
         BecomeProjectile(mimic.transform.up * mimic.knockback);
     }
+
     public float t;
     public float shellRestInterval;
 

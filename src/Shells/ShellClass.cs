@@ -1,4 +1,4 @@
-// the kinds of shell a ShellStats can be
+// The kinds of shell a ShellStats can be
 public static class ShellClass
 {
     public static class DefaultShellVariables

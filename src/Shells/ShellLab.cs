@@ -1,15 +1,18 @@
 using UnityEngine;
 
-//marks the shell lab scene: shells there can always be saved
+//Marks the shell lab scene: shells there can always be saved
 public class ShellLab : MonoBehaviour { }
 
-//marks the idle scene, where shells are not saved
+//Marks the idle scene, where shells are not saved
 public class NIdle : MonoBehaviour { }
 
-//the shell lab's keeper, told of each new shell brought in
+//The shell lab's keeper, told of each new shell brought in
 public class Hig : MonoBehaviour
 {
     public int newShells;
 
-    public void AlertNewShell() => newShells++;
+    public void AlertNewShell()
+    {
+        newShells++;
+    }
 }

@@ -1,6 +1,12 @@
-// which kind of shell the player wears now
+// Which kind of shell the player wears now
 public class ShellManager
 {
-    public ShellClass.DefaultShellVariables.itemTypes currentShellType => Player.instance != null && Player.instance.shell != null
-        ? Player.instance.shell.stats.itemType : ShellClass.DefaultShellVariables.itemTypes.DEFAULT;
+    public ShellClass.DefaultShellVariables.itemTypes currentShellType
+    {
+        get
+        {
+            return Player.instance != null && Player.instance.shell != null
+                ? Player.instance.shell.stats.itemType : ShellClass.DefaultShellVariables.itemTypes.DEFAULT;
+        }
+    }
 }

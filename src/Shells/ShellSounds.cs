@@ -1,6 +1,6 @@
 using System;
 
-//the FMOD events (paths under event:/) a shell plays
+//The FMOD events (paths under event:/) a shell plays
 [Serializable]
 public class ShellSounds
 {

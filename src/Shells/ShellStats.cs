@@ -55,8 +55,17 @@ public partial class ShellStats : ScriptableObject
     }
 
     public enum ShellModCategory { None }
-    public static string GetShellModCategoryName(ShellModCategory category) => Localization.GetLocalizedString("SHELLMOD_CATEGORY_" + category, category.ToString());
-    static void ADNext(StringBuilder sb, string line) { if (sb.Length > 0) sb.AppendLine(); sb.Append(line); }
+
+    public static string GetShellModCategoryName(ShellModCategory category)
+    {
+        return Localization.GetLocalizedString("SHELLMOD_CATEGORY_" + category, category.ToString());
+    }
+
+    static void ADNext(StringBuilder sb, string line)
+    {
+        if (sb.Length > 0) sb.AppendLine();
+        sb.Append(line);
+    }
 
     public ShellSounds sounds => Sounds;
 

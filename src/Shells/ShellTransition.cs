@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-// a change a shell is forced through: once due (TIME: after time seconds) it calls onTransition, then onEnd
+// A change a shell is forced through: once due (TIME: after time seconds) it calls onTransition, then onEnd
 public class ShellTransition
 {
     public enum SHELL_TRANSITION_TYPES { TIME }
@@ -12,7 +12,10 @@ public class ShellTransition
 
     public ShellTransition(SHELL_TRANSITION_TYPES type, float time, Action onTransition, Action onEnd)
     {
-        this.type = type; this.time = time; this.onTransition = onTransition; this.onEnd = onEnd;
+        this.type = type;
+        this.time = time;
+        this.onTransition = onTransition;
+        this.onEnd = onEnd;
     }
 
     public IEnumerator Run(Shell shell)

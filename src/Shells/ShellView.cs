@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//the visible model of a shell, switched off while the shell is held or hidden
+//The visible model of a shell, switched off while the shell is held or hidden
 public class ShellView : MonoBehaviour
 {
 }

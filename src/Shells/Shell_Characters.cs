@@ -1,4 +1,4 @@
-// a shell a story character carries (the loan shark takes it)
+// A shell a story character carries (the loan shark takes it)
 public class Shell_Characters : Shell
 {
 }

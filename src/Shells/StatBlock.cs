@@ -19,11 +19,22 @@ public class StatBlock
         public string key;
         public float level;
         public List<float> activeMods = new List<float>();
-        // as a stowaway's stat: a plain stat, a hit modifier (sub_type) or nothing; a hit modifier may count for each stowaway equipped
+        // As a stowaway's stat: a plain stat, a hit modifier (sub_type) or nothing; a hit modifier may count for each stowaway equipped
         public StatBlockType blockType = StatBlockType.STAT;
         public HitModType sub_type;
         public bool each_stow_equipped;
-        public float amount { get => level; set => level = value; }
+
+        public float amount
+        {
+            get
+            {
+                return level;
+            }
+            set
+            {
+                level = value;
+            }
+        }
 
         public GameStat() { }
 
@@ -37,9 +48,14 @@ public class StatBlock
         }
 
         public event Action OnChanged;
-        public void SetValue(float v) { level = v; OnChanged?.Invoke(); }
 
-        //the base level plus every active modifier
+        public void SetValue(float v)
+        {
+            level = v;
+            OnChanged?.Invoke();
+        }
+
+        //The base level plus every active modifier
         public float value
         {
             get
@@ -56,7 +72,11 @@ public class StatBlock
     public GameStat baseDamageAdditive = new GameStat(TYPE.PERSONAL, STAT.DAMAGE_ADDITIVE, "Base Damage", "DMG_ADD");
     public GameStat wisdom = new GameStat(name: "Wisdom", key: "WIS");
     public float songbirdLevel;
-    public float totalWisdom() => wisdom.value;
+
+    public float totalWisdom()
+    {
+        return wisdom.value;
+    }
 }
 
 public enum StatBlockType { NONE, SUB, STAT }
@@ -65,7 +85,7 @@ public enum StatBlockType { NONE, SUB, STAT }
 
 public static class HitModTypeExtensions
 {
-    // whether the modifier holds the flag; match is the part it holds
+    // Whether the modifier holds the flag; match is the part it holds
     public static bool Is(this HitModType type, HitModType flag, out HitModType match)
     {
         match = type & flag;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-//what the status screens remember: the shells seen and whether the main goals are done
+//What the status screens remember: the shells seen and whether the main goals are done
 public class UIStatus
 {
     public static UIStatus mem = new UIStatus();

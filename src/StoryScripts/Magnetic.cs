@@ -10,7 +10,7 @@ public class Magnetic : MonoBehaviour
         body = GetComponent<Rigidbody>();
     }
 
-    //pulled toward the magnet that holds it
+    //Pulled toward the magnet that holds it
     public void FixedUpdate()
     {
         if (magnet == null || body == null) return;

@@ -8,14 +8,20 @@ public class Shards : Entity
     public bool cracked;
     public bool damageOnHit;
     public float explosiveForce;
-    // set by the Shards tech (TechHolder): its size, the player's stats, where it was and whether it flashes before it goes
+    // Set by the Shards tech (TechHolder): its size, the player's stats, where it was and whether it flashes before it goes
     public float baseXLength = 1f, baseYLength = 1f, baseZLength = 1f;
     public PlayerStats playerStats;
     public Vector3 oldPos;
     public bool isFlashing;
-    public Entity entityEventsDoubler; //takes the hits in this one's place while set
+    public Entity entityEventsDoubler; //Takes the hits in this one's place while set
 
-    public override TEAM team { get => TEAM.Neutral; }
+    public override TEAM team
+    {
+        get
+        {
+            return TEAM.Neutral;
+        }
+    }
 
     public override bool ProcessHitEvent(HitEvent e)
     {
@@ -69,7 +75,7 @@ public class Shards : Entity
         if (damageTakenThisTimeout > 0)
         {
             HitEvent e = new HitEvent(Player.instance.entity, transform.position, default, damageTakenThisTimeout);
-            Player.instance.TakeDamage(e); //deal non-unique damage
+            Player.instance.TakeDamage(e); //Deal non-unique damage
         }
     }
     public void Break()

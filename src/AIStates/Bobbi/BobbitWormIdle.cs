@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-// the bobbit worm waits in its burrow facing its prey; a grabbed player can only try to escape from here
+// The bobbit worm waits in its burrow facing its prey; a grabbed player can only try to escape from here
 public class BobbitWormIdle : AIState
 {
     public float waitTime = 1f;

@@ -14,7 +14,7 @@ public class RetreatState : EnemyState
     public float endDelay;
     public bool aim;
     public float crossFadeTime;
-    // the animation the retreat is playing
+    // The animation the retreat is playing
     [HideInInspector] public string state;
 
     [MethodImpl(MethodImplOptions.NoInlining)]

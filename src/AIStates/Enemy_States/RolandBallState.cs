@@ -38,7 +38,7 @@ public class RolandBallState : EnemyState
     public bool forceRollAtPlayer;
     public float lastStartedRolling;
     [HideInInspector] public string state;
-    public int ID => GetInstanceID();
+    public int ID { get { return GetInstanceID(); } }
 
     [Button("Init Refs")]
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -202,9 +202,12 @@ public class RolandBallState : EnemyState
                 bumper => bumper.pad.stepOn && CanTargetBumper(bumper));
     }
 
-    // the next bumper to roll at is never the one already aimed at (just bounced off)
+    // The next bumper to roll at is never the one already aimed at (just bounced off)
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public bool CanTargetBumper(Bumper bumper) => bumper != targetBumper;
+    public bool CanTargetBumper(Bumper bumper)
+    {
+        return bumper != targetBumper;
+    }
 
     public bool bumped {
         [MethodImpl(MethodImplOptions.NoInlining)]

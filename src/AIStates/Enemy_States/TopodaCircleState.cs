@@ -327,6 +327,7 @@ public class TopodaCircleState : EnemyState
     {
         enemy.agent.updateRotation = true;
     }
+
     public Vector3 GetCurrentTargetPosition()
     {
         return currentPatrolCycle[currentNode].position;
@@ -343,7 +344,7 @@ public class TopodaCircleState : EnemyState
         return GetCurrentTargetPosition() - Util.GetFloor(enemy.transform);
     }
 
-    // the flat direction to the current node; a node reached hands over to the next one
+    // The flat direction to the current node; a node reached hands over to the next one
     public Vector3 GetPatrolGoal()
     {
         if (GetPatrolVector().magnitude < 1f)

@@ -6,7 +6,7 @@ using MoreMountains.Feedbacks;
 
 public class TopodaKickSandState : MeleeAttackState
 {
-    // kicks sand towards direction, now
+    // Kicks sand towards direction, now
     public void Attack(Vector3 direction)
     {
         enemy._forward = direction;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//the ability an entity holds in hand, with the wave it sends out
+//The ability an entity holds in hand, with the wave it sends out
 public class AbilityMeter : MonoBehaviour
 {
     public StandEntity pressureWavePrefab;

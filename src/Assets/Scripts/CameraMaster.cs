@@ -6,5 +6,8 @@ public class CameraMaster : MonoBehaviour
     public static CameraMaster instance;
     public PostProcessVolume postProcessingVolume;
 
-    public void Awake() => instance = this;
+    public void Awake()
+    {
+        instance = this;
+    }
 }

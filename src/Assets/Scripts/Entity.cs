@@ -19,7 +19,7 @@ public class Entity : MonoBehaviour
     //This is optional; used in cutscenes/behaviour etc
     public Entity spawner;
 
-    //name of the last projectile this entity fired
+    //Name of the last projectile this entity fired
     public string bulletID;
 
     //whether or not the entity should be culled
@@ -74,7 +74,7 @@ public class Entity : MonoBehaviour
 
     public List<float> kinematicCache = new List<float>();
     public float invincibleTime = 0.0f;
-    public MovingPlatform currentPlatform; // the moving platform it stands on
+    public MovingPlatform currentPlatform; // The moving platform it stands on
 
     #region Components
     [HideInInspector]
@@ -120,14 +120,22 @@ public class Entity : MonoBehaviour
     public float damageTakenThisTimeout;
     public HashSet<StaticHitbox> hitboxes = new HashSet<StaticHitbox>();
     public static Dictionary<Entity, bool> isParriedEvent = new Dictionary<Entity, bool>();
-    public static Vector3 PLAYER_POSITION => Player.instance != null ? Player.instance.transform.position : Vector3.zero;
-    public Rigidbody body => rb;
-    public float currentHealth => health;
+
+    public static Vector3 PLAYER_POSITION
+    {
+        get
+        {
+            return Player.instance != null ? Player.instance.transform.position : Vector3.zero;
+        }
+    }
+
+    public Rigidbody body { get { return rb; } }
+    public float currentHealth { get { return health; } }
     public StatBlock stats = new StatBlock();
     public Action<Vector3> onRelease;
     public Action<object> onBroadcast;
 
-    //sends an event to whatever listens on this entity
+    //Sends an event to whatever listens on this entity
     public void Broadcast(object message)
     {
         onBroadcast?.Invoke(message);
@@ -135,7 +143,7 @@ public class Entity : MonoBehaviour
 
     readonly Dictionary<Delegate, Action<object>> subscriptions = new Dictionary<Delegate, Action<object>>();
 
-    //listens for the broadcasts of one type on this entity
+    //Listens for the broadcasts of one type on this entity
     public void Subscribe<T>(Action<T> listener)
     {
         if (subscriptions.ContainsKey(listener)) return;
@@ -264,7 +272,7 @@ public class Entity : MonoBehaviour
         }
     }
 
-    //raised when interactable flips; checked in UpdateEntityLate
+    //Raised when interactable flips; checked in UpdateEntityLate
     public Action interactableChange;
     bool lastInteractable;
     public static bool applicationQuitting;
@@ -290,9 +298,13 @@ public class Entity : MonoBehaviour
         ALL_ENTITIES.Remove(this);
     }
 
-    // joins/leaves the set of entities the game updates
+    // Joins/leaves the set of entities the game updates
     public void EnterActivePlane() { if (!ALL_ENTITIES.Contains(this)) ALL_ENTITIES.Add(this); }
-    public void ExitActivePlane() => ALL_ENTITIES.Remove(this);
+
+    public void ExitActivePlane()
+    {
+        ALL_ENTITIES.Remove(this);
+    }
     #endregion
 
     #region spatial
@@ -346,8 +358,8 @@ public class Entity : MonoBehaviour
         }
     }
 
-    //on screen: one of its view's renderers is seen by a camera
-    public bool isVisible => hasView && view.isVisible;
+    //On screen: one of its view's renderers is seen by a camera
+    public bool isVisible { get { return hasView && view.isVisible; } }
 
     public bool hasView
     {
@@ -363,7 +375,7 @@ public class Entity : MonoBehaviour
     public virtual bool isUmamiGhost { get { return false; } }
     #endregion
 
-    public bool invulnerable => isInvincible;
+    public bool invulnerable { get { return isInvincible; } }
 
     public bool isInvincible
     {
@@ -612,8 +624,11 @@ public class Entity : MonoBehaviour
         Die(null);
     }
 
-    //its time is up: it dies where it stands
-    public void Timeout() => Die();
+    //Its time is up: it dies where it stands
+    public void Timeout()
+    {
+        Die();
+    }
 
     public virtual void Die(HitEvent killEvent)
     {
@@ -852,12 +867,16 @@ public class Entity : MonoBehaviour
         }
     }
 
-    //raised when a spear yank on this entity ends
+    //Raised when a spear yank on this entity ends
     public Action NoLongerSpears;
 
-    //stealth: the view stays hidden while a StealthEffect is on this entity
+    //Stealth: the view stays hidden while a StealthEffect is on this entity
     public void SetVisible(bool visible) { if (hasView) view.SetVisible(visible); }
-    public void SetInvisible() => SetVisible(false);
+
+    public void SetInvisible()
+    {
+        SetVisible(false);
+    }
 
     public void StartInvisibiltyCo()
     {
@@ -993,7 +1012,7 @@ public class Entity : MonoBehaviour
         }
     }
 
-    // a push from outside sets the velocity: speed along direction plus upSpeed up, at most maxSpeed
+    // A push from outside sets the velocity: speed along direction plus upSpeed up, at most maxSpeed
     public void TakeExternalVelocityAdjust(Vector3 direction, float speed, float maxSpeed, float upSpeed, bool shouldCameraShake = true)
     {
         velocity = Vector3.ClampMagnitude(direction * speed + transform.up * upSpeed, maxSpeed);
@@ -1056,14 +1075,14 @@ public class Entity : MonoBehaviour
         return cachedSelfTransform.position;
     }
 
-    // gunk tints the entity's view with its colour for a moment
+    // Gunk tints the entity's view with its colour for a moment
     public void SetSludgeColor(Color color)
     {
         if (hasView)
             view.Flash(color, 0.5f);
     }
 
-    // held back by a drag (an urchin's gravity well...): loses part of its speed this physics step
+    // Held back by a drag (an urchin's gravity well...): loses part of its speed this physics step
     public virtual void TakeSlow()
     {
         velocity *= 0.9f;
@@ -1216,10 +1235,22 @@ public class Entity : MonoBehaviour
     }
 
     public virtual SpearTech.SPEARHITTYPE spearableType { get { return SpearTech.SPEARHITTYPE.None; } }
-    public Collider collider => physicalColliders.Length > 0 ? physicalColliders[0] : GetComponentInChildren<Collider>();
-    public string label => name;
-    public virtual bool HasLineOfSight => !forceOutOfSpearRange;
-    public bool IsOfEntityGroup(EntityGroup group) => group == EntityGroup.Targetable && spearableType != SpearTech.SPEARHITTYPE.None && spearableType != SpearTech.SPEARHITTYPE.NONE && !forceOutOfSpearRange;
+
+    public Collider collider
+    {
+        get
+        {
+            return physicalColliders.Length > 0 ? physicalColliders[0] : GetComponentInChildren<Collider>();
+        }
+    }
+
+    public string label { get { return name; } }
+    public virtual bool HasLineOfSight { get { return !forceOutOfSpearRange; } }
+
+    public bool IsOfEntityGroup(EntityGroup group)
+    {
+        return group == EntityGroup.Targetable && spearableType != SpearTech.SPEARHITTYPE.None && spearableType != SpearTech.SPEARHITTYPE.NONE && !forceOutOfSpearRange;
+    }
     #endregion
 
     #region Collider Utils
@@ -1379,7 +1410,7 @@ public class Entity : MonoBehaviour
     }
     #endregion
 
-    //drives the entity and hitbox updates from the engine loop
+    //Drives the entity and hitbox updates from the engine loop
     public class EntityUpdater : MonoBehaviour
     {
         static EntityUpdater instance;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// a feather duster worm: registers with the FeatherDusterManager, which has it look for the enemies in its reach until it found some
+// A feather duster worm: registers with the FeatherDusterManager, which has it look for the enemies in its reach until it found some
 public class FeatherDuster : MonoBehaviour
 {
     public static bool managerReady;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-//plays the named feedbacks (an effect and a sound) that the game asks for
+//Plays the named feedbacks (an effect and a sound) that the game asks for
 public class FeedbackMaster : MonoBehaviour
 {
     [System.Serializable]
@@ -15,11 +15,20 @@ public class FeedbackMaster : MonoBehaviour
     public static FeedbackMaster instance;
     public List<Feedback> feedbacks = new List<Feedback>();
 
-    public void Awake() => instance = this;
+    public void Awake()
+    {
+        instance = this;
+    }
 
-    public void GenericFeedback(string feedbackName, HitEvent e) => PlayFeedback(feedbackName, e.target != null ? e.target.transform : null, e.target != null ? e.target.transform.position : e.contactPoint);
+    public void GenericFeedback(string feedbackName, HitEvent e)
+    {
+        PlayFeedback(feedbackName, e.target != null ? e.target.transform : null, e.target != null ? e.target.transform.position : e.contactPoint);
+    }
 
-    public void GenericFeedbackEffect(string feedbackName, Transform at) => PlayFeedback(feedbackName, at, at.position);
+    public void GenericFeedbackEffect(string feedbackName, Transform at)
+    {
+        PlayFeedback(feedbackName, at, at.position);
+    }
 
     public void PlayFeedback(string feedbackName, Transform parent, Vector3 point)
     {

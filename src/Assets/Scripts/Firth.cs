@@ -563,7 +563,10 @@ public class Firth : Crab
     public float lastMagnitudeAgainstUs;
     public float setInvisibleTimer;
 
-    public float GetKnockback(StaticHitbox hitbox) => knockback * knockbackMultiplier;
+    public float GetKnockback(StaticHitbox hitbox)
+    {
+        return knockback * knockbackMultiplier;
+    }
 
     public void BlockHit(HitEvent e)
     {

@@ -5,8 +5,14 @@ public class GameplayMaster : MonoBehaviour
     public static GameplayMaster instance;
     public float shellRespawnDistance = 10f;
 
-    public void Awake() => instance = this;
+    public void Awake()
+    {
+        instance = this;
+    }
 
-    //ends the slow motion of a killing blow
-    public void StopKill() => GameManager.instance.EndSlowMo();
+    //Ends the slow motion of a killing blow
+    public void StopKill()
+    {
+        GameManager.instance.EndSlowMo();
+    }
 }

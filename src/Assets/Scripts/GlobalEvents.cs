@@ -1,6 +1,6 @@
 using System;
 
-//events of the whole game that anything may listen to
+//Events of the whole game that anything may listen to
 public static class GlobalEvents
 {
     public static Action OnPlayerHit;

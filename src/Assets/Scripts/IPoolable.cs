@@ -1,4 +1,4 @@
-//an object handed back to its pool instead of being destroyed
+//An object handed back to its pool instead of being destroyed
 public interface IPoolable
 {
     void DestroyMe();

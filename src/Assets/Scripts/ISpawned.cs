@@ -1,4 +1,4 @@
-//marks an entity that is spawned at runtime (projectiles, shells, traps) rather than placed in a scene
+//Marks an entity that is spawned at runtime (projectiles, shells, traps) rather than placed in a scene
 public interface ISpawned
 {
 }

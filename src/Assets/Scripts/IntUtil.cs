@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class IntUtil
 {
-    // waits out the given number of physics steps
+    // Waits out the given number of physics steps
     public static IEnumerator WaitFixedFrames(int frames)
     {
         for (int i = 0; i < frames; i++)

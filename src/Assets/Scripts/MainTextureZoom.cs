@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//zooms a renderer's main texture: by the multiplier, or over time along the chosen axes
+//Zooms a renderer's main texture: by the multiplier, or over time along the chosen axes
 public class MainTextureZoom : MonoBehaviour
 {
     public new MeshRenderer renderer;

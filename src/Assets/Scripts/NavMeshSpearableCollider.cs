@@ -1,12 +1,15 @@
 using UnityEngine;
 
-//the colliders that let the player's spear land on the level around the player
+//The colliders that let the player's spear land on the level around the player
 public class NavMeshSpearableCollider : MonoBehaviour
 {
     public static NavMeshSpearableCollider main;
     public Collider[] colliders;
 
-    public void Awake() => main = this;
+    public void Awake()
+    {
+        main = this;
+    }
 
     public static bool TryGetMainPlayerNavCollider(out NavMeshSpearableCollider navCollider)
     {

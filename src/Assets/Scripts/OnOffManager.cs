@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// switches the scene's cheat objects on together (the race switches them on at its start)
+// Switches the scene's cheat objects on together (the race switches them on at its start)
 public class OnOffManager : MonoBehaviour
 {
     public static OnOffManager I;

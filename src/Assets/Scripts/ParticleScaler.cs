@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-//sizes the particles under it by the object's scale
+//Sizes the particles under it by the object's scale
 public class ParticleScaler : MonoBehaviour
 {
     public enum UpdateCondition { ONREFRESH, CONSTANT }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-//a quest of the save: its objectives are kept in the current CrabFile, its log lives for the session
+//A quest of the save: its objectives are kept in the current CrabFile, its log lives for the session
 public class Quest
 {
     public static Dictionary<string, Quest> quests = new Dictionary<string, Quest>();
@@ -15,15 +15,25 @@ public class Quest
         return quest;
     }
 
-    public void SetObjectiveCompleted(int objective) => CrabFile.current.SetInt(name + "_objective" + objective, 1);
+    public void SetObjectiveCompleted(int objective)
+    {
+        CrabFile.current.SetInt(name + "_objective" + objective, 1);
+    }
 }
 
 public class EventLog
 {
     public List<LogEvent> lineEvents = new List<LogEvent>();
 
-    public LogEvent GetLoggedItemOfStat(StatBlock.GameStat stat) => lineEvents.Find(l => l is StatModifierLogEvent s && s.statModifier.stat == stat);
-    public bool IsLoggedItemStatModified(StatBlock.GameStat stat) => GetLoggedItemOfStat(stat) != null;
+    public LogEvent GetLoggedItemOfStat(StatBlock.GameStat stat)
+    {
+        return lineEvents.Find(l => l is StatModifierLogEvent s && s.statModifier.stat == stat);
+    }
+
+    public bool IsLoggedItemStatModified(StatBlock.GameStat stat)
+    {
+        return GetLoggedItemOfStat(stat) != null;
+    }
 }
 
 public class LogEvent

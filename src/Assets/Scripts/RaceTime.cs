@@ -1,4 +1,4 @@
-// one contestant's time at the finish line; a bonus time is a rival snail's, not the player's
+// One contestant's time at the finish line; a bonus time is a rival snail's, not the player's
 [System.Serializable]
 public class RaceTime
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//marks an object that the save keeps as an ability of the player
+//Marks an object that the save keeps as an ability of the player
 public class SavedAbility : MonoBehaviour
 {
 }

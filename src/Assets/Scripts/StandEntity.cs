@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//a wave sent out and led by an entity
+//A wave sent out and led by an entity
 public class StandEntity : ProjectileEntity
 {
     public Entity lead;

@@ -1,13 +1,16 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-//keeps the waves out in the world, by the entity that leads them
+//Keeps the waves out in the world, by the entity that leads them
 public class StandMaster : MonoBehaviour
 {
     public static StandMaster instance;
     public List<StandEntity> allActiveStandEntities = new List<StandEntity>();
 
-    public void Awake() => instance = this;
+    public void Awake()
+    {
+        instance = this;
+    }
 
     public void DeactivateStand(Entity lead)
     {

@@ -6,7 +6,10 @@ public class SummonManager : MonoBehaviour
     public static SummonManager instance;
     public List<Entity> activeSummons = new List<Entity>();
 
-    public void Awake() => instance = this;
+    public void Awake()
+    {
+        instance = this;
+    }
 
     public void KillAllActiveSummons()
     {

@@ -42,7 +42,7 @@ public class TechHolder : MonoBehaviour
 
     public bool shardLoopPlaying;
 
-    // the passive techs the player holds (ReverseThirdHit: a dispatch heals half again as much)
+    // The passive techs the player holds (ReverseThirdHit: a dispatch heals half again as much)
     public enum TechName { ReverseThirdHit }
 
     // A tech is held while one of the save's umami slots has it equipped

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//hit-stop: freezes game time for short requested pauses, then restores it
+//Hit-stop: freezes game time for short requested pauses, then restores it
 public class TimeController : MonoBehaviour
 {
     static TimeController instance;

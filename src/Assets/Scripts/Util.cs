@@ -90,8 +90,11 @@ public static class Util {
         }
     }
 
-    // whether the team is the hostile enemies' (not the player's allies)
-    public static bool IsPelbeLia(Entity.TEAM team) => team == Entity.TEAM.Enemy;
+    // Whether the team is the hostile enemies' (not the player's allies)
+    public static bool IsPelbeLia(Entity.TEAM team)
+    {
+        return team == Entity.TEAM.Enemy;
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static bool Coinflip() {
@@ -505,7 +508,7 @@ public static class Util {
         return Vector2.Distance(a.ToXZ(), b.ToXZ());
     }
 
-    // the ground point under t, or t's own position when no ground lies below
+    // The ground point under t, or t's own position when no ground lies below
     public static Vector3 GetFloor(Transform t) {
         return Physics.Raycast(t.position + Vector3.up * 0.5f, Vector3.down, out RaycastHit hit, 100f, GameManager.GetTerrainDetectionLayermask(), QueryTriggerInteraction.Ignore) ? hit.point : t.position;
     }

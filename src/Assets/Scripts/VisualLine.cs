@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// draws the LineRenderer beside it through a list of points
+// Draws the LineRenderer beside it through a list of points
 [RequireComponent(typeof(LineRenderer))]
 public class VisualLine : MonoBehaviour
 {

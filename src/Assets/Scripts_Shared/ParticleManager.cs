@@ -252,7 +252,7 @@ public partial class ParticleManager : MonoBehaviour {
         StartCoroutine(BulletLineRoutine(lr));
     }
 
-    // a spawned effect is done after the time: back into its pool, or destroyed when it isn't pooled
+    // A spawned effect is done after the time: back into its pool, or destroyed when it isn't pooled
     public void User(GameObject obj, float time) {
         StartCoroutine(UserRoutine(obj, time));
     }

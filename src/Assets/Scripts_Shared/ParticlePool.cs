@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// particle effects spawned by name: the prefab of that name from Resources, under the parent; ReturnExistingParticle takes them off again
+// Particle effects spawned by name: the prefab of that name from Resources, under the parent; ReturnExistingParticle takes them off again
 public static class ParticlePool
 {
     public static GameObject InstantiateParticle(string particleName, Vector3 position, Quaternion rotation, Transform parent)

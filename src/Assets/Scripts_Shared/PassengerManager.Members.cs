@@ -9,9 +9,12 @@ public partial class PassengerManager
     public GameObject ppZone;
     StatBlock.GameStat[] appliedStats = new StatBlock.GameStat[0];
 
-    public void UpdateStats() => this.AddStatsFromPassengers(true, false);
+    public void UpdateStats()
+    {
+        this.AddStatsFromPassengers(true, false);
+    }
 
-    // takes the stats last given to the player back, then gives it the current totals (none when !add)
+    // Takes the stats last given to the player back, then gives it the current totals (none when !add)
     public void AddStatsFromPassengers(bool add, bool keepApplied)
     {
         Player p = Player.instance;
@@ -27,23 +30,36 @@ public partial class PassengerManager
         int amount = sign * Mathf.RoundToInt(stat.amount);
         switch (stat.type)
         {
-            case StatBlock.STAT.ATTACK: p.atk += amount; break;
-            case StatBlock.STAT.DEFENSE: p.def += amount; break;
-            case StatBlock.STAT.HEALTH: p.ModifyAllHealth(Mathf.RoundToInt(p.maxHp) + amount); break;
-            case StatBlock.STAT.DAMAGE_MULTIPLIER: if (sign > 0) p.stats.damageMultiplier.activeMods.Add(stat.amount); else p.stats.damageMultiplier.activeMods.Remove(stat.amount); break;
-            default: if (sign > 0) p.stats.baseDamageAdditive.activeMods.Add(stat.amount); else p.stats.baseDamageAdditive.activeMods.Remove(stat.amount); break;
+            case StatBlock.STAT.ATTACK:
+                p.atk += amount;
+                break;
+            case StatBlock.STAT.DEFENSE:
+                p.def += amount;
+                break;
+            case StatBlock.STAT.HEALTH:
+                p.ModifyAllHealth(Mathf.RoundToInt(p.maxHp) + amount);
+                break;
+            case StatBlock.STAT.DAMAGE_MULTIPLIER:
+                if (sign > 0) p.stats.damageMultiplier.activeMods.Add(stat.amount); else p.stats.damageMultiplier.activeMods.Remove(stat.amount);
+                break;
+            default:
+                if (sign > 0) p.stats.baseDamageAdditive.activeMods.Add(stat.amount); else p.stats.baseDamageAdditive.activeMods.Remove(stat.amount);
+                break;
         }
     }
 
-    // the stowaway's model rides on the crab
+    // The stowaway's model rides on the crab
     public void spawnStowaway(StowawayCollectable stowaway)
     {
         if (stowaway.head_down != null) stowaway.head_down.SetActive(true);
     }
 
-    public GameObject Spawn(GameObject prefab, Vector3 position, Vector3 forward) => PoolManager.instance.InstantiateFromPool(prefab, position, Quaternion.LookRotation(forward));
+    public GameObject Spawn(GameObject prefab, Vector3 position, Vector3 forward)
+    {
+        return PoolManager.instance.InstantiateFromPool(prefab, position, Quaternion.LookRotation(forward));
+    }
 
-    // back to the pool: the pool reuses inactive copies
+    // Back to the pool: the pool reuses inactive copies
     public GameObject ReturnToPool(GameObject friend)
     {
         if (friend != null) friend.SetActive(false);
@@ -63,5 +79,8 @@ public partial class PassengerManager
         foreach (var stow in this.activeStowaways) if (stow != null && stow.head_down != null) stow.head_down.SetActive(false);
     }
 
-    public void SpawnPPZone() => Instantiate(ppZone, Player.instance != null ? Player.instance.transform.position : transform.position, Quaternion.identity);
+    public void SpawnPPZone()
+    {
+        Instantiate(ppZone, Player.instance != null ? Player.instance.transform.position : transform.position, Quaternion.identity);
+    }
 }

@@ -8,7 +8,7 @@ using NaughtyAttributes;
 public class StowawayModifiers {
     public float[] fromShell;
     public float[] modifiers;
-    // a body stowaway's flat upgrades
+    // A body stowaway's flat upgrades
     public float diveSpeedMultiplier, healthUpgrade, pogoHeightUpgrade, sprintSpeedMultiplier, umamiUpgrade, defenseUpgrade, staminaUpgrade, gravity;
 
     public StowawayModifiers() { }
@@ -64,7 +64,7 @@ public partial class PassengerManager : MonoBehaviour {
 
     public List<string> invalidPass;
     public string stowawaySource;
-    // the stowaway riding in the inventory's first slot
+    // The stowaway riding in the inventory's first slot
     public StowawayCollectable curTraveller;
     
     public bool canEquipPassenger {

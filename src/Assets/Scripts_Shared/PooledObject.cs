@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-//an instance kept for reuse: spawning a prefab takes a free (inactive) instance of it before making a new one
+//An instance kept for reuse: spawning a prefab takes a free (inactive) instance of it before making a new one
 public class PooledObject : MonoBehaviour
 {
     static readonly Dictionary<GameObject, List<PooledObject>> pools = new Dictionary<GameObject, List<PooledObject>>();
@@ -20,7 +20,7 @@ public class PooledObject : MonoBehaviour
         this.prefab = prefab;
     }
 
-    //deactivated: back in the pool
+    //Deactivated: back in the pool
     void OnDisable()
     {
         inUse = false;
@@ -31,7 +31,7 @@ public class PooledObject : MonoBehaviour
         return Spawn(prefab, position, rotation, null);
     }
 
-    //spawns under the shared pool object
+    //Spawns under the shared pool object
     public static GameObject InstantiateWithParent(GameObject prefab, Vector3 position, Quaternion rotation)
     {
         if (poolParent == null)

@@ -1,9 +1,12 @@
 using UnityEngine;
 
-// the scene's post-processing owner; RestartGameManager tears it down on a restart
+// The scene's post-processing owner; RestartGameManager tears it down on a restart
 public class PostProcessManager : MonoBehaviour
 {
     public static PostProcessManager instance;
 
-    public void Awake() => instance = this;
+    public void Awake()
+    {
+        instance = this;
+    }
 }

@@ -10,7 +10,7 @@ public class BleachedCrab : Crab {
     public float moltInvulnTime = 1.5f;
     public new bool invulnerable;
     public bool canCheckIfGrounded = true;
-    public override bool onGround => canCheckIfGrounded && base.onGround;
+    public override bool onGround { get { return canCheckIfGrounded && base.onGround; } }
 
     public override void Awake() {
         base.Awake();
@@ -30,13 +30,13 @@ public class BleachedCrab : Crab {
         body.detectCollisions = true;
     }
 
-    // the shell's hit invincibility while the molted crab gets out, counted down by the entity
+    // The shell's hit invincibility while the molted crab gets out, counted down by the entity
     public IEnumerator invulnTimer(){
         MakeInvincible(moltInvulnTime);
         while(isInvincible) yield return null;
     }
 
-    // the rigidbody is gone after the molt: from time on the empty shell falls by itself until it lands
+    // The rigidbody is gone after the molt: from time on the empty shell falls by itself until it lands
     public IEnumerator FakeEnableGravityAfter(float time){
         yield return new WaitForSeconds(time);
         float speed = 0f;
@@ -47,7 +47,7 @@ public class BleachedCrab : Crab {
         }
     }
 
-    // the enemy's death visuals, then onDone
+    // The enemy's death visuals, then onDone
     public void AddDeathEffect(System.Action onDone){
         StartCoroutine(DeathEffectRoutine(onDone));
     }

@@ -45,7 +45,7 @@ public class BleachedKing : Crab {
         }
     }
 
-    // turns the king so its up points along dir, at most speed degrees a second
+    // Turns the king so its up points along dir, at most speed degrees a second
     public void FaceInGravityDirection(Vector3 dir, float speed){
         transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.FromToRotation(transform.up, dir) * transform.rotation, speed * Time.fixedDeltaTime);
     }

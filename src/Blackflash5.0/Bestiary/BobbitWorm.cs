@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class BobbitWorm : Enemy {
     [HideInInspector] public bool burrowed;
     public Transform grabTransform;
-    // the burrow it heads for and the spline it follows through: hidden while it burrows
+    // The burrow it heads for and the spline it follows through: hidden while it burrows
     public Transform targetBurrow, followThroughSpline;
     public float animatorSpeed = 1.65f;
     public BobbitGrabHitbox grabHitbox;
@@ -45,13 +45,13 @@ public class BobbitWorm : Enemy {
         part.SetParent(null);
     }
 
-    // pulled out of its burrow by the spear
+    // Pulled out of its burrow by the spear
     public void SpearYank(){
         burrowed = false;
         onSuccessfulHit.Invoke();
     }
 
-    // after delay, plays part index of its moveset (the animator's "MovesetPart") and waits till it has played
+    // After delay, plays part index of its moveset (the animator's "MovesetPart") and waits till it has played
     public IEnumerator MovesetPart(int index, float delay, bool lookAtPlayer, bool rootMotion, bool burrowAfter){
         yield return new WaitForSeconds(delay);
         animator.applyRootMotion = rootMotion;
@@ -89,17 +89,29 @@ public class BobbitWorm : Enemy {
     }}
     
     public void PlayerTryEscape(){
-        if(activeAIState is not BobbitWormIdle){ Debug.LogWarning("No."); return; }
+        if(activeAIState is not BobbitWormIdle)
+        {
+            Debug.LogWarning("No.");
+            return;
+        }
 
         Player player = Player.instance;
 
-        if(player.entity == null){ Debug.LogWarning("No."); return; }
+        if(player.entity == null)
+        {
+            Debug.LogWarning("No.");
+            return;
+        }
 
         StartCoroutine(TakePlayerShellRoutine(player));
     }
 
     public IEnumerator TakePlayerShellRoutine(Player p){
-        if(p.entity == null){ Debug.LogWarning("No."); yield break; }
+        if(p.entity == null)
+        {
+            Debug.LogWarning("No.");
+            yield break;
+        }
 
         p.GetComponentInChildren<SlamParryHitbox>().enabled = false;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the bleached bowman's aimed shot: a ranged attack whose nocked prediction arrow follows the target (aimCorrection 1: exact)
+// The bleached bowman's aimed shot: a ranged attack whose nocked prediction arrow follows the target (aimCorrection 1: exact)
 public class BowmanShootArrow_B : RangedAttackState
 {
     public PredictionArrow predictionArrow;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// the look of each character file: the costume pieces are named after the file, the inventory holds what it carries
+// The look of each character file: the costume pieces are named after the file, the inventory holds what it carries
 [Serializable]
 public class CharData
 {
@@ -16,7 +16,13 @@ public class CharDataManager : MonoBehaviour
     public string activeFilename;
     public List<CharData> charDatas = new List<CharData>();
 
-    public void Awake() => instance = this;
+    public void Awake()
+    {
+        instance = this;
+    }
 
-    public CharData CharData() => charDatas.Find(d => d.filename == activeFilename);
+    public CharData CharData()
+    {
+        return charDatas.Find(d => d.filename == activeFilename);
+    }
 }

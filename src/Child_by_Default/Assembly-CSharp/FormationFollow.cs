@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// marks an entity that follows a formation
+// Marks an entity that follows a formation
 public class FormationFollow : MonoBehaviour
 {
 }

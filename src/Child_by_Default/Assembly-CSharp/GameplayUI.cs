@@ -1,13 +1,23 @@
 using UnityEngine;
 
-// the acquisition banners shown over the gameplay
+// The acquisition banners shown over the gameplay
 public class GameplayUI : MonoBehaviour
 {
     public static GameplayUI instance;
     public GameObject forkAcquisition, mapPieceAcquisition;
 
-    public void Awake() => instance = this;
+    public void Awake()
+    {
+        instance = this;
+    }
 
-    public void ShowForkAcquisition() => forkAcquisition.SetActive(true);
-    public void ShowMapPieceAcquisition() => mapPieceAcquisition.SetActive(true);
+    public void ShowForkAcquisition()
+    {
+        forkAcquisition.SetActive(true);
+    }
+
+    public void ShowMapPieceAcquisition()
+    {
+        mapPieceAcquisition.SetActive(true);
+    }
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the footstep-poof sprite of each ground material
+// The footstep-poof sprite of each ground material
 public class GroundMatDictionaryHolder : MonoBehaviour
 {
     public Sprite[] matSprites;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// what the player's view looks for around it: active enemies, things to drink from, the weapons and shells it shows
+// What the player's view looks for around it: active enemies, things to drink from, the weapons and shells it shows
 public class Jukebox : MonoBehaviour
 {
     public static Jukebox instance;
@@ -10,7 +10,10 @@ public class Jukebox : MonoBehaviour
     public List<GameObject> weaponsActive = new List<GameObject>();
     public List<GameObject> shellsActive = new List<GameObject>();
 
-    public void Awake() => instance = this;
+    public void Awake()
+    {
+        instance = this;
+    }
 
     public static Transform GetClosestTarget(Transform from)
     {
@@ -19,7 +22,11 @@ public class Jukebox : MonoBehaviour
         foreach (EnemyView e in activeEnemies)
         {
             float d = (e.transform.position - from.position).sqrMagnitude;
-            if (d < best) { best = d; closest = e.transform; }
+            if (d < best)
+            {
+                best = d;
+                closest = e.transform;
+            }
         }
         return closest;
     }
@@ -38,5 +45,8 @@ public class Jukebox : MonoBehaviour
 
 public static class All
 {
-    public static void PlaySFX(FMODUnity.EventReference sfx, Vector3 position) => FMODUnity.RuntimeManager.PlayOneShot(sfx, position);
+    public static void PlaySFX(FMODUnity.EventReference sfx, Vector3 position)
+    {
+        FMODUnity.RuntimeManager.PlayOneShot(sfx, position);
+    }
 }

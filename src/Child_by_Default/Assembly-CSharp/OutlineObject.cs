@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// an outlined object: enemies the player can drink umami from, pickups...
+// An outlined object: enemies the player can drink umami from, pickups...
 public class OutlineObject : MonoBehaviour
 {
     [Serializable]
@@ -23,12 +23,25 @@ public class OutlineObject : MonoBehaviour
     public bool outline = true;
     public EnemyAttributes enemyAttributes = new EnemyAttributes();
 
-    public void OnEnable() => all.Add(this);
-    public void OnDisable() => all.Remove(this);
+    public void OnEnable()
+    {
+        all.Add(this);
+    }
 
-    public void OutlineDisable() => outline = false;
+    public void OnDisable()
+    {
+        all.Remove(this);
+    }
 
-    public void Flicker() => StartCoroutine(FlickerRoutine());
+    public void OutlineDisable()
+    {
+        outline = false;
+    }
+
+    public void Flicker()
+    {
+        StartCoroutine(FlickerRoutine());
+    }
 
     IEnumerator FlickerRoutine()
     {

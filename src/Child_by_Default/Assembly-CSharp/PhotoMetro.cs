@@ -2,6 +2,9 @@ using UnityEngine;
 
 public static class PhotoMetro
 {
-    // how much game time one physics step covers now, against real time (slow motion warps the throw)
-    public static float FrameRateWarp(PlayerMotionState.Data data) => Time.timeScale;
+    // How much game time one physics step covers now, against real time (slow motion warps the throw)
+    public static float FrameRateWarp(PlayerMotionState.Data data)
+    {
+        return Time.timeScale;
+    }
 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-// the player's combat flags that the animation events set
+// The player's combat flags that the animation events set
 public class PlayerCombatData
 {
     static readonly Dictionary<Player, PlayerCombatData> datas = new Dictionary<Player, PlayerCombatData>();

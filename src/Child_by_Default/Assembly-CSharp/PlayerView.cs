@@ -82,17 +82,31 @@ public class PlayerView : EntityView
 	[BoxGroup("Ragdoll")]
 	public Ragdoll ragdoll;
 
-	public Vector3 aproach => player != null ? player.InputDirection : Vector3.zero;
+	public Vector3 aproach { get { return player != null ? player.InputDirection : Vector3.zero; } }
 	public string filename;
 
-	// shell abilities (TechHolder): the indicator shown while one is readied, the decoy spin
+	// Shell abilities (TechHolder): the indicator shown while one is readied, the decoy spin
 	public GameObject abilityIndicator;
 	public Transform nextPos;
 	public float additionalSneakTilt, rotationalVelocity, targetAngle, spinDir;
-	public Vector3 lastMoveDir => aproach != Vector3.zero ? aproach.normalized : transform.forward;
-	public void OverrideAbilityAnims(string state) { anim.speed = 1f; anim.CrossFadeInFixedTime(state, 0.1f); }
-	public void OverrideAbilityMotion(string motion) => anim.SetTrigger(motion);
-	public void AndDone() { anim.speed = 1f; anim.SetTrigger("AbilityDone"); }
+	public Vector3 lastMoveDir { get { return aproach != Vector3.zero ? aproach.normalized : transform.forward; } }
+
+	public void OverrideAbilityAnims(string state)
+	{
+		anim.speed = 1f;
+		anim.CrossFadeInFixedTime(state, 0.1f);
+	}
+
+	public void OverrideAbilityMotion(string motion)
+	{
+		anim.SetTrigger(motion);
+	}
+
+	public void AndDone()
+	{
+		anim.speed = 1f;
+		anim.SetTrigger("AbilityDone");
+	}
 
 	public Player player
 	{

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// a pickup the crab struggles to lift: the model it then holds, and what the game noted on it
+// A pickup the crab struggles to lift: the model it then holds, and what the game noted on it
 public class StruggleItem : MonoBehaviour
 {
     public GameObject heldModel;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the ground material a surface gives the footsteps
+// The ground material a surface gives the footsteps
 public class SurfaceSource : MonoBehaviour
 {
     public int matIndex;

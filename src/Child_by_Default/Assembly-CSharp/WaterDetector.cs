@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// the liquids the object is inside now
+// The liquids the object is inside now
 public class WaterDetector : MonoBehaviour
 {
     public readonly List<ILiquidCollider> currents = new List<ILiquidCollider>();
@@ -16,5 +16,8 @@ public class WaterDetector : MonoBehaviour
         if (other.TryGetComponent(out ILiquidCollider liquid)) currents.Remove(liquid);
     }
 
-    public bool HasCurrentInputs() => currents.Count > 0;
+    public bool HasCurrentInputs()
+    {
+        return currents.Count > 0;
+    }
 }

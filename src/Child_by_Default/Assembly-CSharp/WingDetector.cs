@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// marks a wing rig
+// Marks a wing rig
 public class WingDetector : MonoBehaviour
 {
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class Vector3Utils
 {
-    // orders the points into a short open path (it doesn't return to its start): simulated annealing over reversed stretches
+    // Orders the points into a short open path (it doesn't return to its start): simulated annealing over reversed stretches
     public static List<Vector3> TSPSimulatedAnnealingAsymmetric(List<Vector3> points, int iterations = 2000, float startTemperature = 10f)
     {
         List<Vector3> path = new List<Vector3>(points);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the debug scene's holder of its menus
+// The debug scene's holder of its menus
 public class DebugState : MonoBehaviour
 {
     public static DebugState instance;

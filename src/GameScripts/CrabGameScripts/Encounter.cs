@@ -22,9 +22,9 @@ public class Encounter : MonoBehaviour
     public bool additiveSpawn;
 
     public bool hasEnemies => spawnedEnemies.Count > 0;
-    public bool finishedEncounter => currentState == EncounterState.CombatComplete;
+    public bool finishedEncounter { get { return currentState == EncounterState.CombatComplete; } }
 
-    // what keeps the encounter from being fought, or null when it is ready
+    // What keeps the encounter from being fought, or null when it is ready
     public string ErrorCheckEncounter()
     {
         if (encounter == null) return $"Encounter {name}: no encounter data";

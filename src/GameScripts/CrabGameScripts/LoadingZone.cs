@@ -9,7 +9,7 @@ public class LoadingZone : MonoBehaviour
     [InfoBox("LoadSections: Extra sections this zone can load. SectionIndex is loaded by default",EInfoBoxType.Normal)]
     public int[] loadSections;
     public bool triggered;
-    //where this zone leads and where its world point stands when the zone's scene isn't loaded
+    //Where this zone leads and where its world point stands when the zone's scene isn't loaded
     public Level level;
     public bool sameLevel;
     public bool backDoor;

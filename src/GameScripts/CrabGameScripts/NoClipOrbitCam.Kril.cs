@@ -3,7 +3,7 @@ using UnityEngine;
 
 public partial class NoClipOrbitCam
 {
-    // what Kril does while the noclip camera flies: held at a point, following the camera's attention, or left behind
+    // What Kril does while the noclip camera flies: held at a point, following the camera's attention, or left behind
     public enum KrilMode
     {
         Off,

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.AI;
 
-// the tutorial's Kril, walked by its navigation agent (the noclip camera holds it in place)
+// The tutorial's Kril, walked by its navigation agent (the noclip camera holds it in place)
 public class TutorialKril : MonoBehaviour
 {
     public static TutorialKril instance;

@@ -15,7 +15,7 @@ public class ZoneManager : MonoBehaviour
 
     public void OnEnteredZone(int section, int[] loadSections)
     {
-        //while protected (no-clip), crossing zones doesn't swap the loaded sections
+        //While protected (no-clip), crossing zones doesn't swap the loaded sections
         if (zoneProtectState == ZoneProtectState.SectionsOnly) return;
         ManualSetSectionActive(section, loadSections);
     }

@@ -8,7 +8,11 @@ public class ProgressGoal : MonoBehaviour
     public bool lessThanEquals;
     bool reached;
 
-    public bool idSuccess { get { int v = CrabFile.current.GetInt(progressID); return lessThanEquals ? v <= goal : v == goal; } }
+    public bool idSuccess { get
+    {
+        int v = CrabFile.current.GetInt(progressID);
+        return lessThanEquals ? v <= goal : v == goal;
+    } }
 
     public T AddComponentIfNotNull<T>() where T : Component
     {

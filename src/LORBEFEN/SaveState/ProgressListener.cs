@@ -10,10 +10,31 @@ public class ProgressListener : MonoBehaviour
     {
         Action<ProgressData> withData;
         Action plain;
-        public void AddListener(Action<ProgressData> a) => withData += a;
-        public void AddListener(Action a) => plain += a;
-        public void RemoveListener(Action<ProgressData> a) => withData -= a;
-        public void RemoveListener(Action a) => plain -= a;
-        public void Invoke(ProgressData data) { withData?.Invoke(data); plain?.Invoke(); }
+
+        public void AddListener(Action<ProgressData> a)
+        {
+            withData += a;
+        }
+
+        public void AddListener(Action a)
+        {
+            plain += a;
+        }
+
+        public void RemoveListener(Action<ProgressData> a)
+        {
+            withData -= a;
+        }
+
+        public void RemoveListener(Action a)
+        {
+            plain -= a;
+        }
+
+        public void Invoke(ProgressData data)
+        {
+            withData?.Invoke(data);
+            plain?.Invoke();
+        }
     }
 }

@@ -5,9 +5,15 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class SaveState
 {
-    public static ProgressData save => SaveDataMgr.data;
+    public static ProgressData save { get { return SaveDataMgr.data; } }
 
-    public static string GetSceneName() => SceneManager.GetActiveScene().name;
+    public static string GetSceneName()
+    {
+        return SceneManager.GetActiveScene().name;
+    }
 
-    public static void Save() => SaveDataMgr.SaveGameData();
+    public static void Save()
+    {
+        SaveDataMgr.SaveGameData();
+    }
 }

@@ -6,11 +6,11 @@ using UnityEngine;
 [ExecuteAlways]
 public class SaveStateID : MonoBehaviour
 {
-    // empty: the object's instance id
+    // Empty: the object's instance id
     public string saveID;
 
-    public string uuid => saveID;
-    public string idString => saveID;
+    public string uuid { get { return saveID; } }
+    public string idString { get { return saveID; } }
 
     public virtual void Start()
     {

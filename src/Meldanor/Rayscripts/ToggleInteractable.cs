@@ -111,7 +111,10 @@ public class ToggleInteractable : SaveStateInteractableEntity
         EventManager.StartListening<PhaseEvent>(OnPhaseEvent);
     }
 
-    public void OnPhaseEvent(PhaseEvent e) => Reactivate();
+    public void OnPhaseEvent(PhaseEvent e)
+    {
+        Reactivate();
+    }
 
     public override void OnDisable()
     {

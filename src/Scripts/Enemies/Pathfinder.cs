@@ -81,7 +81,13 @@ public class Pathfinder : MonoBehaviour
         return currentRoute[0].position;
     }
 
-    public Vector3 desiredVelocity => pathfinding ? (GetCurrentTarget() - transform.position).normalized : Vector3.zero;
+    public Vector3 desiredVelocity
+    {
+        get
+        {
+            return pathfinding ? (GetCurrentTarget() - transform.position).normalized : Vector3.zero;
+        }
+    }
 
     [Button("Start Pathfinding", EButtonEnableMode.Always)]
     public void StartPathfinding()

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class PersistentHitbox : Hitbox
 {
-    //instance ids of what this hitbox already hit
+    //Instance ids of what this hitbox already hit
     public HashSet<int> hitHealths = new HashSet<int>();
 
     public override void ConfirmHit(HitEvent e)

@@ -71,7 +71,7 @@ public static class GraphicExtensions
             graphic.color = settle;
     }
 
-    // hides the group: invisible and not taking input
+    // Hides the group: invisible and not taking input
     public static void SetHidden(this CanvasGroup group)
     {
         group.alpha = 0f;
@@ -85,7 +85,10 @@ public static class GraphicExtensions
     }
 
     // The colour as the given colour space holds it.
-    public static Color ConvertTo(this Color color, ColorSpace space) => space == ColorSpace.Linear ? color.linear : color.gamma;
+    public static Color ConvertTo(this Color color, ColorSpace space)
+    {
+        return space == ColorSpace.Linear ? color.linear : color.gamma;
+    }
 
     // Pops the rect as its image turns from one sprite to the other: squashed, then back to full size over the duration.
     public static DG.Tweening.Tweener DOFlexibleSprint(this RectTransform rect, Sprite from, Sprite to, float duration)

@@ -83,8 +83,15 @@ public static class ComponentExtensions
     }
 
     // The first T on one of the parents, not looking at the object itself.
-    public static void DestroyMe(this Component component) => Object.Destroy(component);
-    public static void DestroyMeAfterSeconds(this Component component, float seconds) => Object.Destroy(component, seconds);
+    public static void DestroyMe(this Component component)
+    {
+        Object.Destroy(component);
+    }
+
+    public static void DestroyMeAfterSeconds(this Component component, float seconds)
+    {
+        Object.Destroy(component, seconds);
+    }
 
     public static T GetComponentInParentOnly<T>(this Component component)
     {

@@ -23,5 +23,8 @@ public static class NumberExtensions
     }
 
     // True when value lies within [range.x, range.y].
-    public static bool Intersects(this float value, Vector2 range) => value >= range.x && value <= range.y;
+    public static bool Intersects(this float value, Vector2 range)
+    {
+        return value >= range.x && value <= range.y;
+    }
 }

@@ -16,27 +16,36 @@ public class AdaptationCollectable : CollectableItemData
     public Adaptation baseData;
     public int scrapCost; // -1: not for sale, hidden in the tech menu until learned
     public TechButton techButtonPrefab;
-    public string upgradedName; // the name shown once the base adaptation is bought
+    public string upgradedName; // The name shown once the base adaptation is bought
     public bool gotInShop, exposed;
 
-    // the level bought so far: its inventory slot's amount
+    // The level bought so far: its inventory slot's amount
     public int levelToPurchase
     {
-        get => GetInventorySlot()?.amount ?? 0;
-        set => GetInventorySlot().amount = value;
+        get
+        {
+            return GetInventorySlot()?.amount ?? 0;
+        }
+        set
+        {
+            GetInventorySlot().amount = value;
+        }
     }
 
-    // seen in Topoda's shop: known from now on
-    public void GainIndefiniteExposure() => exposed = true;
+    // Seen in Topoda's shop: known from now on
+    public void GainIndefiniteExposure()
+    {
+        exposed = true;
+    }
 
-    // a level was bought: each adaptation shows it its own way; this one counts as obtained
+    // A level was bought: each adaptation shows it its own way; this one counts as obtained
     public virtual void RepresentLevelGained()
     {
         GetInventorySlot().hasBeenAcquired = true;
         Obtain();
     }
 
-    // the tech menu's button for this adaptation, under the given panel
+    // The tech menu's button for this adaptation, under the given panel
     public TechButton SpawnTechButton(Transform panel)
     {
         TechButton b = Object.Instantiate(techButtonPrefab, panel);

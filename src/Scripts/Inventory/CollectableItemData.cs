@@ -45,15 +45,15 @@ public class CollectableItemData : ScriptableObject
     public CollectGroupMode groupMode;
     [BoxGroup("Collectable")]
     public ItemCategory category;
-    // the umami crystals the item is worth
+    // The umami crystals the item is worth
     public int umamiWorth;
-    // a map piece, a recipe, something eaten; how hard the item is to fish up
+    // A map piece, a recipe, something eaten; how hard the item is to fish up
     public bool isMap, isRecipe, isFood;
     public EnemyStats enemyStats;
-    // the model spawned when a stowaway doubles a pickup
+    // The model spawned when a stowaway doubles a pickup
     public GameObject lodGO_instance;
 
-    // the item's numbers by field name (the shell table reads them)
+    // The item's numbers by field name (the shell table reads them)
     [System.NonSerialized] public System.Collections.Generic.Dictionary<string, float> properties = new System.Collections.Generic.Dictionary<string, float>();
 
     public void InitProperties()
@@ -63,9 +63,12 @@ public class CollectableItemData : ScriptableObject
             if (f.FieldType == typeof(int) || f.FieldType == typeof(float)) properties[f.Name] = System.Convert.ToSingle(f.GetValue(this));
     }
 
-    public static System.Collections.Generic.List<ItemCategory> GetCategories() => new System.Collections.Generic.List<ItemCategory>((ItemCategory[])System.Enum.GetValues(typeof(ItemCategory)));
+    public static System.Collections.Generic.List<ItemCategory> GetCategories()
+    {
+        return new System.Collections.Generic.List<ItemCategory>((ItemCategory[])System.Enum.GetValues(typeof(ItemCategory)));
+    }
 
-    public string uniqueID => displayName;
+    public string uniqueID { get { return displayName; } }
 
     public virtual bool isStowaway { get { return false; } } // set as true for stowaways to trigger "isequipped" checks
 

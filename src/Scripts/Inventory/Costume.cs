@@ -1,6 +1,6 @@
 using System;
 
-// a costume's settings, listed in the global settings by the costume collectable's summary index
+// A costume's settings, listed in the global settings by the costume collectable's summary index
 [Serializable]
 public class Costume
 {

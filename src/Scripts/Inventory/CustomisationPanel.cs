@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
-// the loadout screen: its overlay's dropdowns pick the costume (0) and the two umami techniques (1, 2)
+// The loadout screen: its overlay's dropdowns pick the costume (0) and the two umami techniques (1, 2)
 public class CustomisationPanel : MonoBehaviour
 {
     public static CustomisationPanel instance;

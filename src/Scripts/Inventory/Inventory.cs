@@ -9,7 +9,7 @@ public class Inventory
     public enum StowawayType { hpUp, attackUp, umamiUp, slotCharge, barbedHook }
 
     public List<Object> held = new List<Object>();
-    // the experience the stowaways trained up, by StowawayType
+    // The experience the stowaways trained up, by StowawayType
     public int[] stowawayExperience = new int[5];
 
     public void UpdateStowawayExperience(StowawayType type, int amount)

@@ -28,31 +28,31 @@ public partial class InventoryData
     [NonSerialized] public List<InventorySlot> upgrades = new List<InventorySlot>();
     [NonSerialized] public List<InventorySlot> userMessages = new List<InventorySlot>();
 
-    // common and uncommon stowaways in the order new ones are handed out
+    // Common and uncommon stowaways in the order new ones are handed out
     [NonSerialized] public List<StowawayCollectable> commonOrder;
     public int passengerIteratorat;
     public bool hitMaxStowawayItems;
-    // when set, a stat changed in the inspector pulls the player's levels down to it
+    // When set, a stat changed in the inspector pulls the player's levels down to it
     public bool listenToStatUpgradesOnValueChanged;
 
-    List<CollectableItemData> masterList => InventoryMasterList.staticList;
-    CustomisationPanel uiPanel => CustomisationPanel.instance;
+    List<CollectableItemData> masterList { get { return InventoryMasterList.staticList; } }
+    CustomisationPanel uiPanel { get { return CustomisationPanel.instance; } }
 
-    InventorySlot healthUpgrades => this["Max HP Boost"];
-    InventorySlot whorlsSlot => this["Whorls"];
-    InventorySlot forkUpgrades => this["Fork"];
-    InventorySlot heartkelpSlot => this["Heartkelp"];
-    InventorySlot heartkelpDoSlot => this["Heartkelp Pod"];
-    InventorySlot heartkelpUpgrades => this["Max Heartkelp"];
-    InventorySlot umamiUpgrades => this["Max Umami Crystal"];
-    InventorySlot barbedHookUpgrades => this["Barbed Hook"];
+    InventorySlot healthUpgrades { get { return this["Max HP Boost"]; } }
+    InventorySlot whorlsSlot { get { return this["Whorls"]; } }
+    InventorySlot forkUpgrades { get { return this["Fork"]; } }
+    InventorySlot heartkelpSlot { get { return this["Heartkelp"]; } }
+    InventorySlot heartkelpDoSlot { get { return this["Heartkelp Pod"]; } }
+    InventorySlot heartkelpUpgrades { get { return this["Max Heartkelp"]; } }
+    InventorySlot umamiUpgrades { get { return this["Max Umami Crystal"]; } }
+    InventorySlot barbedHookUpgrades { get { return this["Barbed Hook"]; } }
 
     public InventorySlot GetInventorySlotByName(List<InventorySlot> slots, string slotName)
     {
         return slots?.Find(s => s.name == slotName);
     }
 
-    // a section holds a slot for every master list item of the type; the slot is the inventory's own
+    // A section holds a slot for every master list item of the type; the slot is the inventory's own
     List<InventorySlot> GenerateInvSectionFromMasterList(InventoryMasterList master, Type section)
     {
         inventory ??= new List<InventorySlot>();
@@ -90,7 +90,7 @@ public partial class InventoryData
         return order;
     }
 
-    // a shop sale: pays the cost, then takes one of the slot's item
+    // A shop sale: pays the cost, then takes one of the slot's item
     public bool DoShopTransaction(InventorySlot slot, Cost cost)
     {
         if (cost == null || !cost.TakeCost()) return false;
@@ -98,7 +98,7 @@ public partial class InventoryData
         return true;
     }
 
-    // an adaptation bought in Topoda's shop joins the adaptations once
+    // An adaptation bought in Topoda's shop joins the adaptations once
     public void AddUniqueShellAdaptation(AdaptationCollectable adaptation)
     {
         InventorySlot slot = this[adaptation];
@@ -107,9 +107,13 @@ public partial class InventoryData
     }
 
     public int questProgress;
-    public void SetQuestProgress(int step) => questProgress = Mathf.Max(questProgress, step);
 
-    // sells amount of the slot's item for its clip price
+    public void SetQuestProgress(int step)
+    {
+        questProgress = Mathf.Max(questProgress, step);
+    }
+
+    // Sells amount of the slot's item for its clip price
     public void DoSellTransaction(InventorySlot slot, int amount)
     {
         AdjustAmount(slot.name, -amount);

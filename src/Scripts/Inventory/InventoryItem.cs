@@ -1,4 +1,4 @@
-// an item the player has obtained: its inventory slot, its class (rarity) and the pickup script it still runs
+// An item the player has obtained: its inventory slot, its class (rarity) and the pickup script it still runs
 public class InventoryItem
 {
     public class Interpretation { public InventoryPickup.scriptInterpret pickupScript; }

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-// what an inventory list shows: the wallet's currencies, or the items of one category (ANY_LOST: nothing)
+// What an inventory list shows: the wallet's currencies, or the items of one category (ANY_LOST: nothing)
 public enum ListFromQuestTag { ANY_LOST, CURRENCY, Shell, Internal, Upgrade, Crystal, Minimal }
 
-// one line of an inventory list: a currency or an item, and how many the player holds
+// One line of an inventory list: a currency or an item, and how many the player holds
 public class RewardInfo
 {
     public ListFromQuestTag tag;
@@ -42,5 +42,8 @@ public class InventorySystem
 
 public static class RewardInfoExtensions
 {
-    public static IEnumerable<RewardInfo> FilterQuestTag(this List<RewardInfo> rewards, ListFromQuestTag tag) => rewards.Where(r => r.tag == tag);
+    public static IEnumerable<RewardInfo> FilterQuestTag(this List<RewardInfo> rewards, ListFromQuestTag tag)
+    {
+        return rewards.Where(r => r.tag == tag);
+    }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 [CreateAssetMenu(menuName = "Game Data/Inventory/Item")]
 public class JunkCollectable : CollectableItemData
 {
-    // as a cost entry: the item asked for and how many
+    // As a cost entry: the item asked for and how many
     public CollectableItemData itemData;
     public int amount;
 

@@ -1,6 +1,6 @@
 using System;
 
-// what the "new item" popup of a collectable shows, and when it may open and close
+// What the "new item" popup of a collectable shows, and when it may open and close
 [Serializable]
 public class POPUPCollectableData
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// holds a popup hidden while its open condition blocks, shows it for its time, then closes it once nothing blocks that
+// Holds a popup hidden while its open condition blocks, shows it for its time, then closes it once nothing blocks that
 public class PopUpCondition : MonoBehaviour
 {
     public POPUPCollectableData.PopupCondition blockToOpenCondition;

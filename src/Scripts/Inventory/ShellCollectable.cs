@@ -10,7 +10,7 @@ public class ShellCollectable : CollectableItemData
     public InsuranceRarity insuranceRarity;     // Rarity of the shell, determines cost of Insurance
     public int overrideInsuranceCost;           // if above 0, overrides the base cost of Insurance
     public Sprite generatedIcon;
-    public ScriptableObject customAction;       // what picking the shell up does instead of wearing it (e.g. Collectable.EquipHammer)
+    public ScriptableObject customAction;       // What picking the shell up does instead of wearing it (e.g. Collectable.EquipHammer)
 
     public int GetInsureanceCost()
     {

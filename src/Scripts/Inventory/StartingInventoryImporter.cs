@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// a scene's starting items, written into a new inventory
+// A scene's starting items, written into a new inventory
 public class StartingInventoryImporter : MonoBehaviour
 {
     public List<InventoryData.InventorySlot> startingItems = new List<InventoryData.InventorySlot>();

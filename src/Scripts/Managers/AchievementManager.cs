@@ -7,8 +7,16 @@ public static class AchievementManager
 	public static bool dockBuiltx1hit, escortedDockMaster, sapTreeRestored;
 	public static bool noDevToolsUsed = true;
 
-	// counted progress toward achievements, by key
+	// Counted progress toward achievements, by key
 	public static readonly System.Collections.Generic.Dictionary<string, int> progress = new System.Collections.Generic.Dictionary<string, int>();
-	public static void AddProgress(string key) => progress[key] = GetProgress(key) + 1;
-	public static int GetProgress(string key) => progress.TryGetValue(key, out int count) ? count : 0;
+
+	public static void AddProgress(string key)
+	{
+		progress[key] = GetProgress(key) + 1;
+	}
+
+	public static int GetProgress(string key)
+	{
+		return progress.TryGetValue(key, out int count) ? count : 0;
+	}
 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-// counts the spawned enemies still standing
+// Counts the spawned enemies still standing
 public class EnemyCounter
 {
 	public List<Enemy> enemies = new List<Enemy>();

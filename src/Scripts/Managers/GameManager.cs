@@ -84,8 +84,8 @@ public class GameManager : MonoBehaviour
 	public float startingPoise;
 	[Foldout("Enemies")]
 	public LayerMask lmask_Default, lmask_EnemyVisionBlock;
-	public static int LayerMask_InteractableEnemy => LayerMask.NameToLayer("Enemy");
-	public static int LayerNumber_EnemiesIntangible => LayerMask.NameToLayer("EnemiesIntangible");
+	public static int LayerMask_InteractableEnemy { get { return LayerMask.NameToLayer("Enemy"); } }
+	public static int LayerNumber_EnemiesIntangible { get { return LayerMask.NameToLayer("EnemiesIntangible"); } }
 
 	[Foldout("Refs"), Required, EnableIf(nameof(assetCollectionNull))]
 	public AssetListCollection assetCollection;
@@ -119,15 +119,23 @@ public class GameManager : MonoBehaviour
 
 	public bool faded;
 
-	// overlay layers (tutorial prompts...) that a seen tutorial hides
+	// Overlay layers (tutorial prompts...) that a seen tutorial hides
 	public GameObject[] toggledLayers;
 	public void ToggleLayers(bool active) { foreach (var layer in toggledLayers) layer.SetActive(active); }
 
 
 	public SteamManager steamManager;
 	public static bool isSteamDeck = false;
-	// options locked behind the fork open once the active file holds it
-	public static bool UtcUnlocked => instance.activeCrabfile != null && instance.activeCrabfile.inventoryData.stats.forkTier > 0;
+
+	// Options locked behind the fork open once the active file holds it
+	public static bool UtcUnlocked
+	{
+		get
+		{
+			return instance.activeCrabfile != null && instance.activeCrabfile.inventoryData.stats.forkTier > 0;
+		}
+	}
+
 	public string environment;
 
 	#region Debug Info
@@ -241,9 +249,16 @@ public class GameManager : MonoBehaviour
 
 	public bool assetCollectionNull => assetCollection == null;
 
-	// the layers the ground and ledge checks hit: the environment without the water's surface
-	public static LayerMask GetTerrainDetectionLayermask() => LayerMask.GetMask("Ground", "EnvironmentMedium", "Pillar", "Platform", "EnvironmentDestructible");
-	public static LayerMask GetPlayerEnemyLayermask() => LayerMask.GetMask("Player", "Enemy");
+	// The layers the ground and ledge checks hit: the environment without the water's surface
+	public static LayerMask GetTerrainDetectionLayermask()
+	{
+		return LayerMask.GetMask("Ground", "EnvironmentMedium", "Pillar", "Platform", "EnvironmentDestructible");
+	}
+
+	public static LayerMask GetPlayerEnemyLayermask()
+	{
+		return LayerMask.GetMask("Player", "Enemy");
+	}
 
 	public static GameManager instance
 	{
@@ -258,7 +273,7 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
-	// finds the scene's GameManager for objects that wake before it
+	// Finds the scene's GameManager for objects that wake before it
 	public static void Setup()
 	{
 		if (_instance == null)
@@ -1137,7 +1152,7 @@ public class GameManager : MonoBehaviour
 	#region Timestop Fucntion
 	public void UpdateItemRaycasts()
 	{
-		if (menuWindowManager.windowOpen) return;//if we are in a menu, all we should worry about is rendering UI.
+		if (menuWindowManager.windowOpen) return;//If we are in a menu, all we should worry about is rendering UI.
 	}
 
 	public bool IsPaused()
@@ -1210,7 +1225,7 @@ public class GameManager : MonoBehaviour
 		godmodeRoutine = null;
 	}
 
-	// sitting on the toilet: the furniture effect holds the game still until it is toggled off again
+	// Sitting on the toilet: the furniture effect holds the game still until it is toggled off again
 	public void ToggleToilet()
 	{
 		furnitureEffect = !furnitureEffect;
@@ -1296,8 +1311,11 @@ public class GameManager : MonoBehaviour
 		slowMoRoutine = StartCoroutine(SlowMoRoutine(scale, time));
 	}
 
-	// a brief near-stop of time on a light impact
-	public void SmallHitFreeze() => SlowMo(0.05f, 0.05f);
+	// A brief near-stop of time on a light impact
+	public void SmallHitFreeze()
+	{
+		SlowMo(0.05f, 0.05f);
+	}
 
 	public void SetTimeScale(float value)
 	{
@@ -1530,7 +1548,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		// Set data values
-		// a respawn point the level set (Level.Respawn, a save point) comes before the moon snail shell
+		// A respawn point the level set (Level.Respawn, a save point) comes before the moon snail shell
 		Player.RespawnData next = Level.DefaultNextRespawnData;
 		SpawnData respawnData = next != null ? new SpawnData(next.position, null, next.forward) : this.SpawnAtShell();
 		CheckpointManager.cpMarkerID = "";
@@ -1928,7 +1946,10 @@ public class GameManager : MonoBehaviour
 	public static bool ProcessedCutsceneCullables { get; set; } = false;
 
 	// The position if it lies in front of the player, else null.
-	public static Vector3? InFrontOfPlayer(Vector3 position) => Vector3.Dot(position - Player.instance.transform.position, Player.instance.transform.forward) > 0f ? position : null;
+	public static Vector3? InFrontOfPlayer(Vector3 position)
+	{
+		return Vector3.Dot(position - Player.instance.transform.position, Player.instance.transform.forward) > 0f ? position : null;
+	}
 
 	public interface ICullable
 	{
@@ -2451,14 +2472,17 @@ public class GameManager : MonoBehaviour
 	public enum GamePhase { Title, PostLevelLoad, Game }
 	public GamePhase gamePhase = GamePhase.Title;
 	public SpawnData respawnData;
-	public GUIManager menuWindowManager => GUIManager.instance;
+	public GUIManager menuWindowManager { get { return GUIManager.instance; } }
 	public TimeManager timeManager;
 	public FusePuzzleUI fusePuzzleUI = new FusePuzzleUI();
 	public bool furnitureEffect, darkDepthsActive, dialogueEnabled, forceUnpause, fromZipper, isBubbled, keystroke, respawning, updatePreviewGroup, usedByInvSystem, inCutscene;
 	public CursorLockMode cachedLockMode = CursorLockMode.None;
 	Coroutine godmodeRoutine, cursorRoutine;
 
-	public static float GetTimeScale() => instance.IsPaused() ? 0 : Time.timeScale;
+	public static float GetTimeScale()
+	{
+		return instance.IsPaused() ? 0 : Time.timeScale;
+	}
 
 	public void StartInit()
 	{
@@ -2501,11 +2525,19 @@ public class GameManager : MonoBehaviour
 		ResetRumble();
 	}
 
-	// the egg hatching, played when a healthy egg is picked up
+	// The egg hatching, played when a healthy egg is picked up
 	public CutsceneContent eggHatchCutscene;
-	public void OpenEggHatchCutscene() => eggHatchCutscene.StartPlayRoutine();
 
-	public void OnExitCutscene() => OnExitCutscene(null);
+	public void OpenEggHatchCutscene()
+	{
+		eggHatchCutscene.StartPlayRoutine();
+	}
+
+	public void OnExitCutscene()
+	{
+		OnExitCutscene(null);
+	}
+
 	public void OnExitCutscene(CutsceneContent content)
 	{
 		inCutscene = false;

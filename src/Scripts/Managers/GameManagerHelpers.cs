@@ -14,15 +14,27 @@ public class AffectorValueAction
 {
 	public AffectorValueType type;
 	public int index;
-	public static AffectorValueAction NewAction(AffectorValueType type, int index) => new AffectorValueAction { type = type, index = index };
+
+	public static AffectorValueAction NewAction(AffectorValueType type, int index)
+	{
+		return new AffectorValueAction { type = type, index = index };
+	}
 }
 
 public static class AffectorHolder
 {
 	public static readonly Dictionary<AffectorValueType, List<AffectorValueState>> states = new Dictionary<AffectorValueType, List<AffectorValueState>>();
 	public static readonly List<(AffectorValueType type, Component target)> applied = new List<(AffectorValueType, Component)>();
-	public static List<AffectorValueState> GetAction(AffectorValueAction action) => states.TryGetValue(action.type, out var list) ? list : null;
-	public static void ActionEffect(AffectorValueType type, Component target) => applied.Add((type, target));
+
+	public static List<AffectorValueState> GetAction(AffectorValueAction action)
+	{
+		return states.TryGetValue(action.type, out var list) ? list : null;
+	}
+
+	public static void ActionEffect(AffectorValueType type, Component target)
+	{
+		applied.Add((type, target));
+	}
 }
 
 public static class BoulderController
@@ -69,18 +81,26 @@ public static class CheckpointManager
 
 public static class NewUtilityShell
 {
-	public static void LoadAtCurrentLocation() => PROGLocationManager.CollectCurrentPlace();
+	public static void LoadAtCurrentLocation()
+	{
+		PROGLocationManager.CollectCurrentPlace();
+	}
 }
 
 public static class UnderwaterLighting
 {
 	public static readonly List<Light> lights = new List<Light>();
-	public static void ClearStaticFieldsOnLoad() => lights.Clear();
+
+	public static void ClearStaticFieldsOnLoad()
+	{
+		lights.Clear();
+	}
 }
 
 public static class OutlineHolder
 {
 	public static readonly List<GameObject> outlines = new List<GameObject>();
+
 	public static void DestroyAll()
 	{
 		foreach (GameObject outline in outlines) UnityEngine.Object.Destroy(outline);
@@ -91,13 +111,21 @@ public static class OutlineHolder
 public static class ItemCollectable
 {
 	public static readonly List<GameObject> pendingCollectables = new List<GameObject>();
-	public static void Update_CheckCollectables() => pendingCollectables.RemoveAll(c => c == null);
+
+	public static void Update_CheckCollectables()
+	{
+		pendingCollectables.RemoveAll(c => c == null);
+	}
 }
 
 public static class InventorySystemUtils
 {
 	public static float time;
-	public static void Update() => time += Time.unscaledDeltaTime;
+
+	public static void Update()
+	{
+		time += Time.unscaledDeltaTime;
+	}
 }
 
 public class InventorySystemUI
@@ -105,13 +133,22 @@ public class InventorySystemUI
 	public static InventorySystemUI instance = new InventorySystemUI();
 	public static Transform currentRoot;
 	public float animationTime;
-	public void UpdateAnimations() => animationTime += Time.unscaledDeltaTime;
+
+	public void UpdateAnimations()
+	{
+		animationTime += Time.unscaledDeltaTime;
+	}
 }
 
 public class FusePuzzleUI
 {
 	public readonly List<GameObject> previewGroup = new List<GameObject>();
-	public void FunkyHumanCleanupUpdate() => previewGroup.RemoveAll(p => p == null);
+
+	public void FunkyHumanCleanupUpdate()
+	{
+		previewGroup.RemoveAll(p => p == null);
+	}
+
 	public void FusePuzzleUpdateFix()
 	{
 		foreach (GameObject p in previewGroup) p.SetActive(true);
@@ -123,7 +160,11 @@ public static class SteamCounterStats
 	public class DashData
 	{
 		public int pauses;
-		public void SwitchedToPaused() => pauses++;
+
+		public void SwitchedToPaused()
+		{
+			pauses++;
+		}
 	}
 	public class CounterStats { public DashData inDepthDashData = new DashData(); }
 	public static CounterStats counterstats = new CounterStats();
@@ -143,11 +184,22 @@ public class TimeManager : MonoBehaviour
 {
 	public bool LockTimeScale;
 	static TimeManager _instance;
-	public static TimeManager Instance => _instance != null ? _instance : _instance = new GameObject("TimeManager").AddComponent<TimeManager>();
-	// time scales asked for by their owners; the latest one holds, blended into over its blend time
+
+	public static TimeManager Instance
+	{
+		get
+		{
+			return _instance != null ? _instance : _instance = new GameObject("TimeManager").AddComponent<TimeManager>();
+		}
+	}
+
+	// Time scales asked for by their owners; the latest one holds, blended into over its blend time
 	readonly List<(int ID, float scale, float blendTime)> overrides = new List<(int, float, float)>();
 
-	public void Awake() => _instance = this;
+	public void Awake()
+	{
+		_instance = this;
+	}
 
 	public void SetTimeScaleOverride(float scale, float blendTime = 0f, int ID = 0)
 	{
@@ -174,14 +226,27 @@ public class CullingManager : MonoBehaviour
 {
 	public static CullingManager Instance;
 	public int visible, total;
-	public void Awake() => Instance = this;
-	public void SubmitCullingInformation(int visibleCount, int totalCount) { visible = visibleCount; total = totalCount; }
+
+	public void Awake()
+	{
+		Instance = this;
+	}
+
+	public void SubmitCullingInformation(int visibleCount, int totalCount)
+	{
+		visible = visibleCount;
+		total = totalCount;
+	}
 }
 
 public class SingletonHelper<T> : MonoBehaviour where T : SingletonHelper<T>
 {
 	public static T instance;
-	public virtual void Awake() => instance = (T)this;
+
+	public virtual void Awake()
+	{
+		instance = (T)this;
+	}
 }
 
 public class EnhancedController : SingletonHelper<EnhancedController> { }
@@ -196,27 +261,49 @@ public class UpstreamPuzzleManager : SingletonHelper<UpstreamPuzzleManager> { pu
 public class LR_SummitUpgradeCompletedManager : SingletonHelper<LR_SummitUpgradeCompletedManager>
 {
 	public List<string> completedUpgrades = new List<string>();
-	public void ClearValues() => completedUpgrades.Clear();
+
+	public void ClearValues()
+	{
+		completedUpgrades.Clear();
+	}
 }
 public class OgDataHolder : SingletonHelper<OgDataHolder>
 {
 	public bool run;
 	public MonoBehaviour owner;
 	public float startTime;
-	public void ResetAndStart(MonoBehaviour starter) { owner = starter; startTime = Time.unscaledTime; }
+
+	public void ResetAndStart(MonoBehaviour starter)
+	{
+		owner = starter;
+		startTime = Time.unscaledTime;
+	}
 }
 public class LocationToggle : MonoBehaviour
 {
 	public static LocationToggle myLocationToggle;
-	public void Awake() => myLocationToggle = this;
+
+	public void Awake()
+	{
+		myLocationToggle = this;
+	}
 }
 
 public class ProgressionManager : SingletonHelper<ProgressionManager>
 {
 	public bool isMapActive;
 	public UnityEvent onUnlock = new UnityEvent(), onProgress = new UnityEvent();
-	public void RunUnlockEvent() => onUnlock.Invoke();
-	public void RunProgressEvent() => onProgress.Invoke();
+
+	public void RunUnlockEvent()
+	{
+		onUnlock.Invoke();
+	}
+
+	public void RunProgressEvent()
+	{
+		onProgress.Invoke();
+	}
+
 	public void Destroy()
 	{
 		onUnlock.RemoveAllListeners();
@@ -229,9 +316,21 @@ public class ZipperRoller : SingletonHelper<ZipperRoller>
 {
 	public bool respawnZone;
 	public string carriedBy;
-	public void CatchCrabToCarry(string carrier) => carriedBy = carrier;
-	public void ReturnCrab() => carriedBy = null;
-	public static float GetRandomFloat(Vector2 range) => UnityEngine.Random.Range(range.x, range.y);
+
+	public void CatchCrabToCarry(string carrier)
+	{
+		carriedBy = carrier;
+	}
+
+	public void ReturnCrab()
+	{
+		carriedBy = null;
+	}
+
+	public static float GetRandomFloat(Vector2 range)
+	{
+		return UnityEngine.Random.Range(range.x, range.y);
+	}
 }
 
 public class GlobalAnimatorController : SingletonHelper<GlobalAnimatorController>
@@ -240,25 +339,59 @@ public class GlobalAnimatorController : SingletonHelper<GlobalAnimatorController
 	public Animator toolAnimator;
 	public bool tutorialRespawn, inHubMap;
 	public void PushTool(string tool) { if (toolAnimator != null) toolAnimator.SetTrigger(tool); }
-	public void ActivateTutorialRespawn(bool respawnMode) => tutorialRespawn = respawnMode;
-	public void HandleTutorialAbilityLocks() => tutorialRespawn = false;
-	public void HandlePlayerInHubMap() => inHubMap = GameManager.instance.activeCrabfile.currLocation == PROGLocationManager.HUB_AREA;
-	public void resetTutorialMapStates() => inHubMap = tutorialRespawn = false;
+
+	public void ActivateTutorialRespawn(bool respawnMode)
+	{
+		tutorialRespawn = respawnMode;
+	}
+
+	public void HandleTutorialAbilityLocks()
+	{
+		tutorialRespawn = false;
+	}
+
+	public void HandlePlayerInHubMap()
+	{
+		inHubMap = GameManager.instance.activeCrabfile.currLocation == PROGLocationManager.HUB_AREA;
+	}
+
+	public void resetTutorialMapStates()
+	{
+		inHubMap = tutorialRespawn = false;
+	}
 }
 
 public class BreakableHammer : MonoBehaviour
 {
 	public static readonly List<BreakableHammer> AllHammers = new List<BreakableHammer>();
 	public string hammerName;
-	public void Awake() => AllHammers.Add(this);
-	public void OnDestroy() => AllHammers.Remove(this);
-	public void UnequipHammer() => gameObject.SetActive(false);
+
+	public void Awake()
+	{
+		AllHammers.Add(this);
+	}
+
+	public void OnDestroy()
+	{
+		AllHammers.Remove(this);
+	}
+
+	public void UnequipHammer()
+	{
+		gameObject.SetActive(false);
+	}
 }
 
 public class AnimatedHammer : MonoBehaviour
 {
 	public BreakableHammer current;
-	public void UnequipHammer() { if (current != null) current.UnequipHammer(); current = null; }
+
+	public void UnequipHammer()
+	{
+		if (current != null) current.UnequipHammer();
+		current = null;
+	}
+
 	public BreakableHammer SwapHammerType(string hammerName)
 	{
 		foreach (BreakableHammer hammer in GetComponentsInChildren<BreakableHammer>(true))
@@ -309,7 +442,11 @@ public class godModeAchievementUnlockZone : MonoBehaviour
 public class KrillInteractablesDetector : MonoBehaviour
 {
 	public bool restricted;
-	public void TriggerNoclipperRestriction(bool noClip) => restricted = noClip;
+
+	public void TriggerNoclipperRestriction(bool noClip)
+	{
+		restricted = noClip;
+	}
 }
 public class PlayerSpire : MonoBehaviour
 {
@@ -319,7 +456,11 @@ public class PlayerSpire : MonoBehaviour
 public class RoomTransitionMovement : MonoBehaviour
 {
 	public bool respawnMovement;
-	public void InitRespawnMovement() => respawnMovement = true;
+
+	public void InitRespawnMovement()
+	{
+		respawnMovement = true;
+	}
 }
 public class DestroyAnimationState : MonoBehaviour
 {
@@ -331,8 +472,16 @@ public class ClueCompass : MonoBehaviour
 {
 	public List<Transform> clues = new List<Transform>();
 	public Transform cullingArea;
-	public void FindCullingAreaReplacement() => cullingArea = clues.Find(c => c != null);
-	public void RequestCompassClearing() => clues.Clear();
+
+	public void FindCullingAreaReplacement()
+	{
+		cullingArea = clues.Find(c => c != null);
+	}
+
+	public void RequestCompassClearing()
+	{
+		clues.Clear();
+	}
 }
 public class RainFilterHolder : MonoBehaviour { public string blacklist; }
 public class ControlsTutorialTextController : MonoBehaviour
@@ -351,6 +500,7 @@ public class InfoPopup : SingletonHelper<InfoPopup>
 	public InfoPopupProfile profile;
 	public TMPro.TMP_Text title, body;
 	public bool transmission;
+
 	public void ActivateWithText(string text, string header, bool show, bool transmission)
 	{
 		this.transmission = transmission;
@@ -358,14 +508,22 @@ public class InfoPopup : SingletonHelper<InfoPopup>
 		if (body != null) body.text = text;
 		gameObject.SetActive(show);
 	}
-	public void HideInfoPopup(bool instant) => gameObject.SetActive(false);
+
+	public void HideInfoPopup(bool instant)
+	{
+		gameObject.SetActive(false);
+	}
 }
 
 [CreateAssetMenu]
 public class InfoPopupProfile : ScriptableObject
 {
 	public List<AudioClip> clips = new List<AudioClip>();
-	public AudioClip GetAudioClip(string clipName) => clips.Find(c => c != null && c.name == clipName);
+
+	public AudioClip GetAudioClip(string clipName)
+	{
+		return clips.Find(c => c != null && c.name == clipName);
+	}
 }
 
 public class SoundtrackManager : MonoBehaviour
@@ -373,8 +531,16 @@ public class SoundtrackManager : MonoBehaviour
 	public static SoundtrackManager i;
 	public AudioMixerGroup content;
 	public string levelTypeState;
-	public void Awake() => i = this;
-	public static SoundtrackManager FindInstance() => i != null ? i : (i = FindObjectOfType<SoundtrackManager>());
+
+	public void Awake()
+	{
+		i = this;
+	}
+
+	public static SoundtrackManager FindInstance()
+	{
+		return i != null ? i : (i = FindObjectOfType<SoundtrackManager>());
+	}
 
 	// The music channels pause with the game and play on where they stopped
 	public void PauseChannels(bool pause)
@@ -387,13 +553,21 @@ public class SoundtrackManager : MonoBehaviour
 	{
 		AudioManager.StopCombatMusic(FMOD.Studio.STOP_MODE.IMMEDIATE);
 	}
-	public void ClearLevelTypeState() => levelTypeState = null;
+
+	public void ClearLevelTypeState()
+	{
+		levelTypeState = null;
+	}
 }
 
 public class MSSCollection : ScriptableObject
 {
 	public List<string> collectedThisSession = new List<string>();
-	public int SessionCollectedMSS() => collectedThisSession.Count;
+
+	public int SessionCollectedMSS()
+	{
+		return collectedThisSession.Count;
+	}
 }
 
 public enum DeviceModel { Unknown, ValveSteamDeck }
@@ -402,7 +576,11 @@ public enum OperatingSystem { Unknown, Windows, MacOS, Linux, LinuxSteamOS, Linu
 public class GraphicsSettingsCollector
 {
 	public int width, height;
-	public static GraphicsSettingsCollector GetAvailableSettings() => new GraphicsSettingsCollector { width = Screen.width, height = Screen.height };
+
+	public static GraphicsSettingsCollector GetAvailableSettings()
+	{
+		return new GraphicsSettingsCollector { width = Screen.width, height = Screen.height };
+	}
 }
 
 public class SysInfoCollector
@@ -410,7 +588,11 @@ public class SysInfoCollector
 	public struct OSResult { public OperatingSystem OperatingSystem; }
 	public struct DeviceResult { public DeviceModel DeviceModel; }
 	public GraphicsSettingsCollector graphics;
-	public SysInfoCollector(GraphicsSettingsCollector graphics) => this.graphics = graphics;
+
+	public SysInfoCollector(GraphicsSettingsCollector graphics)
+	{
+		this.graphics = graphics;
+	}
 
 	public OSResult CollectOperatingSystem()
 	{
@@ -427,9 +609,20 @@ public class SysInfoCollector
 
 	static class OS
 	{
-		public static bool IsWindows() => System.OperatingSystem.IsWindows();
-		public static bool IsMacOS() => System.OperatingSystem.IsMacOS();
-		public static bool IsLinux() => System.OperatingSystem.IsLinux();
+		public static bool IsWindows()
+		{
+			return System.OperatingSystem.IsWindows();
+		}
+
+		public static bool IsMacOS()
+		{
+			return System.OperatingSystem.IsMacOS();
+		}
+
+		public static bool IsLinux()
+		{
+			return System.OperatingSystem.IsLinux();
+		}
 	}
 }
 

@@ -6,8 +6,16 @@ using UnityEngine.SceneManagement;
 public class GameSceneManager : MonoBehaviour
 {
     public static GameSceneManager _instance;
-    public static GameSceneManager instance => _instance ? _instance : (_instance = new GameObject("GameSceneManager").AddComponent<GameSceneManager>());
-    public static Scene currentScene => SceneManager.GetActiveScene();
+
+    public static GameSceneManager instance
+    {
+        get
+        {
+            return _instance ? _instance : (_instance = new GameObject("GameSceneManager").AddComponent<GameSceneManager>());
+        }
+    }
+
+    public static Scene currentScene { get { return SceneManager.GetActiveScene(); } }
     public Dictionary<string, int> runOrder = new Dictionary<string, int>();
 
     public void SetRunOrder(Scene scene, int order)

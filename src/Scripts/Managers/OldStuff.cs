@@ -44,16 +44,28 @@ public static class PROGLocationManager
 	public const string HUB_AREA = "Hub", NOWHERE = "Nowhere", UHHHHHH = "Title";
 	public static readonly HashSet<string> visitedAreas = SaveDataMgr.Load<HashSet<string>>("VisitedAreas") ?? new HashSet<string>();
 
-	public static bool GetAreaVisited(string location) => visitedAreas.Contains(location);
+	public static bool GetAreaVisited(string location)
+	{
+		return visitedAreas.Contains(location);
+	}
 
-	public static void CollectCurrentPlace() => Collect(GameManager.instance.activeCrabfile.currLocation);
+	public static void CollectCurrentPlace()
+	{
+		Collect(GameManager.instance.activeCrabfile.currLocation);
+	}
 
-	public static void CollectPlace(int placeIndex) => Collect(placeIndex.ToString());
+	public static void CollectPlace(int placeIndex)
+	{
+		Collect(placeIndex.ToString());
+	}
 
 	static void Collect(string place)
 	{
 		if (visitedAreas.Add(place)) SaveDataMgr.Save("VisitedAreas", visitedAreas);
 	}
 
-	public static string GetDisplayName(string location) => string.IsNullOrEmpty(location) ? NOWHERE : location.Replace('_', ' ');
+	public static string GetDisplayName(string location)
+	{
+		return string.IsNullOrEmpty(location) ? NOWHERE : location.Replace('_', ' ');
+	}
 }

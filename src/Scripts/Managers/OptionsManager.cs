@@ -11,7 +11,7 @@ public class OptionsManager : MonoBehaviour
 	public enum OptionToggle { demoMode }
 
 	public static OptionsManager instance;
-	public static OptionsManager main => instance;
+	public static OptionsManager main { get { return instance; } }
 	public static Platform platform = Application.platform is RuntimePlatform.PS4 or RuntimePlatform.PS5 or RuntimePlatform.XboxOne or RuntimePlatform.Switch or RuntimePlatform.GameCoreXboxOne or RuntimePlatform.GameCoreXboxSeries ? Platform.Console : Platform.PC;
 	public static DarknessOption DarknessOfTheDepths = DarknessOption.VISIBLE;
 	public static bool editMode, pictureMode, saveFileCheck;
@@ -20,7 +20,7 @@ public class OptionsManager : MonoBehaviour
 
 	public bool demoModeEnabled;
 	public bool viewMapScreen;
-	// warn once before a Moon Snail Shell takes the player out of the dream
+	// Warn once before a Moon Snail Shell takes the player out of the dream
 	public bool showShellerPopup = true;
 	public Toggle demoModeToggle;
 

@@ -2,7 +2,7 @@
 public class PauseManager
 {
 	public static PauseManager instance = new PauseManager();
-	public static UnityEngine.Camera uiCamera; // the camera that draws the UI
+	public static UnityEngine.Camera uiCamera; // The camera that draws the UI
 	public bool pauseLocked;
 	public bool TitleScreenIsActive;
 }

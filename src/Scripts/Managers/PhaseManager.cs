@@ -7,7 +7,7 @@ public class PhaseManager : MonoBehaviour
 {
     public static PhaseManager current;
 
-    public bool isActive => isActiveAndEnabled;
+    public bool isActive { get { return isActiveAndEnabled; } }
 
     public void Awake()
     {

@@ -22,7 +22,7 @@ public class PlayerData
 	public int session_1_mssCollectedOnStart;
 	public bool hasFishingRod;
 
-	PlaySession active => playSessions[activeSession];
+	PlaySession active { get { return playSessions[activeSession]; } }
 
 	public void StartNewPlaySession()
 	{
@@ -37,8 +37,23 @@ public class PlayerData
 		inSession = false;
 	}
 
-	public void AlterDebugModeCount(bool on) => active.debugModeCount += on ? 1 : -1;
-	public void AlterGodmodeCount(int amount) => active.godmodeCount += amount;
-	public void AlterNoClipCount(int amount) => active.noClipCount += amount;
-	public void SetPlayerIsInGodmode(bool on) => active.inGodmode = on;
+	public void AlterDebugModeCount(bool on)
+	{
+		active.debugModeCount += on ? 1 : -1;
+	}
+
+	public void AlterGodmodeCount(int amount)
+	{
+		active.godmodeCount += amount;
+	}
+
+	public void AlterNoClipCount(int amount)
+	{
+		active.noClipCount += amount;
+	}
+
+	public void SetPlayerIsInGodmode(bool on)
+	{
+		active.inGodmode = on;
+	}
 }

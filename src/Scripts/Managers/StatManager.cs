@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // The player's spendable stats, read from and written to the active save: umami crystals and clips live in its
-// inventory wallet, skill points in its value table.
+// Inventory wallet, skill points in its value table.
 public class StatManager
 {
     public enum StatType { UMAMI, UMAMI_BALANCE_BOX, NEYMPOINTS }
@@ -10,14 +10,14 @@ public class StatManager
 
     public static readonly StatManager instance = new StatManager();
 
-    // purchases made at a shop pay through their Cost, not with skill points
+    // Purchases made at a shop pay through their Cost, not with skill points
     public bool atShop;
 
-    static CrabFile file => CrabFile.current;
+    static CrabFile file { get { return CrabFile.current; } }
 
-    public int statUmami => GetStat(StatType.UMAMI);
-    public int statUmamiBox => GetStat(StatType.UMAMI_BALANCE_BOX);
-    public int statNeymPoints => GetStat(StatType.NEYMPOINTS);
+    public int statUmami { get { return GetStat(StatType.UMAMI); } }
+    public int statUmamiBox { get { return GetStat(StatType.UMAMI_BALANCE_BOX); } }
+    public int statNeymPoints { get { return GetStat(StatType.NEYMPOINTS); } }
 
     public int GetStat(StatType type)
     {

@@ -10,7 +10,7 @@ public class UIReferences : MonoBehaviour
 	public GameObject godmodeText;
 	public ControlsTutorialTextController controlsTutorialText;
 	public SaveIndicatorController saveIndicatorController;
-	public GUIManager menuWindowManager => GUIManager.instance;
+	public GUIManager menuWindowManager { get { return GUIManager.instance; } }
 
 	public void Awake()
 	{

@@ -10,7 +10,18 @@ using NaughtyAttributes;
 
 public class ButtonFlag : MonoBehaviour, ISelectHandler, IPointerEnterHandler {
     public Selectable button;
-    public bool interactable { get => button.interactable; set => button.interactable = value; }
+
+    public bool interactable
+    {
+        get
+        {
+            return button.interactable;
+        }
+        set
+        {
+            button.interactable = value;
+        }
+    }
 
     public UnityEvent onSelect, onClick, onEnter;
 
@@ -34,7 +45,7 @@ public class ButtonFlag : MonoBehaviour, ISelectHandler, IPointerEnterHandler {
     public TextMeshProUGUI label;
     [BoxGroup("Label")]
     public string labelID;
-    public LocalizedText localizedText => label as LocalizedText;
+    public LocalizedText localizedText { get { return label as LocalizedText; } }
 
     public bool blockControllerSelect;
 

@@ -44,7 +44,7 @@ public class CostIcon : MonoBehaviour {
         UpdateAmountText();
     }
 
-    // shows a shop Cost: its clips, else its umami, else its first item
+    // Shows a shop Cost: its clips, else its umami, else its first item
     public void SetTo(Cost cost) {
         if (cost == null) Initialize(CostType.clips, 0);
         else if (cost.clipCost > 0) Initialize(CostType.clips, cost.clipCost);
@@ -52,7 +52,7 @@ public class CostIcon : MonoBehaviour {
         else Initialize(CostType.item, cost.itemCost[0].amount, cost.itemCost[0]);
     }
 
-    // an umami price beside what the player holds: red when it can't be paid
+    // An umami price beside what the player holds: red when it can't be paid
     public void SetTo(int cost, int held) {
         Initialize(CostType.umami, cost);
         amountText.color = held >= cost ? Color.black : Color.red;

@@ -1,7 +1,7 @@
 using TMPro;
 using UnityEngine;
 
-// shows an amount of a currency
+// Shows an amount of a currency
 public class CurrencyCounter : MonoBehaviour
 {
     public TextMeshProUGUI amountText;

@@ -11,13 +11,25 @@ public static class DataLookup {
     public static LevelSelectData lsd = new LevelSelectData();
 
     // Every adaptation of the active file's inventory, in its order.
-    public static System.Collections.Generic.List<AdaptationCollectable> adaptationCollectables => CrabFile.current.inventoryData.umamiAttacks.ConvertAll(s => s.LookupItem() as AdaptationCollectable);
+    public static System.Collections.Generic.List<AdaptationCollectable> adaptationCollectables
+    {
+        get
+        {
+            return CrabFile.current.inventoryData.umamiAttacks.ConvertAll(s => s.LookupItem() as AdaptationCollectable);
+        }
+    }
 
     // Every stowaway of the active file's inventory, in its order.
-    public static System.Collections.Generic.List<StowawayCollectable> stowawayCollectables => CrabFile.current.inventoryData.passengers.ConvertAll(s => s.LookupItem() as StowawayCollectable);
+    public static System.Collections.Generic.List<StowawayCollectable> stowawayCollectables
+    {
+        get
+        {
+            return CrabFile.current.inventoryData.passengers.ConvertAll(s => s.LookupItem() as StowawayCollectable);
+        }
+    }
 
     // The encounters the test gym and the fight club load, kept under Resources/Encounters.
-    public static EncounterData[] encounters => Resources.LoadAll<EncounterData>("Encounters");
+    public static EncounterData[] encounters { get { return Resources.LoadAll<EncounterData>("Encounters"); } }
 
     public static EncounterData LookUpMidBoss(string name) {
         return System.Array.Find(encounters, d => d.name == name);

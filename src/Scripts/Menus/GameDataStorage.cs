@@ -9,12 +9,51 @@ public static class GameDataStorage {
     public static bool tutorialPromptOpen;
     // The stowaways' weight the crab carries, and the most it can carry.
     public static int stowawayWeightMax = 4;
+
     // The adaptations the crab has learned.
-    public static System.Collections.Generic.List<AdaptationCollectable> collectedAdaptations => CrabFile.current.inventoryData.umamiAttacks.FindAll(s => s.amount > 0).ConvertAll(s => s.LookupItem() as AdaptationCollectable);
+    public static System.Collections.Generic.List<AdaptationCollectable> collectedAdaptations
+    {
+        get
+        {
+            return CrabFile.current.inventoryData.umamiAttacks.FindAll(s => s.amount > 0).ConvertAll(s => s.LookupItem() as AdaptationCollectable);
+        }
+    }
+
     // The stowaways worn, how many of a stowaway the file holds (by its ID), and how many weightless (trading) ones are worn.
-    public static System.Collections.Generic.List<StowawayCollectable> equippedStowaways => PassengerManager.instance.activeStowaways;
-    public static int GetCapsuleAmount(StowawayCollectable cap) => cap.GetInventorySlot()?.amount ?? 0;
-    public static System.Collections.Generic.Dictionary<string, int> capsulePurchaseCount => System.Linq.Enumerable.ToDictionary(CrabFile.current.inventoryData.passengers, s => s.name, s => s.amount);
-    public static int tradeBonusCurrent => equippedStowaways.FindAll(s => s != null && s.weight <= 0).Count;
-    public static int stowawayWeightCurrent => PassengerManager.instance != null ? PassengerManager.instance.currentWeight : 0;
+    public static System.Collections.Generic.List<StowawayCollectable> equippedStowaways
+    {
+        get
+        {
+            return PassengerManager.instance.activeStowaways;
+        }
+    }
+
+    public static int GetCapsuleAmount(StowawayCollectable cap)
+    {
+        return cap.GetInventorySlot()?.amount ?? 0;
+    }
+
+    public static System.Collections.Generic.Dictionary<string, int> capsulePurchaseCount
+    {
+        get
+        {
+            return System.Linq.Enumerable.ToDictionary(CrabFile.current.inventoryData.passengers, s => s.name, s => s.amount);
+        }
+    }
+
+    public static int tradeBonusCurrent
+    {
+        get
+        {
+            return equippedStowaways.FindAll(s => s != null && s.weight <= 0).Count;
+        }
+    }
+
+    public static int stowawayWeightCurrent
+    {
+        get
+        {
+            return PassengerManager.instance != null ? PassengerManager.instance.currentWeight : 0;
+        }
+    }
 }

@@ -15,7 +15,7 @@ public class LoadoutButtonFlag : ButtonFlag {
     public Loadout loadout;
     public int index;
 
-    public new Button button => (Button)base.button;
+    public new Button button { get { return (Button)base.button; } }
 
     public void Initialize(int index) {
         this.index = index;

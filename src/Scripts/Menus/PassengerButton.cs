@@ -6,7 +6,7 @@ public class PassengerButton : ButtonFlag {
     public Button unlockedCounter, lockedCounter;
     public StowawayCollectable stowaway;
 
-    public new Button button => (Button)base.button;
+    public new Button button { get { return (Button)base.button; } }
 
     public void Initialize(StowawayCollectable data) {
         stowaway = data;

@@ -78,10 +78,10 @@ public class PassengerMenu : MenuWindow {
         slot = choice;
     }
 
-    // the stowaways of the file's inventory
-    public List<InventoryData.InventorySlot> stowaways => CrabFile.current.inventoryData.passengers;
+    // The stowaways of the file's inventory
+    public List<InventoryData.InventorySlot> stowaways { get { return CrabFile.current.inventoryData.passengers; } }
 
-    // per slot, the stowaways held that may go in it: not equipped in another slot
+    // Per slot, the stowaways held that may go in it: not equipped in another slot
     public List<InventoryData.InventorySlot>[] stowawaysInInventory {
         get {
             string[] equipped = CrabFile.current.inventoryData.equippedStowaways;
@@ -94,7 +94,7 @@ public class PassengerMenu : MenuWindow {
         }
     }
 
-    // equips the stowaway in the chosen slot, or takes it off if it is already on
+    // Equips the stowaway in the chosen slot, or takes it off if it is already on
     public void OnApplyStowaways(StowawayCollectable stowaway, InventoryData.InventorySlot inventorySlot) {
         string[] equipped = CrabFile.current.inventoryData.equippedStowaways;
         PassengerManager pm = PassengerManager.instance;
@@ -111,7 +111,7 @@ public class PassengerMenu : MenuWindow {
         SetWeight();
     }
 
-    // shows the stowaway picked and every button's equipped state
+    // Shows the stowaway picked and every button's equipped state
     public void SelectStowaway(PassengerButtonFlag flag) {
         foreach (PassengerButtonFlag f in GetComponentsInChildren<PassengerButtonFlag>()) f.SetEquipped(f == flag);
         thumbnail.SetValuesImage(flag.stowawayCollectable.icon, flag.stowawayCollectable.GetLocalizedName(), flag.stowawayCollectable.GetLocalizedDesc());

@@ -18,7 +18,7 @@ public class StowawayWeightCounter : MonoBehaviour {
 
     public Color inactiveColor;
     public TextMeshProUGUI text;
-    public int stickerLimit = 4; // the most weightless (trading) stowaways worn at once
+    public int stickerLimit = 4; // The most weightless (trading) stowaways worn at once
 
     public void OnEnable() {
         for (int i = 0; i < count.Length; i++) {

@@ -6,7 +6,7 @@ public class TechButton : ButtonFlag {
     public AdaptationCollectable adaptation;
     public bool unlocked;
 
-    public new Button button => (Button)base.button;
+    public new Button button { get { return (Button)base.button; } }
 
     public void Initialize(AdaptationCollectable data) {
         adaptation = data;

@@ -332,7 +332,7 @@ public partial class SaveData
     {
         string fileName = $"Debug_{SceneManager.GetActiveScene().name}";
 
-        // the active file, as it stands in this scene
+        // The active file, as it stands in this scene
         CrabFile fileToSave = CrabFile.Replicate(CrabFile.current);
         fileToSave.currLocation = SceneManager.GetActiveScene().name;
         fileToSave.filePath = GetPathToSaveFile(fileName);
@@ -464,7 +464,7 @@ public partial class SaveData
 
         if (path.Equals(cacheBossFile))
         {
-            // rebuilt from the active file at the current scene
+            // Rebuilt from the active file at the current scene
             result = CrabFile.Replicate(CrabFile.current);
             string checkSceneName = SceneManager.GetActiveScene().name;
             result.currLocation = checkSceneName;
@@ -535,20 +535,26 @@ public partial class SaveData
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    // the text if it holds a crab file, else null
+    // The text if it holds a crab file, else null
     public static string CreateFromJSON(string jsonString)
     {
         var c = RequirementCheckForCrabFile(jsonString, null, out _) ? jsonString : null;
         return c;
     }
 
-    // the named files (boss caches, debug files) lie beside the slots
-    public static string GetPathToSaveFile(string file) => SaveDataMgr.saveFolder + "/" + file;
+    // The named files (boss caches, debug files) lie beside the slots
+    public static string GetPathToSaveFile(string file)
+    {
+        return SaveDataMgr.saveFolder + "/" + file;
+    }
 
-    // the places a file's backups are kept: beside it
-    public static string[] GetSaveBackupPaths(string path) => new[] { path };
+    // The places a file's backups are kept: beside it
+    public static string[] GetSaveBackupPaths(string path)
+    {
+        return new[] { path };
+    }
 
-    // whether the text reads as a crab file (an empty text passes, with no file)
+    // Whether the text reads as a crab file (an empty text passes, with no file)
     public static bool RequirementCheckForCrabFile(string contents, string path, out CrabFile result)
     {
         result = null;

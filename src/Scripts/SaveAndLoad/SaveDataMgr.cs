@@ -24,19 +24,25 @@ public class SaveDataMgr
 
     public const int SLOT_COUNT = 3;
 
-    public static string saveFolder => Application.persistentDataPath + "/Saves";
+    public static string saveFolder { get { return Application.persistentDataPath + "/Saves"; } }
 
-    public static ProgressData data => CrabFile.current.progressData;
+    public static ProgressData data { get { return CrabFile.current.progressData; } }
 
     static SaveDataMgr()
     {
-        // readers of a freshly loaded scene read the flags of the active file
+        // Readers of a freshly loaded scene read the flags of the active file
         SceneManager.sceneLoaded += (scene, mode) => { if (GameManager.instance != null && CrabFile.current != null) NotifyLoaded(CrabFile.current); };
     }
 
-    public static string GetSavePath(int slot) => saveFolder + "/crabsave" + slot;
+    public static string GetSavePath(int slot)
+    {
+        return saveFolder + "/crabsave" + slot;
+    }
 
-    public static bool SlotExists(int slot) => File.Exists(GetSavePath(slot));
+    public static bool SlotExists(int slot)
+    {
+        return File.Exists(GetSavePath(slot));
+    }
 
 
     public static void Save(CrabFile file, int slot)
@@ -48,7 +54,10 @@ public class SaveDataMgr
         WriteText(GetSavePath(slot), ToJson(file));
     }
 
-    public static CrabFile Load(int slot) => SlotExists(slot) ? FromJson(File.ReadAllText(GetSavePath(slot))) : null;
+    public static CrabFile Load(int slot)
+    {
+        return SlotExists(slot) ? FromJson(File.ReadAllText(GetSavePath(slot))) : null;
+    }
 
     public static bool Delete(int slot)
     {
@@ -79,21 +88,33 @@ public class SaveDataMgr
         OnSaveDataFinishedLoad?.Invoke();
     }
 
-    // a play time in seconds as h:mm:ss
+    // A play time in seconds as h:mm:ss
     public static string GetTimeOfDay(float seconds)
     {
         var t = TimeSpan.FromSeconds(seconds);
         return $"{(int)t.TotalHours}:{t.Minutes:00}:{t.Seconds:00}";
     }
 
-    public static string IndexToKeyString(string index) => "SPEECH_" + index;
+    public static string IndexToKeyString(string index)
+    {
+        return "SPEECH_" + index;
+    }
 
-    // key-value store for data outside the crab file (controller maps...)
-    public static string GetKeyPath(string key) => saveFolder + "/" + key + ".json";
+    // Key-value store for data outside the crab file (controller maps...)
+    public static string GetKeyPath(string key)
+    {
+        return saveFolder + "/" + key + ".json";
+    }
 
-    public static void Save<T>(string key, T value) => WriteText(GetKeyPath(key), JsonConvert.SerializeObject(value, settings));
+    public static void Save<T>(string key, T value)
+    {
+        WriteText(GetKeyPath(key), JsonConvert.SerializeObject(value, settings));
+    }
 
-    public static T Load<T>(string key) => File.Exists(GetKeyPath(key)) ? JsonConvert.DeserializeObject<T>(File.ReadAllText(GetKeyPath(key)), settings) : default;
+    public static T Load<T>(string key)
+    {
+        return File.Exists(GetKeyPath(key)) ? JsonConvert.DeserializeObject<T>(File.ReadAllText(GetKeyPath(key)), settings) : default;
+    }
 
     static void WriteText(string path, string text)
     {
@@ -102,15 +123,17 @@ public class SaveDataMgr
     }
 
     // As Unity serializes: public and [SerializeField] fields; references to scene objects and assets are not written,
-    // the crab file's own data objects are.
+    // The crab file's own data objects are.
     class SaveFields : DefaultContractResolver
     {
-        protected override List<MemberInfo> GetSerializableMembers(Type t) =>
-            t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-             .Where(f => !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)
-                         && !typeof(Delegate).IsAssignableFrom(f.FieldType)
-                         && (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.DeclaringType == typeof(CrabFile)))
-             .Cast<MemberInfo>().ToList();
+        protected override List<MemberInfo> GetSerializableMembers(Type t)
+        {
+            return t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                 .Where(f => !f.IsNotSerialized && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)
+                             && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+                             && (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.DeclaringType == typeof(CrabFile)))
+                 .Cast<MemberInfo>().ToList();
+        }
 
         protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization ms)
         {
@@ -120,12 +143,21 @@ public class SaveDataMgr
         }
     }
 
-    // data objects are made as Unity makes them, then filled
+    // Data objects are made as Unity makes them, then filled
     class DataObjectConverter : JsonConverter
     {
-        public override bool CanWrite => false;
-        public override bool CanConvert(Type t) => typeof(ScriptableObject).IsAssignableFrom(t);
-        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) => throw new NotSupportedException();
+        public override bool CanWrite { get { return false; } }
+
+        public override bool CanConvert(Type t)
+        {
+            return typeof(ScriptableObject).IsAssignableFrom(t);
+        }
+
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+        {
+            throw new NotSupportedException();
+        }
+
         public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer)
         {
             if (reader.TokenType == JsonToken.Null) return null;
@@ -145,14 +177,17 @@ public class SaveDataMgr
         Formatting = Formatting.Indented,
     };
 
-    public static string ToJson(CrabFile file) => JsonConvert.SerializeObject(file, settings);
+    public static string ToJson(CrabFile file)
+    {
+        return JsonConvert.SerializeObject(file, settings);
+    }
 
     public static CrabFile FromJson(string json)
     {
         var file = ScriptableObject.CreateInstance<CrabFile>();
         JsonConvert.PopulateObject(json, file, settings);
         file.unlocks.RebuildDictionaries();
-        // untyped values come back as long/double: give them their saved types again
+        // Untyped values come back as long/double: give them their saved types again
         foreach (var key in file.valueTable.Keys.ToList())
         {
             if (file.valueTable[key] is long l) file.valueTable[key] = (int)l;

@@ -17,7 +17,7 @@ public partial class TestGymEncounterManager : MonoBehaviour
         }
     }
 
-    // the encounters the test gym offers, by name
+    // The encounters the test gym offers, by name
     public System.Collections.Generic.IEnumerable<string> GetProperEncounters()
     {
         foreach (EncounterData data in DataLookup.encounters)

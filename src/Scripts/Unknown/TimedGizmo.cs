@@ -13,6 +13,10 @@ public class TimedGizmo
 
     public TimedGizmo(Shape shape, Vector3 position, float radius, Color color, float time)
     {
-        this.shape = shape; this.position = position; this.radius = radius; this.color = color; endTime = Time.time + time;
+        this.shape = shape;
+        this.position = position;
+        this.radius = radius;
+        this.color = color;
+        endTime = Time.time + time;
     }
 }

@@ -1,6 +1,6 @@
 public static class EditorSafety
 {
-    // marks an asset changed at play time so the editor keeps the change
+    // Marks an asset changed at play time so the editor keeps the change
     public static void SetAndRegisterObjectAsDirty(UnityEngine.Object obj)
     {
 #if UNITY_EDITOR

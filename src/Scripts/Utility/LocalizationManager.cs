@@ -11,10 +11,13 @@ public class LocalizationManager
 
     public const string LANGUAGE_KEY = "lang";
 
-    // only the EFIGSP font is being loaded
+    // Only the EFIGSP font is being loaded
     public bool loadFontOnly;
 
-    public static List<LocalizedText.Language> GetLanguageList() => Enum.GetValues(typeof(LocalizedText.Language)).Cast<LocalizedText.Language>().ToList();
+    public static List<LocalizedText.Language> GetLanguageList()
+    {
+        return Enum.GetValues(typeof(LocalizedText.Language)).Cast<LocalizedText.Language>().ToList();
+    }
 
     public static void SetCurrentLanguage(string language)
     {

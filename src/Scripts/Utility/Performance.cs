@@ -6,6 +6,7 @@ public static class Performance
         public readonly string key;
         public bool visible;
         public Toggle(string key) { this.key = key; }
+
         public void Set(bool value)
         {
             visible = value;

@@ -97,15 +97,19 @@ public class GroundDetector : MonoBehaviour
 
 	public List<ILiquidCollider> newLiquidColliders;
 
-	public bool grounded => overlap;
+	public bool grounded { get { return overlap; } }
 
-	public bool justGrounded => overlap && previousGroundObject == null;
+	public bool justGrounded { get { return overlap && previousGroundObject == null; } }
 
 	public Transform selfTransform
 	{
 		get
 		{
-			if (!lookedForCachedSelfTransform) { cachedSelfTransform = transform; lookedForCachedSelfTransform = true; }
+			if (!lookedForCachedSelfTransform)
+			{
+				cachedSelfTransform = transform;
+				lookedForCachedSelfTransform = true;
+			}
 			return cachedSelfTransform;
 		}
 	}
@@ -127,7 +131,12 @@ public class GroundDetector : MonoBehaviour
 			terrainSphereResult = Physics.OverlapSphere(origin, radius, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore);
 			_overlapCurrent = false;
 			foreach (Collider c in terrainSphereResult)
-				if (System.Array.IndexOf(_pc, c) < 0) { _overlapCurrent = true; groundObject = c.gameObject; break; }
+				if (System.Array.IndexOf(_pc, c) < 0)
+				{
+					_overlapCurrent = true;
+					groundObject = c.gameObject;
+					break;
+				}
 			overlap = _overlapCurrent;
 			if (!overlap) groundObject = null;
 			else

@@ -33,13 +33,13 @@ public class TutorialCollection : ScriptableObject
         return !SeenTutorial(goal);
     }
 
-    // whether the active save has seen this tutorial's popup (or side prompt)
+    // Whether the active save has seen this tutorial's popup (or side prompt)
     public static bool Seen(string id, bool isSidePrompt = false)
     {
         return CrabFile.current.progressData.tutorials.tutorialTable.TryGetValue(CrabFile.GetTutorialID(id, isSidePrompt), out int seen) && seen >= 1;
     }
 
-    // a loaded save lists its seen tutorials again and keeps its done side prompts done
+    // A loaded save lists its seen tutorials again and keeps its done side prompts done
     public static void LoadSeen(ProgressData progress)
     {
         var table = progress.tutorials.tutorialTable;
@@ -51,7 +51,7 @@ public class TutorialCollection : ScriptableObject
         }
     }
 
-    // a skill or adaptation a patch added: a save that lacks the master list's item at itemIndex is handed it now
+    // A skill or adaptation a patch added: a save that lacks the master list's item at itemIndex is handed it now
     public bool HandlePatchUnlock(int itemIndex, out CollectableItemData unlock)
     {
         unlock = itemIndex >= 0 ? InventoryMasterList.staticList[itemIndex] : null;

@@ -105,7 +105,7 @@ public class AdaptationButtonFlag : ShopButtonFlag
                 //levelUP
                 if (adaptationData.levelToPurchase == 0)
                 {
-                    CrabFile.current.inventoryData.TryShowStopper(adaptationData); //shell gain on first time purchase
+                    CrabFile.current.inventoryData.TryShowStopper(adaptationData); //Shell gain on first time purchase
                 }
 
                 adaptationData.levelToPurchase += 1; //incriment the level

@@ -14,7 +14,7 @@ public class StaticShock : MonoBehaviour
     public float timeRemaining;
     public TechHolder.ShellTech tech;
 
-    // put on the target (the player's model) for the given shell tech
+    // Put on the target (the player's model) for the given shell tech
     public void Init(Transform target, TechHolder.ShellTech shellTech)
     {
         transform.SetParent(target, false);

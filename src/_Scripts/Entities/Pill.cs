@@ -21,7 +21,7 @@ public class PillProjectileEntity : ProjectileEntity
     public float speed;
     Vector3 direction;
 
-    public override TEAM team => onEnemy ? TEAM.Enemy : base.team;
+    public override TEAM team { get { return onEnemy ? TEAM.Enemy : base.team; } }
 
     public override void Start()
     {
@@ -29,7 +29,7 @@ public class PillProjectileEntity : ProjectileEntity
         if (mr && mats.Length > 0) mr.material = mats[randomColor];
     }
 
-    //flies along its direction at a speed and for a distance drawn from the ranges; spawner's entity is its owner
+    //Flies along its direction at a speed and for a distance drawn from the ranges; spawner's entity is its owner
     public void Init(Vector3 direction, Vector2 speedRange, Vector2 distanceRange, GameObject spawner)
     {
         this.direction = direction.normalized;
@@ -62,7 +62,7 @@ public class PillProjectileEntity : ProjectileEntity
         Explode();
     }
 
-    //keeps the pill flying until it has gone its distance, then it lies there and blinks before it blows
+    //Keeps the pill flying until it has gone its distance, then it lies there and blinks before it blows
     public void Tick()
     {
         body.velocity = new Vector3(direction.x * speed, body.velocity.y, direction.z * speed);

@@ -37,7 +37,7 @@ public class EventManager : MonoBehaviour
 	public Action OnPlayerCreated;
 	public Action<bool> OnGodmodeToggle = delegate { };
 	public static Action e_EnteringGameScene, e_ExitingGameScene;
-	public static Action<string> onGameEvent; // a story event, named by whoever raised it (e.g. an NPC's speakerID)
+	public static Action<string> onGameEvent; // A story event, named by whoever raised it (e.g. an NPC's speakerID)
 	public Action<float> OnCrabHit = delegate { };
 	public Action<(bool resumed, bool paused)> OnPauseToggle;
 	public Action onShowActivatableState, onHideActivatableState;
@@ -51,11 +51,23 @@ public class EventManager : MonoBehaviour
 		}
 	}
 
-	// listeners of an event by its class (e.g. PhaseEvent): TriggerEvent passes the event to each of them
+	// Listeners of an event by its class (e.g. PhaseEvent): TriggerEvent passes the event to each of them
 	static readonly Dictionary<Type, Delegate> listeners = new Dictionary<Type, Delegate>();
-	public static void StartListening<T>(Action<T> listener) => listeners[typeof(T)] = Delegate.Combine(listeners.GetValueOrDefault(typeof(T)), listener);
-	public static void StopListening<T>(Action<T> listener) => listeners[typeof(T)] = Delegate.Remove(listeners.GetValueOrDefault(typeof(T)), listener);
-	public static void TriggerEvent<T>(T e) => (listeners.GetValueOrDefault(typeof(T)) as Action<T>)?.Invoke(e);
+
+	public static void StartListening<T>(Action<T> listener)
+	{
+		listeners[typeof(T)] = Delegate.Combine(listeners.GetValueOrDefault(typeof(T)), listener);
+	}
+
+	public static void StopListening<T>(Action<T> listener)
+	{
+		listeners[typeof(T)] = Delegate.Remove(listeners.GetValueOrDefault(typeof(T)), listener);
+	}
+
+	public static void TriggerEvent<T>(T e)
+	{
+		(listeners.GetValueOrDefault(typeof(T)) as Action<T>)?.Invoke(e);
+	}
 
 	// I use System.Action for messages that don't take any parameters so it's really easy to do so without creating a procedure
 
@@ -130,7 +142,7 @@ public class EventManager : MonoBehaviour
 		}
 	}
 
-	// an enemy's hitbox struck another enemy; the attacker is passed
+	// An enemy's hitbox struck another enemy; the attacker is passed
 	public UnityEngine.Events.UnityEvent<Enemy> onEnemyHitAnother = new UnityEngine.Events.UnityEvent<Enemy>();
 
 	public delegate void UmamiRegenDel(UmamiRegenEvent e);

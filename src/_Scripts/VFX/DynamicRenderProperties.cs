@@ -4,13 +4,16 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class DynamicRenderProperties : RenderProperties
 {
-    // a broken piece's scale as set up, and how long it takes to fade in when it spawns
+    // A broken piece's scale as set up, and how long it takes to fade in when it spawns
     public Vector3 originalLocalScale;
     public float spawnTime = 0.5f;
 
-    public void Awake() => originalLocalScale = transform.localScale;
+    public void Awake()
+    {
+        originalLocalScale = transform.localScale;
+    }
 
-    // the piece shows: at its own scale, its value fading from 1 to 0 (or at once)
+    // The piece shows: at its own scale, its value fading from 1 to 0 (or at once)
     public void SpawnDynamicRenderProperties(bool fade = true)
     {
         gameObject.SetActive(true);
@@ -18,7 +21,10 @@ public class DynamicRenderProperties : RenderProperties
         if (fade) StartCoroutine(FadeRoutine()); else SetDespawnFloat(0f);
     }
 
-    public void ForceSpawn() => SpawnDynamicRenderProperties(false);
+    public void ForceSpawn()
+    {
+        SpawnDynamicRenderProperties(false);
+    }
 
     public void SetDespawnFloat(float f)
     {
@@ -26,7 +32,10 @@ public class DynamicRenderProperties : RenderProperties
         SetProperty();
     }
 
-    public void StartShrink(float time) => StartCoroutine(ShrinkRoutine(time));
+    public void StartShrink(float time)
+    {
+        StartCoroutine(ShrinkRoutine(time));
+    }
 
     IEnumerator FadeRoutine()
     {

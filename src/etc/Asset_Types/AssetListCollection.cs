@@ -249,8 +249,11 @@ public class AssetListCollection : ScriptableObject
 			levels = new int[WorldData.globalWorldData.worlds.Count];
 		}
 
-		// a level's place among the worlds
-		public static int Index(Level level) => WorldData.globalWorldData.worlds.FindIndex(w => w.worldChoice == level);
+		// A level's place among the worlds
+		public static int Index(Level level)
+		{
+			return WorldData.globalWorldData.worlds.FindIndex(w => w.worldChoice == level);
+		}
 
 		public int GetAmount(Level level)
 		{

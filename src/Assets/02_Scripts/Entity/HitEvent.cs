@@ -106,14 +106,19 @@ public class HitEvent {
     public bool deathblocked;
     public bool freezePlayer;
     public bool cannotPoiseBreak;
-    public bool newAggro; //only wakes the victim up to a fight: no damage
+    public bool newAggro; //Only wakes the victim up to a fight: no damage
     public bool requireFDirectionCheck = true;
     public float impactZoom;
     public HITTYPE hitType;
     public static readonly HITWEIGHT hitWeightClear = HITWEIGHT.NONE;
-    public bool isCounterBack => counterBack;
+    public bool isCounterBack { get { return counterBack; } }
     public string hitSFX;
-    public bool? poiseBreakOverride() => cannotPoiseBreak ? false : (bool?)null;
+
+    public bool? poiseBreakOverride()
+    {
+        return cannotPoiseBreak ? false : (bool?)null;
+    }
+
     #endregion
 
     public HitEvent() {
@@ -240,11 +245,19 @@ public class HitEvent {
             _ => 0
         };
     }
+
     #endregion
     
     
     #region Player Accessibles
-    public bool isWeakPoint { [MethodImpl(MethodImplOptions.NoInlining)] get => hitbox != null && hitbox.weakPoint; }
+    public bool isWeakPoint
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return hitbox != null && hitbox.weakPoint;
+        }
+    }
     /// <summary>
     /// Caps the potential damage of the current Hitevent, useful for stopping high damage swings from damaging the screenshake too much.
     /// </summary>
@@ -255,27 +268,84 @@ public class HitEvent {
     /// This is used to directly set or modify the base damage of the event. Should ONLY be used when trying to make the damagegold bonus more noticable and intuitive.
     /// </summary>
     public float baseDamage { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
-    public float damage {
-        [MethodImpl(MethodImplOptions.NoInlining)] get {
+
+    public float damage
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
             float d = (baseDamage + baseDamageAdditive) * (1f + damageMultiplier) + _extraDamage;
             return damageCap > 0f ? Mathf.Min(d, damageCap) : d;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)] set => baseDamage = value;
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        set
+        {
+            baseDamage = value;
+        }
     }
-    public string hitEventID { [MethodImpl(MethodImplOptions.NoInlining)] get => frameCreated + "_" + (source ? source.name : "") + "_" + (target ? target.name : ""); }
-    public bool parryable { [MethodImpl(MethodImplOptions.NoInlining)] get => hitbox != null && hitbox.parryable; }
-    public bool crushing { [MethodImpl(MethodImplOptions.NoInlining)] get => hitbox != null && hitbox.isCrushing; }
+
+    public string hitEventID
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return frameCreated + "_" + (source ? source.name : "") + "_" + (target ? target.name : "");
+        }
+    }
+
+    public bool parryable
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return hitbox != null && hitbox.parryable;
+        }
+    }
+
+    public bool crushing
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return hitbox != null && hitbox.isCrushing;
+        }
+    }
+
     /// <summary>
     /// This is only currently used for the shell defender upgrade, but is useful for knowing if the source of the damage is a shell (and not
     /// a coral, as an example). Only set this if you are very sure the thing damaging the enemies is the player, or an aggorb of some kind.
     /// </summary>
-    public int bonusShellDamage { [MethodImpl(MethodImplOptions.NoInlining)] get => hitbox != null ? hitbox.bonusShellDamage : 0; }
+    public int bonusShellDamage
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return hitbox != null ? hitbox.bonusShellDamage : 0;
+        }
+    }
+
     /// <summary>
     /// Whether or not this was created by the player OR a player-allied entity (aggorbs, shell defenders, etc....)
     /// </summary>
-    public bool createdByPlayer { [MethodImpl(MethodImplOptions.NoInlining)] get => source != null && source.team == Entity.TEAM.Player; }
+    public bool createdByPlayer
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return source != null && source.team == Entity.TEAM.Player;
+        }
+    }
+
     public void LockOn(bool active) { if (source is Player p) p.SetLockOnActive(active, false); }
-    public bool blockedByShield { [MethodImpl(MethodImplOptions.NoInlining)] get => blocked; }
+
+    public bool blockedByShield
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        get
+        {
+            return blocked;
+        }
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public float GetPoiseDamage()

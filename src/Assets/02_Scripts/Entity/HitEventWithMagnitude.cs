@@ -1,4 +1,4 @@
-//a hit that carries how hard it landed
+//A hit that carries how hard it landed
 public class HitEventWithMagnitude : HitEvent
 {
     public float magnitude;

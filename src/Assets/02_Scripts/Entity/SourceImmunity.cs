@@ -1,4 +1,4 @@
-// an immunity to the hits of one source (any, if null) in one damage context (parries, or all else), for a time
+// An immunity to the hits of one source (any, if null) in one damage context (parries, or all else), for a time
 public class SourceImmunity
 {
     public string name;
@@ -6,5 +6,8 @@ public class SourceImmunity
     public float time, endTime;
     public HitEvent.DamageContext damageContext;
 
-    public bool Covers(HitEvent e) => (source == null || e.source == source) && (damageContext == HitEvent.DamageContext.PARRY) == (e.damageType == HitEvent.DAMAGETYPE.PARRY);
+    public bool Covers(HitEvent e)
+    {
+        return (source == null || e.source == source) && (damageContext == HitEvent.DamageContext.PARRY) == (e.damageType == HitEvent.DAMAGETYPE.PARRY);
+    }
 }

@@ -39,13 +39,13 @@ public class IdleState : EnemyState
     [BoxGroup("Behavior")]
     public bool preventAutomaticAggro;
 
-    // the state run once the enemy has noticed its target, and the animation its idle starts with
+    // The state run once the enemy has noticed its target, and the animation its idle starts with
     [BoxGroup("Aggro")]
     public AIState aggroState;
     [HideInInspector]
     public string aggroAnimation;
 
-    // where the enemy looks next, in its own space; the agent's acceleration when it is not hurrying
+    // Where the enemy looks next, in its own space; the agent's acceleration when it is not hurrying
     public Vector3 lookForward;
     [HideInInspector]
     public float baseAcceleration;
@@ -206,7 +206,7 @@ public class IdleState : EnemyState
 
     }
 
-    // the target died: the enemy forgets it and goes back to its patrol
+    // The target died: the enemy forgets it and goes back to its patrol
     public void OnTargetDeath()
     {
         GameManager.instance.onPlayerDie.RemoveListener(OnTargetDeath);
@@ -597,7 +597,7 @@ public class IdleState : EnemyState
             enemy._forward = (enemy.aiDestination.Value - enemy.transform.position).normalized;
     }
 
-    // the nodes left to walk before the route starts over: a ping-pong route walks back the way it came
+    // The nodes left to walk before the route starts over: a ping-pong route walks back the way it came
     public void ResetPatrolCycle()
     {
         nextPatrolCycle = new List<Transform>(patrolRouteNodes);

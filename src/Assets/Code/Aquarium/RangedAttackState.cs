@@ -31,7 +31,7 @@ public class RangedAttackState : EnemyState
     [BoxGroup("Behavior")]
     public string animationTrigger;
 
-    // a state that has forced this attack: it stays valid until the attack is through
+    // A state that has forced this attack: it stays valid until the attack is through
     [HideInInspector] public AIState otherState;
 
     public override string ToString() { return "Ranged"; }

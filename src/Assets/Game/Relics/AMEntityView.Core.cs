@@ -106,7 +106,7 @@ public partial class EntityView : MonoBehaviour
                 r.enabled = visible;
     }
 
-    // shows the entity again, its renderers fading in from clear
+    // Shows the entity again, its renderers fading in from clear
     public void IntroFadeIn(float time = 0.5f)
     {
         SetVisible(true);

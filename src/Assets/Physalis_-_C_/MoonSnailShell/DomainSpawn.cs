@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// a place in a domain where something is put out when a domain shell activates (see MoonSnailShell_Domain)
+// A place in a domain where something is put out when a domain shell activates (see MoonSnailShell_Domain)
 public class DomainSpawn : MonoBehaviour
 {
     public enum SpawnDomain { Cloud }
@@ -10,11 +10,24 @@ public class DomainSpawn : MonoBehaviour
     public SpawnDomain domain;
     public GameObject prefab;
 
-    public void OnEnable() => spawns.Add(this);
-    public void OnDisable() => spawns.Remove(this);
+    public void OnEnable()
+    {
+        spawns.Add(this);
+    }
 
-    public static DomainSpawn GetDomainSpawnAt(SpawnDomain domain) => spawns.Find(s => s.domain == domain);
+    public void OnDisable()
+    {
+        spawns.Remove(this);
+    }
 
-    // puts the prefab out here, facing the shell that spawned it
-    public void Spawn(MoonSnailShell shell) => Instantiate(prefab, transform.position, transform.rotation).transform.LookAt(shell.transform);
+    public static DomainSpawn GetDomainSpawnAt(SpawnDomain domain)
+    {
+        return spawns.Find(s => s.domain == domain);
+    }
+
+    // Puts the prefab out here, facing the shell that spawned it
+    public void Spawn(MoonSnailShell shell)
+    {
+        Instantiate(prefab, transform.position, transform.rotation).transform.LookAt(shell.transform);
+    }
 }

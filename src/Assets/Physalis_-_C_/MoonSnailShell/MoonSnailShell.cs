@@ -62,9 +62,9 @@ public class MoonSnailShell : InteractableEntity
     public bool debugActive;
 
     public static List<MoonSnailShell> currentShells;
-    //the shell the player last entered, and whether the player is in their body or in the dream as a spirit
+    //The shell the player last entered, and whether the player is in their body or in the dream as a spirit
     public static MoonSnailShell lastActivatedMSS;
-    // the player entered a shell to rest in it
+    // The player entered a shell to rest in it
     public static event System.Action<MoonSnailShell> EnterShellEvent;
     public enum Dimension { Body, Spirit }
     public static Dimension CurrentDimension;
@@ -79,7 +79,7 @@ public class MoonSnailShell : InteractableEntity
 
     public WorldPoint worldPoint;
 
-    //the record of a shell the player was placed at in a level
+    //The record of a shell the player was placed at in a level
     public MoonSnailShell(PlayerLocationData location, WorldPoint worldPoint)
     {
         mssNumber = location.mssIndex;

@@ -11,7 +11,7 @@ public class MoonSnailShell_Domain : MoonSnailShell
 {
     [FormerlySerializedAs("fallbackData")]
     public MSSCollectable fallbackCollectable;
-    // collected the first time this shell activates
+    // Collected the first time this shell activates
     public Collectable trackCollectable;
 
     public override bool interactable

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public partial class CoralMaterialRandomizer
 {
-    // gives the coral's renderers the chosen material (the imposter's own material on the last LOD)
+    // Gives the coral's renderers the chosen material (the imposter's own material on the last LOD)
     public void UpdateSelectedMaterial(int i)
     {
         if (locked)

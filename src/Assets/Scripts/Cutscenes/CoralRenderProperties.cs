@@ -5,7 +5,19 @@ using NaughtyAttributes;
 public class CoralRenderProperties : RenderProperties
 {
     public bool testMode;
-    public new int index { get => base.index; set => base.index = value; }
+
+    public new int index
+    {
+        get
+        {
+            return base.index;
+        }
+        set
+        {
+            base.index = value;
+        }
+    }
+
     public string nameID1;
     [ColorUsage(false, true)]
     public Color[] color1;

@@ -5,10 +5,16 @@ public class CutsceneMaster : MonoBehaviour
 {
     public static CutsceneMaster instance;
 
-    public void Awake() => instance = this;
+    public void Awake()
+    {
+        instance = this;
+    }
 
-    //eases the time scale from the slow motion back to normal over the given seconds
-    public void SlowMoOut(float time) => StartCoroutine(SlowMoOutRoutine(time));
+    //Eases the time scale from the slow motion back to normal over the given seconds
+    public void SlowMoOut(float time)
+    {
+        StartCoroutine(SlowMoOutRoutine(time));
+    }
 
     public IEnumerator SlowMoOutRoutine(float time)
     {

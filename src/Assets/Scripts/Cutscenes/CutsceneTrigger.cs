@@ -90,7 +90,10 @@ public class CutsceneTrigger : MonoBehaviour
         return true;
     }
 
-    public void DestroyCutsceneTrigger() => Destroy(gameObject);
+    public void DestroyCutsceneTrigger()
+    {
+        Destroy(gameObject);
+    }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Start()

@@ -15,8 +15,16 @@ public class SceneLinker : MonoBehaviour
     public static class Vis
     {
         static readonly Dictionary<string, int> visits = new Dictionary<string, int>();
-        public static int GetVisits(string scene) => visits.TryGetValue(scene, out int v) ? v : 0;
-        public static void SetVisits(string scene, int count) => visits[scene] = count;
+
+        public static int GetVisits(string scene)
+        {
+            return visits.TryGetValue(scene, out int v) ? v : 0;
+        }
+
+        public static void SetVisits(string scene, int count)
+        {
+            visits[scene] = count;
+        }
     }
 
     public static SceneLinker Instance;

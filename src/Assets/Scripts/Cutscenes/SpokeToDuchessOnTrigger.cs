@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SpokeToDuchessOnTrigger : ProgressReaderBase
 {
-    // the flag that says the player spoke to the Duchess
+    // The flag that says the player spoke to the Duchess
     public ProgressBool region;
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

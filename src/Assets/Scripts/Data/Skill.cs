@@ -5,15 +5,21 @@ public class Skill
 {
     public string name;
     public bool unlocked;
-    // levels bought, out of max
+    // Levels bought, out of max
     public int count;
     public int max = 1;
 
-    public bool complete => count >= max;
+    public bool complete { get { return count >= max; } }
 
-    public int GetCount() => count;
+    public int GetCount()
+    {
+        return count;
+    }
 
-    public int GetMax() => max;
+    public int GetMax()
+    {
+        return max;
+    }
 
     public void Complete()
     {

@@ -1,7 +1,10 @@
 // A skill tree unlock's state, kept in the active save's UnlockableData.
 public static class SkillTreeUnlocksExtensions
 {
-    public static string p_uniqueID(this SkillTreeUnlocks skill) => "skill_" + skill;
+    public static string p_uniqueID(this SkillTreeUnlocks skill)
+    {
+        return "skill_" + skill;
+    }
 
     public static bool IsUnlocked(this SkillTreeUnlocks skill)
     {

@@ -2,5 +2,8 @@ using UnityEngine;
 
 public static class DebugDisplay
 {
-    public static void DisplayText(string key, string text, Color color) => Debug.Log(key + ": " + text);
+    public static void DisplayText(string key, string text, Color color)
+    {
+        Debug.Log(key + ": " + text);
+    }
 }

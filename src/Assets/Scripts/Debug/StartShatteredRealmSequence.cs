@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class StartShatteredRealmSequence : MonoBehaviour
 {
-    // the sequence of the scene, watched by the canary debug
+    // The sequence of the scene, watched by the canary debug
     public static StartShatteredRealmSequence Canary;
     public Behaviour mainBehaviour;
 

@@ -21,7 +21,7 @@ public class ShellPile : Enemy
 	[BoxGroup("Stuck Shell")]
 	[Range(0, 100)]
 	public float spawnTorque;
-	// the points the pile's shells sit on, the materials its shells alternate and the room it's in
+	// The points the pile's shells sit on, the materials its shells alternate and the room it's in
 	public Vector3[] MainPoints;
 	public Material shellpile2, shellpile3;
 	public Transform dungeonRoom;

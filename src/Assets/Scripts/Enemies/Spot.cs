@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a point a stuck shell sits on, and the portal (room exit) it leads back to
+// A point a stuck shell sits on, and the portal (room exit) it leads back to
 public class Spot : MonoBehaviour
 {
 	public Transform portal;

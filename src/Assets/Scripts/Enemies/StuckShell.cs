@@ -36,7 +36,7 @@ public class StuckShell : Enemy
 
 	public bool EnableShell()
 	{
-		if(!shell.pile && !onGround) // the shell has already exited the pile but we need to make it visible on the stuck shell
+		if(!shell.pile && !onGround) // The shell has already exited the pile but we need to make it visible on the stuck shell
 		{
 			shell.model.enabled = true;
 		}

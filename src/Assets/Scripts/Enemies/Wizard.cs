@@ -32,10 +32,17 @@ public class Wizard : Character
 	public Quaternion rotateTo;
 	public float walkSpeed, defaultMoveSpeed, defaultStoppingDistance, rotationSpeed, currentGravityVelocity, navigationRadius, navigationUnworthy;
 	public bool useNavigation, isOverridingMovement, canMove, useStopDistance, hasGravity, isPathfinding;
-	public bool grounded => onGround;
-	public Character target => brainActive ? aggroTarget : null;
-	public float normalizedVelocity => rb.velocity._YToZero().magnitude / Mathf.Max(walkSpeed, 1f);
-	public NavigationArrowState navigationArrowState => navigationArrow.position.y < transform.position.y ? NavigationArrowState.Down : NavigationArrowState.Up;
+	public bool grounded { get { return onGround; } }
+	public Character target { get { return brainActive ? aggroTarget : null; } }
+	public float normalizedVelocity { get { return rb.velocity._YToZero().magnitude / Mathf.Max(walkSpeed, 1f); } }
+
+	public NavigationArrowState navigationArrowState
+	{
+		get
+		{
+			return navigationArrow.position.y < transform.position.y ? NavigationArrowState.Down : NavigationArrowState.Up;
+		}
+	}
 
     //rotation/aiming
     [SerializeField] public string animTriggerAttack = "Spin";
@@ -47,7 +54,7 @@ public class Wizard : Character
 		if (dungeonRoom != null) dungeonRoom.currentEnemies.Add(this);
 	}
 
-	public Character aggroTarget => Player.instance;
+	public Character aggroTarget { get { return Player.instance; } }
 
     public void Update()
 	{

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a place the player rests at: the level, region and moon snail shell (or world point) it respawns the player from
+// A place the player rests at: the level, region and moon snail shell (or world point) it respawns the player from
 public class PlayerCheckPoint : MonoBehaviour
 {
     public Level level;

@@ -33,7 +33,7 @@ public class PlayerCorpse : InteractableEntity {
     }
 
     public static PlayerCorpse currentCorpse = null;
-    // raised when the player dies (GameManager.PlayerDied)
+    // Raised when the player dies (GameManager.PlayerDied)
     public static System.Action OnPlayerDeath;
     public Level levelParent;
     [ReadOnly]
@@ -44,7 +44,7 @@ public class PlayerCorpse : InteractableEntity {
     public string[] layersForSurface;                                // which layers can a corpse 'fall on'? we can add an override to this if this is ever expanded
 
     public override SpearTech.SPEARHITTYPE spearableType => SpearTech.SPEARHITTYPE.CORPSE;
-    public override bool currentlySpearable => Level.instance == this.levelParent;
+    public override bool currentlySpearable { get { return Level.instance == this.levelParent; } }
 
     public void AddToSpearTargetableList() {
         Player.instance.spearThrowingTargets.Add(this);

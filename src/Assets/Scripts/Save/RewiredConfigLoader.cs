@@ -1,6 +1,6 @@
 using System;
 
-// a controller map as written to the save folder
+// A controller map as written to the save folder
 [Serializable]
 public class FullControllerData
 {
@@ -12,7 +12,7 @@ public class FullControllerData
 /// </summary>
 public static class RewiredConfigLoader
 {
-    // the maps were read from the save folder (or must not be read again)
+    // The maps were read from the save folder (or must not be read again)
     public static bool configDataLoaded;
 
     public static string GetData(string key)
@@ -31,7 +31,7 @@ public static class RewiredConfigLoader
         SaveDataMgr.Save(key, new FullControllerData { data = value });
     }
 
-    // forget the maps in memory: they are read from the save folder again
+    // Forget the maps in memory: they are read from the save folder again
     public static void ResetConfig()
     {
         UserSettings.current.controllerMapTable.Clear();
@@ -43,7 +43,7 @@ public static class RewiredConfigLoader
         configDataLoaded = true;
     }
 
-    // the player's maps are dropped, in memory and in the save folder: Rewired's own maps stay
+    // The player's maps are dropped, in memory and in the save folder: Rewired's own maps stay
     public static void ResetControllerMapToFactory()
     {
         foreach (var key in new System.Collections.Generic.List<string>(UserSettings.current.controllerMapTable.Keys))

@@ -1,4 +1,4 @@
-// the user settings' values by name, or the given default when one was never set
+// The user settings' values by name, or the given default when one was never set
 public static class SaveFile
 {
     public static object ReadProperty(string key, object defaultValue)

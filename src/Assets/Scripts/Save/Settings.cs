@@ -6,7 +6,7 @@ using UnityEngine.Rendering.PostProcessing;
 /// </summary>
 public static class Settings
 {
-    // the scene's global post-processing volume, which the bloom and ambient occlusion settings switch
+    // The scene's global post-processing volume, which the bloom and ambient occlusion settings switch
     public static PostProcessVolume mainCamGlobalVol
     {
         get

@@ -21,9 +21,15 @@ public class SettingsOptionsStruct
         this.action = action;
     }
 
-    public int GetCurrentIndex() => UserSettings.GetInt(stringIndex);
+    public int GetCurrentIndex()
+    {
+        return UserSettings.GetInt(stringIndex);
+    }
 
-    public void DoAction(int value) => action(value);
+    public void DoAction(int value)
+    {
+        action(value);
+    }
 
     public static SettingsOptionsStruct graphicsQuality = new SettingsOptionsStruct("gfx", 2, v => { QualitySettings.SetQualityLevel(v); UserSettings.current.SetGraphicsQuality(v); });
     public static SettingsOptionsStruct stereoRender = new SettingsOptionsStruct("str", 0, v => { });
@@ -35,7 +41,13 @@ public class SettingsOptionsStruct
     public static SettingsOptionsStruct aspectRatio = new SettingsOptionsStruct("res", (int)ResolutionOptions.Aspect16x9, v => UserSettings.SetVSync());
     public static SettingsOptionsStruct displayResolution = new SettingsOptionsStruct("resIndex", 1, v => UserSettings.SetResolution());
 
-    static SettingsOptionsStruct[] all => new[] { graphicsQuality, stereoRender, displayMode, frameRateCap, textureQuality, motionBlurEnabled, sunShaftsEnabled, aspectRatio, displayResolution };
+    static SettingsOptionsStruct[] all
+    {
+        get
+        {
+            return new[] { graphicsQuality, stereoRender, displayMode, frameRateCap, textureQuality, motionBlurEnabled, sunShaftsEnabled, aspectRatio, displayResolution };
+        }
+    }
 
     /// <summary> Gives every setting missing from the user settings its default. </summary>
     public static void UpdateStrings()

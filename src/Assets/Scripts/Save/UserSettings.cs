@@ -163,12 +163,15 @@ public class UserSettings
         }
     }
 
-    // the options menu's settings by name: an enum keeps its value's index in allEnumOptions, a slider its float's bits
+    // The options menu's settings by name: an enum keeps its value's index in allEnumOptions, a slider its float's bits
     public static string[] allToggleOptions = { "EnemyHealthBars", "MenuMusicToggle", "InvertXAimAim", "InvertYAimAim" };
     public static string[] allSliderOptions = { "MasterVolume", "MusicVolume", "SFXVolume" };
     public static string[] allEnumOptions = Enum.GetNames(typeof(CrabFile.AssistPreset)).Concat(new[] { "Off", "On" }).ToArray();
 
-    public static bool GetToggle(string index) => GetBool(index);
+    public static bool GetToggle(string index)
+    {
+        return GetBool(index);
+    }
 
     public static void SetToggle(string index, bool on)
     {
@@ -176,7 +179,10 @@ public class UserSettings
         SaveSettingsToFile();
     }
 
-    public static float GetSlider(string index) => BitConverter.Int32BitsToSingle(GetInt(index));
+    public static float GetSlider(string index)
+    {
+        return BitConverter.Int32BitsToSingle(GetInt(index));
+    }
 
     public static void SetSlider(string index, float value)
     {
@@ -184,11 +190,20 @@ public class UserSettings
         SaveSettingsToFile();
     }
 
-    public static int GetEnumIndex(string value) => Math.Max(0, Array.IndexOf(allEnumOptions, value));
+    public static int GetEnumIndex(string value)
+    {
+        return Math.Max(0, Array.IndexOf(allEnumOptions, value));
+    }
 
-    public static string GetEnum(string index) => allEnumOptions[GetInt(index)];
+    public static string GetEnum(string index)
+    {
+        return allEnumOptions[GetInt(index)];
+    }
 
-    public static string GetString(string index) => GetEnum(index);
+    public static string GetString(string index)
+    {
+        return GetEnum(index);
+    }
 
     public static void SetEnum(string index, string value)
     {
@@ -196,13 +211,22 @@ public class UserSettings
         SaveSettingsToFile();
     }
 
-    public static void SetPreset(string preset) => SetEnum("UIPreset", preset);
+    public static void SetPreset(string preset)
+    {
+        SetEnum("UIPreset", preset);
+    }
 
-    public static void SaveLastAllEnum() => SaveSettingsToFile();
+    public static void SaveLastAllEnum()
+    {
+        SaveSettingsToFile();
+    }
 
-    public static string GetPrintableFromString(string value) => System.Text.RegularExpressions.Regex.Replace(value, "(?<=[a-z])(?=[A-Z0-9])", " ");
+    public static string GetPrintableFromString(string value)
+    {
+        return System.Text.RegularExpressions.Regex.Replace(value, "(?<=[a-z])(?=[A-Z0-9])", " ");
+    }
 
-    // the screen's resolution, no larger than the given size
+    // The screen's resolution, no larger than the given size
     public static Resolution GetCurrentResolution(int maxWidth, int maxHeight)
     {
         return new Resolution { width = Math.Min(Screen.width, maxWidth), height = Math.Min(Screen.height, maxHeight), refreshRate = Screen.currentResolution.refreshRate };

@@ -1,9 +1,9 @@
 public partial class BreakOnImpact
 {
-    // time since the broken pieces began to despawn
+    // Time since the broken pieces began to despawn
     public float timeElapsed;
 
-    // a prop broken earlier in this session shows broken again
+    // A prop broken earlier in this session shows broken again
     public void CheckStates()
     {
         if (!ObjectBroken.IsBroken(gameObject)) return;

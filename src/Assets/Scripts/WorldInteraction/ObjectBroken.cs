@@ -6,9 +6,18 @@ public static class ObjectBroken
 {
     static readonly HashSet<string> broken = new HashSet<string>();
 
-    static string Key(GameObject obj) => obj.scene.name + "/" + obj.name;
+    static string Key(GameObject obj)
+    {
+        return obj.scene.name + "/" + obj.name;
+    }
 
-    public static void Broken(GameObject obj) => broken.Add(Key(obj));
+    public static void Broken(GameObject obj)
+    {
+        broken.Add(Key(obj));
+    }
 
-    public static bool IsBroken(GameObject obj) => broken.Contains(Key(obj));
+    public static bool IsBroken(GameObject obj)
+    {
+        return broken.Contains(Key(obj));
+    }
 }

@@ -14,7 +14,7 @@ public class EncounterData : ScriptableObject {
         public Enemy enemyPrefab;
         public Vector3 position;
         public Vector3 eulerRotation;
-        public Pose spawnPosition => new Pose(position, Quaternion.Euler(eulerRotation));
+        public Pose spawnPosition { get { return new Pose(position, Quaternion.Euler(eulerRotation)); } }
         public EnemyState startingState;
         public GameObject[] dropsOnDeath;
         public bool hideOnStart;

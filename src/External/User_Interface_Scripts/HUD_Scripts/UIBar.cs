@@ -21,7 +21,7 @@ public class UIBar : MonoBehaviour {
     public Color bleachedColor = Color.gray;
     public Color fillColor = Color.white;
 
-    public float fillTarget => maxAmount > 0 ? (float)currentAmount / maxAmount : 0;
+    public float fillTarget { get { return maxAmount > 0 ? (float)currentAmount / maxAmount : 0; } }
 
     public virtual void Awake() {
         if (fill) {
@@ -34,7 +34,7 @@ public class UIBar : MonoBehaviour {
         target = p;
     }
 
-    // follows the player again, filled to its maximum
+    // Follows the player again, filled to its maximum
     public void RefillBar(Player p) {
         Init(p);
         SetAmount(maxAmount, false);

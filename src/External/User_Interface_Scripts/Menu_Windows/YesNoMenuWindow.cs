@@ -5,12 +5,40 @@ public class YesNoMenuWindow : MenuWindow {
     public ButtonFlag Yes, No;
     public bool choice;
     public event Action<YesNoMenuWindow> OnComplete;
-    // the question's title and body, and the answers' labels
+    // The question's title and body, and the answers' labels
     public TMPro.TextMeshProUGUI headerLabel, middleLabel;
-    public string header { set => headerLabel.text = value; }
-    public string middleText { set => middleLabel.text = value; }
-    public string yesText { set => Yes.label.text = value; }
-    public string noText { set => No.label.text = value; }
+
+    public string header
+    {
+        set
+        {
+            headerLabel.text = value;
+        }
+    }
+
+    public string middleText
+    {
+        set
+        {
+            middleLabel.text = value;
+        }
+    }
+
+    public string yesText
+    {
+        set
+        {
+            Yes.label.text = value;
+        }
+    }
+
+    public string noText
+    {
+        set
+        {
+            No.label.text = value;
+        }
+    }
 
     public override void Awake() {
         base.Awake();

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// keeps a boss's drop routine tracked when the boss dies outside its origin scene
+// Keeps a boss's drop routine tracked when the boss dies outside its origin scene
 public class AlwaysDropHandler : MonoBehaviour
 {
     public Coroutine dropRoutine;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// an enemy's animation events raised by name (from its AI states): the animator trigger and the enemy's method of that name
+// An enemy's animation events raised by name (from its AI states): the animator trigger and the enemy's method of that name
 public class AnimationEvents
 {
     readonly Enemy enemy;

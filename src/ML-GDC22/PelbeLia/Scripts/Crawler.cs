@@ -1,4 +1,4 @@
-// an enemy that crawls along the ground
+// An enemy that crawls along the ground
 public class Crawler : Enemy
 {
 }

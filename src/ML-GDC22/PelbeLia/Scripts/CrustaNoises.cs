@@ -1,4 +1,4 @@
-// counters of crustacean hit sounds, sent to FMOD as parameters
+// Counters of crustacean hit sounds, sent to FMOD as parameters
 public class CrustaNoises
 {
     public static CrustaNoises s = new CrustaNoises();

@@ -71,7 +71,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public virtual float moveForce => 200;
 
-    public float rotateSpeed => isAlly ? Player.instance.currentLookSmoothRate : 4800f;
+    public float rotateSpeed { get { return isAlly ? Player.instance.currentLookSmoothRate : 4800f; } }
 
     public virtual float aggroRadius { get; set; } = 20f;
 
@@ -107,7 +107,13 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     [ReadOnly]
     public bool preventAggro = false;
 
-    public virtual bool withinAggroRadius => GameManager.instance ? Vector3.Distance(transform.position, Player.instance.transform.position) < aggroRadius : true;
+    public virtual bool withinAggroRadius
+    {
+        get
+        {
+            return GameManager.instance ? Vector3.Distance(transform.position, Player.instance.transform.position) < aggroRadius : true;
+        }
+    }
 
     [ReadOnly]
     [BoxGroup("Movement")]
@@ -170,13 +176,13 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
     [EnableIf("overrideUmamiDrop")]
     public int overrideUmamiValue = 1; 
 
-    public int umamiDrops => overrideUmamiDrop ? overrideUmamiValue :stats.umamiDrops;
+    public int umamiDrops { get { return overrideUmamiDrop ? overrideUmamiValue :stats.umamiDrops; } }
 
     public bool skipUmamiEmission;
 
-    public Vector2 clips => stats.clipDrops;
+    public Vector2 clips { get { return stats.clipDrops; } }
 
-    public override bool requireFishingGame => stats.requireFishingGame;
+    public override bool requireFishingGame { get { return stats.requireFishingGame; } }
 
     public virtual float fallDeathDistance => -stats.behavior.fallDeathDistance;
     public bool _hasTriedEnemyViewGet;
@@ -345,7 +351,13 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public override bool serializeWeight => true;
 
-    public override bool showEntityHealth => base.showEntityHealth && GameManager.instance && UserSettings.GetBool("EnemyHealthBars") && DenDen.instance;
+    public override bool showEntityHealth
+    {
+        get
+        {
+            return base.showEntityHealth && GameManager.instance && UserSettings.GetBool("EnemyHealthBars") && DenDen.instance;
+        }
+    }
 
     
 
@@ -827,8 +839,8 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
 
     public Vector3 cachedAggroTargetPosition;
     public float lastCachedAggroTargetPosition;
-    public virtual Vector3 vectorToAggroTarget => aggroTargetPosition - GetSpearPoint();
-    public override Character aggroTarget => attackTargetOverride ?? newTarget ?? Player.instance;
+    public virtual Vector3 vectorToAggroTarget { get { return aggroTargetPosition - GetSpearPoint(); } }
+    public override Character aggroTarget { get { return attackTargetOverride ?? newTarget ?? Player.instance; } }
 
     public override TEAM team => isAlly ? TEAM.Player : TEAM.Enemy;
 
@@ -1893,7 +1905,11 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         }
 
 
-        if (e.poiseMulti < 0) { PoiseBreak(e); return true; }
+        if (e.poiseMulti < 0)
+        {
+            PoiseBreak(e);
+            return true;
+        }
         return TryTakePoiseDamage(e.damage * e.poiseMulti * multi);
     }
 

@@ -13,7 +13,7 @@ public partial class Enemy
         Aggroed
     }
 
-    public AggroState aggroState => aggro ? AggroState.Aggroed : AggroState.Passive;
+    public AggroState aggroState { get { return aggro ? AggroState.Aggroed : AggroState.Passive; } }
     [Serializable] public class DeathSettings { public bool resetsCheckpointOnDeath, resetsLocationOnDeath, noDelay; }
     public DeathSettings deathSettings = new DeathSettings();
     public event Action<Enemy> aggroStateChanged;
@@ -22,6 +22,7 @@ public partial class Enemy
     public UnityEvent<HitEvent> onHitboxSuccess = new UnityEvent<HitEvent>(), onKillEntity = new UnityEvent<HitEvent>();
     public UnityEvent onGrabSuccess = new UnityEvent();
     public Action<HitEvent> onDamaged;
+
     public override bool TakeDamage(HitEvent e)
     {
         if (!base.TakeDamage(e))
@@ -29,57 +30,66 @@ public partial class Enemy
         onDamaged?.Invoke(e);
         return true;
     }
+
     AnimationEvents _animationEvents;
-    public AnimationEvents animationEvents => _animationEvents ??= new AnimationEvents(this);
-    public bool grabSuccess => grabbedEntity != null;
+    public AnimationEvents animationEvents { get { return _animationEvents ??= new AnimationEvents(this); } }
+    public bool grabSuccess { get { return grabbedEntity != null; } }
+
     public override void GrabEntity(Entity e, Transform grabTransform, Transform grabCameraTransform = null)
     {
         base.GrabEntity(e, grabTransform, grabCameraTransform);
         onGrabSuccess.Invoke();
     }
+
     public Action<Entity> onFocusEvent, onLoseFocusEvent;
     public CameraController cameraController;
-    // the points an EnemyScaler moves with the enemy's size
+    // The points an EnemyScaler moves with the enemy's size
     public Transform damageThresholdTransform, weakspotTransform, aggroEyeTransform, attackTransform;
     public EnemyScaler enemyScaler;
-    public Character target => aggro ? aggroTarget : null;
-    public EnemyTarget currentTarget => EnemyTarget.Of(this);
-    // flinching from a hit; a tough enemy's flinch can be cut short, a throwable one can be speared mid-flinch
+    public Character target { get { return aggro ? aggroTarget : null; } }
+    public EnemyTarget currentTarget { get { return EnemyTarget.Of(this); } }
+    // Flinching from a hit; a tough enemy's flinch can be cut short, a throwable one can be speared mid-flinch
     public bool isFlinching, tough, isThrowable;
     public Coroutine flinchCoroutine;
-    public bool idle => !aggro;
+    public bool idle { get { return !aggro; } }
 
-    public bool alwaysAggro => stats.alwaysAggro;
-    public bool constantAggroRadius => stats.constantAggroRadius;
-    public virtual float visualAggroAngle => stats.visualAggroAngle;
-    public bool nonFriction => stats.nonFriction;
-    public bool canPathfindThroughGunk => stats.pathfindThroughGunk;
-    public bool overridePoise => stats.overridePoise;
-    public bool overrideKnockbackMultiplier => stats.overrideKnockbackMultiplier;
-    public bool overridePoiseBreakTime => stats.overridePoiseBreakTime;
-    public int startingPoiseOverride => stats.startingPoiseOverride;
-    public float knockbackMultiplier => stats.GetKnockbackMultiplier();
-    public float poiseBreakTimeOverride => stats.poiseBreakTimeOverride;
-    public bool immuneToPoiseBreak => stats.immuneToPoiseBreak;
-    public FishingStats fishingStats => stats.fishingStats;
-    public bool lookAtPlayerWhenFished => stats.lookAtPlayerWhenFished;
-    public Vector2 clipDrops => stats.clipDrops;
-    public bool actualRagdollDeath => stats.actualRagdollDeath;
-    public bool kinematicDeath => stats.kinematicDeath;
-    public bool gravityOnDeath => stats.gravityOnDeath;
-    public bool blockAutoTargeting => stats.blockAutoTargeting;
-    public bool ignoreLineOfSight => stats.ignoreFocusLOS;
+    public bool alwaysAggro { get { return stats.alwaysAggro; } }
+    public bool constantAggroRadius { get { return stats.constantAggroRadius; } }
+    public virtual float visualAggroAngle { get { return stats.visualAggroAngle; } }
+    public bool nonFriction { get { return stats.nonFriction; } }
+    public bool canPathfindThroughGunk { get { return stats.pathfindThroughGunk; } }
+    public bool overridePoise { get { return stats.overridePoise; } }
+    public bool overrideKnockbackMultiplier { get { return stats.overrideKnockbackMultiplier; } }
+    public bool overridePoiseBreakTime { get { return stats.overridePoiseBreakTime; } }
+    public int startingPoiseOverride { get { return stats.startingPoiseOverride; } }
+    public float knockbackMultiplier { get { return stats.GetKnockbackMultiplier(); } }
+    public float poiseBreakTimeOverride { get { return stats.poiseBreakTimeOverride; } }
+    public bool immuneToPoiseBreak { get { return stats.immuneToPoiseBreak; } }
+    public FishingStats fishingStats { get { return stats.fishingStats; } }
+    public bool lookAtPlayerWhenFished { get { return stats.lookAtPlayerWhenFished; } }
+    public Vector2 clipDrops { get { return stats.clipDrops; } }
+    public bool actualRagdollDeath { get { return stats.actualRagdollDeath; } }
+    public bool kinematicDeath { get { return stats.kinematicDeath; } }
+    public bool gravityOnDeath { get { return stats.gravityOnDeath; } }
+    public bool blockAutoTargeting { get { return stats.blockAutoTargeting; } }
+    public bool ignoreLineOfSight { get { return stats.ignoreFocusLOS; } }
 
     public bool canSpawnDrops = true;
-    // set on enemies spawned into an arena: they die with its floor
+    // Set on enemies spawned into an arena: they die with its floor
     public bool killWithFloorArena;
 
     [HideInInspector]
     public float aggroMultiplier = 1;
-    // a test gym's enemy, once made ready to join the fight club
+    // A test gym's enemy, once made ready to join the fight club
     public bool spawned;
     public Sprite enemyIcon;
-    public void Setup(float aggroMultiplier) { this.aggroMultiplier = aggroMultiplier; spawned = true; }
+
+    public void Setup(float aggroMultiplier)
+    {
+        this.aggroMultiplier = aggroMultiplier;
+        spawned = true;
+    }
+
     [HideInInspector]
     public float manualMiniStunTime;
     [HideInInspector]
@@ -90,13 +100,26 @@ public partial class Enemy
     public float lastTransitionTime;
 
     public ChaseState _chaseState;
-    public ChaseState chaseState => _chaseState ? _chaseState : _chaseState = GetComponentInChildren<ChaseState>(true);
 
-    public float DistanceFromTarget => Vector3.Distance(transform.position, aggroTarget.transform.position);
+    public ChaseState chaseState
+    {
+        get
+        {
+            return _chaseState ? _chaseState : _chaseState = GetComponentInChildren<ChaseState>(true);
+        }
+    }
 
-    public List<AIState> states => new List<AIState>(aiStates);
+    public float DistanceFromTarget
+    {
+        get
+        {
+            return Vector3.Distance(transform.position, aggroTarget.transform.position);
+        }
+    }
 
-    public float angle => transform.eulerAngles.y;
+    public List<AIState> states { get { return new List<AIState>(aiStates); } }
+
+    public float angle { get { return transform.eulerAngles.y; } }
 
     public bool IsAlive
     {
@@ -122,15 +145,23 @@ public partial class Enemy
         onAIStateEntered.Invoke(to);
         OnStateChange?.Invoke(from, to);
     }
+
     public event Action<AIState, AIState> OnStateChange;
-    // the effect left behind when the enemy is put away
+    // The effect left behind when the enemy is put away
     public GameObject deactivateFX;
+
     public void DeactivateWithFX()
     {
         if (deactivateFX != null) Instantiate(deactivateFX, transform.position, transform.rotation);
         gameObject.SetActive(false);
     }
-    public float distance2DToTarget { get { Vector3 d = aggroTargetPosition - transform.position; d.y = 0f; return d.magnitude; } }
+
+    public float distance2DToTarget { get
+    {
+        Vector3 d = aggroTargetPosition - transform.position;
+        d.y = 0f;
+        return d.magnitude;
+    } }
 
     public void SetState(string stateName)
     {
@@ -151,7 +182,7 @@ public partial class Enemy
         aggro = false;
     }
 
-    // spawns one umami geode at the offset, its up along the given direction
+    // Spawns one umami geode at the offset, its up along the given direction
     public void SpawnUmamiCrystal(Vector3 offset, Vector3 up, bool playSFX)
     {
         GameObject go = Instantiate(stats.umamiGhost.geodeToUse, transform.position + offset, Quaternion.FromToRotation(Vector3.up, up), GameManager.instance.transform);
@@ -200,7 +231,7 @@ public partial class Enemy
         public IdleRotation idleRotation;
     }
 
-    // where the enemy turns back to when it can't aim at its target
+    // Where the enemy turns back to when it can't aim at its target
     public IdleTarget targetState = new IdleTarget();
     public Ragdoll ragDoll;
     public GameObject exclamationMarkFX;
@@ -209,12 +240,18 @@ public partial class Enemy
     public bool leashed;
     public bool permadeath, killsWithPermaDeathAlive;
     public int _aggroCheckFrame = -1;
-    public bool cachedAggroTargetPositionThisFrame => _aggroCheckFrame == Time.frameCount;
+    public bool cachedAggroTargetPositionThisFrame { get { return _aggroCheckFrame == Time.frameCount; } }
 
-    // an enemy led farther than its aggro radius from its spawn goes back
-    public bool Leashed() => leashed = Vector3.Distance(transform.position, spawnPos) > aggroRadius;
+    // An enemy led farther than its aggro radius from its spawn goes back
+    public bool Leashed()
+    {
+        return leashed = Vector3.Distance(transform.position, spawnPos) > aggroRadius;
+    }
 
-    public Vector3 FetchOwnerFocus(Enemy e) => e.newTarget.GetFocusPos();
+    public Vector3 FetchOwnerFocus(Enemy e)
+    {
+        return e.newTarget.GetFocusPos();
+    }
 
     public void AggroCheckRoutine()
     {
@@ -222,7 +259,7 @@ public partial class Enemy
         UpdateView();
     }
 
-    // a hard landing costs poise
+    // A hard landing costs poise
     public void TestStun(float fallHeight)
     {
         if (fallHeight > 0)
@@ -339,7 +376,7 @@ public partial class Enemy
         yield return null;
     }
 
-    // drops that despawn once the player walks away from them
+    // Drops that despawn once the player walks away from them
     public IEnumerator NearbyPlayerDespawnerRoutine(DropData drop)
     {
         var roll = drop.Roll();
@@ -387,28 +424,40 @@ public partial class Enemy
         return closest ? closest.transform : null;
     }
 
-    // the way the enemy faces at rest
+    // The way the enemy faces at rest
     public Vector3 neutralForward
     {
-        get => Quaternion.Euler(0f, targetState.idleRotation.YaxisOrientation, 0f) * Vector3.forward;
-        set => targetState.idleRotation.YaxisOrientation = Quaternion.LookRotation(value).eulerAngles.y;
+        get
+        {
+            return Quaternion.Euler(0f, targetState.idleRotation.YaxisOrientation, 0f) * Vector3.forward;
+        }
+        set
+        {
+            targetState.idleRotation.YaxisOrientation = Quaternion.LookRotation(value).eulerAngles.y;
+        }
     }
 
-    // where the idle enemy walks to (its spawn point when null)
+    // Where the idle enemy walks to (its spawn point when null)
     public Vector3? aiDestination;
 
-    // when the enemy last heard a fellow enemy's alert, and who raised it
+    // When the enemy last heard a fellow enemy's alert, and who raised it
     public float heardEnemy;
     public Enemy enemyWhoHeard;
 
-    // whether the enemy may be culled (subclasses narrow it)
-    public virtual bool canBeCulled => !neverCull;
+    // Whether the enemy may be culled (subclasses narrow it)
+    public virtual bool canBeCulled { get { return !neverCull; } }
 
     public event Action onBreakStart;
 
-    public bool hasLineOfSight => aggroTarget && !Physics.Linecast(GetFocusPos(), aggroTarget.GetFocusPos(), GameManager.instance.lmask_EnemyVisionBlock, QueryTriggerInteraction.Ignore);
+    public bool hasLineOfSight
+    {
+        get
+        {
+            return aggroTarget && !Physics.Linecast(GetFocusPos(), aggroTarget.GetFocusPos(), GameManager.instance.lmask_EnemyVisionBlock, QueryTriggerInteraction.Ignore);
+        }
+    }
 
-    // when the animation last raised an event (an attack's hit frame...)
+    // When the animation last raised an event (an attack's hit frame...)
     public float lastAnimationTriggerTime;
 
     public override void AnimationTrigger(int index)
@@ -417,10 +466,13 @@ public partial class Enemy
         lastAnimationTriggerTime = Time.time;
     }
 
-    // how much of a threat the enemy is in a fight
-    public int GetAttackValue() => stats.combatMusicWeight;
+    // How much of a threat the enemy is in a fight
+    public int GetAttackValue()
+    {
+        return stats.combatMusicWeight;
+    }
 
-    // a hold on the enemy (a bobbit trap...) ends in a finishing blow from its owner
+    // A hold on the enemy (a bobbit trap...) ends in a finishing blow from its owner
     public void ExecuteAttempt(Entity source, Vector3 from)
     {
         if (!dead)

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the character an enemy aims at, as that enemy sees it: its center, how many enemies took it on before this one, the aim offset
+// The character an enemy aims at, as that enemy sees it: its center, how many enemies took it on before this one, the aim offset
 public class EnemyTarget
 {
     public Character character;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a point the spear can be loaded with, standing where its owner stood
+// A point the spear can be loaded with, standing where its owner stood
 public class Footstool
 {
     public Component owner;

@@ -4,7 +4,7 @@ public class Music : MonoBehaviour
 {
     public static Music instance;
 
-    // how many enemies currently want the combat music; above zero it plays
+    // How many enemies currently want the combat music; above zero it plays
     public int combatMusicCount;
 
     public void Awake()

@@ -1,6 +1,6 @@
 using UnityEngine.SceneManagement;
 
-// the scene the game session started in
+// The scene the game session started in
 public static class OriginSceneID
 {
     public static string originScene;

@@ -17,7 +17,7 @@ public class Ragdoll : MonoBehaviour
         }
     }
 
-    // puts every body part back in the pose it started in, at rest
+    // Puts every body part back in the pose it started in, at rest
     public void RestoreDefault()
     {
         for (int i = 0; i < bodyInterfaces.Length; i++)

@@ -5,7 +5,7 @@ public class RagdollBodyInterface : MonoBehaviour
     public Rigidbody body;
     public float reactionForce = 5f;
 
-    // pushes this body part away from the hitter, parts further down the chain less
+    // Pushes this body part away from the hitter, parts further down the chain less
     public void PlayReaction(int direction, int index)
     {
         if (body)

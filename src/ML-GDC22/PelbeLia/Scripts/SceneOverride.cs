@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace SceneManagement
 {
-    // per-scene replacement of enemy drops
+    // Per-scene replacement of enemy drops
     public class SceneOverride : MonoBehaviour
     {
         public static SceneOverride s;

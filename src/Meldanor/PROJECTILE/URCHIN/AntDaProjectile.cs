@@ -1,9 +1,12 @@
 using UnityEngine;
 
-//an urchin that follows its thrower when he teleports
+//An urchin that follows its thrower when he teleports
 public class AntDaProjectile : UrchinTossUrchin
 {
     public Animator animator;
 
-    public void CrossfadeTeleport() => animator.CrossFadeInFixedTime("Teleport", .1f);
+    public void CrossfadeTeleport()
+    {
+        animator.CrossFadeInFixedTime("Teleport", .1f);
+    }
 }

@@ -137,7 +137,7 @@ public class UrchinTossUrchin : ProjectileEntity, ISpawned
         return found;
     }
 
-    // the well's pull on a body: toward each of its centers, by gravityRange over the distance
+    // The well's pull on a body: toward each of its centers, by gravityRange over the distance
     public Vector3 PullVector(Vector3 position, List<Vector3> centers)
     {
         Vector3 pull = Vector3.zero;
@@ -154,7 +154,7 @@ public class UrchinTossUrchin : ProjectileEntity, ISpawned
         stuckEntity = null;
     }
 
-    //thrown again as when it first came out: its starting arc, no slower than minVelocity
+    //Thrown again as when it first came out: its starting arc, no slower than minVelocity
     public void ResetToOriginal()
     {
         urchinDead = false;

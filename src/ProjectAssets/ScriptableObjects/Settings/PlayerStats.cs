@@ -121,9 +121,12 @@ public class PlayerStats : ScriptableObject
     {
         switch(weight)
         {
-            case ShellStats.WEIGHT.Light:   return knockbackThresholdLight;
-            case ShellStats.WEIGHT.Medium:  return knockbackThresholdMed;
-            case ShellStats.WEIGHT.Heavy:   return knockbackThresholdHeavy;
+            case ShellStats.WEIGHT.Light:
+                return knockbackThresholdLight;
+            case ShellStats.WEIGHT.Medium:
+                return knockbackThresholdMed;
+            case ShellStats.WEIGHT.Heavy:
+                return knockbackThresholdHeavy;
         }
         return 0;
     }
@@ -252,7 +255,7 @@ public class PlayerStats : ScriptableObject
     [Foldout("AssistMode")] public int assistInvincibilityFrames;
     [Foldout("AssistMode")] public float assistParryWindow;
 
-    // the state a shell ability leaves the player in (TechHolder)
+    // The state a shell ability leaves the player in (TechHolder)
     public enum ShellState { Normal, Fusion, Frenzy, Shatter, Bulwark, Juggernaut, Bandana, Citadel, OriginalSpectral }
     public enum ConfusionState { Normal, Confused, ImMixedUp }
     [Foldout("Shell State")] public ShellState shellState;
@@ -261,7 +264,11 @@ public class PlayerStats : ScriptableObject
     [Foldout("Shell State")] public int hammerCount;
     // 1: mouse and keyboard, 2: gamepad
     [Foldout("Shell State")] public int mouseState;
-    public bool IsMouseAndKeyboard() => mouseState == 1;
+
+    public bool IsMouseAndKeyboard()
+    {
+        return mouseState == 1;
+    }
 }
 
 [System.Serializable]

@@ -43,14 +43,14 @@ public class NPC_MoonSnail : NPC_Shopkeeper
         Dialogue.instance.EnterDialogueMode($"{speakerID}_GhostTutorial2");
     }
 
-    // once its talk is over the snail leaves
+    // Once its talk is over the snail leaves
     public IEnumerator DisableObject()
     {
         yield return new WaitUntil(() => Dialogue.instance.state == Dialogue.DialogueState.Ended);
         gameObject.SetActive(false);
     }
 
-    // every shell use is bought: the prompt's pin is taken and the snail is done
+    // Every shell use is bought: the prompt's pin is taken and the snail is done
     public void PinDismiss()
     {
         active = false;

@@ -42,7 +42,7 @@ public class AfterImageMaker : MonoBehaviour
         }
     }
 
-    // the frames still to collect; collecting stops once the goal is reached
+    // The frames still to collect; collecting stops once the goal is reached
     public void UpdateAfterImage()
     {
         imageCount = imageGoal - frameCaches.Count;

@@ -2,7 +2,7 @@ using Dreamteck.Splines;
 using UnityEngine;
 using UnityEngine.Events;
 
-//runs a boss along a spline (the rocket fights); the fight's current one is reached statically
+//Runs a boss along a spline (the rocket fights); the fight's current one is reached statically
 public class AISplineController : MonoBehaviour
 {
     public static AISplineController spline;

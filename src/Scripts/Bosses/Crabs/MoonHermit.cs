@@ -23,7 +23,7 @@ public class MoonHermit : HermitMimic
 
     public float moonHermitAdditiveFloat;
 
-    // the parts that turn to face the player while it blocks
+    // The parts that turn to face the player while it blocks
     [System.Serializable]
     public class BlockJoint
     {
@@ -38,7 +38,7 @@ public class MoonHermit : HermitMimic
 
     public bool isHolding, isDeflatting, flipping, impossible, hasFloppedOut;
 
-    // the player's attach point, brought level with the given transform
+    // The player's attach point, brought level with the given transform
     public Vector3 FlatPlayerAttachPosition(Transform from)
     {
         Vector3 point = Player.instance.GetFocusPos();

@@ -16,14 +16,14 @@ public class Pagurus : Crab
 
     public static Pagurus instance;
 
-    // the move Pagurus is making across the ocean while it runs; none while it waits to be placed
+    // The move Pagurus is making across the ocean while it runs; none while it waits to be placed
     public Coroutine joeMove;
 
     public bool hidden;
 
     public float executeHPThreshold;
 
-    // the point the player holds on by; its hurtbox is off while Pagurus hides
+    // The point the player holds on by; its hurtbox is off while Pagurus hides
     public Transform grabPoint;
 
     public override bool canBeFocused

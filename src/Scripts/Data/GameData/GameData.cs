@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-// the developer readouts that the god-mode overlay (GodmodeReadout) shows, by category
+// The developer readouts that the god-mode overlay (GodmodeReadout) shows, by category
 public class GameData
 {
     public static GameData instance = new GameData();
@@ -11,7 +11,10 @@ public class GameData
     {
         public readonly List<string> lines = new List<string>();
 
-        public string Log() => string.Join("\n", lines);
+        public string Log()
+        {
+            return string.Join("\n", lines);
+        }
     }
 
     public Dictionary<ReadoutCategory, DevData> categoryData = new Dictionary<ReadoutCategory, DevData>();

@@ -44,7 +44,7 @@ public class Heikea : Crab
         }
     }
 
-    //the boss drops its aggro while the English Patient status holds it
+    //The boss drops its aggro while the English Patient status holds it
     public void CheckEnglishPatient()
     {
         if (statusEffects.englishPatient.value > 0)

@@ -23,16 +23,24 @@ public class HermitMimic : Crab
 
     [HideInInspector] public Shell currentShell;
     public bool startHidden;
-    public bool hasMimic => currentShell != null;
+    public bool hasMimic { get { return currentShell != null; } }
     public float randomActionCooldown;
     public Coroutine mineAfterDelayCoroutine;
     public HoleInTheGround holeInTheGround = new HoleInTheGround();
     public bool attackInactive;
 
-    // the mimic's AI states: each is a child AIState of that name
+    // The mimic's AI states: each is a child AIState of that name
     public enum States { Chase, WaitForTarget, WaitForJumpscare, Roll, ExtendedIdle, AggroRelease, Hide, Exit, HidePopAnimation, StandUpAnimation, Parried }
-    public void SetActiveState(States s) => SetState(s.ToString());
-    public bool inFSM(States s) => _currentAIState != null && _currentAIState.name == s.ToString();
+
+    public void SetActiveState(States s)
+    {
+        SetState(s.ToString());
+    }
+
+    public bool inFSM(States s)
+    {
+        return _currentAIState != null && _currentAIState.name == s.ToString();
+    }
 
     public bool blocking
     {
@@ -51,11 +59,14 @@ public class HermitMimic : Crab
         }
     }
 
-    public bool rolling => animator.GetBool("Roll");
+    public bool rolling { get { return animator.GetBool("Roll"); } }
 
     public bool hiding
     {
-        get => animator.GetBool("IsHiding");
+        get
+        {
+            return animator.GetBool("IsHiding");
+        }
         set
         {
             animator.SetBool("IsHiding", value);
@@ -74,7 +85,13 @@ public class HermitMimic : Crab
         }
     }
 
-    public override float moveForce => animator.GetFloat("Speed") * stats.movement.defaultMoveSpeed * (currentShell == null ? noShellSpeedMultiplier : 1f);
+    public override float moveForce
+    {
+        get
+        {
+            return animator.GetFloat("Speed") * stats.movement.defaultMoveSpeed * (currentShell == null ? noShellSpeedMultiplier : 1f);
+        }
+    }
 
     public override bool currentlySpearable => base.currentlySpearable && !hiding && blocking;
     public bool agr;
@@ -322,7 +339,7 @@ public class HermitMimic : Crab
         }
     }
 
-    // spawns the particle prefab of that name from Resources, facing rotation, and clears it away after
+    // Spawns the particle prefab of that name from Resources, facing rotation, and clears it away after
     public void PlayOrientedParticle(string particle, Vector3 position, Quaternion? rotation = null)
     {
         GameObject prefab = Resources.Load<GameObject>(particle);
@@ -330,7 +347,7 @@ public class HermitMimic : Crab
             StartCoroutine(KillAfter(Instantiate(prefab, position, rotation ?? Quaternion.identity), 3));
     }
 
-    // hits every other entity the ray from origin along dir meets, knocked along knockDir
+    // Hits every other entity the ray from origin along dir meets, knocked along knockDir
     public void EntityOnRaycastHit(Vector3 origin, Vector3 dir, Vector3 knockDir, HitEvent override_hitEvent)
     {
         foreach (RaycastHit hit in Physics.RaycastAll(origin, dir, 2f, ~0, QueryTriggerInteraction.Collide))

@@ -1,10 +1,13 @@
 using System;
 
-// the hole a hermit mimic hides in; taken while it hides, freed once it comes out
+// The hole a hermit mimic hides in; taken while it hides, freed once it comes out
 [Serializable]
 public class HoleInTheGround
 {
     public bool occupied = true;
 
-    public void MarkedForUnOccuppation() => occupied = false;
+    public void MarkedForUnOccuppation()
+    {
+        occupied = false;
+    }
 }

@@ -45,7 +45,7 @@ public class CausticsController : MonoBehaviour
         public static int CAMERA_FADE_DISTANCE_ID = Shader.PropertyToID("_CausticsCameraFadeDistance");
         public static int CAMERA_FADE_OFFSET_ID = Shader.PropertyToID("_CausticsCameraFadeOffset"); 
         public static int KELP_GLOW_DIR_ID = Shader.PropertyToID("_KelpGlowDir"); 
-	// the shader of the materials that take the caustics
+	// The shader of the materials that take the caustics
 	public Shader shader;
 
 	public static void Apply(Material material, DepthFogPPSSettings.CausticsData data)

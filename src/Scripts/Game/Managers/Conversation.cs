@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a conversation asset: the dialogue index of each of its chapters (see DiegeticUIDisplay)
+// A conversation asset: the dialogue index of each of its chapters (see DiegeticUIDisplay)
 public class Conversation : ScriptableObject
 {
     public string[] chapters;

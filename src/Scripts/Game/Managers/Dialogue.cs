@@ -11,7 +11,7 @@ public class Dialogue : MonoBehaviour
     public enum DialogueState { Ended, Running }
 
     public static Dialogue instance;
-    public static bool isActive => instance != null && instance.state == DialogueState.Running;
+    public static bool isActive { get { return instance != null && instance.state == DialogueState.Running; } }
     public static UnityEvent OnDialogueStarted = new UnityEvent();
 
     public UnityEvent<ProgressData> onDialogueStarted = new UnityEvent<ProgressData>();
@@ -28,7 +28,10 @@ public class Dialogue : MonoBehaviour
         instance = this;
     }
 
-    public void StartDialogue(string index) => EnterDialogueMode(index);
+    public void StartDialogue(string index)
+    {
+        EnterDialogueMode(index);
+    }
 
     public void EnterDialogueMode(string index, NPC npc = null)
     {

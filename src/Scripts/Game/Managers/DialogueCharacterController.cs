@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the speaker names that dialogue lines carry
+// The speaker names that dialogue lines carry
 public static class DialogueCharacterController
 {
 	public const string NullName = "", SecretCharacter = "Secret";
@@ -15,7 +15,7 @@ public class DialogueCharacterPortrait
 	public Sprite portrait;
 }
 
-// the dialogue history menu: while it replays past lines, speakers keep their raw names
+// The dialogue history menu: while it replays past lines, speakers keep their raw names
 public static class DMenu_EventRecall
 {
 	public static bool recoveringHistory;

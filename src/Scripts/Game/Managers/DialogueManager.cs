@@ -29,8 +29,9 @@ public class DialogueManager : MonoBehaviour
 		instance = this;
 	}
 
-	// dialogue files loaded to run later, or at once when runNow
+	// Dialogue files loaded to run later, or at once when runNow
 	public static readonly List<string> savedDialogue = new List<string>();
+
 	public static void LoadSavedDialogue(string[] files, bool runNow)
 	{
 		savedDialogue.AddRange(files);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// plays conversations in the world, a chapter at a time, through the Dialogue
+// Plays conversations in the world, a chapter at a time, through the Dialogue
 public class DiegeticUIDisplay : MonoBehaviour
 {
     public static DiegeticUIDisplay instance;
@@ -11,5 +11,8 @@ public class DiegeticUIDisplay : MonoBehaviour
         instance = this;
     }
 
-    public void StartChaptDialogue(Conversation conversation, int chapter) => Dialogue.instance.StartDialogue(conversation.chapters[chapter]);
+    public void StartChaptDialogue(Conversation conversation, int chapter)
+    {
+        Dialogue.instance.StartDialogue(conversation.chapters[chapter]);
+    }
 }

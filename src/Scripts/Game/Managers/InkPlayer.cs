@@ -7,10 +7,17 @@ public class InkPlayer
     public class VariablesState
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
         public object this[string name]
         {
-            get => values.TryGetValue(name, out object v) ? v : null;
-            set => values[name] = value;
+            get
+            {
+                return values.TryGetValue(name, out object v) ? v : null;
+            }
+            set
+            {
+                values[name] = value;
+            }
         }
     }
 
@@ -21,7 +28,7 @@ public class InkPlayer
 
     public readonly InkStory Story = new InkStory();
 
-    // sets a variable from its text (a bool, a number, else the text); gives back the value it had
+    // Sets a variable from its text (a bool, a number, else the text); gives back the value it had
     public void RuntimeVarChange(string name, string value, out object previous)
     {
         previous = Story.variablesState[name];

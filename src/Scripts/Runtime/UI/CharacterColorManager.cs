@@ -2,16 +2,23 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// the UI colour of each character, by name
+// The UI colour of each character, by name
 public class CharacterColorManager : MonoBehaviour
 {
     [Serializable]
-    public struct CharacterColor { public string name; public Color color; }
+    public struct CharacterColor
+    {
+        public string name;
+        public Color color;
+    }
 
     public static CharacterColorManager instance;
     public List<CharacterColor> colors = new List<CharacterColor>();
 
-    public void Awake() => instance = this;
+    public void Awake()
+    {
+        instance = this;
+    }
 
     public Color GetCharacterColor(string characterName)
     {

@@ -28,7 +28,7 @@ public class FightclubButtonList : PagedButtonList
         InitializeCapsules();
     }
 
-    // one button for each encounter the club offers
+    // One button for each encounter the club offers
     public void InitializeCapsules()
     {
         foreach (EncounterData data in encounterDatas)

@@ -9,7 +9,7 @@ public class FightclubMenu : MenuWindow
     public Player fighter;
     public List<Enemy> enemies;
 
-    // the best share of each encounter's enemies beaten so far
+    // The best share of each encounter's enemies beaten so far
     public static Dictionary<EncounterData, float> bestScores = new Dictionary<EncounterData, float>();
 
     public static void RecordScore(EncounterData data, float score)
@@ -23,8 +23,13 @@ public class FightclubMenu : MenuWindow
         return Mathf.RoundToInt((bestScores.TryGetValue(data, out float score) ? score : 0f) * 100f) + "%";
     }
 
-    // the enemies a test gym offers to fight
-    public class JoinableItem { public Sprite icon; public string title, description; public bool idle; }
+    // The enemies a test gym offers to fight
+    public class JoinableItem
+    {
+        public Sprite icon;
+        public string title, description;
+        public bool idle;
+    }
     public List<JoinableItem> joinableItems = new List<JoinableItem>();
 
     public void AddJoinableItem(Sprite icon, string title, string description, bool idle)

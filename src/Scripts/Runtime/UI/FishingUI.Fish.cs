@@ -11,11 +11,11 @@ public partial class FishingUI
     public Image timerFill;
     float fishDartRandomizeChance;
 
-    // each frame: clear the bars' physics, aim at the input, dart the fish around the ring, land it once the success bar is full
+    // Each frame: clear the bars' physics, aim at the input, dart the fish around the ring, land it once the success bar is full
     public void ResetPhysicsBars()
     {
         playerBarRB.velocity = targetFishRB.velocity = Vector2.zero;
-        // past the timeout UpdateSuccess keeps the target on the fish
+        // Past the timeout UpdateSuccess keeps the target on the fish
         if (Time.time <= gameTimeStarted + timeoutTime) fishTargetAngle = Mathf.Repeat(Vector2.SignedAngle(Vector2.up, targetCircle.rectTransform.up), 360f);
         currentWaitTime -= Time.deltaTime;
         if (!darting && currentWaitTime <= 0f)

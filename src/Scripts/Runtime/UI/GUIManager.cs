@@ -336,7 +336,10 @@ public partial class GUIManager : MonoBehaviour
 	}
 
 	// A level's scene has loaded: the HUD shows as the level allows.
-	public void OnSceneLoaded(Scene scene, LoadSceneMode mode) => UpdateCanvasVisibility();
+	public void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+	{
+		UpdateCanvasVisibility();
+	}
 
 	public void OnDisable()
 	{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// swaps the sprite of the Image beside it
+// Swaps the sprite of the Image beside it
 public class ImageDetail : MonoBehaviour
 {
     public Sprite[] sprites;
@@ -9,7 +9,10 @@ public class ImageDetail : MonoBehaviour
 
     public int whatSpriteToUse
     {
-        get => _whatSpriteToUse;
+        get
+        {
+            return _whatSpriteToUse;
+        }
         set
         {
             if (value == _whatSpriteToUse) return;

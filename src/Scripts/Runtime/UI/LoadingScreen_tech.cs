@@ -154,8 +154,15 @@ public partial class LoadingScreen : MonoBehaviour
         blockingAudio = false;
     }
 
-    public static void DisplayScreen() => instance.StartLoading();
-    public static void RemoveScreen() => instance.FinishLoading();
+    public static void DisplayScreen()
+    {
+        instance.StartLoading();
+    }
+
+    public static void RemoveScreen()
+    {
+        instance.FinishLoading();
+    }
     
     public virtual IEnumerator LoadingRoutine(IEnumerator[] processes, bool save, Action runAfter, float delay)
     {

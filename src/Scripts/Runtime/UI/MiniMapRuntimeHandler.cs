@@ -4,14 +4,36 @@ using UnityEngine;
 public class MiniMapRuntimeHandler : MonoBehaviour
 {
     static MiniMapRuntimeHandler _instance;
-    public static MiniMapRuntimeHandler instance => _instance != null ? _instance : _instance = new GameObject("MiniMap").AddComponent<MiniMapRuntimeHandler>();
+
+    public static MiniMapRuntimeHandler instance
+    {
+        get
+        {
+            return _instance != null ? _instance : _instance = new GameObject("MiniMap").AddComponent<MiniMapRuntimeHandler>();
+        }
+    }
+
     public GameObject overworldMap, dungeonMap, bossMap;
 
-    public void Awake() => _instance = this;
+    public void Awake()
+    {
+        _instance = this;
+    }
 
-    public void ActivateOverworldMap() => Activate(overworldMap, "overworldMapActive");
-    public void ActivateDungeonMap() => Activate(dungeonMap, "dungeonMapActive");
-    public void ActivateBossMap() => Activate(bossMap, "bossMapActive");
+    public void ActivateOverworldMap()
+    {
+        Activate(overworldMap, "overworldMapActive");
+    }
+
+    public void ActivateDungeonMap()
+    {
+        Activate(dungeonMap, "dungeonMapActive");
+    }
+
+    public void ActivateBossMap()
+    {
+        Activate(bossMap, "bossMapActive");
+    }
 
     void Activate(GameObject map, string key)
     {

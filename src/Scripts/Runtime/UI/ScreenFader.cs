@@ -15,11 +15,16 @@ public class ScreenFader : MonoBehaviour
     {
         public float dur;
         public float amount;
-        public FAPair(float dur, float amount) { this.dur = dur; this.amount = amount; }
+
+        public FAPair(float dur, float amount)
+        {
+            this.dur = dur;
+            this.amount = amount;
+        }
     }
 
     public static ScreenFader instance;
-    public static ScreenFader Instance => instance;
+    public static ScreenFader Instance { get { return instance; } }
     public static bool isFading;
 
     public Image fadeImage;
@@ -31,11 +36,11 @@ public class ScreenFader : MonoBehaviour
     public AnimationCurve fadeInCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
     public float pipAmount;
 
-    // the cutscene fade: fadeOut fades to mediaColor over tweenTime; finished once the fade is done
+    // The cutscene fade: fadeOut fades to mediaColor over tweenTime; finished once the fade is done
     public float tweenTime = 1f;
     public Color mediaColor = Color.black;
     public bool fadeOut { set { if (value) TryFadeToColor(tweenTime, mediaColor, false); } }
-    public bool finished => !isFading;
+    public bool finished { get { return !isFading; } }
 
     Coroutine fade;
 
@@ -47,7 +52,10 @@ public class ScreenFader : MonoBehaviour
         fadeImage.color = Color.clear;
     }
 
-    public static void ScreenFade(Color color, float duration) => instance.TryFadeFromColor(duration, color, false);
+    public static void ScreenFade(Color color, float duration)
+    {
+        instance.TryFadeFromColor(duration, color, false);
+    }
 
     public void SetPipAmount(float amount)
     {

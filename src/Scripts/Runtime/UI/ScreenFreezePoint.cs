@@ -1,14 +1,17 @@
 using System.Collections;
 using UnityEngine;
 
-// a short hit-stop, started after a delay
+// A short hit-stop, started after a delay
 public class ScreenFreezePoint
 {
     public float duration, delay;
     public bool realtimeDelay;
     public string DebugSource;
 
-    public static ScreenFreezePoint New(float duration, float delay, bool realtimeDelay) => new ScreenFreezePoint { duration = duration, delay = delay, realtimeDelay = realtimeDelay };
+    public static ScreenFreezePoint New(float duration, float delay, bool realtimeDelay)
+    {
+        return new ScreenFreezePoint { duration = duration, delay = delay, realtimeDelay = realtimeDelay };
+    }
 
     public IEnumerator DoScreenFreeze()
     {

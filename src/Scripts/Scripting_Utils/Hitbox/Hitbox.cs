@@ -5,7 +5,7 @@ public class Hitbox : StaticHitbox
     public Vector3 previousPosition;
     public Vector3 _kbd;
     public bool hitboxAlwaysEnabled;
-    //how long an enemy hit by this stays electrocuted
+    //How long an enemy hit by this stays electrocuted
     public float electrocutiveness;
 
     [NaughtyAttributes.BoxGroup("Knockback Settings"), Range(0, 1), NaughtyAttributes.HideIf("hideDirectionalKnockback")] public float directionalKnockbackRatio = 0.4f;
@@ -30,11 +30,18 @@ public class Hitbox : StaticHitbox
     public float swingStrength = 1f;
     public System.Func<HitEvent, Vector3> swingFrom;
     public float swingStart, swingEnd;
-    public void DisableCollider() { enabled = false; if (collider != null) collider.enabled = false; }
-    // the first hurtbox of another entity this hitbox's collider overlaps, as a hit on it
+
+    public void DisableCollider()
+    {
+        enabled = false;
+        if (collider != null) collider.enabled = false;
+    }
+
+    // The first hurtbox of another entity this hitbox's collider overlaps, as a hit on it
     public bool CheckHurtboxCollision(out HitEvent e, out Hurtbox hurtbox)
     {
-        e = null; hurtbox = null;
+        e = null;
+        hurtbox = null;
         if (collider == null) return false;
         Bounds b = collider.bounds;
         foreach (Collider c in Physics.OverlapSphere(b.center, b.extents.magnitude, 1 << Hurtbox.LAYER, QueryTriggerInteraction.Collide))
@@ -47,18 +54,42 @@ public class Hitbox : StaticHitbox
         }
         return false;
     }
-    public void SetHitboxActive(bool on) { enabled = on; if (collider != null) collider.enabled = on; if (!on) Clear(); }
-    // on for time seconds, then off again unless stayOn
-    public System.Collections.IEnumerator ActiveHitbox(float time, bool stayOn) { SetHitboxActive(true); yield return new WaitForSeconds(time); if (!stayOn) SetHitboxActive(false); }
-    // off for time seconds, then on again
+
+    public void SetHitboxActive(bool on)
+    {
+        enabled = on;
+        if (collider != null) collider.enabled = on;
+        if (!on) Clear();
+    }
+
+    // On for time seconds, then off again unless stayOn
+    public System.Collections.IEnumerator ActiveHitbox(float time, bool stayOn)
+    {
+        SetHitboxActive(true);
+        yield return new WaitForSeconds(time);
+        if (!stayOn) SetHitboxActive(false);
+    }
+
+    // Off for time seconds, then on again
     public void DisableEntity(float time) { StartCoroutine(DisableRoutine(time)); }
-    System.Collections.IEnumerator DisableRoutine(float time) { SetHitboxActive(false); yield return new WaitForSeconds(time); SetHitboxActive(true); }
-    // the hits landed from delay to delay + time seconds from now knock away from the point from(e)
+
+    System.Collections.IEnumerator DisableRoutine(float time)
+    {
+        SetHitboxActive(false);
+        yield return new WaitForSeconds(time);
+        SetHitboxActive(true);
+    }
+
+    // The hits landed from delay to delay + time seconds from now knock away from the point from(e)
     public void Swing(System.Func<HitEvent, Vector3> from, float time, float delay)
     {
-        swingFrom = from; swingStart = Time.time + delay; swingEnd = swingStart + time;
-        OnHit -= ApplySwing; OnHit += ApplySwing;
+        swingFrom = from;
+        swingStart = Time.time + delay;
+        swingEnd = swingStart + time;
+        OnHit -= ApplySwing;
+        OnHit += ApplySwing;
     }
+
     void ApplySwing(HitEvent e)
     {
         if (Time.time < swingStart || Time.time > swingEnd) return;
@@ -109,7 +140,7 @@ public class Hitbox : StaticHitbox
         base.OnTriggerEnter(coll);
     }
 
-    //damage over time (per second) dealt to the entity of a gameobject, at most damageCap per tick
+    //Damage over time (per second) dealt to the entity of a gameobject, at most damageCap per tick
     public static void DamageHitTick(GameObject target, float damagePerSecond, Entity source, float damageCap, string tickName)
     {
         Entity e = target.GetComponentInParent<Entity>();

@@ -25,7 +25,7 @@ public class Hurtbox : MonoBehaviour
     [HideInInspector] public System.Collections.Generic.List<HitEvent> hitEvents = new System.Collections.Generic.List<HitEvent>();
     public virtual bool blocksAttacks => false;
 
-    public Entity rootEntity => lockedEntity != null ? lockedEntity : GetComponentInParent<Entity>();
+    public Entity rootEntity { get { return lockedEntity != null ? lockedEntity : GetComponentInParent<Entity>(); } }
 
     public void LockEntity(Entity e)
     {

@@ -1,4 +1,4 @@
-// the hitbox of the player's slam: what it hits is parried
+// The hitbox of the player's slam: what it hits is parried
 public class SlamParryHitbox : Hitbox
 {
     public override void ConfirmHit(HitEvent e)

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public partial class LevelUpCounter
 {
-    // the levels this counter's stat holds, the level-up it shows, and its character's colour and icon
+    // The levels this counter's stat holds, the level-up it shows, and its character's colour and icon
     public int level;
     public int levelUpID;
     public bool hasThumbnail;
@@ -12,7 +12,7 @@ public partial class LevelUpCounter
     public Image icon;
     public LocalizedText levelPrestigeHeader;
 
-    // shows the levels to buy, and the level the stat reaches with them
+    // Shows the levels to buy, and the level the stat reaches with them
     public void SetCount(int count, int reached = -1)
     {
         amount.text = count.ToString();
@@ -20,7 +20,7 @@ public partial class LevelUpCounter
             counter.text = reached.ToString();
     }
 
-    // a switch changed: the counter shows the levels its panel is buying of it
+    // A switch changed: the counter shows the levels its panel is buying of it
     public void OnResults()
     {
         int slot = System.Array.IndexOf(levelPanel.counters, this);

@@ -83,7 +83,7 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
         this.Read();
     }
 
-    // a slot of the save menu: its file (null if the slot is free) and the texts the menu made for it
+    // A slot of the save menu: its file (null if the slot is free) and the texts the menu made for it
     public void Init(CrabFile file, int slot, string levelString, string newFileString, bool isNewGame, int gems)
     {
         this.isNewGame = isNewGame;
@@ -96,7 +96,7 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
 
     static readonly Dictionary<string, Sprite> screenshots = new Dictionary<string, Sprite>();
 
-    // the picture of the area the file was saved in (Resources/SaveThumbnails/<area key>), loaded once
+    // The picture of the area the file was saved in (Resources/SaveThumbnails/<area key>), loaded once
     public Sprite CacheScreenshots()
     {
         string area = this.saveFile.locationData.recentAreaNameIndex ?? "";
@@ -104,7 +104,7 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
         return shot != null ? shot : this.thumbnail.sprite;
     }
 
-    // shows the texts of the keys set
+    // Shows the texts of the keys set
     public void Read()
     {
         this.RefreshLastSaved();
@@ -113,7 +113,7 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
         this.lastSavedTime.UpdateMessage();
     }
 
-    // leaving the slot drops a delete begun on it
+    // Leaving the slot drops a delete begun on it
     public void OnDeselect()
     {
         this.isPointerPressed = false;
@@ -121,8 +121,11 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
         this.loadFill.fillAmount = 0;
     }
 
-    // deleting asks for the hold: the slot fills and is deleted when full
-    public void DeletePrompt() => this.OnPointerDown(null);
+    // Deleting asks for the hold: the slot fills and is deleted when full
+    public void DeletePrompt()
+    {
+        this.OnPointerDown(null);
+    }
 
     public IEnumerator WaitCancelTime()
     {

@@ -44,11 +44,11 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
     public static bool hasQueuedTutorials;
 
     public SkillTreeWindow skillTreePanel => this._skillTree;
-    // set by the window while the tree's skills can be refunded
+    // Set by the window while the tree's skills can be refunded
     public bool refundMode;
 
-    // the first of the button's skills not learned yet (null once all are)
-    public SkillTreeData nextData => Array.Find(selectedData, d => !d.skill.IsUnlocked());
+    // The first of the button's skills not learned yet (null once all are)
+    public SkillTreeData nextData { get { return Array.Find(selectedData, d => !d.skill.IsUnlocked()); } }
 
     public bool purchased
     {
@@ -331,7 +331,7 @@ public class SkillTreeButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHand
         foreach (GameObject button in buttons) button.GetComponent<SkillTreeButtonFlag>().UpdateDisplay();
     }
 
-    // plays a tutorial's popups one after the other
+    // Plays a tutorial's popups one after the other
     public static IEnumerator PlayPopupCollection(TutorialData[] popups)
     {
         foreach (TutorialData popup in popups)

@@ -5,7 +5,18 @@ public static class SwitchFlag
 {
     static event Action onResults;
 
-    public static void Subscribe(Action listener) => onResults += listener;
-    public static void UnSubscribe(Action listener) => onResults -= listener;
-    public static void Switched() => onResults?.Invoke();
+    public static void Subscribe(Action listener)
+    {
+        onResults += listener;
+    }
+
+    public static void UnSubscribe(Action listener)
+    {
+        onResults -= listener;
+    }
+
+    public static void Switched()
+    {
+        onResults?.Invoke();
+    }
 }

@@ -4,7 +4,7 @@ public partial class ToggleFlag : IPointerEnterHandler, IPointerExitHandler
 {
     public string clickSound;
 
-    // the pointer is on the flag: the user, not the menu, is changing it
+    // The pointer is on the flag: the user, not the menu, is changing it
     public bool control;
 
     public void OnPointerEnter(PointerEventData eventData)

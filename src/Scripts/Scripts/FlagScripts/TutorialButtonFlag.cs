@@ -21,7 +21,7 @@ public class TutorialButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
         Init(TutorialData.database.IndexOf(data), GetComponentInParent<TutorialPanel>(), data.buttonTitle);
     }
 
-    // an optional tutorial's button shows once it is queued (done)
+    // An optional tutorial's button shows once it is queued (done)
     public void SetOptionalize(bool optional)
     {
         gameObject.SetActive(optional || optionalTutorialQueued);

@@ -10,8 +10,29 @@ public class ExplorationCanvas : MonoBehaviour
     public GameObject bottomRightTutorials;
     public GameObject topRightTutorials;
 
-    public bool bottomRightTutorialsActive { get => bottomRightTutorials.activeSelf; set => bottomRightTutorials.SetActive(value); }
-    public bool topRightTutorialsActive { get => topRightTutorials.activeSelf; set => topRightTutorials.SetActive(value); }
+    public bool bottomRightTutorialsActive
+    {
+        get
+        {
+            return bottomRightTutorials.activeSelf;
+        }
+        set
+        {
+            bottomRightTutorials.SetActive(value);
+        }
+    }
+
+    public bool topRightTutorialsActive
+    {
+        get
+        {
+            return topRightTutorials.activeSelf;
+        }
+        set
+        {
+            topRightTutorials.SetActive(value);
+        }
+    }
 
     public void Awake()
     {

@@ -23,21 +23,32 @@ public partial class HUDManager
         Player p = Player.instance;
         switch (stat)
         {
-            case StatDatabase.HP: return p.health;
-            case StatDatabase.HPMAX: return p.maxHp;
-            case StatDatabase.UMAMICRYSTALS: return p.umami;
-            case StatDatabase.UMAMICRYSTALSMAX: return p.umamiMeter.maxUmami;
-            case StatDatabase.BARBEDHOOK_EQUIP: return p.barbedHookLevel;
-            case StatDatabase.GUNKACCUM: case StatDatabase.GUNKACCUMMAX: return Affliction(p, typeof(GunkEffect), stat == StatDatabase.GUNKACCUMMAX);
-            case StatDatabase.HYPNOSISACCUM: case StatDatabase.HYPNOSISACCUMMAX: return Affliction(p, typeof(HypnosisEffect), stat == StatDatabase.HYPNOSISACCUMMAX);
-            case StatDatabase.SCOURACCUM: case StatDatabase.SCOURACCUMMAX: return Affliction(p, typeof(ScourEffect), stat == StatDatabase.SCOURACCUMMAX);
-            case StatDatabase.BLEACHACCUM: case StatDatabase.BLEACHACCUMMAX: return Affliction(p, typeof(BleachEffect), stat == StatDatabase.BLEACHACCUMMAX);
-            case StatDatabase.POISONACCUM: case StatDatabase.POISONACCUMMAX: return Affliction(p, typeof(Sludge), stat == StatDatabase.POISONACCUMMAX);
-            default: return CrabFile.current.GetInt(stat.ToString());
+            case StatDatabase.HP:
+                return p.health;
+            case StatDatabase.HPMAX:
+                return p.maxHp;
+            case StatDatabase.UMAMICRYSTALS:
+                return p.umami;
+            case StatDatabase.UMAMICRYSTALSMAX:
+                return p.umamiMeter.maxUmami;
+            case StatDatabase.BARBEDHOOK_EQUIP:
+                return p.barbedHookLevel;
+            case StatDatabase.GUNKACCUM: case StatDatabase.GUNKACCUMMAX:
+                return Affliction(p, typeof(GunkEffect), stat == StatDatabase.GUNKACCUMMAX);
+            case StatDatabase.HYPNOSISACCUM: case StatDatabase.HYPNOSISACCUMMAX:
+                return Affliction(p, typeof(HypnosisEffect), stat == StatDatabase.HYPNOSISACCUMMAX);
+            case StatDatabase.SCOURACCUM: case StatDatabase.SCOURACCUMMAX:
+                return Affliction(p, typeof(ScourEffect), stat == StatDatabase.SCOURACCUMMAX);
+            case StatDatabase.BLEACHACCUM: case StatDatabase.BLEACHACCUMMAX:
+                return Affliction(p, typeof(BleachEffect), stat == StatDatabase.BLEACHACCUMMAX);
+            case StatDatabase.POISONACCUM: case StatDatabase.POISONACCUMMAX:
+                return Affliction(p, typeof(Sludge), stat == StatDatabase.POISONACCUMMAX);
+            default:
+                return CrabFile.current.GetInt(stat.ToString());
         }
     }
 
-    // without the effect nothing has built up (of a whole of 1)
+    // Without the effect nothing has built up (of a whole of 1)
     static float Affliction(Player p, Type effectType, bool max)
     {
         StatusEffect effect = p.entityStatusEffects.GetFirstEffectOfType(effectType);

@@ -116,7 +116,7 @@ public partial class HUDManager : MonoBehaviour
     public bool umamiCounterShowing;
     public List<TutorialSidePrompt> sidePrompts = new List<TutorialSidePrompt>();
     // What GUIManager shows and hides with the HUD.
-    public Transform parent => canvas.transform;
+    public Transform parent { get { return canvas.transform; } }
 
     // The player's health bar follows their health; it is laid out anew when the maximum changes.
     public void UpdateHealthBar(float health, float max)

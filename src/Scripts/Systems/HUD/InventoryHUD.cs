@@ -8,7 +8,10 @@ public class InventoryHUD : MonoBehaviour
     public ItemVisualizer visualizedItem;
     public GameObject[] targets;
 
-    public void Awake() => Instance = this;
+    public void Awake()
+    {
+        Instance = this;
+    }
 
     public class ItemVisualizer : MonoBehaviour
     {

@@ -8,7 +8,10 @@ public class PlayerAccessoryManager : MonoBehaviour
     public static PlayerAccessoryManager instance;
     public List<PlayerAccessory> equippedAccessories = new List<PlayerAccessory>();
 
-    public static PlayerAccessoryManager Get() => instance ? instance : (instance = FindObjectOfType<PlayerAccessoryManager>() ?? new GameObject("PlayerAccessoryManager").AddComponent<PlayerAccessoryManager>());
+    public static PlayerAccessoryManager Get()
+    {
+        return instance ? instance : (instance = FindObjectOfType<PlayerAccessoryManager>() ?? new GameObject("PlayerAccessoryManager").AddComponent<PlayerAccessoryManager>());
+    }
 }
 
 [Serializable]

@@ -11,6 +11,13 @@ public class ShaderHUD : MonoBehaviour
         instance = this;
     }
 
-    public static void Open() => instance.overlay.SetActive(true);
-    public static void Close() => instance.overlay.SetActive(false);
+    public static void Open()
+    {
+        instance.overlay.SetActive(true);
+    }
+
+    public static void Close()
+    {
+        instance.overlay.SetActive(false);
+    }
 }

@@ -5,7 +5,7 @@ public partial class ScuttleportShellSpawner
 {
     public float shellFadeTime = 1f;
 
-    // fades the spawned shell in; a failed spawn's shell fades out instead and is put away
+    // Fades the spawned shell in; a failed spawn's shell fades out instead and is put away
     public IEnumerator FadeInShell(Shell shell, bool fadeIn)
     {
         for (float t = 0f; t < 1f; t += Time.deltaTime / shellFadeTime)

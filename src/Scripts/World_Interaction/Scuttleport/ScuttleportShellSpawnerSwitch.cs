@@ -18,7 +18,7 @@ public class ScuttleportShellSpawnerSwitch : InteractableEntity {
 
     [SerializeField] public ScuttleportShellSpawner shellSpawner;
     [SerializeField] public Animator animator;
-    // with requireLOS: the light beam that must reach the switch, nothing solid in between, and the way the player faced
+    // With requireLOS: the light beam that must reach the switch, nothing solid in between, and the way the player faced
     public Transform lightBeam;
     public Vector3 lightDirection = Vector3.forward;
     public LayerMask solidMask;

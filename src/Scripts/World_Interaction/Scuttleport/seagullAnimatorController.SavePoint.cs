@@ -1,6 +1,6 @@
 public partial class seagullAnimatorController
 {
-    // progress was saved or loaded: the seagulls play their save-point reaction
+    // Progress was saved or loaded: the seagulls play their save-point reaction
     public void OnSavePointReached(ProgressData data)
     {
         anim.SetTrigger("SavePointReached");

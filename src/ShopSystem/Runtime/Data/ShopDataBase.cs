@@ -3,7 +3,7 @@ using UnityEngine;
 public class ShopDataBase : ScriptableObject
 {
     public Sprite warpNotificationIcon;
-    // the shop is open for business
+    // The shop is open for business
     public bool operational = true;
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public virtual bool UpdateAndCheckAffordability() => true;

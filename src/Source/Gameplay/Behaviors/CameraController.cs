@@ -226,7 +226,7 @@ public class CameraController : MonoBehaviour
     public List<SlowZoomInstance> slowZoomInstances = new List<SlowZoomInstance>();
     public PostProcessExample waterDropsPP;
 
-    public static CameraController instance => _i;
+    public static CameraController instance { get { return _i; } }
     public Transform cameraTarget;
     public bool furniture, solveOffscreenTarget;
     public Vector3 centerCastPosition, DynamicRotation, relativeTargetOffset;
@@ -282,7 +282,10 @@ public class CameraController : MonoBehaviour
         shakeTime = Mathf.Max(shakeTime, time);
     }
 
-    public void AddCameraShake(float strength) => ScreenShake(strength);
+    public void AddCameraShake(float strength)
+    {
+        ScreenShake(strength);
+    }
 
     public static void Shake(float strength, Vector3 position, float delay)
     {
@@ -291,8 +294,9 @@ public class CameraController : MonoBehaviour
         _i.ScreenShake(strength * falloff);
     }
 
-    // a cutscene shot: the camera turns to the shot's transform and tracks it for duration or until CutsceneComplete
-    public bool activeCutscene => _currentCutsceneTarget != null;
+    // A cutscene shot: the camera turns to the shot's transform and tracks it for duration or until CutsceneComplete
+    public bool activeCutscene { get { return _currentCutsceneTarget != null; } }
+
     public void AddCutscene(Transform shot, float duration, float blendIn, float blendOut, bool snapToCameraRotation, Transform rotator)
     {
         if (snapToCameraRotation && rotator != null) rotator.rotation = transform.rotation;
@@ -301,6 +305,7 @@ public class CameraController : MonoBehaviour
         _followPitchYaw = new Vector2(shot.eulerAngles.x, shot.eulerAngles.y);
         DOVirtual.DelayedCall(duration, () => { if (_currentCutsceneTarget == shot) CutsceneComplete(true, blendOut); });
     }
+
     public void CutsceneComplete(bool returnControl, float blendOut)
     {
         _currentCutsceneTarget = targetOverride = null;
@@ -334,10 +339,24 @@ public class CameraController : MonoBehaviour
         relativeTargetOffset = Vector3.zero;
     }
 
-    public void AdjustYOffset(float y) => relativeTargetOffset.y = y - _lastTrackedPosition.y;
+    public void AdjustYOffset(float y)
+    {
+        relativeTargetOffset.y = y - _lastTrackedPosition.y;
+    }
 
-    // the kelp heart unlock: the camera closes in, the outline glow (vignette volume) comes on and the wave shakes it
-    public void UnlockHeartCutscene() => EnterSlowZoom2D(0f, 0.3f, 0.25f).Exit(0.6f, 0.25f, false);
-    public void UnlockHeartOutlineOn(bool on) => vignettePostProcessing.weight = on ? 1f : 0f;
-    public void UnlockHeartWaveIncoming() => ScreenShake(0.5f, 0.3f);
+    // The kelp heart unlock: the camera closes in, the outline glow (vignette volume) comes on and the wave shakes it
+    public void UnlockHeartCutscene()
+    {
+        EnterSlowZoom2D(0f, 0.3f, 0.25f).Exit(0.6f, 0.25f, false);
+    }
+
+    public void UnlockHeartOutlineOn(bool on)
+    {
+        vignettePostProcessing.weight = on ? 1f : 0f;
+    }
+
+    public void UnlockHeartWaveIncoming()
+    {
+        ScreenShake(0.5f, 0.3f);
+    }
 }

@@ -16,7 +16,7 @@ public class DispatchInteractable : EmoteInteractable
     public float enterTime;
     public float exitTime;
 
-    public UpgradesManager upgradesManager => UpgradesManager.instance;
+    public UpgradesManager upgradesManager { get { return UpgradesManager.instance; } }
 
     public override void OnEnable()
     {
@@ -71,7 +71,7 @@ public class DispatchInteractable : EmoteInteractable
         enemy = (Enemy)inc;
     }
 
-    //hands the bloodshell back, so the next stunned enemy's dispatch can be used
+    //Hands the bloodshell back, so the next stunned enemy's dispatch can be used
     public void NextEnabledUpgradesInteractable()
     {
         upgradesManager.bloodshellLevel = null;

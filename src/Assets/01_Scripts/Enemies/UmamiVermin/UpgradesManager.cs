@@ -6,13 +6,25 @@ public class UpgradesManager
 
     public string bloodshellLevel;
 
-    public LevelManager levelManager => LevelManager.instance;
+    public LevelManager levelManager { get { return LevelManager.instance; } }
 
-    public bool dispatchToDeathTier2 => SkillTreeUnlocks.Dispatch.IsUnlocked();
+    public bool dispatchToDeathTier2 { get { return SkillTreeUnlocks.Dispatch.IsUnlocked(); } }
 
-    public bool dispatchToFull => PassengerManager.GetStowawayModValue(StowawayModType.DispatchHPRegen) > 0f;
+    public bool dispatchToFull
+    {
+        get
+        {
+            return PassengerManager.GetStowawayModValue(StowawayModType.DispatchHPRegen) > 0f;
+        }
+    }
 
-    public bool CanGetBloodshell(string levelName) => bloodshellLevel != levelName;
+    public bool CanGetBloodshell(string levelName)
+    {
+        return bloodshellLevel != levelName;
+    }
 
-    public void RequestBloodshell() => bloodshellLevel = levelManager.GetLevelName();
+    public void RequestBloodshell()
+    {
+        bloodshellLevel = levelManager.GetLevelName();
+    }
 }

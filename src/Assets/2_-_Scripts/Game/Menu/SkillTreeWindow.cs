@@ -79,7 +79,7 @@ public class SkillTreeWindow : MenuWindow
         base.Init();
     }
 
-    // what the tree's skills cost in all (only the learned ones when onlyUnlocked)
+    // What the tree's skills cost in all (only the learned ones when onlyUnlocked)
     public int GetCostTotal(bool onlyUnlocked)
     {
         int total = 0;
@@ -89,7 +89,7 @@ public class SkillTreeWindow : MenuWindow
         return total;
     }
 
-    // unlearns the tree's skills
+    // Unlearns the tree's skills
     public void ClearUnlocks()
     {
         foreach (SkillTreeButtonFlag button in buttons)

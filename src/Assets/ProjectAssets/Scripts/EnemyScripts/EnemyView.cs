@@ -12,16 +12,30 @@ public class EnemyView : EntityView
 {
     public const string deadString = "_Dead";
     public Transform modelCentralPoint;
-    public Transform body => modelCentralPoint != null ? modelCentralPoint : transform;
-    public OutlineObject GetOutlineObject() => GetComponentInChildren<OutlineObject>();
+    public Transform body { get { return modelCentralPoint != null ? modelCentralPoint : transform; } }
+
+    public OutlineObject GetOutlineObject()
+    {
+        return GetComponentInChildren<OutlineObject>();
+    }
+
     public float dieDelay, dieOffDuration = 1f, dieOnDelay;
     public Color UmamiEyes = Color.yellow;
     public string deathSound, enemyMusic;
     public UnityEvent[] animationEvents = new UnityEvent[0];
 
     private Crab crab;
-    public Crab EntityAsCrab { get => crab ??= GetComponentInParent<Crab>();
-      set => crab = value;
+
+    public Crab EntityAsCrab
+    {
+        get
+        {
+            return crab ??= GetComponentInParent<Crab>();
+        }
+        set
+        {
+            crab = value;
+        }
     }
 
     #region unity

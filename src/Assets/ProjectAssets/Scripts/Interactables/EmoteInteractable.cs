@@ -19,7 +19,14 @@ public class EmoteInteractable : InteractableEntity
     public bool isBench;
 
     public override bool isEmoteInteractable { get { return true; } }
-    public override bool NeedsUpdate { get => PlayerCombatData.GetData(Player.instance).canEndEmote; }
+
+    public override bool NeedsUpdate
+    {
+        get
+        {
+            return PlayerCombatData.GetData(Player.instance).canEndEmote;
+        }
+    }
 
     public override void OnEnable()
     {

@@ -31,7 +31,10 @@ public class EyeTracker : MonoBehaviour {
         mpb = new MaterialPropertyBlock();
     }
 
-    public void LateUpdate() => ForceLookAtTarget();
+    public void LateUpdate()
+    {
+        ForceLookAtTarget();
+    }
 
     // Points the pupils at the target (else between the eye target and the head's look target) through the eye material.
     public void ForceLookAtTarget()

@@ -6,7 +6,7 @@ public class AnimPatrick : MonoBehaviour
     public Animator anim;
     public float pickupTime = 1;
 
-    // plays the pickup animation of the given claw and waits for it to end
+    // Plays the pickup animation of the given claw and waits for it to end
     public IEnumerator PatrickPickupRoutine(string claw)
     {
         anim.SetTrigger(claw);

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-// one attack the player makes: its kind, its animator chain, the umami it takes, the effects it carries and how long it has run
+// One attack the player makes: its kind, its animator chain, the umami it takes, the effects it carries and how long it has run
 public class Attack
 {
     public enum AttackType { NORMAL, HEAVY, ALT }
@@ -26,8 +26,15 @@ public class Attack
 
 public static class AttackTypeExtensions
 {
-    // a heavy attack lunges further
-    public static float trueMultiplier(this Attack.AttackType type) => type == Attack.AttackType.HEAVY ? 1.5f : 1f;
-    // a normal attack can be made with no umami
-    public static bool noUmamiRequirement(this Attack.AttackType type) => type == Attack.AttackType.NORMAL;
+    // A heavy attack lunges further
+    public static float trueMultiplier(this Attack.AttackType type)
+    {
+        return type == Attack.AttackType.HEAVY ? 1.5f : 1f;
+    }
+
+    // A normal attack can be made with no umami
+    public static bool noUmamiRequirement(this Attack.AttackType type)
+    {
+        return type == Attack.AttackType.NORMAL;
+    }
 }

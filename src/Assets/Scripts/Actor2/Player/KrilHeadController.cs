@@ -15,5 +15,8 @@ public class KrilHeadController : MonoBehaviour
         transform.SetPositionAndRotation(position, rotation);
     }
 
-    public void SetKrilStateRespawn() => GetComponent<KrilHead>().krilState = KrilHead.KRIL_STATE.RESPAWN;
+    public void SetKrilStateRespawn()
+    {
+        GetComponent<KrilHead>().krilState = KrilHead.KRIL_STATE.RESPAWN;
+    }
 }

@@ -11,7 +11,7 @@ public class Player : Character
     public enum InputActions { MOVE_HORIZONTAL, MOVE_VERTICAL, JUMP, ATTACK }
     public enum TriggerType { None }
     public static bool drillZoom;
-    public ComponentsController ComponentsController => GetComponent<ComponentsController>();
+    public ComponentsController ComponentsController { get { return GetComponent<ComponentsController>(); } }
 
     [Serializable]
     public class BufferedAction
@@ -20,17 +20,30 @@ public class Player : Character
         public ACTIONTYPE bufType;
         public string attackChain;
         public bool active;
-        public BufferedAction(ACTIONTYPE type, string chain) { bufType = type; attackChain = chain; }
-        // a melee attack chained on from the last one (PlayerAttackBehavior)
+
+        public BufferedAction(ACTIONTYPE type, string chain)
+        {
+            bufType = type;
+            attackChain = chain;
+        }
+
+        // A melee attack chained on from the last one (PlayerAttackBehavior)
         public Attack.AttackType attackType;
         public int attackTollGiver;
         public Attack.TriggerMode attackTriggerMode;
         public Entity target;
         public float bufferedTime, expireTime, attackSpeed = 1f;
+
         public BufferedAction(Attack.AttackType attackType, string chain, int tollGiver, Attack.TriggerMode triggerMode, Entity target, float bufferedTime, float expireTime, float attackSpeed)
         {
-            this.attackType = attackType; attackChain = chain; attackTollGiver = tollGiver; attackTriggerMode = triggerMode;
-            this.target = target; this.bufferedTime = bufferedTime; this.expireTime = expireTime; this.attackSpeed = attackSpeed;
+            this.attackType = attackType;
+            attackChain = chain;
+            attackTollGiver = tollGiver;
+            attackTriggerMode = triggerMode;
+            this.target = target;
+            this.bufferedTime = bufferedTime;
+            this.expireTime = expireTime;
+            this.attackSpeed = attackSpeed;
         }
     }
 
@@ -38,7 +51,11 @@ public class Player : Character
     public class Buffs { public int fork, shell, boldness; }
 
     [Serializable]
-    public class AudioBoldnessData { public float lastDodgeAttemptTime; public int lastAirHit, powerOn; }
+    public class AudioBoldnessData
+    {
+        public float lastDodgeAttemptTime;
+        public int lastAirHit, powerOn;
+    }
 
     [Serializable]
     public class BatteryData { public EventReference absorbSFX, hurtSFX; }
@@ -47,13 +64,22 @@ public class Player : Character
     public class PlatformData { public float lastJump = float.NegativeInfinity; }
 
     [Serializable]
-    public class UmamiMeter { public float umami, reservedUmami; public int maxUmami = 100; }
+    public class UmamiMeter
+    {
+        public float umami, reservedUmami;
+        public int maxUmami = 100;
+    }
 
-    // where and facing where the player comes back after dying
+    // Where and facing where the player comes back after dying
     public class RespawnData
     {
         public Vector3 position, forward;
-        public RespawnData(Vector3 position, Vector3 forward = default) { this.position = position; this.forward = forward; }
+
+        public RespawnData(Vector3 position, Vector3 forward = default)
+        {
+            this.position = position;
+            this.forward = forward;
+        }
     }
 
     public static Player instance;
@@ -65,24 +91,34 @@ public class Player : Character
     public static bool cutsceneContentsHidden;
     public static Transform lastCheckPoint;
     public static List<Player> list = new List<Player>();
-    public static bool controlsDisabled => instance == null || !instance.hasControl;
-    public static Vector3 pos => instance.transform.position;
-    public static Vector3 position => instance.transform.position;
-    public static Vector3 GetPlayerChestPosition() => instance.Center;
-    public static Vector3 GetPlayerHeadPosition() => instance.Head != null ? instance.Head.position : instance.Center + instance.transform.up * instance.playerHeight * 0.5f;
+    public static bool controlsDisabled { get { return instance == null || !instance.hasControl; } }
+    public static Vector3 pos { get { return instance.transform.position; } }
+    public static Vector3 position { get { return instance.transform.position; } }
+
+    public static Vector3 GetPlayerChestPosition()
+    {
+        return instance.Center;
+    }
+
+    public static Vector3 GetPlayerHeadPosition()
+    {
+        return instance.Head != null ? instance.Head.position : instance.Center + instance.transform.up * instance.playerHeight * 0.5f;
+    }
 
     [Header("References")]
     public PlayerStats playerStats;
-    // the shell nest it carries (its shell, battery and UI spot)
+    // The shell nest it carries (its shell, battery and UI spot)
     public ShellNest nest;
-    // the state it is held in (bound in a cutscene's grip): its controls stay locked until it is set back to null
+    // The state it is held in (bound in a cutscene's grip): its controls stay locked until it is set back to null
     public BindState bindState;
+
     public void SetState(BindState state)
     {
         bindState = state;
         controlsLocked = state != null;
         stateTimer = state != null ? state.duration : 0;
     }
+
     public ItemEffectDatabase itemDatabase;
     public PlayerInputRewired input;
     public new Collider collider;
@@ -123,22 +159,27 @@ public class Player : Character
     public PlayerState pState;
     public PhysicsMode physicsMode;
     public Shell shell, carriedShell;
-    // a hammer is worn as a shell
-    public Shell hammer => shell != null && shell.isHammer ? shell : null;
+    // A hammer is worn as a shell
+    public Shell hammer { get { return shell != null && shell.isHammer ? shell : null; } }
     public GameObject currentShell;
     public Transform comboShell;
     public Shell movementAbility;
-    // the stowaways riding the shell, and which of them acts
+    // The stowaways riding the shell, and which of them acts
     public int activePassenger;
     public List<PassengerBehaviour> passengers = new List<PassengerBehaviour>();
     public Max max;
     public readonly GameProgressTracker progressTracker = new GameProgressTracker();
     public int canUseShell;
-    // the shell spells the moon snail gives, in order, and the highest one the player holds
+    // The shell spells the moon snail gives, in order, and the highest one the player holds
     public enum SpellType { None, Return, Possess }
     public uint manifestDendrite;
-    // what the moon snail asks for the next shell use, doubling each time
-    public static int ShellPriceByInt(int shells) => 100 << shells;
+
+    // What the moon snail asks for the next shell use, doubling each time
+    public static int ShellPriceByInt(int shells)
+    {
+        return 100 << shells;
+    }
+
     public bool controlsLocked, inputLocked, inCutscene, respawning, isNoClipMode, Underwater, isSwimming, walliding, emoting, interrupted;
     public bool blocking, nakedBlocking, swappingShell, canBlock = true, _drinking, _grabbingItem, inDodge, stepbackDodge, dodgeInvincibility;
     public bool isAttacking, beingSoftDamage, _alertLocationDefault, dontSetChain, hasHeldThing, hasEgg, hasHackysack, crouching, parriedThisFrame;
@@ -147,7 +188,7 @@ public class Player : Character
     public BufferedAction _bufferedAction = new BufferedAction(BufferedAction.ACTIONTYPE.MELEE, "");
     public Drag dragMode;
     public bool forceBleach;
-    public bool inMeleeSafeZone; // set by the zones where bosses can't reach the player in melee
+    public bool inMeleeSafeZone; // Set by the zones where bosses can't reach the player in melee
     public float corruption, poise, maxPoise = 100f, poisePlushieDamageMultiplier = 1f, bleachTime, bleachLinger, blendTime = 0.1f, climbingMotionRate = 1f, glideStartHeight, stateTimer;
     public int forkType, forkLevel, barbedHookLevel, umamiLevel, heartkelpLevel, heartkelpUnlocked, currentHealthLevel, side, blocksCount, wallet, clips, powerLevel, stateNum;
     public int atk, def, res, resTech, atkTech, luck, judgement, higherUp, overallLevel;
@@ -155,16 +196,17 @@ public class Player : Character
     public Vector3 facingForward;
     public Transform currentCheckPoint;
     public GameObject model;
-    public Cloth clothGothic; // the cloak, blown by updrafts
+    public Cloth clothGothic; // The cloak, blown by updrafts
     public Entity focusTarget;
     public Hurtbox bodyCollider;
     public StatBlock.GameStat healthStat = new StatBlock.GameStat(StatBlock.TYPE.PERSONAL, StatBlock.STAT.HEALTH, "Health", "HP");
     public bool _prone, stole;
-    // the attack being made (PlayerAttackBehavior) and the effects every attack carries
+    // The attack being made (PlayerAttackBehavior) and the effects every attack carries
     public Attack activeAttack;
     public Attack.TriggerMode triggerMode;
     public List<StatusEffect> bonusAttackClips = new List<StatusEffect>();
-    // an attack's noise: the enemies in earshot turn on the player
+
+    // An attack's noise: the enemies in earshot turn on the player
     public void AlertSoundEmitters()
     {
         if (!_alertLocationDefault) return;
@@ -172,11 +214,20 @@ public class Player : Character
         foreach (Collider c in Physics.OverlapSphere(transform.position, 10f))
             if (c.GetComponentInParent<Enemy>() is Enemy e) e.aggro = true;
     }
-    // confusion, given or cured by a shell's twinkle
-    public Player confusionComponent => this;
-    public bool isConfused => HasStatus("confused");
-    public void SetConfusionEffect() => ReceiveStatusEffect("confused");
-    public void CureConfusionEffect() => RemoveStatusEffect("confused");
+
+    // Confusion, given or cured by a shell's twinkle
+    public Player confusionComponent { get { return this; } }
+    public bool isConfused { get { return HasStatus("confused"); } }
+
+    public void SetConfusionEffect()
+    {
+        ReceiveStatusEffect("confused");
+    }
+
+    public void CureConfusionEffect()
+    {
+        RemoveStatusEffect("confused");
+    }
 
     public readonly Dictionary<string, StatusEffect> receivedStatusEffects = new Dictionary<string, StatusEffect>();
     public readonly PlayerMonoBehaviourActions PlayerActions = new PlayerMonoBehaviourActions();
@@ -189,43 +240,85 @@ public class Player : Character
     public override bool canBeDamaged { get { return !dodgeInvincibility && !isNoClipMode; } }
     public override bool canBeGrabbed { get { return !dead; } }
 
-    public float umami { get => umamiMeter.umami; set => umamiMeter.umami = value; }
-    public float angle => transform.eulerAngles.y;
-    public bool alive => !dead;
-    public bool attacking => isAttacking || _attacking;
-    public bool controlLocked { get => controlsLocked; set => controlsLocked = value; }
-    public new PlayerMotionState state => _stateMachine ??= new PlayerMotionState(this);
-    public CombatBuffsState combatBuffsData => new CombatBuffsState { isDrinking = _drinking };
-    public bool isInCutscene => inCutscene;
-    public bool IsPlayingKril() => !isNoClipMode; // the crab is played, not the no-clip camera
-    public bool hasControl => isControllable && !controlsLocked && !inputLocked && !inCutscene && !dead;
-    public bool playerControlsActive => hasControl;
-    public bool currentlyGrounded => onGround;
-    // the player's own colliders, which rolling enemies pass through
-    public Collider[] nodeLayers => GetComponentsInChildren<Collider>();
+    public float umami
+    {
+        get
+        {
+            return umamiMeter.umami;
+        }
+        set
+        {
+            umamiMeter.umami = value;
+        }
+    }
+
+    public float angle { get { return transform.eulerAngles.y; } }
+    public bool alive { get { return !dead; } }
+    public bool attacking { get { return isAttacking || _attacking; } }
+
+    public bool controlLocked
+    {
+        get
+        {
+            return controlsLocked;
+        }
+        set
+        {
+            controlsLocked = value;
+        }
+    }
+
+    public new PlayerMotionState state { get { return _stateMachine ??= new PlayerMotionState(this); } }
+    public CombatBuffsState combatBuffsData { get { return new CombatBuffsState { isDrinking = _drinking }; } }
+    public bool isInCutscene { get { return inCutscene; } }
+
+    public bool IsPlayingKril()
+    {
+        return !isNoClipMode; // The crab is played, not the no-clip camera
+    }
+
+    public bool hasControl { get { return isControllable && !controlsLocked && !inputLocked && !inCutscene && !dead; } }
+    public bool playerControlsActive { get { return hasControl; } }
+    public bool currentlyGrounded { get { return onGround; } }
+    // The player's own colliders, which rolling enemies pass through
+    public Collider[] nodeLayers { get { return GetComponentsInChildren<Collider>(); } }
+
     public List<Bumper> nearestBumpers { get {
         var list = new List<Bumper>(Bumper.allBumpers);
         list.Sort((a, b) => (a.transform.position - transform.position).sqrMagnitude.CompareTo((b.transform.position - transform.position).sqrMagnitude));
         return list; } }
-    public PlayerSpear spear => currentSpear;
-    public Entity entity => this;
-    public PlayerView pv => GetView();
-    public EntityStatusEffects entityStatusEffects => statusEffects;
-    public Vector3 focusPos => focusTarget != null ? focusTarget.GetFocusPos(true) : GetFocusPos(true);
-    public Transform playerTr => transform;
-    public PlayerInputRewired UnityButtonInput => input;
-    public PlayerData playerData => PlayerData.Instance;
-    public float maxSpearDistance => playerStats.maxSpearRange;
-    public LayerMask selectionLayerMask => playerStats.spearHitMask;
-    public float jumpStrength => playerStats.grapplePointLaunchSpeed;
-    public float airMinDescent => playerStats.minGrapplePointDescent;
-    public float maxVerticalTargetingDistance => playerStats.maxGrapplePointVerticalTargetingDistance;
-    public AnimationCurve swingCurve => playerStats.grapplePointSwingCurve;
-    public Vector3 Center => collider != null ? collider.bounds.center : transform.position + transform.up * playerHeight * 0.5f;
-    public int currentSegments => Mathf.CeilToInt(health);
-    public float maxHp => startingHealth;
-    // the water post-processing shows while the player is underwater
-    public void UpdateWaterPP(bool underwater) => GUIManager.instance.waterPP.weight = underwater ? 1f : 0f;
+
+    public PlayerSpear spear { get { return currentSpear; } }
+    public Entity entity { get { return this; } }
+    public PlayerView pv { get { return GetView(); } }
+    public EntityStatusEffects entityStatusEffects { get { return statusEffects; } }
+    public Vector3 focusPos { get { return focusTarget != null ? focusTarget.GetFocusPos(true) : GetFocusPos(true); } }
+    public Transform playerTr { get { return transform; } }
+    public PlayerInputRewired UnityButtonInput { get { return input; } }
+    public PlayerData playerData { get { return PlayerData.Instance; } }
+    public float maxSpearDistance { get { return playerStats.maxSpearRange; } }
+    public LayerMask selectionLayerMask { get { return playerStats.spearHitMask; } }
+    public float jumpStrength { get { return playerStats.grapplePointLaunchSpeed; } }
+    public float airMinDescent { get { return playerStats.minGrapplePointDescent; } }
+    public float maxVerticalTargetingDistance { get { return playerStats.maxGrapplePointVerticalTargetingDistance; } }
+    public AnimationCurve swingCurve { get { return playerStats.grapplePointSwingCurve; } }
+
+    public Vector3 Center
+    {
+        get
+        {
+            return collider != null ? collider.bounds.center : transform.position + transform.up * playerHeight * 0.5f;
+        }
+    }
+
+    public int currentSegments { get { return Mathf.CeilToInt(health); } }
+    public float maxHp { get { return startingHealth; } }
+
+    // The water post-processing shows while the player is underwater
+    public void UpdateWaterPP(bool underwater)
+    {
+        GUIManager.instance.waterPP.weight = underwater ? 1f : 0f;
+    }
 
     public override void Awake()
     {
@@ -254,9 +347,15 @@ public class Player : Character
         if (instance == this) instance = null;
     }
 
-    public PlayerView GetView() => view as PlayerView;
+    public PlayerView GetView()
+    {
+        return view as PlayerView;
+    }
 
-    public Camera GetCurrentCamera() => Camera.main;
+    public Camera GetCurrentCamera()
+    {
+        return Camera.main;
+    }
 
     public override void UpdateMovement()
     {
@@ -264,7 +363,11 @@ public class Player : Character
         // The context prompt names the interactable in reach while the player has control
         if (grabRadius != null && GUIManager.instance != null)
             GUIManager.instance.lastInteractableEntity = hasControl ? grabRadius.closestInteractable : null;
-        if (!hasControl || input == null) { InputDirection = Vector3.zero; return; }
+        if (!hasControl || input == null)
+        {
+            InputDirection = Vector3.zero;
+            return;
+        }
         Vector2 axis = input.GetMovementAxisController();
         Camera cam = GetCurrentCamera();
         Vector3 fwd = cam != null ? Vector3.ProjectOnPlane(cam.transform.forward, Vector3.up).normalized : Vector3.forward;
@@ -299,7 +402,7 @@ public class Player : Character
         EventManager.instance.TriggerShellAbilityUsed(ability.shellTech);
     }
 
-    // the fork flies at the spear target aimed at (or the focused one), else straight ahead; the next throw waits out the cooldown
+    // The fork flies at the spear target aimed at (or the focused one), else straight ahead; the next throw waits out the cooldown
     IEnumerator ThrowSpearRoutine()
     {
         throwingSpear = true;
@@ -403,7 +506,10 @@ public class Player : Character
         isAttacking = false;
     }
 
-    public bool IsVelocityForward() => rb != null && Vector3.Dot(rb.velocity, transform.forward) > 0f;
+    public bool IsVelocityForward()
+    {
+        return rb != null && Vector3.Dot(rb.velocity, transform.forward) > 0f;
+    }
 
     public void SetMomentum(float momentum)
     {
@@ -417,10 +523,14 @@ public class Player : Character
         if (cameraController != null && cameraController._state == CameraController.CameraState.Focusing) cameraController._state = CameraController.CameraState.TrackingPlayer;
     }
 
-    // focus the camera on a given target (e.g. an enemy's cutscene); null ends the focus
+    // Focus the camera on a given target (e.g. an enemy's cutscene); null ends the focus
     public void SetFocusTarget(Entity target)
     {
-        if (target == null) { EndFocus(); return; }
+        if (target == null)
+        {
+            EndFocus();
+            return;
+        }
         if (target != focusTarget && target is Enemy focused) focused.onFocusEvent?.Invoke(this);
         focusTarget = target;
         if (cameraController != null) cameraController._state = CameraController.CameraState.Focusing;
@@ -443,7 +553,7 @@ public class Player : Character
         if (locked) InputDirection = Vector3.zero;
     }
 
-    //holds on to a crab at its grab point, blending there over blendTime; the input stays only if keepControl
+    //Holds on to a crab at its grab point, blending there over blendTime; the input stays only if keepControl
     public void GrabOntoCrab(Transform grabTransform, Transform grabCameraTransform, Crab crab, float blendTime, bool keepControl)
     {
         SetInputLock(!keepControl);
@@ -454,8 +564,16 @@ public class Player : Character
     }
 
     public GameObject waypointSphere;
-    public static void EnableWaypointSphere() => instance.waypointSphere.SetActive(true);
-    public static void DisableWaypointSphere() => instance.waypointSphere.SetActive(false);
+
+    public static void EnableWaypointSphere()
+    {
+        instance.waypointSphere.SetActive(true);
+    }
+
+    public static void DisableWaypointSphere()
+    {
+        instance.waypointSphere.SetActive(false);
+    }
 
     public void TogglePlayerActive(bool active)
     {
@@ -468,13 +586,23 @@ public class Player : Character
     {
         physicsMode = mode;
         isNoClipMode = mode == PhysicsMode.NOCLIP;
-        if (rb != null) { rb.isKinematic = isNoClipMode; rb.useGravity = !isNoClipMode; }
+        if (rb != null)
+        {
+            rb.isKinematic = isNoClipMode;
+            rb.useGravity = !isNoClipMode;
+        }
         foreach (Collider c in physicalColliders) c.enabled = !isNoClipMode;
     }
 
-    public void InitNoClipMode() => SetPhysicsMode(isNoClipMode ? PhysicsMode.NOCLIP : PhysicsMode.NORMAL);
+    public void InitNoClipMode()
+    {
+        SetPhysicsMode(isNoClipMode ? PhysicsMode.NOCLIP : PhysicsMode.NORMAL);
+    }
 
-    public void MoveToPosition(Vector3 target, string stateName, float speed) => StartCoroutine(MoveToPositionRoutine(target, stateName, speed));
+    public void MoveToPosition(Vector3 target, string stateName, float speed)
+    {
+        StartCoroutine(MoveToPositionRoutine(target, stateName, speed));
+    }
 
     IEnumerator MoveToPositionRoutine(Vector3 target, string stateName, float speed)
     {
@@ -496,11 +624,18 @@ public class Player : Character
         SetInputLock(true);
     }
 
-    public void HealFull() => Heal(startingHealth - health, true);
+    public void HealFull()
+    {
+        Heal(startingHealth - health, true);
+    }
 
     // KNOCKBACK modifiers add to the percent of knockback the player takes
     public readonly ModifierSource modifierSource = new ModifierSource();
-    public override void ApplyKnockback(Vector3 knockback) => base.ApplyKnockback(knockback * Mathf.Max(0, modifierSource.Apply(ModifierType.KNOCKBACK, 100)) / 100);
+
+    public override void ApplyKnockback(Vector3 knockback)
+    {
+        base.ApplyKnockback(knockback * Mathf.Max(0, modifierSource.Apply(ModifierType.KNOCKBACK, 100)) / 100);
+    }
 
     public override void Heal(float healAmount, bool force = false)
     {
@@ -534,11 +669,20 @@ public class Player : Character
         effect.Apply(this);
     }
 
-    public void ReceiveStatusEffect(GameObject source, StatusEffect effect) => ReceiveStatusEffect(source.name, effect);
+    public void ReceiveStatusEffect(GameObject source, StatusEffect effect)
+    {
+        ReceiveStatusEffect(source.name, effect);
+    }
 
-    public void ReceiveStatusEffect(string tags, float time = 0f) => ReceiveStatusEffect(tags, new StatusEffect(tags, time));
+    public void ReceiveStatusEffect(string tags, float time = 0f)
+    {
+        ReceiveStatusEffect(tags, new StatusEffect(tags, time));
+    }
 
-    public bool HasStatus(StatusEffect effect) => HasStatus(effect.ToString());
+    public bool HasStatus(StatusEffect effect)
+    {
+        return HasStatus(effect.ToString());
+    }
 
     public void AttemptBoldnessBuff()
     {
@@ -554,7 +698,7 @@ public class Player : Character
         foreach (ParticleSystem p in powerParticles) p.Stop();
     }
 
-    // a fork found after the first one turns the crab's fork into the next kind
+    // A fork found after the first one turns the crab's fork into the next kind
     public void AttemptTransformationDialogueChange()
     {
         if (pv == null || forkLevel >= pv.forkMeshes.Length) return;
@@ -584,12 +728,24 @@ public class Player : Character
         return false;
     }
 
-    public void ChangeUmami(float amount) => umami = Mathf.Clamp(umami + amount, 0f, umamiMeter.maxUmami);
-    // the heartkelp pods and the umami the player's upgrade levels allow; the stowaways' training
+    public void ChangeUmami(float amount)
+    {
+        umami = Mathf.Clamp(umami + amount, 0f, umamiMeter.maxUmami);
+    }
+
+    // The heartkelp pods and the umami the player's upgrade levels allow; the stowaways' training
     public int heartkelpMax;
     public Inventory inventoryController = new Inventory();
-    public void SetHeartkelpMax() => heartkelpMax = heartkelpUnlocked > 0 ? playerStats.flaskCount[Mathf.Clamp(heartkelpLevel - 1, 0, playerStats.flaskCount.Length - 1)] : 0;
-    public void SetUmamiMax() => umamiMeter.maxUmami = playerStats.startingUmami + (Mathf.Max(umamiLevel, 1) - 1) * playerStats.msgPerUmamiTraining;
+
+    public void SetHeartkelpMax()
+    {
+        heartkelpMax = heartkelpUnlocked > 0 ? playerStats.flaskCount[Mathf.Clamp(heartkelpLevel - 1, 0, playerStats.flaskCount.Length - 1)] : 0;
+    }
+
+    public void SetUmamiMax()
+    {
+        umamiMeter.maxUmami = playerStats.startingUmami + (Mathf.Max(umamiLevel, 1) - 1) * playerStats.msgPerUmamiTraining;
+    }
 
     public void BufferAction(BufferedAction action)
     {
@@ -603,7 +759,7 @@ public class Player : Character
         hasHeldThing = true;
     }
 
-    // the crab lifts the item it picks up to its claw for a moment
+    // The crab lifts the item it picks up to its claw for a moment
     public IEnumerator ItemPickupRoutine(GameObject item)
     {
         _grabbingItem = true;
@@ -613,17 +769,37 @@ public class Player : Character
         _grabbingItem = false;
     }
 
-    public void ChangeCorruption(float amount) => corruption = Mathf.Max(0f, corruption + amount);
+    public void ChangeCorruption(float amount)
+    {
+        corruption = Mathf.Max(0f, corruption + amount);
+    }
 
-    public void CancelCorruptionChange() => StopCoroutine(nameof(ChangeCorruption));
+    public void CancelCorruptionChange()
+    {
+        StopCoroutine(nameof(ChangeCorruption));
+    }
 
-    public bool IsInNakedState() => shell == null;
+    public bool IsInNakedState()
+    {
+        return shell == null;
+    }
 
     public List<Footstool> spearPoints = new List<Footstool>();
-    public void AddSpearPoint(Footstool point) => spearPoints.Add(point);
-    public Directional directional => InputDirection.sqrMagnitude < 0.01f ? Directional.Neutral : Vector3.Dot(InputDirection, transform.forward) >= 0f ? Directional.Forward : Directional.Backward;
 
-    // bounces the player off a landing, slowed and tinted for a while
+    public void AddSpearPoint(Footstool point)
+    {
+        spearPoints.Add(point);
+    }
+
+    public Directional directional
+    {
+        get
+        {
+            return InputDirection.sqrMagnitude < 0.01f ? Directional.Neutral : Vector3.Dot(InputDirection, transform.forward) >= 0f ? Directional.Forward : Directional.Backward;
+        }
+    }
+
+    // Bounces the player off a landing, slowed and tinted for a while
     public IEnumerator BreakFallCoroutine(float time, float bounce, float drag, ModelColor tint)
     {
         if (rb != null)
@@ -640,7 +816,10 @@ public class Player : Character
                 renderers[i].material.color = colors[i];
     }
 
-    public bool InputLastActiveMouseAndKeyboard() => input != null && input.controller != null && input.controller.controllers.GetLastActiveControllerType() != Rewired.ControllerType.Joystick;
+    public bool InputLastActiveMouseAndKeyboard()
+    {
+        return input != null && input.controller != null && input.controller.controllers.GetLastActiveControllerType() != Rewired.ControllerType.Joystick;
+    }
 
     public void TakeShell(GameObject shellObject)
     {
@@ -651,22 +830,36 @@ public class Player : Character
         onShellChange?.Invoke(shell);
     }
 
-    // the corpse left at death gives its shell back, if the crab has none on
-    public (bool, string) CanTakeCorpse() => shell == null ? (true, "") : (false, "Take off your shell to take back the one on your corpse");
+    // The corpse left at death gives its shell back, if the crab has none on
+    public (bool, string) CanTakeCorpse()
+    {
+        return shell == null ? (true, "") : (false, "Take off your shell to take back the one on your corpse");
+    }
+
     public void TakeCorpse()
     {
         if (PlayerCorpse.currentCorpse.currentShell != null) TakeShell(Instantiate(PlayerCorpse.currentCorpse.currentShell.gameObject, transform.position, transform.rotation));
         PlayerCorpse.currentCorpse = null;
     }
 
-    // fortify's blocks in a row: a block after the front-block cooldown has passed starts the count anew
+    // Fortify's blocks in a row: a block after the front-block cooldown has passed starts the count anew
     public GameObject blockEffect;
     public float fortifyFrontBlockCooldown = 1f;
     float lastBlockTime = float.NegativeInfinity;
-    public void KillBlockTimer() { if (Time.time - lastBlockTime > fortifyFrontBlockCooldown) blocksCount = 1; lastBlockTime = Time.time; }
-    // the particles shown as umami is gained
+
+    public void KillBlockTimer()
+    {
+        if (Time.time - lastBlockTime > fortifyFrontBlockCooldown) blocksCount = 1;
+        lastBlockTime = Time.time;
+    }
+
+    // The particles shown as umami is gained
     public ParticleSystem umamiParticles;
-    public void ParticlesForInk(int amount) => umamiParticles.Emit(amount);
+
+    public void ParticlesForInk(int amount)
+    {
+        umamiParticles.Emit(amount);
+    }
 
     public void SetupForks()
     {

@@ -27,27 +27,36 @@ public class PlayerAttackBehavior : CharacterAttackBehavior {
 
     public override float customMoveSpeed => customMoveSpeedWhileAttacking;
 
-    // the attack this state makes, at whom, and how far through its animation it is
+    // The attack this state makes, at whom, and how far through its animation it is
     public Attack attack;
     public Entity target;
     public Attack.TriggerMode triggerMode;
-    public string blendTree = "Blend Tree";     // the state the animator goes back to once the attack is done
+    public string blendTree = "Blend Tree";     // The state the animator goes back to once the attack is done
     public bool targetBasedDodging;
     public float stateLength, progress;
 
-    public Player.BufferedAction bufAct(Player player) => player._bufferedAction;
+    public Player.BufferedAction bufAct(Player player)
+    {
+        return player._bufferedAction;
+    }
 
-    // there's no Awake() in the animators: the behaviour takes on the player as it starts
+    // There's no Awake() in the animators: the behaviour takes on the player as it starts
     public void InitializeMode() {
         character = player;
         progress = 0f;
     }
 
-    public bool IsNormalAttack() => attack.attackType != Attack.AttackType.ALT;
+    public bool IsNormalAttack()
+    {
+        return attack.attackType != Attack.AttackType.ALT;
+    }
 
-    public bool IsAttackComplete() => progress >= 1f;
+    public bool IsAttackComplete()
+    {
+        return progress >= 1f;
+    }
 
-    // pushes the player along its facing, fading out as the lunge time runs out
+    // Pushes the player along its facing, fading out as the lunge time runs out
     public void Lunge(float timeLeft, float multiplier) {
         player.rb.AddForce(player.transform.forward * multiplier * (timeLeft / lungeForceTime), ForceMode.Acceleration);
     }

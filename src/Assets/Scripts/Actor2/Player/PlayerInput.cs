@@ -4,7 +4,7 @@ public class PlayerInput : MonoBehaviour {
     public static PlayerInput Instance;
     public int playerIndex;
 
-    public Rewired.Player LocalPlayer => GetPlayerByIndex(playerIndex);
+    public Rewired.Player LocalPlayer { get { return GetPlayerByIndex(playerIndex); } }
 
     public static Rewired.Player GetPlayerByIndex(int index) {
         return Rewired.ReInput.players.GetPlayer(index);

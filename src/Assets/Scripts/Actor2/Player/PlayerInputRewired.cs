@@ -29,11 +29,11 @@ public class PlayerInputRewired : PlayerInput {
     public Vector2 GetMovementAxisController() {
         return new Vector2(GetHorizontalAxis(), GetVerticalAxis());
     }
-    // the noclip camera's reading of the move stick (x/z) and of its debug flip button
-    public bool move => GetMovementAxisController() != Vector2.zero;
-    public float speed => GetMovementAxisController().magnitude;
-    public Vector3 moveVector3 => new Vector3(GetHorizontalAxis(), 0f, GetVerticalAxis());
-    public bool debugNoClip => enabled && controller.GetButton("DebugNoClip");
+    // The noclip camera's reading of the move stick (x/z) and of its debug flip button
+    public bool move { get { return GetMovementAxisController() != Vector2.zero; } }
+    public float speed { get { return GetMovementAxisController().magnitude; } }
+    public Vector3 moveVector3 { get { return new Vector3(GetHorizontalAxis(), 0f, GetVerticalAxis()); } }
+    public bool debugNoClip { get { return enabled && controller.GetButton("DebugNoClip"); } }
 
     public bool FocusPressed() {
         return enabled && controller.GetButtonDown("Focus");

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the player's movement state as the view and the items read it, synced from the Player each update
+// The player's movement state as the view and the items read it, synced from the Player each update
 public class PlayerMotionState
 {
     public class Data
@@ -16,9 +16,15 @@ public class PlayerMotionState
     public readonly Player player;
     public readonly Data data = new Data();
 
-    public PlayerMotionState(Player player) => this.player = player;
+    public PlayerMotionState(Player player)
+    {
+        this.player = player;
+    }
 
-    public Vector2 GetMotionControlRaw() => player.input != null ? player.input.GetMovementAxisController() : Vector2.zero;
+    public Vector2 GetMotionControlRaw()
+    {
+        return player.input != null ? player.input.GetMovementAxisController() : Vector2.zero;
+    }
 
     public void Sync()
     {
@@ -35,7 +41,7 @@ public class PlayerMotionState
     }
 }
 
-// what the current attack allows, set by the attack animations' events
+// What the current attack allows, set by the attack animations' events
 public class AttackData
 {
     public bool allowBuffer, allowCancel, canCancelAttack, canAerialAttack, allowAirSubstate, allowLunge, forceLunge;

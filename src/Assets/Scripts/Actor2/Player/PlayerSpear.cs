@@ -14,8 +14,12 @@ public class PlayerSpear : MonoBehaviour {
     public Transform skatePoint;
     public octo_hook_script loadedHook;
     public object currentLoadedTarget;
-    public bool loaded => currentLoadedTarget != null;
-    public bool IsLaunched() => state == SpearState.Thrown || state == SpearState.Latched;
+    public bool loaded { get { return currentLoadedTarget != null; } }
+
+    public bool IsLaunched()
+    {
+        return state == SpearState.Thrown || state == SpearState.Latched;
+    }
 
 
     // Start is called before the first frame update

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a flat ring of segments (the decoy's aggro aura), built into its MeshFilter
+// A flat ring of segments (the decoy's aggro aura), built into its MeshFilter
 [RequireComponent(typeof(MeshFilter))]
 public class SegmentedMesh : MonoBehaviour
 {
@@ -18,8 +18,12 @@ public class SegmentedMesh : MonoBehaviour
             v[i * 2] = d * innerRadius;
             v[i * 2 + 1] = d * outerRadius;
             int n = (i + 1) % segments * 2;
-            t[i * 6] = i * 2; t[i * 6 + 1] = n; t[i * 6 + 2] = i * 2 + 1;
-            t[i * 6 + 3] = i * 2 + 1; t[i * 6 + 4] = n; t[i * 6 + 5] = n + 1;
+            t[i * 6] = i * 2;
+            t[i * 6 + 1] = n;
+            t[i * 6 + 2] = i * 2 + 1;
+            t[i * 6 + 3] = i * 2 + 1;
+            t[i * 6 + 4] = n;
+            t[i * 6 + 5] = n + 1;
         }
         Mesh mesh = new Mesh { vertices = v, triangles = t };
         mesh.RecalculateNormals();

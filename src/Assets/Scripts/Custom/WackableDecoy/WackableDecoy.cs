@@ -13,7 +13,7 @@ public class WackableDecoy : Character
     public List<Enemy> localEnemies = new List<Enemy>();
     public float normalDmg;
 
-    // scales the decoy by curve over time seconds
+    // Scales the decoy by curve over time seconds
     public System.Collections.IEnumerator EaseRoutine(AnimationCurve curve, float time)
     {
         Vector3 scale = transform.localScale;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a piece of a WackableDecoy that bursts off when it dies
+// A piece of a WackableDecoy that bursts off when it dies
 public class WackablePiece : MonoBehaviour
 {
     public float force = 8, lifetime = 2;

@@ -19,7 +19,7 @@ public class CavityWizardOLD : GroundedWizardOLD
 	public int currentAttackIndex;
 	public bool attackPerformed;
 	public List<Entity> aggroedEnemies = new List<Entity>();
-	public Player player => Player.instance;
+	public Player player { get { return Player.instance; } }
 
 	public void KillAttackHitboxes()
 	{

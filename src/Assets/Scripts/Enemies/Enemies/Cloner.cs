@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// gives its renderer the material of the ground it is cast onto (e.g. the cuttlefish's ink cloud takes the floor's look)
+// Gives its renderer the material of the ground it is cast onto (e.g. the cuttlefish's ink cloud takes the floor's look)
 public class Cloner : MonoBehaviour
 {
     public Vector3 direction = Vector3.down;

@@ -16,7 +16,7 @@ public class Consortium : Crab
     public ParticleSystem knotDestroyedParticle;
     public List<Entity> knots;
     public float healthLossPerKnot;
-    public bool isInPhaseTwo => health <= 0f && knots.Any(); // its own health is gone: the knots hold it up
+    public bool isInPhaseTwo { get { return health <= 0f && knots.Any(); } } // Its own health is gone: the knots hold it up
 
     public float tentacleLookPositionY;
 

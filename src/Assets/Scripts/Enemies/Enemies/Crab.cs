@@ -109,7 +109,7 @@ public class Crab : Enemy
 		if (fwd != Vector3.zero) transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(fwd), rotateSpeed * aimSpeedMultiplier * Time.deltaTime);
 	}
 
-	// true when the ground drops more than minCliffHeight at distance along dir
+	// True when the ground drops more than minCliffHeight at distance along dir
 	public virtual bool FacingCliff(Vector3 dir, float distance, float minCliffHeight, bool detailed = false, float minDetailedDistance = 5f, bool debug = false)
 	{
 		Vector3 ahead = transform.position + dir.normalized * distance + Vector3.up;
@@ -127,7 +127,10 @@ public class Crab : Enemy
 
 	public override bool aggro
 	{
-		get => base.aggro;
+		get
+		{
+			return base.aggro;
+		}
 		set
 		{
 			bool was = base.aggro;
@@ -163,7 +166,7 @@ public class Crab : Enemy
 
 	public List<SourceImmunity> immunities = new List<SourceImmunity>();
 
-	// no damage from the immunity's source (any, if null) in its context, for its time
+	// No damage from the immunity's source (any, if null) in its context, for its time
 	public void ActivateGeneralImmunity(SourceImmunity immunity)
 	{
 		immunity.endTime = Time.time + immunity.time;

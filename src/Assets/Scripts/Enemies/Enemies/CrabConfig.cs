@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//per-crab tuning: scales the speed and the damage of what the crab sends out
+//Per-crab tuning: scales the speed and the damage of what the crab sends out
 [CreateAssetMenu(menuName = "Crab Config")]
 public class CrabConfig : ScriptableObject
 {

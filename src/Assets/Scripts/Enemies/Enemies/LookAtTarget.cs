@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// turns its enemy on the Y axis towards its aggro target while enabled
+// Turns its enemy on the Y axis towards its aggro target while enabled
 public class LookAtTarget : MonoBehaviour
 {
     public float turnSpeed = 10f;

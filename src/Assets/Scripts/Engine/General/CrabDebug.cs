@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class CrabDebug
 {
-    public static string LogFolder => Application.persistentDataPath + "/Logs";
+    public static string LogFolder { get { return Application.persistentDataPath + "/Logs"; } }
     public static readonly Summary CrabSummary = new Summary();
 
     public class Summary

@@ -13,7 +13,7 @@ public class PlayerCamManager : MonoBehaviour
         return _instance;
     }
 
-    //cut the cameras to their targets instead of blending there
+    //Cut the cameras to their targets instead of blending there
     public void CameraSnap()
     {
         foreach (var vcam in FindObjectsOfType<CinemachineVirtualCameraBase>())

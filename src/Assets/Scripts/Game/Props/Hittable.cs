@@ -6,5 +6,8 @@ public class Hittable : MonoBehaviour
 {
     public UnityEvent onHit;
 
-    public void OnHit() => onHit?.Invoke();
+    public void OnHit()
+    {
+        onHit?.Invoke();
+    }
 }

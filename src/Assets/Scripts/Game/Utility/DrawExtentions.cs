@@ -4,8 +4,11 @@ using UnityEngine;
 
 public static class DrawExtentions
 {
-    // runs then (if any) after the given seconds, on the GameManager
-    public static void Wait(float seconds, Action then = null) => GameManager.instance.StartCoroutine(WaitRoutine(seconds, then));
+    // Runs then (if any) after the given seconds, on the GameManager
+    public static void Wait(float seconds, Action then = null)
+    {
+        GameManager.instance.StartCoroutine(WaitRoutine(seconds, then));
+    }
 
     static IEnumerator WaitRoutine(float seconds, Action then)
     {

@@ -2,7 +2,7 @@ using FMOD.Studio;
 using FMODUnity;
 using UnityEngine;
 
-// plays an FMOD event from its object, as a one-shot or as a held instance
+// Plays an FMOD event from its object, as a one-shot or as a held instance
 public class FMODStudioSource : MonoBehaviour
 {
     public enum State { Idle, Playing }
@@ -28,7 +28,11 @@ public class FMODStudioSource : MonoBehaviour
     public void Play()
     {
         if (string.IsNullOrEmpty(Event)) return;
-        if (OneShot) { RuntimeManager.PlayOneShotAttached(Event, gameObject); return; }
+        if (OneShot)
+        {
+            RuntimeManager.PlayOneShotAttached(Event, gameObject);
+            return;
+        }
         if (!EventInstance.isValid())
         {
             EventInstance = RuntimeManager.CreateInstance(Event);

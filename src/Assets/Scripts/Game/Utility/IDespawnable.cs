@@ -6,7 +6,10 @@ public class IDespawnable : MonoBehaviour
 {
     public float despawnTime = 2f;
 
-    public void SetupDespawnTimer() => StartCoroutine(DespawnRoutine());
+    public void SetupDespawnTimer()
+    {
+        StartCoroutine(DespawnRoutine());
+    }
 
     IEnumerator DespawnRoutine()
     {

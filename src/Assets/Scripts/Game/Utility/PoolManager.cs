@@ -1,14 +1,25 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// reuses the inactive copies of a prefab instead of making new ones
+// Reuses the inactive copies of a prefab instead of making new ones
 public class PoolManager : MonoBehaviour
 {
     static PoolManager _instance;
-    public static PoolManager instance => _instance != null ? _instance : _instance = new GameObject("PoolManager").AddComponent<PoolManager>();
+
+    public static PoolManager instance
+    {
+        get
+        {
+            return _instance != null ? _instance : _instance = new GameObject("PoolManager").AddComponent<PoolManager>();
+        }
+    }
+
     readonly Dictionary<GameObject, List<GameObject>> pools = new Dictionary<GameObject, List<GameObject>>();
 
-    public void Awake() => _instance = this;
+    public void Awake()
+    {
+        _instance = this;
+    }
 
     public GameObject InstantiateFromPool(GameObject prefab, Vector3 position, Quaternion rotation)
     {

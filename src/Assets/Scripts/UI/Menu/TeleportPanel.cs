@@ -51,7 +51,7 @@ public class TeleportPanel : MenuWindow
         currentSelection = (ZoneSelection)zone;
     }
 
-    //moves the player to the shell of the selection
+    //Moves the player to the shell of the selection
     public void Teleport()
     {
         MoonSnailShell shell = LevelManager.instance.moonSnailShells.Find(x => x.mssNumber == (int)currentSelection);

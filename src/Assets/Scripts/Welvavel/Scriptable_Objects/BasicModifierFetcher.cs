@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a stowaway that adds flat upgrades to the body it rides
+// A stowaway that adds flat upgrades to the body it rides
 [CreateAssetMenu(fileName = "NewBasicModifierFetcher", menuName = "Game Data/Equippables/Basic Modifier Stowaway")]
 public class BasicModifierFetcher : StowawayCollectable
 {

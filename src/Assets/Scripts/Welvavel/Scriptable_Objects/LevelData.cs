@@ -12,14 +12,14 @@ public class LevelData : ScriptableObject
     public List<WorldPoint> worldPoints = new List<WorldPoint>();
     public Transform[] moonSnailShells = new Transform[0];
 
-    //where the player is in this level
+    //Where the player is in this level
     public int worldIndex;
     public int levelIndex;
     public int mainSection;
     public List<int> extraSections = new List<int>();
     public PlayerLocationData playerLocation;
     public bool useFreezePoint;
-    // the colours of each section (LightController), and the level's reverb zones
+    // The colours of each section (LightController), and the level's reverb zones
     public List<Ambience> ambiences = new List<Ambience>();
     public List<DepthFogPPSSettings.ReverbZone> reverbZones = new List<DepthFogPPSSettings.ReverbZone>();
 

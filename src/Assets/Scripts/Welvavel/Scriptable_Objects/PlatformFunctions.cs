@@ -2,5 +2,5 @@ using UnityEngine;
 
 public static class PlatformFunctions
 {
-    public static bool IsSwitch => Application.platform == RuntimePlatform.Switch;
+    public static bool IsSwitch { get { return Application.platform == RuntimePlatform.Switch; } }
 }

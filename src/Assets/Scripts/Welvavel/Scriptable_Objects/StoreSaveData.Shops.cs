@@ -3,9 +3,9 @@ using UnityEngine;
 // The shops' stock and affordability, read against the purchases saved in the active file.
 public partial class StoreSaveData
 {
-    static StoreSaveData current => CrabFile.current.storeData;
+    static StoreSaveData current { get { return CrabFile.current.storeData; } }
 
-    // takes what the save says was bought off the shop's stock
+    // Takes what the save says was bought off the shop's stock
     public static void UpdateStockFromSave(ShopData data)
     {
         foreach (var sale in current.shopLists[(int)data.shopID].sales)
@@ -32,14 +32,14 @@ public partial class StoreSaveData
         return false;
     }
 
-    // the blacksmith can upgrade the crab's fork and the crab can pay
+    // The blacksmith can upgrade the crab's fork and the crab can pay
     public static bool HasAffordableItemForkUpgrade()
     {
         NPC_Blacksmith blacksmith = Object.FindObjectOfType<NPC_Blacksmith>();
         return blacksmith != null && blacksmith.isHoldingUpgradeable;
     }
 
-    // a skill of the shop not learned yet whose cost the player's skill points cover
+    // A skill of the shop not learned yet whose cost the player's skill points cover
     public static bool HasAffordableItemSkillTree(System.Collections.Generic.List<SkillTreeData> skills)
     {
         foreach (SkillTreeData skill in skills)
@@ -48,7 +48,7 @@ public partial class StoreSaveData
         return false;
     }
 
-    // the next stowaway training can be bought
+    // The next stowaway training can be bought
     public static bool HasAffordableItemMoonSigils()
     {
         return PersistentDeathCounter.purchasedPassengerTrainingAmount < StowawayUpgradeData.upgradeData.Length && PersistentDeathCounter.Crystals >= StowawayUpgrade.cost;

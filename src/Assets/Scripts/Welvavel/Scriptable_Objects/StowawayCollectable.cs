@@ -20,21 +20,28 @@ public class StowawayCollectable : CollectableItemData
     [BoxGroup("Gameplay Data")]
     public StatBlock.GameStat[] levelGate;
     public POPUPCollectableData popupCollectableData;
-    // while equipped: held, lost on death, its model riding the crab; every pickup_count_mod-th pickup comes out slot_size_mod times as big
+    // While equipped: held, lost on death, its model riding the crab; every pickup_count_mod-th pickup comes out slot_size_mod times as big
     [System.NonSerialized] public bool is_holding, is_lost;
     public GameObject head_down;
     public int pickup_count_mod;
     public float slot_size_mod = 1f;
-    // the stowaway menu: its capsule button, weight icon, kinds, and whether it can be afforded/is unlocked there
+    // The stowaway menu: its capsule button, weight icon, kinds, and whether it can be afforded/is unlocked there
     public PassengerButton passengerButtonPrefab;
     public Texture2D iconWeight;
     public bool plushie, sticker;
     [System.NonSerialized] public bool playerCanAfford, unlocked;
-    public string ID => uniqueID;
+    public string ID { get { return uniqueID; } }
 
-    public bool GetEquipped() => PassengerManager.instance != null && PassengerManager.instance.IsStowawayEquipped(this);
-    // worn already, or wearing it keeps the crab within the weight it can carry
-    public bool GetIfCanAddUp() => GetEquipped() || weight + GameDataStorage.stowawayWeightCurrent <= GameDataStorage.stowawayWeightMax;
+    public bool GetEquipped()
+    {
+        return PassengerManager.instance != null && PassengerManager.instance.IsStowawayEquipped(this);
+    }
+
+    // Worn already, or wearing it keeps the crab within the weight it can carry
+    public bool GetIfCanAddUp()
+    {
+        return GetEquipped() || weight + GameDataStorage.stowawayWeightCurrent <= GameDataStorage.stowawayWeightMax;
+    }
 
     public PassengerButton SpawnPassengerButton(Transform panel)
     {
@@ -43,7 +50,7 @@ public class StowawayCollectable : CollectableItemData
         return b;
     }
 
-    // the mods' values by StowawayModType
+    // The mods' values by StowawayModType
     public float[] hitModifiers
     {
         get
@@ -185,7 +192,7 @@ public class StowawayCollectable : CollectableItemData
         return worksWhileNaked;
     }
 
-    // the player's level in a gate's stat
+    // The player's level in a gate's stat
     static float PlayerStat(StatBlock.STAT stat)
     {
         Player p = Player.instance;

@@ -10,7 +10,7 @@ public class UnlockableData : ScriptableObject
 {
     public List<TreeSkill> skills;
 
-    // the kinds of unlockable an accessory can be
+    // The kinds of unlockable an accessory can be
     public enum Unlockable { UmamiBottle, FishingLine }
 
     [HideInInspector]
@@ -27,7 +27,7 @@ public class UnlockableData : ScriptableObject
         public string name;
     }
 
-    // the umami techniques equipped, by name ("" = empty slot)
+    // The umami techniques equipped, by name ("" = empty slot)
     public UmamiSlot[] umamiSlots;
 
     public Dictionary<SkillTreeUnlocks, TreeSkill> skillTreeDict;

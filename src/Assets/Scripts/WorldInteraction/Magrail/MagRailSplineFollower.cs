@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class MagRailSplineFollower : SplineFollower
 {
-    //where the follower stands on the rail, read after it moved this frame
+    //Where the follower stands on the rail, read after it moved this frame
     public RailPosition pos = new RailPosition();
 
     [System.Serializable]

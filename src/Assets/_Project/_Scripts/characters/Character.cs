@@ -14,7 +14,7 @@ using Vector3 = UnityEngine.Vector3;
 
 public class Character : InteractableEntity
 {
-    public CharacterControl cc => _cc ?? (_cc = new CharacterControl(this));
+    public CharacterControl cc { get { return _cc ?? (_cc = new CharacterControl(this)); } }
     CharacterControl _cc;
     #region Static Variables
 
@@ -50,7 +50,7 @@ public class Character : InteractableEntity
         TRANSITION
     }
 
-    // the player's numbered states (Player.stateNum)
+    // The player's numbered states (Player.stateNum)
     public enum STATE { BOUNCE = 1, BIND }
 
     public enum CHARACTERWEIGHT
@@ -239,15 +239,15 @@ public class Character : InteractableEntity
         set { _attacking = value; }
     }
 
-    public virtual CHARACTERWEIGHT weight => characterWeight;
-    public virtual bool serializeWeight => false;
-    public virtual bool prioritizeGroundRaycast => false;
-    public virtual bool avoidGunkInPathfinding => false;
-    public virtual float poiseBreakTime => _miniStunTime;
-    public virtual Character aggroTarget => null;
-    public virtual bool physicsEnabled => enabled && gameObject.activeInHierarchy;
-    public override bool stunned => _stunned;
-    public Rigidbody entityRigidbody => rb;
+    public virtual CHARACTERWEIGHT weight { get { return characterWeight; } }
+    public virtual bool serializeWeight { get { return false; } }
+    public virtual bool prioritizeGroundRaycast { get { return false; } }
+    public virtual bool avoidGunkInPathfinding { get { return false; } }
+    public virtual float poiseBreakTime { get { return _miniStunTime; } }
+    public virtual Character aggroTarget { get { return null; } }
+    public virtual bool physicsEnabled { get { return enabled && gameObject.activeInHierarchy; } }
+    public override bool stunned { get { return _stunned; } }
+    public Rigidbody entityRigidbody { get { return rb; } }
     public float parryableFor;
 
     public virtual bool onGround
@@ -269,12 +269,27 @@ public class Character : InteractableEntity
 
     #region AI, Navigation and Spear Support
 
-    public Character character => this;
-    public Enemy enemy => this as Enemy;
-    public Vector3 up => transform.up;
-    public Vector3 input => rb != null ? Vector3.ClampMagnitude(Vector3.ProjectOnPlane(rb.velocity, transform.up), 1f) : Vector3.zero;
-    public Vector3 getAdjustedLocalGroundNormal => groundDetector != null ? groundDetector.groundNormal : onGround ? raycastHit.normal : transform.up;
-    public AIState activeAIState => _currentAIState;
+    public Character character { get { return this; } }
+    public Enemy enemy { get { return this as Enemy; } }
+    public Vector3 up { get { return transform.up; } }
+
+    public Vector3 input
+    {
+        get
+        {
+            return rb != null ? Vector3.ClampMagnitude(Vector3.ProjectOnPlane(rb.velocity, transform.up), 1f) : Vector3.zero;
+        }
+    }
+
+    public Vector3 getAdjustedLocalGroundNormal
+    {
+        get
+        {
+            return groundDetector != null ? groundDetector.groundNormal : onGround ? raycastHit.normal : transform.up;
+        }
+    }
+
+    public AIState activeAIState { get { return _currentAIState; } }
     public List<IEnumerator> activeProcesses = new List<IEnumerator>();
     public Stack<Entity> interactStack = new Stack<Entity>();
     public bool aiProgressionBlocked;
@@ -283,23 +298,40 @@ public class Character : InteractableEntity
     public float tension;
 
     public NavMeshAgent _agent;
-    public NavMeshAgent agent => _agent ? _agent : _agent = GetComponent<NavMeshAgent>();
+    public NavMeshAgent agent { get { return _agent ? _agent : _agent = GetComponent<NavMeshAgent>(); } }
     public Animator _animator;
-    public Animator animator => _animator ? _animator : _animator = GetComponentInChildren<Animator>();
+    public Animator animator { get { return _animator ? _animator : _animator = GetComponentInChildren<Animator>(); } }
     public CharacterController _controller;
-    public CharacterController controller => _controller ? _controller : _controller = GetComponent<CharacterController>();
-    public CharacterController enemyCollider => controller;
+
+    public CharacterController controller
+    {
+        get
+        {
+            return _controller ? _controller : _controller = GetComponent<CharacterController>();
+        }
+    }
+
+    public CharacterController enemyCollider { get { return controller; } }
+
     public CharacterController characterController
     {
         get { return controller; }
     }
+
     public SkinnedMeshRenderer _enemyRenderer;
-    public SkinnedMeshRenderer enemyRenderer => _enemyRenderer ? _enemyRenderer : _enemyRenderer = GetComponentInChildren<SkinnedMeshRenderer>();
+
+    public SkinnedMeshRenderer enemyRenderer
+    {
+        get
+        {
+            return _enemyRenderer ? _enemyRenderer : _enemyRenderer = GetComponentInChildren<SkinnedMeshRenderer>();
+        }
+    }
 
     public Vector3 _forward;
-    public Vector3 forward => _forward == Vector3.zero ? transform.forward : _forward;
+    public Vector3 forward { get { return _forward == Vector3.zero ? transform.forward : _forward; } }
     public Vector3 _viewAngles;
-    public Vector3 focusPos => GetFocusPos();
+    public Vector3 focusPos { get { return GetFocusPos(); } }
     public Vector3 spawnPos;
     public Vector3 _desiredPosition;
     public Vector3 _lastKnownPositionOfAggroTarget;
@@ -310,29 +342,67 @@ public class Character : InteractableEntity
     public bool hasFocusTarget, canSeeCorner, observeAggroLimits, groundSlam, dangerousToThePlayer, destroyMe, deadInner;
     public bool canBeTargetedWithSpear = true, canBeSpeared = true;
     public bool isControllingHooked, isAirborneEnemyControlled;
-    public bool submegred => waterDetector != null && waterDetector.overlap;
-    public bool isLockedTarget => Player.instance != null && Player.instance.focusTarget == this;
+    public bool submegred { get { return waterDetector != null && waterDetector.overlap; } }
+    public bool isLockedTarget { get { return Player.instance != null && Player.instance.focusTarget == this; } }
 
-    //the player's spear, as it reaches this character
-    public PlayerSpear spear => Player.instance != null ? Player.instance.spear : null;
+    //The player's spear, as it reaches this character
+    public PlayerSpear spear { get { return Player.instance != null ? Player.instance.spear : null; } }
     public GameObject spearInHand;
     public GameObject balloon;
     public octo_hook_script loadedHook;
-    //what this character's spear is loaded with: an entity or a footstool
+    //What this character's spear is loaded with: an entity or a footstool
     public object currentLoadedTarget;
     public UnityEngine.Events.UnityEvent onSuccessfulHit = new UnityEngine.Events.UnityEvent();
     public List<Action> allDrops = new List<Action>();
 
-    public bool spearTargeted() => Player.instance != null && Player.instance.spearThrowingTargets.Contains(this);
-    public bool CanAimThisDirection(Vector3 target) => Vector3.Dot(forward, target - transform.position) >= 0.0f;
-    public float GetHealth() => health;
-    public float GetLegCrippleMultiplier() => (statusFXComponent != null && statusFXComponent.sludged ? 0.5f : 1.0f) * moveTimeScale;
+    public bool spearTargeted()
+    {
+        return Player.instance != null && Player.instance.spearThrowingTargets.Contains(this);
+    }
 
-    // frozen (Freeze): its animation and its movement slowed, and it can't be interrupted
-    public float timeScale { get => animator.speed; set => animator.speed = value; }
+    public bool CanAimThisDirection(Vector3 target)
+    {
+        return Vector3.Dot(forward, target - transform.position) >= 0.0f;
+    }
+
+    public float GetHealth()
+    {
+        return health;
+    }
+
+    public float GetLegCrippleMultiplier()
+    {
+        return (statusFXComponent != null && statusFXComponent.sludged ? 0.5f : 1.0f) * moveTimeScale;
+    }
+
+    // Frozen (Freeze): its animation and its movement slowed, and it can't be interrupted
+    public float timeScale
+    {
+        get
+        {
+            return animator.speed;
+        }
+        set
+        {
+            animator.speed = value;
+        }
+    }
+
     public float moveTimeScale = 1f;
     public bool Interruptible = true;
-    public bool Shocked { get => _electrocuted; set => _electrocuted = value; }
+
+    public bool Shocked
+    {
+        get
+        {
+            return _electrocuted;
+        }
+        set
+        {
+            _electrocuted = value;
+        }
+    }
+
     public void ResetShocked()
     {
         _electrocuted = false;
@@ -390,7 +460,7 @@ public class Character : InteractableEntity
         rb.velocity = new Vector3(v.x * xz, v.y * y, v.z * xz);
     }
 
-    //starts a lunge of currentLungeDistance along currentLungeVector
+    //Starts a lunge of currentLungeDistance along currentLungeVector
     public virtual void InitLunge()
     {
         previousLungePosition = transform.position;
@@ -477,7 +547,7 @@ public class Character : InteractableEntity
         e.GetGrabbed(grabTransform, grabCameraTransform);
     }
 
-    //the named cause (e.g. "danger") keeps the character from being hurt until it goes away
+    //The named cause (e.g. "danger") keeps the character from being hurt until it goes away
     public void SetInfallible(string cause)
     {
         MakeInvincible(float.PositiveInfinity);
@@ -490,7 +560,7 @@ public class Character : InteractableEntity
         grabbedEntity = null;
     }
 
-    //ends a grab move: the victim is let go (or kept when release is false) and thrown along the local direction
+    //Ends a grab move: the victim is let go (or kept when release is false) and thrown along the local direction
     public void StopGrab(bool release, Vector3 releaseDirection, float releaseForce, HitEvent.AFFLICTIONTYPE afflictionType)
     {
         Entity released = grabbedEntity;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// who moves a character: its own movement, or its AI's animation (root motion)
+// Who moves a character: its own movement, or its AI's animation (root motion)
 public enum controlToken { VirtualMovement, AIAnim }
 
 // A character's body as its movers see it: velocity and gravity of its rigidbody, the mover holding control, its depth under water.
@@ -11,12 +11,36 @@ public class CharacterControl
 
     public CharacterControl(Character character) { this.character = character; }
 
-    public Vector3 velocity { get => character.rb.velocity; set => character.rb.velocity = value; }
-    public bool useGravity { get => character.rb.useGravity; set => character.rb.useGravity = value; }
+    public Vector3 velocity
+    {
+        get
+        {
+            return character.rb.velocity;
+        }
+        set
+        {
+            character.rb.velocity = value;
+        }
+    }
+
+    public bool useGravity
+    {
+        get
+        {
+            return character.rb.useGravity;
+        }
+        set
+        {
+            character.rb.useGravity = value;
+        }
+    }
 
     public controlToken hasControlToken
     {
-        get => token;
+        get
+        {
+            return token;
+        }
         set
         {
             token = value;
@@ -25,7 +49,7 @@ public class CharacterControl
         }
     }
 
-    // how far below the water's surface the character stands (0 out of water)
+    // How far below the water's surface the character stands (0 out of water)
     public float waterDepth
     {
         get

@@ -78,19 +78,31 @@ public class CrabFile : ScriptableObject
     [NonSerialized]
     public bool isNewGame;
 
-    // run state GameManager keeps in the file (location, shell/hammer, debug flags, session timing)
+    // Run state GameManager keeps in the file (location, shell/hammer, debug flags, session timing)
     [Serializable] public class RecentSave { public string lastLocation; }
     [Serializable] public class TimeAttack
     {
         public bool isOn, refreshData;
         public float levelInfluence;
-        public bool isRefreshData() => refreshData;
-        public void SetRefreshData(bool refresh) => refreshData = refresh;
-        public void GetNewLevelInfluenceData(CrabFile file) => levelInfluence = file.timeInRun;
+
+        public bool isRefreshData()
+        {
+            return refreshData;
+        }
+
+        public void SetRefreshData(bool refresh)
+        {
+            refreshData = refresh;
+        }
+
+        public void GetNewLevelInfluenceData(CrabFile file)
+        {
+            levelInfluence = file.timeInRun;
+        }
     }
     public string currLocation, currWorld, savePathExtra, timeStarted, lastControllerGUID, currShellName = "None", currHammerName = "None";
     public bool isNew, isActive, isAlive = true, debugModeOn, isInGodmode;
-    // the button prompts the HUD shows: whether to show them, for which platform, and that platform's short name
+    // The button prompts the HUD shows: whether to show them, for which platform, and that platform's short name
     public bool HUDShowButtonPrompts = true;
     public Platform ActingPlatform;
     public string hudAgentName = "PC";
@@ -101,6 +113,7 @@ public class CrabFile : ScriptableObject
     public RecentSave mostRecentSave = new RecentSave();
     public TimeAttack timeAttack = new TimeAttack();
     public Player.TriggerType triggerType;
+
     // -1: the file on disk agrees with the active one; 1: it was saved later elsewhere; 0: it is older
     public int CompareCrabdata()
     {
@@ -109,7 +122,7 @@ public class CrabFile : ScriptableObject
         return mostRecentSave.lastLocation != active.currLocation ? 1 : 0;
     }
 
-    // the file this was read from or last written to
+    // The file this was read from or last written to
     [NonSerialized]
     public string filePath;
 
@@ -129,7 +142,7 @@ public class CrabFile : ScriptableObject
         Load();
     }
 
-    // makes this the active file and lets the scene's readers read it
+    // Makes this the active file and lets the scene's readers read it
     public void Load()
     {
         AssignToActiveGameManager();
@@ -361,10 +374,25 @@ public class CrabFile : ScriptableObject
         return GetInt(index);
     }
 
-    // the microplastics in the wallet, the levels refunded so far, and the level bought last
-    public int microplastics { get => inventoryData.wallet.clips; set => inventoryData.wallet.clips = value; }
-    public int refundedLevels => GetInt("refundedLevels");
-    public void SetLevel(int level) => SetInt("playerLevel", level);
+    // The microplastics in the wallet, the levels refunded so far, and the level bought last
+    public int microplastics
+    {
+        get
+        {
+            return inventoryData.wallet.clips;
+        }
+        set
+        {
+            inventoryData.wallet.clips = value;
+        }
+    }
+
+    public int refundedLevels { get { return GetInt("refundedLevels"); } }
+
+    public void SetLevel(int level)
+    {
+        SetInt("playerLevel", level);
+    }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SetInt(string index, int value)
@@ -450,7 +478,7 @@ public class CrabFile : ScriptableObject
         }
     }
 
-    // the share of the progress flags set, as "NN%"
+    // The share of the progress flags set, as "NN%"
     public string GetCompletionText()
     {
         var flags = new IEnumerable<ProgressData.ProgressBool>[] { progressData.shallowsBools, progressData.expiredGroveBools, progressData.openOceanBools, progressData.newCarciniaBools,

@@ -282,7 +282,7 @@ public class PlayerLocationData : ScriptableObject
     public void SetSpawnerMSS(Level newLevel, int newMssIndex)
     {
 
-        // the sections loaded around the moon snail shell's level
+        // The sections loaded around the moon snail shell's level
         extraSections = LevelManager.instance.levelData.extraSections.ToArray();
 
         SetLastActivatedMSS(newLevel, newMssIndex);
@@ -299,7 +299,7 @@ public class PlayerLocationData : ScriptableObject
         SetSpawnInformation();
     }
 
-    // the player respawns at the moon snail shell
+    // The player respawns at the moon snail shell
     public void SetSpawnInformation()
     {
         spawnPos = LevelManager.instance.moonSnailShells[mssIndex].transform.position;

@@ -5,9 +5,10 @@ public enum EntityGroup { Targetable }
 
 public partial class SpearTech
 {
-    // the entities that put themselves up as spear targets while enabled (items)
+    // The entities that put themselves up as spear targets while enabled (items)
     public static readonly List<Entity> allTargetable = new List<Entity>();
-    //every spear-targetable entity within throwing range of the player
+
+    //Every spear-targetable entity within throwing range of the player
     public List<Entity> AreaScanForTargetable()
     {
         potentialSpearTargetables = new List<Entity>();

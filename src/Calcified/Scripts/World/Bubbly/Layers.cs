@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the game's physics layers: Bubbly and CHARACTER are layer indices, Level is the mask of the level geometry
+// The game's physics layers: Bubbly and CHARACTER are layer indices, Level is the mask of the level geometry
 public static class Layers
 {
     public static readonly int Bubbly = LayerMask.NameToLayer("Bubbly");

@@ -3,7 +3,7 @@ using UnityEngine.AI;
 
 public class BarbShooter : Enemy
 {
-    // a spot in open water at the offset from the player, short of any wall between them, on the navmesh
+    // A spot in open water at the offset from the player, short of any wall between them, on the navmesh
     public static Vector3 ValidLiquidFromToPlayer(Player player, Vector3 offset)
     {
         Vector3 from = player.GetCenter();

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-//tables of attack values shared by the hitboxes that use hitbox data, looked up by name
+//Tables of attack values shared by the hitboxes that use hitbox data, looked up by name
 [CreateAssetMenu]
 public class Datastore : ScriptableObject
 {
@@ -14,6 +14,7 @@ public class Datastore : ScriptableObject
     }
 
     static Datastore _instance;
+
     public static Datastore Instance
     {
         get
@@ -27,6 +28,13 @@ public class Datastore : ScriptableObject
     public List<Table<int>> ints = new List<Table<int>>();
     public List<Table<float>> floats = new List<Table<float>>();
 
-    public Table<int> GetInt(string name) => ints.Find(t => t.name == name);
-    public Table<float> GetFloat(string name) => floats.Find(t => t.name == name);
+    public Table<int> GetInt(string name)
+    {
+        return ints.Find(t => t.name == name);
+    }
+
+    public Table<float> GetFloat(string name)
+    {
+        return floats.Find(t => t.name == name);
+    }
 }

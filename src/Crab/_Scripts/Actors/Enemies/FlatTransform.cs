@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// keeps the transform level (yaw only)
+// Keeps the transform level (yaw only)
 public class FlatTransform : MonoBehaviour
 {
 	public void LateUpdate()

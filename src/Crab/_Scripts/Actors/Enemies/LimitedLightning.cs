@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a lightning line from this transform to its target (or parent): a thin line while telegraphing, a jagged bolt for strikeTime once executed
+// A lightning line from this transform to its target (or parent): a thin line while telegraphing, a jagged bolt for strikeTime once executed
 public class LimitedLightning : MonoBehaviour
 {
 	public LineRenderer line;

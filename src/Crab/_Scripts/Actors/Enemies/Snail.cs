@@ -6,7 +6,7 @@ public class Snail : Lobster
 	public ExtendStateTimeOnHit extendHitHelper;
 	public float shellHealth = 30f;
 
-	// the shell takes the hit; once broken the snail leaves its shell state
+	// The shell takes the hit; once broken the snail leaves its shell state
 	public void DecrimentShellHealth(HitEvent e)
 	{
 		shellHealth -= e.damage;

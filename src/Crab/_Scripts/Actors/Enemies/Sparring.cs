@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// an enemy that spars with the player in the form of another (a TopodaSpar...)
+// An enemy that spars with the player in the form of another (a TopodaSpar...)
 public class Sparring : Enemy
 {
     public MonoBehaviour currentSpar;

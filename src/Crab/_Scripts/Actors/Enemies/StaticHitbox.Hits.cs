@@ -17,15 +17,15 @@ public partial class StaticHitbox : MonoBehaviour
 	[NaughtyAttributes.BoxGroup("DataStats")]
 	public float knockbackUp;
 
-	// the last hit this hitbox dealt
+	// The last hit this hitbox dealt
 	public HitEvent hitEvent;
 
-	// raised for every hit this hitbox deals
+	// Raised for every hit this hitbox deals
 	public System.Action<HitEvent> OnHit;
 
-	public Entity attacker => entity;
+	public Entity attacker { get { return entity; } }
 
-	// a hitbox hits the entity it overlaps: the event goes to the victim, which processes it in its late update
+	// A hitbox hits the entity it overlaps: the event goes to the victim, which processes it in its late update
 	public bool RegisterHit(Entity victim)
 	{
 		if (!CanHit(victim))
@@ -69,7 +69,7 @@ public partial class StaticHitbox : MonoBehaviour
 		hitEntities.Clear();
 	}
 
-	// rotates a local direction by the hitbox, leaning towards the attacker's facing
+	// Rotates a local direction by the hitbox, leaning towards the attacker's facing
 	public static Vector3 SoftlyOrientedVector(Quaternion hitboxRotation, Vector3 localDirection, Quaternion attackerRotation)
 	{
 		return Quaternion.Slerp(hitboxRotation, attackerRotation, 0.5f) * localDirection;

@@ -89,7 +89,7 @@ public partial class StaticHitbox : MonoBehaviour
 	[BoxGroup("Juice")]
 	public Entity overrideHitPauseReceiver;
 
-	// shell-team entities the hitbox lends its effect to: an urchin's gravity well also pulls toward them
+	// Shell-team entities the hitbox lends its effect to: an urchin's gravity well also pulls toward them
 	public Entity statBonus, mobBonus, playerBonus;
 
 	[BoxGroup("Knockback Settings")]
@@ -672,7 +672,7 @@ public partial class StaticHitbox : MonoBehaviour
 		bool shellHit = false;
 		Vector3 grabDirection = Vector3.right;
 		HitEvent grabHit = new HitEvent(this);
-		grabHit.knockback = GetKnockbackVector(grabbedEntity.transform.position).normalized * knockback; // base damage with which to apply shell calculations
+		grabHit.knockback = GetKnockbackVector(grabbedEntity.transform.position).normalized * knockback; // Base damage with which to apply shell calculations
 		grabHit.damage = scaledDamage;
 		grabHit.knockbackFromPosition = knockBackFromCenter ? entity.body.position : entity.GetCenter();
 		bool isPlayerCutscene = grabbedEntity is Player player && player.isInCutscene;

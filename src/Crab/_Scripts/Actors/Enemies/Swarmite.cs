@@ -20,15 +20,28 @@ public class Swarmite : Crab
 	public static List<Swarmite> latchedSwarmites = new List<Swarmite>();
 	public UnityEngine.SceneManagement.Scene previousScene;
 	public StatusEffect effect;
-	// how many of a swarm's birds this prefab stands for, against a zone's swarmite cap
+	// How many of a swarm's birds this prefab stands for, against a zone's swarmite cap
 	public int birds;
 
-	// its hitboxes hurting or not, placing it, sending it to a point and making it vanish
+	// Its hitboxes hurting or not, placing it, sending it to a point and making it vanish
 	public void EnableHurt() { foreach (StaticHitbox h in GetComponentsInChildren<StaticHitbox>(true)) h.enabled = true; }
 	public void DisableHurt() { foreach (StaticHitbox h in GetComponentsInChildren<StaticHitbox>(true)) h.enabled = false; }
-	public void SetMyPos(Vector3 pos) { agent.Warp(pos); transform.position = pos; }
-	public void MoveToPoint(Vector3 point) => agent.SetDestination(point);
-	public void Vanish() => gameObject.SetActive(false);
+
+	public void SetMyPos(Vector3 pos)
+	{
+		agent.Warp(pos);
+		transform.position = pos;
+	}
+
+	public void MoveToPoint(Vector3 point)
+	{
+		agent.SetDestination(point);
+	}
+
+	public void Vanish()
+	{
+		gameObject.SetActive(false);
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void OnSuccessfulHit(HitEvent e)

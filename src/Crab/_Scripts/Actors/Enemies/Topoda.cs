@@ -22,7 +22,7 @@ public class Topoda : Crab
 	public bool alwaysKickSand;
 	public TopodaKickSandState kickSand;
 
-	// the side of the tail the player stands behind, None while they are not behind Topoda within its radius
+	// The side of the tail the player stands behind, None while they are not behind Topoda within its radius
 	public TailState TestNeedSand()
 	{
 		Vector3 toPlayer = Player.instance.transform.position - transform.position;
@@ -118,7 +118,7 @@ public class Topoda : Crab
 		SetState("MegaFlutter");
 	}
 
-	// waits until the animation playing now has run to its end
+	// Waits until the animation playing now has run to its end
 	public IEnumerator WaitForAnimation()
 	{
 		yield return null;
@@ -172,7 +172,7 @@ public class Topoda : Crab
 		RuntimeManager.PlayOneShot(FMODEvents.instance.topodaFinalStand, transform.position);
 
 		hideOnDeath = hideOnDeath.Append(landingHitbox.gameObject).ToArray();
-		MakeInvincible(float.MaxValue); // prevent headbonking
+		MakeInvincible(float.MaxValue); // Prevent headbonking
 		CutsceneContent player = Instantiate(endCutscene, transform);
 		player.OnCutsceneFinish += delegate { base.Die(killEvent); };
 	}

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a sparring round against Topoda; the real Topoda steps aside while its sparring double fights
+// A sparring round against Topoda; the real Topoda steps aside while its sparring double fights
 public class TopodaSpar : MonoBehaviour
 {
     public Topoda topoda;

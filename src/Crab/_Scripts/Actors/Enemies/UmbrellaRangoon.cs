@@ -7,13 +7,24 @@ public class UmbrellaRangoon : Crab
     public bool defence;
     public GameObject reactorObject;
     public float nearPlayerRange = 6f;
-    public bool nearPlayer => Player.instance != null && Vector3.Distance(transform.position, Player.instance.transform.position) <= nearPlayerRange;
 
-    // the umbrella's animator state
+    public bool nearPlayer
+    {
+        get
+        {
+            return Player.instance != null && Vector3.Distance(transform.position, Player.instance.transform.position) <= nearPlayerRange;
+        }
+    }
+
+    // The umbrella's animator state
     public bool block
     {
-      get => view && view.anim && view.anim.GetBool("Block");
-      set { if (view && view.anim) view.anim.SetBool("Block", value); }
+        get
+        {
+            return view && view.anim && view.anim.GetBool("Block");
+        }
+        set
+        { if (view && view.anim) view.anim.SetBool("Block", value); }
     }
 
     public bool blocking

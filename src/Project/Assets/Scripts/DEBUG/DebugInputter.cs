@@ -39,7 +39,7 @@ public class DebugInputter : MonoBehaviour
 
 	public void TestProne()
 	{
-		// prone is the player's stun (PlayerProneBehavior is a CharacterStunBehavior)
+		// Prone is the player's stun (PlayerProneBehavior is a CharacterStunBehavior)
 		Player.instance.GetStunned();
 	}
 }

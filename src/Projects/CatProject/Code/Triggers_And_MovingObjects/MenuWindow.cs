@@ -166,7 +166,7 @@ public class MenuWindow : MonoBehaviour {
 
     public bool closing;
 
-    public bool selected; // set by windows whose list takes the selection on opening
+    public bool selected; // Set by windows whose list takes the selection on opening
 
     public float menuCloseTime;
 

@@ -37,15 +37,21 @@ public class SaveMenu : MenuWindow
     public float t, u, f;
     public int swapSelection;
 
-    public string cacheFolder => SaveDataMgr.saveFolder;
+    public string cacheFolder { get { return SaveDataMgr.saveFolder; } }
 
-    public Rewired.Player input => Rewired.ReInput.players.GetPlayer(0);
+    public Rewired.Player input { get { return Rewired.ReInput.players.GetPlayer(0); } }
 
-    public int usedSlots => loadedFiles.Count(f => f != null && !f.isNew);
+    public int usedSlots { get { return loadedFiles.Count(f => f != null && !f.isNew); } }
 
-    public int lastUsedFile => loadedFiles.Max(f => f != null && !f.isNew ? f.locationData.analytics.lastSlotSavedIn : 0);
+    public int lastUsedFile
+    {
+        get
+        {
+            return loadedFiles.Max(f => f != null && !f.isNew ? f.locationData.analytics.lastSlotSavedIn : 0);
+        }
+    }
 
-    public int lastValidSlot => usedSlots > 0 ? lastUsedFile : -1;
+    public int lastValidSlot { get { return usedSlots > 0 ? lastUsedFile : -1; } }
 
     public long[] GetLongDateArray()
     {
@@ -132,7 +138,7 @@ public class SaveMenu : MenuWindow
         LoadSaveSlot(lastUsedFile);
     }
 
-    // plays the slot's file, or a new game in a free slot
+    // Plays the slot's file, or a new game in a free slot
     public void LoadSaveSlot(int choice)
     {
         GameManager.instance.saveSlot = choice;
@@ -450,7 +456,7 @@ public class SaveMenu : MenuWindow
         saveButtons[choice].DeletePrompt();
     }
 
-    // removes the slot's file; the slot shows as free
+    // Removes the slot's file; the slot shows as free
     public void DeleteFile(CrabFile file, SaveFileButtonFlag button)
     {
         SaveDataMgr.Delete(button.saveSlot);

@@ -36,7 +36,7 @@ public class TutorialPopup : MenuWindow
     public float delay;
     public Animator anim;
     public Coroutine openRoutine;
-    // false: the player can't dismiss the popup, FadeAway closes it; the message shown instead of the body
+    // False: the player can't dismiss the popup, FadeAway closes it; the message shown instead of the body
     public bool canDisappear = true;
     public CanvasGroup movie;
     public System.Text.StringBuilder onCompleteMessage = new System.Text.StringBuilder();
@@ -229,8 +229,15 @@ public class TutorialPopup : MenuWindow
     static public string canaryText;
     static public bool collectedThisFrame;
     static public int popupCounter;
-    static public int activePanelCount => FindObjectsOfType<TutorialPopup>().Count(p => p.windowActive);
-    static public TutorialPopup MiniPopup => GUIManager.instance.tutorialPopupMini && GUIManager.instance.tutorialPopupMini.windowActive ? GUIManager.instance.tutorialPopupMini : null;
+    static public int activePanelCount { get { return FindObjectsOfType<TutorialPopup>().Count(p => p.windowActive); } }
+
+    static public TutorialPopup MiniPopup
+    {
+        get
+        {
+            return GUIManager.instance.tutorialPopupMini && GUIManager.instance.tutorialPopupMini.windowActive ? GUIManager.instance.tutorialPopupMini : null;
+        }
+    }
 
     public bool waiter;
     public bool externalDelayer;
@@ -239,7 +246,7 @@ public class TutorialPopup : MenuWindow
     public GameObject fader;
     public TutorialSidePrompt tutorial;
     public Saliency.SaliencyPopup attachedSaliencePopup;
-    public TutorialPopup last => previousWindow as TutorialPopup;
+    public TutorialPopup last { get { return previousWindow as TutorialPopup; } }
 
     public void SetFromData(TutorialData data, bool mini, float delay)
     {
@@ -568,8 +575,23 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
     }
 
     public bool confirmPressed;
-    public bool confirmButtonPressed { get => ReInput.players.GetPlayer(0).GetButtonDown("MenuConfirm"); }
-    public bool confirmButtonHeld { get => ReInput.players.GetPlayer(0).GetButton("MenuConfirm"); }
+
+    public bool confirmButtonPressed
+    {
+        get
+        {
+            return ReInput.players.GetPlayer(0).GetButtonDown("MenuConfirm");
+        }
+    }
+
+    public bool confirmButtonHeld
+    {
+        get
+        {
+            return ReInput.players.GetPlayer(0).GetButton("MenuConfirm");
+        }
+    }
+
     public FMOD.Studio.EventInstance confirmLoopInstance;
     public bool playingLoop = false;
     public override void UpdateInput()
@@ -696,7 +718,9 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
 
     public override IEnumerator CustomCloseRoutine()
     {
-        bool pressed = confirmPressed; closing = true; windowActive = false;
+        bool pressed = confirmPressed;
+        closing = true;
+        windowActive = false;
 
         while (!finishedClosing)
         {

@@ -75,7 +75,13 @@ public class DebugSettings : ScriptableObject
 	public DebugBuildSettings customSettings;
 	public DebugBuildPresetCollection preset;
 
-	public bool devHotkeysEnabled => (Level.instance != null && (debugBuildSettings.enableDevHotkeys || Debug.isDebugBuild));
+	public bool devHotkeysEnabled
+	{
+		get
+		{
+			return (Level.instance != null && (debugBuildSettings.enableDevHotkeys || Debug.isDebugBuild));
+		}
+	}
 
 	public void Awake()
 	{

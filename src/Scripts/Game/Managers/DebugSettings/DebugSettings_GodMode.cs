@@ -35,7 +35,9 @@ public class DebugSettings_GodMode : ScriptableObject
 		{
 			switch (choice)
 			{
-				default: Debug.LogWarning("Following Godmode boolean not defined in file. Debugsettings_GodMode.cs has enum" + choice, godmode); return false;
+				default:
+					Debug.LogWarning("Following Godmode boolean not defined in file. Debugsettings_GodMode.cs has enum" + choice, godmode);
+					return false;
 				case GodModeBool.FreeCost: return freeCost;
 				case GodModeBool.FreeShroom: return freeUmami;
 				case GodModeBool.FreeGlide: return freeGlide;

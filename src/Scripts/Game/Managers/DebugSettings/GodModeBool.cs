@@ -1,4 +1,4 @@
-// the god-mode switches that DebugSettings.GetGodModeBool reads from the current god mode
+// The god-mode switches that DebugSettings.GetGodModeBool reads from the current god mode
 public enum GodModeBool
 {
     FreeCost,

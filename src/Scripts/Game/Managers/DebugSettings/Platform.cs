@@ -1,4 +1,4 @@
-// the platforms whose button prompts the game can show
+// The platforms whose button prompts the game can show
 public enum Platform
 {
     PC,

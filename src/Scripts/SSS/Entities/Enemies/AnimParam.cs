@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// animator state and parameter hashes
+// Animator state and parameter hashes
 public static class AnimParam
 {
 	public static readonly int ROLAND_ROLL = Animator.StringToHash("Base Layer.Roll");

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a laser beam: its line is drawn out to targetDistance along its forward
+// A laser beam: its line is drawn out to targetDistance along its forward
 public class Beam : MonoBehaviour
 {
     public LineRenderer line;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the main body of the navmesh: enemies check they can still reach it before leaving the mesh
+// The main body of the navmesh: enemies check they can still reach it before leaving the mesh
 public class NavmeshFormation : MonoBehaviour
 {
     public static NavmeshFormation instance;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// a strike from above: it marks its spot for warnDuration, then hits every entity within hitRadius once and is gone
+// A strike from above: it marks its spot for warnDuration, then hits every entity within hitRadius once and is gone
 public class OrbitalLaser : MonoBehaviour
 {
 	public Entity owner;

@@ -3,10 +3,10 @@ using UnityEngine.AI;
 
 public enum MoveResult { Complete, Blocked }
 
-// moving and turning agents by hand along the navmesh
+// Moving and turning agents by hand along the navmesh
 public static class Paths
 {
-    // moves the agent to position (at speed per second, if given), stopping at the navmesh's edge
+    // Moves the agent to position (at speed per second, if given), stopping at the navmesh's edge
     public static MoveResult MovePosition(NavMeshAgent agent, Vector3 position, float speed = Mathf.Infinity)
     {
         Vector3 move = Vector3.ClampMagnitude(position - agent.nextPosition, speed * Time.deltaTime);
@@ -24,7 +24,7 @@ public static class Paths
         return RotateTowards(transform, direction, speed, up, 0f, out _);
     }
 
-    // turns transform toward direction (flattened on up) at speed; true once within maxAngle of it
+    // Turns transform toward direction (flattened on up) at speed; true once within maxAngle of it
     public static bool RotateTowards(Transform transform, Vector3 direction, float speed, Vector3 up, float maxAngle, out Vector3 forward)
     {
         Vector3 flat = Vector3.ProjectOnPlane(direction, up);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a prop an enemy can dig under and carry as a disguise
+// A prop an enemy can dig under and carry as a disguise
 public class PickupDisguise : MonoBehaviour
 {
 }

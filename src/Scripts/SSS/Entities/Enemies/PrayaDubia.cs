@@ -122,13 +122,16 @@ public class PrayaDubia : Crab
 
 	public bool vulnerable;
 
-	// only raised is it open to hits
+	// Only raised is it open to hits
 	public void SetVulnerability(bool value)
 	{
 		vulnerable = value;
 	}
 
-	public override bool HitValid(HitEvent e) => vulnerable && base.HitValid(e);
+	public override bool HitValid(HitEvent e)
+	{
+		return vulnerable && base.HitValid(e);
+	}
 	
 	public override bool canBeFocused => phaseTwo;
 
@@ -204,7 +207,7 @@ public class PrayaDubia : Crab
 			agent.destination = transform.position;
 			agent.angularSpeed = 0; 
 			health -= Time.deltaTime * (percentPerSecond * elapsed) * startingHealth;
-			if (currentHealth < startingHealth * totalPhaseTwoPercent) //half
+			if (currentHealth < startingHealth * totalPhaseTwoPercent) //Half
 			{
 			    phaseTwoDone = true;
                 overrideUmamiValue = 10;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public enum HIT { BLUE1 }
 
-// sends its projectile off along an aim, turned at random by up to angleVariance degrees, its speed kept within velocityRange
+// Sends its projectile off along an aim, turned at random by up to angleVariance degrees, its speed kept within velocityRange
 public class ProjectileAimable : MonoBehaviour
 {
 	public HIT hit;

@@ -39,7 +39,7 @@ public class Roland : Crab
 
 	public float legLayerWeight = 1f;
 
-	// the animator layer the roll plays on; the leg layer is the one after it
+	// The animator layer the roll plays on; the leg layer is the one after it
 	[BoxGroup("AI")]
 	public int rollLayer;
 
@@ -50,7 +50,7 @@ public class Roland : Crab
 
 	[BoxGroup("Ball")]
 	public RolandBall ball;
-	public RolandBall comp => ball;
+	public RolandBall comp { get { return ball; } }
 	[BoxGroup("Ball")]
 	public RolandVFX vfx;
 	[BoxGroup("Ball")]

@@ -9,7 +9,7 @@ public class RolandBall
     public RolandBallRoll roll;
     public RolandBallBounce bounce;
 
-    // ends the ball form: the roll stops and forgets its bump listeners
+    // Ends the ball form: the roll stops and forgets its bump listeners
     public void Unroll()
     {
         roll.ResetForces();
@@ -24,7 +24,7 @@ public class RolandBallRoll : MonoBehaviour
     public GameObject shinyModel;
     public Vector3 ballUpAxis = Vector3.up;
     public Quaternion ballRotation = Quaternion.identity;
-    // offset of the roll sounds against the ball animation
+    // Offset of the roll sounds against the ball animation
     public float ballAnimSync;
 
     public void ResetForces()
@@ -41,7 +41,7 @@ public class RolandBallRoll : MonoBehaviour
             ballRotation = Quaternion.LookRotation(force, ballUpAxis);
     }
 
-    // keeps the roll's speed, turned where the ball faces
+    // Keeps the roll's speed, turned where the ball faces
     public void FixedUpdate()
     {
         if (roland.activeAIState != roland.rollState)
@@ -60,7 +60,10 @@ public class RolandBallBounce : MonoBehaviour
 
     public Collider[] entityToIgnoreCollisionsWith
     {
-        get => ignored;
+        get
+        {
+            return ignored;
+        }
         set
         {
             ignored = value;
@@ -89,7 +92,7 @@ public class RolandSounds
     public AudioClip mrrousDashGrunt;
 }
 
-// the nodes of the path drawn for Roland in the editor; not deletable while he rolls
+// The nodes of the path drawn for Roland in the editor; not deletable while he rolls
 public class EditorSplineNodes : MonoBehaviour
 {
     public bool deletable = true;

@@ -222,7 +222,7 @@ public class SilenceBrandCrab : Crab
         }
     }
 
-    // the push off the surface the crab clings to fades out
+    // The push off the surface the crab clings to fades out
     public Vector3 UpdateVelocity(Vector3 contactDirection)
     {
         return Vector3.Lerp(contactDirection, Vector3.zero, contactDamping * Time.deltaTime);
@@ -249,7 +249,10 @@ public class SilenceBrandCrab : Crab
         vulnerable = value;
     }
 
-    public override bool HitValid(HitEvent e) => vulnerable && base.HitValid(e);
+    public override bool HitValid(HitEvent e)
+    {
+        return vulnerable && base.HitValid(e);
+    }
 
     public void LateUpdate()
     {

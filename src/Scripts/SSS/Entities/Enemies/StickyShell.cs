@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a shell stuck to an enemy, with the normal of the surface it stuck on
+// A shell stuck to an enemy, with the normal of the surface it stuck on
 public class StickyShell : MonoBehaviour
 {
     public Vector3 normal;

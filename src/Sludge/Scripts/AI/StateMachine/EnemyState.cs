@@ -7,7 +7,7 @@ public class EnemyState : AIState
         character.transform.LookAt(enemy.aggroTarget.transform);
     }
 
-    // a state's distances grow with the enemy's size
+    // A state's distances grow with the enemy's size
     public float GetStateSizeScaleFactor()
     {
         return enemy.enemyScaler ? enemy.enemyScaler.sizeScale : 1f;
@@ -19,7 +19,7 @@ public class EnemyState : AIState
             Gizmos.DrawWireSphere(enemy.transform.position, enemy.aggroRadius);
     }
 
-    // the outline of a cone of the given angle either side of forward, out to radius
+    // The outline of a cone of the given angle either side of forward, out to radius
     public static void DrawWireArc(Vector3 center, Vector3 forward, float angle, float radius)
     {
         Vector3 previous = center;

@@ -15,7 +15,7 @@ public class AreaZoneNC : AreaZone
 
     public string outAreaStopMusicName;
     public bool musicPaused;
-    public MovingObjects movingObjects => MovingObjects.instance;
+    public MovingObjects movingObjects { get { return MovingObjects.instance; } }
 
     public void OnEnable()
     {
@@ -163,18 +163,27 @@ public class AreaZoneNC : AreaZone
     }
 }
 
-//which area-trigger zones are live, and the one the player stands in
+//Which area-trigger zones are live, and the one the player stands in
 public class MovingObjects
 {
     public static MovingObjects instance = new MovingObjects();
     public List<AreaZoneNC> areaTriggers = new List<AreaZoneNC>();
 
-    public AreaZone tryGetAreaZone => AreaZone.currentZone is AreaZoneNC zone && areaTriggers.Contains(zone) ? zone : null;
+    public AreaZone tryGetAreaZone
+    {
+        get
+        {
+            return AreaZone.currentZone is AreaZoneNC zone && areaTriggers.Contains(zone) ? zone : null;
+        }
+    }
 
     public void BecomeAreaTriggerNC(AreaZoneNC zone)
     {
         if (!areaTriggers.Contains(zone)) areaTriggers.Add(zone);
     }
 
-    public void TryLoseAreaZone() => areaTriggers.RemoveAll(z => !z || !z.isActiveAndEnabled);
+    public void TryLoseAreaZone()
+    {
+        areaTriggers.RemoveAll(z => !z || !z.isActiveAndEnabled);
+    }
 }

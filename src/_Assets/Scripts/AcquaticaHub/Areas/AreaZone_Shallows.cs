@@ -10,7 +10,10 @@ public class AreaZone_Shallows : AreaZone {
     public FMOD.Studio.EventInstance musicInstance;
     public static string currentAreaMusic;
 
-    LevelData DataOf(Level l) => WorldData.globalWorldData.GetDataFromLevel(l);
+    LevelData DataOf(Level l)
+    {
+        return WorldData.globalWorldData.GetDataFromLevel(l);
+    }
 
     public void StopMusic()
     {
@@ -96,5 +99,11 @@ public class AreaZone_Shallows : AreaZone {
         }
     }
 
-    public bool spookyTime => CrabFile.current != null && LevelDirector.instance.loadedLevel == outAreaFrom && CrabFile.current.timeInRun > 60.0f * (CrabFile.current.timeAttack.isOn ? 15.0f : 10.0f);
+    public bool spookyTime
+    {
+        get
+        {
+            return CrabFile.current != null && LevelDirector.instance.loadedLevel == outAreaFrom && CrabFile.current.timeInRun > 60.0f * (CrabFile.current.timeAttack.isOn ? 15.0f : 10.0f);
+        }
+    }
 }

@@ -3,7 +3,7 @@ public partial class AudioParameterZone
     public bool inZone;
     public bool paramsInitialized;
 
-    // remembers, once, each parameter's value from before the zone changed it
+    // Remembers, once, each parameter's value from before the zone changed it
     public void InitializeParams()
     {
         if (paramsInitialized)

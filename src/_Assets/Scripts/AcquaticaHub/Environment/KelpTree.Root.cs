@@ -2,7 +2,7 @@ using UnityEngine;
 
 public partial class KelpTree
 {
-    // gives the kelp's shader the grounded root position its sway starts from
+    // Gives the kelp's shader the grounded root position its sway starts from
     public void Awake()
     {
         MaterialPropertyBlock mpb = new MaterialPropertyBlock();

@@ -3,8 +3,12 @@ using UnityEngine;
 
 public class Collectable : MonoBehaviour
 {
-    public static Collectable GetCollectableByName(string collectableName) => Collectables.collectables.Find(c => c != null && c.name == collectableName)?.GetComponent<Collectable>();
-    //a collectable's custom action: it is held as a hammer
+    public static Collectable GetCollectableByName(string collectableName)
+    {
+        return Collectables.collectables.Find(c => c != null && c.name == collectableName)?.GetComponent<Collectable>();
+    }
+
+    //A collectable's custom action: it is held as a hammer
     public class EquipHammer : ScriptableObject { }
 
     public Rigidbody _rb;

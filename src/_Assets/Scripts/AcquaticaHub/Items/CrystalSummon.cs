@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// a crystal spike that bursts out of the ground where it is summoned and shatters after its lifetime or when it dies
+// A crystal spike that bursts out of the ground where it is summoned and shatters after its lifetime or when it dies
 public class CrystalSummon : Entity
 {
     public float lifetime = 5f;

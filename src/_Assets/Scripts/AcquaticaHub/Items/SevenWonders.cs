@@ -4,5 +4,9 @@ using UnityEngine;
 public static class SevenWonders
 {
     public const int gradeCount = 7;
-    public static float GetGradeValue(int grade) => Mathf.Clamp(grade + 1, 1, gradeCount) / (float)gradeCount;
+
+    public static float GetGradeValue(int grade)
+    {
+        return Mathf.Clamp(grade + 1, 1, gradeCount) / (float)gradeCount;
+    }
 }

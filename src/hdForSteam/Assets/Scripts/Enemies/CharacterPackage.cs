@@ -1,4 +1,4 @@
-// what a character's impact event carries to its listeners
+// What a character's impact event carries to its listeners
 public class CharacterPackage
 {
 }

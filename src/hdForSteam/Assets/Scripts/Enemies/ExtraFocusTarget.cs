@@ -8,7 +8,7 @@ public class ExtraFocusTarget : Enemy
 	[Required]
 	[SerializeField]
 	public Enemy parentEnemy;
-	// this target's death starts the next phase: the health bar stays for it
+	// This target's death starts the next phase: the health bar stays for it
 	public bool isPhase2Start;
 
     public override float health { get { return parentEnemy.health; } }

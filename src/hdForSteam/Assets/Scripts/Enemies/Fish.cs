@@ -18,7 +18,7 @@ public class Fish : Crab
     public Vector2 barkTimeRange;
     public bool barkReady;
     public UnityEvent<CharacterPackage> OnCharacterImpact = new UnityEvent<CharacterPackage>();
-    public Vector3 normalizedVelocity => rb.velocity / Mathf.Max(agent.speed, 1f);
+    public Vector3 normalizedVelocity { get { return rb.velocity / Mathf.Max(agent.speed, 1f); } }
     // ===========================================================
     #region  BUILT-IN UNITY FUNCTIONS
     public override void Awake()

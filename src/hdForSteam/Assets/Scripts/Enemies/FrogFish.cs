@@ -281,7 +281,14 @@ public class FrogFish : Crab
 public class FrogFishGame : MonoBehaviour
 {
     public static FrogFishGame _instance;
-    public static FrogFishGame instance => _instance ? _instance : _instance = new GameObject("FrogFishGame").AddComponent<FrogFishGame>();
+
+    public static FrogFishGame instance
+    {
+        get
+        {
+            return _instance ? _instance : _instance = new GameObject("FrogFishGame").AddComponent<FrogFishGame>();
+        }
+    }
 
     public List<FrogFish> frogFish = new List<FrogFish>();
     public bool completed;
@@ -297,7 +304,10 @@ public class FrogFishGame : MonoBehaviour
         if (!frogFish.Contains(f)) frogFish.Add(f);
     }
 
-    public void DeassignFrogFish(FrogFish f) => frogFish.Remove(f);
+    public void DeassignFrogFish(FrogFish f)
+    {
+        frogFish.Remove(f);
+    }
 
     public void CompleteGame()
     {

@@ -5,5 +5,8 @@ public class PlayerWeaponManager : MonoBehaviour
     public static PlayerWeaponManager i;
     public Whip whip;
 
-    public void Awake() => i = this;
+    public void Awake()
+    {
+        i = this;
+    }
 }

@@ -6,7 +6,7 @@ public class Whip : MonoBehaviour
     public float eelectrocuteSpeed = 20, eelectrocuteCooldown = 1;
     public Cooldown eelectrocuteReady = new Cooldown();
 
-    // fires the eel projectile forward, then recharges
+    // Fires the eel projectile forward, then recharges
     public void Eelectrocute()
     {
         if (eelectrocuteProjectile != null)
@@ -17,7 +17,11 @@ public class Whip : MonoBehaviour
     public class Cooldown
     {
         float readyTime;
-        public bool value => Time.time >= readyTime;
-        public void Start(float time) => readyTime = Time.time + time;
+        public bool value { get { return Time.time >= readyTime; } }
+
+        public void Start(float time)
+        {
+            readyTime = Time.time + time;
+        }
     }
 }

@@ -54,12 +54,12 @@ public class LevelPanel : MenuWindow
     public LocalizedText levelHeader;
 
     [ReadOnly] public bool refundMode;
-    // what is selected when the panel opens: the first window's button, else the first button in the container
+    // What is selected when the panel opens: the first window's button, else the first button in the container
     public Selectable initial, firstWindow;
     public Transform _container;
 
-    public bool canAffordBuy => CrabFile.current.microplastics >= totalBuyCost;
-    public bool canAffordNextBuy => CrabFile.current.microplastics >= nextTotalBuyCost;
+    public bool canAffordBuy { get { return CrabFile.current.microplastics >= totalBuyCost; } }
+    public bool canAffordNextBuy { get { return CrabFile.current.microplastics >= nextTotalBuyCost; } }
     [Foldout("Refs")] public TextMeshProUGUI[] statText;
 
     public void SetStatText()

@@ -8,8 +8,16 @@ public class MSSShellButton : ButtonFlag
     public TeleportPanel teleportPanel;
     public Image shopIndicator;
 
-    public void SelectMSS() => teleportPanel.SelectZone(index);
-    public void Teleport() { teleportPanel.SelectZone(index); teleportPanel.Teleport(); }
+    public void SelectMSS()
+    {
+        teleportPanel.SelectZone(index);
+    }
+
+    public void Teleport()
+    {
+        teleportPanel.SelectZone(index);
+        teleportPanel.Teleport();
+    }
 
     public void EnableShopIndicators(List<ShopDataBase> shops)
     {

@@ -20,7 +20,7 @@ public class AreaZone : TriggerZone
 
     public string areaMusic;
     public string combatMusic;
-    // the level this zone leads out of and into, and the last level a zone led into
+    // The level this zone leads out of and into, and the last level a zone led into
     public Level outAreaFrom, outAreaTo;
     public static Level outAreaOld;
 

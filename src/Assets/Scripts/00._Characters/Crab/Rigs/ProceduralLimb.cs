@@ -40,14 +40,27 @@ public class ProceduralLeg : MonoBehaviour {
     public Vector2 joints;
     public float legLength = 1f;
     public bool right, lastMovedLeg;
-    [ReadOnly] public float blend = 1f; // progress of the current step; 1 = planted
+    [ReadOnly] public float blend = 1f; // Progress of the current step; 1 = planted
     [HideInInspector] public Vector3 restPoint, footPos;
     Vector3 startPos;
     int lastAppliedFrame = -1;
     Transform _cachedSelfTransform;
 
-    public Transform cachedSelfTransform => _cachedSelfTransform != null ? _cachedSelfTransform : _cachedSelfTransform = transform;
-    float maxDistance => controller != null ? Mathf.Max(controller.maxLegDistanceSide, controller.maxLegDistanceForward) : legLength * 0.5f;
+    public Transform cachedSelfTransform
+    {
+        get
+        {
+            return _cachedSelfTransform != null ? _cachedSelfTransform : _cachedSelfTransform = transform;
+        }
+    }
+
+    float maxDistance
+    {
+        get
+        {
+            return controller != null ? Mathf.Max(controller.maxLegDistanceSide, controller.maxLegDistanceForward) : legLength * 0.5f;
+        }
+    }
 
     static ProceduralLeg() {
         allLegs = new List<ProceduralLeg>();
@@ -74,7 +87,7 @@ public class ProceduralLeg : MonoBehaviour {
         lastMovedLeg = true;
     }
 
-    // looks for ground under the leg's rest point (pushed along the input) and steps there once the foot has drifted too far
+    // Looks for ground under the leg's rest point (pushed along the input) and steps there once the foot has drifted too far
     public void AttemptStep(Vector3 input, float radius, float height, bool leaveNoLegs = false, bool autoZeroWhenNoLegs = true) {
         if (!active) return;
         Vector3 up = cachedSelfTransform.up;
@@ -86,7 +99,7 @@ public class ProceduralLeg : MonoBehaviour {
         else if (!leaveNoLegs && autoZeroWhenNoLegs && blend >= 1f && (restPoint - contactPoint).sqrMagnitude > 0.0001f) StartStep(restPoint);
     }
 
-    // moves the foot along its step: an arc of the given height, plus the offset at its top
+    // Moves the foot along its step: an arc of the given height, plus the offset at its top
     public void ApplyStep(float height, Vector3 offset = default, OffsetType offsetType = OffsetType.OFFSET, bool snap = false, bool flat = false, bool useCurve = true) {
         if (!active) return;
         if (blend < 1f && lastAppliedFrame != Time.frameCount) {
@@ -106,14 +119,14 @@ public class ProceduralLeg : MonoBehaviour {
             if (pair.legTarget != null) pair.legTarget.position = footPos;
     }
 
-    // starts the next step if the planted foot has drifted from the ground found last; false when the leg has nothing to move
+    // Starts the next step if the planted foot has drifted from the ground found last; false when the leg has nothing to move
     public bool GetNextStep() {
         if (LegJoints.Length == 0) return false;
         if (active && grounded && blend >= 1f && (hitInfo.point - contactPoint).magnitude > maxDistance) StartStep(hitInfo.point);
         return true;
     }
 
-    // turns the leg's bone toward its foot
+    // Turns the leg's bone toward its foot
     public void IKUpdate(Vector3 bodyEulerAngles, float weight) {
         if (!active) return;
         Vector3 up = Quaternion.Euler(bodyEulerAngles) * Vector3.up;
@@ -124,7 +137,7 @@ public class ProceduralLeg : MonoBehaviour {
         }
     }
 
-    // a hit pause holds the IK still
+    // A hit pause holds the IK still
     public void applyHitPauseIK(bool paused) {
         if (ik != null) ik.enabled = !paused;
     }

@@ -10,8 +10,11 @@ public class Freeze : StatusEffect
         this.slowdownAmount = slowdownAmount;
     }
 
-    // the share of its speed the character loses, eased along a sine (a full slowdown of 1 stops it)
-    public float SinWaveSlowdown(Character c) => Mathf.Sin(Mathf.Clamp01(slowdownAmount) * Mathf.PI * 0.5f);
+    // The share of its speed the character loses, eased along a sine (a full slowdown of 1 stops it)
+    public float SinWaveSlowdown(Character c)
+    {
+        return Mathf.Sin(Mathf.Clamp01(slowdownAmount) * Mathf.PI * 0.5f);
+    }
 
     public override void OnApplied(Entity target)
     {

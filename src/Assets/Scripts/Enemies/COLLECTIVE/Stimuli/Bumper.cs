@@ -73,7 +73,7 @@ public class Bumper : BouncyPlatform
     }
     public BumperPad pad;
 
-    // bumps the entity that t belongs to, with that share of the bounce force
+    // Bumps the entity that t belongs to, with that share of the bounce force
     public void Bump( Transform t, float forceScale ) {
         Entity e = t.GetComponentInParent<Entity>();
         e.ProcessHitEvent( new HitEvent( e, transform.position, GetNormal( e ).normalized * bounceForce * forceScale, 0 ) );

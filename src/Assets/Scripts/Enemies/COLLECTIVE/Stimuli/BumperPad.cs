@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the face of a bumper that things bounce off; stepOn: whether it may be rolled or stepped onto
+// The face of a bumper that things bounce off; stepOn: whether it may be rolled or stepped onto
 public class BumperPad : MonoBehaviour
 {
     public bool stepOn = true;

@@ -18,7 +18,7 @@ public class BossFightManager : MonoBehaviour
     public BossFight queuedBossFight;
     public BossFight queuedBossFight2;
 
-    public bool isBossFight => currentBossFight != null || Boss.currentActiveBosses.Count > 0;
+    public bool isBossFight { get { return currentBossFight != null || Boss.currentActiveBosses.Count > 0; } }
 
     public void Awake()
     {
@@ -31,7 +31,7 @@ public class BossFightManager : MonoBehaviour
         fight.setup?.Invoke();
     }
 
-    //a fight run along a spline: its setup starts the visuals, activates the run and calls the listeners
+    //A fight run along a spline: its setup starts the visuals, activates the run and calls the listeners
     public void StartBossFight(AISplineController spline, UnityEngine.Events.UnityEvent calls, Action activate, Action onVictory, Action visuals)
     {
         if (spline) AISplineController.spline = spline;

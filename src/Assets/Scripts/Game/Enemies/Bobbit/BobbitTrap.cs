@@ -7,7 +7,7 @@ using UnityEngine.Events;
 
 public class BobbitTrap : Character, ISpawned
 {
-    // whoever set the trap: the trap fights for it
+    // Whoever set the trap: the trap fights for it
     [System.Serializable] public class AIData { public Entity target; }
     [HideInInspector] public AIData _aiState = new AIData();
 
@@ -23,7 +23,7 @@ public class BobbitTrap : Character, ISpawned
     [BoxGroup("Bobbit Trap")] public float levelThreeExtraTime;
     [BoxGroup("Bobbit Trap")] public int maxAttackValue;
 
-    // raised after each update with the entity the trap holds
+    // Raised after each update with the entity the trap holds
     public UnityEvent<Entity> onPostUpdate = new UnityEvent<Entity>();
 
     public bool ended;

@@ -21,7 +21,7 @@ public class ExplosiveProp : Entity
     /// </summary>
     [BoxGroup("Explosion")] public float waitTime = 0;
     public bool exploded = false;
-    public Hurtbox hurtbox => GetComponentInChildren<Hurtbox>(true);
+    public Hurtbox hurtbox { get { return GetComponentInChildren<Hurtbox>(true); } }
 
     public void IgnoreCollision(bool ignore)
     {

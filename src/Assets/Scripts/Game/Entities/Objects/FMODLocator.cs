@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// plays its event attached to (located at) this object whenever it gets enabled
+// Plays its event attached to (located at) this object whenever it gets enabled
 public class FMODLocator : MonoBehaviour
 {
     public string eventPath;

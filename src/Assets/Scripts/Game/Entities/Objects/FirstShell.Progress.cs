@@ -1,5 +1,11 @@
 public partial class FirstShell
 {
-    // the player already reached the first shell (and its cutscene) in this save
-    public bool reachedFirstShellCutscene => CrabFile.current != null && SaveDataMgr.data[ProgressData.ShallowsProgress.GotFirstShell].unlocked;
+    // The player already reached the first shell (and its cutscene) in this save
+    public bool reachedFirstShellCutscene
+    {
+        get
+        {
+            return CrabFile.current != null && SaveDataMgr.data[ProgressData.ShallowsProgress.GotFirstShell].unlocked;
+        }
+    }
 }

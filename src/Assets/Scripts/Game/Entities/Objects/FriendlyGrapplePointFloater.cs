@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the floating buoy that carries a dropped grapple point
+// The floating buoy that carries a dropped grapple point
 public class FriendlyGrapplePointFloater : MonoBehaviour
 {
 }

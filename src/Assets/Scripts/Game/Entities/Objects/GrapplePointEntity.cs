@@ -35,7 +35,13 @@ public class GrapplePointEntity : Entity
 
     public static List<GrapplePointEntity> AllGrapplePoints = new List<GrapplePointEntity>();
 
-    public bool IsBeingUsed => Player.instance != null && Player.instance.isGrappling && Player.instance.spearTech.currentSpearTarget == this;
+    public bool IsBeingUsed
+    {
+        get
+        {
+            return Player.instance != null && Player.instance.isGrappling && Player.instance.spearTech.currentSpearTarget == this;
+        }
+    }
 
     /// <summary>
     /// The initial speed the grapple point uses when launching the player.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// the line from a grapple point to the transform the player latches to
+// The line from a grapple point to the transform the player latches to
 public class GrappleRope : MonoBehaviour
 {
     public LineRenderer line;
@@ -9,7 +9,10 @@ public class GrappleRope : MonoBehaviour
     public GameObject fb;
     bool listening;
 
-    public void ListenToEndPoint() => listening = endPoint != null;
+    public void ListenToEndPoint()
+    {
+        listening = endPoint != null;
+    }
 
     public void LateUpdate()
     {

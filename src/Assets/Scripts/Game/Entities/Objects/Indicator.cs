@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-//a world-space prompt (e.g. "interact") that follows its target; pooled by the IndicatorManager, free while inactive
+//A world-space prompt (e.g. "interact") that follows its target; pooled by the IndicatorManager, free while inactive
 public class Indicator : MonoBehaviour
 {
     public struct Settings
@@ -24,7 +24,7 @@ public class Indicator : MonoBehaviour
     public Transform target;
     public Vector3 offset = Vector3.up;
     public float followSpeed = 20.0f;
-    //one child per icon; iconIndex past the end picks the last one
+    //One child per icon; iconIndex past the end picks the last one
     public GameObject[] icons = new GameObject[0];
     public int iconIndex;
 

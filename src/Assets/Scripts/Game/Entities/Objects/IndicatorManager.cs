@@ -2,10 +2,11 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-//hands out the pooled indicators (prefab: GlobalSettings.interactableIndicator)
+//Hands out the pooled indicators (prefab: GlobalSettings.interactableIndicator)
 public class IndicatorManager : MonoBehaviour
 {
     static IndicatorManager _instance;
+
     public static IndicatorManager instance
     {
         get
@@ -21,7 +22,7 @@ public class IndicatorManager : MonoBehaviour
 
     public List<Indicator> pool = new List<Indicator>();
 
-    //gives onFound the first free (inactive) pooled indicator that passes the check, making a new one when none is free
+    //Gives onFound the first free (inactive) pooled indicator that passes the check, making a new one when none is free
     public void SetIndicatorClosest(Predicate<Indicator> check, Action<Indicator> onFound)
     {
         pool.RemoveAll(i => i == null);
@@ -40,7 +41,7 @@ public class IndicatorManager : MonoBehaviour
 
 public static class SlotManager
 {
-    //a slot check that only accepts slots that still exist
+    //A slot check that only accepts slots that still exist
     public static Predicate<T> CheckIfNotNull<T>() where T : UnityEngine.Object
     {
         return s => s != null;

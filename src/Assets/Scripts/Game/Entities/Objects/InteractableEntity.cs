@@ -82,7 +82,12 @@ public class InteractableEntity : Entity
     public FXEmitter sfx;
     public FishingUI.CatchDifficulty[] catchDifficultyChange = new FishingUI.CatchDifficulty[0];
     public int alreadyThrownToDifficultyIndex;
-    public virtual void FishFightSuccess() => Interact();
+
+    public virtual void FishFightSuccess()
+    {
+        Interact();
+    }
+
     // The line snaps once a fight: the first call raises the catch difficulty one step
     public virtual void FishFightFailure()
     {
@@ -93,7 +98,11 @@ public class InteractableEntity : Entity
         alreadyThrownToDifficultyIndex = Mathf.Min(alreadyThrownToDifficultyIndex + 1, catchDifficultyChange.Length);
         fishingUI = null;
     }
-    public virtual void FishFightCancel() => fishingUI = null;
+
+    public virtual void FishFightCancel()
+    {
+        fishingUI = null;
+    }
 
     public bool showInteractableIndicator;
     [ReadOnly]

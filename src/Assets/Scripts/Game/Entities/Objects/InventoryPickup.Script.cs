@@ -1,5 +1,5 @@
 public partial class InventoryPickup
 {
-    // what picking the item up still runs: NONE once it has been obtained
+    // What picking the item up still runs: NONE once it has been obtained
     public enum scriptInterpret { PICKUP, NONE }
 }

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// an explosion's trigger: hits every entity entering it once, killing it when lethal
+// An explosion's trigger: hits every entity entering it once, killing it when lethal
 public class KillZone : MonoBehaviour
 {
     public float damage, knockback, force;
@@ -12,7 +12,10 @@ public class KillZone : MonoBehaviour
 
     public void Init(float damage, float knockback, float force, Vector3 knockbackFrom)
     {
-        this.damage = damage; this.knockback = knockback; this.force = force; this.knockbackFrom = knockbackFrom;
+        this.damage = damage;
+        this.knockback = knockback;
+        this.force = force;
+        this.knockbackFrom = knockbackFrom;
     }
 
     public void Init(Entity source, Hurtbox.Data data)

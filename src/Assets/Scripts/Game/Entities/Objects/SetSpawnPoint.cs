@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// while state is on, the player stepping on it makes its point the level's active spawn
+// While state is on, the player stepping on it makes its point the level's active spawn
 public class SetSpawnPoint : MonoBehaviour
 {
     public RespawnSpawnPoint spawnPoint;

@@ -136,7 +136,10 @@ public class Voltai : Enemy
         }
     }
 
-    public override void SetRelativeFocusCameraTarget() => relativeFocusCameraTarget = heart.position - Player.instance.transform.position;
+    public override void SetRelativeFocusCameraTarget()
+    {
+        relativeFocusCameraTarget = heart.position - Player.instance.transform.position;
+    }
 
     public override void UpdateEntity()
     {
@@ -386,6 +389,7 @@ public class Voltai : Enemy
         AudioManager.PlayOneShot(yanksound, gameObject);
         yield return base.GetSpearYankedRoutine(yanker);
     }
+
     public override void GetStunned()
     {
         state = CHARACTERSTATE.STUNNED;

@@ -1,4 +1,4 @@
-// flags of the active save kept by key
+// Flags of the active save kept by key
 public class PersistenceManager
 {
     public class SetBoolReader
@@ -10,6 +10,9 @@ public class PersistenceManager
             this.key = key;
         }
 
-        public void Set() => CrabFile.current.SetInt(key, 1);
+        public void Set()
+        {
+            CrabFile.current.SetInt(key, 1);
+        }
     }
 }

@@ -7,16 +7,22 @@ public class ProgressBool : MonoBehaviour
 {
     public ProgressReaderBase.ChoiceEnum choice;
 
-    public string progressKey => ProgressReaderBase.ParseChoice(choice).ToString();
+    public string progressKey { get { return ProgressReaderBase.ParseChoice(choice).ToString(); } }
 
-    public bool unlocked => SaveDataMgr.data[ProgressReaderBase.ParseChoice(choice)].unlocked;
+    public bool unlocked { get { return SaveDataMgr.data[ProgressReaderBase.ParseChoice(choice)].unlocked; } }
 
-    public bool IsUnlocked(string fileId) => ProgressReader.instance.GetFile(fileId).progressData[ProgressReaderBase.ParseChoice(choice)].unlocked;
+    public bool IsUnlocked(string fileId)
+    {
+        return ProgressReader.instance.GetFile(fileId).progressData[ProgressReaderBase.ParseChoice(choice)].unlocked;
+    }
 
     public void Unlock()
     {
         SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(choice), true);
     }
 
-    public void ChangeActive(bool active) => SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(choice), active);
+    public void ChangeActive(bool active)
+    {
+        SaveDataMgr.SetProgress(ProgressReaderBase.ParseChoice(choice), active);
+    }
 }

@@ -7,7 +7,10 @@ public class ProgressInt : MonoBehaviour
 {
     public string progressKey;
 
-    public bool IsUnlocked(string fileId, int value) => ProgressReader.instance.GetFile(fileId).GetInt(progressKey) >= value;
+    public bool IsUnlocked(string fileId, int value)
+    {
+        return ProgressReader.instance.GetFile(fileId).GetInt(progressKey) >= value;
+    }
 
     public void UnlockValue(int value)
     {

@@ -11,9 +11,12 @@ public class ProgressManager
 
     public bool finishedArea2;
 
-    public static ProgressData data => CrabFile.current.progressData;
+    public static ProgressData data { get { return CrabFile.current.progressData; } }
 
-    public bool CheckProgress(string index) => data.speachHistoryList.Contains(index);
+    public bool CheckProgress(string index)
+    {
+        return data.speachHistoryList.Contains(index);
+    }
 
     public void SetProgress(string index)
     {
@@ -22,7 +25,10 @@ public class ProgressManager
         OnProgressUpdate?.Invoke();
     }
 
-    public int CheckChoice(ProgressReaderBase.ChoiceEnum choice) => !string.IsNullOrEmpty(choice.constant) ? CrabFile.current.GetInt(choice.constant) : data.ReachedChoice(choice) ? 1 : 0;
+    public int CheckChoice(ProgressReaderBase.ChoiceEnum choice)
+    {
+        return !string.IsNullOrEmpty(choice.constant) ? CrabFile.current.GetInt(choice.constant) : data.ReachedChoice(choice) ? 1 : 0;
+    }
 
     public void SetChoice(ProgressReaderBase.ChoiceEnum choice, int value)
     {

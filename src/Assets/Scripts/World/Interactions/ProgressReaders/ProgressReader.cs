@@ -7,28 +7,55 @@ public class ProgressReader
 {
     public static readonly ProgressReader instance = new ProgressReader();
 
-    // treats every item as not yet obtained
+    // Treats every item as not yet obtained
     public bool testing;
 
-    static object Get(string key) => CrabFile.current.valueTable.TryGetValue(key, out object v) ? v : null;
+    static object Get(string key)
+    {
+        return CrabFile.current.valueTable.TryGetValue(key, out object v) ? v : null;
+    }
 
-    public string GetProgress(string key) => Get(key) as string ?? "";
+    public string GetProgress(string key)
+    {
+        return Get(key) as string ?? "";
+    }
 
-    // whether key was set with this choice
-    public bool GetProgress(string key, ProgressReaderBase.ChoiceEnum choice) => Get(key) is ProgressReaderBase.ChoiceEnum c && c == choice;
+    // Whether key was set with this choice
+    public bool GetProgress(string key, ProgressReaderBase.ChoiceEnum choice)
+    {
+        return Get(key) is ProgressReaderBase.ChoiceEnum c && c == choice;
+    }
 
-    public ProgressReaderBase.ChoiceEnum GetChoice(string key, ProgressReaderBase.ChoiceEnum fallback) => Get(key) as ProgressReaderBase.ChoiceEnum ?? fallback;
+    public ProgressReaderBase.ChoiceEnum GetChoice(string key, ProgressReaderBase.ChoiceEnum fallback)
+    {
+        return Get(key) as ProgressReaderBase.ChoiceEnum ?? fallback;
+    }
 
-    public ProgressReaderBase.ChoiceEnum CheckProgress(string key, ProgressReaderBase.ChoiceEnum fallback) => GetChoice(key, fallback);
+    public ProgressReaderBase.ChoiceEnum CheckProgress(string key, ProgressReaderBase.ChoiceEnum fallback)
+    {
+        return GetChoice(key, fallback);
+    }
 
-    public bool GetItem(string key) => Get(key) is ProgressReaderBase.ChoiceEnum;
+    public bool GetItem(string key)
+    {
+        return Get(key) is ProgressReaderBase.ChoiceEnum;
+    }
 
-    public bool GetCompleted(string key) => GetItem(key);
+    public bool GetCompleted(string key)
+    {
+        return GetItem(key);
+    }
 
-    // the id of the file progress is read from: the active file's path
-    public string GetId() => CrabFile.current.filePath;
+    // The id of the file progress is read from: the active file's path
+    public string GetId()
+    {
+        return CrabFile.current.filePath;
+    }
 
-    public CrabFile GetFile(string id) => id == CrabFile.current.filePath ? CrabFile.current : SaveDataMgr.FromJson(File.ReadAllText(id));
+    public CrabFile GetFile(string id)
+    {
+        return id == CrabFile.current.filePath ? CrabFile.current : SaveDataMgr.FromJson(File.ReadAllText(id));
+    }
 }
 
 /// <summary>
@@ -38,7 +65,10 @@ public class ProgressWriter
 {
     public static readonly ProgressWriter instance = new ProgressWriter();
 
-    public void SetProgress(string key, string value) => CrabFile.current.SetString(key, value);
+    public void SetProgress(string key, string value)
+    {
+        CrabFile.current.SetString(key, value);
+    }
 
     public void SetProgress(string key, ProgressReaderBase.ChoiceEnum choice, bool value = true)
     {
@@ -46,7 +76,13 @@ public class ProgressWriter
         else CrabFile.current.valueTable.Remove(key);
     }
 
-    public void SetItem(string key, ProgressReaderBase.ChoiceEnum choice, bool value) => SetProgress(key, choice, value);
+    public void SetItem(string key, ProgressReaderBase.ChoiceEnum choice, bool value)
+    {
+        SetProgress(key, choice, value);
+    }
 
-    public void ModifyProgress(string key, int amount) => CrabFile.current.AddToInt(key, amount);
+    public void ModifyProgress(string key, int amount)
+    {
+        CrabFile.current.AddToInt(key, amount);
+    }
 }

@@ -25,16 +25,16 @@ public class ProgressReaderBase : ReaderBase
     public ProgressBool boolProgress;
     public ProgressInt intProgress;
     public int intValue;
-    // keep reading after the flag has been read once
+    // Keep reading after the flag has been read once
     public bool boolEnable;
-    // a save flag set once the reader's owner has run its first dialogue (see MoonSnailShell_Domain)
+    // A save flag set once the reader's owner has run its first dialogue (see MoonSnailShell_Domain)
     public PersistenceManager.SetBoolReader trackReader;
 
-    // choices an entity fills in (see overrideChoiceValues)
+    // Choices an entity fills in (see overrideChoiceValues)
     public bool updateChoiceValues;
     public ChoiceEnum[] choiceValues = new ChoiceEnum[0];
 
-    // crossfade the animator's audio to track index when the flag is set
+    // Crossfade the animator's audio to track index when the flag is set
     public bool manageAudio;
     public int index;
 
@@ -60,14 +60,20 @@ public class ProgressReaderBase : ReaderBase
         SaveDataMgr.OnProgressDataLoaded -= CheckProgressData;
     }
 
-    // while set, progress changes are not read (see ReadProgress)
+    // While set, progress changes are not read (see ReadProgress)
     public bool debounce;
 
-    public bool DataComplete => SaveDataMgr.data[ParseChoice(myChoice)].unlocked;
+    public bool DataComplete { get { return SaveDataMgr.data[ParseChoice(myChoice)].unlocked; } }
 
-    public void FinishTrigger() => SaveDataMgr.SetProgress(ParseChoice(myChoice), true);
+    public void FinishTrigger()
+    {
+        SaveDataMgr.SetProgress(ParseChoice(myChoice), true);
+    }
 
-    public void ReadProgress() => CheckProgressData(SaveDataMgr.data);
+    public void ReadProgress()
+    {
+        CheckProgressData(SaveDataMgr.data);
+    }
 
     public void CheckProgressData(ProgressData data)
     {
@@ -101,13 +107,20 @@ public class ProgressReaderBase : ReaderBase
             IsNotUnlocked();
     }
 
-    public void UpdateState() => UpdateState(SaveDataMgr.data);
+    public void UpdateState()
+    {
+        UpdateState(SaveDataMgr.data);
+    }
 
-    // whether the flag is set in the active file; Read sets it
-    public bool isRead => IsSet(choice);
-    public void Read() => SaveDataMgr.SetProgress(ParseChoice(choice), true);
+    // Whether the flag is set in the active file; Read sets it
+    public bool isRead { get { return IsSet(choice); } }
 
-    // true if none of hideIf and all of showIf (from index start) are set in the active file
+    public void Read()
+    {
+        SaveDataMgr.SetProgress(ParseChoice(choice), true);
+    }
+
+    // True if none of hideIf and all of showIf (from index start) are set in the active file
     public bool checkStatus(ChoiceEnum[] showIf, ChoiceEnum[] hideIf, int start)
     {
         for (int i = start; i < hideIf.Length; i++)
@@ -117,7 +130,10 @@ public class ProgressReaderBase : ReaderBase
         return true;
     }
 
-    public static bool IsSet(ChoiceEnum c) => c == ChoiceEnum.True || c != ChoiceEnum.False && SaveDataMgr.data[ParseChoice(c)].unlocked;
+    public static bool IsSet(ChoiceEnum c)
+    {
+        return c == ChoiceEnum.True || c != ChoiceEnum.False && SaveDataMgr.data[ParseChoice(c)].unlocked;
+    }
 
     [Button]
     public void TestParse()
@@ -178,17 +194,36 @@ public class ProgressReaderBase : ReaderBase
         public ProgressData.TheBleachedCityProgress theBleachedCityProgress;
         public ProgressData.TrashIslandProgress trashIslandProgress;
 
-        // fixed choices of the key-value progress (ProgressReader/ProgressWriter); None is the unselected choice
+        // Fixed choices of the key-value progress (ProgressReader/ProgressWriter); None is the unselected choice
         public string constant;
         public static readonly ChoiceEnum None = new ChoiceEnum(), Default = new ChoiceEnum { constant = "Default" },
             Alive = new ChoiceEnum { constant = "Alive" }, True = new ChoiceEnum { constant = "True" }, False = new ChoiceEnum { constant = "False" };
-        // story choices kept by name in the file's value table (see ProgressManager)
+        // Story choices kept by name in the file's value table (see ProgressManager)
         public static readonly ChoiceEnum MSSShellSpit = new ChoiceEnum { constant = "MSSShellSpit" }, postVhsBingusVillagePhase = new ChoiceEnum { constant = "postVhsBingusVillagePhase" };
 
-        public override string ToString() => !string.IsNullOrEmpty(constant) ? constant : Convert.ToInt32(ParseChoice(this)) == 0 ? "None" : levelEnum + "." + ParseChoice(this);
-        public override bool Equals(object obj) => obj is ChoiceEnum c && c.ToString() == ToString();
-        public override int GetHashCode() => ToString().GetHashCode();
-        public static bool operator ==(ChoiceEnum a, ChoiceEnum b) => a is null ? b is null : a.Equals(b);
-        public static bool operator !=(ChoiceEnum a, ChoiceEnum b) => !(a == b);
+        public override string ToString()
+        {
+            return !string.IsNullOrEmpty(constant) ? constant : Convert.ToInt32(ParseChoice(this)) == 0 ? "None" : levelEnum + "." + ParseChoice(this);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is ChoiceEnum c && c.ToString() == ToString();
+        }
+
+        public override int GetHashCode()
+        {
+            return ToString().GetHashCode();
+        }
+
+        public static bool operator ==(ChoiceEnum a, ChoiceEnum b)
+        {
+            return a is null ? b is null : a.Equals(b);
+        }
+
+        public static bool operator !=(ChoiceEnum a, ChoiceEnum b)
+        {
+            return !(a == b);
+        }
     }
 }

@@ -13,7 +13,7 @@ public class ProgressSetterBase : MonoBehaviour
 
     public ChoiceEnum choice;
 
-    // the flag or counter a subclass sets, and the counter's value
+    // The flag or counter a subclass sets, and the counter's value
     public ProgressBool boolProgress;
     public ProgressInt intProgress;
     public int intValue;

@@ -34,9 +34,9 @@ public class NPC : Character, ICullable
     public EyeTracker _eyeTracker;
     public bool triedToGetEyeTracker;
     public bool alwaysTalking;
-    // whether its menu can still be opened
+    // Whether its menu can still be opened
     public bool active = true;
-    // the sound played when it is talked to, and whether it floats off once its dialogue ends
+    // The sound played when it is talked to, and whether it floats off once its dialogue ends
     public string pickedUpEvent;
     public bool startFloatingAtEndOfOutAnim;
 
@@ -77,12 +77,12 @@ public class NPC : Character, ICullable
     #endregion
 
     public virtual string currentDialogueIndex => dialogueIndex;
-    public Dialogue currentDialogue => Dialogue.instance;
+    public Dialogue currentDialogue { get { return Dialogue.instance; } }
 
     // Held still while it is the one talking; resting while a cutscene plays.
-    public bool blockControls => Dialogue.isActive && Dialogue.instance.speakingNPC == this;
-    public bool isPlayingCutscene => CutsceneContent.currentCutscenes.Count > 0;
-    public bool isPlayingEntity => enabled;
+    public bool blockControls { get { return Dialogue.isActive && Dialogue.instance.speakingNPC == this; } }
+    public bool isPlayingCutscene { get { return CutsceneContent.currentCutscenes.Count > 0; } }
+    public bool isPlayingEntity { get { return enabled; } }
 
     public EyeTracker eyeTracker
     {
@@ -126,7 +126,7 @@ public class NPC : Character, ICullable
         spawnPos = transform.position;
     }
 
-    // an NPC that falls out of the world comes back where it first stood
+    // An NPC that falls out of the world comes back where it first stood
     public void Respawn()
     {
         transform.position = spawnPos;
@@ -364,10 +364,14 @@ public class NPC : Character, ICullable
             rb.useGravity = false;
         }
     }
+
     #endregion
 
     #region Boring voodoo stuff
-    public void ActivateGameEvent(string eventName) => EventManager.onGameEvent?.Invoke(eventName);
+    public void ActivateGameEvent(string eventName)
+    {
+        EventManager.onGameEvent?.Invoke(eventName);
+    }
 
     public void UpdateInteractable()
     {

@@ -7,14 +7,21 @@ using UnityEngine;
 public class NPC_Blacksmith : NPC_Shopkeeper
 {
     public MenuWindow menuPrefab;
-    // what each fork upgrade costs, from the first
+    // What each fork upgrade costs, from the first
     public Cost[] upgradeCosts;
     Menu_Blacksmith menu;
 
-    // the upgrades bought so far: the crab's fork starts at level 1
-    public int lastUnlockIndex => Player.instance.forkLevel - 1;
-    // the crab holds a fork the blacksmith can still upgrade, and can pay for it
-    public bool isHoldingUpgradeable => lastUnlockIndex < upgradeCosts.Length && upgradeCosts[lastUnlockIndex].playerCanAfford;
+    // The upgrades bought so far: the crab's fork starts at level 1
+    public int lastUnlockIndex { get { return Player.instance.forkLevel - 1; } }
+
+    // The crab holds a fork the blacksmith can still upgrade, and can pay for it
+    public bool isHoldingUpgradeable
+    {
+        get
+        {
+            return lastUnlockIndex < upgradeCosts.Length && upgradeCosts[lastUnlockIndex].playerCanAfford;
+        }
+    }
 
     public void OnUpgradePressed()
     {

@@ -6,7 +6,14 @@ using UnityEngine.SceneManagement;
 public class QuestHandler : MonoBehaviour
 {
     static QuestHandler _instance;
-    public static QuestHandler instance => _instance != null ? _instance : _instance = new GameObject("QuestHandler").AddComponent<QuestHandler>();
+
+    public static QuestHandler instance
+    {
+        get
+        {
+            return _instance != null ? _instance : _instance = new GameObject("QuestHandler").AddComponent<QuestHandler>();
+        }
+    }
 
     public UnityEvent levelInvokes = new UnityEvent();
 
@@ -17,7 +24,7 @@ public class QuestHandler : MonoBehaviour
         SceneManager.sceneLoaded += (scene, mode) => levelInvokes.Invoke();
     }
 
-    // counts the times the player took up this encounter's fight
+    // Counts the times the player took up this encounter's fight
     public void CheckEncounterQuests(Encounter encounter)
     {
         string key = "Quest_" + encounter.encounter.name;

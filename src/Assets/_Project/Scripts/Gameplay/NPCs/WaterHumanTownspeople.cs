@@ -1,4 +1,4 @@
-// a townsperson of the water town; knocked down, it can be speared
+// A townsperson of the water town; knocked down, it can be speared
 public class WaterHumanTownspeople : Character
 {
     public bool hasFallenOver;

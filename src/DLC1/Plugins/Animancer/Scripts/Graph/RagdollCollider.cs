@@ -19,6 +19,7 @@ public class RagdollCollider : MonoBehaviour
             Init(transform.parent);
         }
     }
+
     public void Explode(Vector3 knockback)
     {
         rb.isKinematic = false;

@@ -9,16 +9,16 @@ public class StatusEffect : ScriptableObject
     }
 
     [SerializeField] string _label;
-    public string label => string.IsNullOrEmpty(_label) ? GetType().Name : _label;
+    public string label { get { return string.IsNullOrEmpty(_label) ? GetType().Name : _label; } }
     public bool countsTowardsInventory = true;
-    //while false, re-applying the effect no longer raises its count
+    //While false, re-applying the effect no longer raises its count
     public bool stacksAsCount = true;
     public float floatingTimer;
     public bool decayEarly;
     public int displayCount;
-    public float secondsTillDecay => decayTime;
-    public int frameTillDecay => Mathf.CeilToInt(decayTime / Time.fixedDeltaTime);
-    public bool finite => decayOverTime;
+    public float secondsTillDecay { get { return decayTime; } }
+    public int frameTillDecay { get { return Mathf.CeilToInt(decayTime / Time.fixedDeltaTime); } }
+    public bool finite { get { return decayOverTime; } }
 
     public StatusEffect() { }
 
@@ -38,12 +38,17 @@ public class StatusEffect : ScriptableObject
     public virtual void OnTimeReset(Entity target) { }
 
     public List<Entity> affectedEntities = new List<Entity>();
-    //the entity this effect is on, and that entity as the player
+    //The entity this effect is on, and that entity as the player
     [System.NonSerialized] public Entity target;
-    public Player player => target as Player;
-    //the effect's ink amount (its shown value)
+    public Player player { get { return target as Player; } }
+    //The effect's ink amount (its shown value)
     public int ink;
-    public void InkVariableChange(int value) => ink = value;
+
+    public void InkVariableChange(int value)
+    {
+        ink = value;
+    }
+
     public virtual bool stackable { get { return false; } }
     
     public override string ToString()

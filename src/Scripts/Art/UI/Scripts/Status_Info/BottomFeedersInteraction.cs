@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// the Bottom Feeders' shop point; its pool holds the items they own and offer
+// The Bottom Feeders' shop point; its pool holds the items they own and offer
 public class BottomFeedersInteraction : MonoBehaviour
 {
     [Serializable]

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// the bar's shelf showing what was bought from the Bottom Feeders; a purchase plays its animation
+// The bar's shelf showing what was bought from the Bottom Feeders; a purchase plays its animation
 public class BottomfeedersPurchaseDisplay : MonoBehaviour
 {
     public Animator animator;

@@ -53,7 +53,8 @@ public class ChatBubble : MonoBehaviour
 
         visible = true;
     }
-    // closes the bubble once the delay has passed
+
+    // Closes the bubble once the delay has passed
     public System.Collections.IEnumerator ClearDialogueRoutine(float delay)
     {
         yield return new WaitForSeconds(delay);

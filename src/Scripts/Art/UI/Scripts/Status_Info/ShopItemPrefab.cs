@@ -1,6 +1,6 @@
 using UnityEngine.UI;
 
-// a shop list's prefab button for one ShopItem
+// A shop list's prefab button for one ShopItem
 public class ShopItemPrefab : Selectable
 {
     public ShopItem shopItem;

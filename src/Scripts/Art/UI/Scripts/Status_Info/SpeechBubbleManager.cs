@@ -5,6 +5,12 @@ public class SpeechBubbleManager
 {
     public static readonly SpeechBubbleManager instance = new SpeechBubbleManager();
 
-    // the bubble now speaking, if any
-    public ChatBubble speakingBuddy => System.Array.Find(Object.FindObjectsOfType<ChatBubble>(), bubble => bubble.visible);
+    // The bubble now speaking, if any
+    public ChatBubble speakingBuddy
+    {
+        get
+        {
+            return System.Array.Find(Object.FindObjectsOfType<ChatBubble>(), bubble => bubble.visible);
+        }
+    }
 }

@@ -76,6 +76,7 @@ public static class LoadScene
     public static bool playerIsOnTrain;
     public static int numOfScenesCurrentlyLoading;
     public static int finishedLoads;
+
     public static void Finished(int stage)
     {
         finishedLoads++;
@@ -97,9 +98,21 @@ public static class BootSave
 public class PlatformCalls
 {
     public static PlatformCalls instance = new PlatformCalls();
-    public string DefaultSaveLocation() => SaveDataMgr.saveFolder + "/";
-    public void CheckSaveFolderExists() => Directory.CreateDirectory(SaveDataMgr.saveFolder);
-    public void WriteLastSlot(string kind, string slotPath) => File.WriteAllText(DefaultSaveLocation() + "Last_" + kind + "_File.txt", slotPath);
+
+    public string DefaultSaveLocation()
+    {
+        return SaveDataMgr.saveFolder + "/";
+    }
+
+    public void CheckSaveFolderExists()
+    {
+        Directory.CreateDirectory(SaveDataMgr.saveFolder);
+    }
+
+    public void WriteLastSlot(string kind, string slotPath)
+    {
+        File.WriteAllText(DefaultSaveLocation() + "Last_" + kind + "_File.txt", slotPath);
+    }
 }
 
 public static class ExtStaticSave
@@ -153,13 +166,29 @@ public class InputController : MonoBehaviour
 {
     public static InputController instance;
     public Vector3 playerDirection;
-    public void Awake() => instance = this;
-    public static bool WasAccepted() => Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.Space);
+
+    public void Awake()
+    {
+        instance = this;
+    }
+
+    public static bool WasAccepted()
+    {
+        return Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.Space);
+    }
 }
 
 public class AudioStuff : MonoBehaviour
 {
     public static AudioStuff instance;
-    public void Awake() => instance = this;
-    public void Play2D(string sound, string folder) => FMODUnity.RuntimeManager.PlayOneShot("event:/" + folder + sound);
+
+    public void Awake()
+    {
+        instance = this;
+    }
+
+    public void Play2D(string sound, string folder)
+    {
+        FMODUnity.RuntimeManager.PlayOneShot("event:/" + folder + sound);
+    }
 }

@@ -52,7 +52,7 @@ public partial class StartScreen : MonoBehaviour
     public SaveFileButtonFlag presetButton;
 
     public SaveMenu savemenu;
-    // shown while a file loads
+    // Shown while a file loads
     public GameObject prompt;
 
     public bool hide;

@@ -1,4 +1,10 @@
 public partial class StartScreen
 {
-    public bool IsInGame => GameManager.instance != null && GameManager.instance.gamePhase != GameManager.GamePhase.Title;
+    public bool IsInGame
+    {
+        get
+        {
+            return GameManager.instance != null && GameManager.instance.gamePhase != GameManager.GamePhase.Title;
+        }
+    }
 }

@@ -9,7 +9,7 @@ using System.Linq;
 
 public class ButtonList : MenuElement
 {
-    public static Color nullColor = Color.clear; // a highlight shown as nothing
+    public static Color nullColor = Color.clear; // A highlight shown as nothing
     public Transform listTransform;
     public enum LISTLAYOUT {Vertical, Horizontal, Grid};
     public LISTLAYOUT layout;
@@ -43,8 +43,14 @@ public class ButtonList : MenuElement
 
     public List<Selectable> activeList;
 
-    // the list's buttons, in order
-    public List<ButtonFlag> unlockedList => listTransform.GetComponentsInChildren<ButtonFlag>().ToList();
+    // The list's buttons, in order
+    public List<ButtonFlag> unlockedList
+    {
+        get
+        {
+            return listTransform.GetComponentsInChildren<ButtonFlag>().ToList();
+        }
+    }
 
     public virtual void Refresh()
     {

@@ -24,7 +24,7 @@ public class ShopButtonList : AutoPopulatedList
         }
     }
 
-    // a purchase is saved to the shop's sales, which take it off the stock
+    // A purchase is saved to the shop's sales, which take it off the stock
     public virtual void OnPurchased(ShopButtonFlag button)
     {
         CrabFile.current.storeData.SavePurchase(shopData.shopID, button.shopItemData.name, 1);

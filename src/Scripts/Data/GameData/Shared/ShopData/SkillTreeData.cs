@@ -13,10 +13,10 @@ public partial class SkillTreeData : ScriptableObject
     [OnValueChanged("SetNames")] public SkillTreeUnlocks skill;
     public string afterUnlockDialogue;
     public TutorialData tutorial;
-    // a skill the crab must have learned before this one can be bought
+    // A skill the crab must have learned before this one can be bought
     public SkillTreeData abilityRequirement;
     public enum SkillLine { NONE, MIND, HEART, MOVE }
-    // the walker that levels up when this skill is bought
+    // The walker that levels up when this skill is bought
     public SkillLine skillLine;
 
     public bool[] umamiUpgrades;

@@ -14,7 +14,7 @@ public class TutorialData : ScriptableObject
     public static List<TutorialData> database = new List<TutorialData>();
     [System.NonSerialized] public bool unlocked;
     [System.NonSerialized] public bool completed;
-    // the skill tree has played this tutorial's popups (one after the other)
+    // The skill tree has played this tutorial's popups (one after the other)
     [System.NonSerialized] public bool triggered;
     public List<TutorialData> popups = new List<TutorialData>();
     [Localized] public string title;

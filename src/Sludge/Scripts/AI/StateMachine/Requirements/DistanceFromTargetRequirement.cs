@@ -5,8 +5,8 @@ public class DistanceFromTargetRequirement : AIStateValidityCheck
     public float minDistance;
     public float maxDistance;
 
-    public float scaledMinDistance => minDistance * state.enemy.transform.lossyScale.x;
-    public float scaledMaxDistance => maxDistance * state.enemy.transform.lossyScale.x;
+    public float scaledMinDistance { get { return minDistance * state.enemy.transform.lossyScale.x; } }
+    public float scaledMaxDistance { get { return maxDistance * state.enemy.transform.lossyScale.x; } }
     
     public override bool MeetsRequirement()
     {

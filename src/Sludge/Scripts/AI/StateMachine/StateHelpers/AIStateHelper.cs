@@ -9,20 +9,27 @@ public class AIStateHelper : MonoBehaviour
         Exponential
     }
 
-    // pooled helpers, reused by AIState.TryRepelEnemies
+    // Pooled helpers, reused by AIState.TryRepelEnemies
     public static List<AIStateHelper> helpers = new List<AIStateHelper>();
     public static AIStateHelper _aiStateHelperPrefab;
-    public static AIStateHelper aiStateHelperPrefab => _aiStateHelperPrefab ? _aiStateHelperPrefab : _aiStateHelperPrefab = new GameObject("AIStateHelper").AddComponent<AIStateHelper>();
+
+    public static AIStateHelper aiStateHelperPrefab
+    {
+        get
+        {
+            return _aiStateHelperPrefab ? _aiStateHelperPrefab : _aiStateHelperPrefab = new GameObject("AIStateHelper").AddComponent<AIStateHelper>();
+        }
+    }
 
     public Character character;
     public AIState state;
     public Enemy e;
-    public Enemy enemy => e ? e : e = GetComponentInParent<Enemy>();
+    public Enemy enemy { get { return e ? e : e = GetComponentInParent<Enemy>(); } }
     public CURVEMODE curveMode;
     public AnimationCurve updateCurve;
     public float updateCurveMultiplier = 1;
     public bool lookFree = true;
-    public float timeEnteredState => state.timeEnteredState;
+    public float timeEnteredState { get { return state.timeEnteredState; } }
 
     public virtual void OnEnable()
     {

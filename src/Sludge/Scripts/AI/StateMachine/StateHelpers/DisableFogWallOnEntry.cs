@@ -6,8 +6,14 @@ public class DisableFogWallOnEntry : AIStateHelper
 
     public Enemy enemy
     {
-        get => _enemy = _enemy != null && _enemy.dead == false ? _enemy : GetComponent<Enemy>();
-        set => _enemy = value;
+        get
+        {
+            return _enemy = _enemy != null && _enemy.dead == false ? _enemy : GetComponent<Enemy>();
+        }
+        set
+        {
+            _enemy = value;
+        }
     }
 
     public override void OnEnable()

@@ -1,9 +1,12 @@
 using UnityEngine;
 
-// each hit taken pushes its state's timers (e.g. AIStateTimeout) back by extraTime
+// Each hit taken pushes its state's timers (e.g. AIStateTimeout) back by extraTime
 public class ExtendStateTimeOnHit : AIStateHelper
 {
     public float extraTime = 1f;
 
-    public void Extend() => state.timeEnteredState += extraTime;
+    public void Extend()
+    {
+        state.timeEnteredState += extraTime;
+    }
 }

@@ -23,6 +23,7 @@ public class AIState : MonoBehaviour
     public bool triedGetCharacter;
     
     public Character _c;
+
     [field: HideInInspector]
     public virtual Character character
     {

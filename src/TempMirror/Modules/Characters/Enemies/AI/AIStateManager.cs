@@ -2,7 +2,7 @@ using UnityEngine;
 
 public static class AIStateManager
 {
-    // where target will be once something leaving from at speed gets there, given the player keeps moving as now
+    // Where target will be once something leaving from at speed gets there, given the player keeps moving as now
     public static Vector3 MindPlayerVelocity(Vector3 target, Vector3 from, float speed)
     {
         Rigidbody rb = Player.instance.rb;

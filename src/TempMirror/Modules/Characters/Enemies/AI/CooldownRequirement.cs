@@ -5,7 +5,7 @@ public class CooldownRequirement : AIStateValidityCheck
     public float cooldown;
     public float currentCooldown;
 
-    // restart the cooldown each time the state is entered
+    // Restart the cooldown each time the state is entered
     public void Start()
     {
         state.OnStateEntered += () => currentCooldown = cooldown;

@@ -10,5 +10,5 @@ public class FixedWaitForSeconds : CustomYieldInstruction
         endTime = Time.fixedTime + seconds;
     }
 
-    public override bool keepWaiting => Time.fixedTime < endTime;
+    public override bool keepWaiting { get { return Time.fixedTime < endTime; } }
 }

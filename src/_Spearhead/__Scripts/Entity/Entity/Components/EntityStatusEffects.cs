@@ -158,7 +158,7 @@ public class EntityStatusEffects : MonoBehaviour
         return e;
     }
 
-    //an affliction dealt by a hit becomes its status effect, lasting as long as the affliction is strong
+    //An affliction dealt by a hit becomes its status effect, lasting as long as the affliction is strong
     public StatusEffect AddEffect(HitEvent.AFFLICTIONTYPE type, float amount)
     {
         Type effectType = type switch
@@ -222,7 +222,7 @@ public class EntityStatusEffects : MonoBehaviour
         }
     }
 
-    //takes one stack off a stacked effect; the last stack removes it
+    //Takes one stack off a stacked effect; the last stack removes it
     public void StatusEffectUnstack(StatusEffect effect)
     {
         if (effect.stacksAsCount && effect.displayCount > 1)

@@ -4,7 +4,7 @@ using UnityEngine;
 public enum ModifierType { KNOCKBACK }
 public enum ModifierOperation { ADD }
 
-// a change to one of an entity's values, from source, for a number of physics frames
+// A change to one of an entity's values, from source, for a number of physics frames
 public class Modifier
 {
     public float value, endTime;
@@ -13,17 +13,22 @@ public class Modifier
 
     public Modifier(float value, ModifierOperation operation, int frames, object source)
     {
-        this.value = value; this.operation = operation; this.source = source;
+        this.value = value;
+        this.operation = operation;
+        this.source = source;
         endTime = Time.time + frames * Time.fixedDeltaTime;
     }
 }
 
-// the modifiers on an entity's values; Apply gives a value with the live ones of its type
+// The modifiers on an entity's values; Apply gives a value with the live ones of its type
 public class ModifierSource
 {
     readonly List<(ModifierType type, Modifier modifier)> modifiers = new List<(ModifierType, Modifier)>();
 
-    public void AddModifier(ModifierType type, Modifier modifier) => modifiers.Add((type, modifier));
+    public void AddModifier(ModifierType type, Modifier modifier)
+    {
+        modifiers.Add((type, modifier));
+    }
 
     public float Apply(ModifierType type, float value)
     {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//the status effects and effect particles that the player's items give
+//The status effects and effect particles that the player's items give
 [CreateAssetMenu(menuName = "Game Data/Item Database")]
 public class ItemEffectDatabase : ScriptableObject
 {

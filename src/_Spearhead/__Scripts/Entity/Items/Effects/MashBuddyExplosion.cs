@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// a blast set off by damagingEntity: hits every other entity within radius once, away from it and along direction
+// A blast set off by damagingEntity: hits every other entity within radius once, away from it and along direction
 public class MashBuddyExplosion : MonoBehaviour
 {
     public float radius = 4, damage = 20, knockback = 10;

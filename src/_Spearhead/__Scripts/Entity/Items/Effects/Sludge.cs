@@ -11,7 +11,7 @@ public class Sludge : StatusEffect
     public Character c;
 
     public bool readyToRemove;
-    // the tint each depth of sludge gives whoever stands in it
+    // The tint each depth of sludge gives whoever stands in it
     public Color[] depthColors = new Color[2];
     public float gunkPerSecond;
 
@@ -21,14 +21,16 @@ public class Sludge : StatusEffect
         c = target as Character;
         p = target as Player;
 
-        p?.governor.AddStat("sludged", 1); c.governor.AddStat("sludged", 1);
+        p?.governor.AddStat("sludged", 1);
+        c.governor.AddStat("sludged", 1);
     }
 
     public override void OnRemoved(Entity target)
     {
         base.OnRemoved(target);
 
-        p?.governor.RemoveStat("sludged", 1); c.governor.RemoveStat("sludged", 1);
+        p?.governor.RemoveStat("sludged", 1);
+        c.governor.RemoveStat("sludged", 1);
     }
 
     public override void Stack(Entity target)

@@ -89,14 +89,21 @@ public class ChaseState : EnemyState
     public LayerMask losMask, detectionMask;
     public FMODUnity.StudioEventEmitter chaseSFXEmitter;
 
-    // the look point swings around the target: by periodicOffsetValue degrees, or units sideways when only looking towards the center
+    // The look point swings around the target: by periodicOffsetValue degrees, or units sideways when only looking towards the center
     public bool onlyLookTowardsCenter;
     public bool periodicOffsetFlip;
     public float periodicOffsetTime, periodicOffsetValue;
     public Vector2 offset;
 
-    public float distance => Vector2.Distance(transform.position.DFlatten(), enemy.aggroTargetPosition.DFlatten());
-    public bool neutralized => enemy.dead || !enemy.aggro;
+    public float distance
+    {
+        get
+        {
+            return Vector2.Distance(transform.position.DFlatten(), enemy.aggroTargetPosition.DFlatten());
+        }
+    }
+
+    public bool neutralized { get { return enemy.dead || !enemy.aggro; } }
 
     public override string ToString()
     {
@@ -190,8 +197,14 @@ public class ChaseState : EnemyState
         UpdateOffset();
     }
 
-    public bool outsideOfIdleRadius => Vector3.Distance(transform.position, enemy.spawnPos) >
-                                       enemy.aggroRadius + extraReturnToIdleDistance;
+    public bool outsideOfIdleRadius
+    {
+        get
+        {
+            return Vector3.Distance(transform.position, enemy.spawnPos) >
+                                               enemy.aggroRadius + extraReturnToIdleDistance;
+        }
+    }
 
     public override void OnDisable()
     {
@@ -214,14 +227,14 @@ public class ChaseState : EnemyState
         offset = onlyLookTowardsCenter ? toTarget + new Vector2(-toTarget.y, toTarget.x).normalized * value : (Vector2)(Quaternion.Euler(0, 0, chaseAngleOffset + value) * toTarget);
     }
 
-    // gives up the chase for the timeout state (or idle)
+    // Gives up the chase for the timeout state (or idle)
     public void StopChasing()
     {
         OverrideNextState(timeoutState != null ? timeoutState : idleState);
         ExitState();
     }
 
-    // the offset a ray gets along dir before it hits something (the whole distance when nothing is hit)
+    // The offset a ray gets along dir before it hits something (the whole distance when nothing is hit)
     public static Vector2 SmartRaycast(Vector3 origin, Vector3 dir, float dist, LayerMask mask)
     {
         RaycastHit2D hit = Physics2D.Raycast(origin, dir, dist, mask);
@@ -277,8 +290,8 @@ public class ChaseState : EnemyState
 
     public void TryStartStrafe()
     {
-        Vector2 drp = SmartRaycast((transform.position).Y(1), transform.right, strafeRaycastDistance, losMask); // right raycast 
-        Vector2 dlp = SmartRaycast((transform.position).Y(1), -transform.right, strafeRaycastDistance, losMask); // left raycast
+        Vector2 drp = SmartRaycast((transform.position).Y(1), transform.right, strafeRaycastDistance, losMask); // Right raycast 
+        Vector2 dlp = SmartRaycast((transform.position).Y(1), -transform.right, strafeRaycastDistance, losMask); // Left raycast
         
         Vector2 dRightEndpoint = transform.position.DFlatten() + drp.normalized.DMultiX(transform.right).DMultiY(transform.right);
         Vector2 dLeftEndpoint = transform.position.DFlatten() + dlp.normalized.DMultiX(transform.right).DMultiY(transform.right);

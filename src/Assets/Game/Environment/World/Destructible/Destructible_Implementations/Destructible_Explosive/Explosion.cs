@@ -59,7 +59,7 @@ public class Explosion : Entity
 	}
 
     public override Entity sourceEntity => source;
-    public override TEAM team => TEAM.Player;
+    public override TEAM team { get { return TEAM.Player; } }
 
 	public override void OnEnable()
 	{
@@ -88,7 +88,7 @@ public class Explosion : Entity
         if(particleToSpawn) Instantiate(particleToSpawn,transform.position,transform.rotation,transform);
     }
 
-    // a part (hitbox, collider) belongs to the explosion and stays off until it goes off
+    // A part (hitbox, collider) belongs to the explosion and stays off until it goes off
     public void InitPart(Component part)
     {
         if (part is StaticHitbox h) h.LinkEntity(this);

@@ -7,7 +7,7 @@ public partial class ProgressData
     [Serializable]
     public class TutorialTable
     {
-        // key: tutorial id + 0 (side prompt) or 1; value: 0 never shown, 1 seen, 2 shown but unseen
+        // Key: tutorial id + 0 (side prompt) or 1; value: 0 never shown, 1 seen, 2 shown but unseen
         public Dictionary<string, int> tutorialTable = new Dictionary<string, int>();
     }
 
@@ -22,17 +22,25 @@ public partial class ProgressData
 
     public ShallowsCompletionData shallowsCompletionData = new ShallowsCompletionData();
     public OpenOceanCompletionData openOceanCompletionData = new OpenOceanCompletionData();
-    // a toggled object's state (e.g. a faucet's): which of its states it is in, and its progress towards the next
+    // A toggled object's state (e.g. a faucet's): which of its states it is in, and its progress towards the next
     public int currentState, state;
     public float progressAmount;
 
-    // saved states of scene objects, per scene, by object id
+    // Saved states of scene objects, per scene, by object id
     [Serializable]
     public class SaveTable<T>
     {
         public Dictionary<string, T> values = new Dictionary<string, T>();
-        public bool Contains(string key) => values.ContainsKey(key);
-        public T Get(string key) => values.TryGetValue(key, out var value) ? value : default;
+
+        public bool Contains(string key)
+        {
+            return values.ContainsKey(key);
+        }
+
+        public T Get(string key)
+        {
+            return values.TryGetValue(key, out var value) ? value : default;
+        }
     }
 
     [Serializable]
@@ -52,14 +60,26 @@ public partial class ProgressData
     public class LevelList
     {
         public List<LevelData> values = new List<LevelData>();
-        public LevelData Get(string sceneName) => values.Find(l => l.sceneName == sceneName);
-        public bool Contains(string sceneName) => Get(sceneName) != null;
-        public void Add(LevelData level) => values.Add(level);
+
+        public LevelData Get(string sceneName)
+        {
+            return values.Find(l => l.sceneName == sceneName);
+        }
+
+        public bool Contains(string sceneName)
+        {
+            return Get(sceneName) != null;
+        }
+
+        public void Add(LevelData level)
+        {
+            values.Add(level);
+        }
     }
 
     public LevelList levels = new LevelList();
 
-    // active respawn point per scene
+    // Active respawn point per scene
     public Dictionary<string, int> checkPoints = new Dictionary<string, int>();
 
     public string version = "alpha 1.0.0";
