@@ -1,8 +1,8 @@
 // The start: plays the engine's part and no more. It builds the title scene's objects in code (there are no scene
-// Files, see TitleScene.cs) and runs the player loop. Each line on standard input presses a key by its KeyCode name
-// For one frame (e.g. "Return"); "hold W" keeps a key down until "release W"; "wait N" runs N frames first. It ends at
-// The end of the input, when the game quits, or after the frame count given as the first argument, and prints what a
-// Screen would show then.
+// files, see TitleScene.cs) and runs the player loop. Each line on standard input presses a key by its KeyCode name
+// for one frame (e.g. "Return"); "hold W" keeps a key down until "release W"; "wait N" runs N frames first. It ends at
+// the end of the input, when the game quits, or after the frame count given as the first argument, and prints what a
+// screen would show then.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -17,7 +17,17 @@ public static class Program
         int maxFrames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
         bool interactive = !Console.IsInputRedirected;
         var lines = new BlockingCollection<string>();
-        new Thread(() => { string l; while ((l = Console.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
+        var reader = new Thread(() =>
+        {
+            string l;
+            while ((l = Console.ReadLine()) != null)
+            {
+                lines.Add(l);
+            }
+            lines.CompleteAdding();
+        });
+        reader.IsBackground = true;
+        reader.Start();
 
         TitleScene.Register();
         SceneManager.LoadScene(0);
@@ -51,7 +61,7 @@ public static class Program
     }
 
     // What a screen would show: the player (where, its health, its state), the open windows, the selected button or
-    // Option, and whether the game is paused.
+    // option, and whether the game is paused.
     static string Screen()
     {
         Player player = Player.instance;

@@ -1,6 +1,6 @@
 // The title scene (build index 0) and the first level, built in code as the Unity editor would have saved them: the
-// Objects that wake there and the inspector references they need. Assets (the player and no-clip camera prefabs,
-// The Moon Snail Shell collection) are made here too; art and sound have no stand-in, so they are left empty.
+// objects that wake there and the inspector references they need. Assets (the player and no-clip camera prefabs,
+// the Moon Snail Shell collection) are made here too; art and sound have no stand-in, so they are left empty.
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

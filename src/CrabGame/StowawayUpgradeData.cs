@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // One stowaway training sold in turn at the Moon Snail: what it trains and what it costs. The trainings are the
-// Assets under Resources/StowawayUpgrades, in name order.
+// assets under Resources/StowawayUpgrades, in name order.
 [CreateAssetMenu(menuName = "Game Data/Stowaway Upgrade")]
 public class StowawayUpgradeData : ScriptableObject
 {

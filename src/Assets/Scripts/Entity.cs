@@ -147,7 +147,10 @@ public class Entity : MonoBehaviour
     public void Subscribe<T>(Action<T> listener)
     {
         if (subscriptions.ContainsKey(listener)) return;
-        Action<object> a = m => { if (m is T t) listener(t); };
+        Action<object> a = m =>
+        {
+            if (m is T t) listener(t);
+        };
         subscriptions[listener] = a;
         onBroadcast += a;
     }

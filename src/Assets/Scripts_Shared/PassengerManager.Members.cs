@@ -40,10 +40,24 @@ public partial class PassengerManager
                 p.ModifyAllHealth(Mathf.RoundToInt(p.maxHp) + amount);
                 break;
             case StatBlock.STAT.DAMAGE_MULTIPLIER:
-                if (sign > 0) p.stats.damageMultiplier.activeMods.Add(stat.amount); else p.stats.damageMultiplier.activeMods.Remove(stat.amount);
+                if (sign > 0)
+                {
+                    p.stats.damageMultiplier.activeMods.Add(stat.amount);
+                }
+                else
+                {
+                    p.stats.damageMultiplier.activeMods.Remove(stat.amount);
+                }
                 break;
             default:
-                if (sign > 0) p.stats.baseDamageAdditive.activeMods.Add(stat.amount); else p.stats.baseDamageAdditive.activeMods.Remove(stat.amount);
+                if (sign > 0)
+                {
+                    p.stats.baseDamageAdditive.activeMods.Add(stat.amount);
+                }
+                else
+                {
+                    p.stats.baseDamageAdditive.activeMods.Remove(stat.amount);
+                }
                 break;
         }
     }

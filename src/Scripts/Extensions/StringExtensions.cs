@@ -45,7 +45,7 @@ public static class PathExtensions
     }
 
     // The backup of filePath ("name_bu.ext", the game's backup naming), placed in the folder given by location:
-    // Location is either a backup folder or a file path whose folder is used.
+    // location is either a backup folder or a file path whose folder is used.
     public static string ToBackupPath(this string location, string filePath)
     {
         string folder = location;

@@ -6,14 +6,22 @@ public static class UnityEventExtensions
     public static void AddListenerOnce(this UnityEvent e, UnityAction call)
     {
         UnityAction once = null;
-        once = () => { e.RemoveListener(once); call(); };
+        once = () =>
+        {
+            e.RemoveListener(once);
+            call();
+        };
         e.AddListener(once);
     }
 
     public static void AddListenerOnce<T>(this UnityEvent<T> e, UnityAction<T> call)
     {
         UnityAction<T> once = null;
-        once = arg => { e.RemoveListener(once); call(arg); };
+        once = arg =>
+        {
+            e.RemoveListener(once);
+            call(arg);
+        };
         e.AddListener(once);
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // The player's spendable stats, read from and written to the active save: umami crystals and clips live in its
-// Inventory wallet, skill points in its value table.
+// inventory wallet, skill points in its value table.
 public class StatManager
 {
     public enum StatType { UMAMI, UMAMI_BALANCE_BOX, NEYMPOINTS }

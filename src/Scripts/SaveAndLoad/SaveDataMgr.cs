@@ -31,7 +31,10 @@ public class SaveDataMgr
     static SaveDataMgr()
     {
         // Readers of a freshly loaded scene read the flags of the active file
-        SceneManager.sceneLoaded += (scene, mode) => { if (GameManager.instance != null && CrabFile.current != null) NotifyLoaded(CrabFile.current); };
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (GameManager.instance != null && CrabFile.current != null) NotifyLoaded(CrabFile.current);
+        };
     }
 
     public static string GetSavePath(int slot)
@@ -123,7 +126,7 @@ public class SaveDataMgr
     }
 
     // As Unity serializes: public and [SerializeField] fields; references to scene objects and assets are not written,
-    // The crab file's own data objects are.
+    // the crab file's own data objects are.
     class SaveFields : DefaultContractResolver
     {
         protected override List<MemberInfo> GetSerializableMembers(Type t)

@@ -1,7 +1,7 @@
 using TMPro;
 
 // Text shown from a localisation key. No translation tables ship with the game: a key shows as itself,
-// With "{0}" filled by slot1.
+// with "{0}" filled by slot1.
 public class LocalizedText : TextMeshProUGUI {
     public enum Language { English, French, Italian, German, Spanish, Russian, Japanese, Korean, ChineseSimp, ChineseTrad }
 

@@ -18,7 +18,14 @@ public class DynamicRenderProperties : RenderProperties
     {
         gameObject.SetActive(true);
         transform.localScale = originalLocalScale;
-        if (fade) StartCoroutine(FadeRoutine()); else SetDespawnFloat(0f);
+        if (fade)
+        {
+            StartCoroutine(FadeRoutine());
+        }
+        else
+        {
+            SetDespawnFloat(0f);
+        }
     }
 
     public void ForceSpawn()

@@ -31,7 +31,11 @@ public class SettingsOptionsStruct
         action(value);
     }
 
-    public static SettingsOptionsStruct graphicsQuality = new SettingsOptionsStruct("gfx", 2, v => { QualitySettings.SetQualityLevel(v); UserSettings.current.SetGraphicsQuality(v); });
+    public static SettingsOptionsStruct graphicsQuality = new SettingsOptionsStruct("gfx", 2, v =>
+    {
+        QualitySettings.SetQualityLevel(v);
+        UserSettings.current.SetGraphicsQuality(v);
+    });
     public static SettingsOptionsStruct stereoRender = new SettingsOptionsStruct("str", 0, v => { });
     public static SettingsOptionsStruct displayMode = new SettingsOptionsStruct("dis", (int)DisplayOptions.Fullscreen, v => UserSettings.SetDisplayMode());
     public static SettingsOptionsStruct frameRateCap = new SettingsOptionsStruct("fps", 0, v => UserSettings.SetFramerateCap());

@@ -20,7 +20,10 @@ public class RunCutsceneAfterLoadButton : MonoBehaviour
 
     public void InitLoadListener()
     {
-        SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == sceneName) FindAndPlayCutscene(); };
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == sceneName) FindAndPlayCutscene();
+        };
     }
 
     public static void FindAndPlayCutscene()

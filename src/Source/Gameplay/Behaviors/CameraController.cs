@@ -303,7 +303,10 @@ public class CameraController : MonoBehaviour
         _currentCutsceneTarget = targetOverride = shot;
         _isCutsceneBlockingControls = true;
         _followPitchYaw = new Vector2(shot.eulerAngles.x, shot.eulerAngles.y);
-        DOVirtual.DelayedCall(duration, () => { if (_currentCutsceneTarget == shot) CutsceneComplete(true, blendOut); });
+        DOVirtual.DelayedCall(duration, () =>
+        {
+            if (_currentCutsceneTarget == shot) CutsceneComplete(true, blendOut);
+        });
     }
 
     public void CutsceneComplete(bool returnControl, float blendOut)

@@ -121,7 +121,10 @@ public class Swarmite : Crab
 			
 			Vector3 movePos = p.GetComponent<Collider>().ClosestPoint(transform.position) + offset;
 			EventManager.instance.OnPlayerRespawned += TestPlayerRolled;
-			DeathEvent.AddListener((h) => { EventManager.instance.OnPlayerRespawned -= TestPlayerRolled; });
+			DeathEvent.AddListener((h) =>
+			{
+				EventManager.instance.OnPlayerRespawned -= TestPlayerRolled;
+			});
 
 			p.MoveToPosition(movePos, "Wrenched Object", 10f);
 		}

@@ -174,7 +174,10 @@ public class Topoda : Crab
 		hideOnDeath = hideOnDeath.Append(landingHitbox.gameObject).ToArray();
 		MakeInvincible(float.MaxValue); // Prevent headbonking
 		CutsceneContent player = Instantiate(endCutscene, transform);
-		player.OnCutsceneFinish += delegate { base.Die(killEvent); };
+		player.OnCutsceneFinish += delegate
+		{
+			base.Die(killEvent);
+		};
 	}
 
 	// modified cache code from PatrolNodes::GenerateNodes

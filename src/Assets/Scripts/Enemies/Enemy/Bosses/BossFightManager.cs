@@ -35,7 +35,15 @@ public class BossFightManager : MonoBehaviour
     public void StartBossFight(AISplineController spline, UnityEngine.Events.UnityEvent calls, Action activate, Action onVictory, Action visuals)
     {
         if (spline) AISplineController.spline = spline;
-        StartBossFight(new BossFight { setup = () => { visuals?.Invoke(); activate?.Invoke(); calls?.Invoke(); }, onVictory = onVictory });
+        BossFight fight = new BossFight();
+        fight.setup = () =>
+        {
+            visuals?.Invoke();
+            activate?.Invoke();
+            calls?.Invoke();
+        };
+        fight.onVictory = onVictory;
+        StartBossFight(fight);
     }
 
     public void DefeatBoss()

@@ -38,7 +38,13 @@ public class ShopButtonList : AutoPopulatedList
 
     protected void Prompt(Action confirm)
     {
-        if (onConfirm == null) confirmPrompt.OnComplete += w => { if (w.choice) onConfirm(); };
+        if (onConfirm == null)
+        {
+            confirmPrompt.OnComplete += w =>
+            {
+                if (w.choice) onConfirm();
+            };
+        }
         onConfirm = confirm;
         confirmPrompt.OpenWindow();
     }
