@@ -1548,7 +1548,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		// Set data values
-		// a respawn point the level set (Level.Respawn, a save point) comes before the moon snail shell
+		// A respawn point the level set (Level.Respawn, a save point) comes before the moon snail shell
 		Player.RespawnData next = Level.DefaultNextRespawnData;
 		SpawnData respawnData = next != null ? new SpawnData(next.position, null, next.forward) : this.SpawnAtShell();
 		CheckpointManager.cpMarkerID = "";
