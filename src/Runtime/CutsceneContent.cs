@@ -793,7 +793,7 @@ public class CutsceneContent : MonoBehaviour
 	{
         Transform newParent = newParentOnEnd;
         if(newParent == null)
-            newParent = Player.instance.root;
+			newParent = Player.instance.root;
 
 		foreach(Transform obj in unParentOnEnd)
 		{

@@ -112,6 +112,6 @@ public class VoltaiToaster : VoltaiAppliance
 
     public void AimAtPlayer()
     {
-		this.transform.rotation = Quaternion.LookRotation((Player.instance.OverChestControlNode.position - transform.position).normalized, Vector3.up);
+        this.transform.rotation = Quaternion.LookRotation((Player.instance.OverChestControlNode.position - transform.position).normalized, Vector3.up);
     }
 }

@@ -15,7 +15,7 @@ public class NPC_FightClub : NPC
 
         QuestHandler.instance.CheckEncounterQuests(Encounter);
 		
-		var enem0 = Encounter.spawnedEnemies[0];
+        var enem0 = Encounter.spawnedEnemies[0];
         enem0.gameObject.SetActive(true);
 		
         var window = Instantiate(menuPrefab);

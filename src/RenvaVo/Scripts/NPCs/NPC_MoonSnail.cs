@@ -104,7 +104,7 @@ public class NPC_MoonSnail : NPC_Shopkeeper
             }
 
             menu.onYes += inter => {
-				if(Player.instance.wallet >= oldCost)
+                if(Player.instance.wallet >= oldCost)
                 StartCoroutine(OpenTechniqueShopRoutine());
             };
         }

@@ -237,18 +237,18 @@ public class GlobalSettings : ScriptableObject
 	
 	[Foldout("Items")]
 	public EnemyStats[] itemFishingMinigameStats;
-	[Foldout("Items")]
-	public GameObject popupPrefab;
-	[Foldout("Items")]
-	public FMODUnity.EventReference pickupSFX;
-	[Foldout("Items")]
-	public Color skillAttackColor, notableObjColor;
-	[Foldout("Items")]
-	public System.Collections.Generic.List<Costume> costumes = new System.Collections.Generic.List<Costume>();
-	[Foldout("Items")]
-	public int[] shellInsuranceCost;
-	[Foldout("Items")]
-	public int HpTrainUpPerBattle, AttackTrainUpPerBattle, UmamiTrainUpPerBattle, SlotTrainUpPerBattle, BarbedHookTrainUpPerBattle;
+    [Foldout("Items")]
+    public GameObject popupPrefab;
+    [Foldout("Items")]
+    public FMODUnity.EventReference pickupSFX;
+    [Foldout("Items")]
+    public Color skillAttackColor, notableObjColor;
+    [Foldout("Items")]
+    public System.Collections.Generic.List<Costume> costumes = new System.Collections.Generic.List<Costume>();
+    [Foldout("Items")]
+    public int[] shellInsuranceCost;
+    [Foldout("Items")]
+    public int HpTrainUpPerBattle, AttackTrainUpPerBattle, UmamiTrainUpPerBattle, SlotTrainUpPerBattle, BarbedHookTrainUpPerBattle;
 
     [Foldout("Audio Aggro")]
     public float defaultAudioAggroRadiusQuiet;

@@ -210,7 +210,7 @@ public class PrayaDubia : Crab
 			if (currentHealth < startingHealth * totalPhaseTwoPercent) //Half
 			{
 			    phaseTwoDone = true;
-                overrideUmamiValue = 10;
+				overrideUmamiValue = 10;
 				yield break;
 			}
 			yield return null;
