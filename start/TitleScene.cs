@@ -80,6 +80,7 @@ public static class TitleScene
         stats.maxSpearRange = 20f;
         stats.spearHitMask = ~0;
         stats.throwCooldown = 0.5f;
+        stats.autoAimMask = ~0;
         return stats;
     }
 
@@ -131,6 +132,13 @@ public static class TitleScene
         prefab.AddComponent<PlayerInputRewired>();
         prefab.AddComponent<Lifecycle>();
         prefab.AddComponent<KrillInteractablesDetector>();
+        // The worn shell's ability runs through the tech holder (a blank shock for Freeze); status effects go on the crab
+        var techs = prefab.AddComponent<TechHolder>();
+        techs.player = player;
+        techs.stats = player.playerStats;
+        techs.view = view;
+        techs.shockParticle = Engine.NewPrefab("Shock").AddComponent<ParticleSystem>();
+        prefab.AddComponent<EntityStatusEffects>();
         return prefab;
     }
 
@@ -216,6 +224,10 @@ public static class TitleScene
         gui.HUD.canvas = gui.gameplayCanvas;
         gui.HUD.healthBar = Make<UIBar>("HealthBar", gui.HUD.transform);
         gui.HUD.healthBar.fill = Make<Image>("Fill", gui.HUD.healthBar.transform);
+        // The icon that pulses and the fill that flashes as health comes back (a drink, a respawn)
+        gui.HUD.healthBar.icon = Make<Image>("Icon", gui.HUD.healthBar.transform);
+        gui.HUD.healthBar.flashFill = Make<Image>("FlashFill", gui.HUD.healthBar.transform);
+        gui.HUD.healthBar.flashFill.gameObject.SetActive(false);
         gui.HUD.addedClipsText = Make<TextMeshProUGUI>("AddedClips", gui.HUD.transform);
         gui.HUD.compassTransform = Make<RectTransform>("Compass", gui.HUD.transform);
         gui.HUD.compassRose = Make<RectTransform>("Rose", gui.HUD.compassTransform);
@@ -254,6 +266,10 @@ public static class TitleScene
         gui.videoPlayer = gui.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
         gui.videoTexture = Make<RawImage>("Video", gui.gameplayCanvas.transform);
         gui.glideMeterObject = Make<RectTransform>("GlideMeter", gui.gameplayCanvas.transform);
+        // The dialogue box, which picking up a shell waits out
+        var dialogue = Make<DialogueManager>("DialogueManager", gui.gameplayCanvas.transform);
+        dialogue.textBox = Make<LocalizedText>("TextBox", dialogue.transform);
+        dialogue.textBox.gameObject.SetActive(false);
 
         return gui;
     }
@@ -270,7 +286,17 @@ public static class TitleScene
 
         var noClip = Engine.NewPrefab("NoClipCam");
         noClip.SetActive(false);
-        noClip.AddComponent<NoClipCam>();
+        // Its orbit round the point it follows, turned by its Y rotation that it looks along, and the texts of its modes
+        var orbit = noClip.AddComponent<NoClipOrbitCam>();
+        orbit.cameraYRot = Make<Transform>("YRot", noClip.transform);
+        var noClipHUD = noClip.AddComponent<NoClipHUD>();
+        noClipHUD.holdingKrilText = Make<TextMeshProUGUI>("HoldingKril", noClip.transform);
+        noClipHUD.krilOnText = Make<TextMeshProUGUI>("KrilOn", noClip.transform);
+        noClipHUD.krilOffText = Make<TextMeshProUGUI>("KrilOff", noClip.transform);
+        var noClipCam = noClip.AddComponent<NoClipCam>();
+        noClipCam.lookTransform = orbit.cameraYRot;
+        noClipCam.cam = noClip.AddComponent<Cinemachine.CinemachineVirtualCamera>();
+        noClip.AddComponent<Cinemachine.CinemachinePOV>();
 
         var gm = new GameObject("GameManager");
         gm.SetActive(false);
@@ -347,6 +373,7 @@ public static class TitleScene
         Make<BossFightManager>("BossFightManager");
         Make<LevelDirector>("LevelDirector");
         Make<SkillWorldManager>("SkillWorldManager");
+        Make<ZoneManager>("ZoneManager");
         var entities = Make<Transform>("Entities", Make<Transform>("World"));
         Make<Transform>("FaceCrabbing", Make<Transform>("Onesies", entities));
         BuildGUI();

@@ -465,28 +465,34 @@ namespace Tests
             Assert.Equal(new[] { true }, told);
         }
 
+        // J33: in a new game F2 turns noclip on: W flies the crab and the noclip camera through a wall; a Space pressed
+        // meanwhile doesn't launch the crab once F2 turns noclip off, back on its feet where it flew to.
         [Fact]
-        public void F2_switches_the_crab_to_noclip_and_back()
+        public void F2_noclip_flies_the_crab_through_a_wall_and_leaves_it_standing_when_turned_off()
         {
-            var gm = NewGameManager();
-            var go = new GameObject("Player");
-            var body = go.AddComponent<Rigidbody>();
-            go.AddComponent<KrillInteractablesDetector>();
-            var crab = go.AddComponent<Player>();
-            crab.playerStats = ScriptableObject.CreateInstance<PlayerStats>();
-            Engine.Run(2);
-
+            var player = MenuTests.NewGame();
+            var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+            wall.size = new Vector3(10f, 6f, 0.5f);
+            wall.transform.position = player.transform.position + new Vector3(0f, 2f, 2f);
             Engine.PressKey(KeyCode.F2);
             Engine.Run(2);
-            Assert.True(crab.isNoClipMode);
-            Assert.True(body.isKinematic);
-            Assert.True(gm.activeNoClipCam.active);
+            Assert.True(player.isNoClipMode);
+            Transform noClipCam = GameManager.instance.activeNoClipCam.transform;
+            Vector3 at = player.transform.position;
 
-            Engine.PressKey(KeyCode.F2);
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(60);
+            Engine.HoldKey(KeyCode.W, false);
+            Assert.True(player.transform.position.z > at.z + 5f, $"crab at {player.transform.position}");
+            Assert.True(noClipCam.position.z > at.z + 5f, $"noclip camera at {noClipCam.position}");
+            Engine.PressKey(KeyCode.Space);
             Engine.Run(2);
-            Assert.False(crab.isNoClipMode);
-            Assert.False(body.isKinematic);
-            Assert.False(gm.activeNoClipCam.active);
+            Engine.PressKey(KeyCode.F2);
+            Engine.Run(30);
+            Assert.False(player.isNoClipMode);
+            Assert.False(player.rb.isKinematic);
+            Assert.Equal(at.y, player.transform.position.y, 1);
+            Assert.True(player.onGround);
         }
 
         [Fact]

@@ -233,34 +233,41 @@ namespace Tests
             Assert.True(shot == null);
         }
 
-        // J10: pressing Interact by a shell on the ground puts it on the crab; by another one, that one takes its place.
+        // J10: in a new game, Interact by a shell puts it on the crab's back, and it goes where the crab walks; by another
+        // one, that one takes its place and the first drops to the ground, to be picked up again. Nothing throws meanwhile.
         [Fact]
-        public void Interact_key_by_a_shell_puts_it_on_the_player_and_by_another_swaps_it()
+        public void Interact_key_by_a_shell_puts_it_on_the_crab_and_by_another_swaps_it_dropping_the_first()
         {
-            var player = World();
-            player.input = player.gameObject.AddComponent<PlayerInputRewired>();
-            player.grabRadius = Inactive("GrabRadius", player.transform).AddComponent<GrabRadius>();
-            player.grabRadius.player = player;
-            player.grabRadius.radius = 2f;
-            player.grabRadius.gameObject.SetActive(true);
-            var first = NewShell(new Vector3(0f, 0f, 1.5f));
-            var second = NewShell(new Vector3(0f, 0f, 6f));
+            MenuTests.ClearSingletons();
+            var player = MenuTests.NewGame();
+            var exceptions = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (m, s, t) =>
+            {
+                if (t == LogType.Exception) exceptions.Add(m);
+            };
+            var first = NewShell(player.transform.position + Vector3.forward * 1.5f);
+            first.rb.useGravity = true;
             Engine.Run(2);
-
             Engine.PressKey(KeyCode.E);
             Engine.Run(2);
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(30);
+            Engine.HoldKey(KeyCode.W, false);
             Assert.Same(first, player.shell);
             Assert.True(first.worn);
-            Assert.False(first.interactable);
-            Assert.Equal(Entity.TEAM.Player, first.team);
+            Assert.True(player.transform.position.z > 1f);
+            Assert.True(Vector3.Distance(player.transform.position + Vector3.up, first.transform.position) < 0.01f, $"shell at {first.transform.position}");
 
-            player.transform.position = new Vector3(0f, 0f, 4.5f);
+            var second = NewShell(player.transform.position + Vector3.forward * 1.5f);
             Engine.Run(2);
-            Assert.Same(first, player.shell);
             Engine.PressKey(KeyCode.E);
-            Engine.Run(2);
+            Engine.Run(60);
             Assert.Same(second, player.shell);
-            Assert.False(first.enabled);
+            Assert.False(first.worn);
+            Assert.True(first.interactable);
+            Assert.Null(first.transform.parent);
+            Assert.Equal(1f, first.transform.position.y, 1);
+            Assert.Empty(exceptions);
         }
 
         [Fact]
@@ -308,30 +315,22 @@ namespace Tests
             Assert.True(shell.rb.isKinematic);
         }
 
-        // J11: the shell ability key runs the worn shell's tech: Freeze stuns the enemies in front of the crab, until their stun runs out.
+        // J11: in a new game, the shell ability key runs the worn shell's tech through the crab's tech holder: Freeze stuns
+        // the enemies in front of the crab, until their stun runs out.
         [Fact]
         public void ShellAbility_key_runs_the_worn_shells_Freeze_that_stuns_the_enemies_in_front_for_a_while()
         {
-            var player = World();
-            player.input = player.gameObject.AddComponent<PlayerInputRewired>();
-            player.playerStats.autoAimMask = ~0;
-            var enemy = NewEnemy(new Vector3(0f, 0f, 5f));
-            var view = Inactive("View", player.transform);
-            view.AddComponent<Animator>();
-            var techs = player.techHolder = player.gameObject.AddComponent<TechHolder>();
-            techs.player = player;
-            techs.stats = player.playerStats;
-            techs.view = view.AddComponent<PlayerView>();
-            techs.view.player = player;
-            techs.shockParticle = Engine.NewPrefab("Shock").AddComponent<ParticleSystem>();
-            view.SetActive(true);
-            var shell = NewShell(Vector3.zero);
+            MenuTests.ClearSingletons();
+            var player = MenuTests.NewGame();
+            var enemy = NewEnemy(player.transform.position + new Vector3(0f, 0f, 5f));
+            var shell = NewShell(player.transform.position + Vector3.forward * 1.5f);
             shell.SHELLSTATS.umamiAbility = ScriptableObject.CreateInstance<UmamiAttack>();
             shell.SHELLSTATS.umamiAbility.shellTech = TechHolder.ShellTech.Freeze;
             TechHolder.ShellTech? used = null;
             EventManager.instance.OnShellAbilityUsed += tech => used = tech;
             Engine.Run(2);
-            player.TakeShell(shell.gameObject);
+            Engine.PressKey(KeyCode.E);
+            Engine.Run(2);
 
             Engine.PressKey(KeyCode.Q);
             Engine.Run(2);

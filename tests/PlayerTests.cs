@@ -327,12 +327,18 @@ namespace Tests
             Assert.True(Vector3.Angle(new Vector3(v.x, 0f, v.z), new Vector3(to.x, 0f, to.z)) < 3f, $"v {v}, to {to}");
         }
 
-        // J9: the crab throws nothing before it has a fork; the fork item picked up with the interact key gives it one.
+        // J9: the crab throws nothing before it has a fork; the fork item picked up with the interact key gives it one. The
+        // fork flying off adds an entity in the frame's key handling: the entity loops go on without throwing.
         [Fact]
         public void Player_throws_nothing_before_it_picks_up_a_fork_then_throws_it()
         {
             MenuTests.ClearSingletons();
             var player = MenuTests.NewGame();
+            var exceptions = new System.Collections.Generic.List<string>();
+            Application.logMessageReceived += (m, s, t) =>
+            {
+                if (t == LogType.Exception) exceptions.Add(m);
+            };
             Engine.PressKey(KeyCode.K);
             Engine.Run(5);
             Assert.False(player.throwingSpear);
@@ -353,6 +359,7 @@ namespace Tests
             Assert.True(CrabFile.current.unlocks[SkillWorldUnlocks.BasicFork].unlocked);
             Assert.True(player.throwingSpear);
             Assert.NotNull(Object.FindObjectOfType<ProjectileEntity>());
+            Assert.Empty(exceptions);
         }
 
         // the fishing minigame's canvas and a speared fish held still (accuracy 0: it never darts) on three difficulty steps

@@ -383,7 +383,7 @@ namespace Tests
             gm.activeCrabfile.locationData = ScriptableObject.CreateInstance<PlayerLocationData>();
             TwoSectionLevel();
             var shell = Shell("ReefShell", 1, new Vector3(20f, 1f, 0f));
-            var lost = Engine.NewPrefab("Conch").AddComponent<Shell>();
+            var lost = Engine.NewPrefab("Conch").AddComponent<Rigidbody>().gameObject.AddComponent<Shell>();
             lost.prefabName = "Conch";
             Engine.AddResource("Shells/Conch", lost);
             Engine.AddResource("Materials/_2D/SpriteDefault", new Material((Shader)null));

@@ -357,7 +357,8 @@ public class Player : Character
         return Camera.main;
     }
 
-    public override void UpdateMovement()
+    // The keys are read in the player's own Update, outside the entity loops, as what they do may add or remove entities
+    public void Update()
     {
         UpdateInvincibleTime();
         // The context prompt names the interactable in reach while the player has control
@@ -373,6 +374,7 @@ public class Player : Character
         Vector3 fwd = cam != null ? Vector3.ProjectOnPlane(cam.transform.forward, Vector3.up).normalized : Vector3.forward;
         Vector3 right = cam != null ? Vector3.ProjectOnPlane(cam.transform.right, Vector3.up).normalized : Vector3.right;
         InputDirection = Vector3.ClampMagnitude(fwd * axis.y + right * axis.x, 1f);
+        if (isNoClipMode) return;
         state.Sync();
         spearTech.currentSpearTargetResult = input.FocusHeld() && spearHandVisual != null ? spearTech.UpdatePotentialSpearTargetable() : null;
         if (input.FocusPressed()) SetLockOnActive(true, false);
@@ -415,7 +417,13 @@ public class Player : Character
 
     public void FixedUpdate()
     {
-        if (rb == null || physicsMode == PhysicsMode.NOCLIP || dead) return;
+        if (rb == null || dead) return;
+        // Noclip flies the crab through walls at the velocity the noclip camera reads from the keys
+        if (physicsMode == PhysicsMode.NOCLIP)
+        {
+            transform.position += GameManager.instance.activeNoClipCam.desiredVelocity * Time.fixedDeltaTime;
+            return;
+        }
         if (inDodge)
         {
             if (Time.time >= dodgeEndTime) { inDodge = dodgeInvincibility = stepbackDodge = false; }
@@ -590,6 +598,7 @@ public class Player : Character
         {
             rb.isKinematic = isNoClipMode;
             rb.useGravity = !isNoClipMode;
+            rb.velocity = Vector3.zero;
         }
         foreach (Collider c in physicalColliders) c.enabled = !isNoClipMode;
     }
@@ -597,6 +606,12 @@ public class Player : Character
     public void InitNoClipMode()
     {
         SetPhysicsMode(isNoClipMode ? PhysicsMode.NOCLIP : PhysicsMode.NORMAL);
+        // The noclip camera flies from the crab while noclip is on
+        NoClipCam noClipCam = GameManager.instance.activeNoClipCam;
+        noClipCam.transform.position = transform.position;
+        noClipCam.gameObject.SetActive(true);
+        noClipCam.SetNoClipActive(isNoClipMode);
+        noClipCam.gameObject.SetActive(isNoClipMode);
     }
 
     public void MoveToPosition(Vector3 target, string stateName, float speed)
@@ -654,7 +669,8 @@ public class Player : Character
         playerDying = true;
         pState = PlayerState.Dead;
         SetInputLock(true);
-        GameManager.instance.PlayerDied();
+        // The game takes the death in after the entity loop that dealt the blow: its respawn makes a new player
+        GameManager.instance.Invoke(nameof(GameManager.PlayerDied), 0f);
     }
 
     public override void InitializeHealth()
@@ -823,10 +839,29 @@ public class Player : Character
 
     public void TakeShell(GameObject shellObject)
     {
-        if (shell != null && shell.gameObject != shellObject) shell.OnRemove(shell.isHammer);
+        if (shell != null && shell.gameObject != shellObject)
+        {
+            shell.OnRemove(shell.isHammer);
+            // The shell taken off drops behind the crab, a pickup again
+            shell.transform.SetParent(null, true);
+            shell.transform.position = transform.position - transform.forward * playerHeight;
+            shell.worn = false;
+            shell.enabled = true;
+            shell.rb.isKinematic = false;
+            shell.rb.detectCollisions = true;
+        }
         currentShell = shellObject;
         shell = shellObject != null ? shellObject.GetComponent<Shell>() : null;
-        if (shell != null) shell.OnWear(transform);
+        if (shell != null)
+        {
+            shell.OnWear(transform);
+            // The worn shell sits on the crab's back and goes where it goes
+            shell.rb.isKinematic = true;
+            shell.rb.detectCollisions = false;
+            shell.transform.SetParent(transform, false);
+            shell.transform.localPosition = Vector3.up * playerHeight;
+            shell.transform.localRotation = Quaternion.identity;
+        }
         onShellChange?.Invoke(shell);
     }
 
