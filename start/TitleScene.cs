@@ -121,12 +121,12 @@ public static class TitleScene
         var view = prefab.AddComponent<PlayerView>();
         view.player = player;
         view.footstepsRunParticle = Make<ParticleSystem>("FootstepsRun", prefab.transform);
-        // The fork in its claw: one kind, a blank placeholder for its mesh and material
+        // The fork in its claw: a blank placeholder for its mesh and material at each level the blacksmith takes it to
         view.forkMF = Make<MeshFilter>("Fork", prefab.transform);
         view.forkMR = view.forkMF.gameObject.AddComponent<MeshRenderer>();
-        view.forkMats = new[] { new Material(Shader.Find("Standard")) };
+        view.forkMats = new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")) };
         view.forkMR.sharedMaterial = view.forkMats[0];
-        view.forkMeshes = new[] { new Mesh() };
+        view.forkMeshes = new[] { new Mesh(), new Mesh(), new Mesh() };
         prefab.AddComponent<ComponentsController>().stepSoundPlayer = prefab.AddComponent<AudioSource>();
         prefab.AddComponent<PlayerInputRewired>();
         prefab.AddComponent<Lifecycle>();

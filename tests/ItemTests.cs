@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -91,46 +94,129 @@ namespace Tests
             Assert.Equal(slots, inv.inventory.Count);
         }
 
-        ShopButtonFlag ShopFlag(CollectableItemData item, int clipCost)
+        static T Child<T>(string name, Component parent) where T : Component
         {
-            var flag = Flag<ShopButtonFlag>();
-            flag.shop = new GameObject("Shop").AddComponent<ShopButtonList>();
-            flag.shop.shopData = ScriptableObject.CreateInstance<ShopData>();
-            flag.shop.listTransform = flag.shop.transform;
-            flag.shopItemData = new ShopItem { name = item.displayName, item = item, stock = 1, costArray = new[] { new Cost { clipCost = clipCost, itemCost = new JunkCollectable[0] } } };
-            flag.collectable = item;
-            flag.item = new InventoryData.InventorySlot(item);
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go.AddComponent<T>();
+        }
+
+        static ButtonFlag Answer(string name, MenuWindow window)
+        {
+            var flag = Child<ButtonFlag>(name, window);
+            var button = flag.gameObject.AddComponent<Button>();
+            flag.button = button;
+            flag.label = Child<TextMeshProUGUI>("Label", flag);
+            button.onClick.AddListener(flag.OnClick);
             return flag;
         }
 
-        // J14: buying at a shop takes the item's cost from the wallet and gives the item.
+        // J14: a shop in a new game selects its first ware as it opens and again after each purchase; a ware bought with
+        // Return on the prompt's Yes is paid for, twice in a row; a third that the clips can't cover is refused.
         [Fact]
-        public void ShopButtonFlag_TryPurchase_takes_the_cost_and_gives_the_item()
+        public void Shop_selects_its_first_ware_and_buys_twice_in_a_row_then_refuses_when_the_clips_run_short()
         {
-            var kelp = Item<JunkCollectable>("Kelp");
-            var flag = ShopFlag(kelp, 30);
-            inv.wallet.clips = 50;
+            GameManager.instance = null;
+            Player.instance = null;
+            PassengerManager._instance = null;
+            MenuTests.NewGame();
+            var data = ScriptableObject.CreateInstance<ShopData>();
+            data.items = new List<ShopItem>();
+            var cost = new Cost { clipCost = 10, itemCost = new JunkCollectable[0] };
+            foreach (string name in new[] { "Kelp", "Pebble" })
+            {
+                data.items.Add(new ShopItem { name = name, item = Item<JunkCollectable>(name), stock = 3, costArray = new[] { cost, cost, cost } });
+            }
+            // A ware as its prefab holds it
+            var ware = Engine.NewPrefab("Ware").AddComponent<ShopButtonFlag>();
+            ware.button = ware.gameObject.AddComponent<Button>();
+            ware.label = Child<TextMeshProUGUI>("Label", ware);
+            ware.amountText = Child<TextMeshProUGUI>("Amount", ware);
+            ware.icon = Child<Image>("Icon", ware);
+            ware.costIcon = Child<CostIcon>("Cost", ware);
+            ware.costIcon.gameObject.AddComponent<RectTransform>();
+            ware.costIcon.breadIcon = ware.costIcon.umamiIcon = ware.costIcon.itemIcon = new GameObject("Icon");
+            ware.costIcon.amountText = ware.amountText;
+            // The shop's window: its list of wares and its yes/no prompt
+            var shop = new GameObject("Shop");
+            shop.SetActive(false);
+            var window = shop.AddComponent<MenuWindow>();
+            window.canvas = window.gameObject.AddComponent<Canvas>();
+            var list = Child<ShopButtonList>("Buy", window);
+            list._w = window;
+            list.listTransform = Child<RectTransform>("Wares", list);
+            list.nothingHereObject = new GameObject("NothingHere");
+            list.buttonPrefab = ware;
+            list.shopData = data;
+            list.confirmPrompt = Child<YesNoMenuWindow>("Confirm", window);
+            list.confirmPrompt.canvas = list.confirmPrompt.gameObject.AddComponent<Canvas>();
+            list.confirmPrompt.Yes = Answer("Yes", list.confirmPrompt);
+            list.confirmPrompt.No = Answer("No", list.confirmPrompt);
+            list.confirmPrompt.SetStartingSelectedObject(list.confirmPrompt.Yes.button);
+            list.confirmPrompt.gameObject.SetActive(false);
+            window.startingSelectedElement = list;
+            var wallet = CrabFile.current.inventoryData.wallet;
+            wallet.clips = 25;
 
-            flag.TryPurchase();
+            window.OpenWindow();
+            Engine.Run(2);
+            var wares = new List<string>();
+            for (int i = 0; i < 3; i++)
+            {
+                if (i == 1)
+                {
+                    Engine.PressKey(KeyCode.DownArrow);
+                    Engine.Run(2);
+                }
+                var selected = EventSystem.current.currentSelectedGameObject.GetComponent<ShopButtonFlag>();
+                wares.Add(selected.collectable.displayName);
+                // Return on the ware: its prefab's click, which the stand-ins' Instantiate doesn't copy yet
+                selected.PromptPurchase();
+                Engine.Run(2);
+                Engine.PressKey(KeyCode.Return);
+                Engine.Run(2);
+                Assert.Equal("Kelp", EventSystem.current.currentSelectedGameObject.GetComponent<ShopButtonFlag>().collectable.displayName);
+            }
 
-            Assert.Equal(20, inv.wallet.clips);
-            Assert.Equal(1, inv.GetAmount(kelp));
-            Assert.False(flag.shop.invalidPurchaseCheckFlag);
+            Assert.Equal(new[] { "Kelp", "Pebble", "Kelp" }, wares);
+            Assert.Equal(5, wallet.clips);
+            Assert.Equal(1, CrabFile.current.inventoryData.GetAmount("Kelp"));
+            Assert.Equal(1, CrabFile.current.inventoryData.GetAmount("Pebble"));
+            Assert.True(list.invalidPurchaseCheckFlag);
         }
 
+        // J14: the blacksmith holds nothing to upgrade before the crab has a fork; once it has one and the clips, the
+        // upgrade takes the start's crab to fork level 2, its view showing the next fork.
         [Fact]
-        public void ShopButtonFlag_TryPurchase_refuses_when_the_wallet_is_short()
+        public void Blacksmith_has_nothing_to_upgrade_without_a_fork_then_upgrades_it_to_level_2()
         {
-            var kelp = Item<JunkCollectable>("Kelp");
-            var flag = ShopFlag(kelp, 30);
-            new GameObject("CrabMenu").AddComponent<CrabMenu>();
-            inv.wallet.clips = 29;
+            GameManager.instance = null;
+            Player.instance = null;
+            PassengerManager._instance = null;
+            var crab = MenuTests.NewGame();
+            var smith = new GameObject("Blacksmith").AddComponent<NPC_Blacksmith>();
+            smith.upgradeCosts = new[] { new Cost { clipCost = 10, itemCost = new JunkCollectable[0] } };
+            var menu = Engine.NewPrefab("BlacksmithMenu").AddComponent<Menu_Blacksmith>();
+            menu.canvas = menu.gameObject.AddComponent<Canvas>();
+            menu.replacement = new GameObject("Replacement");
+            menu.forkPurchase = Child<Button>("ForkPurchase", menu).gameObject;
+            menu.SetStartingSelectedObject(menu.forkPurchase.GetComponent<Button>());
+            smith.menuPrefab = menu;
+            Assert.False(smith.isHoldingUpgradeable);
 
-            flag.TryPurchase();
+            Object.FindObjectOfType<SkillWorldManager>().UnlockPower(SkillWorldUnlocks.BasicFork);
+            CrabFile.current.inventoryData.wallet.clips = 15;
+            var opened = smith.OpenMenu();
+            Engine.Run(2);
+            Assert.Equal("ForkPurchase", EventSystem.current.currentSelectedGameObject.name);
+            // Return on it: its prefab's click, which the stand-ins' Instantiate doesn't copy yet
+            opened.BuyForkUpgrade();
+            Engine.Run(40);
 
-            Assert.Equal(29, inv.wallet.clips);
-            Assert.True(inv.GetAmount(kelp) <= 0);
-            Assert.True(flag.shop.invalidPurchaseCheckFlag);
+            Assert.Equal(2, crab.forkLevel);
+            Assert.Equal(2, CrabFile.current.inventoryData.stats.forkTier);
+            Assert.Equal(5, CrabFile.current.inventoryData.wallet.clips);
+            Assert.Same(crab.pv.forkMats[1], crab.pv.forkMR.sharedMaterial);
         }
 
         // J14: selling pays the item's sale price per item sold, never more items than are owned.

@@ -110,7 +110,8 @@ namespace Tests
             Assert.True(window.windowActive);
         }
 
-        // J26: in the level, Escape opens the pause menu and pauses the game; Escape again closes it and play goes on.
+        // J26: in the level, Escape opens the pause menu and pauses the game; Escape again closes it and play goes on; a
+        // third Escape opens it again on its tab.
         [Fact]
         public void PauseMenu_opens_on_escape_in_the_level_pausing_the_game_and_closes_on_escape_again()
         {
@@ -133,6 +134,12 @@ namespace Tests
             Assert.False(pauseMenu.windowActive);
             Assert.False(GameManager.instance.IsPaused());
             Assert.True(player.transform.position.z > at.z + 0.5f);
+
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Run(3);
+            var tab = pauseMenu.tabs[pauseMenu.currentTabIndex];
+            Assert.True(tab.windowActive);
+            Assert.True(tab.gameObject.activeInHierarchy);
         }
     }
 }

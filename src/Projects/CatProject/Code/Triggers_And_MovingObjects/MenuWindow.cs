@@ -268,6 +268,7 @@ public class MenuWindow : MonoBehaviour {
     
 
     public MenuWindow Open() {
+        baseObject.SetActive(true);
         StartCoroutine(OpenRoutine());
         return this; // just throwing this function the return type to make things compatible with RunTextbox events...
     }

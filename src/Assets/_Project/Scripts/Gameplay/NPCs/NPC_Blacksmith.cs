@@ -19,7 +19,7 @@ public class NPC_Blacksmith : NPC_Shopkeeper
     {
         get
         {
-            return lastUnlockIndex < upgradeCosts.Length && upgradeCosts[lastUnlockIndex].playerCanAfford;
+            return Player.instance.forkLevel > 0 && lastUnlockIndex < upgradeCosts.Length && upgradeCosts[lastUnlockIndex].playerCanAfford;
         }
     }
 

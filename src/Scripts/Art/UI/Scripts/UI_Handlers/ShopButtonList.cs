@@ -24,11 +24,21 @@ public class ShopButtonList : AutoPopulatedList
         }
     }
 
-    // A purchase is saved to the shop's sales, which take it off the stock
+    // The wares spawned anew, the first is selected and the arrows go through them, as in a list filled by hand
+    public override void Refresh()
+    {
+        base.Refresh();
+        _startingSelectedObject = null;
+        InitializeSelection();
+        InitializeNavigation();
+    }
+
+    // A purchase is saved to the shop's sales, which take it off the stock; the prompt goes back to the first ware
     public virtual void OnPurchased(ShopButtonFlag button)
     {
         CrabFile.current.storeData.SavePurchase(shopData.shopID, button.shopItemData.name, 1);
         Refresh();
+        confirmPrompt.previousSelectedObject = _startingSelectedObject.gameObject;
     }
 
     public void PurchaseCostPrompt(ShopButtonFlag button)
