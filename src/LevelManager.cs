@@ -230,6 +230,7 @@ public class LevelManager : MonoBehaviour
     public IEnumerator SetSectionActiveRoutine(int section, int[] otherSections)
     {
         isLoading = true;
+        activeSection = section;
         PrepareSectionsForLoad(section, otherSections);
         UnloadList(sectionsToUnload);
         while(unloaded < sectionsToUnload.Count)

@@ -94,21 +94,21 @@ namespace Tests
         public void LoadingZone_crossed_by_the_player_loads_its_section_and_unloads_the_last()
         {
             var manager = TwoSectionLevel();
-            Zone(0, new Vector3(0f, 0f, 5f));
-            Zone(1, new Vector3(0f, 0f, 10f));
+            Zone(1, new Vector3(0f, 0f, 5f));
+            Zone(0, new Vector3(0f, 0f, 10f));
             var player = NewPlayer(Vector3.zero);
             Engine.Run(2);
 
             player.transform.position = new Vector3(0f, 0f, 5f);
             Engine.Run(5);
-            Assert.True(SceneManager.GetSceneByName("Reef").isLoaded);
-            Assert.NotNull(GameObject.Find("ReefRock"));
+            Assert.True(SceneManager.GetSceneByName("Cave").isLoaded);
+            Assert.NotNull(GameObject.Find("CaveRock"));
 
             player.transform.position = new Vector3(0f, 0f, 10f);
             Engine.Run(5);
-            Assert.True(SceneManager.GetSceneByName("Cave").isLoaded);
-            Assert.False(SceneManager.GetSceneByName("Reef").isLoaded);
-            Assert.Equal(1, ZoneManager.instance.currentSection);
+            Assert.True(SceneManager.GetSceneByName("Reef").isLoaded);
+            Assert.False(SceneManager.GetSceneByName("Cave").isLoaded);
+            Assert.Equal(0, manager.activeSection);
             Assert.False(manager.isLoading);
         }
 
