@@ -25,6 +25,39 @@ namespace Tests
             Assert.True(go.transform.position.z > 0.5f, $"z = {go.transform.position.z}");
         }
 
+        // J31: on a new game's file, the crab holding a found map piece presses E at the map table: the piece is placed and
+        // the map shows its area.
+        [Fact]
+        public void MapTable_takes_the_found_piece_on_a_new_games_file()
+        {
+            var crab = MenuTests.NewGame();
+            var file = CrabFile.current;
+            var map = new GameObject("Map").AddComponent<MapManager>();
+            map.patchMaterial = new Material(Shader.Find("Standard"));
+            map.floor = map.gameObject.AddComponent<MeshRenderer>();
+            var go = new GameObject("MapTable");
+            go.SetActive(false);
+            go.transform.position = crab.transform.position + Vector3.forward;
+            go.AddComponent<BoxCollider>();
+            var table = go.AddComponent<MapPlacementTrigger>();
+            table.vfx = new GameObject("Vfx").transform;
+            table.flotsamPiece = new GameObject("Flotsam");
+            table.pieceOrder = new[] { table.flotsamPiece, new GameObject("Pagurus"), new GameObject("Final") };
+            go.SetActive(true);
+            // A piece found on the way to the ice bridge
+            file.SetInt("MapPiecesUnlocked", 1);
+            file.SetInt("progressZone", (int)NitroliteParentReader.ProgressionZone.IceBridge);
+            Engine.Run(2);
+
+            Engine.PressKey(KeyCode.E);
+            Engine.Run(5);
+            BootTests.ClearSingletons();
+
+            Assert.True(file.GetBool("mapFlotsam"));
+            Assert.Equal(1, file.GetInt("placedMapPieces"));
+            Assert.Equal(1f, map.patchMaterial.GetFloat("_areaDisplay"));
+        }
+
         public WorldTests()
         {
             Player.instance = null;

@@ -300,6 +300,10 @@ public class CrabFile : ScriptableObject
     {
         SetInt("_crabEssenceMaxCount", 12);
         SetInt("_crabEssenceMaxIndex", 11);
+        // No map piece is placed yet
+        SetBool("mapFlotsam", false);
+        SetBool("mapPagurus", false);
+        SetBool("mapGrove", false);
 
         return true;
     }
