@@ -63,6 +63,77 @@ namespace Tests
             return Player.instance;
         }
 
+        static T Window<T>(string name, Transform parent) where T : MenuWindow
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            go.transform.SetParent(parent, false);
+            go.AddComponent<Canvas>();
+            return go.AddComponent<T>();
+        }
+
+        // A button whose click reaches its flag, as the prefab's persistent call does
+        static ButtonFlag Flag(string name, MenuWindow window)
+        {
+            var flag = new GameObject(name) { transform = { parent = window.transform } }.AddComponent<ButtonFlag>();
+            flag.button = flag.gameObject.AddComponent<Button>();
+            ((Button)flag.button).onClick.AddListener(flag.OnClick);
+            return flag;
+        }
+
+        // J15: a skill learned stays learned when the moon snail's menu closes and when its refund is declined with No; a refund
+        // confirmed with Yes unlearns it and gives its points back.
+        [Fact]
+        public void MoonSnail_menu_keeps_learned_skills_until_a_refund_is_confirmed()
+        {
+            NewGame();
+            var canvas = GUIManager.instance.gameplayCanvas.transform;
+            var menu = Window<Menu_MoonSnail>("MoonSnailMenu", canvas);
+            menu.skillTree = Window<SkillTreeWindow>("SkillTree", menu.transform);
+            var skill = ScriptableObject.CreateInstance<SkillTreeData>();
+            skill.skill = SkillTreeUnlocks.AirDodge;
+            skill.cost = 2;
+            new GameObject("AirDodge") { transform = { parent = menu.skillTree.transform } }.AddComponent<SkillTreeButtonFlag>().selectedData = new[] { skill };
+            menu.skillTree.CollectButtons();
+            menu.refundButton = Flag("Refund", menu);
+            menu.refundButton.onClick.AddListener(menu.TryRefund);
+            menu.SetStartingSelectedObject(menu.refundButton.button);
+            var prompt = menu.tryPrompt = Window<YesNoMenuWindow>("RefundPrompt", canvas);
+            prompt.Yes = Flag("Yes", prompt);
+            prompt.Yes.onClick.AddListener(menu.DoRefund);
+            prompt.No = Flag("No", prompt);
+            prompt.SetStartingSelectedObject(prompt.Yes.button);
+            menu.succeedRefundPrompt = Window<MenuWindow>("RefundDone", canvas);
+            foreach (var window in new MenuWindow[] { menu, prompt, menu.succeedRefundPrompt })
+            {
+                window.gameObject.SetActive(true);
+            }
+            StatManager.instance.AdjustStat(StatManager.StatType.NEYMPOINTS, 2, true);
+            Assert.True(skill.TryPurchase());
+            menu.OpenWindow();
+            Engine.Run(3);
+            menu.Close();
+            Engine.Run(3);
+            Assert.True(SkillTreeUnlocks.AirDodge.IsUnlocked());
+
+            // Refund, then No; Refund, then Yes. A closed window's object is switched off (MenuWindow.FinishClosing): on again
+            foreach (var keys in new[] { new[] { KeyCode.Return, KeyCode.DownArrow, KeyCode.Return }, new[] { KeyCode.Return, KeyCode.Return } })
+            {
+                menu.gameObject.SetActive(true);
+                prompt.gameObject.SetActive(true);
+                menu.OpenWindow();
+                Engine.Run(3);
+                foreach (var key in keys)
+                {
+                    Engine.PressKey(key);
+                    Engine.Run(3);
+                }
+                bool declined = keys.Length == 3;
+                Assert.Equal(declined, SkillTreeUnlocks.AirDodge.IsUnlocked());
+                Assert.Equal(declined ? 0 : 2, StatManager.instance.statNeymPoints);
+            }
+        }
+
         // J26: the title's Options button opens the options window on its first volume; the right arrow raises it, applied
         // and written to the settings file; the cancel key closes the window back onto the Options button.
         [Fact]

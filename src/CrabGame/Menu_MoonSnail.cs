@@ -47,6 +47,15 @@ public class Menu_MoonSnail : MenuWindow
 	public void DoRefund()
 	{
 		Menu_MoonSnail.RefundAmount = this.CollectTotalCrystals();
+		// The tree's skills are unlearned and their points given back
+		foreach (SkillTreeButtonFlag button in this.skillTree.buttons)
+		{
+			foreach (SkillTreeData data in button.selectedData)
+			{
+				data.SetSkill(data.skill, false);
+			}
+		}
+		StatManager.instance.AdjustStat(StatManager.StatType.NEYMPOINTS, Menu_MoonSnail.RefundAmount, true);
 		this.refundButton.gameObject.SetActive(false);
 		this.Close();
 		this.succeedRefundPrompt.OpenWindow();

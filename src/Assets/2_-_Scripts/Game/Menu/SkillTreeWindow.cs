@@ -89,12 +89,10 @@ public class SkillTreeWindow : MenuWindow
         return total;
     }
 
-    // Unlearns the tree's skills
+    // The window closed: the unlock dialogue may be added again on the next visit
     public void ClearUnlocks()
     {
-        foreach (SkillTreeButtonFlag button in buttons)
-            foreach (SkillTreeData data in button.selectedData)
-                data.SetSkill(data.skill, false);
+        hasUnlockDialogBeenAdded = false;
     }
 
     [Button]
