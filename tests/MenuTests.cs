@@ -116,11 +116,9 @@ namespace Tests
             Engine.Run(3);
             Assert.True(SkillTreeUnlocks.AirDodge.IsUnlocked());
 
-            // Refund, then No; Refund, then Yes. A closed window's object is switched off (MenuWindow.FinishClosing): on again
+            // Refund, then No; Refund, then Yes
             foreach (var keys in new[] { new[] { KeyCode.Return, KeyCode.DownArrow, KeyCode.Return }, new[] { KeyCode.Return, KeyCode.Return } })
             {
-                menu.gameObject.SetActive(true);
-                prompt.gameObject.SetActive(true);
                 menu.OpenWindow();
                 Engine.Run(3);
                 foreach (var key in keys)
