@@ -185,6 +185,33 @@ namespace Tests
             Assert.False(e.dead);
         }
 
+        // J21: an aggroed crab's chase walks it on the ground to the player, where Idle lets Melee in.
+        [Fact]
+        public void ChaseState_walks_the_crab_on_the_ground_to_melee_range()
+        {
+            new GameObject("Ground").AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+            NewPlayer(new Vector3(0, 1.5f, 0)).gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            var e = NewEnemy<Enemy>();
+            e.stats.movement.defaultMoveSpeed = 4f;
+            e.stats.behavior.timeForgetAggroTarget = 5f;
+            var idle = AddState<AIState>(e, "Idle");
+            var melee = AddState<AIState>(e, "Melee");
+            var chase = AddState<ChaseState>(e, "Chase");
+            melee.gameObject.AddComponent<DistanceFromTargetRequirement>().maxDistance = 3f;
+            idle._ers = melee.GetComponents<AIStateValidityCheck>();
+            idle.nextState = chase;
+            chase.nextState = chase.idleState = idle;
+            chase.delayBeforeStart = 0.2f;
+            e.p_startingState = idle;
+            e.transform.position = new Vector3(0, 0.5f, 12f);
+            e.gameObject.SetActive(true);
+            e.aggro = true;
+
+            Engine.Run(240);
+            Assert.Same(melee, e.activeAIState);
+            Assert.Equal(0.5f, e.transform.position.y, 2);
+        }
+
         // a pistol shrimp on procedural legs under its body, armed with its bullet prefab and the point it fires from
         static PistolShrimp NewShrimp()
         {

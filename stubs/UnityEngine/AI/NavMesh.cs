@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.AI): NavMesh, NavMeshAgent, NavMeshHit, NavMeshPath, NavMeshPathStatus — no baked mesh: static ground is walkable, agents walk straight lines.
+// Stand-in for the Unity engine (UnityEngine.AI): NavMesh, NavMeshAgent, NavMeshHit, NavMeshPath, NavMeshPathStatus — no baked mesh: static ground is walkable, agents walk straight lines on that ground.
 using System.Collections.Generic;
 
 namespace UnityEngine.AI
@@ -145,7 +145,9 @@ namespace UnityEngine.AI
         public bool SetDestination(Vector3 target)
         {
             if (!isOnNavMesh) return false;
-            dest = target; pathSet = true; return true;
+            // The destination is taken to the ground under it (within an agent's height), as the engine maps it onto its mesh
+            dest = NavMesh.SamplePosition(target, out var ground, 2f, NavMesh.AllAreas) ? ground.position : target;
+            pathSet = true; return true;
         }
         public void ResetPath() => pathSet = false;
         public void Move(Vector3 offset) => nextPosition += offset;
@@ -164,6 +166,8 @@ namespace UnityEngine.AI
             var step = v * dt;
             if (pathSet && !isStopped) { var to = dest - pos; if (step.sqrMagnitude > to.sqrMagnitude) step = to; }
             velocity = v; pos += step;
+            // The agent walks on the ground, not through the air: it keeps to the ground found under it
+            if (NavMesh.SamplePosition(pos, out var hit, 1f, NavMesh.AllAreas)) pos = hit.position;
             simPos = pos; simInit = true;
             if (updatePosition) transform.position = pos;
             var flat = new Vector3(v.x, 0f, v.z);
