@@ -413,6 +413,35 @@ namespace Tests
             Assert.True(flags[1].clicked);
         }
 
+        // J26: a list's button spawned from its prefab keeps the prefab's wiring, pointed at the copy: Return on it runs
+        // the copy's own flag.
+        [Fact]
+        public void AutoPopulatedList_spawns_a_button_whose_click_runs_its_own_flag()
+        {
+            Make<EventSystem>("EventSystem").gameObject.AddComponent<StandaloneInputModule>();
+            var prefab = Engine.NewPrefab("Button");
+            var flag = prefab.AddComponent<ButtonFlag>();
+            var button = prefab.AddComponent<Button>();
+            flag.button = button;
+            button.onClick.AddListener(flag.OnClick);
+            var listGo = new GameObject("List");
+            listGo.SetActive(false);
+            var list = listGo.AddComponent<AutoPopulatedList>();
+            list.listTransform = listGo.transform;
+            list.nothingHereObject = new GameObject("NothingHere");
+            list.hasEmpty = true;
+            list.emptyButtonPrefab = flag;
+            listGo.SetActive(true);
+            Engine.Run(3);
+
+            var spawned = list.listElements[0].GetComponent<ButtonFlag>();
+            spawned.OnPointerEnter(null);
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(1);
+            Assert.True(spawned.clicked);
+            Assert.False(flag.clicked);
+        }
+
         // ---------- J27: tutorials ----------
 
         static TutorialData NewTutorial(TutorialCollection.Tutorials type, tutorialCategory category)

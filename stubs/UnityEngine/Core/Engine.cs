@@ -561,6 +561,7 @@ namespace UnityEngine
             if (t.IsValueType && !HasReferences(t)) return v;
             var copy = t.IsValueType ? RuntimeHelpers.GetUninitializedObject(t) : NewInstance(t);
             CopyFields(v, copy, map, typeof(object), depth + 1);
+            if (v is Events.UnityEventBase ev) ((Events.UnityEventBase)copy).CopyCalls(ev, map);
             return copy;
         }
         static bool HasReferences(Type t) => t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(f => !f.FieldType.IsPrimitive && !f.FieldType.IsEnum && (!f.FieldType.IsValueType || HasReferences(f.FieldType)));

@@ -10,12 +10,18 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        // Runtime listeners are not serialized in Unity, so Instantiate does not copy them.
+        // The listeners stand in for Unity's persistent calls too: Instantiate copies them through CopyCalls.
         [NonSerialized] List<Delegate> m_Calls;
 
         internal void AddCall(Delegate call) { if (call != null) (m_Calls ??= new List<Delegate>()).Add(call); }
         internal void RemoveCall(Delegate call) { if (call != null) m_Calls?.RemoveAll(d => d.Equals(call)); }
         internal Delegate[] Calls() => m_Calls == null || m_Calls.Count == 0 ? Array.Empty<Delegate>() : m_Calls.ToArray();
+        // As Unity copies persistent calls: a call on an object of the copied hierarchy goes to that object's copy.
+        internal void CopyCalls(UnityEventBase src, Dictionary<Object, Object> map)
+        {
+            foreach (var d in src.Calls())
+                AddCall(d.Target is Object o && map.TryGetValue(o, out var c) ? Delegate.CreateDelegate(d.GetType(), c, d.Method) : d);
+        }
 
         public void RemoveAllListeners() => m_Calls?.Clear();
         public override string ToString() => base.ToString() + " " + GetType().FullName;
