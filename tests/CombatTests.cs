@@ -322,7 +322,9 @@ namespace Tests
         {
             MenuTests.ClearSingletons();
             var player = MenuTests.NewGame();
-            var enemy = NewEnemy(player.transform.position + new Vector3(0f, 0f, 5f));
+            // The enemy's agent stands it on the ground, its body above its feet
+            var enemy = NewEnemy(player.transform.position + new Vector3(0f, -1f, 5f));
+            enemy.GetComponent<CapsuleCollider>().center = Vector3.up;
             var shell = NewShell(player.transform.position + Vector3.forward * 1.5f);
             shell.SHELLSTATS.umamiAbility = ScriptableObject.CreateInstance<UmamiAttack>();
             shell.SHELLSTATS.umamiAbility.shellTech = TechHolder.ShellTech.Freeze;
