@@ -130,6 +130,7 @@ namespace Tests
             // A ware as its prefab holds it
             var ware = Engine.NewPrefab("Ware").AddComponent<ShopButtonFlag>();
             ware.button = ware.gameObject.AddComponent<Button>();
+            ((Button)ware.button).onClick.AddListener(ware.PromptPurchase);
             ware.label = Child<TextMeshProUGUI>("Label", ware);
             ware.amountText = Child<TextMeshProUGUI>("Amount", ware);
             ware.icon = Child<Image>("Icon", ware);
@@ -170,8 +171,7 @@ namespace Tests
                 }
                 var selected = EventSystem.current.currentSelectedGameObject.GetComponent<ShopButtonFlag>();
                 wares.Add(selected.collectable.displayName);
-                // Return on the ware: its prefab's click, which the stand-ins' Instantiate doesn't copy yet
-                selected.PromptPurchase();
+                Engine.PressKey(KeyCode.Return);
                 Engine.Run(2);
                 Engine.PressKey(KeyCode.Return);
                 Engine.Run(2);
@@ -200,17 +200,17 @@ namespace Tests
             menu.canvas = menu.gameObject.AddComponent<Canvas>();
             menu.replacement = new GameObject("Replacement");
             menu.forkPurchase = Child<Button>("ForkPurchase", menu).gameObject;
+            menu.forkPurchase.GetComponent<Button>().onClick.AddListener(menu.BuyForkUpgrade);
             menu.SetStartingSelectedObject(menu.forkPurchase.GetComponent<Button>());
             smith.menuPrefab = menu;
             Assert.False(smith.isHoldingUpgradeable);
 
             Object.FindObjectOfType<SkillWorldManager>().UnlockPower(SkillWorldUnlocks.BasicFork);
             CrabFile.current.inventoryData.wallet.clips = 15;
-            var opened = smith.OpenMenu();
+            smith.OpenMenu();
             Engine.Run(2);
             Assert.Equal("ForkPurchase", EventSystem.current.currentSelectedGameObject.name);
-            // Return on it: its prefab's click, which the stand-ins' Instantiate doesn't copy yet
-            opened.BuyForkUpgrade();
+            Engine.PressKey(KeyCode.Return);
             Engine.Run(40);
 
             Assert.Equal(2, crab.forkLevel);
