@@ -202,6 +202,39 @@ public static class TitleScene
         return thumbnail;
     }
 
+    // A tutorial popup's views: the texts, type and picture SetFromData fills, the confirm fill, panel and video its input
+    // and closing update.
+    static TutorialPopup TutorialPopupViews(TutorialPopup popup)
+    {
+        popup.title = Make<LocalizedText>("Title", popup.transform);
+        popup.body = Make<LocalizedText>("Body", popup.transform);
+        popup.type = Make<LocalizedText>("Type", popup.transform);
+        popup.image = Make<Image>("Image", popup.transform);
+        popup.exitPrompt = Make<TextMeshProUGUI>("ExitPrompt", popup.transform);
+        popup.buttonFill = Make<Image>("ButtonFill", popup.transform);
+        popup.panel = Make<RectTransform>("Panel", popup.transform).gameObject;
+        popup.videoPlayer = popup.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
+        return popup;
+    }
+
+    // The pause menu's tutorial panel: the button list it fills from the tutorials (in a scroll view under the Tutorials
+    // button), the button it copies for each, the prompts it links to them and the popup it shows the picked one in.
+    static TutorialPanel TutorialPanelViews(TutorialPanel panel)
+    {
+        var tab = Button("TutorialsButton", panel.transform);
+        panel.tutorialButtonList = Make<ButtonList>("List", Make<Transform>("Viewport", Make<Transform>("Scroll", tab.transform)));
+        panel.tutorialButtonList.listTransform = panel.tutorialButtonList.transform;
+        panel.tutorialButton = Button<TutorialButtonFlag>("TutorialButton", panel.transform);
+        panel.tutorialButton.gameObject.AddComponent<LocalizedText>();
+        panel.tutorialButton.gameObject.SetActive(false);
+        panel.exitPromptButton = Button("Exit", panel.transform).button;
+        panel.advPromptButton = Button("Next", panel.transform).button;
+        panel.skipPromptButton = Button("Skip", panel.transform).button;
+        panel.mainPopup = TutorialPopupViews(Window<TutorialPopup>("Popup", panel.transform, false));
+        panel.SetStartingSelectedObject(tab.button);
+        return panel;
+    }
+
     // The level's GUI: windows, HUD, prompts and the EventSystem with its input module.
     static GUIManager BuildGUI()
     {
@@ -216,6 +249,9 @@ public static class TitleScene
         gui.HUD.canvas = gui.gameplayCanvas;
         gui.HUD.healthBar = Make<UIBar>("HealthBar", gui.HUD.transform);
         gui.HUD.healthBar.fill = Make<Image>("Fill", gui.HUD.healthBar.transform);
+        // The flash of a gain (a heal) over the fill, and the icon that pulses with it
+        gui.HUD.healthBar.flashFill = Make<Image>("FlashFill", gui.HUD.healthBar.transform);
+        gui.HUD.healthBar.icon = Make<Image>("Icon", gui.HUD.healthBar.transform);
         gui.HUD.addedClipsText = Make<TextMeshProUGUI>("AddedClips", gui.HUD.transform);
         gui.HUD.compassTransform = Make<RectTransform>("Compass", gui.HUD.transform);
         gui.HUD.compassRose = Make<RectTransform>("Rose", gui.HUD.compassTransform);
@@ -230,20 +266,23 @@ public static class TitleScene
         deathTimer.parent = Make<RectTransform>("Timer", deathTimer.transform).gameObject;
         deathTimer.timerText = Make<TextMeshProUGUI>("Text", deathTimer.parent.transform);
         gui.glideMeter = Make<Image>("GlideMeterFill", gui.gameplayCanvas.transform);
-        gui.tutorialPopup = Window<TutorialPopup>("TutorialPopup", gui.gameplayCanvas.transform, false);
+        // The tutorial popup stays awake, hidden with its canvas off, until a tutorial opens it
+        gui.tutorialPopup = TutorialPopupViews(Window<TutorialPopup>("TutorialPopup", gui.gameplayCanvas.transform));
+        gui.tutorialPopup.canvas.enabled = false;
         gui.tutorialPopup.tutorials = ScriptableObject.CreateInstance<TutorialCollection>();
-        gui.tutorialPopup.title = Make<LocalizedText>("Title", gui.tutorialPopup.transform);
-        gui.tutorialPopup.body = Make<LocalizedText>("Body", gui.tutorialPopup.transform);
-        gui.tutorialPopup.exitPrompt = Make<TextMeshProUGUI>("ExitPrompt", gui.tutorialPopup.transform);
         gui.pauseMenu = Window<PauseMenuManager>("PauseMenu", gui.gameplayCanvas.transform, false);
         gui.pauseMenu.gameObject.AddComponent<CanvasGroup>();
         gui.pauseMenu.pauseWhileOpen = true;
         gui.pauseMenu.saveFileThumbnail = SaveThumbnail(gui.pauseMenu.transform);
         gui.pauseMenu.options = Window<OptionsMenu>("Options", gui.pauseMenu.transform);
-        gui.pauseMenu.tabs = new System.Collections.Generic.List<MenuWindow> { gui.pauseMenu.options };
-        gui.pauseMenu.tutorialPanel = Window<TutorialPanel>("Tutorials", gui.pauseMenu.transform, false);
+        gui.pauseMenu.tutorialPanel = TutorialPanelViews(Window<TutorialPanel>("Tutorials", gui.pauseMenu.transform, false));
         gui.pauseMenu.debugPanel = Window<DebugPanel>("Debug", gui.pauseMenu.transform, false);
         gui.pauseMenu.testGymPanel = Window<TestGymPanel>("TestGym", gui.pauseMenu.transform, false);
+        // Its tabs, switched with the key table's tab keys; the debug and test gym panels join them only through the
+        // menu's AddDebugPanel/AddGymPanel, its Update hides them unless the debug key is held
+        gui.pauseMenu.tabs = new System.Collections.Generic.List<MenuWindow> { gui.pauseMenu.options, gui.pauseMenu.tutorialPanel };
+        gui.pauseMenu.tabLeftAction = "TabLeft";
+        gui.pauseMenu.tabRightAction = "TabRight";
         var resume = Button("Resume", gui.pauseMenu.transform);
         ((Button)resume.button).onClick.AddListener(gui.pauseMenu.Close);
         gui.pauseMenu.SetStartingSelectedObject(resume.button);
@@ -254,6 +293,11 @@ public static class TitleScene
         gui.videoPlayer = gui.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
         gui.videoTexture = Make<RawImage>("Video", gui.gameplayCanvas.transform);
         gui.glideMeterObject = Make<RectTransform>("GlideMeter", gui.gameplayCanvas.transform);
+        // The moon snail shell's menu, opened by a rest: its teleport panel and a button to start on
+        gui.MSSMenuManager = Window<MSSMenuManager>("MSSMenu", gui.gameplayCanvas.transform, false);
+        gui.MSSMenuManager.teleportPanel = Window<TeleportPanel>("Teleport", gui.MSSMenuManager.transform, false);
+        gui.MSSMenuManager.teleportButton = Button("Teleport", gui.MSSMenuManager.transform).gameObject;
+        gui.MSSMenuManager.SetStartingSelectedObject(gui.MSSMenuManager.teleportButton.GetComponent<Button>());
 
         return gui;
     }
@@ -280,6 +324,8 @@ public static class TitleScene
         manager.noClipCamObj = noClip;
         manager.playerPrefab = PlayerPrefab();
         manager.mssCollection = ScriptableObject.CreateInstance<MSSCollection>();
+        // The ghost the moon snail shell's menu puts on its teleport panel
+        Engine.AddResource("UI/MSSMenuGhost", Engine.NewPrefab("MSSMenuGhost").AddComponent<MenuGhost>());
         var warning = Window<MenuWindow>("SaveFailedWarning", gm.transform, false);
         Make<TextMeshProUGUI>("Text", warning.transform);
         manager.saveFailedWarningWindow = warning;

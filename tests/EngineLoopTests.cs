@@ -14,6 +14,7 @@ namespace Tests
             Engine.Reset();
             Engine.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "crab-tests-" + System.Guid.NewGuid().ToString("N"));
             UserSettings.MAINPATH = Application.persistentDataPath + "/settings.dat";
+            Player.isControllable = true;
         }
     }
 

@@ -63,8 +63,9 @@ namespace Tests
             return Player.instance;
         }
 
-        // J26: the title's Options button opens the options window on its first volume; the right arrow raises it, applied
-        // and written to the settings file; the cancel key closes the window back onto the Options button.
+        // J26: the title's Options button opens the options window on its first volume, showing the volume that plays on a
+        // first start; the right arrow raises it, applied and written to the settings file; the cancel key closes the window
+        // back onto the Options button.
         [Fact]
         public void Title_options_open_on_the_first_volume_which_the_arrow_raises_and_cancel_closes()
         {
@@ -79,6 +80,7 @@ namespace Tests
             Assert.True(window.windowActive);
             Assert.Same(master.gameObject, EventSystem.current.currentSelectedGameObject);
             float before = master.value;
+            Assert.Equal(AudioManager.masterVol, before, 3);
 
             Engine.PressKey(KeyCode.RightArrow);
             Engine.Run(1);
@@ -110,7 +112,8 @@ namespace Tests
             Assert.True(window.windowActive);
         }
 
-        // J26: in the level, Escape opens the pause menu and pauses the game; Escape again closes it and play goes on.
+        // J26: in the level, Escape opens the pause menu on its Options tab and pauses the game; the tab keys switch its tabs;
+        // Escape again closes it and play goes on.
         [Fact]
         public void PauseMenu_opens_on_escape_in_the_level_pausing_the_game_and_closes_on_escape_again()
         {
@@ -122,6 +125,13 @@ namespace Tests
             Assert.True(pauseMenu.windowActive);
             Assert.True(pauseMenu.gameObject.activeInHierarchy);
             Assert.True(GameManager.instance.IsPaused());
+            Assert.Same(pauseMenu.options, pauseMenu.tabs[pauseMenu.currentTabIndex]);
+            Engine.PressKey(KeyCode.PageDown);
+            Engine.Run(2);
+            Assert.Same(pauseMenu.tutorialPanel, pauseMenu.tabs[pauseMenu.currentTabIndex]);
+            Engine.PressKey(KeyCode.PageUp);
+            Engine.Run(2);
+            Assert.Same(pauseMenu.options, pauseMenu.tabs[pauseMenu.currentTabIndex]);
             Vector3 at = player.transform.position;
             Engine.HoldKey(KeyCode.W, true);
             Engine.Run(30);

@@ -427,59 +427,42 @@ namespace Tests
             return data;
         }
 
-        static TutorialPopup NewPopup(TutorialCollection collection, Transform parent)
-        {
-            var go = new GameObject("TutorialPopup");
-            go.transform.SetParent(parent, false);
-            go.AddComponent<Canvas>();
-            var popup = go.AddComponent<TutorialPopup>();
-            popup.tutorials = collection;
-            popup.title = Make<LocalizedText>("Title", go.transform);
-            popup.body = Make<LocalizedText>("Body", go.transform);
-            popup.type = Make<LocalizedText>("Type", go.transform);
-            popup.image = Make<Image>("Image", go.transform);
-            popup.exitPrompt = Make<TextMeshProUGUI>("Exit", go.transform);
-            popup.buttonFill = Make<Image>("Fill", go.transform);
-            popup.panel = new GameObject("Panel");
-            popup.canvas.enabled = false;
-            return popup;
-        }
-
-        // J27: entering a tutorial zone shows its showstopper popup once, marks it seen in the save, and lists it as unlocked.
+        // J27: in a new game the crab walks into a tutorial zone: the start's popup shows its showstopper tutorial, which is
+        // marked seen in the save and listed as unlocked in the pause menu's tutorial panel.
         [Fact]
         public void TutorialTriggerZone_shows_its_popup_and_the_tutorial_is_seen_and_listed()
         {
-            var player = NewPlayerAndSave();
-            var gui = NewGui();
+            MenuTests.ClearSingletons();
+            MenuTests.NewGame();
+            var gui = GUIManager.instance;
             var jump = NewTutorial(TutorialCollection.Tutorials.Jump, tutorialCategory.OPTIONAL);
-            var collection = ScriptableObject.CreateInstance<TutorialCollection>();
-            collection.tutorials = new[] { jump };
-            collection.OnEnable();
-            gui.tutorialPopup = NewPopup(collection, gui.transform);
-            var panelGo = new GameObject("TutorialPanel");
-            panelGo.SetActive(false);
-            var panel = panelGo.AddComponent<TutorialPanel>();
+            gui.tutorialPopup.tutorials.tutorials = new[] { jump };
+            gui.tutorialPopup.tutorials.OnEnable();
+            var panel = gui.pauseMenu.tutorialPanel;
             Assert.False(panel.HasUnlockedAny());
 
             var zoneGo = new GameObject("JumpZone");
             zoneGo.SetActive(false);
+            zoneGo.transform.position = new Vector3(0f, 1f, 4f);
             var zone = zoneGo.AddComponent<TutorialTriggerZone>();
             zone.hasShowstopper = true;
             zone.tutorial = zone.showstopper = TutorialCollection.Tutorials.Jump;
             var box = zoneGo.AddComponent<BoxCollider>();
             box.isTrigger = true;
-            box.size = Vector3.one * 4f;
+            box.size = new Vector3(8f, 4f, 2f);
             zoneGo.SetActive(true);
-            var feet = Make<SphereCollider>("Feet", player.transform);
-            Engine.Run(3);
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(45);
+            Engine.HoldKey(KeyCode.W, false);
 
             Assert.True(gui.tutorialPopup.windowActive);
             Assert.Equal("TUT_Jump_TITLE", gui.tutorialPopup.title.text);
+            Assert.Equal("OPTIONAL", gui.tutorialPopup.type.text);
             Assert.Equal(0f, Time.timeScale);
             Assert.True(TutorialCollection.SeenTutorial(TutorialCollection.Tutorials.Jump));
             Assert.True(TutorialCollection.Seen("Jump"));
             Assert.True(panel.HasUnlockedAny());
-            Time.timeScale = 1f;
+            MenuTests.ClearSingletons();
         }
 
         // J27: a mini-prompt zone puts the tutorial's side prompt on the HUD with its prompt text.

@@ -218,35 +218,37 @@ namespace Tests
             Assert.True(prop.brokenObjectParent.activeSelf);
         }
 
-        // J16: resting at a Moon Snail Shell heals the player, makes the shell the save's respawn point and opens the MSS menu.
+        // J16: in a new game the crab walks to a moon snail shell and rests there with the interact key: it is healed and
+        // the shell is saved as its place; after a restart, Continue on the title brings it back at the shell.
         [Fact]
-        public void MoonSnailShell_Rest_heals_sets_the_respawn_shell_and_opens_the_menu()
+        public void Rest_at_a_Moon_Snail_Shell_is_saved_and_Continue_comes_back_at_the_shell()
         {
-            var gm = new GameObject("GameManager");
-            gm.SetActive(false);
-            GameManager.instance = gm.AddComponent<GameManager>();
-            GameManager.instance.activeCrabfile = ScriptableObject.CreateInstance<CrabFile>();
-            var gui = new GameObject("GUI");
-            gui.SetActive(false);
-            GUIManager._instance = gui.AddComponent<GUIManager>();
-            var menu = new GameObject("MSSMenu");
-            menu.AddComponent<Canvas>();
-            GUIManager._instance.MSSMenuManager = menu.AddComponent<MSSMenuManager>();
-            var player = NewPlayer(Vector3.zero);
-            player.startingHealth = 5f;
+            var dataPath = Engine.PersistentDataPath;
+            // The level's shell, in every load of the level, with the collider the grab radius feels
+            System.Action<Scene, LoadSceneMode> place = (scene, mode) => Shell("ReefShell", 1, new Vector3(0f, 1f, 6f)).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            SceneManager.sceneLoaded += place;
+            var player = MenuTests.NewGame();
             player.SetHealth(2f);
-            var shell = new GameObject("MSS").AddComponent<MoonSnailShell>();
-            shell.nameID = "ReefShell";
-            Engine.Run(2);
-
-            shell.Rest();
-            Engine.Run(2);
-            GameManager.instance = null;
-            GUIManager._instance = null;
-
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(45);
+            Engine.HoldKey(KeyCode.W, false);
+            Engine.PressKey(KeyCode.E);
+            Engine.Run(3);
             Assert.Equal(5f, player.health);
-            Assert.Equal("ReefShell", gm.GetComponent<GameManager>().activeCrabfile.currShellName);
-            Assert.True(menu.GetComponent<MSSMenuManager>().windowActive);
+
+            Engine.Reset();
+            MenuTests.ClearSingletons();
+            Engine.PersistentDataPath = dataPath;
+            MenuTests.Title();
+            Engine.PressKey(KeyCode.DownArrow);
+            Engine.Run(2);
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(240);
+            SceneManager.sceneLoaded -= place;
+
+            Assert.Equal("ReefShell", CrabFile.current.currShellName);
+            Assert.Equal(0f, Player.instance.transform.position.x, 1);
+            Assert.Equal(6f, Player.instance.transform.position.z, 0);
         }
     
         // J29: each frame the light controller colours the world with its level's ambience for the active section.
@@ -379,8 +381,7 @@ namespace Tests
             go.AddComponent<NoClip>();
             go.AddComponent<GlobalAnimatorController>();
             go.SetActive(true);
-            gm.activeCrabfile = ScriptableObject.CreateInstance<CrabFile>();
-            gm.activeCrabfile.locationData = ScriptableObject.CreateInstance<PlayerLocationData>();
+            ScriptableObject.CreateInstance<CrabFile>().NewGameInitial();
             TwoSectionLevel();
             var shell = Shell("ReefShell", 1, new Vector3(20f, 1f, 0f));
             var lost = Engine.NewPrefab("Conch").AddComponent<Shell>();

@@ -118,6 +118,8 @@ namespace Rewired
             Add("Accept", K(KeyCode.Return));
             Add("Right", K(KeyCode.RightArrow));
             Add("Left", K(KeyCode.LeftArrow));
+            Add("TabLeft", K(KeyCode.PageUp));
+            Add("TabRight", K(KeyCode.PageDown));
             // debug
             Add("Debug_Hide", K(KeyCode.F1));
             Add("Debug_Music_Jukebox", K(KeyCode.F2));

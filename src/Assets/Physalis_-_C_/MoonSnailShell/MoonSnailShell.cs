@@ -365,6 +365,7 @@ public class MoonSnailShell : InteractableEntity
     {
         Player.instance.HealFull();
         SetAsSpawnerMSS();
+        SaveDataMgr.SaveGameData();
         GUIManager.instance.MSSMenuManager.Open();
     }
 

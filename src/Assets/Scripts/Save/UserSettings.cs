@@ -179,8 +179,13 @@ public class UserSettings
         SaveSettingsToFile();
     }
 
+    // A volume never set plays at the audio's default (see AudioManager.InitBusses)
+    public const float defaultSlider = 0.66f;
+
     public static float GetSlider(string index)
     {
+        if (!current.valueTable.ContainsKey(index))
+            return defaultSlider;
         return BitConverter.Int32BitsToSingle(GetInt(index));
     }
 

@@ -29,7 +29,7 @@ public class MSSMenuManager : MenuWindow
     {
         if(isDebug)
             print(GameManager.instance.IsPaused());
-        Player.instance.SetInputLock(true);
+        ActivityManager.EnterImmediate(ActivityManager.Type.MSS_MENU);
     }
 
     public void OnEnable()
@@ -59,7 +59,7 @@ public class MSSMenuManager : MenuWindow
     public override IEnumerator CustomCloseRoutine()
     {
         Player.instance.overallLevel = Level.instance.Levelpos;
-        Player.instance.SetInputLock(false);
+        ActivityManager.Exit();
         DialogueManager.LoadSavedDialogue(new string[] { "resources/mssmenu/ms_team" }, false);
         yield return base.CustomCloseRoutine();
     }
