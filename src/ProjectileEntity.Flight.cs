@@ -21,6 +21,9 @@ public partial class ProjectileEntity : Entity, ISpawned
             return;
 
         Entity e = coll.GetComponentInParent<Entity>();
+        // The player's fork tells the player what it hit
+        if (e != null && source is Player thrower)
+            thrower.SpearHit(e);
         if (e != null && hitbox != null && !hitbox.HitEntity(e))
         {
             hitbox.ForceTriggerEnterEvent(coll);

@@ -234,6 +234,7 @@ public partial class ProjectileEntity : Entity, ISpawned
         playedImpactSound = false;
 
         timeLaunched = Time.fixedTime;
+        startingPosition = transform.position;
     }
     //Lob in direction of target
     public void Lob(Entity launcher, Entity target, float verticalVelocity, float minZDist, float maxZdist)

@@ -80,6 +80,16 @@ public static class TitleScene
         stats.maxSpearRange = 20f;
         stats.spearHitMask = ~0;
         stats.throwCooldown = 0.5f;
+        // A grapple point swings the crab at 15 m/s, 1.5 m under it halfway
+        stats.grapplePointLaunchSpeed = 15f;
+        stats.minGrapplePointDescent = 1.5f;
+        stats.grapplePointSwingCurve = new AnimationCurve(new Keyframe(0f, 0f, 3f, 3f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f, -3f, -3f));
+        // It climbs at 30 m/s² against a drag of 8 (under 4 m/s), clings at 10 m/s² and boosts 1.5 m/s over the top
+        stats.climbForce = 30f;
+        stats.clingForce = 10f;
+        stats.climbDrag = 8f;
+        stats.climbBoostForce = 1.5f;
+        stats.wallJumpForce = 6f;
         return stats;
     }
 
@@ -131,6 +141,16 @@ public static class TitleScene
         prefab.AddComponent<PlayerInputRewired>();
         prefab.AddComponent<Lifecycle>();
         prefab.AddComponent<KrillInteractablesDetector>();
+        // The detectors it climbs with: its body feels the climbable walls' triggers, a stair detector at its front
+        // looks down at the steps ahead, a ledge detector casts down from 2 m over its feet
+        body.gameObject.AddComponent<ClimbDetector>();
+        var stairs = Make<StairDetector>("StairDetector", prefab.transform);
+        stairs.transform.localPosition = new Vector3(0f, -0.55f, 0.4f);
+        stairs.transform.localRotation = Quaternion.Euler(20f, 0f, 0f);
+        stairs.raiseRate = 2.2f;
+        var ledge = Make<LedgeDetector>("LedgeDetector", prefab.transform);
+        ledge.offset = new Vector3(0f, 1f, 0f);
+        ledge.castStartingHeight = 1.5f;
         return prefab;
     }
 

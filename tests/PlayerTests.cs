@@ -360,8 +360,15 @@ namespace Tests
         {
             NewCamera();
             NewPlayer(Vector3.zero).rb.isKinematic = true;
+            return NewFish(Vector3.zero, out fish);
+        }
+
+        static FishingUI NewFish(Vector3 at, out TheFish fish)
+        {
             new GameObject("Colors").AddComponent<CharacterColorManager>();
             var fishGo = new GameObject("Fish");
+            fishGo.transform.position = at;
+            fishGo.AddComponent<SphereCollider>();
             fishGo.AddComponent<UnityEngine.AI.NavMeshAgent>();
             fish = fishGo.AddComponent<TheFish>();
             fish.startingHealth = 3; fish.InitializeHealth();
@@ -385,7 +392,101 @@ namespace Tests
             for (int i = 0; i < 3; i++) ui.potentialThrowIcons.Add(Rect("Throw").gameObject.AddComponent<UnityEngine.UI.Image>());
             ui.successCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
             ui.fishAccuracy = 0f;
+            fish.fishingUI = ui;
             return ui;
+        }
+
+        // J9: from New Game with the fork: thrown at the grapple point aimed at, it swings the crab under the point to its
+        // launch point on a platform; thrown at a fish holding a fishing game, it starts the game, the crab fishing
+        // (its controls held) until the fish is landed.
+        [Fact]
+        public void Fork_swings_the_crab_from_a_grapple_point_and_starts_a_fish_fishing_game()
+        {
+            MenuTests.ClearSingletons();
+            var player = MenuTests.NewGame();
+            player.forkLevel = 1;
+            var platform = new GameObject("Platform").AddComponent<BoxCollider>();
+            platform.transform.position = new Vector3(0f, 1.5f, 13f);
+            platform.size = new Vector3(6f, 2f, 6f);
+            var point = NewGrapplePoint(new Vector3(0f, 3.5f, 5f));
+            point.pointToLaunchTo = new GameObject("LaunchTo").transform;
+            point.pointToLaunchTo.position = new Vector3(0f, 3.6f, 12f);
+            Engine.HoldKey(KeyCode.Tab, true);
+            Engine.Run(3);
+            Engine.PressKey(KeyCode.K);
+            Engine.Run(30);
+            Engine.HoldKey(KeyCode.Tab, false);
+            Assert.True(player.isGrappling);
+            Assert.True(point.IsBeingUsed);
+            Assert.True(player.transform.position.y > 1.8f && player.transform.position.y < 2.5f, $"at {player.transform.position}");
+
+            Engine.Run(120);
+            Assert.False(player.isGrappling);
+            Assert.True(player.onGround && player.transform.position.y > 3.4f && player.transform.position.z > 12f, $"at {player.transform.position}");
+
+            var ui = NewFish(player.transform.position + new Vector3(0f, 0f, 4f), out var fish);
+            bool landed = false;
+            fish.onInteract.AddListener(() => landed = true);
+            Engine.Run(2);
+            Engine.PressKey(KeyCode.K);
+            Engine.HoldKey(KeyCode.UpArrow, true);
+            Engine.Run(60);
+            Assert.True(player.spearFishing && ui.fishingInProgress && !player.hasControl);
+
+            Engine.Run(180);
+            Engine.HoldKey(KeyCode.UpArrow, false);
+            Assert.True(landed);
+            Assert.False(player.spearFishing || !player.hasControl);
+            MenuTests.ClearSingletons();
+        }
+
+        // J6: from New Game, holding W walks the crab up a flight of stairs, pulls it up the 1.2 m terrain ledge at their
+        // top, and climbs the wall behind the ledge, in its climbable trigger, onto its top.
+        [Fact]
+        public void Player_walks_up_stairs_pulls_itself_up_a_ledge_and_climbs_a_wall()
+        {
+            MenuTests.ClearSingletons();
+            var player = MenuTests.NewGame();
+            BoxCollider Box(Vector3 min, Vector3 max)
+            {
+                var box = new GameObject("Box").AddComponent<BoxCollider>();
+                box.transform.position = (min + max) / 2f;
+                box.size = max - min;
+                return box;
+            }
+            var stairs = new GameObject("Stairs");
+            stairs.SetActive(false);
+            var steps = new Collider[4];
+            for (int i = 0; i < 4; i++)
+                steps[i] = Box(new Vector3(-2f, 0.5f, 4f + 0.5f * i), new Vector3(2f, 0.7f + 0.2f * i, 8f));
+            stairs.AddComponent<StairsBehavior>().colliders = steps;
+            stairs.SetActive(true);
+            var ledge = Box(new Vector3(-2f, 0.5f, 8f), new Vector3(2f, 2.5f, 12f)).gameObject;
+            ledge.layer = LayerMask.NameToLayer("Ground");
+            ledge.AddComponent<Terrain>();
+            var wall = Box(new Vector3(-2f, 0.5f, 12f), new Vector3(2f, 5.5f, 16f));
+            var climbable = wall.gameObject.AddComponent<BoxCollider>();
+            climbable.isTrigger = true;
+            climbable.size = wall.size + new Vector3(0.6f, 0.6f, 0.6f);
+            var up = new GameObject("Up").transform;
+            up.SetParent(wall.transform, false);
+            up.localRotation = Quaternion.Euler(-90f, 0f, 0f);
+            wall.gameObject.AddComponent<ClimbingWallBehavior>().angleReferencePoint = up;
+            Engine.Run(3);
+
+            Engine.HoldKey(KeyCode.W, true);
+            Engine.Run(75);
+            Assert.True(player.transform.position.y > 2.2f && !player.climbing, $"at {player.transform.position}");
+            Engine.Run(60);
+            Assert.True(player.transform.position.y > 3.4f && player.transform.position.z > 8f, $"at {player.transform.position}");
+            Engine.Run(40);
+            Assert.True(player.climbing);
+            Engine.Run(40);
+            Engine.HoldKey(KeyCode.W, false);
+            Engine.Run(60);
+            Assert.False(player.climbing);
+            Assert.True(player.onGround && player.transform.position.y > 6.4f && player.transform.position.z > 12f, $"at {player.transform.position}");
+            MenuTests.ClearSingletons();
         }
 
         // J9: keeping the aim on the fish fills the catch: the fish is landed and interacted with.

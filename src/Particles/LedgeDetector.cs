@@ -47,7 +47,8 @@ public class LedgeDetector : MonoBehaviour
 	// Raycasts down from a pos in dir by distance and returns the raycastHit.distance if terrain is hit within castStartingHeight, otherwise 9999
 	public float GetLedgeHeight(Vector3 dir, float distance, bool detectWater=false, bool debug=false)
 	{
-		bool gotHit = Physics.Raycast((cachedSelfTransform.position + offsetPoint) + dir * distance, Vector3.down, out raycastHit, castStartingHeight, detectWater ? enviroAndWaterMask : GameManager.GetTerrainDetectionLayermask(), QueryTriggerInteraction.Ignore);
+		InitOffsetPoint();
+		bool gotHit = Physics.Raycast(offsetPoint + dir * distance, Vector3.down, out raycastHit, castStartingHeight, detectWater ? enviroAndWaterMask : GameManager.GetTerrainDetectionLayermask(), QueryTriggerInteraction.Ignore);
 		if (gotHit && raycastHit.collider != null && raycastHit.distance != 0 && raycastHit.distance < 1000f && raycastHit.collider.gameObject.TryGetComponent(out Terrain terrain))
 		{
 			return raycastHit.distance;

@@ -9,4 +9,23 @@ public class ClimbDetector : MonoBehaviour
 
 	[SerializeField]
 	public List<Collider> climbColliders;
+
+	// The climbable walls its trigger touches
+	public void Awake()
+	{
+		climbColliders = new List<Collider>();
+	}
+
+	public void OnTriggerEnter(Collider other)
+	{
+		if (ClimbingWallBehavior.GetBehavior(other.gameObject) != null && !climbColliders.Contains(other))
+			climbColliders.Add(other);
+		inClimbableTrigger = climbColliders.Count > 0;
+	}
+
+	public void OnTriggerExit(Collider other)
+	{
+		climbColliders.Remove(other);
+		inClimbableTrigger = climbColliders.Count > 0;
+	}
 }

@@ -421,6 +421,8 @@ public class Player : Character
             if (Time.time >= dodgeEndTime) { inDodge = dodgeInvincibility = stepbackDodge = false; }
             return;
         }
+        if (isGrappling || UpdateClimbing()) return;
+        UpdateStairs();
         float accel = onGround ? playerStats.walkAccelerationRate : playerStats.walkAccelerationRateAir;
         if (blocking) accel *= playerStats.blockAccelerationMultiplier;
         if (_drinking) accel = playerStats.walkAccelerationRateDrinking;
@@ -514,6 +516,80 @@ public class Player : Character
     public void SetMomentum(float momentum)
     {
         if (rb != null) rb.velocity = transform.forward * momentum + Vector3.up * rb.velocity.y;
+    }
+
+    // What the thrown fork hit: a grapple point launches the crab, an entity holding a fishing game starts that game
+    public void SpearHit(Entity hit)
+    {
+        if (hit is GrapplePointEntity point && !isGrappling)
+            StartCoroutine(GrappleRoutine(point));
+        else if (hit is InteractableEntity fished && fished.fishingUI != null && !spearFishing)
+            StartCoroutine(SpearFishingRoutine(fished));
+    }
+
+    // The crab swings from where it stands to the point's launch point at its launch speed, held under the grapple point
+    // by at least its minimum descent where the swing curve is full
+    IEnumerator GrappleRoutine(GrapplePointEntity point)
+    {
+        isGrappling = true;
+        spearTech.currentSpearTargetResult = new SpearTech.SpearTargetingResult { success = true, target = point };
+        SetInputLock(true);
+        Vector3 start = transform.position;
+        Vector3 end = point.pointToLaunchTo.position;
+        Vector3 from = start;
+        float time = Vector3.Distance(start, end) / point.launchSpeed;
+        for (float t = Time.fixedDeltaTime; t <= time; t += Time.fixedDeltaTime)
+        {
+            Vector3 next = Vector3.Lerp(start, end, t / time);
+            next.y = Mathf.Min(next.y, point.transform.position.y - point.minDescent * point.swingCurve.Evaluate(t / time));
+            rb.velocity = (next - from) / Time.fixedDeltaTime;
+            rb.AddForce(-Physics.gravity, ForceMode.Acceleration);
+            from = next;
+            yield return new WaitForFixedUpdate();
+        }
+        SetInputLock(false);
+        isGrappling = false;
+    }
+
+    // The fishing game runs on the GUI until FishingUI ends it: landed, lost or timed out; the crab only fishes meanwhile
+    IEnumerator SpearFishingRoutine(InteractableEntity fished)
+    {
+        FishingUI game = fished.fishingUI;
+        spearFishing = true;
+        SetInputLock(true);
+        GUIManager.instance.StartCoroutine(game.FishingGameRoutine(fished));
+        yield return new WaitWhile(() => game != null && game.fishingInProgress);
+        SetInputLock(false);
+        spearFishing = false;
+    }
+
+    // The crab climbs a climbable wall or a ledge in the ledge detector's reach that it walks into: pushing on climbs,
+    // sideways moves along it, and it clings there against gravity until it lets go on the ground or jumps off (a wall
+    // jump); over the top it boosts itself on
+    bool UpdateClimbing()
+    {
+        ClimbingWallBehavior wall = climbDetector != null && climbDetector.inClimbableTrigger ? ClimbingWallBehavior.GetBehavior(climbDetector.climbColliders[0].gameObject) : null;
+        bool ledge = ledgeDetector != null && ledgeDetector.GetLedgeHeight(transform.forward, 1f) < 9999f && ledgeDetector.raycastHit.point.y > collider.bounds.min.y;
+        float push = Vector3.Dot(InputDirection, transform.forward);
+        bool wasClimbing = climbing;
+        climbing = ((wall != null && wall.canBeGrappled) || ledge) && Time.time - lastJumpTime > playerStats.timeBetwenJumps && (push > 0.5f || (climbing && !onGround));
+        if (!climbing)
+        {
+            if (wasClimbing && push > 0.5f)
+                rb.AddForce((Vector3.up + transform.forward) * playerStats.climbBoostForce, ForceMode.VelocityChange);
+            return false;
+        }
+        Vector3 climb = Vector3.up * push + Vector3.ProjectOnPlane(InputDirection, transform.forward);
+        rb.velocity *= Mathf.Clamp01(1f - playerStats.climbDrag * Time.fixedDeltaTime);
+        rb.AddForce(climb * playerStats.climbForce * climbingMotionRate + transform.forward * playerStats.clingForce - Physics.gravity, ForceMode.Acceleration);
+        return true;
+    }
+
+    // Walking into a step of the stairs the stair detector finds ahead, the crab is raised onto it
+    void UpdateStairs()
+    {
+        if (stairDetector != null && onGround && InputDirection != Vector3.zero && stairDetector.TestStair() && StairsBehavior.GetBehavior(stairDetector.forwardCastHitLow.collider) != null)
+            rb.velocity = new Vector3(rb.velocity.x, Mathf.Max(rb.velocity.y, stairDetector.raiseRate), rb.velocity.z);
     }
 
     public void EndFocus()
