@@ -216,10 +216,18 @@ public static class TitleScene
         gui.HUD.canvas = gui.gameplayCanvas;
         gui.HUD.healthBar = Make<UIBar>("HealthBar", gui.HUD.transform);
         gui.HUD.healthBar.fill = Make<Image>("Fill", gui.HUD.healthBar.transform);
+        gui.HUD.healthBar.flashFill = Make<Image>("FlashFill", gui.HUD.healthBar.transform);
+        gui.HUD.healthBar.flashFill.gameObject.SetActive(false);
+        gui.HUD.healthBar.icon = Make<Image>("Icon", gui.HUD.healthBar.transform);
         gui.HUD.addedClipsText = Make<TextMeshProUGUI>("AddedClips", gui.HUD.transform);
         gui.HUD.compassTransform = Make<RectTransform>("Compass", gui.HUD.transform);
         gui.HUD.compassRose = Make<RectTransform>("Rose", gui.HUD.compassTransform);
         gui.HUD.compassArrow = Make<RectTransform>("Arrow", gui.HUD.compassTransform);
+        // The compass icon that points to the player's corpse, copied from this switched-off one
+        gui.HUD.compassCorpseIcon = Make<CompassIcon>("CorpseIcon", gui.HUD.transform);
+        gui.HUD.compassCorpseIcon.iconTransform = Make<RectTransform>("Icon", gui.HUD.compassCorpseIcon.transform);
+        gui.HUD.compassCorpseIcon.icon = gui.HUD.compassCorpseIcon.iconTransform.gameObject.AddComponent<Image>();
+        gui.HUD.compassCorpseIcon.gameObject.SetActive(false);
         gui.HUD.itemNotification = NotificationView("ItemNotification", gui.HUD.transform);
         gui.HUD.tutorialNotification = NotificationView("TutorialNotification", gui.HUD.transform);
         var areaText = Make<AreaTextScript>("AreaTitle", gui.HUD.transform);
@@ -287,8 +295,14 @@ public static class TitleScene
         var references = gm.AddComponent<UIReferences>();
         references.blackImage = Make<Image>("Black", gm.transform);
         references.saveIndicatorController = Make<SaveIndicatorController>("SaveIndicator", gm.transform);
+        // The god mode label, hidden until the debug mode shows it
+        var godmode = Make<CanvasGroup>("GodmodeText", gm.transform);
+        godmode.alpha = 0f;
+        references.godmodeText = godmode.gameObject;
         gm.AddComponent<NoClip>();
         gm.AddComponent<GlobalAnimatorController>();
+        // The music the game manager pauses with the game and whose fight music a respawn ends
+        Make<SoundtrackManager>("SoundtrackManager", gm.transform);
         gm.SetActive(true);
 
         var loading = Make<LoadingScreen>("LoadingScreen");

@@ -448,12 +448,15 @@ namespace Tests
 
         // ---- J33: developer tools ----
 
+        // J33: in a new game, F1 toggles god mode a second later, through to the god mode label the start's UI holds.
         [Fact]
         public void F1_toggles_god_mode_a_second_later_and_tells_the_listeners()
         {
-            var gm = NewGameManager();
+            MenuTests.NewGame();
+            var gm = GameManager.instance;
             var told = new List<bool>();
             gm._events.OnGodmodeToggle += told.Add;
+            var logs = Logs();
             Engine.Run(2);
 
             Engine.PressKey(KeyCode.F1);
@@ -463,6 +466,7 @@ namespace Tests
             Engine.Run(40);
             Assert.True(gm.IsGodMode());
             Assert.Equal(new[] { true }, told);
+            Assert.DoesNotContain(logs, l => l.Contains("Exception"));
         }
 
         [Fact]

@@ -108,6 +108,32 @@ namespace Tests
             Assert.Same(b, e.activeAIState);
         }
 
+        // J21: a Lunge its idle picks by a requirement before the enemy has turned on anyone has no target: it is left for
+        // its next state, with nothing thrown.
+        [Fact]
+        public void MeleeAttackState_entered_without_a_target_is_left_for_its_next_state()
+        {
+            NewPlayer(new Vector3(0, 0, 10));
+            var e = NewEnemy<Enemy>();
+            var idle = AddState<AIState>(e, "Idle");
+            var lunge = AddState<MeleeAttackState>(e, "Lunge");
+            var ready = lunge.gameObject.AddComponent<CooldownRequirement>();
+            ready.cooldown = 5f;
+            var near = lunge.gameObject.AddComponent<DistanceFromTargetRequirement>();
+            near.maxDistance = 3f;
+            idle._ers = new AIStateValidityCheck[] { ready };
+            lunge._ers = new AIStateValidityCheck[] { near };
+            lunge.nextState = idle;
+            e.p_startingState = idle;
+            int thrown = 0;
+            Application.logMessageReceived += (m, t, type) => thrown += type == LogType.Exception ? 1 : 0;
+            e.gameObject.SetActive(true);
+            Engine.Run(10);
+            Assert.True(lunge.timesEntered > 0);
+            Assert.Same(idle, e.activeAIState);
+            Assert.Equal(0, thrown);
+        }
+
         // Idle (random exit) nominates Enraged through the requirement on it
         static Enemy NewEnragingCrab<C>(out C check, out AIState idle, out AIState enraged) where C : AIStateValidityCheck
         {

@@ -40,6 +40,7 @@ namespace Tests
             AudioManager.bussesInitialized = false;
             UserSettings._current = null;
             TutorialData.database.Clear();
+            GameDataStorage.tutorialPromptOpen = false;
             Time.timeScale = 1f;
         }
 

@@ -297,20 +297,32 @@ namespace Tests
 
         // ---------- J25: HUD ----------
 
-        // J25: the HUD's health bar follows the player's health each frame.
+        // J25: in a new game the HUD's health bar follows the crab's health down, and back up with a flash; the GUI goes on
+        // and Escape still pauses.
         [Fact]
         public void HealthBar_follows_the_players_health()
         {
-            var player = NewPlayerAndSave();
-            var gui = NewGui();
-            Engine.Run(2);
-            Assert.Equal(10, gui.HUD.healthBar.maxAmount);
-            Assert.Equal(1f, gui.HUD.healthBar.fill.fillAmount, 3);
+            var player = MenuTests.NewGame();
+            var bar = GUIManager.instance.HUD.healthBar;
+            Assert.Equal(5, bar.maxAmount);
+            Assert.Equal(1f, bar.fill.fillAmount, 3);
 
             player.health = 4;
             Engine.Run(90);
-            Assert.Equal(4, gui.HUD.healthBar.currentAmount);
-            Assert.Equal(0.4f, gui.HUD.healthBar.fill.fillAmount, 3);
+            Assert.Equal(4, bar.currentAmount);
+            Assert.Equal(0.8f, bar.fill.fillAmount, 3);
+
+            player.Heal(1f);
+            Engine.Run(2);
+            Assert.True(bar.flashFill.gameObject.activeSelf);
+            Engine.Run(90);
+            Assert.Equal(5, bar.currentAmount);
+            Assert.False(bar.flashFill.gameObject.activeSelf);
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Run(3);
+            bool paused = GameManager.instance.IsPaused();
+            MenuTests.ClearSingletons();
+            Assert.True(paused);
         }
 
         // J25: a notification shows its text, goes after its display time, and the one queued behind it shows next.

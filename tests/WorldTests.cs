@@ -328,33 +328,40 @@ namespace Tests
             Assert.Equal(new Vector3(30f, 0f, 12f), player.transform.position);
         }
 
-        // A game manager with a player made from its prefab, in a two-section level holding the moon snail shell ReefShell at
-        // x = 20; the shell prefab Conch is a resource.
+        // A game manager with a player made from its prefab, in a two-section level (its scene, loaded anew on a respawn)
+        // holding the moon snail shell ReefShell at x = 20; the shell prefab Conch is a resource.
         static (GameManager gm, MoonSnailShell shell, Shell lost) DeathWorld()
         {
-            var ground = new GameObject("Ground").AddComponent<BoxCollider>();
-            ground.size = new Vector3(200f, 1f, 200f);
-            ground.transform.position = new Vector3(0f, -1f, 0f);
+            MoonSnailShell shell = null;
+            Engine.AddScene("Shallows", () =>
+            {
+                var ground = new GameObject("Ground").AddComponent<BoxCollider>();
+                ground.size = new Vector3(200f, 1f, 200f);
+                ground.transform.position = new Vector3(0f, -1f, 0f);
+                var guiGo = new GameObject("GUIManager");
+                guiGo.SetActive(false);
+                GUIManager._instance = guiGo.AddComponent<GUIManager>();
+                GUIManager._instance._eventSystem = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+                var menu = new GameObject("MSSMenu");
+                menu.AddComponent<Canvas>();
+                GUIManager._instance.MSSMenuManager = menu.AddComponent<MSSMenuManager>();
+                var cam = new GameObject("Main Camera");
+                cam.tag = "MainCamera";
+                cam.AddComponent<Camera>();
+                cam.AddComponent<AmplifyColorBase>();
+                cam.AddComponent<CameraController>();
+                var entities = new GameObject("Entities").transform;
+                entities.SetParent(new GameObject("World").transform);
+                var onesies = new GameObject("Onesies").transform;
+                onesies.SetParent(entities);
+                new GameObject("FaceCrabbing").transform.SetParent(onesies);
+                TwoSectionLevel();
+                shell = Shell("ReefShell", 1, new Vector3(20f, 1f, 0f));
+            });
+            SceneManager.LoadScene("Shallows");
+            Engine.Run(1);
             new GameObject("OptionsManager").AddComponent<OptionsManager>();
             new GameObject("ControlsManager").AddComponent<ControlsManager>();
-            var guiGo = new GameObject("GUIManager");
-            guiGo.SetActive(false);
-            GUIManager._instance = guiGo.AddComponent<GUIManager>();
-            GUIManager._instance._eventSystem = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-            var menu = new GameObject("MSSMenu");
-            menu.AddComponent<Canvas>();
-            GUIManager._instance.MSSMenuManager = menu.AddComponent<MSSMenuManager>();
-            var cam = new GameObject("Main Camera");
-            cam.tag = "MainCamera";
-            cam.AddComponent<Camera>();
-            cam.AddComponent<AmplifyColorBase>();
-            cam.AddComponent<CameraController>();
-            var world = new GameObject("World").transform;
-            var entities = new GameObject("Entities").transform;
-            entities.SetParent(world);
-            var onesies = new GameObject("Onesies").transform;
-            onesies.SetParent(entities);
-            new GameObject("FaceCrabbing").transform.SetParent(onesies);
             var go = new GameObject("GameManager");
             go.SetActive(false);
             var gm = go.AddComponent<GameManager>();
@@ -374,15 +381,13 @@ namespace Tests
             gm.playerPrefab.AddComponent<Lifecycle>();
             go.AddComponent<CheckpointController>();
             var ui = go.AddComponent<UIReferences>();
-            ui.blackImage = new GameObject("Black").AddComponent<UnityEngine.UI.Image>();
+            ui.blackImage = go.AddComponent<UnityEngine.UI.Image>();
             ui.saveIndicatorController = go.AddComponent<SaveIndicatorController>();
             go.AddComponent<NoClip>();
             go.AddComponent<GlobalAnimatorController>();
             go.SetActive(true);
             gm.activeCrabfile = ScriptableObject.CreateInstance<CrabFile>();
             gm.activeCrabfile.locationData = ScriptableObject.CreateInstance<PlayerLocationData>();
-            TwoSectionLevel();
-            var shell = Shell("ReefShell", 1, new Vector3(20f, 1f, 0f));
             var lost = Engine.NewPrefab("Conch").AddComponent<Shell>();
             lost.prefabName = "Conch";
             Engine.AddResource("Shells/Conch", lost);
@@ -392,44 +397,78 @@ namespace Tests
             return (gm, shell, lost);
         }
 
-        // J17: in a new game the crab walks into a death pit: with no rested shell and no corpse to leave, it comes back at
-        // the level's spawn point, lands there and takes the keys again.
+        // J17, J23: in a new game the crab dies twice in a death pit its level holds, once in a boss's fight: each death
+        // loads the level anew, the fight is over (the boss back, healed and calm, its fog wall down, its music stopped),
+        // and the crab comes back at the level's spawn point with full health, lands, takes the keys again and can pause.
         [Fact]
-        public void Crab_that_walks_into_a_death_pit_comes_back_at_the_levels_spawn_point()
+        public void Crab_that_walks_into_a_death_pit_comes_back_at_the_levels_spawn_point_each_time()
         {
-            var first = MenuTests.NewGame();
-            // What the death and the respawn read that the start's scene does not hold yet
-            var gm = GameManager.instance;
-            gm.gameObject.AddComponent<NoClip>();
-            gm.gameObject.AddComponent<GlobalAnimatorController>();
-            UIReferences.instance.blackImage = new GameObject("Black").AddComponent<UnityEngine.UI.Image>();
-            UIReferences.instance.saveIndicatorController = gm.gameObject.AddComponent<SaveIndicatorController>();
-            var onesies = new GameObject("Onesies").transform;
-            onesies.SetParent(new GameObject("Entities").transform);
-            onesies.parent.SetParent(new GameObject("World").transform);
-            new GameObject("FaceCrabbing").transform.SetParent(onesies);
-            Object.FindObjectOfType<PlayerSpawnPoint>().transform.position = new Vector3(4f, 1.5f, -3f);
-            var pit = new GameObject("DeathPit");
-            pit.transform.position = new Vector3(0f, 1f, 5f);
-            var box = pit.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(8f, 4f, 2f);
-            pit.AddComponent<DeathPit>();
+            Boss boss = null;
+            // What the level's scene holds besides the start's: its spawn point aside, a killing death pit ahead and a boss
+            System.Action<Scene, LoadSceneMode> build = (scene, mode) =>
+            {
+                Object.FindObjectOfType<PlayerSpawnPoint>().transform.position = new Vector3(4f, 1.5f, -3f);
+                var pit = new GameObject("DeathPit");
+                pit.transform.position = new Vector3(4f, 1f, 5f);
+                var box = pit.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.size = new Vector3(8f, 4f, 2f);
+                pit.AddComponent<DeathPit>();
+                var go = new GameObject("Boss");
+                go.SetActive(false);
+                go.transform.position = new Vector3(-10f, 1f, 0f);
+                go.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                new GameObject("Model").AddComponent<SkinnedMeshRenderer>().transform.SetParent(go.transform);
+                var enemy = go.AddComponent<Enemy>();
+                enemy.stats = ScriptableObject.CreateInstance<EnemyStats>();
+                enemy.startingHealth = enemy._health = 20f;
+                boss = go.AddComponent<Boss>();
+                boss.musicEvent = "Music/Boss";
+                boss.fogWall = new GameObject("FogWall").AddComponent<FogWall>().transform;
+                go.SetActive(true);
+            };
+            SceneManager.sceneLoaded += build;
+            try
+            {
+                var crab = MenuTests.NewGame();
+                for (int death = 0; death < 2; death++)
+                {
+                    var before = crab;
+                    var fight = boss;
+                    fight.enemy.aggro = true;
+                    Engine.Run(2);
+                    fight.enemy.TakeDamage(new HitEvent(crab, fight.enemy, null) { damage = 4f });
+                    Engine.HoldKey(KeyCode.W, true);
+                    for (int i = 0; i < 120 && Player.instance == before; i++) Engine.Step();
+                    Engine.HoldKey(KeyCode.W, false);
+                    Engine.Run(60);
+                    crab = Player.instance;
 
-            Engine.HoldKey(KeyCode.W, true);
-            for (int i = 0; i < 120 && Player.instance == first; i++) Engine.Step();
-            Engine.HoldKey(KeyCode.W, false);
-            Engine.Run(60);
-            var crab = Player.instance;
-            BootTests.ClearSingletons();
-
-            Assert.NotSame(first, crab);
-            Assert.False(first.gameObject.activeInHierarchy);
-            Assert.Equal(4f, crab.transform.position.x, 1);
-            Assert.Equal(-3f, crab.transform.position.z, 1);
-            Assert.True(crab.onGround);
-            Assert.False(crab.inputLocked);
-            Assert.Null(PlayerCorpse.currentCorpse);
+                    Assert.NotSame(before, crab);
+                    Assert.False(before.gameObject.activeInHierarchy);
+                    Assert.Equal(4f, crab.transform.position.x, 1);
+                    Assert.Equal(-3f, crab.transform.position.z, 1);
+                    Assert.Equal(crab.maxHp, crab.health);
+                    Assert.True(crab.onGround);
+                    Assert.False(crab.inputLocked);
+                    Assert.NotSame(fight, boss);
+                    Assert.Equal(-10f, boss.transform.position.x, 1);
+                    Assert.Equal(20f, boss.enemy.health);
+                    Assert.False(boss.bossAggroed);
+                    Assert.False(boss.fogWall.GetComponent<FogWall>().extruding);
+                    Assert.Empty(Boss.currentActiveBosses);
+                    Assert.Equal("", AudioManager.currentCombatMusicName);
+                }
+                Engine.PressKey(KeyCode.Escape);
+                Engine.Run(3);
+                Assert.True(GameManager.instance.IsPaused());
+                Assert.Null(PlayerCorpse.currentCorpse);
+            }
+            finally
+            {
+                SceneManager.sceneLoaded -= build;
+                BootTests.ClearSingletons();
+            }
         }
 
         // J17: a shelled player with a clip dies of a lethal hit: it respawns at the last rested shell, and a corpse holding

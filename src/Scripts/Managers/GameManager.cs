@@ -1547,6 +1547,15 @@ public class GameManager : MonoBehaviour
 			menuWindowManager.PushTempFreeze();
 		}
 
+		// The dead crab leaves the level, which is loaded anew as its scene holds it, with the corpse the save holds
+		Player.instance.gameObject.SetActive(false);
+		SceneLoader.instance.LoadScene(SceneManager.GetActiveScene().name);
+		yield return new WaitUntil(() => SceneLoader.loadingState == SceneLoader.LoadingState.Loaded);
+		if (activeCrabfile.locationData.hasCorpse)
+		{
+			PlayerCorpse.Init(activeCrabfile.locationData.corpseData);
+		}
+
 		// Set data values
 		// A respawn point the level set (Level.Respawn, a save point) comes before the moon snail shell
 		Player.RespawnData next = Level.DefaultNextRespawnData;
@@ -1593,6 +1602,8 @@ public class GameManager : MonoBehaviour
 		}
 
 		Player.instance.inputLocked = false;
+		respawning = false;
+		respawningPlayer = false;
 	}
 
 	public void Respawn_Debug()

@@ -168,6 +168,13 @@ public class MeleeAttackState : EnemyState
         {
             yield return null;
 
+            // Without a target there is nothing to attack: the state is left
+            if (enemy.target == null)
+            {
+                ExitState();
+                yield break;
+            }
+
             enemy.agent.speed = chaseSpeed;
             enemy.aimSpeedMultiplier = aimSpeedMultiplier;
 
