@@ -374,6 +374,8 @@ public static class TitleScene
         manager.mssCollection = ScriptableObject.CreateInstance<MSSCollection>();
         // The ghost the moon snail shell's menu puts on its teleport panel
         Engine.AddResource("UI/MSSMenuGhost", Engine.NewPrefab("MSSMenuGhost").AddComponent<MenuGhost>());
+        // The material a corpse is drawn with (a blank placeholder)
+        Engine.AddResource("Materials/_2D/SpriteDefault", new Material(Shader.Find("Standard")));
         var warning = Window<MenuWindow>("SaveFailedWarning", gm.transform, false);
         Make<TextMeshProUGUI>("Text", warning.transform);
         manager.saveFailedWarningWindow = warning;
@@ -432,7 +434,13 @@ public static class TitleScene
 
     static void BuildFirstLevel()
     {
-        Make<Level>("Level").levelName = FirstLevel;
+        var level = Make<Level>("Level");
+        level.levelName = FirstLevel;
+        // The level's manager: its sections, and the level a corpse is left in
+        var levelManager = new GameObject("LevelManager");
+        levelManager.SetActive(false);
+        levelManager.AddComponent<LevelManager>().level = level;
+        levelManager.SetActive(true);
         Make<BoxCollider>("Ground").size = new Vector3(200f, 1f, 200f);
         var camera = Make<Camera>("Main Camera");
         camera.tag = "MainCamera";

@@ -78,7 +78,7 @@ namespace Tests
             return hb;
         }
 
-        static Shell NewShell(Vector3 at)
+        internal static Shell NewShell(Vector3 at)
         {
             var go = Inactive("Shell", null, at);
             go.AddComponent<BoxCollider>();

@@ -434,14 +434,20 @@ namespace Tests
         // J17, J23: in a new game the crab dies twice in a death pit its level holds, once in a boss's fight: each death
         // loads the level anew, the fight is over (the boss back, healed and calm, its fog wall down, its music stopped),
         // and the crab comes back at the level's spawn point with full health, lands, takes the keys again and can pause.
+        // The second time it wears a shell, which its corpse keeps in the level.
         [Fact]
         public void Crab_that_walks_into_a_death_pit_comes_back_at_the_levels_spawn_point_each_time()
         {
             Boss boss = null;
-            // What the level's scene holds besides the start's: its spawn point aside, a killing death pit ahead and a boss
+            var conch = Engine.NewPrefab("Conch").AddComponent<Shell>();
+            conch.prefabName = "Conch";
+            Engine.AddResource("Shells/Conch", conch);
+            // What the level's scene holds besides the start's: its spawn point aside, a shell beside it, a killing death pit
+            // ahead and a boss
             System.Action<Scene, LoadSceneMode> build = (scene, mode) =>
             {
                 Object.FindObjectOfType<PlayerSpawnPoint>().transform.position = new Vector3(4f, 1.5f, -3f);
+                CombatTests.NewShell(new Vector3(5.5f, 1.5f, -3f)).prefabName = "Conch";
                 var pit = new GameObject("DeathPit");
                 pit.transform.position = new Vector3(4f, 1f, 5f);
                 var box = pit.AddComponent<BoxCollider>();
@@ -471,6 +477,12 @@ namespace Tests
                     var fight = boss;
                     fight.enemy.aggro = true;
                     Engine.Run(2);
+                    if (death == 1)
+                    {
+                        Engine.PressKey(KeyCode.E);
+                        Engine.Run(2);
+                        Assert.NotNull(crab.shell);
+                    }
                     fight.enemy.TakeDamage(new HitEvent(crab, fight.enemy, null) { damage = 4f });
                     Engine.HoldKey(KeyCode.W, true);
                     for (int i = 0; i < 120 && Player.instance == before; i++) Engine.Step();
@@ -492,11 +504,11 @@ namespace Tests
                     Assert.False(boss.fogWall.GetComponent<FogWall>().extruding);
                     Assert.Empty(Boss.currentActiveBosses);
                     Assert.Equal("", AudioManager.currentCombatMusicName);
+                    Assert.Equal(death == 1, PlayerCorpse.currentCorpse != null);
                 }
                 Engine.PressKey(KeyCode.Escape);
                 Engine.Run(3);
                 Assert.True(GameManager.instance.IsPaused());
-                Assert.Null(PlayerCorpse.currentCorpse);
             }
             finally
             {
