@@ -300,9 +300,7 @@ public static class TitleScene
         deathTimer.parent = Make<RectTransform>("Timer", deathTimer.transform).gameObject;
         deathTimer.timerText = Make<TextMeshProUGUI>("Text", deathTimer.parent.transform);
         gui.glideMeter = Make<Image>("GlideMeterFill", gui.gameplayCanvas.transform);
-        // The tutorial popup stays awake, hidden with its canvas off, until a tutorial opens it
-        gui.tutorialPopup = TutorialPopupViews(Window<TutorialPopup>("TutorialPopup", gui.gameplayCanvas.transform));
-        gui.tutorialPopup.canvas.enabled = false;
+        gui.tutorialPopup = TutorialPopupViews(Window<TutorialPopup>("TutorialPopup", gui.gameplayCanvas.transform, false));
         gui.tutorialPopup.tutorials = ScriptableObject.CreateInstance<TutorialCollection>();
         gui.pauseMenu = Window<PauseMenuManager>("PauseMenu", gui.gameplayCanvas.transform, false);
         gui.pauseMenu.gameObject.AddComponent<CanvasGroup>();
