@@ -112,7 +112,8 @@ namespace Tests
         }
 
         // J14: a shop in a new game selects its first ware as it opens and again after each purchase; a ware bought with
-        // Return on the prompt's Yes is paid for, twice in a row; a third that the clips can't cover is refused.
+        // Return on the prompt's Yes is paid for, twice in a row; a third that the clips can't cover is refused; Escape
+        // then closes the shop, opening no pause menu.
         [Fact]
         public void Shop_selects_its_first_ware_and_buys_twice_in_a_row_then_refuses_when_the_clips_run_short()
         {
@@ -183,6 +184,10 @@ namespace Tests
             Assert.Equal(1, CrabFile.current.inventoryData.GetAmount("Kelp"));
             Assert.Equal(1, CrabFile.current.inventoryData.GetAmount("Pebble"));
             Assert.True(list.invalidPurchaseCheckFlag);
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Run(2);
+            Assert.False(window.windowActive);
+            Assert.False(GUIManager.instance.pauseMenu.windowActive);
         }
 
         // J14: the blacksmith holds nothing to upgrade before the crab has a fork; once it has one and the clips, the

@@ -169,6 +169,7 @@ namespace Tests
         public void MenuWindow_that_prevents_manual_closing_stays_open_on_cancel()
         {
             new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("GUIManager").AddComponent<GUIManager>().enabled = false;
             var go = new GameObject("Window");
             go.AddComponent<Canvas>();
             var window = go.AddComponent<MenuWindow>();

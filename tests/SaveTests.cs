@@ -28,6 +28,7 @@ namespace Tests
             gm.noClipCamObj = Engine.NewPrefab("NoClipCam");
             go.AddComponent<UIReferences>();
             go.SetActive(true);
+            new GameObject("GUIManager").AddComponent<GUIManager>().enabled = false;
             gm.sessionStarted = true;
             NewFile().NewGameInitial();
         }

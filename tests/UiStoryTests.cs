@@ -392,6 +392,7 @@ namespace Tests
         public void ButtonList_selects_its_first_usable_button_and_the_click_runs_it()
         {
             Make<EventSystem>("EventSystem").gameObject.AddComponent<StandaloneInputModule>();
+            Make<GUIManager>("GUIManager").enabled = false;
             var window = Make<Canvas>("Window").gameObject.AddComponent<MenuWindow>();
             var listGo = new GameObject("List");
             listGo.SetActive(false);

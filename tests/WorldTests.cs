@@ -252,7 +252,8 @@ namespace Tests
         }
 
         // J16: in a new game the crab walks to a moon snail shell and rests there with the interact key: it is healed and
-        // the shell is saved as its place; after a restart, Continue on the title brings it back at the shell.
+        // the shell is saved as its place; Escape closes the shell's menu, giving the crab its keys back, and the next
+        // Escape pauses; after a restart, Continue on the title brings it back at the shell.
         [Fact]
         public void Rest_at_a_Moon_Snail_Shell_is_saved_and_Continue_comes_back_at_the_shell()
         {
@@ -268,6 +269,16 @@ namespace Tests
             Engine.PressKey(KeyCode.E);
             Engine.Run(3);
             Assert.Equal(5f, player.health);
+            var menu = GUIManager.instance.MSSMenuManager;
+            Assert.True(menu.windowActive);
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Run(3);
+            Assert.False(menu.windowActive);
+            Assert.False(GUIManager.instance.pauseMenu.windowActive);
+            Assert.True(Player.isControllable);
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Run(3);
+            Assert.True(GUIManager.instance.pauseMenu.windowActive);
 
             Engine.Reset();
             MenuTests.ClearSingletons();

@@ -856,6 +856,8 @@ public partial class GUIManager : MonoBehaviour
 			pauseMenu.gameObject.SetActive(true);
 			pauseMenu.OpenWindow();
 		}
+		// The windows closed or hidden leave the stack after the check, so the key that closed one this frame opens no pause menu
+		menuWindowStack.RemoveAll(x => !x.windowActive || !x.gameObject.activeInHierarchy);
 		if (pauseMenu.windowActive != isPaused)
 		{
 			GameManager.instance.PauseGame(pauseMenu.windowActive);

@@ -269,6 +269,9 @@ public class MenuWindow : MonoBehaviour {
 
     public MenuWindow Open() {
         baseObject.SetActive(true);
+        // The window manager's stack holds the open windows, this one on top
+        GUIManager.instance.menuWindowStack.Remove(this);
+        GUIManager.instance.menuWindowStack.Add(this);
         StartCoroutine(OpenRoutine());
         return this; // just throwing this function the return type to make things compatible with RunTextbox events...
     }
