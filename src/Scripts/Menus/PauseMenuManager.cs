@@ -38,6 +38,8 @@ public class PauseMenuManager : MenuWindowTabbed {
 
 
     public float sessionTimer;
+    // The time the timer counts down again once it has run out and the tutorial prompt has shown
+    public float sessionLength = 300f;
     public ControlMapper controlMapper;
     public ScreenFader screenFader;
     // The frame the menu last opened or closed: the menu button toggles it once per press.
@@ -140,6 +142,9 @@ public class PauseMenuManager : MenuWindowTabbed {
                 }
                 OpenWindow();
                 GameDataStorage.tutorialPromptOpen = true;
+                sessionTimer = sessionLength;
+                // The panel's buttons, which SetTutorial reads, are there before the panel opens
+                tutorialPanel.SpawnTutorials();
                 tutorialPanel.SetTutorial(tutorialPanel.GetNextValidData(true));
                 tutorialPanel.OpenWindow();
                 return;
@@ -180,7 +185,7 @@ public class PauseMenuManager : MenuWindowTabbed {
 
     public override bool closePressed {
         get {
-            return ReInput.players.GetPlayer(0).GetButtonDown("Menu") && lastToggleFrame != Time.frameCount;
+            return ReInput.players.GetPlayer(0).GetButtonDown("Menu") && lastToggleFrame != Time.frameCount && !GameDataStorage.tutorialPromptOpen;
         }
     }
 

@@ -179,6 +179,8 @@ public class TutorialPanel : MenuWindow {
     }
 
     public override void FinishClosing() {
+        // The tutorial prompt is done: the pause menu closes again
+        GameDataStorage.tutorialPromptOpen = false;
         base.FinishClosing();
     }
 
