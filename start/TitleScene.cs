@@ -230,8 +230,30 @@ public static class TitleScene
         return thumbnail;
     }
 
-    // A tutorial popup's views: the texts, type and picture SetFromData fills, the confirm fill, panel and video its input
-    // and closing update.
+    // The first level's tutorials as its data holds them, each its type, title and text: an asset the level loads once
+    // (it lists them then) and keeps through its reloads; a new title loads it anew.
+    static TutorialCollection tutorials;
+
+    static TutorialCollection Tutorials()
+    {
+        var collection = ScriptableObject.CreateInstance<TutorialCollection>();
+        var types = new[] { TutorialCollection.Tutorials.Movement, TutorialCollection.Tutorials.Jump, TutorialCollection.Tutorials.Dodge };
+        collection.tutorials = new TutorialData[types.Length];
+        for (int i = 0; i < types.Length; i++)
+        {
+            var data = ScriptableObject.CreateInstance<TutorialData>();
+            data.name = types[i].ToString();
+            data.tutorialType = types[i];
+            data.title = "TUT_" + types[i] + "_TITLE";
+            data.copy = "TUT_" + types[i] + "_BODY";
+            collection.tutorials[i] = data;
+        }
+        collection.OnEnable();
+        return collection;
+    }
+
+    // A tutorial popup's views: the texts, type and picture SetFromData fills, the confirm fill, panel, fader and video its
+    // input and closing update, and the button that closes it.
     static TutorialPopup TutorialPopupViews(TutorialPopup popup)
     {
         popup.title = Make<LocalizedText>("Title", popup.transform);
@@ -242,6 +264,11 @@ public static class TitleScene
         popup.buttonFill = Make<Image>("ButtonFill", popup.transform);
         popup.panel = Make<RectTransform>("Panel", popup.transform).gameObject;
         popup.videoPlayer = popup.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
+        popup.fader = Make<RectTransform>("Fader", popup.transform).gameObject;
+        // The button that closes it, selected as it opens: Return presses it
+        popup.exitButton = Button("Exit", popup.transform);
+        ((Button)popup.exitButton.button).onClick.AddListener(popup.Close);
+        popup.SetStartingSelectedObject(popup.exitButton.button);
         return popup;
     }
 
@@ -301,7 +328,11 @@ public static class TitleScene
         deathTimer.timerText = Make<TextMeshProUGUI>("Text", deathTimer.parent.transform);
         gui.glideMeter = Make<Image>("GlideMeterFill", gui.gameplayCanvas.transform);
         gui.tutorialPopup = TutorialPopupViews(Window<TutorialPopup>("TutorialPopup", gui.gameplayCanvas.transform, false));
-        gui.tutorialPopup.tutorials = ScriptableObject.CreateInstance<TutorialCollection>();
+        if (tutorials == null)
+        {
+            tutorials = Tutorials();
+        }
+        gui.tutorialPopup.tutorials = tutorials;
         gui.pauseMenu = Window<PauseMenuManager>("PauseMenu", gui.gameplayCanvas.transform, false);
         gui.pauseMenu.gameObject.AddComponent<CanvasGroup>();
         gui.pauseMenu.pauseWhileOpen = true;
@@ -370,6 +401,8 @@ public static class TitleScene
         manager.noClipCamObj = noClip;
         manager.playerPrefab = PlayerPrefab();
         manager.mssCollection = ScriptableObject.CreateInstance<MSSCollection>();
+        // A new title: the first level loads its tutorials anew
+        tutorials = null;
         // The ghost the moon snail shell's menu puts on its teleport panel
         Engine.AddResource("UI/MSSMenuGhost", Engine.NewPrefab("MSSMenuGhost").AddComponent<MenuGhost>());
         // The material a corpse is drawn with (a blank placeholder)

@@ -182,8 +182,9 @@ namespace Tests
             Assert.True(window.windowActive);
         }
 
-        // J26: in the level, Escape opens the pause menu on its Options tab and pauses the game; the tab keys switch its tabs;
-        // Escape again closes it and play goes on; a third Escape opens it again on its tab.
+        // J26: in the level, Escape opens the pause menu on its Options tab and pauses the game, its timer run out: the
+        // tutorial prompt shows the next tutorial, Escape closes it and the menu stays; the tab keys switch its tabs;
+        // Escape again closes it and play goes on; a third Escape opens it again on its tab, with no prompt.
         [Fact]
         public void PauseMenu_opens_on_escape_in_the_level_pausing_the_game_and_closes_on_escape_again()
         {
@@ -196,6 +197,12 @@ namespace Tests
             Assert.True(pauseMenu.gameObject.activeInHierarchy);
             Assert.True(GameManager.instance.IsPaused());
             Assert.Same(pauseMenu.options, pauseMenu.tabs[pauseMenu.currentTabIndex]);
+            Assert.True(pauseMenu.tutorialPanel.windowActive);
+            Assert.Equal("TUT_Jump_TITLE", pauseMenu.tutorialPanel.mainPopup.title.text);
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Run(3);
+            Assert.False(pauseMenu.tutorialPanel.windowActive);
+            Assert.True(pauseMenu.windowActive);
             Engine.PressKey(KeyCode.PageDown);
             Engine.Run(2);
             Assert.Same(pauseMenu.tutorialPanel, pauseMenu.tabs[pauseMenu.currentTabIndex]);
@@ -219,6 +226,7 @@ namespace Tests
             var tab = pauseMenu.tabs[pauseMenu.currentTabIndex];
             Assert.True(tab.windowActive);
             Assert.True(tab.gameObject.activeInHierarchy);
+            Assert.False(pauseMenu.tutorialPanel.windowActive);
         }
     }
 }

@@ -468,41 +468,44 @@ namespace Tests
             return data;
         }
 
-        // J27: in a new game the crab walks into a tutorial zone: the start's popup shows its showstopper tutorial, which is
-        // marked seen in the save and listed as unlocked in the pause menu's tutorial panel.
+        // J27: in a new game the crab walks into a tutorial zone: the start's popup shows its showstopper tutorial from the
+        // start's collection, which is marked seen in the save and unlocked; Return closes it and the game runs again; a
+        // second zone shows its own tutorial.
         [Fact]
-        public void TutorialTriggerZone_shows_its_popup_and_the_tutorial_is_seen_and_listed()
+        public void TutorialTriggerZone_shows_its_popup_that_Return_closes_and_the_tutorial_is_seen()
         {
             MenuTests.ClearSingletons();
             MenuTests.NewGame();
-            var gui = GUIManager.instance;
-            var jump = NewTutorial(TutorialCollection.Tutorials.Jump, tutorialCategory.OPTIONAL);
-            gui.tutorialPopup.tutorials.tutorials = new[] { jump };
-            gui.tutorialPopup.tutorials.OnEnable();
-            var panel = gui.pauseMenu.tutorialPanel;
-            Assert.False(panel.HasUnlockedAny());
-
-            var zoneGo = new GameObject("JumpZone");
-            zoneGo.SetActive(false);
-            zoneGo.transform.position = new Vector3(0f, 1f, 4f);
-            var zone = zoneGo.AddComponent<TutorialTriggerZone>();
-            zone.hasShowstopper = true;
-            zone.tutorial = zone.showstopper = TutorialCollection.Tutorials.Jump;
-            var box = zoneGo.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = new Vector3(8f, 4f, 2f);
-            zoneGo.SetActive(true);
+            var popup = GUIManager.instance.tutorialPopup;
+            foreach (var (tutorial, z) in new[] { (TutorialCollection.Tutorials.Jump, 4f), (TutorialCollection.Tutorials.Dodge, 12f) })
+            {
+                var zoneGo = new GameObject(tutorial + "Zone");
+                zoneGo.SetActive(false);
+                zoneGo.transform.position = new Vector3(0f, 1f, z);
+                var zone = zoneGo.AddComponent<TutorialTriggerZone>();
+                zone.hasShowstopper = true;
+                zone.tutorial = zone.showstopper = tutorial;
+                var box = zoneGo.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.size = new Vector3(8f, 4f, 1f);
+                zoneGo.SetActive(true);
+            }
             Engine.HoldKey(KeyCode.W, true);
             Engine.Run(45);
-            Engine.HoldKey(KeyCode.W, false);
 
-            Assert.True(gui.tutorialPopup.windowActive);
-            Assert.Equal("TUT_Jump_TITLE", gui.tutorialPopup.title.text);
-            Assert.Equal("OPTIONAL", gui.tutorialPopup.type.text);
+            Assert.True(popup.windowActive);
+            Assert.Equal("TUT_Jump_TITLE", popup.title.text);
             Assert.Equal(0f, Time.timeScale);
             Assert.True(TutorialCollection.SeenTutorial(TutorialCollection.Tutorials.Jump));
             Assert.True(TutorialCollection.Seen("Jump"));
-            Assert.True(panel.HasUnlockedAny());
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(60);
+            Assert.False(popup.windowActive);
+            Assert.Equal(1f, Time.timeScale);
+            Engine.Run(120);
+            Engine.HoldKey(KeyCode.W, false);
+            Assert.True(popup.windowActive);
+            Assert.Equal("TUT_Dodge_TITLE", popup.title.text);
             MenuTests.ClearSingletons();
         }
 

@@ -320,6 +320,9 @@ public class TutorialPopup : MenuWindow
             popupCounter = Time.renderedFrameCount + 1;
         }
 
+        // Closed, it lies at full size again for its next opening
+        finishedClosing = false;
+        transform.localScale = Vector3.one;
         base.FinishClosing();
 
 
@@ -694,6 +697,8 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
 
                 rt.localScale = Vector3.Lerp(rt.localScale, new Vector3(0f, 0.5f, 0.5f), 1f * Time.deltaTime);
                 rt.localScale = Vector3.Lerp(rt.localScale, new Vector3(0f, 0f, 0f), 1f * Time.deltaTime);
+                // It shrinks on the unscaled time too, to zero: it holds the time scale at 0 until it has closed
+                rt.localScale = Vector3.MoveTowards(rt.localScale, Vector3.zero, 4f * Time.unscaledDeltaTime);
 
                 if (Mathf.Approximately(rt.localScale.z, 0f))
                     rt.localScale = new Vector3(0, 0, 0);
