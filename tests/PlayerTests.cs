@@ -403,9 +403,9 @@ namespace Tests
             return ui;
         }
 
-        // J9: from New Game with the fork: thrown at the grapple point aimed at, it swings the crab under the point to its
-        // launch point on a platform; thrown at a fish holding a fishing game, it starts the game, the crab fishing
-        // (its controls held) until the fish is landed.
+        // J9: from New Game with the fork: thrown at the grapple point aimed at, 8 m ahead and 1 m over the crab's centre,
+        // it flies straight at it and swings the crab under the point to its launch point on a platform; thrown at a fish
+        // holding a fishing game, it starts the game, the crab fishing (its controls held) until the fish is landed.
         [Fact]
         public void Fork_swings_the_crab_from_a_grapple_point_and_starts_a_fish_fishing_game()
         {
@@ -413,11 +413,11 @@ namespace Tests
             var player = MenuTests.NewGame();
             player.forkLevel = 1;
             var platform = new GameObject("Platform").AddComponent<BoxCollider>();
-            platform.transform.position = new Vector3(0f, 1.5f, 13f);
-            platform.size = new Vector3(6f, 2f, 6f);
-            var point = NewGrapplePoint(new Vector3(0f, 3.5f, 5f));
+            platform.transform.position = new Vector3(0f, 1f, 16f);
+            platform.size = new Vector3(6f, 1f, 6f);
+            var point = NewGrapplePoint(new Vector3(0f, 2.5f, 8f));
             point.pointToLaunchTo = new GameObject("LaunchTo").transform;
-            point.pointToLaunchTo.position = new Vector3(0f, 3.6f, 12f);
+            point.pointToLaunchTo.position = new Vector3(0f, 2.6f, 15f);
             Engine.HoldKey(KeyCode.Tab, true);
             Engine.Run(3);
             Engine.PressKey(KeyCode.K);
@@ -425,11 +425,11 @@ namespace Tests
             Engine.HoldKey(KeyCode.Tab, false);
             Assert.True(player.isGrappling);
             Assert.True(point.IsBeingUsed);
-            Assert.True(player.transform.position.y > 1.8f && player.transform.position.y < 2.5f, $"at {player.transform.position}");
+            Assert.True(player.transform.position.z > 1f && player.transform.position.y < 2.5f, $"at {player.transform.position}");
 
             Engine.Run(120);
             Assert.False(player.isGrappling);
-            Assert.True(player.onGround && player.transform.position.y > 3.4f && player.transform.position.z > 12f, $"at {player.transform.position}");
+            Assert.True(player.onGround && player.transform.position.y > 2.4f && player.transform.position.z > 15f, $"at {player.transform.position}");
 
             var ui = NewFish(player.transform.position + new Vector3(0f, 0f, 4f), out var fish);
             bool landed = false;

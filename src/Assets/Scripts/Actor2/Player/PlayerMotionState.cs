@@ -36,7 +36,8 @@ public class PlayerMotionState
         data.colliderDown = player.groundDetector != null && player.groundDetector.groundObject != null ? player.groundDetector.groundObject.GetComponent<Collider>() : null;
         data.feetLocation = player.transform.position;
         data.rotTarget = player.transform.rotation;
-        data.gravity = Physics.gravity;
+        // The thrown fork's body has no gravity: the throw has none to counteract, so the fork flies straight
+        data.gravity = Vector3.zero;
         data.gravityNormal = -Physics.gravity.normalized;
     }
 }
