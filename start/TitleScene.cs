@@ -149,13 +149,15 @@ public static class TitleScene
         techs.view = view;
         techs.shockParticle = Engine.NewPrefab("Shock").AddComponent<ParticleSystem>();
         prefab.AddComponent<EntityStatusEffects>();
-        // The detectors it climbs with: its body feels the climbable walls' triggers, a stair detector at its front
-        // looks down at the steps ahead, a ledge detector casts down from 2 m over its feet
+        // The detectors it climbs with: its body feels the climbable walls' triggers, a stair detector on the front of
+        // its body, 0.65 m over its feet, looks 40° down onto the step it reaches and raises it at 3 m/s onto steps of
+        // 0.2 to 0.4 m (its casts reach 0.5 m, short of the next riser), a ledge detector casts down from 2 m over its feet
         body.gameObject.AddComponent<ClimbDetector>();
         var stairs = Make<StairDetector>("StairDetector", prefab.transform);
-        stairs.transform.localPosition = new Vector3(0f, -0.55f, 0.4f);
-        stairs.transform.localRotation = Quaternion.Euler(20f, 0f, 0f);
-        stairs.raiseRate = 2.2f;
+        stairs.transform.localPosition = new Vector3(0f, -0.35f, 0.5f);
+        stairs.transform.localRotation = Quaternion.Euler(40f, 0f, 0f);
+        stairs.raiseRate = 3f;
+        stairs.maxStairDistance = 0.5f;
         var ledge = Make<LedgeDetector>("LedgeDetector", prefab.transform);
         ledge.offset = new Vector3(0f, 1f, 0f);
         ledge.castStartingHeight = 1.5f;

@@ -447,8 +447,8 @@ namespace Tests
             MenuTests.ClearSingletons();
         }
 
-        // J6: from New Game, holding W walks the crab up a flight of stairs, pulls it up the 1.2 m terrain ledge at their
-        // top, and climbs the wall behind the ledge, in its climbable trigger, onto its top.
+        // J6: from New Game, holding W walks the crab up a flight of 0.3 m steps, pulls it up the 1.2 m terrain ledge at
+        // their top, and climbs the wall behind the ledge, in its climbable trigger, onto its top.
         [Fact]
         public void Player_walks_up_stairs_pulls_itself_up_a_ledge_and_climbs_a_wall()
         {
@@ -465,10 +465,10 @@ namespace Tests
             stairs.SetActive(false);
             var steps = new Collider[4];
             for (int i = 0; i < 4; i++)
-                steps[i] = Box(new Vector3(-2f, 0.5f, 4f + 0.5f * i), new Vector3(2f, 0.7f + 0.2f * i, 8f));
+                steps[i] = Box(new Vector3(-2f, 0.5f, 4f + 0.5f * i), new Vector3(2f, 0.8f + 0.3f * i, 8f));
             stairs.AddComponent<StairsBehavior>().colliders = steps;
             stairs.SetActive(true);
-            var ledge = Box(new Vector3(-2f, 0.5f, 8f), new Vector3(2f, 2.5f, 12f)).gameObject;
+            var ledge = Box(new Vector3(-2f, 0.5f, 8f), new Vector3(2f, 2.9f, 12f)).gameObject;
             ledge.layer = LayerMask.NameToLayer("Ground");
             ledge.AddComponent<Terrain>();
             var wall = Box(new Vector3(-2f, 0.5f, 12f), new Vector3(2f, 5.5f, 16f));
@@ -483,9 +483,9 @@ namespace Tests
 
             Engine.HoldKey(KeyCode.W, true);
             Engine.Run(75);
-            Assert.True(player.transform.position.y > 2.2f && !player.climbing, $"at {player.transform.position}");
+            Assert.True(player.transform.position.y > 2.6f && !player.climbing, $"at {player.transform.position}");
             Engine.Run(60);
-            Assert.True(player.transform.position.y > 3.4f && player.transform.position.z > 8f, $"at {player.transform.position}");
+            Assert.True(player.transform.position.y > 3.8f && player.transform.position.z > 8f, $"at {player.transform.position}");
             Engine.Run(40);
             Assert.True(player.climbing);
             Engine.Run(40);
