@@ -403,9 +403,9 @@ namespace Tests
             return ui;
         }
 
-        // J9: from New Game with the fork: thrown at the grapple point aimed at, it swings the crab under the point to its
-        // launch point on a platform; thrown at a fish holding a fishing game, it starts the game, the crab fishing
-        // (its controls held) until the fish is landed.
+        // J9: from New Game with the fork: thrown at the grapple point aimed at, 8 m ahead and 1 m over the crab's centre,
+        // it flies straight at it and swings the crab under the point to its launch point on a platform; thrown at a fish
+        // holding a fishing game, it starts the game, the crab fishing (its controls held) until the fish is landed.
         [Fact]
         public void Fork_swings_the_crab_from_a_grapple_point_and_starts_a_fish_fishing_game()
         {
@@ -413,11 +413,11 @@ namespace Tests
             var player = MenuTests.NewGame();
             player.forkLevel = 1;
             var platform = new GameObject("Platform").AddComponent<BoxCollider>();
-            platform.transform.position = new Vector3(0f, 1.5f, 13f);
-            platform.size = new Vector3(6f, 2f, 6f);
-            var point = NewGrapplePoint(new Vector3(0f, 3.5f, 5f));
+            platform.transform.position = new Vector3(0f, 1f, 16f);
+            platform.size = new Vector3(6f, 1f, 6f);
+            var point = NewGrapplePoint(new Vector3(0f, 2.5f, 8f));
             point.pointToLaunchTo = new GameObject("LaunchTo").transform;
-            point.pointToLaunchTo.position = new Vector3(0f, 3.6f, 12f);
+            point.pointToLaunchTo.position = new Vector3(0f, 2.6f, 15f);
             Engine.HoldKey(KeyCode.Tab, true);
             Engine.Run(3);
             Engine.PressKey(KeyCode.K);
@@ -425,11 +425,11 @@ namespace Tests
             Engine.HoldKey(KeyCode.Tab, false);
             Assert.True(player.isGrappling);
             Assert.True(point.IsBeingUsed);
-            Assert.True(player.transform.position.y > 1.8f && player.transform.position.y < 2.5f, $"at {player.transform.position}");
+            Assert.True(player.transform.position.z > 1f && player.transform.position.y < 2.5f, $"at {player.transform.position}");
 
             Engine.Run(120);
             Assert.False(player.isGrappling);
-            Assert.True(player.onGround && player.transform.position.y > 3.4f && player.transform.position.z > 12f, $"at {player.transform.position}");
+            Assert.True(player.onGround && player.transform.position.y > 2.4f && player.transform.position.z > 15f, $"at {player.transform.position}");
 
             var ui = NewFish(player.transform.position + new Vector3(0f, 0f, 4f), out var fish);
             bool landed = false;
@@ -447,8 +447,8 @@ namespace Tests
             MenuTests.ClearSingletons();
         }
 
-        // J6: from New Game, holding W walks the crab up a flight of stairs, pulls it up the 1.2 m terrain ledge at their
-        // top, and climbs the wall behind the ledge, in its climbable trigger, onto its top.
+        // J6: from New Game, holding W walks the crab up a flight of 0.3 m steps, pulls it up the 1.2 m terrain ledge at
+        // their top, and climbs the wall behind the ledge, in its climbable trigger, onto its top.
         [Fact]
         public void Player_walks_up_stairs_pulls_itself_up_a_ledge_and_climbs_a_wall()
         {
@@ -465,10 +465,10 @@ namespace Tests
             stairs.SetActive(false);
             var steps = new Collider[4];
             for (int i = 0; i < 4; i++)
-                steps[i] = Box(new Vector3(-2f, 0.5f, 4f + 0.5f * i), new Vector3(2f, 0.7f + 0.2f * i, 8f));
+                steps[i] = Box(new Vector3(-2f, 0.5f, 4f + 0.5f * i), new Vector3(2f, 0.8f + 0.3f * i, 8f));
             stairs.AddComponent<StairsBehavior>().colliders = steps;
             stairs.SetActive(true);
-            var ledge = Box(new Vector3(-2f, 0.5f, 8f), new Vector3(2f, 2.5f, 12f)).gameObject;
+            var ledge = Box(new Vector3(-2f, 0.5f, 8f), new Vector3(2f, 2.9f, 12f)).gameObject;
             ledge.layer = LayerMask.NameToLayer("Ground");
             ledge.AddComponent<Terrain>();
             var wall = Box(new Vector3(-2f, 0.5f, 12f), new Vector3(2f, 5.5f, 16f));
@@ -483,9 +483,9 @@ namespace Tests
 
             Engine.HoldKey(KeyCode.W, true);
             Engine.Run(75);
-            Assert.True(player.transform.position.y > 2.2f && !player.climbing, $"at {player.transform.position}");
+            Assert.True(player.transform.position.y > 2.6f && !player.climbing, $"at {player.transform.position}");
             Engine.Run(60);
-            Assert.True(player.transform.position.y > 3.4f && player.transform.position.z > 8f, $"at {player.transform.position}");
+            Assert.True(player.transform.position.y > 3.8f && player.transform.position.z > 8f, $"at {player.transform.position}");
             Engine.Run(40);
             Assert.True(player.climbing);
             Engine.Run(40);
