@@ -195,7 +195,7 @@ public static class TitleScene
         }
     }
 
-    static Notification NotificationView(string name, Transform parent)
+    public static Notification NotificationView(string name, Transform parent)
     {
         var notification = Make<Notification>(name, parent);
         notification.smallName = Make<LocalizedText>("Name", notification.transform);

@@ -62,21 +62,6 @@ namespace Tests
             return dialogue;
         }
 
-        static Notification NewNotification(string name, Transform parent)
-        {
-            var n = Make<Notification>(name, parent);
-            n.smallName = Make<LocalizedText>("Name", n.transform);
-            n.smallAmount = Make<TextMeshProUGUI>("Amount", n.transform);
-            n.smallIcon = Make<Image>("Icon", n.transform);
-            n.bg = n.gameObject.AddComponent<Image>();
-            n.anim = n.gameObject.AddComponent<Animator>();
-            n.prompt = new GameObject("Prompt");
-            n.prompt.SetActive(false);
-            n.prompt.transform.SetParent(n.transform);
-            n.prompt.AddComponent<PromptTimer>().fill = n.prompt.AddComponent<Image>();
-            return n;
-        }
-
         // The GUI and its HUD as the game scene holds them; the pause menu waits inactive.
         static GUIManager NewGui()
         {
@@ -110,8 +95,8 @@ namespace Tests
             hud.NSEW = new Transform[0];
             hud.loadingPrompt = new GameObject("Loading");
             hud.addedClipsText = Make<TextMeshProUGUI>("AddedClips", hudGo.transform);
-            hud.itemNotification = NewNotification("ItemNotification", hudGo.transform);
-            hud.tutorialNotification = NewNotification("TutorialNotification", hudGo.transform);
+            hud.itemNotification = TitleScene.NotificationView("ItemNotification", hudGo.transform);
+            hud.tutorialNotification = TitleScene.NotificationView("TutorialNotification", hudGo.transform);
             hud.tutorialPromptContainer = Make<Transform>("SidePrompts", hudGo.transform);
             gui.hudEnabled = true;
             hudGo.SetActive(true);
@@ -330,7 +315,7 @@ namespace Tests
         public void Notification_play_shows_then_dismisses_and_shows_the_queued_one()
         {
             NewPlayerAndSave();
-            var n = NewNotification("Notification", null);
+            var n = TitleScene.NotificationView("Notification", null);
             Engine.Run(1);
 
             n.Play("ITEM_KELP_HEART");
