@@ -143,10 +143,9 @@ public class PauseMenuManager : MenuWindowTabbed {
                 OpenWindow();
                 GameDataStorage.tutorialPromptOpen = true;
                 sessionTimer = sessionLength;
-                // The panel's buttons, which SetTutorial reads, are there before the panel opens
-                tutorialPanel.SpawnTutorials();
-                tutorialPanel.SetTutorial(tutorialPanel.GetNextValidData(true));
+                // The panel opens first: it makes the buttons SetTutorial reads
                 tutorialPanel.OpenWindow();
+                tutorialPanel.SetTutorial(tutorialPanel.GetNextValidData(true));
                 return;
             }
             base.UpdateClose();
