@@ -43,12 +43,12 @@ public class ButtonList : MenuElement
 
     public List<Selectable> activeList;
 
-    // The list's buttons, in order, shown or not (its window may be closed)
+    // The list's buttons, in order
     public List<ButtonFlag> unlockedList
     {
         get
         {
-            return listTransform.GetComponentsInChildren<ButtonFlag>(true).ToList();
+            return listTransform.GetComponentsInChildren<ButtonFlag>().ToList();
         }
     }
 
