@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static readonly List<Object> s_Objects = new List<Object>();
         static readonly List<MonoBehaviour> s_Live = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<(float at, Action act, object owner, string name, float repeat)> s_Timers = new List<(float, Action, object, string, float)>();
+        static readonly List<(float at, Action act, object owner)> s_Timers = new List<(float, Action, object)>();
         static readonly List<Object> s_ToDestroy = new List<Object>();
         static readonly Dictionary<(Type, string), MethodInfo[]> s_Methods = new Dictionary<(Type, string), MethodInfo[]>();
         internal static readonly Dictionary<string, Object> s_Resources = new Dictionary<string, Object>();
@@ -302,7 +302,7 @@ namespace UnityEngine
             {
                 if (mb.m_EnableCalled) Disable(mb);
                 StopCoroutines(mb, x => true);
-                CancelInvoke(mb, null);
+                CancelInvoke(mb);
                 if (mb.m_Awoken) Message(mb, "OnDestroy");
             }
             c.StandInDestroyed();
@@ -400,10 +400,10 @@ namespace UnityEngine
         }
 
         // ---- invokes and timers ----
-        internal static void After(float seconds, Action act) => s_Timers.Add((Time.time + seconds, act, null, null, -1f));
-        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
-            => s_Timers.Add((Time.time + time, () => Call(mb, name, null, false), mb, name, repeat));
-        internal static void CancelInvoke(MonoBehaviour mb, string name) => s_Timers.RemoveAll(t => t.owner == (object)mb && (name == null || t.name == name));
+        internal static void After(float seconds, Action act) => s_Timers.Add((Time.time + seconds, act, null));
+        internal static void AddInvoke(MonoBehaviour mb, string name, float time)
+            => s_Timers.Add((Time.time + time, () => Call(mb, name, null, false), mb));
+        internal static void CancelInvoke(MonoBehaviour mb) => s_Timers.RemoveAll(t => t.owner == (object)mb);
         static void RunTimers()
         {
             foreach (var t in s_Timers.ToArray())
@@ -411,7 +411,6 @@ namespace UnityEngine
                 if (t.at > Time.time || !s_Timers.Contains(t)) continue;
                 s_Timers.Remove(t);
                 if (t.owner is MonoBehaviour mb && (!Object.Alive(mb) || !mb.gameObject.m_Live)) continue;
-                if (t.repeat > 0f) s_Timers.Add((t.at + t.repeat, t.act, t.owner, t.name, t.repeat));
                 try { t.act(); } catch (Exception e) { Debug.LogException(e); }
             }
         }

@@ -175,7 +175,7 @@ namespace UnityEngine
             => ((int)a.excludeLayers & (1 << b.gameObject.layer)) != 0 || ((int)b.excludeLayers & (1 << a.gameObject.layer)) != 0;
 
         static bool Dynamic(Collider c) => c.rb != null && !c.rb.isKinematic;
-        static Vector3 Vel(Collider c) => c.rb != null ? c.rb.velocity : c is CharacterController cc ? cc.velocity : Vector3.zero;
+        static Vector3 Vel(Collider c) => c.rb != null ? c.rb.velocity : Vector3.zero;
 
         // Unity's rules: triggers need a Rigidbody or CharacterController on one side; collisions need a dynamic body.
         static bool Candidate(Collider a, Collider b, out bool trigger)

@@ -75,7 +75,7 @@ namespace UnityEngine
         {
             if (movePos.HasValue) { transform.position = movePos.Value; movePos = null; }
             if (moveRot.HasValue) { transform.rotation = moveRot.Value; moveRot = null; }
-            if (!isKinematic && !sleeping && gameObject.m_Live && gameObject.activeInHierarchy) // a prefab asset is in no physics scene
+            if (!isKinematic && !sleeping && gameObject.m_Live) // a prefab asset is in no physics scene
             {
                 var v = velocity + (force * InvMass + accel) * dt;
                 if (useGravity) v += Physics.gravity * dt;
