@@ -576,9 +576,14 @@ public class Player : Character
     // jump); over the top it boosts itself on
     bool UpdateClimbing()
     {
+        float push = Vector3.Dot(InputDirection, transform.forward);
+        // Not pushing towards a wall, the crab starts no climb: no wall or ledge to look for
+        if (!climbing && push <= 0.5f)
+        {
+            return false;
+        }
         ClimbingWallBehavior wall = climbDetector != null && climbDetector.inClimbableTrigger ? ClimbingWallBehavior.GetBehavior(climbDetector.climbColliders[0].gameObject) : null;
         bool ledge = ledgeDetector != null && ledgeDetector.GetLedgeHeight(transform.forward, 1f) < 9999f && ledgeDetector.raycastHit.point.y > collider.bounds.min.y;
-        float push = Vector3.Dot(InputDirection, transform.forward);
         bool wasClimbing = climbing;
         climbing = ((wall != null && wall.canBeGrappled) || ledge) && Time.time - lastJumpTime > playerStats.timeBetwenJumps && (push > 0.5f || (climbing && !onGround));
         if (!climbing)
