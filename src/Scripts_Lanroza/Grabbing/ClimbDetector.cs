@@ -3,7 +3,14 @@ using UnityEngine;
 
 public class ClimbDetector : MonoBehaviour
 {
-	public bool inClimbableTrigger;
+	// In a climbable wall's trigger: it touches one
+	public bool inClimbableTrigger
+	{
+		get
+		{
+			return climbColliders.Count > 0;
+		}
+	}
 
 	public Rigidbody climbRigidbody;
 
@@ -20,12 +27,10 @@ public class ClimbDetector : MonoBehaviour
 	{
 		if (ClimbingWallBehavior.GetBehavior(other.gameObject) != null && !climbColliders.Contains(other))
 			climbColliders.Add(other);
-		inClimbableTrigger = climbColliders.Count > 0;
 	}
 
 	public void OnTriggerExit(Collider other)
 	{
 		climbColliders.Remove(other);
-		inClimbableTrigger = climbColliders.Count > 0;
 	}
 }
