@@ -17,7 +17,7 @@ namespace UnityEngine
         public Bounds bounds { get { MinMax(out var mn, out var mx); return new Bounds((mn + mx) * 0.5f, mx - mn); } }
         public Vector3 ClosestPoint(Vector3 position) => Closest(position);
 
-        internal bool Live => this != null && enabled && gameObject.m_Live && gameObject.activeInHierarchy; // a prefab asset is in no physics scene
+        internal bool Live => this != null && enabled && gameObject.m_Live; // a prefab asset is in no physics scene
         internal override void StandInAttached() { base.StandInAttached(); Physics.Register(this); }
         internal override void StandInDestroyed() { base.StandInDestroyed(); Physics.Unregister(this); }
 
