@@ -405,6 +405,11 @@ public static class TitleScene
         manager.mssCollection = ScriptableObject.CreateInstance<MSSCollection>();
         // A new title: the first level loads its tutorials anew
         tutorials = null;
+        // The item master list the inventory reads its items from, with its data file (a level's data fills it), and the
+        // sparkle every item in a level shows (a blank placeholder)
+        ScriptableObject.CreateInstance<InventoryMasterList>()._inventoryList = new System.Collections.Generic.List<CollectableItemData>();
+        ScriptableObject.CreateInstance<ItemPrefabs>().GenericParticles = Engine.NewPrefab("ItemSparkle");
+        Engine.AddResource("Singletons/inventory_items", new TextAsset("{}"));
         // The ghost the moon snail shell's menu puts on its teleport panel
         Engine.AddResource("UI/MSSMenuGhost", Engine.NewPrefab("MSSMenuGhost").AddComponent<MenuGhost>());
         // The material a corpse is drawn with (a blank placeholder)

@@ -6,12 +6,14 @@ using Xunit;
 namespace Tests
 {
     // The engine stand-in's loop is global, as Unity's is: each test starts from an empty world, with its own data folder
-    // and so its own settings file.
+    // and so its own settings file, and the game's item master list (empty) that a file's inventory is made from.
     public abstract class LoopTest
     {
         protected LoopTest()
         {
             Engine.Reset();
+            ScriptableObject.CreateInstance<InventoryMasterList>()._inventoryList = new System.Collections.Generic.List<CollectableItemData>();
+            Engine.AddResource("Singletons/inventory_items", new TextAsset("{}"));
             Engine.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "crab-tests-" + System.Guid.NewGuid().ToString("N"));
             UserSettings.MAINPATH = Application.persistentDataPath + "/settings.dat";
             Player.isControllable = true;

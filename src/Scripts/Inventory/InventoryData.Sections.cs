@@ -66,12 +66,26 @@ public partial class InventoryData
             if (slot == null)
             {
                 slot = new InventorySlot(item);
-                slot.amount = item.max == -1 ? -1 : item is StowawayCollectable ? 1 : 0;
+                slot.amount = item.max == -1 ? -1 : 0;
                 inventory.Add(slot);
             }
             slots.Add(slot);
         }
         return slots;
+    }
+
+    // The sections as the master list sorts its items: for a new inventory, and for one read from a save, which keeps
+    // its slots but not its sections
+    public void LoadSections()
+    {
+        InventoryMasterList masterList = InventoryMasterList.LoadMaster();
+
+        costumes        = GenerateInvSectionFromMasterList(masterList, typeof(CostumeCollectable));
+        passengers      = GenerateInvSectionFromMasterList(masterList, typeof(StowawayCollectable));
+        umamiAttacks    = GenerateInvSectionFromMasterList(masterList, typeof(AdaptationCollectable));
+        junk            = GenerateInvSectionFromMasterList(masterList, typeof(JunkCollectable));
+        shellHistory    = GenerateInvSectionFromMasterList(masterList, typeof(ShellCollectable));
+        moonsnailHistory = GenerateInvSectionFromMasterList(masterList, typeof(MoonsnailCollectable));
     }
 
     List<StowawayCollectable> GetShuffledCommonUncommonStowaways()

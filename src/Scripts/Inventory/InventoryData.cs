@@ -311,14 +311,7 @@ public partial class InventoryData : ScriptableObject
     [Button("New Inventory From MasterList. This Is Destructive")]
     public void CreateNewFromMasterlist()
     {
-        InventoryMasterList masterList = InventoryMasterList.LoadMaster();
-
-        costumes        = GenerateInvSectionFromMasterList(masterList, typeof(CostumeCollectable));
-        passengers      = GenerateInvSectionFromMasterList(masterList, typeof(StowawayCollectable));
-        umamiAttacks    = GenerateInvSectionFromMasterList(masterList, typeof(AdaptationCollectable));
-        junk            = GenerateInvSectionFromMasterList(masterList, typeof(JunkCollectable));
-        shellHistory    = GenerateInvSectionFromMasterList(masterList, typeof(ShellCollectable));
-        moonsnailHistory = GenerateInvSectionFromMasterList(masterList, typeof(MoonsnailCollectable));
+        LoadSections();
 
         RegenerateInventorySlot(startingShell, typeof(ShellCollectable));
 

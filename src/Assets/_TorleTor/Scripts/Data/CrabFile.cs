@@ -145,6 +145,8 @@ public class CrabFile : ScriptableObject
     // Makes this the active file and lets the scene's readers read it
     public void Load()
     {
+        // A new game's file is made active blank, then filled (NewGameInitial loads it again)
+        inventoryData?.LoadSections();
         AssignToActiveGameManager();
         SaveDataMgr.NotifyLoaded(this);
     }
