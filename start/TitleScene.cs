@@ -106,6 +106,17 @@ public static class TitleScene
         return prefab;
     }
 
+    // The fork in a crab view's claw: a blank placeholder for its mesh and material at each level the blacksmith takes
+    // it to
+    static void Fork(PlayerView view)
+    {
+        view.forkMF = Make<MeshFilter>("Fork", view.transform);
+        view.forkMR = view.forkMF.gameObject.AddComponent<MeshRenderer>();
+        view.forkMats = new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")) };
+        view.forkMR.sharedMaterial = view.forkMats[0];
+        view.forkMeshes = new[] { new Mesh(), new Mesh(), new Mesh() };
+    }
+
     static GameObject PlayerPrefab()
     {
         var prefab = Engine.NewPrefab("Player");
@@ -123,6 +134,8 @@ public static class TitleScene
         body.isTrigger = true;
         body.tag = "PlayerMain";
         prefab.AddComponent<Animator>();
+        // The costume pieces it wears, which the status tab's puppet copies
+        prefab.AddComponent<CostumeHelper>();
         var player = prefab.AddComponent<Player>();
         player.startingHealth = 5;
         player.playerStats = Stats();
@@ -132,12 +145,7 @@ public static class TitleScene
         var view = prefab.AddComponent<PlayerView>();
         view.player = player;
         view.footstepsRunParticle = Make<ParticleSystem>("FootstepsRun", prefab.transform);
-        // The fork in its claw: a blank placeholder for its mesh and material at each level the blacksmith takes it to
-        view.forkMF = Make<MeshFilter>("Fork", prefab.transform);
-        view.forkMR = view.forkMF.gameObject.AddComponent<MeshRenderer>();
-        view.forkMats = new[] { new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")), new Material(Shader.Find("Standard")) };
-        view.forkMR.sharedMaterial = view.forkMats[0];
-        view.forkMeshes = new[] { new Mesh(), new Mesh(), new Mesh() };
+        Fork(view);
         prefab.AddComponent<ComponentsController>().stepSoundPlayer = prefab.AddComponent<AudioSource>();
         prefab.AddComponent<PlayerInputRewired>();
         prefab.AddComponent<Lifecycle>();
@@ -292,6 +300,156 @@ public static class TitleScene
         return panel;
     }
 
+    // The preview beside a list: the picture, name and description of what is selected.
+    static UIThumbnailWindow Thumbnail(Transform parent)
+    {
+        var thumbnail = Make<UIThumbnailWindow>("Thumbnail", parent);
+        thumbnail.image = Make<Image>("Image", thumbnail.transform);
+        thumbnail.title = Make<TextMeshProUGUI>("Title", thumbnail.transform);
+        thumbnail.description = Make<TextMeshProUGUI>("Description", thumbnail.transform);
+        return thumbnail;
+    }
+
+    // The lists of the menus the Status tab opens: the panel their capsules are spawned in, the display shown when
+    // there are none and the preview of the selected one.
+    static T CapsuleList<T>(MenuWindow menu) where T : PagedButtonList
+    {
+        var list = Make<T>("List", menu.transform);
+        list._w = menu;
+        list.listTransform = list.unlockedPanel = Make<Transform>("Capsules", list.transform);
+        list.emptyDisplay = Make<Image>("Empty", list.transform);
+        list.nothingHereObject = new GameObject("NothingHere");
+        list.nothingHereObject.transform.SetParent(list.transform, false);
+        list.allListElements = new System.Collections.Generic.List<Selectable>();
+        list.thumbnail = Thumbnail(menu.transform);
+        menu.startingSelectedElement = list;
+        return list;
+    }
+
+    // A capsule of the lists the Status tab opens, a prefab loaded by name: its button and name.
+    static T Capsule<T>(string name) where T : ButtonFlag
+    {
+        var prefab = Engine.NewPrefab(name);
+        prefab.AddComponent<RectTransform>();
+        var capsule = prefab.AddComponent<T>();
+        capsule.button = prefab.AddComponent<Button>();
+        capsule.label = Make<TextMeshProUGUI>("Label", prefab.transform);
+        return capsule;
+    }
+
+    // The stowaway menu's capsule: the button that wears its stowaway, its count, picture, weight and worn mark, its
+    // box's animator and its counters (shown, not pressed).
+    static PassengerButton PassengerButtonPrefab()
+    {
+        var capsule = Capsule<PassengerButton>("PassengerButton");
+        capsule.button.onClick.AddListener(capsule.Select);
+        capsule.label.gameObject.AddComponent<OnlyCompressToText>().text = capsule.label;
+        capsule.amountText = Make<TextMeshProUGUI>("Amount", capsule.transform);
+        capsule.thumbnail = Make<Image>("Picture", capsule.transform);
+        capsule.weight = Make<Image>("Weight", capsule.transform);
+        capsule.equipped = Make<Image>("Worn", capsule.transform);
+        capsule.noPurchaseHighlight = Make<Image>("Highlight", capsule.transform);
+        capsule.defaultColor = Color.white;
+        capsule.notSelectableColor = Color.gray;
+        capsule.boxAnimator = capsule.gameObject.AddComponent<Animator>();
+        capsule.unlockedCounter = Make<Button>("Count", capsule.transform);
+        capsule.unlockedCounter.gameObject.AddComponent<CapsuleCounterFlag>().text = Make<TextMeshProUGUI>("Text", capsule.unlockedCounter.transform);
+        capsule.lockedCounter = Make<Button>("Locked", capsule.transform);
+        capsule.unlockedCounter.interactable = capsule.lockedCounter.interactable = false;
+        return capsule;
+    }
+
+    // The techniques' menu's capsule: an adaptation's button, its picture and name.
+    static TechButton TechButtonPrefab()
+    {
+        var capsule = Capsule<TechButton>("TechButton");
+        capsule.icon = Make<Image>("Picture", capsule.transform);
+        return capsule;
+    }
+
+    // The pause menu's Status tab: the texts it fills (level, stats, clips, crystals, fork tier, what the stowaways do
+    // without a shell), a puppet of the crab, a slot for each stowaway the file wears (Return opens the stowaways' menu
+    // for it) and one for each technique slot (Return opens the techniques' menu).
+    static StatusPanel StatusPanelViews(StatusPanel status, PauseMenuManager pauseMenu)
+    {
+        status.PauseMenuManager = pauseMenu;
+        // The pause menu closes it: the key that opens the menu doesn't close the tab
+        status.preventManualClosing = true;
+        status.thumbnail = Thumbnail(status.transform);
+        status.lvlText = Make<TextMeshProUGUI>("Level", status.transform);
+        status.vitText = Make<TextMeshProUGUI>("VIT", status.transform);
+        status.atkText = Make<TextMeshProUGUI>("ATK", status.transform);
+        status.resText = Make<TextMeshProUGUI>("RES", status.transform);
+        status.defText = Make<TextMeshProUGUI>("DEF", status.transform);
+        status.msgText = Make<TextMeshProUGUI>("Message", status.transform);
+        status.clipsText = Make<TextMeshProUGUI>("Clips", status.transform);
+        status.umamiCrystalText = Make<TextMeshProUGUI>("UmamiCrystals", status.transform);
+        status.bloodstarText = Make<TextMeshProUGUI>("Bloodstars", status.transform);
+        status.forkUpgradeText = Make<TextMeshProUGUI>("ForkTier", status.transform);
+        status.stowawaysInactiveWhileNaked = Make<TextMeshProUGUI>("InactiveWhileNaked", status.transform);
+        status.puppetPlayerAnimator = Make<Animator>("Puppet", status.transform);
+        status.puppetPlayerAnimator.gameObject.AddComponent<CostumeHelper>();
+        status.puppetPlayerView = status.puppetPlayerAnimator.gameObject.AddComponent<PlayerView>();
+        status.puppetPlayerView.isPuppet = true;
+        status.puppetPlayerView.footstepsRunParticle = Make<ParticleSystem>("FootstepsRun", status.puppetPlayerAnimator.transform);
+        Fork(status.puppetPlayerView);
+
+        var passengers = Window<PassengerMenu>("Stowaways", status.transform, false);
+        passengers.pauseMenu = pauseMenu;
+        passengers.statusPanel = status;
+        passengers.buttonList = CapsuleList<PassengerButtonList>(passengers);
+        passengers.buttonList.passengerMenu = passengers;
+        passengers.thumbnail = passengers.buttonList.thumbnail;
+        passengers.buttonList.searchResultsPanel = Make<Transform>("SearchResults", passengers.buttonList.transform);
+        passengers.buttonList.searchResultsPanel.gameObject.SetActive(false);
+        passengers.buttonList.quickLoadouts = new LoadoutButtonFlag[0];
+        passengers.buttonList.mouseTopButton = Button("Top", passengers.transform);
+        passengers.counter = Make<StowawayWeightCounter>("Weight", passengers.transform);
+        passengers.counter.text = Make<TextMeshProUGUI>("Text", passengers.counter.transform);
+        passengers.counter.slots = new Image[GameDataStorage.stowawayWeightMax];
+        for (int i = 0; i < passengers.counter.slots.Length; i++)
+        {
+            passengers.counter.slots[i] = Make<Image>("Slot", passengers.counter.transform);
+        }
+        passengers.counter.count = new Image[0];
+        status.passengerMenu = passengers;
+
+        var techniques = Window<TechMenu>("Techniques", status.transform, false);
+        techniques.pauseMenu = pauseMenu;
+        techniques.statusPanel = status;
+        techniques.buttonList = CapsuleList<TechButtonList>(techniques);
+        techniques.buttonList.techMenu = techniques;
+        techniques.thumbnail = techniques.buttonList.thumbnail;
+        // With no adaptation learned, the empty display holds the selection
+        techniques.buttonList.emptyDisplay.gameObject.AddComponent<Button>();
+        status.techMenu = techniques;
+
+        var file = CrabFile.current;
+        status.passengerSlots = new PassengerSlotButtonFlag[file.inventoryData.equippedStowaways.Length];
+        for (int i = 0; i < status.passengerSlots.Length; i++)
+        {
+            int slot = i;
+            var flag = status.passengerSlots[i] = Button<PassengerSlotButtonFlag>("Stowaway" + (i + 1), status.transform);
+            flag.highlightImage = Make<Image>("Highlight", flag.transform);
+            flag.imageFlag = Make<Image>("Picture", flag.transform);
+            flag.containerFlag = Make<Image>("Container", flag.transform);
+            flag.containerPanelFlag = Make<Image>("Panel", flag.transform);
+            ((Button)flag.button).onClick.AddListener(() => passengers.SetSlot(slot));
+            ((Button)flag.button).onClick.AddListener(passengers.OpenWithButton);
+        }
+        status.techSlots = new TechSlotButtonFlag[file.unlocks.umamiSlots.Length];
+        for (int i = 0; i < status.techSlots.Length; i++)
+        {
+            int slot = i;
+            var flag = status.techSlots[i] = Button<TechSlotButtonFlag>("Technique" + (i + 1), status.transform);
+            flag.imageFlag = Make<Image>("Picture", flag.transform);
+            ((Button)flag.button).onClick.AddListener(() => techniques.SetSlot(slot));
+            ((Button)flag.button).onClick.AddListener(techniques.OpenWithButton);
+        }
+        status.SetStartingSelectedObject(status.passengerSlots[0].button);
+        return status;
+    }
+
     // The level's GUI: windows, HUD, prompts and the EventSystem with its input module.
     static GUIManager BuildGUI()
     {
@@ -339,18 +497,23 @@ public static class TitleScene
         gui.pauseMenu.gameObject.AddComponent<CanvasGroup>();
         gui.pauseMenu.pauseWhileOpen = true;
         gui.pauseMenu.saveFileThumbnail = SaveThumbnail(gui.pauseMenu.transform);
+        var status = StatusPanelViews(Window<StatusPanel>("Status", gui.pauseMenu.transform, false), gui.pauseMenu);
         gui.pauseMenu.options = Window<OptionsMenu>("Options", gui.pauseMenu.transform);
         gui.pauseMenu.tutorialPanel = TutorialPanelViews(Window<TutorialPanel>("Tutorials", gui.pauseMenu.transform, false));
         gui.pauseMenu.debugPanel = Window<DebugPanel>("Debug", gui.pauseMenu.transform, false);
         gui.pauseMenu.testGymPanel = Window<TestGymPanel>("TestGym", gui.pauseMenu.transform, false);
-        // Its tabs, switched with the key table's tab keys; the debug and test gym panels join them only through the
-        // menu's AddDebugPanel/AddGymPanel, its Update hides them unless the debug key is held
-        gui.pauseMenu.tabs = new System.Collections.Generic.List<MenuWindow> { gui.pauseMenu.options, gui.pauseMenu.tutorialPanel };
+        // Its tabs (Status first), switched with the key table's tab keys; the debug and test gym panels join them only
+        // through the menu's AddDebugPanel/AddGymPanel, its Update hides them unless the debug key is held
+        gui.pauseMenu.tabs = new System.Collections.Generic.List<MenuWindow> { status, gui.pauseMenu.options, gui.pauseMenu.tutorialPanel };
         gui.pauseMenu.tabLeftAction = "TabLeft";
         gui.pauseMenu.tabRightAction = "TabRight";
+        // It opens on the Status tab's first stowaway slot, with the Resume button above it
         var resume = Button("Resume", gui.pauseMenu.transform);
         ((Button)resume.button).onClick.AddListener(gui.pauseMenu.Close);
-        gui.pauseMenu.SetStartingSelectedObject(resume.button);
+        var firstSlot = status.passengerSlots[0].button;
+        resume.button.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnDown = firstSlot };
+        firstSlot.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = resume.button };
+        gui.pauseMenu.SetStartingSelectedObject(firstSlot);
         gui.contextPrompt = Make<ContextPrompt>("ContextPrompt", gui.promptCanvas.transform);
         gui.contextPrompt.prompt = Make<LocalizedText>("Prompt", gui.contextPrompt.transform);
         gui.contextPrompt.button = Make<LocalizedText>("Button", gui.contextPrompt.transform);
@@ -405,11 +568,14 @@ public static class TitleScene
         manager.mssCollection = ScriptableObject.CreateInstance<MSSCollection>();
         // A new title: the first level loads its tutorials anew
         tutorials = null;
-        // The item master list the inventory reads its items from, with its data file (a level's data fills it), and the
-        // sparkle every item in a level shows (a blank placeholder)
+        // The item master list the inventory reads its items from, with its data file (a level's data fills it), the
+        // sparkle every item in a level shows (a blank placeholder) and the capsules of the stowaways' and techniques'
+        // menus
         ScriptableObject.CreateInstance<InventoryMasterList>()._inventoryList = new System.Collections.Generic.List<CollectableItemData>();
         ScriptableObject.CreateInstance<ItemPrefabs>().GenericParticles = Engine.NewPrefab("ItemSparkle");
         Engine.AddResource("Singletons/inventory_items", new TextAsset("{}"));
+        Engine.AddResource("UI/PassengerButton", PassengerButtonPrefab());
+        Engine.AddResource("UI/TechButton", TechButtonPrefab());
         // The ghost the moon snail shell's menu puts on its teleport panel
         Engine.AddResource("UI/MSSMenuGhost", Engine.NewPrefab("MSSMenuGhost").AddComponent<MenuGhost>());
         // The material a corpse is drawn with (a blank placeholder)

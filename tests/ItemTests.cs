@@ -263,27 +263,54 @@ namespace Tests
             Assert.Equal(1, StatManager.instance.statNeymPoints);
         }
 
-        // J12: a stowaway equipped into a slot is held and its modifiers count; one over the weight limit is refused.
+        // J12: from the pause menu's Status tab, Return on the first stowaway slot opens the stowaways' menu on the held
+        // ones; Return on one wears it through its button (its mods count), one past the weight limit is refused; I closes
+        // the menu and the slot and the ATK text show the worn one; Return on it again takes it off and its attack with it.
         [Fact]
-        public void PassengerManager_equips_within_the_weight_limit_and_sums_its_mods()
+        public void Stowaway_worn_from_the_status_tabs_menu_within_the_weight_limit_counts_its_stats()
         {
-            var pm = PassengerManager.instance;
-            pm.activeStowaways = new List<StowawayCollectable> { null, null };
-            pm.totalStatModifiers = new StatBlock.GameStat[0];
+            GameManager.instance = null;
+            Player.instance = null;
+            PassengerManager._instance = null;
+            MenuTests.Title();
             var light = Item<StowawayCollectable>("Limpet");
-            light.weight = GameDataStorage.stowawayWeightMax;
+            light.weight = 1;
             light.modList = new[] { new StowawayMod { stowawayModType = StowawayModType.Luck, modValue = 2f } };
-            light.stats = new StatBlock.GameStat[0];
+            light.stats = new[] { new StatBlock.GameStat(StatBlock.TYPE.PERSONAL, StatBlock.STAT.ATTACK, level: 7) };
             var heavy = Item<StowawayCollectable>("Barnacle");
-            heavy.weight = 2;
+            heavy.weight = GameDataStorage.stowawayWeightMax;
+            heavy.modList = new StowawayMod[0];
+            heavy.stats = new StatBlock.GameStat[0];
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(120);
+            CrabFile.current.inventoryData.AdjustAmount(light, 1);
+            CrabFile.current.inventoryData.AdjustAmount(heavy, 1);
+            var status = (StatusPanel)GUIManager.instance.pauseMenu.tabs[0];
+            var worn = PassengerManager.instance.activeStowaways;
 
-            pm.EquipPassenger(light, 0, false);
-            Assert.Same(light, pm.activeStowaways[0]);
-            Assert.True(light.is_holding);
-            Assert.Equal(2f, pm.totalStowawayMods.GetStowawayModValue(StowawayModType.Luck));
+            foreach (var key in new[] { KeyCode.Escape, KeyCode.Escape, KeyCode.Return, KeyCode.Return })
+            {
+                Engine.PressKey(key);
+                Engine.Run(3);
+            }
+            Assert.Same(light, worn[0]);
+            Assert.Equal(2f, PassengerManager.instance.totalStowawayMods.GetStowawayModValue(StowawayModType.Luck));
+            Engine.PressKey(KeyCode.DownArrow);
+            Engine.Run(1);
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(3);
+            Assert.DoesNotContain(heavy, worn);
+            Engine.PressKey(KeyCode.I);
+            Engine.Run(3);
+            Assert.Equal("2", status.atkText.text);
+            Assert.Equal(light.GetLocalizedName(), status.passengerSlots[0].label.text);
 
-            pm.EquipPassenger(heavy, 1, false);
-            Assert.Null(pm.activeStowaways[1]);
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(3);
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(3);
+            Assert.DoesNotContain(light, worn);
+            Assert.Equal(0, Player.instance.atk);
         }
     }
 }

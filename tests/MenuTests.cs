@@ -183,9 +183,10 @@ namespace Tests
             Assert.True(window.windowActive);
         }
 
-        // J26: in the level, Escape opens the pause menu on its Options tab and pauses the game, its timer run out: the
-        // tutorial prompt shows the next tutorial, Escape closes it and the menu stays; the tab keys switch its tabs;
-        // Escape again closes it and play goes on; a third Escape opens it again on its tab, with no prompt.
+        // J26: in the level, Escape opens the pause menu on its Status tab and pauses the game, its timer run out: the
+        // tutorial prompt shows the next tutorial, Escape closes it and the menu stays; Return on a technique slot opens
+        // the techniques' menu, whose Escape leaves the pause menu open; the tab keys switch its tabs; Escape again
+        // closes it and play goes on; a third Escape opens it again on its tab, with no prompt.
         [Fact]
         public void PauseMenu_opens_on_escape_in_the_level_pausing_the_game_and_closes_on_escape_again()
         {
@@ -197,19 +198,32 @@ namespace Tests
             Assert.True(pauseMenu.windowActive);
             Assert.True(pauseMenu.gameObject.activeInHierarchy);
             Assert.True(GameManager.instance.IsPaused());
-            Assert.Same(pauseMenu.options, pauseMenu.tabs[pauseMenu.currentTabIndex]);
+            var status = (StatusPanel)pauseMenu.tabs[pauseMenu.currentTabIndex];
+            Assert.True(status.windowActive);
             Assert.True(pauseMenu.tutorialPanel.windowActive);
             Assert.Equal("TUT_Jump_TITLE", pauseMenu.tutorialPanel.mainPopup.title.text);
             Engine.PressKey(KeyCode.Escape);
             Engine.Run(3);
             Assert.False(pauseMenu.tutorialPanel.windowActive);
             Assert.True(pauseMenu.windowActive);
+            foreach (var slot in status.passengerSlots)
+            {
+                Engine.PressKey(KeyCode.DownArrow);
+                Engine.Run(1);
+            }
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(3);
+            Assert.True(status.techMenu.windowActive);
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Run(3);
+            Assert.False(status.techMenu.windowActive);
+            Assert.True(pauseMenu.windowActive);
             Engine.PressKey(KeyCode.PageDown);
             Engine.Run(2);
-            Assert.Same(pauseMenu.tutorialPanel, pauseMenu.tabs[pauseMenu.currentTabIndex]);
+            Assert.Same(pauseMenu.options, pauseMenu.tabs[pauseMenu.currentTabIndex]);
             Engine.PressKey(KeyCode.PageUp);
             Engine.Run(2);
-            Assert.Same(pauseMenu.options, pauseMenu.tabs[pauseMenu.currentTabIndex]);
+            Assert.Same(status, pauseMenu.tabs[pauseMenu.currentTabIndex]);
             Vector3 at = player.transform.position;
             Engine.HoldKey(KeyCode.W, true);
             Engine.Run(30);

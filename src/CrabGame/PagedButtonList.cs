@@ -256,9 +256,11 @@ public class PagedButtonList : AutoPopulatedList
 		this.list = new Selectable[0];
 	}
 
-	// Capsule lists (techs, stowaways): takes away the spawned capsule buttons before they are spawned again
+	// Capsule lists (techs, stowaways): takes away the spawned capsule buttons before they are spawned again, and the
+	// starting selection among them
 	public void ClearCapsules()
 	{
+		this._startingSelectedObject = null;
 		foreach (Transform child in this.unlockedPanel)
 		{
 			Destroy(child.gameObject);

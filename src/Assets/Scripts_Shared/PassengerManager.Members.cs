@@ -14,13 +14,14 @@ public partial class PassengerManager
         this.AddStatsFromPassengers(true, false);
     }
 
-    // Takes the stats last given to the player back, then gives it the current totals (none when !add)
+    // Takes the stats last given to the player back, then gives it the current totals (none when !add); it keeps its
+    // own copy, since SetPassengerEffects clears the totals before it counts them again
     public void AddStatsFromPassengers(bool add, bool keepApplied)
     {
         Player p = Player.instance;
         if (p == null || keepApplied) return;
         foreach (var stat in appliedStats) ApplyStat(p, stat, -1);
-        appliedStats = add && totalStatModifiers != null ? totalStatModifiers : blankStatArray;
+        appliedStats = add && totalStatModifiers != null ? (StatBlock.GameStat[])totalStatModifiers.Clone() : blankStatArray;
         foreach (var stat in appliedStats) ApplyStat(p, stat, 1);
     }
 

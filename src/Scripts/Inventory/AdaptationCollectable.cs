@@ -15,7 +15,6 @@ public class AdaptationCollectable : CollectableItemData
 {
     public Adaptation baseData;
     public int scrapCost; // -1: not for sale, hidden in the tech menu until learned
-    public TechButton techButtonPrefab;
     public string upgradedName; // The name shown once the base adaptation is bought
     public bool gotInShop, exposed;
 
@@ -48,7 +47,7 @@ public class AdaptationCollectable : CollectableItemData
     // The tech menu's button for this adaptation, under the given panel
     public TechButton SpawnTechButton(Transform panel)
     {
-        TechButton b = Object.Instantiate(techButtonPrefab, panel);
+        TechButton b = Object.Instantiate(Resources.Load<TechButton>("UI/TechButton"), panel);
         b.Initialize(this);
         return b;
     }

@@ -1,21 +1,17 @@
 using UnityEngine.UI;
 
-// A capsule of the stowaway menu: one stowaway's icon and name, its counters, and whether it is worn.
-public class PassengerButton : ButtonFlag {
-    public Image icon, equippedMark, noPurchaseHighlight;
+// A capsule of the stowaway menu: the button that wears one stowaway (PassengerButtonFlag), with its counters.
+public class PassengerButton : PassengerButtonFlag {
+    public Image noPurchaseHighlight;
     public Button unlockedCounter, lockedCounter;
-    public StowawayCollectable stowaway;
 
     public new Button button { get { return (Button)base.button; } }
 
     public void Initialize(StowawayCollectable data) {
-        stowaway = data;
-        icon.sprite = data.GetIcon();
-        UpdateStowawayButton();
+        Initialize(data.GetInventorySlot(), GetComponentInParent<PassengerMenu>());
     }
 
     public void UpdateStowawayButton() {
-        if (label) label.text = stowaway.GetLocalizedName();
-        equippedMark.enabled = stowaway.GetEquipped();
+        SetEquipped(animate: false);
     }
 }

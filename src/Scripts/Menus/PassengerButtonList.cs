@@ -13,6 +13,11 @@ public class PassengerButtonList : PagedButtonList {
     public LoadoutButtonFlag[] quickLoadouts;
     public ButtonFlag mouseTopButton;
 
+    public override void OnEnable() {
+        base.OnEnable();
+        SpawnCapsules();
+    }
+
     public void SetStartingSelection(StowawayCollectable startingCapsule) {
         startingSelection = startingCapsule;
     }
@@ -123,6 +128,7 @@ public class PassengerButtonList : PagedButtonList {
 
             KeepUpdatingCapsuleButtonScale.main.AddItem(capsuleButton);
         }
+        if (_startingSelectedObject == null) _startingSelectedObject = firstButton;
 
         isEmpty = navigationList.Count == 0;
         if (navigationList.Count == 0) {

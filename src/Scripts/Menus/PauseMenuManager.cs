@@ -184,7 +184,9 @@ public class PauseMenuManager : MenuWindowTabbed {
 
     public override bool closePressed {
         get {
-            return ReInput.players.GetPlayer(0).GetButtonDown("Menu") && lastToggleFrame != Time.frameCount && !GameDataStorage.tutorialPromptOpen;
+            // A window opened over the menu and its tabs (the stowaways', the techniques') takes the key first
+            MenuWindow top = GUIManager.instance.windowOnTop;
+            return ReInput.players.GetPlayer(0).GetButtonDown("Menu") && lastToggleFrame != Time.frameCount && !GameDataStorage.tutorialPromptOpen && (top == this || tabs.Contains(top));
         }
     }
 

@@ -35,6 +35,7 @@ public class TechButtonList : PagedButtonList {
             frameArray.Add(capsuleButton);
 
         }
+        _startingSelectedObject = firstButton != null ? firstButton : emptyDisplay.GetComponent<Selectable>();
 
         isEmpty = navigationList.Count == 0;
         if (navigationList.Count == 0) {

@@ -105,8 +105,9 @@ namespace UnityEngine.EventSystems
     }
 
     // Stand-in for the input module on the scene's EventSystem: Return submits the selected object, the up and down
-    // arrows move the selection along the Selectable's navigation or, without one, to the previous/next Selectable
-    // under the same parent; the left and right arrows send the selected object a move (a slider steps its value).
+    // arrows move the selection along the Selectable's navigation or, without one, to the previous/next interactable
+    // Selectable under the same parent; the left and right arrows send the selected object a move (a slider steps its
+    // value).
     public class StandaloneInputModule : UIBehaviour
     {
         void Update()
@@ -129,8 +130,8 @@ namespace UnityEngine.EventSystems
             if (next == null && s.transform.parent != null)
             {
                 var all = s.transform.parent.GetComponentsInChildren<UnityEngine.UI.Selectable>();
-                int i = System.Array.IndexOf(all, s) + step;
-                if (i >= 0 && i < all.Length) next = all[i];
+                for (int i = System.Array.IndexOf(all, s) + step; next == null && i >= 0 && i < all.Length; i += step)
+                    if (all[i].IsInteractable()) next = all[i];
             }
             if (next != null && next.IsInteractable()) es.SetSelectedGameObject(next.gameObject);
         }

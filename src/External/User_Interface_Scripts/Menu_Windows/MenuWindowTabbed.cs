@@ -45,7 +45,7 @@ public class MenuWindowTabbed : MenuWindow {
 
         var tab = tabs[currentTabIndex];
         tab.displayName = displayName;
-        tab.Open();
+        tab.OpenWindow();
     }
 
     public override MenuWindow OpenWindow() {

@@ -25,8 +25,7 @@ public class StowawayCollectable : CollectableItemData
     public GameObject head_down;
     public int pickup_count_mod;
     public float slot_size_mod = 1f;
-    // The stowaway menu: its capsule button, weight icon, kinds, and whether it can be afforded/is unlocked there
-    public PassengerButton passengerButtonPrefab;
+    // The stowaway menu: its weight icon, kinds, and whether it can be afforded/is unlocked there
     public Texture2D iconWeight;
     public bool plushie, sticker;
     [System.NonSerialized] public bool playerCanAfford, unlocked;
@@ -45,7 +44,7 @@ public class StowawayCollectable : CollectableItemData
 
     public PassengerButton SpawnPassengerButton(Transform panel)
     {
-        PassengerButton b = Object.Instantiate(passengerButtonPrefab, panel);
+        PassengerButton b = Object.Instantiate(Resources.Load<PassengerButton>("UI/PassengerButton"), panel);
         b.Initialize(this);
         return b;
     }
