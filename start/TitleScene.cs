@@ -311,13 +311,14 @@ public static class TitleScene
     }
 
     // The lists of the menus the Status tab opens: the panel their capsules are spawned in, the display shown when
-    // there are none and the preview of the selected one.
+    // there are none (it holds the selection then) and the preview of the selected one.
     static T CapsuleList<T>(MenuWindow menu) where T : PagedButtonList
     {
         var list = Make<T>("List", menu.transform);
         list._w = menu;
         list.listTransform = list.unlockedPanel = Make<Transform>("Capsules", list.transform);
         list.emptyDisplay = Make<Image>("Empty", list.transform);
+        list.emptyDisplay.gameObject.AddComponent<Button>();
         list.nothingHereObject = new GameObject("NothingHere");
         list.nothingHereObject.transform.SetParent(list.transform, false);
         list.allListElements = new System.Collections.Generic.List<Selectable>();
@@ -420,8 +421,6 @@ public static class TitleScene
         techniques.buttonList = CapsuleList<TechButtonList>(techniques);
         techniques.buttonList.techMenu = techniques;
         techniques.thumbnail = techniques.buttonList.thumbnail;
-        // With no adaptation learned, the empty display holds the selection
-        techniques.buttonList.emptyDisplay.gameObject.AddComponent<Button>();
         status.techMenu = techniques;
 
         var file = CrabFile.current;

@@ -128,7 +128,7 @@ public class PassengerButtonList : PagedButtonList {
 
             KeepUpdatingCapsuleButtonScale.main.AddItem(capsuleButton);
         }
-        if (_startingSelectedObject == null) _startingSelectedObject = firstButton;
+        if (_startingSelectedObject == null) _startingSelectedObject = firstButton != null ? firstButton : emptyDisplay.GetComponent<Selectable>();
 
         isEmpty = navigationList.Count == 0;
         if (navigationList.Count == 0) {
