@@ -9,7 +9,8 @@ namespace Tests
 {
     public class ItemTests : LoopTest
     {
-        // The save the title's New Game makes, held by the GameManager as CrabFile.current; the master item list; the player.
+        // The save the title's New Game makes, held by the GameManager as CrabFile.current (the master item list is the
+        // test's own, see LoopTest); the player.
         readonly CrabFile file;
         readonly InventoryData inv;
         readonly Player player;
@@ -23,9 +24,6 @@ namespace Tests
             file.NewGameInitial();
             GameManager.instance.activeCrabfile = file;
             inv = file.inventoryData;
-            Engine.AddResource("Singletons/inventory_items", new TextAsset("{}"));
-            InventoryMasterList.instance = ScriptableObject.CreateInstance<InventoryMasterList>();
-            InventoryMasterList.instance._inventoryList = new List<CollectableItemData>();
             player = new GameObject("Player").AddComponent<Player>();
             PassengerManager._instance = new GameObject("PassengerManager").AddComponent<PassengerManager>();
         }
