@@ -498,6 +498,7 @@ public static class TitleScene
         gui.pauseMenu.saveFileThumbnail = SaveThumbnail(gui.pauseMenu.transform);
         var status = StatusPanelViews(Window<StatusPanel>("Status", gui.pauseMenu.transform, false), gui.pauseMenu);
         gui.pauseMenu.options = Window<OptionsMenu>("Options", gui.pauseMenu.transform);
+        OptionRows(gui.pauseMenu.options);
         gui.pauseMenu.tutorialPanel = TutorialPanelViews(Window<TutorialPanel>("Tutorials", gui.pauseMenu.transform, false));
         gui.pauseMenu.debugPanel = Window<DebugPanel>("Debug", gui.pauseMenu.transform, false);
         gui.pauseMenu.testGymPanel = Window<TestGymPanel>("TestGym", gui.pauseMenu.transform, false);

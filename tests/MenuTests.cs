@@ -221,6 +221,11 @@ namespace Tests
             Engine.PressKey(KeyCode.PageDown);
             Engine.Run(2);
             Assert.Same(pauseMenu.options, pauseMenu.tabs[pauseMenu.currentTabIndex]);
+            Assert.Same(pauseMenu.options.GetStartingSelectedObject().gameObject, EventSystem.current.currentSelectedGameObject);
+            float volume = AudioManager.masterVol;
+            Engine.PressKey(KeyCode.RightArrow);
+            Engine.Run(1);
+            Assert.Equal(volume + 0.1f, UserSettings.GetSlider("MasterVolume"), 3);
             Engine.PressKey(KeyCode.PageUp);
             Engine.Run(2);
             Assert.Same(status, pauseMenu.tabs[pauseMenu.currentTabIndex]);
