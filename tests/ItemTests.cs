@@ -263,18 +263,12 @@ namespace Tests
 
         // J12: from the pause menu's Status tab, Return on the first stowaway slot opens the stowaways' menu on the held
         // ones; Return on one wears it through its button (its mods count), one past the weight limit is refused; I closes
-        // the menu and the slot and the ATK text show the worn one; Return on it again takes it off and its attack with it.
+        // the menu and the slot and the ATK text show the worn one. Saved, it is worn again after Continue; Return on it
+        // takes it off and its attack with it.
         [Fact]
         public void Stowaway_worn_from_the_status_tabs_menu_within_the_weight_limit_counts_its_stats()
         {
-            GameManager.instance = null;
-            Player.instance = null;
-            PassengerManager._instance = null;
-            MenuTests.Title();
-            var light = Item<StowawayCollectable>("Limpet");
-            light.weight = 1;
-            light.modList = new[] { new StowawayMod { stowawayModType = StowawayModType.Luck, modValue = 2f } };
-            light.stats = new[] { new StatBlock.GameStat(StatBlock.TYPE.PERSONAL, StatBlock.STAT.ATTACK, level: 7) };
+            var light = Limpet();
             var heavy = Item<StowawayCollectable>("Barnacle");
             heavy.weight = GameDataStorage.stowawayWeightMax;
             heavy.modList = new StowawayMod[0];
@@ -302,13 +296,39 @@ namespace Tests
             Engine.Run(3);
             Assert.Equal("2", status.atkText.text);
             Assert.Equal(light.GetLocalizedName(), status.passengerSlots[0].label.text);
+            SaveDataMgr.SaveGameData();
 
+            var dataPath = Engine.PersistentDataPath;
+            Engine.Reset();
+            Engine.PersistentDataPath = dataPath;
+            light = Limpet();
+            Engine.PressKey(KeyCode.DownArrow);
+            Engine.Run(2);
             Engine.PressKey(KeyCode.Return);
-            Engine.Run(3);
-            Engine.PressKey(KeyCode.Return);
-            Engine.Run(3);
+            Engine.Run(240);
+            worn = PassengerManager.instance.activeStowaways;
+            Assert.Same(light, worn[0]);
+            Assert.Equal(7, Player.instance.atk);
+            foreach (var key in new[] { KeyCode.Escape, KeyCode.Escape, KeyCode.Return, KeyCode.Return })
+            {
+                Engine.PressKey(key);
+                Engine.Run(3);
+            }
             Assert.DoesNotContain(light, worn);
             Assert.Equal(0, Player.instance.atk);
+        }
+
+        // The start's title, with a light stowaway of attack 7 in its master list
+        StowawayCollectable Limpet()
+        {
+            MenuTests.ClearSingletons();
+            PassengerManager._instance = null;
+            MenuTests.Title();
+            var light = Item<StowawayCollectable>("Limpet");
+            light.weight = 1;
+            light.modList = new[] { new StowawayMod { stowawayModType = StowawayModType.Luck, modValue = 2f } };
+            light.stats = new[] { new StatBlock.GameStat(StatBlock.TYPE.PERSONAL, StatBlock.STAT.ATTACK, level: 7) };
+            return light;
         }
     }
 }

@@ -59,6 +59,20 @@ public class Loader : MonoBehaviour
                 place = GameManager.instance.SpawnAtWorldIndex();
             }
             GameManager.instance.CreatePlayer(place.spawnPoint, place.spawnForward);
+            // and wears again the stowaways it wore, each in its own slot
+            PassengerManager passengers = PassengerManager.instance;
+            for (int i = 0; i < CrabFile.current.inventoryData.equippedStowaways.Length; i++)
+            {
+                while (passengers.activeStowaways.Count <= i)
+                {
+                    passengers.activeStowaways.Add(null);
+                }
+                StowawayCollectable stowaway = InventoryData.LookupEquippedStowaway(i);
+                if (stowaway != null)
+                {
+                    passengers.EquipPassenger(stowaway, i, false);
+                }
+            }
         }
         // A new game opens on the level's intro cutscene
         IntroCutscene intro = FindObjectOfType<IntroCutscene>();
