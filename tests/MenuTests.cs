@@ -185,8 +185,9 @@ namespace Tests
 
         // J26: in the level, Escape opens the pause menu on its Status tab and pauses the game, its timer run out: the
         // tutorial prompt shows the next tutorial, Escape closes it and the menu stays; Return on a technique slot opens
-        // the techniques' menu, whose Escape leaves the pause menu open; the tab keys switch its tabs; Escape again
-        // closes it and play goes on; a third Escape opens it again on its tab, with no prompt.
+        // the techniques' menu, whose Escape leaves the pause menu open; the tab keys switch its tabs, the Options tab on
+        // its first volume, which Right raises; Escape again closes it and play goes on; a third Escape opens it again on
+        // its tab, with no prompt.
         [Fact]
         public void PauseMenu_opens_on_escape_in_the_level_pausing_the_game_and_closes_on_escape_again()
         {
