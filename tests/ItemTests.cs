@@ -263,8 +263,8 @@ namespace Tests
 
         // J12: from the pause menu's Status tab, Return on the first stowaway slot opens the stowaways' menu on the held
         // ones; Return on one wears it through its button (its mods count), one past the weight limit is refused; I closes
-        // the menu and the slot and the ATK text show the worn one. Saved, it is worn again after Continue; Return on it
-        // takes it off and its attack with it.
+        // the menu and the slot and the ATK text show the worn one. Each new crab after a death counts it once. Saved, it
+        // is worn again after Continue; Return on it takes it off and its attack with it.
         [Fact]
         public void Stowaway_worn_from_the_status_tabs_menu_within_the_weight_limit_counts_its_stats()
         {
@@ -296,6 +296,14 @@ namespace Tests
             Engine.Run(3);
             Assert.Equal("2", status.atkText.text);
             Assert.Equal(light.GetLocalizedName(), status.passengerSlots[0].label.text);
+            for (int death = 0; death < 2; death++)
+            {
+                var before = Player.instance;
+                before.TakeDamage(1000f);
+                Engine.Run(60);
+                Assert.NotSame(before, Player.instance);
+                Assert.Equal(7, Player.instance.atk);
+            }
             SaveDataMgr.SaveGameData();
 
             var dataPath = Engine.PersistentDataPath;

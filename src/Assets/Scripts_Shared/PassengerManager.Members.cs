@@ -8,6 +8,7 @@ public partial class PassengerManager
     public List<GameObject> chums = new List<GameObject>();
     public GameObject ppZone;
     StatBlock.GameStat[] appliedStats = new StatBlock.GameStat[0];
+    Player appliedTo;
 
     public void UpdateStats()
     {
@@ -15,13 +16,18 @@ public partial class PassengerManager
     }
 
     // Takes the stats last given to the player back, then gives it the current totals (none when !add); it keeps its
-    // own copy, since SetPassengerEffects clears the totals before it counts them again
+    // own copy, since SetPassengerEffects clears the totals before it counts them again. A new crab (a respawn) never
+    // held the last ones, so nothing is taken from it
     public void AddStatsFromPassengers(bool add, bool keepApplied)
     {
         Player p = Player.instance;
         if (p == null || keepApplied) return;
-        foreach (var stat in appliedStats) ApplyStat(p, stat, -1);
+        if (appliedTo == p)
+        {
+            foreach (var stat in appliedStats) ApplyStat(p, stat, -1);
+        }
         appliedStats = add && totalStatModifiers != null ? (StatBlock.GameStat[])totalStatModifiers.Clone() : blankStatArray;
+        appliedTo = p;
         foreach (var stat in appliedStats) ApplyStat(p, stat, 1);
     }
 

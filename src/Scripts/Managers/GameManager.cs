@@ -1781,6 +1781,7 @@ public class GameManager : MonoBehaviour
 		InventorySystemUI.currentRoot = null;
 
 		player = spawn.GetComponent<Player>();
+		passengerManager.UpdateStats();
 		_events.OnPlayerCreated?.Invoke();
 	}
 
