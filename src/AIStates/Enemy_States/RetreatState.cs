@@ -49,7 +49,7 @@ public class RetreatState : EnemyState
 		state = animationName;
 
 		float ikBlend = enemy.forceIKActive ? 1f : 0f;
-		while (enemy.animator.GetCurrentAnimatorStateInfo(0).IsName(animationName)) {
+		while (enemy.animator.GetCurrentAnimatorStateInfo(0).IsName(animationName) || enemy.animator.GetNextAnimatorStateInfo(0).IsName(animationName)) {
 			float targetWeight = aim ? 1f : 0f;
 			ikBlend = Mathf.MoveTowards(ikBlend, targetWeight, 5f * Time.unscaledDeltaTime);
 			enemy.ForceIKActive(ikBlend > 0.5f);
