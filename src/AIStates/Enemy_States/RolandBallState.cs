@@ -121,12 +121,15 @@ public class RolandBallState : EnemyState
         roland.ball.roll.Roll(Time.fixedDeltaTime * rollForce * 3f * transform.forward);
 
         rolling = true;
-        roland.ball.bounce.OnBumped.AddListener(delegate {
-            if (roland.ball.bounce.forceScale >= 50f) {
-                BumpWall(Util.GetFloor(transform));
-                roland.vfx.bounceVFX.Spawn(transform.position, Vector3.up);
-            }
-        });
+        if (!bumpListenerAdded) {
+            bumpListenerAdded = true;
+            roland.ball.bounce.OnBumped.AddListener(delegate {
+                if (roland.ball.bounce.forceScale >= 50f) {
+                    BumpWall(Util.GetFloor(transform));
+                    roland.vfx.bounceVFX.Spawn(transform.position, Vector3.up);
+                }
+            });
+        }
 
         while (rolling == false)
             yield return null;
@@ -244,6 +247,7 @@ public class RolandBallState : EnemyState
 
     public Vector3 cachedBumpVelocity;
     public bool _bumped, _rolling;
+    private bool bumpListenerAdded;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void BumpWall(Vector3 normal) {
@@ -276,6 +280,7 @@ public class RolandBallState : EnemyState
         roland.ball.roll.enabled = false;
         enemy.animator.SetTrigger(AnimParam.HitWallTrig);
         roland.comp.Unroll();
+        bumpListenerAdded = false;
         crashed = true;
         bounces = currentMaxBounces;
     }
