@@ -97,6 +97,15 @@ public class TopodaCircleState : EnemyState
                     enemy._forward = GetCurrentTargetPosition() + GetCurrentTargetForward() * 1f - enemy.transform.position;
                 }
 
+                if (!enemy.agent.enabled)
+                {
+                    enemy.rb.velocity = Vector3.ProjectOnPlane(GetPatrolVector(), Vector3.up).normalized * enemy.agent.speed * patrolSpeedMultiplier;
+                }
+                else
+                {
+                    enemy.agent.destination = GetCurrentTargetPosition();
+                }
+
                 yield return null;
 
                 distanceFromPath = Vector3.Distance(Util.GetFloor(enemy.transform), GetCurrentTargetPosition());
