@@ -35,6 +35,10 @@ public class VoltaiEquipPlugState : VoltaiState
         enemy.SetLook(transform.forward);
         enemy.agent.updateRotation = false;
         var rotTween = enemy.transform.DOLookAt(enemy.aggroTarget.transform.position, 0.5f);
+        while (!enemy.animator.GetCurrentAnimatorStateInfo(0).IsName("EquipPlug"))
+        {
+            yield return null;
+        }
         while (enemy.animator.GetCurrentAnimatorStateInfo(0).IsName("EquipPlug"))
         {
             yield return null;
