@@ -87,10 +87,10 @@ public class Ally : MonoBehaviour
             if (playerUnderwaterDepth > 0f) {
                 Vector3 swimUpwards = enemy.transform.position + Vector3.up * (playerUnderwaterDepth - waterTop);
                 enemy.cc.velocity = Vector3.zero;
-                transform.position = Vector3.MoveTowards(enemy.transform.position, swimUpwards, Time.fixedDeltaTime * swimSpeed);
+                transform.position = Vector3.MoveTowards(enemy.transform.position, swimUpwards, Time.deltaTime * swimSpeed);
             } else {
                 enemy.cc.useGravity = false;
-                enemy.cc.velocity = Vector3.Lerp(enemy.cc.velocity, Vector3.up * -0.002f, Time.fixedDeltaTime * 35f);
+                enemy.cc.velocity = Vector3.Lerp(enemy.cc.velocity, Vector3.up * -0.002f, Time.deltaTime * 35f);
                 enemy.cc.hasControlToken = controlToken.AIAnim;
             }
         } else {
