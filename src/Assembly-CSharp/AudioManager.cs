@@ -860,7 +860,7 @@ public partial class AudioManager
 
     public static void SetMusicMuted(float value)
     {
-        AudioManager.musicMuted = true;
+        AudioManager.musicMuted = value != 0f;
     }
 
 
