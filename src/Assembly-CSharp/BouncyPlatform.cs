@@ -105,7 +105,7 @@ public class BouncyPlatform : MonoBehaviour
         Player p = entity.GetComponent<Player>();
 
 
-        float upForceComputable = Mathf.Min(20f, entity.rb.velocity.y); //Hard cap of 20 force
+        float upForceComputable = Mathf.Min(20f, Mathf.Abs(entity.rb.velocity.y)); //Hard cap of 20 force
 
         float forceMod = p != null? p.pState == Player.PlayerState.Glide? 1.25f : 1f : 1f;
 
