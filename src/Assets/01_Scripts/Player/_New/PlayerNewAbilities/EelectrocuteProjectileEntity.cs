@@ -40,7 +40,7 @@ public class EelectrocuteProjectileEntity : ProjectileEntity
 
         Entity target = Search();
         yield return 0;
-        if (target == null) Destroy(gameObject);
+        if (target == null) { Destroy(gameObject); yield break; }
 
         ParticleSystem electrocuteFX_Instance = Instantiate(electrocuteFX);
         electrocuteFX_Instance.transform.position = toSearch.GetCenter();
