@@ -132,12 +132,12 @@ public class LevelPanel : MenuWindow
     }
     public void SetStatDisplay(int type)
     {
-        int count = 0;
+        int count = -1;
         int levelSelect = 0;
         while(levelSelect==0)
         {
             count++;
-            levelSelect = counters[count].level>0? count: 0;
+            levelSelect = counters[count].level>0? count+1: 0;
         }
         ThumbnailWindow.SetValues(((PlayerLevel)counters[count].levelUpID).phraseKey);
         ThumbnailWindow.Refresh();
@@ -164,6 +164,10 @@ public class LevelPanel : MenuWindow
         }
         else if(totalBuyCost>(Level.instance.levelBuyMode?refundTotal:0) && !canAffordBuy)
         {
+            if (CantAfford!=null)
+            {
+                StopCoroutine(CantAfford);
+            }
             CantAfford = StartCoroutine(CantAffordRoutine());
         }
     }
@@ -192,6 +196,10 @@ public class LevelPanel : MenuWindow
             }
             else if(totalBuyCost>(Level.instance.levelBuyMode?refundTotal:0) && !canAffordBuy)
             {
+                if (CantAfford!=null)
+                {
+                    StopCoroutine(CantAfford);
+                }
                 CantAfford = StartCoroutine(CantAffordRoutine());
             }
         }
@@ -412,10 +420,10 @@ public class LevelPanel : MenuWindow
             {
                 if(buyArray[i]>0)
                 {
-                    for (int j = 0; j < counters[i].level; j++)
+                    for (int j = 0, n = buyArray[i]; j < n; j++)
                     {
                         buyArray[i]--;
-                        CrabFile.current.SetLevel((int)PlayerLevel.GetByIndex(Level.instance.Levelpos+j).level);
+                        CrabFile.current.SetLevel((int)PlayerLevel.GetByIndex(Level.instance.Levelpos).level);
                     }
                 }
             }
