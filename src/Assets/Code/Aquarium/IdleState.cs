@@ -304,7 +304,7 @@ public class IdleState : EnemyState
     {
         if (enemy.aggroTarget)
         {
-            if (Mathf.Abs(90 - Vector3.Angle(enemy.neutralForward, enemy.aggroTarget.transform.position - enemy.transform.position)) > 90 - enemy.visualAggroAngle / 2)
+            if (Vector3.Angle(enemy.neutralForward, enemy.aggroTarget.transform.position - enemy.transform.position) > enemy.visualAggroAngle / 2)
             {
                 return false;
             }
@@ -460,7 +460,7 @@ public class IdleState : EnemyState
         // test for transition to aggro
         if (!preventAutomaticAggro && TestTargetVisible())
         {
-            StartCoroutine(StartAggroRoutine());
+            currentState = State.Aggro;
             return;
         }
 
@@ -517,10 +517,11 @@ public class IdleState : EnemyState
 #if DEBUG_ENEMIES
             Debug.DrawRay(ray.origin, ray.direction * 5, Color.red, 0.3f);
 #endif
-            Physics.Raycast(ray, out wanderCastHit);
+            bool hit = Physics.Raycast(ray, out wanderCastHit);
 
             lookForward = (anglePoint + new Vector3(0, -1, 0)).normalized;
-            return wanderCastHit.point;
+            if (hit)
+                return wanderCastHit.point;
         }
         lookForward = anglePoint.normalized;
 
@@ -622,6 +623,10 @@ public class IdleState : EnemyState
         if(skippedIdle == false && nextPatrolNode.TryGetComponent<AIState>(out var skipped))
         {
             skippedIdle = true;
+            if(nextPatrolCycle.Count <= 0)
+            {
+                ResetPatrolCycle();
+            }
             nextPatrolNode = nextPatrolCycle[0];
             nextPatrolCycle.RemoveAt(0);
         }
@@ -675,7 +680,7 @@ public class IdleState : EnemyState
 
     public void Aggro()
     {
-        StartCoroutine(StartAggroRoutine());
+        currentState = State.Aggro;
     }
 
     public override void OnBreak()
@@ -733,7 +738,9 @@ public class IdleState : EnemyState
                     }
                     if(distance < behavior.repelRadiusMinMax.x)
                     {
-                        behavior.enemy.spawnPos = other.enemy.spawnPos = (behavior.enemy.spawnPos + other.enemy.spawnPos)/2 + fallback * 1.1f;
+                        var midpoint = (behavior.enemy.spawnPos + other.enemy.spawnPos)/2;
+                        behavior.enemy.spawnPos = midpoint + fallback * 1.1f;
+                        other.enemy.spawnPos = midpoint - fallback * 1.1f;
                     }
                     else
                     {
