@@ -41,7 +41,8 @@ public class LobsterJoustState : MeleeAttackState
             return;
 
         // if we're moving past the player / target, then refresh our timer (which requires the aim timer value to pass before attacking)
-        if (((enemy.target.transform.position - enemy.transform.position) - (enemy.target.transform.position - enemy.previousPosition)) != enemy.neutralForward)
+        Vector3 moved = enemy.transform.position - enemy.previousPosition;
+        if (Vector3.Dot(moved, enemy.target.transform.position - enemy.transform.position) < 0 && Vector3.Dot(moved, enemy.target.transform.position - enemy.previousPosition) >= 0)
             lastRanPastPlayer = Time.time;
     }
 }
