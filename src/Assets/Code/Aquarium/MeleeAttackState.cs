@@ -181,12 +181,12 @@ public class MeleeAttackState : EnemyState
             if (aimTime > 0)
             {
                 aimSpeedMultiplier = Mathf.Clamp01(t / aimTime);
-                t += Time.deltaTime;
             }
             else
             {
                 aimSpeedMultiplier = 1.0f;
             }
+            t += Time.deltaTime;
 
             UpdateAim();
 
@@ -212,7 +212,7 @@ public class MeleeAttackState : EnemyState
                 }
             }
 
-            if (t >= aimTime)
+            if (t >= aimTime + chaseTime)
             {
                 break;
             }
@@ -267,7 +267,7 @@ public class MeleeAttackState : EnemyState
         var desiredDirection = getDirection.normalized;
         float angleRads = Mathf.Abs(Vector3.SignedAngle(enemy.forward, desiredDirection, Vector3.up) * Mathf.Deg2Rad);
 
-        var dir = Vector3.Slerp(forwardDirection, desiredDirection, Mathf.Clamp(rotationStepRads / angleRads, 0, 1));
+        var dir = Vector3.Slerp(forwardDirection, desiredDirection, angleRads > 0.0f ? Mathf.Clamp(rotationStepRads / angleRads, 0, 1) : 1.0f);
 
         forwardDirection = dir;
     }
