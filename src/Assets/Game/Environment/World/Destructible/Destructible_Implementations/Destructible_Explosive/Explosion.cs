@@ -139,6 +139,7 @@ public class Explosion : Entity
 		Explosion b = g.GetComponent<Explosion>();
 		b.source = source;
 		b.size = size;
+		if (b.activated) g.transform.localScale = b.defaultSize * size;
 		return b;
 	}
 
