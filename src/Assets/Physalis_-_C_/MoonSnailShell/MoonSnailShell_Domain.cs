@@ -134,6 +134,8 @@ public class MoonSnailShell_Domain : MoonSnailShell
         GameObject instance = Instantiate(particle);
         instance.transform.position = gameObject.transform.position;
 
+        p.parent = null;
+        v.parent = null;
         UnityEngine.Object.Destroy(gameObject);
         yield return new WaitForSeconds(5f);
 
