@@ -70,7 +70,8 @@ public class MovingObjectSounds : MonoBehaviour
             frameEnabled++;
         }
 
-        speed = Mathf.SmoothStep(speed, Vector3.Distance(previousPosition, transform.localPosition) / Time.deltaTime, Time.deltaTime * 30);
+        if (Time.deltaTime > 0)
+            speed = Mathf.SmoothStep(speed, Vector3.Distance(previousPosition, transform.localPosition) / Time.deltaTime, Time.deltaTime * 30);
 
         previousPosition = transform.localPosition;
 
