@@ -88,9 +88,10 @@ public class EnemyView : EntityView
         Timing.KillCoroutines(gameObject);
 
         Jukebox.activeEnemies.Remove(this);
-        EntityAsCrab.transform.position = Player.instance.transform.position;
+        if (EntityAsCrab != null)
+            EntityAsCrab.transform.position = Player.instance.transform.position;
 
-        Destroy(EntityAsCrab.gameObject, 2);
+        Destroy(EntityAsCrab != null ? EntityAsCrab.gameObject : gameObject, 2);
     }
 
     public void StopAllVFX()
