@@ -233,7 +233,7 @@ public class Player : Character
     public readonly PlayerMonoBehaviourActions PlayerActions = new PlayerMonoBehaviourActions();
 
     float lastJumpTime = float.NegativeInfinity;
-    float dodgeEndTime, lastDodgeTime = float.NegativeInfinity;
+    float dodgeEndTime, dodgeInvincibilityEndTime, lastDodgeTime = float.NegativeInfinity;
 
     public override bool isPlayer { get { return true; } }
     public override TEAM team { get { return TEAM.Player; } }
@@ -426,6 +426,7 @@ public class Player : Character
         }
         if (inDodge)
         {
+            if (Time.time >= dodgeInvincibilityEndTime) dodgeInvincibility = false;
             if (Time.time >= dodgeEndTime) { inDodge = dodgeInvincibility = stepbackDodge = false; }
             return;
         }
@@ -479,6 +480,7 @@ public class Player : Character
         inDodge = true;
         dodgeInvincibility = frames > 0;
         MakeInvincible(frames * Time.fixedDeltaTime);
+        dodgeInvincibilityEndTime = Time.time + frames * Time.fixedDeltaTime;
         dodgeEndTime = Time.time + time;
         if (animator != null) animator.SetTrigger("Dodge");
     }
