@@ -80,6 +80,8 @@ public class PlayerAttackBehavior : CharacterAttackBehavior {
             case Player.BufferedAction.ACTIONTYPE.MELEE:
                 if (player.umami - umamiCostOverride <= 0 && !buffer.attackType.noUmamiRequirement() && umamiCostOverride != 0) {
                     player._attacking = false;
+                    attack = null;
+                    target = null;
                     return;
                 }
                 player.SetMomentum(0);
@@ -124,6 +126,10 @@ public class PlayerAttackBehavior : CharacterAttackBehavior {
     }
 
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
+        if (attack == null) {
+            animator.Play(blendTree);
+            return;
+        }
         attack.runningTime += Time.deltaTime;
         stateLength = animator.GetCurrentAnimatorStateInfo(0).length;
         progress = attack.runningTime / animator.GetCurrentAnimatorStateInfo(0).length;
