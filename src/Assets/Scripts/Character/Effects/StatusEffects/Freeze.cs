@@ -4,6 +4,8 @@ public class Freeze : StatusEffect
 {
     public float slowdownAmount;
     public float hitPause;
+    private float removedTimeScale;
+    private float removedMoveTimeScale;
 
     public Freeze(float time, float slowdownAmount) : base("Freeze", time)
     {
@@ -23,9 +25,11 @@ public class Freeze : StatusEffect
             // Reduce the timescale while maintaining scaling
             float num = SinWaveSlowdown(c);
 
-            c.timeScale -= c.timeScale * num;
-            c.moveTimeScale -= c.moveTimeScale * num;
-            (c as Enemy)?.Interruptible = false;
+            removedTimeScale = c.timeScale * num;
+            removedMoveTimeScale = c.moveTimeScale * num;
+            c.timeScale -= removedTimeScale;
+            c.moveTimeScale -= removedMoveTimeScale;
+            if (c is Enemy e) e.Interruptible = false;
             c.animator.SetBool("IsFrozen", true);
             c.Shocked = true;
             ParticlePool.InstantiateParticle("IceParticleSystem", target.transform.position, target.transform.rotation, c.transform);           
@@ -39,9 +43,9 @@ public class Freeze : StatusEffect
         {
             float num = SinWaveSlowdown(c);
 
-            c.timeScale += c.timeScale * num;
-            c.moveTimeScale += c.moveTimeScale * num;
-            (c as Enemy)?.Interruptible = true;
+            c.timeScale += removedTimeScale;
+            c.moveTimeScale += removedMoveTimeScale;
+            if (c is Enemy e) e.Interruptible = true;
             c.animator.SetBool("IsFrozen", false);
             c.Shocked = false;
             c.ResetShocked();
