@@ -15,12 +15,15 @@ public class IntroCutscene : MonoBehaviour
 
     public bool playingScene;
 
+    private System.Action<Scene, LoadSceneMode> sceneLoadedHandler;
+
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Start()
     {
         if (!ProgressManager.Instance.CheckProgress("FutureIntroLoanSharkChat")) return;
         ProgressManager.Instance.OnProgressUpdate += OnSceneLoaded;
-        SceneManager.sceneLoaded += SceneManager_sceneLoaded;
+        sceneLoadedHandler = SceneManager_sceneLoaded;
+        SceneManager.sceneLoaded += sceneLoadedHandler;
 
         void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
         {
@@ -34,13 +37,15 @@ public class IntroCutscene : MonoBehaviour
     public void OnDestroy()
     {
         ProgressManager.Instance.OnProgressUpdate -= OnSceneLoaded;
+        SceneManager.sceneLoaded -= sceneLoadedHandler;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     [ContextMenu("Force play scene")]
     public void OnSceneLoaded()
     {
-
+        if (playingScene) return;
+        playingScene = true;
 
         Debug.LogWarning("SCENE LOADED");
         Debug.LogWarning("Current: " + SceneManager.GetActiveScene().name);
