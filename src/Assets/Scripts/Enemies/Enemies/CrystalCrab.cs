@@ -61,16 +61,16 @@ public class CrystalCrab : Crab
         
         Vector3 hitReverse = Quaternion.AngleAxis(relativeAngle, Vector3.up) * raycastHit.normal;
         
-        StartCoroutine(ShatterCrystal(crystalSummon, Random.Range(crystalLifetime.x, crystalLifetime.y), crystalBreakParticle));
-        crystalSummon.transform.position = raycastHit.point;
-        crystalSummon.transform.up = raycastHit.normal;
+        GameObject centerCrystal = Instantiate(crystalSummon, raycastHit.point, Quaternion.identity);
+        centerCrystal.transform.up = raycastHit.normal;
+        StartCoroutine(ShatterCrystal(centerCrystal, Random.Range(crystalLifetime.x, crystalLifetime.y), crystalBreakParticle));
         
         if(horizontalLines) hitReverse = new Vector3(hitReverse.x, 0, hitReverse.z).normalized;
         for (int i = 1; i < lines; i++)
         {
             Vector3 newPos = raycastHit.point - hitReverse * ((distance / lines) * i);
             Vector3 newPosOppo = raycastHit.point + hitReverse * ((distance / lines) * i);
-            if(Physics.Raycast(newPos + (Vector3.up * 2.5f), Vector3.down, out var newHit,1, GameManager.GetTerrainDetectionLayermask()))
+            if(Physics.Raycast(newPos + (Vector3.up * 2.5f), Vector3.down, out var newHit,5f, GameManager.GetTerrainDetectionLayermask()))
             {
                 GameObject newCrystal = Instantiate(crystalSummon, newHit.point, Quaternion.identity);
                 newCrystal.transform.up = newHit.normal;
@@ -79,7 +79,7 @@ public class CrystalCrab : Crab
 
                 StartCoroutine(ShatterCrystal(newCrystal, Random.Range(crystalLifetime.x, crystalLifetime.y), crystalBreakParticle));
             }
-            if(Physics.Raycast(newPosOppo + (Vector3.up * 2.5f), Vector3.down, out var newHitOppo,1, GameManager.GetTerrainDetectionLayermask()))
+            if(Physics.Raycast(newPosOppo + (Vector3.up * 2.5f), Vector3.down, out var newHitOppo,5f, GameManager.GetTerrainDetectionLayermask()))
             {
                 GameObject newCrystal = Instantiate(crystalSummon, newHitOppo.point, Quaternion.identity);
                 newCrystal.transform.up = newHitOppo.normal;
@@ -96,15 +96,15 @@ public class CrystalCrab : Crab
         const int circles = 4; // + center
 
         float section = 360f / crystalSlam_Count;
-        StartCoroutine(ShatterCrystal(crystalSummon, Random.Range(crystalLifetime.x, crystalLifetime.y), crystalBreakParticle));
-        crystalSummon.transform.position = aggroTarget.transform.position;
+        GameObject centerCrystal = Instantiate(crystalSummon, aggroTarget.transform.position, Quaternion.identity);
+        StartCoroutine(ShatterCrystal(centerCrystal, Random.Range(crystalLifetime.x, crystalLifetime.y), crystalBreakParticle));
         
         for (int i = 0; i < crystalSlam_Count; i++)
         {
             Vector3 direction = Quaternion.AngleAxis(section * i, Vector3.up) * transform.forward;
             
             Ray newRay = new Ray(aggroTarget.transform.position - (direction * radius), Vector3.up * 50);
-            Physics.Raycast(newRay, out RaycastHit finalHit, 100, GameManager.GetTerrainDetectionLayermask());
+            bool hasFinalHit = Physics.Raycast(newRay, out RaycastHit finalHit, 100, GameManager.GetTerrainDetectionLayermask());
             
             DrawExtentions.Wait(5);
             for (int j = 1; j < circles; j++)
@@ -114,7 +114,7 @@ public class CrystalCrab : Crab
 
                 Vector3 newPos = Vector3.Lerp(aggroTarget.transform.position - (direction * radius), aggroTarget.transform.position, lerpScale / totalLerpScale);
                 
-                if(Physics.Raycast(newPos + (Vector3.up * 2.5f), Vector3.down, out var newHit,1, GameManager.GetTerrainDetectionLayermask()))
+                if(Physics.Raycast(newPos + (Vector3.up * 2.5f), Vector3.down, out var newHit,5f, GameManager.GetTerrainDetectionLayermask()))
                 {
                     GameObject newCrystal = Instantiate(crystalSummon, newHit.point, Quaternion.identity);
                     newCrystal.transform.up = newHit.normal;
@@ -125,12 +125,14 @@ public class CrystalCrab : Crab
                 }
             }
 
+            if (!hasFinalHit) continue;
+
             if (i == Mathf.FloorToInt(crystalSlam_Count * 0.5f))
             {
                 Vector3 finalPos = finalHit.point;
-                StartCoroutine(ShatterCrystal(crystalSummon, Random.Range(crystalLifetime.x, crystalLifetime.y), crystalBreakParticle));
-                crystalSummon.transform.position = finalPos;
-                crystalSummon.transform.up = finalHit.normal;
+                GameObject finalCrystal = Instantiate(crystalSummon, finalPos, Quaternion.identity);
+                finalCrystal.transform.up = finalHit.normal;
+                StartCoroutine(ShatterCrystal(finalCrystal, Random.Range(crystalLifetime.x, crystalLifetime.y), crystalBreakParticle));
             }
             else
             {
@@ -147,9 +149,9 @@ public class CrystalCrab : Crab
 
     public void SummonCrystal(Vector3 position)
     {
-        StartCoroutine(ShatterCrystal(crystalSummon, Random.Range(crystalLifetime.x, crystalLifetime.y), crystalBreakParticle));
-        crystalSummon.transform.position = position;
-        crystalSummon.transform.up = Vector3.up;
+        GameObject newCrystal = Instantiate(crystalSummon, position, Quaternion.identity);
+        newCrystal.transform.up = Vector3.up;
+        StartCoroutine(ShatterCrystal(newCrystal, Random.Range(crystalLifetime.x, crystalLifetime.y), crystalBreakParticle));
     }
 
 
