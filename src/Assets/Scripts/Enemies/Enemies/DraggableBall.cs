@@ -35,9 +35,9 @@ public class DraggableBall : MonoBehaviour
 
     public Vector3 VectorToPosition(Vector3 pos)
     {
-        Vector3 dir = transform.position - pos;
+        Vector3 dir = pos - transform.position;
         float mag = dir.magnitude;
 
-        return dir.normalized / mag;
+        return dir.normalized * mag;
     }
 }
