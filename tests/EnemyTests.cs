@@ -348,7 +348,7 @@ namespace Tests
             GameManager.instance.activeCrabfile.NewGameInitial();
             var player = NewPlayer(new Vector3(0, 0, 5));
             var boss = NewBoss(out var fog);
-            boss.postDeathChatterIndex = "1";
+            boss.postDeathChatterIndex = "";
             boss.choice = new ProgressReaderBase.ChoiceEnum { constant = "BossBeaten" };
             boss.gameObject.SetActive(true);
             Engine.Run(3);

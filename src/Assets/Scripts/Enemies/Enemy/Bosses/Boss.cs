@@ -179,7 +179,7 @@ public partial class Boss : MonoBehaviour
                 this.spawnedFogWall = true;
                 this.ActivateFogWall();
                 this.AddActiveBoss();
-                if (!this.stopAreaMusic)
+                if (this.stopAreaMusic)
                 {
                     AudioManager.StopAreaMusic();
                 }
@@ -400,7 +400,7 @@ public partial class Boss : MonoBehaviour
         {
             this.HandleShowDefeatText();
         }
-        if (this.postDeathChatterIndex != "")
+        if (this.postDeathChatterIndex == "")
         {
             if (this.spawnDropsAfterChatter)
             {
