@@ -24,8 +24,8 @@ public class Bruiser : Crab
             if (this._currentAIState == this.attackState || this._currentAIState == this.chargeState)
             {
                 Vector3 normalized = new Vector3(instance.transform.position.x - base.transform.position.x, 0f, instance.transform.position.z - base.transform.position.z).normalized;
-                Quaternion rotation = Quaternion.FromToRotation(new Vector3(base.transform.up.x, 0f, base.transform.up.z).normalized, normalized.normalized);
-                Quaternion rotation2 = this.headAndBody.rotation * rotation;
+                Quaternion rotation = Quaternion.FromToRotation(new Vector3(this.headAndBody.forward.x, 0f, this.headAndBody.forward.z).normalized, normalized.normalized);
+                Quaternion rotation2 = rotation * this.headAndBody.rotation;
                 this.headAndBody.rotation = Quaternion.Lerp(this.headAndBody.rotation, rotation2, this.lerpSpeed * Time.deltaTime);
                 Vector3 position = base.transform.position + (this.headAndBody.rotation * Vector3.forward).normalized * 1.5f;
                 this.gunkPuddleSpawnPoint.transform.position = position;
