@@ -63,7 +63,7 @@ public class Wizard : Character
         lookVector.y = 0;
 
 		//Check if we overshot our destination
-		if((moveTarget - transform.position).magnitude > 0.5f && agent.remainingDistance < 0.5f)
+		if(agent.isActiveAndEnabled && agent.isOnNavMesh && (moveTarget - transform.position).magnitude > 0.5f && agent.remainingDistance < 0.5f)
 			SetTargetPosition(transform.position);
 	}
 
@@ -175,10 +175,9 @@ public class Wizard : Character
 				if(grounded && agent.pathPending)
 				{
 					canMove = false;
-					agent.enabled = false;
 				}
-				agent.enabled = true;
-				agent.enabled = grounded;
+				if(agent.enabled != grounded)
+					agent.enabled = grounded;
 				agent.nextPosition = transform.position;
 				navMeshmoveTarget = moveTarget;
 				if(agent.isActiveAndEnabled && agent.isOnNavMesh)
