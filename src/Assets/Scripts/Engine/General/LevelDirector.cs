@@ -236,7 +236,7 @@ public class LevelDirector : MonoBehaviour
 				yield return new WaitUntil(() => op == null || op.isDone);
 			}
 		}
-		ReloadList(scenesToUnload);
+		ReloadList(new List<string>(scenesToUnload));
 	}
 	public void ReloadList(List<string> choice)
     {
@@ -245,7 +245,7 @@ public class LevelDirector : MonoBehaviour
         {
 			scenesToUnload.Add(c);
         }
-		LoadList(scenesToLoad);
+		LoadList(new List<string>(scenesToLoad));
 	}
 	public void LoadList(List<string> chosenList)
     {
@@ -340,7 +340,7 @@ public class LevelDirector : MonoBehaviour
 	public void ChangeLevel(Level newLevel)
     {
 		worldData.currentLevelData.playerLocation.currentLevel = newLevel;
-		StartCoroutine(LoadMains(loadedLevel));
+		StartCoroutine(LoadMains(newLevel));
     }
 
 	public static IEnumerator SwapLevelRoutine(Level destination, int worldIndex)
