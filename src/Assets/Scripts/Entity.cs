@@ -822,7 +822,7 @@ public class Entity : MonoBehaviour
 
             OnSuccessfulHit(e);
 
-            ProcessCachedKnockbackSingle();
+            StartCoroutine(ProcessCachedKnockbackSingle());
 
             if (e.afflictionDamage > 0.0f && !isPlayer && statusEffects != null)
                 statusEffects.AddEffect(e.afflictionType, e.afflictionDamage * (e.afflictionMulti > 0.0f ? e.afflictionMulti : 1.0f));
@@ -832,7 +832,7 @@ public class Entity : MonoBehaviour
                 if (view != null)
                     view.Flash(Color.white, 0.15f);
             
-                ProcessCachedKnockbackSingle();
+                StartCoroutine(ProcessCachedKnockbackSingle());
 
                 if (e.source != null && e.source.isPlayer)
                     Player.GOT_EM_MOMENT_STATIC = true;
@@ -1215,7 +1215,8 @@ public class Entity : MonoBehaviour
                 hitEvent.source = this;
                 hitEvent.hitWeight = hitWeight;
                 hitEvent.damage = damage;
-                hitEvent.knockback = c.FindInParents<Entity>().VectorToEntity(this).normalized * knockback;
+                Entity target = c.FindInParents<Entity>();
+                hitEvent.knockback = Vector3.Scale((target != null ? target.transform.position : c.transform.position) - transform.position, new Vector3(1.0f, 0.0f, 1.0f)).normalized * knockback;
 
                 if(TryGetEntityFromCollider(c, out var entity))
                     foreach(Entity e in entity)
@@ -1333,7 +1334,7 @@ public class Entity : MonoBehaviour
     }
     public static void UpdateAllEntities()
     {
-        foreach(Entity e in ALL_ENTITIES)
+        foreach(Entity e in ALL_ENTITIES.ToArray())
         {
             if((!e.culled || Vector3.Distance(e.transform.position, PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
                 e.UpdateEntity();
@@ -1342,7 +1343,7 @@ public class Entity : MonoBehaviour
 
     public static void UpdateAllCutscene()
     {
-        foreach(Entity e in ALL_ENTITIES)
+        foreach(Entity e in ALL_ENTITIES.ToArray())
         {
             if((!e.culled || Vector3.Distance(e.transform.position, PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
             {
@@ -1352,7 +1353,7 @@ public class Entity : MonoBehaviour
     }
     public static void UpdateAllEntitiesLate()
     {
-        foreach (Entity e in ALL_ENTITIES)
+        foreach (Entity e in ALL_ENTITIES.ToArray())
         {
             if ((!e.culled || Vector3.Distance(e.transform.position, PLAYER_POSITION) < 40.0f) && e.NeedsUpdate && e.gameObject.activeInHierarchy)
             {
