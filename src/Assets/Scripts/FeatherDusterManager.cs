@@ -34,6 +34,8 @@ public class FeatherDusterManager : MonoBehaviour
 
     public IEnumerator UpdateRoutine()
     {
+        while (true)
+        {
         yield return new WaitForFixedUpdate();
 
         foreach (FeatherDuster featherDuster in currentIterator)
@@ -43,5 +45,6 @@ public class FeatherDusterManager : MonoBehaviour
         }
 
         yield return new WaitForFixedUpdate();
+        }
     }
 }
