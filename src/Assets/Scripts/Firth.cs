@@ -620,7 +620,7 @@ public class Firth : Crab
 
     public float GetChanceToTeleportAway()
     {
-        float currentTornadoDist = Vector3.Distance(Player.GetPlayerChestPosition(), waterTornado.transform.position);
+        float currentTornadoDist = Vector3.Distance(Player.GetPlayerChestPosition(), (newTornado != null ? newTornado : waterTornado).transform.position);
         float input = currentTornadoDist.Remap(10f, 15f, 0f, 1f);
         float chance = Mathf.Lerp(chanceToTeleportAway.x, chanceToTeleportAway.y, input);
 
