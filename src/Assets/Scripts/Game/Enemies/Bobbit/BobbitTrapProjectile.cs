@@ -7,10 +7,11 @@ public class BobbitTrapProjectile : ProjectileEntity
     public BobbitTrap trapPrefab;
     public Vector3 startingAngle;
     [HideInInspector] public BobbitTrap.AIData _aiState = new BobbitTrap.AIData();
+    private bool _trapSpawned;
 
     public void OnCollisionStay(Collision collision)
     {
-        if (collision.transform.parent == null || collision.transform.parent.GetComponent<BobbitTrap>() == null)
+        if (!_trapSpawned && (collision.transform.parent == null || collision.transform.parent.GetComponent<BobbitTrap>() == null))
         {
             SpawnBobbitTrap();
         }
@@ -18,6 +19,7 @@ public class BobbitTrapProjectile : ProjectileEntity
 
     public void SpawnBobbitTrap()
     {
+        _trapSpawned = true;
         BobbitTrap trap = Instantiate(trapPrefab, transform.position, transform.rotation);
         trap.gameObject.SetActive(true);
         trap._aiState.target = _aiState.target;
