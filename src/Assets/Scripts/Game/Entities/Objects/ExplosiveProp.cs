@@ -66,6 +66,7 @@ public class ExplosiveProp : Entity
         }
         else
         {
+            exploded = true;
             StartCoroutine(ExplodeRoutine());
         }
     }
