@@ -24,7 +24,7 @@ public class BreakablePillar : Entity
         if (e.damageType == HitEvent.DAMAGETYPE.RANGED || e.damageType == HitEvent.DAMAGETYPE.MELEE)
         {
             hits++;
-            if (hits != 2)
+            if (hits == 2)
             {
                 if (brokenPieces.Length == 0)
                 {
