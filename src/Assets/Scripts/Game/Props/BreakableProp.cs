@@ -240,7 +240,7 @@ public class BreakableProp : Entity
                 float t = 0f;
                 while (Time.timeSinceLevelLoad - start < despawnTime - 0.25f)
                 {
-                    t = Time.timeSinceLevelLoad - start + 2f;
+                    t = Mathf.Clamp01((Time.timeSinceLevelLoad - start - timeBeforeDespawn) / (despawnTime - 0.25f - timeBeforeDespawn));
                     float randomRange = Random.Range(0.95f, 1.05f);
                     yield return null;
                     if (Time.timeSinceLevelLoad - start > timeBeforeDespawn)
@@ -249,7 +249,7 @@ public class BreakableProp : Entity
                         {
                             foreach (Rigidbody rigidbody in brokenRigidbodies)
                             {
-                                rigidbody.transform.localScale = t * rigidbody.transform.localScale;
+                                rigidbody.transform.localScale = (1f - t) * rigidbody.GetComponent<DynamicRenderProperties>().originalLocalScale;
                             }
                         }
                         else
@@ -295,7 +295,7 @@ public class BreakableProp : Entity
                 float t = 0f;
                 while (Time.timeSinceLevelLoad - start < despawnTime - 0.25f)
                 {
-                    t = Time.timeSinceLevelLoad - start + 2f;
+                    t = Mathf.Clamp01((Time.timeSinceLevelLoad - start - timeBeforeDespawn) / (despawnTime - 0.25f - timeBeforeDespawn));
                     float randomRange = Random.Range(0.95f, 1.05f);
                     yield return null;
                     if (Time.timeSinceLevelLoad - start > timeBeforeDespawn)
@@ -304,7 +304,7 @@ public class BreakableProp : Entity
                         {
                             foreach (Rigidbody rigidbody in brokenRigidbodies)
                             {
-                                rigidbody.transform.localScale = t * rigidbody.transform.localScale;
+                                rigidbody.transform.localScale = (1f - t) * rigidbody.GetComponent<DynamicRenderProperties>().originalLocalScale;
                             }
                         }
                         else
