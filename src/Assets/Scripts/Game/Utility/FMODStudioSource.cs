@@ -40,4 +40,13 @@ public class FMODStudioSource : MonoBehaviour
         }
         EventInstance.start();
     }
+
+    private void OnDestroy()
+    {
+        if (EventInstance.isValid())
+        {
+            EventInstance.stop(STOP_MODE.IMMEDIATE);
+            EventInstance.release();
+        }
+    }
 }
