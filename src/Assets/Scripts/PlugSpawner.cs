@@ -115,7 +115,7 @@ public class PlugSpawner : MonoBehaviour
         else
         {
             currentPlug.rb.WakeUp();
-            currentPlug.rb.isKinematic = setNonKinematic;
+            currentPlug.rb.isKinematic = !setNonKinematic;
             currentPlug.transform.position = spawnPoint.position;
             currentPlug.transform.rotation = spawnPoint.rotation;
         }
