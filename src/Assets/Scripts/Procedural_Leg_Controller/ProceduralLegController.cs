@@ -150,6 +150,7 @@ public partial class ProceduralLegController : MonoBehaviour
     }
 
     public static void UpdateBodyTransform(ProceduralLegController c) {
+        if(c.body == null) return;
         c.body.rotation = Quaternion.Slerp(c.body.rotation, c.cachedSelfTransform.rotation, c.bodyTiltLerpSpeed * Time.deltaTime);
         c.legTargetHolder.transform.rotation = c.body.rotation;
 
