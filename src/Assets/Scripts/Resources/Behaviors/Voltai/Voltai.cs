@@ -152,7 +152,6 @@ public class Voltai : Enemy
             plug.LateUpdate();
         }
         entityCanvas.transform.SetPositionAndRotation(heart.transform.position, Quaternion.LookRotation(heart.transform.position - (Camera.main.transform.position), Vector3.up));
-        entityCanvas.transform.localRotation = Quaternion.Euler(Vector3.zero);
         entityCanvas.transform.localRotation = Quaternion.Euler(0, entityCanvas.transform.localEulerAngles.y, 0);
 
         if ((playerPosition.position - transform.position).magnitude <= toasterLerpDisableRadius)
