@@ -42,7 +42,7 @@ public class SettingsOptionsStruct
     public static SettingsOptionsStruct textureQuality = new SettingsOptionsStruct("tex", 0, v => UserSettings.current.SetTextureQuality(v));
     public static SettingsOptionsStruct motionBlurEnabled = new SettingsOptionsStruct("mb", 1, v => UserSettings.current.SetMotionBlur(v == 1));
     public static SettingsOptionsStruct sunShaftsEnabled = new SettingsOptionsStruct("sun", 1, v => UserSettings.current.SetSunShafts(v == 1));
-    public static SettingsOptionsStruct aspectRatio = new SettingsOptionsStruct("res", (int)ResolutionOptions.Aspect16x9, v => UserSettings.SetVSync());
+    public static SettingsOptionsStruct aspectRatio = new SettingsOptionsStruct("res", (int)ResolutionOptions.Aspect16x9, v => UserSettings.SetResolution());
     public static SettingsOptionsStruct displayResolution = new SettingsOptionsStruct("resIndex", 1, v => UserSettings.SetResolution());
 
     static SettingsOptionsStruct[] all
