@@ -412,6 +412,9 @@ public class UserSettings
     public static void InitSettings(bool isPreLoad = false)
     {
         LoadUserSettings();
+
+        if (_defaults == null)
+            _defaults = new UserSettings();
     }
 
     public static void ApplySettings(bool effectResolution = false, bool isPreLoad = false)
@@ -578,7 +581,7 @@ public class UserSettings
         }
 
         //maybe indexing and not using enumcall?
-        switch ((ResolutionOptions)settings.valueTable["res"])
+        switch ((ResolutionOptions)GetInt("res"))
         {
             case ResolutionOptions.Aspect4x3:
 
@@ -693,7 +696,7 @@ public class UserSettings
         UserSettings settings = UserSettings.current;
         int windowChoice = SettingsOptionsStruct.displayMode.GetCurrentIndex();
 
-        switch ((DisplayOptions)settings.valueTable["dis"])
+        switch ((DisplayOptions)GetInt("dis"))
         {
             case DisplayOptions.Windowed:
                 Screen.fullScreenMode = FullScreenMode.Windowed;
