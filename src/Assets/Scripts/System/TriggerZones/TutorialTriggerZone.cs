@@ -43,7 +43,7 @@ public class TutorialTriggerZone : TriggerZone
             {
                 StartCoroutine(DisplayTutorialRoutine());
             } 
-            if (destroyOnEnter)
+            else if (destroyOnEnter)
             {
                 Destroy(gameObject);
             }
@@ -95,6 +95,7 @@ public class TutorialTriggerZone : TriggerZone
             }
         }
 
+        if (destroyOnEnter) Destroy(gameObject);
         yield break;
     }
     
