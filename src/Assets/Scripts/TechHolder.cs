@@ -413,7 +413,7 @@ public class TechHolder : MonoBehaviour
         ParticleSystem shockPS = Instantiate(shockParticle, view.player.playerTr.transform);
         shockPS.transform.localPosition = new Vector3(0, 0, 0);
         dingCounter++;
-        Destroy(shockPS, 0.8f);
+        Destroy(shockPS.gameObject, 0.8f);
         view.OverrideAbilityAnims("Shellshock");
         view.OverrideAbilityAnims("PopOff");
         view.anim.speed = 0.5f;
@@ -423,7 +423,7 @@ public class TechHolder : MonoBehaviour
     {
         view.OverrideAbilityAnims("Sploosh");
         ParticleSystem shockPS = Instantiate(shockParticle, view.player.model.transform);
-        Destroy(shockPS, 0.8f);
+        Destroy(shockPS.gameObject, 0.8f);
         
         AudioManager.PlayOneShot(FMODEvents.instance.slimeStep, gameObject);
         
@@ -465,7 +465,7 @@ public class TechHolder : MonoBehaviour
         view.anim.speed = 0.75f;
         ParticleSystem shockPS = Instantiate(shockParticle, view.player.playerTr.transform);
         shockPS.transform.localPosition = new Vector3(0, 4, 0);
-        Destroy(shockPS, 0.8f);
+        Destroy(shockPS.gameObject, 0.8f);
     }
 
     public void Munch()
@@ -480,7 +480,7 @@ public class TechHolder : MonoBehaviour
         }
         view.OverrideAbilityAnims("Munch");
         ParticleSystem shockPS = Instantiate(shockParticle, view.player.model.transform);
-        Destroy(shockPS, 0.8f);
+        Destroy(shockPS.gameObject, 0.8f);
     }
 
     public bool Shards()
@@ -926,7 +926,7 @@ public class TechHolder : MonoBehaviour
         FMODUnity.RuntimeManager.PlayOneShotAttached(FMODEvents.instance.shellCast, gameObject);
         ParticleSystem shockPS = Instantiate(shockParticle);
         shockPS.transform.position = view.transform.position + view.transform.forward * 5f;
-        Destroy(shockPS, 0.8f);
+        Destroy(shockPS.gameObject, 0.8f);
         view.OverrideAbilityAnims("Cleanse");
 
         Collider[] collidersInRange = Physics.OverlapSphere(shockPS.transform.position, 2.5f, stats.autoAimMask);
