@@ -151,9 +151,9 @@ public static class Util {
         else {
             speed *= PHYSICS_SCALAR;
 
-            float x = FollowLerp(pos.x, end.x, speed, false);
-            float y = FollowLerp(pos.y, end.y, speed, false);
-            float z = FollowLerp(pos.z, end.z, speed, false);
+            float x = pos.x + ((end.x - pos.x) * Time.deltaTime * speed);
+            float y = pos.y + ((end.y - pos.y) * Time.deltaTime * speed);
+            float z = pos.z + ((end.z - pos.z) * Time.deltaTime * speed);
             return new Vector3(x, y, z);
         }
     }
@@ -251,6 +251,9 @@ public static class Util {
         foreach (string s in data.Keys) {
             json += "\"" + s + "\" : \"" + data[s] + "\",\n";
         }
+        if (standalone) {
+            json = json.TrimEnd('\n').TrimEnd(',');
+        }
 
         return json + (standalone ? "}" : "");           
     }
@@ -282,7 +285,7 @@ public static class Util {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string ColorFromH(string text, Color c) {
-        return "<color=#" + text + ">" + text + "</color>"; ;
+        return "<color=#" + ColorUtility.ToHtmlStringRGB(c) + ">" + text + "</color>"; ;
     }
 
 
@@ -304,7 +307,9 @@ public static class Util {
             toRet += list[i];
             toRet += ",";
         }
-        toRet += list[list.Count - 1];
+        if (list.Count > 0) {
+            toRet += list[list.Count - 1];
+        }
         toRet += "]";
         return toRet;
     }
@@ -316,7 +321,9 @@ public static class Util {
             toRet += list[i].name;
             toRet += ",";
         }
-        toRet += list[list.Count - 1].name;
+        if (list.Count > 0) {
+            toRet += list[list.Count - 1].name;
+        }
         toRet += "]";
         return toRet;
     }
@@ -432,6 +439,7 @@ public static class Util {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static int SampleMultinomialWeighted(float[] weights) {
+        weights = (float[])weights.Clone();
         float sum = 0;
         for (int i = 0; i < weights.Length; i++) {
             sum += weights[i];
@@ -454,7 +462,7 @@ public static class Util {
         return j;
     }
 
-    public const string Alphabet = "ABCDEFGHIJKLMNOPQRSTUVQXYZ";
+    public const string Alphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string PluraliseStrings(List<string> strings) {
@@ -956,7 +964,7 @@ public static class Util {
             toRet.success = false;
             return toRet;
         }
-        float firstPart = -initialVelocity / gravityAcceleration;
+        float firstPart = initialVelocity / gravityAcceleration;
         float secondPart = Mathf.Sqrt((initialVelocity * initialVelocity - 2 * gravityAcceleration * deltaY)) / gravityAcceleration;
         float result = firstPart + secondPart;
         if (result > 0) {
