@@ -6,6 +6,6 @@ public class DestroyIfNotPlaying : MonoBehaviour
     public void Update()
     {
         if (!Application.isPlaying)
-            Destroy(gameObject);
+            DestroyImmediate(gameObject);
     }
 }
