@@ -122,9 +122,9 @@ public class UnlockableData : ScriptableObject
             var skill = this[key];
             int relicRequirement = skill.complete ? 8 : 9;
 
-            while (skill.GetCount() < skill.GetMax())
+            for (int count = skill.GetCount(); count < skill.GetMax(); count++)
             {
-                skill.Complete(); //Max out skill
+                //Each level left until the skill is maxed
                 relicRequirement += 2; //Increment required relics by 2
             }
 
