@@ -122,11 +122,11 @@ public partial class BreakOnImpact : MonoBehaviour {
     // Start is called before the first frame update
     public void Start() {
 
-        if ( despawnPiecesAfterBreak ) {
+        CheckStates();
+
+        if ( despawnPiecesAfterBreak && brokenObjectParent.activeSelf ) {
             StartCoroutine( DespawnPieces() );
         }
-
-        CheckStates();
     }
 
     // Update is called once per frame
