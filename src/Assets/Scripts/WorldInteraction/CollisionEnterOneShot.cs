@@ -16,4 +16,8 @@ public class CollisionEnterOneShot : MonoBehaviour {
             repeatTime = minimumRepeatTime;
         }
     }
+
+    void Update() {
+        if (repeatTime > 0) repeatTime -= Time.deltaTime;
+    }
 }
