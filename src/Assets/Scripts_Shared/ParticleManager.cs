@@ -194,7 +194,6 @@ public partial class ParticleManager : MonoBehaviour {
         GameObject goToSpawn = Instantiate(go, pos, Quaternion.identity);
         PooledObject pool_script = goToSpawn.GetComponent<PooledObject>();
         if(pool_script) {
-            goToSpawn.damp_destroy(5f);
 
             List<PooledObject> objs;
 
