@@ -23,6 +23,7 @@ public class RestartGameManager : MonoBehaviour {
     public static void ResetManagers() {
         EntityManager ent = EntityManager.instance;
         if(ent != null) {
+            DestroyImmediate(ent, true);
             DestroyImmediate(StatsManager.instance, true);
         }
 
