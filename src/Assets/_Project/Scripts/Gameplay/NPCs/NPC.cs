@@ -441,7 +441,7 @@ public class NPC : Character, ICullable
         Vector3 direction = (player.position - Head.position).normalized;
         Quaternion lookRotation = Quaternion.LookRotation(direction);
         Vector3 rotation = Quaternion.Lerp(Head.transform.rotation, lookRotation, rotateSpeed * Time.deltaTime).eulerAngles;
-        Head.rotation = Quaternion.Euler(Mathf.Clamp(lookRotation.eulerAngles.x, -45f, 45), rotation.y, Mathf.Clamp(lookRotation.eulerAngles.z, -45f, 45));
+        Head.rotation = Quaternion.Euler(Mathf.Clamp(Mathf.DeltaAngle(0f, lookRotation.eulerAngles.x), -45f, 45), rotation.y, Mathf.Clamp(Mathf.DeltaAngle(0f, lookRotation.eulerAngles.z), -45f, 45));
     }
 
     public virtual void UpdateFacing()
@@ -468,7 +468,7 @@ public class NPC : Character, ICullable
     }
     public void SetCullByDistanceThresholdPassed(bool distanceThresholdPassed)
     {
-        if (distanceThresholdPassed && !physics.enabled)
+        if (distanceThresholdPassed && physics.enabled)
         {
             return;
         }
