@@ -179,7 +179,8 @@ public class CrabFile : ScriptableObject
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SetAssistPreset(AssistPreset choice)
     {
-        assistTable = GetAssistPreset(choice);
+        Dictionary<string, int> preset = GetAssistPreset(choice);
+        if (preset != null) assistTable = new Dictionary<string, int>(preset);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -266,6 +267,8 @@ public class CrabFile : ScriptableObject
         var newCrab = ScriptableObject.Instantiate(original);
 
         newCrab.locationData = original.locationData.Replicate();
+        newCrab.valueTable = new Dictionary<string, object>(original.valueTable);
+        newCrab.assistTable = new Dictionary<string, int>(original.assistTable);
 
         return newCrab;
     }
