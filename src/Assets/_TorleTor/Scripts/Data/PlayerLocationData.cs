@@ -111,7 +111,7 @@ public class PlayerLocationData : ScriptableObject
                 DateTime timestamp = new DateTime(timeOfSave[0], timeOfSave[1], timeOfSave[2], timeOfSave[3], timeOfSave[4], timeOfSave[5], DateTimeKind.Utc);
                 TimeSpan timeSinceSave = now - timestamp;
 
-                return timeSinceSave.Minutes;
+                return (int)timeSinceSave.TotalMinutes;
             }
         }
 
