@@ -215,7 +215,7 @@ public partial class SpearTech
             }
             else
             {
-                if (CompareTargetables(potentialTargetable, highestPriority, GetSpearPoint(potentialTargetable), GetSpearPoint(highestPriority), cameraDestination, cameraForward))
+                if (CompareTargetables(potentialTargetable, highestPriority, GetSpearPoint(potentialTargetable), GetSpearPoint(highestPriority), playerCenter, cameraForward))
                 {
                     highestPriority = potentialTargetable;
                 }
@@ -374,7 +374,8 @@ public partial class SpearTech
             return false;
         }
 
-        Entity _entity = targetable.transform.root.GetComponent<Entity>() ?? targetable;
+        Entity _entity = targetable.transform.root.GetComponent<Entity>();
+        if (_entity == null) { _entity = targetable; }
         if (_entity == null) { return false; }
 
         if (!_entity.IsOfEntityGroup(EntityGroup.Targetable))
