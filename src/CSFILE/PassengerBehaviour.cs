@@ -23,6 +23,8 @@ public class PassengerBehaviour : MonoBehaviour
 
 	public Animator anim;
 
+	private bool removedFromShell;
+
 	// Rides with the player's passengers (once the player exists)
 	public void Register()
 	{
@@ -32,16 +34,19 @@ public class PassengerBehaviour : MonoBehaviour
 
 	public virtual void OnEnable()
 	{
+		removedFromShell = false;
 		Register();
 	}
 
 	public virtual void Update()
 	{
-		Register();
+		if (!removedFromShell)
+			Register();
 	}
 
 	public virtual void OnRemovedFromShell()
 	{
+		removedFromShell = true;
 		if (Player.instance)
 			Player.instance.passengers.Remove(this);
 		state = PassengerState.Inventory;
