@@ -42,10 +42,11 @@ public class Bubbly : MonoBehaviour
 		Collider[] hit = Physics.OverlapSphere(transform.position, maxDistance, 1 << Layers.Bubbly);
 		for (int i = 0; i < hit.Length; i++)
 		{
-			if (hit[i].transform.GetComponentInParent<Bubbly>() != null && hit[i].transform.GetComponentInParent<Bubbly>() != this)
+			if (hit[i].transform.GetComponentInParent<Bubbly>() != null && hit[i].transform.GetComponentInParent<Bubbly>() != this && GetInstanceID() < hit[i].transform.GetComponentInParent<Bubbly>().GetInstanceID())
 			{
 				hit[i].transform.GetComponentInParent<Bubbly>().damage += 1;
 				Destroy(gameObject);
+				break;
 			}
 		} 
 	}
