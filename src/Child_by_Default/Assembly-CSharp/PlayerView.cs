@@ -191,7 +191,7 @@ public class PlayerView : EntityView
 	public void UpdateFork()
 	{
 		forkMF.mesh = forkMeshes[player.forkType];
-		forkMF.material = forkMF.GetComponent<MeshRenderer>().materials[0] = forkMR.material = forkMats[player.forkType];
+		forkMF.GetComponent<MeshRenderer>().materials[0] = forkMR.material = forkMats[player.forkType];
     }
 
 	public void CanEndEmoteTrue()
@@ -214,7 +214,8 @@ public class PlayerView : EntityView
     {
 		if(heldItem == null)
         {
-			StartCoroutine(ObtainForkRoutine(true, Jukebox.GetClosestTarget(player.transform).position));
+			var closest = Jukebox.GetClosestTarget(player.transform);
+			StartCoroutine(ObtainForkRoutine(true, closest != null ? closest.position : player.transform.position));
         }
         else
         {
@@ -310,7 +311,7 @@ public class PlayerView : EntityView
 		if (player.emoting && !player.HasStatus("Emote") || player.state != null && player.state.data.luring && !player.HasStatus("luring"))
 			StartCoroutine(BlinkRoutine());
 
-		if (egg != null)
+		if (heldItem != null)
 			heldItem.SetActive(player.hasHeldThing && !player.hasEgg);
 	}
 
@@ -608,7 +609,7 @@ public class PlayerView : EntityView
 
 		footstepEmitter.EventInstance.setParameterByName("Ground Material", 1);
 
-		if (player.state.data.colliderDown.TryGetComponent(out source))
+		if (player.state.data.colliderDown != null && player.state.data.colliderDown.TryGetComponent(out source))
 		{
 			groundMatIndex = source.matIndex;
 		}
@@ -922,9 +923,9 @@ public class PlayerView : EntityView
 		fx.GetComponent<PlayerView>().egg.SetActive(true);
 		fx.GetComponent<PlayerView>().egg.transform.localPosition += new Vector3(-3.46f, 0, 0);
 
-		while(fx.childCount > 0)
+		for (int i = fx.childCount - 1; i >= 0; i--)
         {
-			Destroy(fx.GetChild(0).gameObject);
+			Destroy(fx.GetChild(i).gameObject);
         }
 	}
 }
