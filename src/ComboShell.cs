@@ -18,7 +18,7 @@ public class ComboShell : MonoBehaviour
 
     public void Update()
     {
-        if (Player.instance.comboShell == null)
+        if (!Player.instance || Player.instance.comboShell == null)
             return;
         if (CameraController.instance._timelineCamera == null)
             transform.position = Player.instance.comboShell.transform.position;
