@@ -33,6 +33,7 @@ public class Stunpounder : Crab
 	public IEnumerator LightningLine()
 	{
 		// remove structure from scene
+		electrocuteTransform.gameObject.SetActive(true);
 		FlatTransform source = electrocuteTransform.GetComponent<FlatTransform>();
 		if (source != null)
 		{
@@ -81,7 +82,7 @@ public class Stunpounder : Crab
 			yield return new WaitForSeconds(shockYieldTime);
 		}
 
-		Destroy(electrocuteTransform.gameObject);
+		electrocuteTransform.gameObject.SetActive(false);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
