@@ -95,7 +95,7 @@ public class Topoda : Crab
 			Transform trans = (new GameObject()).transform;
 			patrolNodes.Add(trans);
 			trans.SetParent(nodesCenter);
-			trans.localPosition = points[index];
+			trans.position = points[index];
 		}
 	}
 
@@ -198,7 +198,7 @@ public class Topoda : Crab
 			cPos *= radius;
 
 			//Factor in Random offset
-			cPos += offset;
+			cPos += offset + nodesCenter.position;
 			
 			float CheckDist = Vector3.Distance(nodesCenter.position, cPos);
 			if (cached.Count > 0)
@@ -217,7 +217,7 @@ public class Topoda : Crab
 			else
 			{
 				var distance = Vector3.Distance(nodesCenter.position, cPos);
-				cPos = nodesCenter.position + Vector3.right * distance;
+				cPos = nodesCenter.position + (cPos - nodesCenter.position).normalized * distance;
 			}
 
 			cached.Add(cPos);
