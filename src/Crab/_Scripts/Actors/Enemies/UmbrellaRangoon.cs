@@ -87,7 +87,7 @@ public class UmbrellaRangoon : Crab
     public void UpdateBlocking()
     {
     	bool blocked = nearPlayer && Player.instance != null && Player.instance.attacking;
-		Vector3 relative = transform.InverseTransformPoint(Player.instance.transform.position);
+		Vector3 relative = Player.instance != null ? transform.InverseTransformPoint(Player.instance.transform.position) : Vector3.zero;
 
     	float angle = relative.y < -0.5f ? 80 : 20;
 		angle = relative.y > 0.5f ? 30 : angle;
