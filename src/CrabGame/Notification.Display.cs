@@ -1,18 +1,27 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public partial class Notification
 {
 	public float displayTime = 3f;
 
+	private readonly Dictionary<NotificationData, float> queuedPromptTimes = new Dictionary<NotificationData, float>();
+
 	// Shows the prompt now when nothing shows, else after the ones queued before it; a fixed one stays the given seconds.
 	public void SpawnPrompt(string text, bool fixedTime, float seconds)
 	{
-		this.displayTime = fixedTime ? seconds : float.PositiveInfinity;
+		float time = fixedTime ? seconds : float.PositiveInfinity;
 		NotificationData data = new NotificationData(text, false, null, "", 0);
 		if (this.dismissed || !base.gameObject.activeSelf)
+		{
+			this.displayTime = time;
 			this.Display(data);
+		}
 		else
+		{
+			this.queuedPromptTimes[data] = time;
 			this.queuedNotifs.Enqueue(data);
+		}
 	}
 
 	public void StopAllPreviousCoroutines()
@@ -57,7 +66,14 @@ public partial class Notification
 			this.Dismiss();
 			if (this.queuedNotifs.Count > 0)
 			{
-				this.Display(this.queuedNotifs.Dequeue());
+				NotificationData next = this.queuedNotifs.Dequeue();
+				float promptTime;
+				if (this.queuedPromptTimes.TryGetValue(next, out promptTime))
+				{
+					this.displayTime = promptTime;
+					this.queuedPromptTimes.Remove(next);
+				}
+				this.Display(next);
 			}
 		}
 	}
