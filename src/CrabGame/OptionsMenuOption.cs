@@ -411,7 +411,7 @@ public class OptionsMenuOption : MonoBehaviour
 	// Token: 0x06000483 RID: 1155 RVA: 0x00025C70 File Offset: 0x00023E70
 	public void RefreshConfirmButton()
 	{
-		this.enumButton.GetComponent<BasicMenuButton>().buttonEnabled = !(UserSettings.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] == UserSettings.GetEnum(this.optionIndex));
+		this.enumButton.GetComponent<BasicMenuButton>().buttonEnabled = !(((UserSettings.allEnumOptions.Length > this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex) ? UserSettings.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] : "") == UserSettings.GetEnum(this.optionIndex));
 		this.enumButton.GetComponentInChildren<LocalizedText>().slot1 = UserSettings.GetPrintableFromString((UserSettings.allEnumOptions.Length > this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex) ? UserSettings.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] : "");
 		this.enumButton.GetComponentInChildren<LocalizedText>().UpdateText();
 	}
