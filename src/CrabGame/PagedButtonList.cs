@@ -178,7 +178,7 @@ public class PagedButtonList : AutoPopulatedList
 		{
 			int num2 = i / this.itemsPerPage;
 			int num3 = this.currentPage;
-			if (this.allListElements[i].gameObject.Equals(EventSystem.current.currentSelectedGameObject))
+			if (this.allListElements[i] != null && this.allListElements[i].gameObject.Equals(EventSystem.current.currentSelectedGameObject))
 			{
 				if (right)
 				{
