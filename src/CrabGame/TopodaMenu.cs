@@ -45,7 +45,12 @@ public class TopodaMenu : MenuWindow
 			this.tryPrompt.OpenWindow();
 			return;
 		}
-		CrabFile.current.SetInt("SkillRespecs", 1);
+		if (TopodaMenu.RefundAmount > 0)
+		{
+			this.DoRefund();
+			CrabFile.current.SetInt("SkillRespecs", 1);
+			return;
+		}
 		MenuWindow.SelectButtonStatic(this.refundButton);
 	}
 
