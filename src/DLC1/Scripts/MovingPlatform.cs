@@ -115,7 +115,12 @@ public class MovingPlatform : MonoBehaviour
         {
             return;
         }
-        Entity e = coll.GetComponent<Hurtbox>().rootEntity;
+        Hurtbox hurtbox = coll.GetComponent<Hurtbox>();
+        if (hurtbox == null)
+        {
+            return;
+        }
+        Entity e = hurtbox.rootEntity;
         if (e.currentPlatform == null)
         {
             e.currentPlatform = this;
@@ -130,6 +135,10 @@ public class MovingPlatform : MonoBehaviour
             return;
         }
 
+        if (coll.GetComponent<Hurtbox>() == null)
+        {
+            return;
+        }
         if (ignoredEntities == null || !(ignoredEntities.Length > 0) || !ignoredEntities.Contains(coll.GetComponent<Hurtbox>().rootEntity))
         {
             if (coll.GetComponent<Hurtbox>() != null)
