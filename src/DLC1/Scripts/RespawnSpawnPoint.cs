@@ -101,9 +101,10 @@ public class RespawnSpawnPoint : MonoBehaviour
 
             spawnedPrompt.OnComplete += delegate
             {
+                bool choice = spawnedPrompt.choice;
                 ChoiceComplete();
 
-                if (spawnedPrompt.choice)
+                if (choice)
                 {
                     IfYes();
                 }
