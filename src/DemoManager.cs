@@ -219,7 +219,7 @@ public class DemoManager : MonoBehaviour
         {
             int loopIndexer = 0;
             int target = queuedSnippets.Count;
-            for (int i = target; i > 0; i--)
+            for (int i = target; i > 0 && queuedSnippets.Count > 0; i--)
             {
                 if (playedClips.Count > 0 && playedClips[playedClips.Count-1] == 6) // The replay clip
                 {
@@ -246,7 +246,7 @@ public class DemoManager : MonoBehaviour
                 playedClips.Add(queuedSnippets[0].clipIndex);
                 queuedSnippets.RemoveRange(0, 1);
 
-                if (queuedSnippets.Count > 0) currentSnippetsRoutine = StartCoroutine(PlaySnippetsRoutine());
+                while (currentDavidInstance.isValid() && currentDavidInstance.getPlaybackState(out PLAYBACK_STATE snippetState) == FMOD.RESULT.OK && snippetState != PLAYBACK_STATE.STOPPED) yield return null;
 
                 yield return new WaitForEndOfFrame();
             }yield return new WaitForEndOfFrame();
