@@ -12,13 +12,17 @@ public class SludgeTrigger : MonoBehaviour, ILiquidCollider
     public IEnumerator RemoveFromPlayerCo()
     {
         yield return null;
+        float pendingGunk = 0f;
         while (gameObject)
         {
             Player player = Player.instance;
             if (!player.transform.hasChanged && player.transform.position.y < transform.position.y && player.statusEffects.sludged)
             {
                 player.SetSludgeColor(effect.depthColors[(int)depth]);
-                player.TakeDamage((int)(gunkPerSecond * Time.deltaTime));
+                pendingGunk += gunkPerSecond * .05f;
+                int gunkDamage = (int)pendingGunk;
+                pendingGunk -= gunkDamage;
+                player.TakeDamage(gunkDamage);
             }
             yield return new WaitForSeconds(.05f);
         }
