@@ -134,7 +134,7 @@ public class Item : InteractableEntity
         }
     }
 
-    public EnemyStats fishingMinigameStats { get { return overrideFishingMinigameStats != null ? overrideFishingMinigameStats : item.enemyStats; } }
+    public EnemyStats fishingMinigameStats { get { return overrideFishingMinigameStats != null ? overrideFishingMinigameStats : (hasItemData ? item.enemyStats : null); } }
     public override SpearTech.SPEARHITTYPE spearableType { get { return SpearTech.SPEARHITTYPE.COLLECTABLE; } }
 
     [SerializeField, HideIf("hasItemData"), Localized]
@@ -316,7 +316,7 @@ public class Item : InteractableEntity
         if (particle == null)
             particle = ItemPrefabs.main.GenericParticles;
 
-        Instantiate(particle, transform.position + (particle.transform.localPosition * transform.localScale.y), transform.rotation, transform);
+        particle = Instantiate(particle, transform.position + (particle.transform.localPosition * transform.localScale.y), transform.rotation, transform);
 
         if (inCave)
             particle.transform.localScale = new Vector3(3f, 3f, 3f);
@@ -464,7 +464,7 @@ public class Item : InteractableEntity
             switch (GUIManager.instance.HUD != null)
             {
                 case true:
-                    GUIManager.instance.HUD.itemNotification.Play(DisplayName, item.isStowaway, item.icon, "", amount);
+                    GUIManager.instance.HUD.itemNotification.Play(DisplayName, hasItemData && item.isStowaway, hasItemData ? item.icon : overrideIcon, "", amount);
                     break;
 
                 default:
@@ -473,7 +473,8 @@ public class Item : InteractableEntity
             }
         }
 
-        CrabFile.current.inventoryData.AdjustAmount(item, amount);
+        if (hasItemData)
+            CrabFile.current.inventoryData.AdjustAmount(item, amount);
         completedAction?.Invoke();
 
         Destroy();
