@@ -37,7 +37,8 @@ public class SaveStateKillableEntity : SaveStateObject
     {
         get
         {
-            return SaveDataMgr.data.levels.Get(SaveState.GetSceneName()).boolArray.Get(GetSaveIndex());
+            base.LoadFromFile();
+            return state != 0;
         }
     }
 
