@@ -157,9 +157,9 @@ public class LevelManager : MonoBehaviour
     {
         #if UNITY_EDITOR
 
-        levelData = Resources.Load("ScriptableObjects" + currentGameScene) as LevelData;
+        GetLevelData();
 
-        levelData.sections = new List<LevelData.SectionData>();
+        levelData.sections ??= new List<LevelData.SectionData>();
         
         for(var i = 0; i < worldPoints.Count; i++) {
             levelData.worldPoints[i].position = worldPoints[i].position;
@@ -212,6 +212,7 @@ public class LevelManager : MonoBehaviour
     {
         UnloadList(currentSections);
         currentSections.Clear();
+        goalSections.Clear();
     }
 
     public void LoadGameScenes()
@@ -336,6 +337,10 @@ public class LevelManager : MonoBehaviour
         currentSections.Clear();
         //get pointer to active section.
         currentSections = new List<LevelData.SectionData>(GetSections(levelData.worldPoints[activeSection].loadSections));
+        foreach(var goalSection in goalSections)
+        {
+            if(currentSections.Contains(goalSection) == false) currentSections.Add(goalSection);
+        }
     }
 
     public void UnloadList(List<LevelData.SectionData> unloads)
