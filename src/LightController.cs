@@ -325,19 +325,20 @@ public class LightController : MonoBehaviour
 
         #region Update Ambience and Reverb Settings
         
-        if (levelManager.currentGameScene != currReverbZone.scene)
+        if (levelManager != null && levelManager.currentGameScene != currReverbZone.scene)
         {
             reverbZoneInitialized = false;
             ambienceInitialized = false;
         }
         
-        UpdateAmbience();
+        if (levelManager != null)
+            UpdateAmbience();
 
         #endregion
 
         #region Refresh Level
 
-        if (!levelManager.level.levelName.Equals(levelManager.currentGameScene))
+        if (levelManager != null && !levelManager.level.levelName.Equals(levelManager.currentGameScene))
             {
                 levelManager.levelData = LevelDataManager.instance.leveldata.Find(x => x.levelName.Equals(levelManager.currentGameScene));
             }
