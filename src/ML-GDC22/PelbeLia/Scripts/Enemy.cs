@@ -478,7 +478,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             {
                 if (Music.instance)
                 {
-                    Music.instance.combatMusicCount -= combatMusicWeight;
+                    Music.instance.combatMusicCount -= 1;
                 }
                 playingCombatMusic = false;
             }
@@ -1000,9 +1000,9 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
                     {
                         RaycastHit hit;
 
-                        Physics.Raycast(_lastKnownPositionOfAggroTarget + Vector3.up * 0.75f, d, out hit, 50f, GameManager.instance.lmask_EnemyVisionBlock, QueryTriggerInteraction.Ignore);
+                        bool didHit = Physics.Raycast(_lastKnownPositionOfAggroTarget + Vector3.up * 0.75f, d, out hit, 50f, GameManager.instance.lmask_EnemyVisionBlock, QueryTriggerInteraction.Ignore);
 
-                        if (Vector3.Angle(((_lastKnownPositionOfAggroTarget + Vector3.up * 0.75f) - hit.point).normalized, hit.normal) <= 90)
+                        if (didHit && Vector3.Angle(((_lastKnownPositionOfAggroTarget + Vector3.up * 0.75f) - hit.point).normalized, hit.normal) <= 90)
                         {
                             cornerPeekTarget = hit.point + ((_lastKnownPositionOfAggroTarget + Vector3.up * 0.75f) - hit.point).normalized * cornerPeekDistance;
                         }
@@ -1872,7 +1872,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
                 Debug.Log("Just took this poise damage: " + poiseDamage);
                 if(currentPoise <= 0 && canPoiseBreak)
                 {
-                    PoiseBreak();
+                    PoiseBreak(new HitEvent());
                     return true;
                 }
                 
@@ -1880,7 +1880,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
             }
             else
             {
-                PoiseBreak();
+                PoiseBreak(new HitEvent());
                 return true;
             }
         }
@@ -1899,7 +1899,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
         if (result.HasValue)
         {
             if (result == true)
-                PoiseBreak();
+                PoiseBreak(e);
 
             return result.Value;
         }
@@ -1924,7 +1924,7 @@ public partial class Enemy : Character, IFocusTarget, GameManager.ICullable
                 attacking = false;
                 for (int i = 0; i < transform.GetChild(0).childCount; i++)
                 {
-                    transform.GetChild(0).GetChild(0).GetComponent<Boss>().state = CHARACTERSTATE.Normal;
+                    transform.GetChild(0).GetChild(i).GetComponent<Boss>().state = CHARACTERSTATE.Normal;
                 }
                 StartCoroutine(FriendlyAlly(5));
             }
