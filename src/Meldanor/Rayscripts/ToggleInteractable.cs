@@ -16,11 +16,14 @@ public class ToggleInteractable : SaveStateInteractableEntity
 
     [BoxGroup("Faucet")] public MeshRenderer faucetMR;
     [BoxGroup("Faucet")] public Material coldFaucet;
+    private Material originalFaucet;
 
     public override void Awake()
     {
         base.Awake();
         activated = false;
+        if (faucetMR != null)
+            originalFaucet = faucetMR.sharedMaterial;
     }
 
     public override bool interactable 
@@ -97,7 +100,7 @@ public class ToggleInteractable : SaveStateInteractableEntity
             interactText.Play("EnableFaucet");
             void ResetFaucet()
             {
-                faucetMR.material = null;
+                faucetMR.material = originalFaucet;
             }
 
             DOVirtual.DelayedCall(1, ResetFaucet);
