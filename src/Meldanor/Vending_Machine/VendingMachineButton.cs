@@ -85,6 +85,10 @@ public class VendingMachineButton : InteractableEntity
             }
             else
             {
+                if (i + 1 < sortedCanPrefabs.Length && Player.instance.umamiLevel >= sortedCanPrefabs[i + 1].productValue)
+                {
+                    continue;
+                }
                 GameObject canInstance = Instantiate(sortedCanPrefabs[i].gameObject, canSpawn);
                 canInstance.Initialize();
                 canInstance.transform.localPosition = Vector3.zero;
