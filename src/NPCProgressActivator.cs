@@ -28,7 +28,7 @@ public class NPCProgressActivator : ProgressReaderBase
     {
         if (updateChoiceValues && choiceValues.Length>0)
         {
-            ShowIf = choiceValues;
+            ShowIf = (ChoiceEnum[])choiceValues.Clone();
             choiceValues[0] = ChoiceEnum.False;
         }
         else
