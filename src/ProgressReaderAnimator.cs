@@ -16,7 +16,9 @@ public class ProgressReaderAnimator : ProgressReaderBase
     { 
         if (manageAudio)
         {
-            AudioCrossFader fader = anim.GetComponent<AudioCrossFader>();
+            if (anim == null) anim = GetComponent<Animator>();
+            if (!anim) anim = transform.parent.GetComponentInChildren<Animator>();
+            AudioCrossFader fader = anim ? anim.GetComponent<AudioCrossFader>() : null;
             if (fader)
             {
                 if (data[ParseChoice(myChoice)].unlocked)
