@@ -370,7 +370,7 @@ public partial class ProjectileEntity : Entity, ISpawned
 
         if (transform.position.y <= 0 && prevPos != null && stickPoint != null)
         {
-            StickIntoPoint(new Vector3(prevPos.x, 0, prevPos.z), -new Vector3(prevRot.x, 0, prevRot.z).normalized, null);
+            StartCoroutine(StickIntoPoint(new Vector3(prevPos.x, 0, prevPos.z), -new Vector3(prevRot.x, 0, prevRot.z).normalized, null));
         }
 
         prevPos = transform.position;
@@ -385,7 +385,7 @@ public partial class ProjectileEntity : Entity, ISpawned
         {
             RaycastHit hit;
 
-            if (Physics.SphereCast(prevPos, radius, prevRot.normalized, out hit, prevRot.magnitude, layerMask, QueryTriggerInteraction.Ignore) && !hit.collider.isTrigger)
+            if (Physics.SphereCast(prevPos, radius, prevRot.normalized, out hit, prevRot.magnitude * Time.fixedDeltaTime, layerMask, QueryTriggerInteraction.Ignore) && !hit.collider.isTrigger)
             {
                 transform.position = hit.point;
                 OnCollisionEnter(hit.collider, true, hit.point, hit.normal);
@@ -394,7 +394,7 @@ public partial class ProjectileEntity : Entity, ISpawned
             { 
                 Vector3 velocity = prevRot;
                
-                transform.position = transform.position + velocity;
+                transform.position = transform.position + velocity * Time.fixedDeltaTime;
             }
         }
     }
@@ -513,12 +513,12 @@ public partial class ProjectileEntity : Entity, ISpawned
 
         if (stickPoint)
         {
-            stickPoint.localPosition = parent.InverseTransformDirection(point - parent.position);
+            stickPoint.localPosition = parent ? parent.InverseTransformDirection(point - parent.position) : point;
             stickPoint.localRotation = Quaternion.LookRotation((Mathf.Abs(Vector3.SignedAngle(normal, v31, v3)) % 180f < 90 && Mathf.Abs(Vector3.SignedAngle(normal, v31, v3)) % 180f > 45) ? -normal : normal, GetComponent<Rigidbody>().velocity);
         }
         else
         {
-            transform.localPosition = parent.InverseTransformDirection(point - parent.position);
+            transform.localPosition = parent ? parent.InverseTransformDirection(point - parent.position) : point;
             projectileObject.transform.forward = (Mathf.Abs(Vector3.SignedAngle(normal, v31, v3)) % 180f < 90 && Mathf.Abs(Vector3.SignedAngle(normal, v31, v3)) % 180f > 45) ? -normal : normal;
             transform.rotation = Quaternion.LookRotation(GetComponent<Rigidbody>().velocity);
         }
