@@ -400,11 +400,11 @@ public class MenuWindow : MonoBehaviour {
     public virtual IEnumerator CustomOpenRoutine() {
         windowActive = true;
 
-        if (canvasGroup == null) {
+        if (canvasGroup == null && canvas != null) {
             canvasGroup = canvas.GetComponent<CanvasGroup>();
         }
         
-        if (canvasFadeIn) {
+        if (canvasFadeIn && canvasGroup != null) {
             canvasGroup.alpha = 0;
         }
 
@@ -450,7 +450,7 @@ public class MenuWindow : MonoBehaviour {
         }
         F.ConsiderPlaceableStates();
         if (previousWindow != null) {
-            previousWindow.TryOpenPrevious();
+            TryOpenPrevious();
         }
     }
     
