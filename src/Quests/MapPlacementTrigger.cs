@@ -144,7 +144,7 @@ public class MapPlacementTrigger : InteractableEntity
         yield return new WaitUntil(() => CrabFile.current != null);
         bool alreadyRevealed = CrabFile.current.GetInt("mapMode") >= pieceNumber;
 
-        if(!alreadyRevealed || pieceNumber == 3)
+        if(!alreadyRevealed)
         {
             if (pieceNumber == 3)
             {
@@ -164,7 +164,10 @@ public class MapPlacementTrigger : InteractableEntity
             yield return new WaitUntil(() => MapManager.main != null);
             yield return new WaitForSecondsRealtime(0.5f);
             if (pieceNumber == 3)
+            {
                 SetParameter("targetEquilibrium", 2);
+                go.SetActive(false);
+            }
             yield return new WaitUntil(() => MapManager.main.patchMaterial != null);
             MapManager.main.patchMaterial.SetInt("_areaDisplay", pieceNumber);
             MapManager.main.UpdateFloorMaterial();
