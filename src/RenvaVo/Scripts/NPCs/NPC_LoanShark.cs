@@ -51,7 +51,13 @@ public class NPC_LoanShark : NPC
 	{
 		if (nextLoanShark)
 		{
-			EventManager.onGameEvent += ignore => nextLoanShark.GetComponent<NPC_LoanShark>().Emerge();
+			System.Action<string> emerge = null;
+			emerge = ignore =>
+			{
+				EventManager.onGameEvent -= emerge;
+				nextLoanShark.GetComponent<NPC_LoanShark>().Emerge();
+			};
+			EventManager.onGameEvent += emerge;
 		} // Else, it's probably handled by a trigger.
 		
 		dialogueCollider.enabled = false;
