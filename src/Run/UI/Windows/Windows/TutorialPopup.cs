@@ -178,7 +178,7 @@ public class TutorialPopup : MenuWindow
 
 
 
-            var popup = tut.Duplicate<TutorialPopup>("videoTut", null);
+            var popup = playVideo ? tut.Duplicate<TutorialPopup>("videoTut", null) : tut;
 
             popup.exitPrompt.text = "(" + (InputManager.keyboardAndMouse ? "ESC" : "START") + " or " + (InputManager.keyboardAndMouse ? "X" : "BACK") + " to close tutorial)";
 
@@ -194,9 +194,9 @@ public class TutorialPopup : MenuWindow
                 popup.StartCoroutine(PlayVideoOnReady(popup, request));
             }
 
-            tut.OpenWindow();
+            popup.OpenWindow();
 
-            return tut;
+            return popup;
         }
 
         return tut;
@@ -456,6 +456,7 @@ public class TutorialPopup : MenuWindow
 
         if (playVideo)
         {
+            data = TutorialData.database.Find(d => d.title == nameIndex && d.hasTutorialVideo);
             if (CrabFile.current.GetAssistInt("tutorialHints") > 0)
             {
                 exitPrompt.gameObject.SetActive(false);
@@ -601,7 +602,7 @@ text[1] = text[1].Replace("Filter: {Property 0}", "");
     {
         if (confirmPressed)
         {
-            buttonFillAmount = Mathf.Lerp(buttonFillAmount, 1f, buttonFillRate * Time.deltaTime);
+            buttonFillAmount = Mathf.Lerp(buttonFillAmount, 1f, buttonFillRate * Time.unscaledDeltaTime);
 
             if (!playingLoop)
             {
