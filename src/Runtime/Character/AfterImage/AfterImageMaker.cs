@@ -50,7 +50,7 @@ public class AfterImageMaker : MonoBehaviour
     }
 
     public void FixedUpdate() {
-        if (!isPressed && timer >= Time.fixedDeltaTime * imageCount) {
+        if (!isPressed && frameCaches.Count > 0 && timer >= Time.fixedDeltaTime * imageCount) {
             EndFrameCollection();
         }
     }
