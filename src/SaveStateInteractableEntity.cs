@@ -92,7 +92,7 @@ public class SaveStateInteractableEntity : InteractableEntity
     {
         get
         {
-            return interactOnDestroy && health <= 0 && (!disableOnInteract && Time.fixedTime >= canInteractBeforeTime && canInteractAfterTime >= Time.fixedTime);
+            return (!interactOnDestroy || health <= 0) && (!disableOnInteract && Time.fixedTime >= canInteractBeforeTime && canInteractAfterTime >= Time.fixedTime);
         }
     }
 
