@@ -137,8 +137,6 @@ public class Lobster : Crab
 
         targetLocalRotation = Quaternion.AngleAxis(transform.eulerAngles.y, Vector3.up) * targetLocalRotation;
 
-        targetLocalRotation = Quaternion.AngleAxis(transform.eulerAngles.y, Vector3.up) * targetLocalRotation;
-
         Quaternion crazyCarLean = Quaternion.Lerp(fakePivotTransform.localRotation, targetLocalRotation, Mathf.Min(1, Mathf.Abs(value - 0.3f) * 200 * Time.deltaTime));
 
         fakePivotTransform.localRotation = crazyCarLean;
