@@ -211,6 +211,15 @@ public class HermitMimic : Crab
         base.UpdateView();
     }
 
+    public override void UpdateEntity()
+    {
+        base.UpdateEntity();
+        if (cantParryWindowTimer > 0)
+        {
+            cantParryWindowTimer -= Time.deltaTime;
+        }
+    }
+
     public void CancelBlock()
     {
         if (blocking == true)
@@ -301,12 +310,11 @@ public class HermitMimic : Crab
 
         if (!inFSM(States.Hide))
         {
-            if (cantParryWindowTimer >= 0)
+            if (cantParryWindowTimer > 0)
             {
-                cantParryWindowTimer -= Time.deltaTime;
                 return false;
             }
-            if (randomParryChance > 0f && parryTime > 0f)
+            if (randomParryChance > 0f && parryTime > 0f && Random.value < randomParryChance)
             {
                 Parry(e);
                 return true;
@@ -591,7 +599,11 @@ public class HermitMimic : Crab
         rb.velocity += Vector3.up * parryKnockback * 0.2f;
         cachedKnockbackEvent.pauseTime = e.pauseTime * 3f;
 
-        StopHiding(false);
+        if (hiding && hasMimic)
+        {
+            StopHiding(false);
+            SetActiveState(States.Parried);
+        }
         StopAllCoroutines();
     }
 }
