@@ -24,5 +24,9 @@ public class MinimumEnemyHealth : MonoBehaviour
         {
             hitEvent.damage = minimumHealth - 1;
         }
+        else if (e.health > minimumHealth && e.health - hitEvent.damage < minimumHealth)
+        {
+            hitEvent.damage = FloorToInt(e.health - minimumHealth);
+        }
     }
 }
