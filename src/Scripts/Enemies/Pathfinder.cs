@@ -93,6 +93,9 @@ public class Pathfinder : MonoBehaviour
     public void StartPathfinding()
     {
 
+        if (currentRoutine != null)
+            StopCoroutine(currentRoutine);
+
         currentNodes = new List<PathfinderNode>() { new PathfinderNode() { position = transform.position } };
 
         currentRoute.Clear();
@@ -107,7 +110,7 @@ public class Pathfinder : MonoBehaviour
     {
         float pathfindStartTime = Time.realtimeSinceStartup;
 
-        while (Vector3.Distance(currentNodes[0].position, target) > nodeCompleteDistance)
+        while (FindCompletedNode() == null)
         {
             if (Time.realtimeSinceStartup - pathfindStartTime > 0.05f)
             {
@@ -194,7 +197,7 @@ public class Pathfinder : MonoBehaviour
             currentNodes.Remove(bestNode);
         }
 
-        PathfinderNode route = currentNodes[0];
+        PathfinderNode route = FindCompletedNode();
 
 
         ConfirmRoute(route);
@@ -202,6 +205,16 @@ public class Pathfinder : MonoBehaviour
         currentRoutine = null;
         pathPending = false;
         lastFoundRoute = Time.time;
+    }
+
+    private PathfinderNode FindCompletedNode()
+    {
+        foreach (PathfinderNode node in currentNodes)
+        {
+            if (Vector3.Distance(node.position, target) <= nodeCompleteDistance)
+                return node;
+        }
+        return null;
     }
 
     public void ConfirmRoute(PathfinderNode node)
@@ -222,7 +235,7 @@ public class Pathfinder : MonoBehaviour
             currentRoute.RemoveAt(0);
 
 
-        int complexness = currentRoute[0].complexity;
+        int complexness = currentRoute[currentRoute.Count - 1].complexity;
 
         if (complexness > maxRouteComplexity)
         {
