@@ -359,7 +359,7 @@ public partial class InventoryData : ScriptableObject
 
             foreach (InventorySlot masterItem in inventory)
             {
-                if (masterItem.item == item.item && masterItem != item)
+                if (masterItem.item == item.item && masterItem != item && !slotsToRemove.Contains(masterItem) && !slotsToRemove.Contains(item))
                 {
                     Debug.Log("Deleted: " + item.item.displayName + ": " + item.amount);
                     slotsToRemove.Add(item);
@@ -370,6 +370,7 @@ public partial class InventoryData : ScriptableObject
         for (var i = 0; i < slotsToRemove.Count; i++)
         {
             var invSlot = slotsToRemove[i];
+            inventory.Remove(invSlot);
             RemoveFromList(invSlot);
         }
     }
@@ -515,7 +516,7 @@ public partial class InventoryData : ScriptableObject
     {
         InventoryMasterList list = InventoryMasterList.LoadMaster();
 
-        if (iis.itemData.GetType() != itemType)
+        if (iis.LookupItem().GetType() != itemType)
         {
             
             var iter = list._inventoryList.GetEnumerator();
@@ -602,9 +603,12 @@ public partial class InventoryData : ScriptableObject
                      stowaway.rarity == CollectableItemData.Rarity.Uncommon))
                 {
                     slot.name = commonOrder[passengerIteratorat].displayName;
+                    ++passengerIteratorat;
                 }
-
-                ++passengerIteratorat;
+                else
+                {
+                    slot.name = item.displayName;
+                }
             }
             else
             {
@@ -1192,7 +1196,7 @@ public partial class InventoryData : ScriptableObject
         if (Mathf.Max(pc.barbedHookLevel, 1) > Mathf.Max(bhCountInt, 1) && listenToStatUpgradesOnValueChanged) {
             pc.barbedHookLevel = Mathf.Max(bhCountInt, 1);
         } else {
-            stats.barbedHookCarryTier = Mathf.Max(pc.barbedHookLevel, 1) * (int)Mathf.Ceil(5.0f / 7.0f);
+            stats.barbedHookCarryTier = Mathf.CeilToInt(Mathf.Max(pc.barbedHookLevel, 1) * (5.0f / 7.0f));
         }
         if (barbedHookUpgrades != null) {
             barbedHookUpgrades.amount = Mathf.Clamp(bhCountInt - 1, 0, barbedHookUpgrades.LookupItem().max);
