@@ -63,7 +63,7 @@ public class EnemyMovementSounds : MovingObjectSounds
         {
             startMoveDelayCounter = Mathf.Clamp(startMoveDelayCounter - Time.deltaTime * startMoveCooldownMultiplier, 0, startMoveDelay);
         }
-        else if (newMove)
+        else if (newMove && enemy.submegred && !canHaveMovementSoundEffectsWhileSwimming)
         {
             startMoveDelayCounter = 0;
         }
