@@ -2010,11 +2010,13 @@ public class GameManager : MonoBehaviour
 
 			if (GameManager.CullableEntityCalculatedDistanceOutput == null || GameManager.ListOfCullablesDirty)
 			{
+				GameManager.CullableEntityCalculatedDistanceOutput?.Dispose();
 				GameManager.CullableEntityCalculatedDistanceOutput = new NativeArray<float>(countOfCullables, Allocator.Persistent);
 			}
 
 			if (GameManager.CullableEntityPassesCullingDistanceThresholdOutput == null || GameManager.ListOfCullablesDirty)
 			{
+				GameManager.CullableEntityPassesCullingDistanceThresholdOutput?.Dispose();
 				GameManager.CullableEntityPassesCullingDistanceThresholdOutput = new NativeArray<bool>(countOfCullables, Allocator.Persistent);
 			}
 
