@@ -12,6 +12,7 @@ public class SceneLoader
 
 	public string testingScene = "TestGym";
 	int pending;
+	readonly HashSet<string> loadingSections = new HashSet<string>();
 
 	public static void DontDestroyOnLoad(GameObject obj)
 	{
@@ -28,9 +29,17 @@ public class SceneLoader
 
 	public void Load(LevelData.SectionData section)
 	{
-		if (!SceneManager.GetSceneByName(section.scene.name).isLoaded)
+		string sceneName = section.scene.name;
+		if (!SceneManager.GetSceneByName(sceneName).isLoaded && loadingSections.Add(sceneName))
 		{
-			Track(SceneManager.LoadSceneAsync(section.scene.name, LoadSceneMode.Additive));
+			AsyncOperation op = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+			if (op == null)
+			{
+				loadingSections.Remove(sceneName);
+				return;
+			}
+			op.completed += _ => loadingSections.Remove(sceneName);
+			Track(op);
 		}
 	}
 
