@@ -84,7 +84,7 @@ public class ButtonFlag : MonoBehaviour, ISelectHandler, IPointerEnterHandler {
     }
 
     public virtual void OnEnable() {
-        frameEnabled = 0;
+        frameEnabled = Time.frameCount;
     }
 
     public virtual void Update() {
