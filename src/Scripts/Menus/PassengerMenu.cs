@@ -104,7 +104,7 @@ public class PassengerMenu : MenuWindow {
             pm.UnequipPassenger(at);
             equipped[at] = InventoryData.EmptyStowawayName;
         } else {
-            if (pm.activeStowaways[slot] != null) pm.UnequipPassenger(slot);
+            if (pm.activeStowaways[slot] != null) { pm.UnequipPassenger(slot); equipped[slot] = InventoryData.EmptyStowawayName; }
             pm.EquipPassenger(stowaway, slot, false);
             if (stowaway.GetEquipped()) equipped[slot] = inventorySlot.name;
         }
