@@ -176,7 +176,8 @@ public class PauseMenuManager : MenuWindowTabbed {
         if (Mode1Gameplay.gas)
             Mode1Gameplay.gas.gasMovementType = GasMovementType.CLOSEFROMBEHIND;
         base.FinishClosing();
-        Player.instance.SetInputLock(false);
+        if (Player.instance != null)
+            Player.instance.SetInputLock(false);
         currentTabIndex = startingTabIndex;
         UpdateTabControls();
         Player.isControllable = true;
