@@ -51,11 +51,15 @@ public class TechButtonList : PagedButtonList {
     }
 
     public void UpdateTechButtons() {
+        int capIndex = 0;
         for (int flag = 0; flag < frameArray.Count; flag++) {
+            while (DataLookup.adaptationCollectables[capIndex] == null)
+                capIndex++;
+            AdaptationCollectable cap = DataLookup.adaptationCollectables[capIndex++];
             TechButton f = (TechButton)frameArray[flag];
-            f.Initialize(DataLookup.adaptationCollectables[flag].scrapCost == -1 && f.unlocked == false
+            f.Initialize(cap.scrapCost == -1 && f.unlocked == false
                                         ? null
-                                        : DataLookup.adaptationCollectables[flag]);
+                                        : cap);
         }
     }
 }
