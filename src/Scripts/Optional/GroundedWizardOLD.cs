@@ -10,6 +10,15 @@ public class GroundedWizardOLD : Wizard
     public float jumpForce;
     public float jumpForceForward;
 
+    private bool jumping;
+
+    private IEnumerator RunJump()
+    {
+        jumping = true;
+        yield return StartCoroutine(JumpRoutine());
+        jumping = false;
+    }
+
     public override void Start()
     {
         base.Start();
@@ -53,9 +62,9 @@ public class GroundedWizardOLD : Wizard
         if (result==true && hit.normal.y > 0.6f)
         {
             //Check if they can make the jump...
-            if (Vector3.Distance(rb.position, hit.point) < 5)
+            if (Vector3.Distance(rb.position, hit.point) < 5 && !jumping)
             {
-                StartCoroutine(JumpRoutine());
+                StartCoroutine(RunJump());
             }
 
         }
