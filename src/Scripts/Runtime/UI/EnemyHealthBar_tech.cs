@@ -13,6 +13,7 @@ public class EnemyHealthBar : UIBar
     public GameObject hasUmamiImage;
 
     public float cullDistance = 15.0f;
+    private bool culled;
     public Image border;
 
     [Foldout("Poise Bar")]
@@ -152,13 +153,13 @@ public class EnemyHealthBar : UIBar
             if (enemy.stunned && poiseBreakImage.gameObject.activeSelf == false) PoiseBreak();
             else if (enemy.stunned == false && poiseBreakImage.gameObject.activeSelf) EndPoiseBreak();
 
-            if (!gameObject.activeSelf && (Player.instance.transform.position - rect.transform.position).sqrMagnitude < cullDistance * cullDistance)
+            if (culled && (Player.instance.transform.position - rect.transform.position).sqrMagnitude < cullDistance * cullDistance)
             {
-                gameObject.SetActive(true);
+                SetCulled(false);
             }
-            else if (gameObject.activeSelf && (Player.instance.transform.position - rect.transform.position).sqrMagnitude >= cullDistance * cullDistance)
+            else if (!culled && (Player.instance.transform.position - rect.transform.position).sqrMagnitude >= cullDistance * cullDistance)
             {
-                gameObject.SetActive(false);
+                SetCulled(true);
             }
 
             if (enemy._currentAIState == enemy.p_idleState)
@@ -189,5 +190,11 @@ public class EnemyHealthBar : UIBar
     public virtual bool SetRectPosition()
     {
         return false;
+    }
+
+    private void SetCulled(bool value)
+    {
+        culled = value;
+        foreach (Graphic graphic in GetComponentsInChildren<Graphic>(true)) graphic.enabled = !value;
     }
 }
