@@ -325,6 +325,12 @@ public partial class FishingUI : MonoBehaviour
             }
         }
 
+        if (eventInstance.isValid())
+        {
+            eventInstance.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
+            eventInstance.release();
+        }
+
         if (state == STATE.Success)
         {
             yield break;
@@ -470,7 +476,7 @@ public partial class FishingUI : MonoBehaviour
             currentSuccessPercentage = Mathf.Clamp(currentSuccessPercentage, 0.0f, 100.0f);
             currentFailurePercentage = Mathf.Clamp(currentFailurePercentage, 0.0f, 100.0f);
             Color targetColor = Color.Lerp(Color.white, new Color32(125, 212, 74, 255), (currentSuccessPercentage - currentFailurePercentage) / 100.0f);
-            if (targetColor != range.color && successCurve.Evaluate(Time.time - gameTimeStarted) >= 1) 
+            if (targetColor != range.color && successCurve.Evaluate(Time.time - gameTimeStarted) >= 1 && !DOTween.IsTweening(range)) 
             {
                 range.DOColor(targetColor, 0.25f);
                 AudioManager.PlayOneShot("minigameRange");
@@ -503,7 +509,7 @@ public partial class FishingUI : MonoBehaviour
 
     public void FinishGame(bool disableUI = true)
     {
-        if (GUIManager.instance) GUIManager.instance.StartCoroutine(FishingGameRoutine(fishedEntity));
+        if (GUIManager.instance) Autofail();
         else
         {
             currentFailurePercentage = 100;
