@@ -574,8 +574,8 @@ public partial class GUIManager : MonoBehaviour
         bool doLetterboxing = letterboxActive;
         bool doCutsceneMode = cutsceneMode;
         cutsceneMode = ScreenFader.isFading ? cutsceneMode : false;
-        gameplayCanvas.enabled = !doCutsceneMode;
-        promptCanvas.enabled = false;
+        gameplayCanvas.enabled = !doCutsceneMode && !allUIHidden && gameOverScreen == null && Level.instance != null && !Level.instance.hideGameplayUI;
+        promptCanvas.enabled = !doCutsceneMode;
 
         float targetWidth = doLetterboxing ? letterboxTop.sizeDelta.y : 0;
         Vector2 targetSize = new Vector2(letterboxTop.rect.width, targetWidth);
