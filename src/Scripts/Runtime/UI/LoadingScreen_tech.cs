@@ -190,9 +190,9 @@ public partial class LoadingScreen : MonoBehaviour
 
             yield return null;
 
-            StartLoading();
+            loading = true;
 
-            yield return UpdateLoadingText();
+            StartLoading();
 
             yield return new WaitForSeconds(1f);
 
