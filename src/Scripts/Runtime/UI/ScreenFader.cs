@@ -48,7 +48,9 @@ public class ScreenFader : MonoBehaviour
     {
         instance = this;
         if (fadeImage == null)
-            fadeImage = GetComponent<Image>() ?? gameObject.AddComponent<Image>();
+            fadeImage = GetComponent<Image>();
+        if (fadeImage == null)
+            fadeImage = gameObject.AddComponent<Image>();
         fadeImage.color = Color.clear;
     }
 
