@@ -265,8 +265,14 @@ public class PrayaDubia : Crab
 			{
 				delay = 0.1f;
 			}
-			Invoke(nameof(Spawn), i * delay);
+			StartCoroutine(SpawnAfterDelay(enemies[Random.Range(0, enemies.Count)], i * delay));
 		}
+	}
+
+	private IEnumerator SpawnAfterDelay(Enemy enemy, float delay)
+	{
+		yield return new WaitForSeconds(delay);
+		Spawn(enemy);
 	}
 
 	public void Raise()
@@ -275,7 +281,7 @@ public class PrayaDubia : Crab
 		animator.enabled = true;
 		agent.velocity = Vector3.zero;
 		SetVulnerability(true);
-		myMR.material = raisedMat;
+		(myMR != null ? (Renderer)myMR : myMMR).material = raisedMat;
 		myPart.gameObject.SetActive(false);
 		raised = true;
 		
@@ -295,21 +301,21 @@ public class PrayaDubia : Crab
 		while (validSpot == false && loops > 0)
 		{
 			newSpot = initialPos + Random.insideUnitSphere * moveToRandomLocationRadius;
-			newSpot.y = 0f;
+			newSpot.y = initialPos.y;
 			if (!(Vector3.Angle(newSpot - initialPos, base.transform.position - initialPos) < 80f) &&
 			    !(previousRandomCircleVector.magnitude > 0f &&
 			      Vector3.Angle(newSpot - initialPos, previousRandomCircleVector) < 80f))
 			{
 				previousRandomCircleVector = newSpot - initialPos;
 				validSpot = true;
-				base.transform.position = initialPos + newSpot;
+				base.transform.position = newSpot;
 			}
 			else
 			{
 				loops--;
 			}
 		}
-		myMR.material = myMat;
+		(myMR != null ? (Renderer)myMR : myMMR).material = myMat;
 		myPart.gameObject.SetActive(true);
 		raised = false;
 	}
