@@ -54,7 +54,7 @@ public class Seahorse : Crab
 		if (myConfig)
 		{
 			pillProjectileEntity.speed *= myConfig.moveSpeedModifier;
-			pillProjectileEntity.damage *= (int)myConfig.damageOutMultiplier;
+			pillProjectileEntity.damage = Mathf.RoundToInt(pillProjectileEntity.damage * myConfig.damageOutMultiplier);
 		}
 	}
 }
