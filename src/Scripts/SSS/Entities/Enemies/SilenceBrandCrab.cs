@@ -99,7 +99,8 @@ public class SilenceBrandCrab : Crab
             Vector3 to = Player.instance.transform.position + (velocity / Time.deltaTime) * 0.2f;
             to = new Vector3(to.x, beamAimTransform.position.y, to.z);
             Vector3 from = new Vector3(beamAimForwardTransform.forward.x, 0, beamAimForwardTransform.forward.z);
-            float aimAngle = Vector3.SignedAngle(from, to - beamAimTransform.position, Vector3.up);
+            to -= beamAimTransform.position;
+            float aimAngle = Vector3.SignedAngle(from, to, Vector3.up);
             if (beamAimMaxAngle != 0f && Mathf.Abs(aimAngle) > beamAimMaxAngle)
             {
                 aimAngle = beamAimMaxAngle * Mathf.Sign(aimAngle);
