@@ -462,7 +462,7 @@ public partial class SaveData
             return result;
         }
 
-        if (path.Equals(cacheBossFile))
+        if (path.Equals(GetPathToSaveFile(cacheBossFile)) || path.Equals(cacheBossFile))
         {
             // Rebuilt from the active file at the current scene
             result = CrabFile.Replicate(CrabFile.current);
@@ -515,7 +515,7 @@ public partial class SaveData
         }
         
         c = CreateFromJSON(fileContents);
-        if (c == null)
+        if (string.IsNullOrEmpty(c))
         {
             return false;
         }
