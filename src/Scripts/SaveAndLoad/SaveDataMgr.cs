@@ -170,9 +170,38 @@ public class SaveDataMgr
         }
     }
 
+    // Type names written in the save resolve only to the game's own types, plain values and generic collections of them
+    class SaveTypesBinder : ISerializationBinder
+    {
+        readonly DefaultSerializationBinder inner = new DefaultSerializationBinder();
+
+        public Type BindToType(string assemblyName, string typeName)
+        {
+            var t = inner.BindToType(assemblyName, typeName);
+            if (!Allowed(t)) throw new JsonSerializationException("Type not allowed in save data: " + typeName);
+            return t;
+        }
+
+        public void BindToName(Type serializedType, out string assemblyName, out string typeName)
+        {
+            inner.BindToName(serializedType, out assemblyName, out typeName);
+        }
+
+        static bool Allowed(Type t)
+        {
+            if (t.IsArray) return Allowed(t.GetElementType());
+            if (t.IsGenericType)
+                return (t.Assembly == typeof(SaveDataMgr).Assembly || t.Namespace == "System.Collections.Generic")
+                       && t.GetGenericArguments().All(Allowed);
+            return t.Assembly == typeof(SaveDataMgr).Assembly || t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal)
+                   || (t.IsValueType && t.Namespace == "UnityEngine");
+        }
+    }
+
     static readonly JsonSerializerSettings settings = new JsonSerializerSettings
     {
         ContractResolver = new SaveFields(),
+        SerializationBinder = new SaveTypesBinder(),
         Converters = { new DataObjectConverter() },
         TypeNameHandling = TypeNameHandling.Auto,
         ObjectCreationHandling = ObjectCreationHandling.Replace,
