@@ -20,10 +20,14 @@ public class RunCutsceneAfterLoadButton : MonoBehaviour
 
     public void InitLoadListener()
     {
-        SceneManager.sceneLoaded += (scene, mode) =>
-        {
-            if (scene.name == sceneName) FindAndPlayCutscene();
-        };
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        if (scene.name != sceneName) return;
+        if (this == null) SceneManager.sceneLoaded -= OnSceneLoaded;
+        FindAndPlayCutscene();
     }
 
     public static void FindAndPlayCutscene()
