@@ -320,7 +320,8 @@ public class SaveFileButtonFlag : ButtonFlag, ISelectHandler, IPointerEnterHandl
     public string SetDateText(CrabFile data)
     {
         int[] saved = data.locationData.analytics.timeOfSave;
-        string date = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(saved[1]).Substring(0, 3) + " " + saved[2] + " " + saved[0];
+        string month = CultureInfo.CurrentCulture.DateTimeFormat.GetMonthName(saved[1]);
+        string date = month.Substring(0, Math.Min(3, month.Length)) + " " + saved[2] + " " + saved[0];
         this.dateText.text = date;
         return date;
     }
