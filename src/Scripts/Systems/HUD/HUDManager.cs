@@ -234,7 +234,7 @@ public partial class HUDManager : MonoBehaviour
 
     public void UpdateEnemyHealthBars()
     {
-        EnemyHealthBar[] enemyBars = FindObjectsOfType<EnemyHealthBar>();
+        EnemyHealthBar[] enemyBars = FindObjectsOfType<EnemyHealthBar>(true);
         List<EnemyHealthBar> deathbars = new List<EnemyHealthBar>();
 
         foreach (EnemyHealthBar bar in enemyHealthBars)
@@ -419,7 +419,7 @@ public partial class HUDManager : MonoBehaviour
     /// </summary>
     public void UpdateUmamiTechniqueIcons()
     {
-        umamiAbilityIcon.sprite = PlayerShell.local.passengerInventory.Find(a => a.inventoryType == (currentUmamiTechIndex + 1)).portrait;
+        umamiAbilityIcon.sprite = PlayerShell.local.passengerInventory.Find(a => a.inventoryType == (currentUmamiTechIndex + 1))?.portrait ?? noPassengerSprite;
         if (nonCurrentUmamiTechIndex != -1)
         {
             umamiAbilitySwapIcon.sprite = PlayerShell.local.passengerInventory.Find(a => a.inventoryType == (nonCurrentUmamiTechIndex + 1)).portrait;
@@ -432,9 +432,9 @@ public partial class HUDManager : MonoBehaviour
         {
             for (int i = 2; i <= 5; i++)
             {
-                if (currentUmamiTechIndex + 1 != i)
+                if (currentUmamiTechIndex + 1 != i && PlayerShell.local.HasItemFromInventoryType(i))
                 {
-                    return PlayerShell.local.HasItemFromInventoryType(i) ? i-1 : -1;
+                    return i-1;
                 }
             }
             return -1;
@@ -476,7 +476,8 @@ public partial class HUDManager : MonoBehaviour
 
         shellAbilityAnim.SetBool(shellEquippedParam, Player.instance.shell != null);
 
-        UpdateShellAbilityText();
+        if (Player.instance.shell != null)
+            UpdateShellAbilityText();
     }
 
     public void UpdateShellAbilityText()
