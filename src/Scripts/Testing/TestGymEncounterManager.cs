@@ -31,7 +31,7 @@ public partial class TestGymEncounterManager : MonoBehaviour
         {
             if (transform.GetChild(transform.childCount - 1).GetComponent<Encounter>().finishedEncounter)
             {
-                for (int i = 0; i < transform.childCount; i++)
+                for (int i = 0; i < transform.childCount - 1; i++)
                 {
                     if (transform.GetChild(i).GetComponent<Encounter>().finishedEncounter)
                     {
@@ -54,7 +54,7 @@ public partial class TestGymEncounterManager : MonoBehaviour
         {
             if (transform.GetChild(0).gameObject.activeSelf)
             {
-                for (int i = 0; i < transform.childCount; i++)
+                for (int i = 1; i < transform.childCount; i++)
                 {
                     if (transform.GetChild(i).GetComponent<Encounter>().finishedEncounter)
                     {
