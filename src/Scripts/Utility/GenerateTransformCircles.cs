@@ -18,12 +18,12 @@ public class GenerateTransformCircles : MonoBehaviour
     public void CalculateSpots()
     {
         spots = new List<Vector3>();
-        float increment = 360 / nodeCount;
+        float increment = 360f / nodeCount;
         float angle = 0;
 
         int checks = 0;
 
-        while (angle < 360)
+        while (checks < nodeCount)
         {
             Vector3 pos = new Vector3(
                 transform.position.x + LengthDirection.X(radius, angle),
