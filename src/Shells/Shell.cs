@@ -327,7 +327,7 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
             HitEvent projectileImpact = new HitEvent();
             projectileImpact.hitType = HitEvent.HITTYPE.SHELL;
             projectileImpact.source = this;
-            projectileImpact.target = this;
+            projectileImpact.target = coll.collider.GetComponentInParent<Entity>() ?? this;
             projectileImpact.damage = 0;
             projectileImpact.knockback = projectileVelocity;
             projectileImpact.contactPoint = transform.position;
@@ -608,6 +608,9 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     {
         base.OnDestroy();
 
+        PlayerStats.playerStatsUpdated -= OnPlayerStatsUpdated;
+        OptionsMenu.optionsChanged -= OptionsChanged;
+
         if (Player.instance != null && Player.instance.focusTarget == this)
         {
             Player.instance.focusTarget = null;
@@ -637,6 +640,8 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     {
         transform.localScale = storedScale == Vector3.zero ? transform.localScale : storedScale;
         OnDestroy();
+        PlayerStats.playerStatsUpdated += OnPlayerStatsUpdated;
+        OptionsMenu.optionsChanged += OptionsChanged;
         enabled = false;
         
         var collectable = this;
