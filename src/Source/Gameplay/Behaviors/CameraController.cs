@@ -326,7 +326,7 @@ public class CameraController : MonoBehaviour
     public void LookAtTarget(Vector3 point, float time, bool keepPitch, bool instant)
     {
         Quaternion look = Quaternion.LookRotation(point - transform.position);
-        _followPitchYaw = new Vector2(keepPitch ? _followPitchYaw.x : look.eulerAngles.x, look.eulerAngles.y);
+        _followPitchYaw = new Vector2(keepPitch ? _followPitchYaw.x : Mathf.DeltaAngle(0f, look.eulerAngles.x), look.eulerAngles.y);
         if (instant) LateUpdate();
     }
 
@@ -344,7 +344,7 @@ public class CameraController : MonoBehaviour
 
     public void AdjustYOffset(float y)
     {
-        relativeTargetOffset.y = y - _lastTrackedPosition.y;
+        relativeTargetOffset.y = y - (_lastTrackedPosition.y - (Quaternion.Euler(_followPitchYaw.x, _followPitchYaw.y, 0f) * relativeTargetOffset).y);
     }
 
     // The kelp heart unlock: the camera closes in, the outline glow (vignette volume) comes on and the wave shakes it
