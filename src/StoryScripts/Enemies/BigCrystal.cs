@@ -63,7 +63,12 @@ public class BigCrystal : Enemy
     public override void Die(HitEvent killEvent)
     {
         base.Die(killEvent);
-        StartCoroutine(SpawnUmamiCrystalRoutine(transform.up*1.07f,true));
+        StartCoroutine(SpawnThenDestroyRoutine(transform.up*1.07f,true));
+    }
+
+    private IEnumerator SpawnThenDestroyRoutine(Vector3 offset, bool playSFX)
+    {
+        yield return StartCoroutine(SpawnUmamiCrystalRoutine(offset,playSFX));
         Destroy(gameObject);
     }
 
