@@ -8,6 +8,6 @@ public class AngleFromTargetRequirement : AIStateValidityCheck
 
     public override bool MeetsRequirement()
     {
-        return Player.instance != null && Mathf.Abs(Player.instance.angle.DAngleBetween(state.enemy.angle)) < maxAngleDifference;
+        return Player.instance != null && Mathf.Abs((Player.instance.angle + preferredAngle).DAngleBetween(state.enemy.angle)) < maxAngleDifference;
     }
 }
