@@ -133,9 +133,9 @@ public class ChaseState : EnemyState
 
     public void TryRepelEnemies()
     {
-        if (repellingChaseStates.Count == 0)
+        if (repelFromOtherEnemies && !repellingChaseStates.Contains(this))
         {
-            TestAllRepels();
+            repellingChaseStates.Add(this);
         }
     
         TryRepelEnemies(enemy, repelRadiusMinMax, repelForceMinMax);
@@ -209,6 +209,7 @@ public class ChaseState : EnemyState
     public override void OnDisable()
     {
         base.OnDisable();
+        repellingChaseStates.Remove(this);
         if (chaseSFXEmitter != null)
             chaseSFXEmitter.Stop();
     }
@@ -262,10 +263,10 @@ public class ChaseState : EnemyState
                 bool playerSeesStrafePoint;
                 bool distanceCheck;
 
-                Vector2 endPos = srp;
-                Vector2 lastStrafePosition = transform.position.DFlatten() + endPos;
+                Vector2 endPos = transform.position.DFlatten() + srp;
+                Vector2 lastStrafePosition = endPos;
                 playerSeesStrafePoint =
-                    Physics2D.Raycast(enemy.aggroTargetPosition.DFlatten(), endPos - enemy.aggroTargetPosition.DFlatten(), endPos.magnitude, losMask); 
+                    Physics2D.Raycast(enemy.aggroTargetPosition.DFlatten(), endPos - enemy.aggroTargetPosition.DFlatten(), Vector2.Distance(endPos, enemy.aggroTargetPosition.DFlatten()), losMask); 
                 distanceCheck = Vector2.Distance(enemy.aggroTargetPosition.DFlatten(), transform.position.DFlatten()) >
                         Vector2.Distance(enemy.aggroTargetPosition.DFlatten(), lastStrafePosition)
                         && Vector2.Distance(enemy.aggroTargetPosition.DFlatten(), lastStrafePosition) >= maxStrafeDistance + strafeRaycastDistance;
@@ -278,7 +279,6 @@ public class ChaseState : EnemyState
                 {
                     strafing = false;
                     
-                    Debug.Break();
                 }
             }
         }
