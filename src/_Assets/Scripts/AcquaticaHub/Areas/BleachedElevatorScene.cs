@@ -51,7 +51,7 @@ public class BleachedElevatorScene : MonoBehaviour
         AudioManager.SetParameter("Corps2_EndCutsceneLoop", 0);
         AudioManager.UpdateSnapshot(false);
         AudioManager.PlayOneShot("event:/Environment/Corps2_ElevatorMove_MelnovelCrib");
-        while (anim.GetCurrentAnimatorStateInfo(0).length > anim.GetCurrentAnimatorStateInfo(0).normalizedTime)
+        while (anim.GetCurrentAnimatorStateInfo(0).normalizedTime < 1f)
         {
             yield return new WaitForFixedUpdate();
             Player.instance.transform.position = cameraTransform.position;
