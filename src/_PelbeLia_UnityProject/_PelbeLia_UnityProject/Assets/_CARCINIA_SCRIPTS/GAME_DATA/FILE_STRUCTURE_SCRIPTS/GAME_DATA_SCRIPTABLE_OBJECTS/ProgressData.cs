@@ -200,6 +200,11 @@ public partial class ProgressData : ScriptableObject
     [Button]
     public void FixLists()
     {
+        if (shallowsLT.Count == 0)
+        {
+            CreateLT();
+        }
+
         shallowsBools = shallowsBools.Where(b => shallowsLT.Contains(b.id)).ToList(); // Remove nonexistings
         expiredGroveBools = expiredGroveBools.Where(b => expiredGroveLT.Contains(b.id)).ToList(); // Remove nonexistings
         openOceanBools = openOceanBools.Where(b => openOceanLT.Contains(b.id)).ToList(); // Remove nonexistings
@@ -209,11 +214,6 @@ public partial class ProgressData : ScriptableObject
         theBleachedCityBools = theBleachedCityBools.Where(b => theBleachedCityLT.Contains(b.id)).ToList(); // Remove nonexistings
 
         AssignNames();
-
-        if (shallowsLT.Count == 0)
-        {
-            CreateLT();
-        }
     }
 
     public void OnEnable()
@@ -514,7 +514,7 @@ public partial class ProgressData : ScriptableObject
         {
             intEnum = getIntFromList<TrashIslandProgress>();
         }
-        var s = intEnum.FirstOrDefault(t => t == Convert.ToInt32(e));
+        var s = intEnum.IndexOf(Convert.ToInt32(e));
         return s;
     }
     public int GetProgressIndex(ShallowsProgress choice)
