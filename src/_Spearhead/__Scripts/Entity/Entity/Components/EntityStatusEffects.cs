@@ -104,7 +104,7 @@ public class EntityStatusEffects : MonoBehaviour
         //first check existing effects
         foreach (StatusEffect statusEffect in allEffects)
         {
-            if (statusEffect.label == StatusEffect.Labels.Unstackable)
+            if (statusEffect.label == StatusEffect.Labels.Unstackable && effect.label == statusEffect.label)
             {
                 return null;
             }
