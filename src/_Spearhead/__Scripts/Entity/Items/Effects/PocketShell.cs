@@ -4,6 +4,7 @@ public class PocketShell : StatusEffect
 {
     public Player player;
     public Shell shell;
+    private GameObject spawnedShell;
 
     public override void OnApplied(Entity target)
     {
@@ -17,6 +18,7 @@ public class PocketShell : StatusEffect
         player.UpdateMovement();
 
         newShell.SetActive(true);
+        spawnedShell = newShell;
 
         ParticleSystem poofEffect = Instantiate(player.itemDatabase.poofEffectParticle, player.transform.position, Quaternion.identity);
         poofEffect.Emit(80);
@@ -33,5 +35,10 @@ public class PocketShell : StatusEffect
         player.movementAbility = shell;
         player.model.SetActive(true);
         player.collider = player.gameObject.GetComponent<CapsuleCollider>();
+        if (spawnedShell != null)
+        {
+            Destroy(spawnedShell);
+            spawnedShell = null;
+        }
     }
 }
