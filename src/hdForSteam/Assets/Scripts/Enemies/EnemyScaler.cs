@@ -50,6 +50,9 @@ public class EnemyScaler : MonoBehaviour
     [ShowIf("randomRange")]
     public Vector2 scaleMinMax;
 
+    [SerializeField, HideInInspector]
+    private float gizmoAppliedScale;
+
     public void Awake()
     {
     }
@@ -68,6 +71,8 @@ public class EnemyScaler : MonoBehaviour
 
     public void OnDrawGizmosSelected()
     {
+        if (gizmoAppliedScale == sizeScale) return;
+        gizmoAppliedScale = sizeScale;
         UpdateScale();
     }
 
