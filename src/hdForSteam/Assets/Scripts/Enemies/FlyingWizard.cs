@@ -58,7 +58,7 @@ public class FlyingWizard : Wizard
         if (!pathfinding) return;
 
 
-        if (normalizedVelocity < .1f)
+        if (normalizedVelocity < .1f && !(currentNavigation == NAVIGATION.Fixed && Vector3.Distance(transform.position, navigationOrigin) > navigationRadius * .1f))
         {
             navigationUnworthy = 0.0f;
             pathfinding = false;
