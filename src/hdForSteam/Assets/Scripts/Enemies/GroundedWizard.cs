@@ -9,6 +9,7 @@ public class GroundedWizard : Wizard
     public float rotateRate, animationAnticipationTime;
     public LayerMask groundLayers;
     public Pathfinder pathfinder;
+    private bool jumping;
     public override void Start()
     {
         base.Start();
@@ -69,7 +70,7 @@ public class GroundedWizard : Wizard
 
     public virtual void TestJumpUp()
     {
-        if (navigationArrowState == NavigationArrowState.Down && !pathfinding && GetSplineMeasureDistanceFromTarget() < .25f)
+        if (navigationArrowState == NavigationArrowState.Down && pathfinding && !jumping && GetSplineMeasureDistanceFromTarget() < .25f)
         {
             AnimationTrigger(0);
             StartCoroutine(JumpRoutine());
@@ -102,6 +103,7 @@ public class GroundedWizard : Wizard
 
     public virtual IEnumerator JumpRoutine()
     {
+        jumping = true;
         AudioManager.PlayOneShot("event:/Enemies/Jump", gameObject);
         AnimationTrigger(0);
         yield return new WaitForSeconds(animationAnticipationTime);
@@ -123,5 +125,6 @@ public class GroundedWizard : Wizard
             yield return null;
         }
         rb.AddForce(transform.forward * jumpForceForward * .9f, ForceMode.Acceleration);
+        jumping = false;
     }
 }
