@@ -334,7 +334,9 @@ public static class Util {
             toRet += list[i].name;
             toRet += ",";
         }
-        toRet += list[list.Count - 1].name;
+        if (list.Count > 0) {
+            toRet += list[list.Count - 1].name;
+        }
         toRet += "]";
         return toRet;
     }
@@ -346,7 +348,9 @@ public static class Util {
             toRet += list[i];
             toRet += ",";
         }
-        toRet += list[list.Length - 1];
+        if (list.Length > 0) {
+            toRet += list[list.Length - 1];
+        }
         toRet += "]";
         return toRet;
     }
