@@ -177,6 +177,22 @@ namespace Tests
             Assert.False(menu.saveButtons[1].isNewGame);
         }
 
+        // the save menu makes a copy of the chosen file active: the copy keeps the file's values and assists
+        [Fact]
+        public void SaveMenu_sets_a_copy_of_the_chosen_file_active_with_its_values()
+        {
+            CrabFile.current.SetInt("eggs", 4);
+            CrabFile.current.SetAssistInt("mission", 1);
+            SaveLoad.SaveGame(1);
+            var loaded = gm.LoadCrabFileFromSlot(1);
+
+            NewSaveMenu().SetFileAsActive(loaded);
+
+            Assert.NotSame(loaded, CrabFile.current);
+            Assert.Equal(4, CrabFile.current.GetInt("eggs"));
+            Assert.Equal(1, CrabFile.current.GetAssistInt("mission"));
+        }
+
         static SaveStateAnimator NewDoor()
         {
             var go = new GameObject("Door");
