@@ -530,5 +530,47 @@ namespace Tests
             Assert.Same(gui.HUD.tutorialPromptContainer, gui.HUD.sidePrompts[0].transform.parent);
             Assert.True(gui.HUD.sidePrompts[0].anim.GetBool("Appear"));
         }
+
+        // a mini-prompt zone that speaks first and goes once entered shows its side prompt after the chatter is read
+        [Fact]
+        public void TutorialTriggerZone_with_chatter_that_goes_on_enter_shows_the_side_prompt_after_the_chatter()
+        {
+            var player = NewPlayerAndSave();
+            var gui = NewGui();
+            NewDialogue(out var textBox);
+            var dodge = NewTutorial(TutorialCollection.Tutorials.Dodge, tutorialCategory.TUTORIAL);
+            dodge.copy = "";
+            var collection = ScriptableObject.CreateInstance<TutorialCollection>();
+            collection.tutorials = new[] { dodge };
+            collection.OnEnable();
+            var prefab = Engine.NewPrefab("SidePrompt");
+            var side = prefab.AddComponent<TutorialSidePrompt>();
+            side.tutorialCollection = collection;
+            prefab.AddComponent<Animator>();
+            Make<LocalizedText>("Body", prefab.transform);
+            gui.HUD.tutorialSidePromptPrefab = side;
+
+            var zoneGo = new GameObject("DodgeZone");
+            zoneGo.SetActive(false);
+            var zone = zoneGo.AddComponent<TutorialTriggerZone>();
+            zone.hasMiniPrompt = true;
+            zone.tutorial = TutorialCollection.Tutorials.Dodge;
+            zone.chatterBeforeTutorial = "DodgeChatter";
+            zone.destroyOnEnter = true;
+            var box = zoneGo.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one * 4f;
+            zoneGo.SetActive(true);
+            Make<SphereCollider>("Feet", player.transform);
+            Engine.Run(3);
+            Assert.True(textBox.gameObject.activeSelf);
+
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(3);
+
+            Assert.Single(gui.HUD.sidePrompts);
+            Assert.Equal("TUT_Dodge_PROMPT", gui.HUD.sidePrompts[0].bodyText.text);
+            Assert.True(zoneGo == null);
+        }
     }
 }
