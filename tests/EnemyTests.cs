@@ -284,6 +284,32 @@ namespace Tests
             Assert.Null(Object.FindObjectOfType<ProjectileEntity>());
         }
 
+        // The Praya Dubia boss's summon frame calls in its eight crabs one a second; its raise frame opens it to hits.
+        [Fact]
+        public void PrayaDubia_summons_its_crabs_on_its_spawn_frame_and_raises_on_its_raise_frame()
+        {
+            NewPlayer(new Vector3(0, 0, 30));
+            new GameObject("PrayaEnviroRenderers");
+            var minion = NewEnemy<Enemy>(Engine.NewPrefab("Rangoon"));
+            minion.gameObject.SetActive(true);
+            var boss = NewEnemy<PrayaDubia>();
+            boss.transform.SetParent(new GameObject("Arena").transform);
+            boss.myMMR = boss.GetComponentInChildren<SkinnedMeshRenderer>(true);
+            boss.myMMR.sharedMaterials = new[] { new Material((Shader)null), new Material((Shader)null) };
+            boss.myPart = new GameObject("Part").AddComponent<ParticleSystem>();
+            boss.enemies = new System.Collections.Generic.List<Enemy> { minion };
+            boss.gameObject.SetActive(true);
+            Engine.Run(2);
+
+            boss.AnimationTrigger(0);
+            Engine.Run(60 * 8);
+            Assert.Equal(8, Object.FindObjectsOfType<Enemy>().Length - 1);
+
+            boss.AnimationTrigger(2);
+            Assert.True(boss.vulnerable && boss.raised);
+            Assert.Same(boss.raisedMat, boss.myMMR.sharedMaterial);
+        }
+
         static Boss NewBoss(out FogWall fog)
         {
             var e = NewEnemy<Enemy>();
