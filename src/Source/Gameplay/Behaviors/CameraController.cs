@@ -235,7 +235,8 @@ public class CameraController : MonoBehaviour
     public void Awake()
     {
         _i = this;
-        _cachedCamera = GetComponent<Camera>() ?? Camera.main;
+        _cachedCamera = GetComponent<Camera>();
+        if (_cachedCamera == null) _cachedCamera = Camera.main;
         _isInitialized = true;
     }
 
