@@ -515,6 +515,30 @@ namespace Tests
             Assert.True(landed);
         }
 
+        // J9: the fish's reel loop sounds while the game runs and stops once the fish is landed.
+        [Fact]
+        public void FishingGame_stops_the_fishs_reel_loop_once_the_fish_is_landed()
+        {
+            var ui = NewFishingGame(out var fish);
+            const string loop = "event:/Fishing/ReelLoopLanded";
+            fish.sfx.derigFX = new[] { new FXEmitter.DerigFX { eventReference = new FMODUnity.EventReference { Path = loop } } };
+            bool Playing()
+            {
+                FMODUnity.RuntimeManager.GetEventDescription(loop).getInstanceList(out var instances);
+                return System.Array.Exists(instances, i => i.getPlaybackState(out var s) == FMOD.RESULT.OK && s == FMOD.Studio.PLAYBACK_STATE.PLAYING);
+            }
+            ui.StartCoroutine(ui.FishingGameRoutine(fish));
+            Engine.HoldKey(KeyCode.UpArrow, true);
+            Engine.Run(30);
+            Assert.True(Playing());
+
+            Engine.Run(150);
+            Engine.HoldKey(KeyCode.UpArrow, false);
+            Assert.Equal(FishingUI.STATE.Success, ui.state);
+            Engine.Run(2);
+            Assert.False(Playing());
+        }
+
         [Fact]
         public void FishingGame_snaps_the_line_pulled_too_hard_and_raises_the_difficulty_one_step()
         {
