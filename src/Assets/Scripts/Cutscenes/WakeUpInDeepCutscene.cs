@@ -26,6 +26,7 @@ public class WakeUpInDeepCutscene : MonoBehaviour
     [Button("Play", EButtonEnableMode.Always)]
     public void OnSceneLoaded()
     {
+        if (playingScene) return;
         StartCoroutine(OnSceneLoadedRoutine());
     }
 
