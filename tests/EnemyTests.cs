@@ -310,6 +310,31 @@ namespace Tests
             Assert.Same(boss.raisedMat, boss.myMMR.sharedMaterial);
         }
 
+        // J22: the crystal crab's summon grows a crystal from its prefab at the spot, which shatters after its lifetime;
+        // the prefab stays, so the next summon grows one again.
+        [Fact]
+        public void CrystalCrab_summon_grows_a_crystal_that_shatters_and_the_next_summon_grows_another()
+        {
+            NewPlayer(new Vector3(0, 0, 10));
+            var crab = NewEnemy<CrystalCrab>();
+            crab.crystalSummon = Engine.NewPrefab("Crystal");
+            crab.crystalBreakParticle = Engine.NewPrefab("CrystalBreak");
+            crab.crystalLifetime = new Vector2(0.5f, 0.5f);
+            crab.gameObject.SetActive(true);
+            Engine.Run(2);
+
+            crab.SummonCrystal(new Vector3(2f, 0f, 3f));
+            var crystal = GameObject.Find("Crystal(Clone)");
+            Assert.NotNull(crystal);
+            Assert.Equal(new Vector3(2f, 0f, 3f), crystal.transform.position);
+
+            Engine.Run(40);
+            Assert.True(crystal == null);
+            Assert.True(crab.crystalSummon != null);
+            crab.SummonCrystal(new Vector3(-2f, 0f, 3f));
+            Assert.NotNull(GameObject.Find("Crystal(Clone)"));
+        }
+
         static Boss NewBoss(out FogWall fog)
         {
             var e = NewEnemy<Enemy>();
