@@ -112,6 +112,27 @@ namespace Tests
             Assert.False(player.inDodge);
         }
 
+        // J6: the dodge's invincibility lasts its frames (0.2 s), not the whole dodge (0.3 s).
+        [Fact]
+        public void Player_can_be_hit_again_after_the_dodges_invincibility_frames_while_still_dodging()
+        {
+            NewGround();
+            NewCamera();
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            Engine.Run(10);
+
+            Engine.HoldKey(KeyCode.D, true);
+            Engine.Run(1);
+            Engine.PressKey(KeyCode.C);
+            Engine.Run(2);
+            Assert.False(player.canBeDamaged);
+
+            Engine.Run(13);
+            Engine.HoldKey(KeyCode.D, false);
+            Assert.True(player.inDodge);
+            Assert.True(player.canBeDamaged);
+        }
+
         // J8: the attack clip's events set its windows: a forced lunge carries the crab along the attack; once the
         // non-attack cancel window closes, a dodge no longer cuts the attack short.
         [Fact]
