@@ -303,7 +303,7 @@ public class CameraController : MonoBehaviour
         if (snapToCameraRotation && rotator != null) rotator.rotation = transform.rotation;
         _currentCutsceneTarget = targetOverride = shot;
         _isCutsceneBlockingControls = true;
-        _followPitchYaw = new Vector2(shot.eulerAngles.x, shot.eulerAngles.y);
+        _followPitchYaw = new Vector2(Mathf.DeltaAngle(0f, shot.eulerAngles.x), shot.eulerAngles.y);
         DOVirtual.DelayedCall(duration, () =>
         {
             if (_currentCutsceneTarget == shot) CutsceneComplete(true, blendOut);
