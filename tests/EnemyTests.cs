@@ -177,6 +177,19 @@ namespace Tests
             Assert.True(cooldown.currentCooldown > 1.5f);   // entering restarts it
         }
 
+        [Fact]
+        public void AngleFromTargetRequirement_lets_a_state_in_only_near_its_preferred_angle_from_the_player()
+        {
+            var e = NewEnragingCrab<AngleFromTargetRequirement>(out var angle, out var idle, out var enraged);
+            angle.preferredAngle = 180f;
+            angle.maxAngleDifference = 30f;
+            Engine.Run(10);
+            Assert.Same(idle, e.activeAIState);
+            e.transform.rotation = Quaternion.Euler(0f, 190f, 0f);
+            Engine.Run(3);
+            Assert.Same(enraged, e.activeAIState);
+        }
+
         // J21: the player walking into its aggro trigger alerts the enemy after its alert delay.
         [Fact]
         public void EnemyAggroTrigger_aggroes_its_enemy_when_the_player_enters()
