@@ -224,6 +224,26 @@ namespace Tests
             Assert.False(e.dead);
         }
 
+        // a big crystal broken by a hit on its breakable spot drops its umami crystal, then is gone
+        [Fact]
+        public void BigCrystal_broken_drops_its_umami_crystal_then_is_gone()
+        {
+            NewPlayer(new Vector3(0, 0, 2));
+            var crystal = NewEnemy<BigCrystal>();
+            crystal.breakParticle = new GameObject("Break");
+            var geode = new GameObject("Geode");
+            geode.SetActive(false);
+            crystal.stats.umamiGhost.geodeToUse = geode.AddComponent<UmamiGeode>().gameObject;
+            crystal.gameObject.SetActive(true);
+            Engine.Run(2);
+
+            crystal.RegisterHitEvent(new HitEvent(Player.instance, crystal, null) { hitboxTag = HitboxTag.BREAKABLE });
+            Engine.Run(30);
+
+            Assert.NotNull(GameManager.instance.GetComponentInChildren<UmamiGeode>(true));
+            Assert.True(crystal == null);
+        }
+
         // J21: an aggroed crab's chase walks it on the ground to the player, where Idle lets Melee in.
         [Fact]
         public void ChaseState_walks_the_crab_on_the_ground_to_melee_range()
