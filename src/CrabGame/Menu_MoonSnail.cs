@@ -29,7 +29,12 @@ public class Menu_MoonSnail : MenuWindow
 			this.tryPrompt.OpenWindow();
 			return;
 		}
-		CrabFile.current.SetInt("SkillRespecs", 1);
+		if (Menu_MoonSnail.RefundAmount > 0)
+		{
+			this.DoRefund();
+			CrabFile.current.SetInt("SkillRespecs", 1);
+			return;
+		}
 		MenuWindow.SelectButtonStatic(this.refundButton);
 	}
 
