@@ -92,7 +92,7 @@ public class Item : InteractableEntity
 
     public void ShowNotification()
     {
-        GUIManager.instance.HUD.itemNotification.Play(DisplayName, item.isStowaway, item.icon, "", amount);
+        GUIManager.instance.HUD.itemNotification.Play(DisplayName, hasItemData && item.isStowaway, hasItemData ? item.icon : overrideIcon, "", amount);
     }
 
     // Where the item lies: inside the level's water, cave or ocean volumes, or on a destructible ledge (a wrong placement)
