@@ -82,7 +82,7 @@ public class OpenOceanManager : LevelManager
     {
         #if UNITY_EDITOR
 
-        levelData = Resources.Load("ScriptableObjects" + currentGameScene) as LevelData;
+        GetLevelData();
 
         foreach(var point in pagurusSpawnPoints)
         {
