@@ -79,6 +79,33 @@ namespace Tests
             Assert.Equal("5", hud.clipsText.text);
         }
 
+        // J13: an item that has no item data (named by its own display name) picked up with the interact key shows its
+        // name on the HUD and is gone.
+        [Fact]
+        public void Item_without_item_data_picked_up_shows_its_name_on_the_HUD()
+        {
+            GameManager.instance = null;
+            Player.instance = null;
+            PassengerManager._instance = null;
+            MenuTests.NewGame();
+            var go = new GameObject("Key");
+            go.SetActive(false);
+            go.transform.position = Player.instance.transform.position + Vector3.forward;
+            go.AddComponent<SphereCollider>().radius = 0.3f;
+            var key = go.AddComponent<Item>();
+            key.displayName = "ITEM_OLD_KEY";
+            key.hasParticle = true;
+            go.SetActive(true);
+            Engine.Run(3);
+            Engine.PressKey(KeyCode.E);
+            Engine.Run(3);
+            string shown = GUIManager.instance.HUD.itemNotification.smallName.text;
+            BootTests.ClearSingletons();
+
+            Assert.True(key == null);
+            Assert.Equal("ITEM_OLD_KEY", shown);
+        }
+
         [Fact]
         public void InventoryData_AdjustAmount_caps_an_item_at_its_max_and_ignores_unknown_items()
         {
