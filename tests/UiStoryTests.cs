@@ -331,6 +331,23 @@ namespace Tests
             Assert.False(n.anim.GetBool("Open"));
         }
 
+        // J25: a prompt without a fixed time queued behind a notification leaves that notification its own display time;
+        // the prompt shows after it and stays.
+        [Fact]
+        public void Notification_keeps_its_time_when_an_untimed_prompt_queues_behind_it()
+        {
+            NewPlayerAndSave();
+            var n = TitleScene.NotificationView("Notification", null);
+            Engine.Run(1);
+
+            n.Play("ITEM_KELP_HEART");
+            n.SpawnPrompt("TUTORIAL_NEXT", !PromptTimer.FIXED, 0f);
+            Engine.Run(200);
+            Assert.Equal("TUTORIAL_NEXT", n.smallName.text);
+            Engine.Run(300);
+            Assert.False(n.dismissed);
+        }
+
         // J25: the context prompt names the interactable in the player's reach and hides out of it; Interact there talks to the NPC.
         [Fact]
         public void ContextPrompt_names_the_NPC_in_reach_and_the_Interact_key_starts_its_dialogue()
