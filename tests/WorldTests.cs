@@ -145,6 +145,27 @@ namespace Tests
             Assert.False(manager.isLoading);
         }
 
+        // J5: the extra section a zone loads beside its own is unloaded by the next zone that doesn't load it.
+        [Fact]
+        public void LoadingZone_unloads_the_extra_section_the_last_zone_loaded()
+        {
+            TwoSectionLevel();
+            Zone(1, new Vector3(0f, 0f, 5f)).loadSections = new[] { 0 };
+            Zone(1, new Vector3(0f, 0f, 10f));
+            var player = NewPlayer(Vector3.zero);
+            Engine.Run(2);
+
+            player.transform.position = new Vector3(0f, 0f, 5f);
+            Engine.Run(5);
+            Assert.True(SceneManager.GetSceneByName("Cave").isLoaded);
+            Assert.True(SceneManager.GetSceneByName("Reef").isLoaded);
+
+            player.transform.position = new Vector3(0f, 0f, 10f);
+            Engine.Run(5);
+            Assert.True(SceneManager.GetSceneByName("Cave").isLoaded);
+            Assert.False(SceneManager.GetSceneByName("Reef").isLoaded);
+        }
+
         // J7: a player that lands on a moving platform rides it; once it stands on other ground, the platform leaves it.
         [Fact]
         public void MovingPlatform_carries_the_player_that_lands_on_it_until_it_steps_off()
