@@ -213,6 +213,27 @@ namespace Tests
             Assert.True(e.aggro);
         }
 
+        // J21: an idle enemy that sees the player in front of it runs its aggro state, which hands over to the next.
+        [Fact]
+        public void IdleState_that_sees_the_player_in_front_runs_its_aggro_state()
+        {
+            NewPlayer(new Vector3(0, 0, 5));
+            var e = NewEnemy<Enemy>();
+            e.stats.visualAggroAngle = 90f;
+            var idle = AddState<IdleState>(e, "Idle");
+            idle.patrolRouteNodes = new System.Collections.Generic.List<Transform>();
+            idle.skipAggroAnimation = true;
+            var alerted = AddState<AIState>(e, "Alerted");
+            var chase = AddState<AIState>(e, "Chase");
+            alerted.transitionType = AIState.TRANSITIONTYPE.RandomOnExit;
+            alerted.possibleNextStates = new[] { new WeightedStateTransition { state = chase, weight = 1 } };
+            idle.aggroState = alerted;
+            e.p_startingState = idle;
+            e.gameObject.SetActive(true);
+            Engine.Run(10);
+            Assert.Same(chase, e.activeAIState);
+        }
+
         [Fact]
         public void Enemy_that_is_invincible_takes_no_damage()
         {
