@@ -201,6 +201,30 @@ namespace Tests
             Assert.Equal(-10f, player.transform.position.x, 1);
         }
 
+        // A player that falls onto a bouncy platform is bounced back up.
+        [Fact]
+        public void BouncyPlatform_bounces_the_player_that_falls_onto_it_upwards()
+        {
+            var pad = new GameObject("Pad");
+            pad.AddComponent<BoxCollider>().isTrigger = true;
+            var bouncy = pad.AddComponent<BouncyPlatform>();
+            bouncy.anim = pad.AddComponent<Animator>();
+            bouncy.bounceForce = 2f;
+            var player = NewPlayer(new Vector3(0f, 3f, 0f));
+            player.rb.useGravity = true;
+            float highest = float.MinValue;
+            bool landed = false;
+            for (int i = 0; i < 90; i++)
+            {
+                Engine.Run(1);
+                landed |= player.transform.position.y < 1.5f;
+                if (landed)
+                    highest = Mathf.Max(highest, player.rb.velocity.y);
+            }
+            Assert.True(landed);
+            Assert.True(highest > 0f, $"vy = {highest}");
+        }
+
         // J17: a damaging death pit hurts the player that falls in; a killing one calls the GameManager's death.
         [Fact]
         public void DeathPit_hurts_or_kills_the_player_that_falls_in()
