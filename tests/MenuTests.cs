@@ -133,6 +133,49 @@ namespace Tests
             }
         }
 
+        // J15: the levels bought at the moon snail's level panel are the ones picked and paid for.
+        [Fact]
+        public void LevelPanel_buys_as_many_levels_as_were_picked()
+        {
+            var gm = new GameObject("GameManager");
+            gm.SetActive(false);
+            GameManager.instance = gm.AddComponent<GameManager>();
+            GameManager.instance.activeCrabfile = ScriptableObject.CreateInstance<CrabFile>();
+            GameManager.instance.activeCrabfile.NewGameInitial();
+            CrabFile.current.microplastics = 100;
+            for (int i = 1; i <= 6; i++)
+            {
+                var level = ScriptableObject.CreateInstance<PlayerLevel>();
+                level.level = i;
+                Engine.AddResource("PlayerLevels/Level" + i, level);
+            }
+            new GameObject("Level").AddComponent<Level>();
+            var player = new GameObject("Player");
+            player.AddComponent<CapsuleCollider>();
+            player.AddComponent<Rigidbody>().useGravity = false;
+            player.AddComponent<Player>();
+            var go = new GameObject("LevelPanel");
+            go.SetActive(false);
+            var panel = go.AddComponent<LevelPanel>();
+            panel.counters = new LevelUpCounter[4];
+            panel.statText = new TMPro.TextMeshProUGUI[4];
+            for (int i = 0; i < 4; i++)
+            {
+                panel.counters[i] = new GameObject("Counter" + i) { transform = { parent = go.transform } }.AddComponent<LevelUpCounter>();
+                panel.counters[i].amount = new GameObject("Amount" + i).AddComponent<TMPro.TextMeshProUGUI>();
+                panel.statText[i] = new GameObject("Stat" + i).AddComponent<TMPro.TextMeshProUGUI>();
+            }
+            panel.CostOfNextLevelText = new GameObject("Cost").AddComponent<TMPro.TextMeshProUGUI>();
+            panel.costScale = new[] { 10f, 10f, 10f, 10f };
+            panel.maxLevel = 10;
+            panel.buyArray = new[] { 2, 0, 0, 0 };
+
+            panel.BuyStats();
+            Assert.Equal(70, CrabFile.current.microplastics);
+            Assert.Equal(2, Level.instance.Levelpos);
+            Assert.Equal(2, Player.instance.overallLevel);
+        }
+
         // J26: the title's Options button opens the options window on its first volume, showing the volume that plays on a
         // first start; the right arrow raises it, applied and written to the settings file; the cancel key closes the window
         // back onto the Options button.
