@@ -39,7 +39,13 @@ public class NPC_MoonSnail : NPC_Shopkeeper
 
     public void PlayDialogueAfterGhost()
     {
-        EventManager.onGameEvent += ignore => StartCoroutine(DisableObject());
+        System.Action<string> disable = null;
+        disable = ignore =>
+        {
+            EventManager.onGameEvent -= disable;
+            StartCoroutine(DisableObject());
+        };
+        EventManager.onGameEvent += disable;
         Dialogue.instance.EnterDialogueMode($"{speakerID}_GhostTutorial2");
     }
 
