@@ -484,6 +484,10 @@ public partial class InventoryData : ScriptableObject
                     
                     ++passengerIteratorat;
                 }
+                else
+                {
+                    slot.name = item.displayName;
+                }
             }
             else
             {
