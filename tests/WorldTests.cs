@@ -58,6 +58,30 @@ namespace Tests
             Assert.Equal(1f, map.patchMaterial.GetFloat("_areaDisplay"));
         }
 
+        // J31: the crab presses E at a switch in reach that is used by hand (not hit to use): it runs its interaction.
+        [Fact]
+        public void SaveStateInteractable_in_reach_is_used_with_the_interact_key()
+        {
+            var crab = MenuTests.NewGame();
+            var go = new GameObject("Switch");
+            go.SetActive(false);
+            go.transform.position = crab.transform.position + Vector3.forward;
+            go.AddComponent<BoxCollider>();
+            var lever = go.AddComponent<SaveStateInteractableEntity>();
+            lever.choice = ProgressReaderBase.ChoiceEnum.None;
+            lever.onInteract = new UnityEngine.Events.UnityEvent();
+            bool used = false;
+            lever.onInteract.AddListener(() => used = true);
+            go.SetActive(true);
+            Engine.Run(2);
+
+            Engine.PressKey(KeyCode.E);
+            Engine.Run(5);
+            BootTests.ClearSingletons();
+
+            Assert.True(used);
+        }
+
         public WorldTests()
         {
             Player.instance = null;
