@@ -265,6 +265,26 @@ namespace Tests
             Assert.True(crystal == null);
         }
 
+        // J21: an enemy held at a minimum health (a fight that must not end yet) takes a blow bigger than its health
+        // above that minimum: it is left at the minimum, alive.
+        [Fact]
+        public void MinimumEnemyHealth_keeps_the_enemy_at_its_minimum()
+        {
+            NewPlayer(new Vector3(0, 0, 2));
+            var e = NewMeleeCrab(out _, out _);
+            var go = new GameObject("MinimumHealth");
+            go.SetActive(false);
+            var min = go.AddComponent<MinimumEnemyHealth>();
+            min.e = e;
+            min.minimumHealth = 5;
+            go.SetActive(true);
+            Engine.Run(2);
+            e.RegisterHitEvent(Hit(e, 8f));
+            Engine.Run(3);
+            Assert.Equal(5f, e.health);
+            Assert.False(e.dead);
+        }
+
         // J21: an aggroed crab's chase walks it on the ground to the player, where Idle lets Melee in.
         [Fact]
         public void ChaseState_walks_the_crab_on_the_ground_to_melee_range()
