@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    // J1 core services, J2 boot, J28 audio, J32 demo mode, J33 developer tools, J34 achievements and Steam.
+    // core services, boot, audio, demo mode, developer tools, achievements and Steam.
     public class BootTests : LoopTest
     {
         public BootTests() => ClearSingletons();
@@ -56,7 +56,7 @@ namespace Tests
             return logs;
         }
 
-        // ---- J1: core services ----
+        // ---- core services ----
 
         [Fact]
         public void GameManager_wakes_as_the_one_persistent_singleton_with_its_services()
@@ -177,7 +177,7 @@ namespace Tests
             Assert.Same(events, EventManager.instance);
         }
 
-        // ---- J2: boot ----
+        // ---- boot ----
 
         [Fact]
         public void Title_starts_a_new_game_in_the_first_level_on_Return_then_New_Game()
@@ -204,7 +204,7 @@ namespace Tests
             Assert.Equal(file.VERSION, file.progressData.version);
         }
 
-        // J3: in a new game the crab walks into the level's save zone, which saves the zone's world point as the place to
+        // in a new game the crab walks into the level's save zone, which saves the zone's world point as the place to
         // come back to; after a restart, Continue on the title loads that save and the crab comes back at the point.
         [Fact]
         public void Continue_brings_the_crab_back_to_where_a_save_zone_saved_it()
@@ -301,7 +301,7 @@ namespace Tests
             Assert.False(loading.blockingAudio);
         }
 
-        // ---- J28: audio ----
+        // ---- audio ----
 
         // The first start writes the settings file and wakes at the default volumes; a later start wakes at the saved ones.
         [Fact]
@@ -377,7 +377,7 @@ namespace Tests
             AudioManager.StopAllMusic();
         }
 
-        // ---- J32: demo mode ----
+        // ---- demo mode ----
 
         [Fact]
         public void ToggleDemoMode_switches_demo_mode_and_its_save_folder()
@@ -446,9 +446,9 @@ namespace Tests
             Assert.True(Engine.QuitRequested);
         }
 
-        // ---- J33: developer tools ----
+        // ---- developer tools ----
 
-        // J33: in a new game, F1 toggles god mode a second later, through to the god mode label the start's UI holds.
+        // in a new game, F1 toggles god mode a second later, through to the god mode label the start's UI holds.
         [Fact]
         public void F1_toggles_god_mode_a_second_later_and_tells_the_listeners()
         {
@@ -469,7 +469,7 @@ namespace Tests
             Assert.DoesNotContain(logs, l => l.Contains("Exception"));
         }
 
-        // J33: in a new game F2 turns noclip on: W flies the crab and the noclip camera through a wall; a Space pressed
+        // in a new game F2 turns noclip on: W flies the crab and the noclip camera through a wall; a Space pressed
         // meanwhile doesn't launch the crab once F2 turns noclip off, back on its feet where it flew to.
         [Fact]
         public void F2_noclip_flies_the_crab_through_a_wall_and_leaves_it_standing_when_turned_off()
@@ -510,7 +510,7 @@ namespace Tests
             Assert.False(gm.IsGodMode());
         }
 
-        // ---- J34: achievements and Steam ----
+        // ---- achievements and Steam ----
 
         [Fact]
         public void GameManager_starts_without_Steam_when_SteamAPI_fails()

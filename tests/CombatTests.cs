@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    // J8 hits, J10 shells, J11 techs and status effects, in a scene with a camera, the crab and the game's managers.
+    // hits, shells, techs and status effects, in a scene with a camera, the crab and the game's managers.
     public class CombatTests : LoopTest, System.IDisposable
     {
         public CombatTests()
@@ -92,7 +92,7 @@ namespace Tests
 
         static void Swing(StaticHitbox hb, int frames = 4) { hb.gameObject.SetActive(true); Engine.Run(frames); }
 
-        // J8: the crab's claw hitbox overlaps an enemy: the hit is registered, then dealt as damage and knockback.
+        // the crab's claw hitbox overlaps an enemy: the hit is registered, then dealt as damage and knockback.
         [Fact]
         public void Hitbox_on_the_players_claw_hurts_and_knocks_back_an_enemy_it_overlaps()
         {
@@ -177,7 +177,7 @@ namespace Tests
             Assert.Equal(blocking ? Player.PlayerState.Normal : Player.PlayerState.Dead, player.pState);
         }
 
-        // J23: Voltai's unplug hit carries the cold: the crab it hits is frozen, walking slowed, until it thaws.
+        // Voltai's unplug hit carries the cold: the crab it hits is frozen, walking slowed, until it thaws.
         [Fact]
         public void Voltai_unplug_hit_freezes_the_player_until_it_thaws()
         {
@@ -233,7 +233,7 @@ namespace Tests
             Assert.True(shot == null);
         }
 
-        // J10: in a new game, Interact by a shell puts it on the crab's back, and it goes where the crab walks; by another
+        // in a new game, Interact by a shell puts it on the crab's back, and it goes where the crab walks; by another
         // one, that one takes its place and the first drops to the ground, to be picked up again. Nothing throws meanwhile.
         [Fact]
         public void Interact_key_by_a_shell_puts_it_on_the_crab_and_by_another_swaps_it_dropping_the_first()
@@ -315,7 +315,7 @@ namespace Tests
             Assert.True(shell.rb.isKinematic);
         }
 
-        // J11: in a new game, the shell ability key runs the worn shell's tech through the crab's tech holder: Freeze stuns
+        // in a new game, the shell ability key runs the worn shell's tech through the crab's tech holder: Freeze stuns
         // the enemies in front of the crab, until their stun runs out.
         [Fact]
         public void ShellAbility_key_runs_the_worn_shells_Freeze_that_stuns_the_enemies_in_front_for_a_while()
@@ -344,7 +344,7 @@ namespace Tests
             Assert.False(enemy.stunned);
         }
 
-        // J11: a hit dealing fear frightens the enemy; the fear wears off after the affliction's time.
+        // a hit dealing fear frightens the enemy; the fear wears off after the affliction's time.
         [Fact]
         public void Hit_dealing_fear_frightens_the_enemy_until_it_wears_off()
         {

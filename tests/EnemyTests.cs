@@ -72,7 +72,7 @@ namespace Tests
 
         static HitEvent Hit(Entity target, float damage) => new HitEvent(Player.instance, target, null) { damage = damage };
 
-        // J21: the AI leaves its state for the one whose requirement the target meets.
+        // the AI leaves its state for the one whose requirement the target meets.
         [Fact]
         public void AIState_enters_the_state_whose_requirement_the_player_meets()
         {
@@ -108,7 +108,7 @@ namespace Tests
             Assert.Same(b, e.activeAIState);
         }
 
-        // J21: a Lunge its idle picks by a requirement before the enemy has turned on anyone has no target: it is left for
+        // a Lunge its idle picks by a requirement before the enemy has turned on anyone has no target: it is left for
         // its next state, with nothing thrown.
         [Fact]
         public void MeleeAttackState_entered_without_a_target_is_left_for_its_next_state()
@@ -190,7 +190,7 @@ namespace Tests
             Assert.Same(enraged, e.activeAIState);
         }
 
-        // J21: the player walking into its aggro trigger alerts the enemy after its alert delay.
+        // the player walking into its aggro trigger alerts the enemy after its alert delay.
         [Fact]
         public void EnemyAggroTrigger_aggroes_its_enemy_when_the_player_enters()
         {
@@ -213,7 +213,7 @@ namespace Tests
             Assert.True(e.aggro);
         }
 
-        // J21: an idle enemy that sees the player in front of it runs its aggro state, which hands over to the next.
+        // an idle enemy that sees the player in front of it runs its aggro state, which hands over to the next.
         [Fact]
         public void IdleState_that_sees_the_player_in_front_runs_its_aggro_state()
         {
@@ -265,7 +265,7 @@ namespace Tests
             Assert.True(crystal == null);
         }
 
-        // J21: an enemy held at a minimum health (a fight that must not end yet) takes a blow bigger than its health
+        // an enemy held at a minimum health (a fight that must not end yet) takes a blow bigger than its health
         // above that minimum: it is left at the minimum, alive.
         [Fact]
         public void MinimumEnemyHealth_keeps_the_enemy_at_its_minimum()
@@ -285,7 +285,7 @@ namespace Tests
             Assert.False(e.dead);
         }
 
-        // J21: an aggroed crab's chase walks it on the ground to the player, where Idle lets Melee in.
+        // an aggroed crab's chase walks it on the ground to the player, where Idle lets Melee in.
         [Fact]
         public void ChaseState_walks_the_crab_on_the_ground_to_melee_range()
         {
@@ -332,7 +332,7 @@ namespace Tests
             return shrimp;
         }
 
-        // J22: the pistol shrimp's attack frame fires a shot at the player.
+        // the pistol shrimp's attack frame fires a shot at the player.
         [Fact]
         public void PistolShrimp_fires_a_shot_at_the_player_on_its_attack_frame()
         {
@@ -384,7 +384,7 @@ namespace Tests
             Assert.Same(boss.raisedMat, boss.myMMR.sharedMaterial);
         }
 
-        // J22: the crystal crab's summon grows a crystal from its prefab at the spot, which shatters after its lifetime;
+        // the crystal crab's summon grows a crystal from its prefab at the spot, which shatters after its lifetime;
         // the prefab stays, so the next summon grows one again.
         [Fact]
         public void CrystalCrab_summon_grows_a_crystal_that_shatters_and_the_next_summon_grows_another()
@@ -419,7 +419,7 @@ namespace Tests
             return boss;
         }
 
-        // J23: a boss that can't de-aggro whose fight is dropped (the crab died) starts over: back at its spawn, healed, calm.
+        // a boss that can't de-aggro whose fight is dropped (the crab died) starts over: back at its spawn, healed, calm.
         [Fact]
         public void Boss_whose_fight_is_dropped_respawns_healed_at_its_spawn()
         {
@@ -439,7 +439,7 @@ namespace Tests
             Assert.False(boss.enemy.aggro);
         }
 
-        // J23: below its HP threshold the boss leaves phase one for phase two.
+        // below its HP threshold the boss leaves phase one for phase two.
         [Fact]
         public void EnterStateAtHPPercentage_moves_the_boss_to_its_next_phase()
         {
@@ -464,7 +464,7 @@ namespace Tests
             Assert.False(phase1.enabled);
         }
 
-        // J23: aggro starts the boss fight (the fog wall rises, the boss is an active boss); its defeat ends the fight,
+        // aggro starts the boss fight (the fog wall rises, the boss is an active boss); its defeat ends the fight,
         // lowers the fog wall and sets its story progress.
         [Fact]
         public void Boss_fight_starts_on_aggro_and_its_defeat_lowers_the_fog_wall_and_sets_its_progress()
@@ -493,7 +493,7 @@ namespace Tests
             Assert.Equal(1, ProgressManager.Instance.CheckChoice(boss.choice));
         }
 
-        // J24: the encounter spawns its enemies at their spawn points, respawns them fresh, and ends once they are all dead.
+        // the encounter spawns its enemies at their spawn points, respawns them fresh, and ends once they are all dead.
         [Fact]
         public void Encounter_spawns_its_enemies_and_ends_when_they_are_dead()
         {

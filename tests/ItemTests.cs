@@ -47,7 +47,7 @@ namespace Tests
             return flag;
         }
 
-        // J13: in a new game from the title, a clip lying near the crab zooms to it, goes into the save's wallet and shows
+        // in a new game from the title, a clip lying near the crab zooms to it, goes into the save's wallet and shows
         // on the HUD's clip counter.
         [Fact]
         public void Clip_collected_in_a_new_game_goes_to_the_wallet_and_shows_on_the_HUD()
@@ -79,7 +79,7 @@ namespace Tests
             Assert.Equal("5", hud.clipsText.text);
         }
 
-        // J13: an item that has no item data (named by its own display name) picked up with the interact key shows its
+        // an item that has no item data (named by its own display name) picked up with the interact key shows its
         // name on the HUD and is gone.
         [Fact]
         public void Item_without_item_data_picked_up_shows_its_name_on_the_HUD()
@@ -136,7 +136,7 @@ namespace Tests
             return flag;
         }
 
-        // J14: a shop in a new game selects its first ware as it opens and again after each purchase; a ware bought with
+        // a shop in a new game selects its first ware as it opens and again after each purchase; a ware bought with
         // Return on the prompt's Yes is paid for, twice in a row; a third that the clips can't cover is refused; Escape
         // then closes the shop, opening no pause menu.
         [Fact]
@@ -215,7 +215,7 @@ namespace Tests
             Assert.False(GUIManager.instance.pauseMenu.windowActive);
         }
 
-        // J14: the blacksmith holds nothing to upgrade before the crab has a fork; once it has one and the clips, the
+        // the blacksmith holds nothing to upgrade before the crab has a fork; once it has one and the clips, the
         // upgrade takes the start's crab to fork level 2, its view showing the next fork.
         [Fact]
         public void Blacksmith_has_nothing_to_upgrade_without_a_fork_then_upgrades_it_to_level_2()
@@ -249,7 +249,7 @@ namespace Tests
             Assert.Same(crab.pv.forkMats[1], crab.pv.forkMR.sharedMaterial);
         }
 
-        // J14: selling pays the item's sale price per item sold, never more items than are owned.
+        // selling pays the item's sale price per item sold, never more items than are owned.
         [Fact]
         public void SellButtonFlag_sells_at_most_what_is_owned_for_its_price()
         {
@@ -270,7 +270,7 @@ namespace Tests
             Assert.True(flag.shop.invalidSaleCheckFlag);
         }
 
-        // J15: buying a skill spends skill points and unlocks it in the save's UnlockableData.
+        // buying a skill spends skill points and unlocks it in the save's UnlockableData.
         [Fact]
         public void SkillTreeData_TryPurchase_unlocks_the_skill_and_spends_its_points()
         {
@@ -288,7 +288,7 @@ namespace Tests
             Assert.Equal(1, StatManager.instance.statNeymPoints);
         }
 
-        // J12: from the pause menu's Status tab, Return on the first stowaway slot opens the stowaways' menu on the held
+        // from the pause menu's Status tab, Return on the first stowaway slot opens the stowaways' menu on the held
         // ones; Return on one wears it through its button (its mods count), one past the weight limit is refused; I closes
         // the menu and the slot and the ATK text show the worn one. Each new crab after a death counts it once. Saved, it
         // is worn again after Continue; Return on it takes it off and its attack with it.

@@ -82,7 +82,7 @@ namespace Tests
             return flag;
         }
 
-        // J15: a skill learned stays learned when the moon snail's menu closes and when its refund is declined with No; a refund
+        // a skill learned stays learned when the moon snail's menu closes and when its refund is declined with No; a refund
         // confirmed with Yes unlearns it and gives its points back.
         [Fact]
         public void MoonSnail_menu_keeps_learned_skills_until_a_refund_is_confirmed()
@@ -133,7 +133,7 @@ namespace Tests
             }
         }
 
-        // J15: the levels bought at the moon snail's level panel are the ones picked and paid for.
+        // the levels bought at the moon snail's level panel are the ones picked and paid for.
         [Fact]
         public void LevelPanel_buys_as_many_levels_as_were_picked()
         {
@@ -176,7 +176,7 @@ namespace Tests
             Assert.Equal(2, Player.instance.overallLevel);
         }
 
-        // J26: the title's Options button opens the options window on its first volume, showing the volume that plays on a
+        // the title's Options button opens the options window on its first volume, showing the volume that plays on a
         // first start; the right arrow raises it, applied and written to the settings file; the cancel key closes the window
         // back onto the Options button.
         [Fact]
@@ -226,7 +226,7 @@ namespace Tests
             Assert.True(window.windowActive);
         }
 
-        // J26: in the level, Escape opens the pause menu on its Status tab and pauses the game, its timer run out: the
+        // in the level, Escape opens the pause menu on its Status tab and pauses the game, its timer run out: the
         // tutorial prompt shows the next tutorial, Escape closes it and the menu stays; Return on a technique slot opens
         // the techniques' menu, whose Escape leaves the pause menu open; the tab keys switch its tabs, the Options tab on
         // its first volume, which Right raises; Escape again closes it and play goes on; a third Escape opens it again on

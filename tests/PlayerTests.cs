@@ -50,7 +50,7 @@ namespace Tests
             return controller;
         }
 
-        // J6: the ground detector finds the floor under the feet, never the player's own body.
+        // the ground detector finds the floor under the feet, never the player's own body.
         [Fact]
         public void Player_is_grounded_only_once_it_lands()
         {
@@ -64,7 +64,7 @@ namespace Tests
             Assert.Equal("Ground", player.groundDetector.groundObject.name);
         }
 
-        // J6: jump leaves the ground; a second press in the air adds nothing.
+        // jump leaves the ground; a second press in the air adds nothing.
         [Fact]
         public void Player_jumps_from_the_ground_but_not_again_in_the_air()
         {
@@ -86,7 +86,7 @@ namespace Tests
             Assert.True(player.onGround);
         }
 
-        // J6: dodge bursts along the held direction, invincible for its frames; a second one waits for the cooldown.
+        // dodge bursts along the held direction, invincible for its frames; a second one waits for the cooldown.
         [Fact]
         public void Player_dodges_invincibly_along_the_held_direction_once_per_cooldown()
         {
@@ -112,7 +112,7 @@ namespace Tests
             Assert.False(player.inDodge);
         }
 
-        // J6: the dodge's invincibility lasts its frames (0.2 s), not the whole dodge (0.3 s).
+        // the dodge's invincibility lasts its frames (0.2 s), not the whole dodge (0.3 s).
         [Fact]
         public void Player_can_be_hit_again_after_the_dodges_invincibility_frames_while_still_dodging()
         {
@@ -133,7 +133,7 @@ namespace Tests
             Assert.True(player.canBeDamaged);
         }
 
-        // J8: the attack clip's events set its windows: a forced lunge carries the crab along the attack; once the
+        // the attack clip's events set its windows: a forced lunge carries the crab along the attack; once the
         // non-attack cancel window closes, a dodge no longer cuts the attack short.
         [Fact]
         public void Attack_windows_lunge_the_player_and_keep_a_dodge_from_cancelling_the_attack()
@@ -183,7 +183,7 @@ namespace Tests
             Assert.True(Mathf.Abs(player.transform.position.z) < 0.05f);
         }
 
-        // J6: in the start's first level, holding W walks the player straight along the camera's forward with the camera
+        // in the start's first level, holding W walks the player straight along the camera's forward with the camera
         // keeping behind it; turning the camera turns where "forward" walks.
         [Fact]
         public void Player_walks_along_the_camera_that_follows_it_and_turns_with_it()
@@ -212,7 +212,7 @@ namespace Tests
             MenuTests.ClearSingletons();
         }
 
-        // J6: a spawn point set to auto-spawn puts the player on it when the scene starts; another one doesn't.
+        // a spawn point set to auto-spawn puts the player on it when the scene starts; another one doesn't.
         [Fact]
         public void PlayerSpawnPoint_places_the_player_only_when_set_to_auto_spawn()
         {
@@ -239,7 +239,7 @@ namespace Tests
             return point;
         }
 
-        // J9: holding focus aims the fork at the grapple point in front of the player; pressing it locks on.
+        // holding focus aims the fork at the grapple point in front of the player; pressing it locks on.
         [Fact]
         public void Player_targets_and_locks_on_the_grapple_point_it_aims_at()
         {
@@ -280,7 +280,7 @@ namespace Tests
             Assert.Null(player.spearTech.currentSpearTarget);
         }
 
-        // J9: a grapple point flies back up to its start on the reel and can't be aimed at until it is there.
+        // a grapple point flies back up to its start on the reel and can't be aimed at until it is there.
         [Fact]
         public void GrapplePoint_cannot_be_targeted_while_it_flies_back_to_its_start()
         {
@@ -326,7 +326,7 @@ namespace Tests
             return player;
         }
 
-        // J9: with the fork, the throw key launches the spear projectile at the grapple point aimed at.
+        // with the fork, the throw key launches the spear projectile at the grapple point aimed at.
         [Fact]
         public void Player_throws_the_fork_at_the_target_it_aims_at()
         {
@@ -348,7 +348,7 @@ namespace Tests
             Assert.True(Vector3.Angle(new Vector3(v.x, 0f, v.z), new Vector3(to.x, 0f, to.z)) < 3f, $"v {v}, to {to}");
         }
 
-        // J9: the crab throws nothing before it has a fork; the fork item picked up with the interact key gives it one. The
+        // the crab throws nothing before it has a fork; the fork item picked up with the interact key gives it one. The
         // fork flying off adds an entity in the frame's key handling: the entity loops go on without throwing.
         [Fact]
         public void Player_throws_nothing_before_it_picks_up_a_fork_then_throws_it()
@@ -424,7 +424,7 @@ namespace Tests
             return ui;
         }
 
-        // J9: from New Game with the fork: thrown at the grapple point aimed at, 8 m ahead and 1 m over the crab's centre,
+        // from New Game with the fork: thrown at the grapple point aimed at, 8 m ahead and 1 m over the crab's centre,
         // it flies straight at it and swings the crab under the point to its launch point on a platform; thrown at a fish
         // holding a fishing game, it starts the game, the crab fishing (its controls held) until the fish is landed.
         [Fact]
@@ -468,7 +468,7 @@ namespace Tests
             MenuTests.ClearSingletons();
         }
 
-        // J6: from New Game, holding W walks the crab up a flight of 0.3 m steps, pulls it up the 1.2 m terrain ledge at
+        // from New Game, holding W walks the crab up a flight of 0.3 m steps, pulls it up the 1.2 m terrain ledge at
         // their top, and climbs the wall behind the ledge, in its climbable trigger, onto its top.
         [Fact]
         public void Player_walks_up_stairs_pulls_itself_up_a_ledge_and_climbs_a_wall()
@@ -517,7 +517,7 @@ namespace Tests
             MenuTests.ClearSingletons();
         }
 
-        // J9: keeping the aim on the fish fills the catch: the fish is landed and interacted with.
+        // keeping the aim on the fish fills the catch: the fish is landed and interacted with.
         [Fact]
         public void FishingGame_lands_the_fish_the_player_keeps_aiming_at()
         {
@@ -536,7 +536,7 @@ namespace Tests
             Assert.True(landed);
         }
 
-        // J9: the fish's reel loop sounds while the game runs and stops once the fish is landed.
+        // the fish's reel loop sounds while the game runs and stops once the fish is landed.
         [Fact]
         public void FishingGame_stops_the_fishs_reel_loop_once_the_fish_is_landed()
         {
@@ -577,7 +577,7 @@ namespace Tests
             Assert.Equal(1, fish.alreadyThrownToDifficultyIndex);
         }
 
-        // J9: past the timeout the line homes in on the fish, even with the aim away from it.
+        // past the timeout the line homes in on the fish, even with the aim away from it.
         [Fact]
         public void FishingGame_past_its_timeout_lands_the_fish_the_aim_missed()
         {

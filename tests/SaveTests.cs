@@ -42,7 +42,7 @@ namespace Tests
         static CrabFile NewFile() => ScriptableObject.CreateInstance<CrabFile>();
         static string SlotPath(int slot) => Application.persistentDataPath + "/Saves/crabsave" + slot;
 
-        // ---- J3: saves ----
+        // ---- saves ----
 
         [Fact]
         public void ForceSave_writes_the_active_file_to_its_slot_and_it_loads_back_with_the_same_values()
@@ -225,7 +225,7 @@ namespace Tests
             Assert.True(again.anim.GetCurrentAnimatorStateInfo(0).IsName("Open"));
         }
 
-        // ---- J4: settings ----
+        // ---- settings ----
 
         static OptionsMenuOption NewVolumeOption(Transform list)
         {
@@ -262,7 +262,7 @@ namespace Tests
             Assert.Equal(0.25f, NewVolumeOption(list).slider.value);
         }
 
-        // ---- J18: progress flags ----
+        // ---- progress flags ----
 
         static Choice Flag(ProgressData.ShallowsProgress p) => new Choice { levelEnum = Choice.ProgressType.ShallowsProgress, shallowsChoice = p };
 

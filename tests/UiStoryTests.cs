@@ -103,9 +103,9 @@ namespace Tests
             return gui;
         }
 
-        // ---------- J19: cutscenes and dialogue ----------
+        // ---------- cutscenes and dialogue ----------
 
-        // J19: the player walking into a chatter trigger starts its dialogue, counts its progress choice and spends the trigger.
+        // the player walking into a chatter trigger starts its dialogue, counts its progress choice and spends the trigger.
         [Fact]
         public void CutsceneTrigger_starts_its_dialogue_and_sets_its_progress_when_the_player_enters()
         {
@@ -135,7 +135,7 @@ namespace Tests
             Assert.False(textBox.gameObject.activeSelf);
         }
 
-        // J19: a playing cutscene holds the player's controls, gives them back when its timeline ends and marks its index seen.
+        // a playing cutscene holds the player's controls, gives them back when its timeline ends and marks its index seen.
         [Fact]
         public void CutsceneContent_takes_control_while_it_plays_and_gives_it_back_with_its_progress()
         {
@@ -165,7 +165,7 @@ namespace Tests
             Assert.Equal(new Vector3(0f, 0f, 5f), player.transform.position);
         }
 
-        // J19: lines shown one after another each raise the dialogue events, and what was read is in the saved file.
+        // lines shown one after another each raise the dialogue events, and what was read is in the saved file.
         [Fact]
         public void Dialogue_lines_raise_their_events_in_turn_and_are_remembered_in_the_save()
         {
@@ -193,7 +193,7 @@ namespace Tests
             Assert.Equal(new[] { "Firth_Line1", "Firth_Line2" }, loaded.progressData.speachHistoryList);
         }
 
-        // ---------- J20: NPCs ----------
+        // ---------- NPCs ----------
 
         static NPC NewNpc(out EyeTracker eyes, bool headLook = false)
         {
@@ -215,7 +215,7 @@ namespace Tests
             return npc;
         }
 
-        // J20: talking to an NPC starts its dialogue with it as the speaker, its eyes on the player's mouth until the end.
+        // talking to an NPC starts its dialogue with it as the speaker, its eyes on the player's mouth until the end.
         [Fact]
         public void NPC_interact_starts_its_dialogue_and_looks_at_the_player_until_it_ends()
         {
@@ -243,7 +243,7 @@ namespace Tests
             Assert.True(ProgressManager.Instance.CheckProgress("Shromp_Hello"));
         }
 
-        // J20: an NPC with silent vocals plays the speaker's silent variant of its dialogue.
+        // an NPC with silent vocals plays the speaker's silent variant of its dialogue.
         [Fact]
         public void NPC_with_vocals_off_plays_the_silent_dialogue()
         {
@@ -263,7 +263,7 @@ namespace Tests
             finally { SettingsData.data.vocality = vocality; }
         }
 
-        // J20: an NPC's head turns to a player inside its look radius and away from one outside it.
+        // an NPC's head turns to a player inside its look radius and away from one outside it.
         [Fact]
         public void NPC_turns_its_head_to_a_player_within_its_look_radius()
         {
@@ -280,9 +280,9 @@ namespace Tests
             Assert.True(npc.headLook.weight < 0.1f, npc.headLook.weight.ToString());
         }
 
-        // ---------- J25: HUD ----------
+        // ---------- HUD ----------
 
-        // J25: in a new game the HUD's health bar follows the crab's health down, and back up with a flash; the GUI goes on
+        // in a new game the HUD's health bar follows the crab's health down, and back up with a flash; the GUI goes on
         // and Escape still pauses.
         [Fact]
         public void HealthBar_follows_the_players_health()
@@ -310,7 +310,7 @@ namespace Tests
             Assert.True(paused);
         }
 
-        // J25: a notification shows its text, goes after its display time, and the one queued behind it shows next.
+        // a notification shows its text, goes after its display time, and the one queued behind it shows next.
         [Fact]
         public void Notification_play_shows_then_dismisses_and_shows_the_queued_one()
         {
@@ -331,7 +331,7 @@ namespace Tests
             Assert.False(n.anim.GetBool("Open"));
         }
 
-        // J25: a prompt without a fixed time queued behind a notification leaves that notification its own display time;
+        // a prompt without a fixed time queued behind a notification leaves that notification its own display time;
         // the prompt shows after it and stays.
         [Fact]
         public void Notification_keeps_its_time_when_an_untimed_prompt_queues_behind_it()
@@ -348,7 +348,7 @@ namespace Tests
             Assert.False(n.dismissed);
         }
 
-        // J25: the context prompt names the interactable in the player's reach and hides out of it; Interact there talks to the NPC.
+        // the context prompt names the interactable in the player's reach and hides out of it; Interact there talks to the NPC.
         [Fact]
         public void ContextPrompt_names_the_NPC_in_reach_and_the_Interact_key_starts_its_dialogue()
         {
@@ -387,9 +387,9 @@ namespace Tests
             Assert.Equal("Shromp_Hello", textBox.text);
         }
 
-        // ---------- J26: menus ----------
+        // ---------- menus ----------
 
-        // J26: a button list selects its first usable button and a click on the selected button runs its action.
+        // a button list selects its first usable button and a click on the selected button runs its action.
         [Fact]
         public void ButtonList_selects_its_first_usable_button_and_the_click_runs_it()
         {
@@ -428,7 +428,7 @@ namespace Tests
             Assert.True(flags[1].clicked);
         }
 
-        // J26: a list's button spawned from its prefab keeps the prefab's wiring, pointed at the copy: Return on it runs
+        // a list's button spawned from its prefab keeps the prefab's wiring, pointed at the copy: Return on it runs
         // the copy's own flag.
         [Fact]
         public void AutoPopulatedList_spawns_a_button_whose_click_runs_its_own_flag()
@@ -457,7 +457,7 @@ namespace Tests
             Assert.False(flag.clicked);
         }
 
-        // ---------- J27: tutorials ----------
+        // ---------- tutorials ----------
 
         static TutorialData NewTutorial(TutorialCollection.Tutorials type, tutorialCategory category)
         {
@@ -471,7 +471,7 @@ namespace Tests
             return data;
         }
 
-        // J27: in a new game the crab walks into a tutorial zone: the start's popup shows its showstopper tutorial from the
+        // in a new game the crab walks into a tutorial zone: the start's popup shows its showstopper tutorial from the
         // start's collection, which is marked seen in the save and unlocked; Return closes it and the game runs again; a
         // second zone shows its own tutorial.
         [Fact]
@@ -512,7 +512,7 @@ namespace Tests
             MenuTests.ClearSingletons();
         }
 
-        // J27: a mini-prompt zone puts the tutorial's side prompt on the HUD with its prompt text.
+        // a mini-prompt zone puts the tutorial's side prompt on the HUD with its prompt text.
         [Fact]
         public void TutorialTriggerZone_with_a_mini_prompt_spawns_the_side_prompt()
         {

@@ -7,7 +7,7 @@ namespace Tests
 {
     public class WorldTests : LoopTest
     {
-        // J31: a race snail on the ground gets its starting push along its forward and rolls on.
+        // a race snail on the ground gets its starting push along its forward and rolls on.
         [Fact]
         public void RaceSnail_rolls_forward_once_it_finds_the_ground()
         {
@@ -25,7 +25,7 @@ namespace Tests
             Assert.True(go.transform.position.z > 0.5f, $"z = {go.transform.position.z}");
         }
 
-        // J31: on a new game's file, the crab holding a found map piece presses E at the map table: the piece is placed and
+        // on a new game's file, the crab holding a found map piece presses E at the map table: the piece is placed and
         // the map shows its area.
         [Fact]
         public void MapTable_takes_the_found_piece_on_a_new_games_file()
@@ -58,7 +58,7 @@ namespace Tests
             Assert.Equal(1f, map.patchMaterial.GetFloat("_areaDisplay"));
         }
 
-        // J31: the crab presses E at a switch in reach that is used by hand (not hit to use): it runs its interaction.
+        // the crab presses E at a switch in reach that is used by hand (not hit to use): it runs its interaction.
         [Fact]
         public void SaveStateInteractable_in_reach_is_used_with_the_interact_key()
         {
@@ -145,7 +145,7 @@ namespace Tests
             return manager;
         }
 
-        // J5: the player crossing a loading zone makes the level manager load that zone's section scene, and the next
+        // the player crossing a loading zone makes the level manager load that zone's section scene, and the next
         // zone's section replaces it.
         [Fact]
         public void LoadingZone_crossed_by_the_player_loads_its_section_and_unloads_the_last()
@@ -169,7 +169,7 @@ namespace Tests
             Assert.False(manager.isLoading);
         }
 
-        // J5: the extra section a zone loads beside its own is unloaded by the next zone that doesn't load it.
+        // the extra section a zone loads beside its own is unloaded by the next zone that doesn't load it.
         [Fact]
         public void LoadingZone_unloads_the_extra_section_the_last_zone_loaded()
         {
@@ -190,7 +190,7 @@ namespace Tests
             Assert.False(SceneManager.GetSceneByName("Reef").isLoaded);
         }
 
-        // J7: a player that lands on a moving platform rides it; once it stands on other ground, the platform leaves it.
+        // a player that lands on a moving platform rides it; once it stands on other ground, the platform leaves it.
         [Fact]
         public void MovingPlatform_carries_the_player_that_lands_on_it_until_it_steps_off()
         {
@@ -249,7 +249,7 @@ namespace Tests
             Assert.True(highest > 0f, $"vy = {highest}");
         }
 
-        // J17: a damaging death pit hurts the player that falls in; a killing one calls the GameManager's death.
+        // a damaging death pit hurts the player that falls in; a killing one calls the GameManager's death.
         [Fact]
         public void DeathPit_hurts_or_kills_the_player_that_falls_in()
         {
@@ -279,7 +279,7 @@ namespace Tests
             Assert.True(died);
         }
 
-        // J30: in a new game the crab walks, claw out, into a vase standing in the level: the claw's hit breaks it, its
+        // in a new game the crab walks, claw out, into a vase standing in the level: the claw's hit breaks it, its
         // intact model giving way to the broken one.
         [Fact]
         public void Vase_breaks_when_the_crab_walks_its_claw_into_it()
@@ -320,7 +320,7 @@ namespace Tests
             Assert.True(prop.brokenObjectParent.activeSelf);
         }
 
-        // J16: in a new game the crab walks to a moon snail shell and rests there with the interact key: it is healed and
+        // in a new game the crab walks to a moon snail shell and rests there with the interact key: it is healed and
         // the shell is saved as its place; Escape closes the shell's menu, giving the crab its keys back, and the next
         // Escape pauses; after a restart, Continue on the title brings it back at the shell.
         [Fact]
@@ -364,7 +364,7 @@ namespace Tests
             Assert.Equal(6f, Player.instance.transform.position.z, 0);
         }
     
-        // J29: each frame the light controller colours the world with its level's ambience for the active section.
+        // each frame the light controller colours the world with its level's ambience for the active section.
         [Fact]
         public void LightController_colours_the_sky_with_the_ambience_of_the_active_section()
         {
@@ -397,7 +397,7 @@ namespace Tests
             Assert.Equal(Color.blue, Shader.GetGlobalColor("SkyColor"));
         }
 
-        // ---- J16 fast travel, J17 respawn and corpse, J5 area zones ----
+        // ---- fast travel, respawn and corpse, area zones ----
 
         // A Moon Snail Shell as a level holds it: the player comes out at its spawn transform, 2 m in front of it.
         static MoonSnailShell Shell(string id, int number, Vector3 at, Transform parent = null)
@@ -414,7 +414,7 @@ namespace Tests
             return shell;
         }
 
-        // J16: in the MSS menu's teleport panel, the zone's tab is picked, then a shell's button, and the zone button's click
+        // in the MSS menu's teleport panel, the zone's tab is picked, then a shell's button, and the zone button's click
         // moves the player to that shell.
         [Fact]
         public void TeleportPanel_moves_the_player_to_the_shell_picked_in_the_MSS_menu()
@@ -511,7 +511,7 @@ namespace Tests
             return (gm, shell, lost);
         }
 
-        // J17, J23: in a new game the crab dies twice in a death pit its level holds, once in a boss's fight: each death
+        // in a new game the crab dies twice in a death pit its level holds, once in a boss's fight: each death
         // loads the level anew, the fight is over (the boss back, healed and calm, its fog wall down, its music stopped),
         // and the crab comes back at the level's spawn point with full health, lands, takes the keys again and can pause.
         // The second time it wears a shell, which its corpse keeps in the level.
@@ -597,7 +597,7 @@ namespace Tests
             }
         }
 
-        // J17: a shelled player with a clip dies of a lethal hit: it respawns at the last rested shell, and a corpse holding
+        // a shelled player with a clip dies of a lethal hit: it respawns at the last rested shell, and a corpse holding
         // its shell and clip is left (and saved) where it died; the new crab takes them back from it.
         [Fact]
         public void Player_killed_by_a_hit_respawns_at_the_rested_shell_leaving_a_corpse_with_its_shell_and_clips()
@@ -635,7 +635,7 @@ namespace Tests
             Assert.Equal(1, Player.instance.clips);
         }
 
-        // J5: the player entering an area zone shows the area's name and starts the area's music.
+        // the player entering an area zone shows the area's name and starts the area's music.
         [Fact]
         public void AreaZone_entered_by_the_player_shows_the_area_name_and_starts_its_music()
         {
