@@ -1,4 +1,4 @@
-// Game namespaces that the first commit's files name only in `using` lines; they hold nothing else yet (one marker each so the namespace exists).
+// Game namespaces that files name only in `using` lines; they hold nothing else (one marker each so the namespace exists).
 namespace Belvinia { internal static class BelviniaNamespace { } }
 namespace Belvinia.Attributes { internal static class BelviniaAttributesNamespace { } }
 namespace Belvinia.Strings { internal static class BelviniaStringsNamespace { } }
