@@ -180,9 +180,9 @@ public class OptionsMenuOption : MonoBehaviour
 	{
 		if (OptionsMenuOption.assistOptions != null && OptionsMenuOption.assistOptions.Contains(this) && this.isEnum && this.currentEnum != this.lastEnum)
 		{
-			bool flag = this.currentEnum == this.enumButton.GetComponent<BasicMenuButton>().buttonIndex;
-			base.gameObject.GetComponent<BasicMenuButton>().interact.GetComponent<SelectMenuButton>().useSelectedColorToGlow = flag;
-			base.gameObject.GetComponent<BasicMenuButton>().interact.GetComponent<SelectMenuButton>().SwitchSelectedColor(flag);
+			bool isChosenEnum = this.currentEnum == this.enumButton.GetComponent<BasicMenuButton>().buttonIndex;
+			base.gameObject.GetComponent<BasicMenuButton>().interact.GetComponent<SelectMenuButton>().useSelectedColorToGlow = isChosenEnum;
+			base.gameObject.GetComponent<BasicMenuButton>().interact.GetComponent<SelectMenuButton>().SwitchSelectedColor(isChosenEnum);
 			this.lastEnum = this.currentEnum;
 		}
 	}

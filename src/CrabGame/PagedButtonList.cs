@@ -108,10 +108,10 @@ public class PagedButtonList : AutoPopulatedList
 		}
 		if (this.currentPage == this.totalPages - 1)
 		{
-			int num = this.lastChangedGridPageRight;
-			int num2 = this.lastChangedGridPageLeft;
-			this.lastChangedGridPageRight = (this.lastChangedGridPageRight - num2 + num) / 2;
-			this.lastChangedGridPageLeft = num;
+			int oldRight = this.lastChangedGridPageRight;
+			int oldLeft = this.lastChangedGridPageLeft;
+			this.lastChangedGridPageRight = (this.lastChangedGridPageRight - oldLeft + oldRight) / 2;
+			this.lastChangedGridPageLeft = oldRight;
 		}
 		for (int i = 0; i < this.list.Length; i++)
 		{
@@ -173,43 +173,42 @@ public class PagedButtonList : AutoPopulatedList
 		{
 			return;
 		}
-		int num = -9;
+		int targetIndex = -9;
 		for (int i = 0; i < this.allListElements.Count; i++)
 		{
-			int num2 = i / this.itemsPerPage;
-			int num3 = this.currentPage;
+			int elementPage = i / this.itemsPerPage;
 			if (this.allListElements[i] != null && this.allListElements[i].gameObject.Equals(EventSystem.current.currentSelectedGameObject))
 			{
 				if (right)
 				{
-					num = component.right;
-					if (num2 == num3)
+					targetIndex = component.right;
+					if (elementPage == this.currentPage)
 					{
 						this.lastChangedGridPageRight = i;
 					}
 					else
 					{
-						num = this.lastChangedGridPageRight;
+						targetIndex = this.lastChangedGridPageRight;
 					}
 				}
 				else
 				{
-					num = component.left;
-					if (num2 == num3)
+					targetIndex = component.left;
+					if (elementPage == this.currentPage)
 					{
 						this.lastChangedGridPageLeft = i;
 					}
 					else
 					{
-						num = this.lastChangedGridPageLeft;
+						targetIndex = this.lastChangedGridPageLeft;
 					}
 				}
 			}
 		}
-		if (num != -9)
+		if (targetIndex != -9)
 		{
 			this.SetCurrentPage();
-			base.StartCoroutine(this.SelectFurthestNextFrame(num / this.columns, right));
+			base.StartCoroutine(this.SelectFurthestNextFrame(targetIndex / this.columns, right));
 		}
 	}
 

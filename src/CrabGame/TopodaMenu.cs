@@ -79,14 +79,14 @@ public class TopodaMenu : MenuWindow
 	// Token: 0x0600042B RID: 1067 RVA: 0x00024988 File Offset: 0x00022B88
 	public void DebugTotalCosts()
 	{
-		int num = 0;
-		int num2 = 0;
+		int normalTreeTotal = 0;
+		int passiveTreeTotal = 0;
 		EggData[] possibleControlledEggs = PossibleEggTypes.instance.possibleControlledEggs;
 		for (int i = 0; i < possibleControlledEggs.Length; i++)
 		{
 			if (!possibleControlledEggs[i].heritageMode)
 			{
-				num += possibleControlledEggs[i].price;
+				normalTreeTotal += possibleControlledEggs[i].price;
 			}
 		}
 		EggData[] possibleNormalEggs = PossibleEggTypes.instance.possibleNormalEggs;
@@ -94,7 +94,7 @@ public class TopodaMenu : MenuWindow
 		{
 			if (!possibleNormalEggs[i].heritageMode)
 			{
-				num += possibleNormalEggs[i].price;
+				normalTreeTotal += possibleNormalEggs[i].price;
 			}
 		}
 		EggData[] possiblePassiveEggs = PossibleEggTypes.instance.possiblePassiveEggs;
@@ -102,23 +102,23 @@ public class TopodaMenu : MenuWindow
 		{
 			if (!possiblePassiveEggs[i].heritageMode)
 			{
-				num2 += possiblePassiveEggs[i].price;
+				passiveTreeTotal += possiblePassiveEggs[i].price;
 			}
 		}
-		Debug.Log("NormalTreeTotal: " + num.ToString());
-		Debug.Log("PassiveTreeTotal: " + num2.ToString());
+		Debug.Log("NormalTreeTotal: " + normalTreeTotal.ToString());
+		Debug.Log("PassiveTreeTotal: " + passiveTreeTotal.ToString());
 	}
 
 	// Token: 0x0600042C RID: 1068 RVA: 0x00024A60 File Offset: 0x00022C60
 	public int CollectTotalCrystals()
 	{
-		int num = 0;
+		int totalCrystals = 0;
 		EggData[] possibleControlledEggs = PossibleEggTypes.instance.possibleControlledEggs;
 		for (int i = 0; i < possibleControlledEggs.Length; i++)
 		{
 			if (!possibleControlledEggs[i].heritageMode && possibleControlledEggs[i].costPurchased)
 			{
-				num += possibleControlledEggs[i].price;
+				totalCrystals += possibleControlledEggs[i].price;
 			}
 		}
 		EggData[] possibleNormalEggs = PossibleEggTypes.instance.possibleNormalEggs;
@@ -126,10 +126,10 @@ public class TopodaMenu : MenuWindow
 		{
 			if (!possibleNormalEggs[i].heritageMode && possibleNormalEggs[i].costPurchased)
 			{
-				num += possibleNormalEggs[i].price;
+				totalCrystals += possibleNormalEggs[i].price;
 			}
 		}
-		return num;
+		return totalCrystals;
 	}
 
 	// Token: 0x0600042D RID: 1069 RVA: 0x00024AF0 File Offset: 0x00022CF0
