@@ -54,7 +54,7 @@ public class PassengerBehaviour : MonoBehaviour
 	}
 
 	// A point brought down onto the ground below it
-	public Vector3 RespectifyPoint(Vector3 point)
+	public Vector3 SnapToGround(Vector3 point)
 	{
 		return Physics.Raycast(point + Vector3.up * 5f, Vector3.down, out RaycastHit hit, 50f) ? hit.point : point;
 	}

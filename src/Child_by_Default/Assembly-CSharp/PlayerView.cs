@@ -244,10 +244,10 @@ public class PlayerView : EntityView
 
 		droppedEgg.RemoveStatusEffect("nocombo");
 
-		var yummation = Jukebox.GetClosestTarget(player.transform);
+		var closestTarget = Jukebox.GetClosestTarget(player.transform);
 
-		if(yummation != null)
-			droppedEgg.customData["pursuing"] = yummation;
+		if(closestTarget != null)
+			droppedEgg.customData["pursuing"] = closestTarget;
 		else
 			droppedEgg.customData["pursuing"] = null;
 	}

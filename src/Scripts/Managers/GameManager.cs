@@ -1453,11 +1453,11 @@ public class GameManager : MonoBehaviour
 			hand.cycler.rightButtonEvent.Invoke(); //fixes some visual errors
 		}
 
-		var deathSound = Player.instance.animator;
+		var playerAnimator = Player.instance.animator;
 
-		if (deathSound != null)
+		if (playerAnimator != null)
 		{
-			deathSound.SetTrigger("Death");
+			playerAnimator.SetTrigger("Death");
 		}
 	}
 

@@ -41,7 +41,7 @@ public class PassengerAllyBehavior : PassengerBehaviour
         Vector3 startPosition = controller.transform.position + -11 * controller.forward;
 
         currentAlly = Instantiate(allyPrefab, startPosition, Quaternion.identity);
-        currentAlly.transform.position = RespectifyPoint(currentAlly.transform.position);
+        currentAlly.transform.position = SnapToGround(currentAlly.transform.position);
         
         currentAlly.EnterActivePlane();
     }
