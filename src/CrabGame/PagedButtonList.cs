@@ -9,11 +9,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// Token: 0x0200006A RID: 106
 public class PagedButtonList : AutoPopulatedList
 {
-	// Token: 0x170000E7 RID: 231
-	// (get) Token: 0x0600048A RID: 1162 RVA: 0x00025E44 File Offset: 0x00024044
 	public int totalPages
 	{
 		get
@@ -30,14 +27,12 @@ public class PagedButtonList : AutoPopulatedList
 		}
 	}
 
-	// Token: 0x0600048B RID: 1163 RVA: 0x00025E74 File Offset: 0x00024074
 	public override void ClearList()
 	{
 		base.ClearList();
 		this.allListElements.Clear();
 	}
 
-	// Token: 0x0600048C RID: 1164 RVA: 0x00025E87 File Offset: 0x00024087
 	public virtual void InitializePages()
 	{
 		this.list = (from child in this.allListElements
@@ -47,7 +42,6 @@ public class PagedButtonList : AutoPopulatedList
 		this.SetCurrentPage();
 	}
 
-	// Token: 0x0600048D RID: 1165 RVA: 0x00025EC0 File Offset: 0x000240C0
 	public override void Populate()
 	{
 		this.ClearList();
@@ -67,7 +61,6 @@ public class PagedButtonList : AutoPopulatedList
 		}
 	}
 
-	// Token: 0x0600048E RID: 1166 RVA: 0x00025F3C File Offset: 0x0002413C
 	public void UpdatePageText()
 	{
 		if (this.pageText)
@@ -76,21 +69,18 @@ public class PagedButtonList : AutoPopulatedList
 		}
 	}
 
-	// Token: 0x0600048F RID: 1167 RVA: 0x00025F8E File Offset: 0x0002418E
 	public void PageLeft()
 	{
 		this.currentPage--;
 		this.SetCurrentPage();
 	}
 
-	// Token: 0x06000490 RID: 1168 RVA: 0x00025FA4 File Offset: 0x000241A4
 	public void PageRight()
 	{
 		this.currentPage++;
 		this.SetCurrentPage();
 	}
 
-	// Token: 0x06000491 RID: 1169 RVA: 0x00025FBC File Offset: 0x000241BC
 	public void SetCurrentPage()
 	{
 		if (this.currentPage > this.totalPages - 1)
@@ -120,7 +110,6 @@ public class PagedButtonList : AutoPopulatedList
 		this.UpdatePageText();
 	}
 
-	// Token: 0x06000492 RID: 1170 RVA: 0x000260C0 File Offset: 0x000242C0
 	public override void HandleInput()
 	{
 		if (PlayerInput.Instance.LocalPlayer.GetButtonDown("Right"))
@@ -157,7 +146,6 @@ public class PagedButtonList : AutoPopulatedList
 		}
 	}
 
-	// Token: 0x06000493 RID: 1171 RVA: 0x000261A0 File Offset: 0x000243A0
 	public void ControllerScroll(bool right)
 	{
 		if (EventSystem.current == null)
@@ -212,7 +200,6 @@ public class PagedButtonList : AutoPopulatedList
 		}
 	}
 
-	// Token: 0x06000494 RID: 1172 RVA: 0x000262B3 File Offset: 0x000244B3
 	public IEnumerator SelectFurthestNextFrame(int row, bool right)
 	{
 		yield return null;
@@ -233,13 +220,11 @@ public class PagedButtonList : AutoPopulatedList
 		yield break;
 	}
 
-	// Token: 0x06000495 RID: 1173 RVA: 0x000262D0 File Offset: 0x000244D0
 	public void SelectFurthestLeftInRow(int row)
 	{
 		EventSystem.current.SetSelectedGameObject(this.list[row * this.columns].GetComponent<BasicMenuButton>().gameObject);
 	}
 
-	// Token: 0x06000496 RID: 1174 RVA: 0x00026300 File Offset: 0x00024500
 	public void SelectFurthestRightInRow(int row)
 	{
 		if ((row + 1) * this.columns <= this.list.Length)
@@ -292,31 +277,23 @@ public class PagedButtonList : AutoPopulatedList
 
 	public int oldCapsuleCount;
 
-	// Token: 0x040002F4 RID: 756
 	public int itemsPerPage;
 
 	public int columns = 1;
 
 	public Selectable[] list = new Selectable[0];
 
-	// Token: 0x040002F5 RID: 757
 	public List<Selectable> allListElements;
 
-	// Token: 0x040002F6 RID: 758
 	public int currentPage;
 
-	// Token: 0x040002F7 RID: 759
 	public TextMeshProUGUI pageText;
 
-	// Token: 0x040002F8 RID: 760
 	public GameObject pageLeftArrow;
 
-	// Token: 0x040002F9 RID: 761
 	public GameObject pageRightArrow;
 
-	// Token: 0x040002FA RID: 762
 	public int lastChangedGridPageRight;
 
-	// Token: 0x040002FB RID: 763
 	public int lastChangedGridPageLeft;
 }

@@ -2,10 +2,8 @@ using DG.Tweening;
 using FMODUnity;
 using UnityEngine;
 
-// Token: 0x02000062 RID: 98
 public class TopodaMenu : MenuWindow
 {
-	// Token: 0x06000424 RID: 1060 RVA: 0x00024836 File Offset: 0x00022A36
 	public override MenuWindow OpenWindow()
 	{
 		this.ConfirmRefundPossible();
@@ -13,14 +11,12 @@ public class TopodaMenu : MenuWindow
 		return base.OpenWindow();
 	}
 
-	// Token: 0x06000425 RID: 1061 RVA: 0x0002485E File Offset: 0x00022A5E
 	public void OpenShop()
 	{
 		this.ForceClose();
 		this.ShopMenu.OpenWindow();
 	}
 
-	// Token: 0x06000426 RID: 1062 RVA: 0x00024871 File Offset: 0x00022A71
 	public void CashInWhorls()
 	{
 		if (!this.AnythingToRefund())
@@ -33,7 +29,6 @@ public class TopodaMenu : MenuWindow
 		this.WhorlSuccessWindow.OpenWindow();
 	}
 
-	// Token: 0x06000427 RID: 1063 RVA: 0x000248A4 File Offset: 0x00022AA4
 	public void TryRefund()
 	{
 		this.ConfirmRefundPossible();
@@ -54,7 +49,6 @@ public class TopodaMenu : MenuWindow
 		MenuWindow.SelectButtonStatic(this.refundButton);
 	}
 
-	// Token: 0x06000428 RID: 1064 RVA: 0x0002491C File Offset: 0x00022B1C
 	public void DoRefund()
 	{
 		TopodaMenu.RefundAmount = this.CollectTotalCrystals();
@@ -63,20 +57,17 @@ public class TopodaMenu : MenuWindow
 		this.confirmRefundPrompt.OpenWindow();
 	}
 
-	// Token: 0x06000429 RID: 1065 RVA: 0x00024947 File Offset: 0x00022B47
 	public void ConfirmRefundPossible()
 	{
 		this.refundButton.gameObject.SetActive(TopodaMenu.RefundAmount > 0 && CrabFile.current.GetInt("SkillRespecs") <= 0);
 		MenuWindow.SelectButtonStatic(this.refundButton);
 	}
 
-	// Token: 0x0600042A RID: 1066 RVA: 0x0002497B File Offset: 0x00022B7B
 	public bool AnythingToRefund()
 	{
 		return TopodaMenu.RefundAmount > 0;
 	}
 
-	// Token: 0x0600042B RID: 1067 RVA: 0x00024988 File Offset: 0x00022B88
 	public void DebugTotalCosts()
 	{
 		int normalTreeTotal = 0;
@@ -109,7 +100,6 @@ public class TopodaMenu : MenuWindow
 		Debug.Log("PassiveTreeTotal: " + passiveTreeTotal.ToString());
 	}
 
-	// Token: 0x0600042C RID: 1068 RVA: 0x00024A60 File Offset: 0x00022C60
 	public int CollectTotalCrystals()
 	{
 		int totalCrystals = 0;
@@ -132,7 +122,6 @@ public class TopodaMenu : MenuWindow
 		return totalCrystals;
 	}
 
-	// Token: 0x0600042D RID: 1069 RVA: 0x00024AF0 File Offset: 0x00022CF0
 	public void ClearAdaptations()
 	{
 		EggData[] possibleControlledEggs = PossibleEggTypes.instance.possibleControlledEggs;
