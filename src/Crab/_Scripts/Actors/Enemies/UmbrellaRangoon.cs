@@ -65,7 +65,7 @@ public class UmbrellaRangoon : Crab
 	    Crab fran = RaccoonCrab.GetFranInScene();
 	    if (fran != null)
 	    {
-		    Player p = (Player) Player.instance;
+		    Player p = Player.instance;
 		    p.ReceiveStatusEffect("slide");
 	    }
     }
@@ -78,7 +78,7 @@ public class UmbrellaRangoon : Crab
 	    Crab fran = RaccoonCrab.GetFranInScene();
 	    if (fran != null)
 	    {
-		    Player p = (Player) Player.instance;
+		    Player p = Player.instance;
 		    p.RemoveStatusEffect("slide");
 	    }
     }

@@ -423,7 +423,7 @@ public class LevelPanel : MenuWindow
                     for (int j = 0, n = buyArray[i]; j < n; j++)
                     {
                         buyArray[i]--;
-                        CrabFile.current.SetLevel((int)PlayerLevel.GetByIndex(Level.instance.Levelpos).level);
+                        CrabFile.current.SetLevel(PlayerLevel.GetByIndex(Level.instance.Levelpos).level);
                     }
                 }
             }
