@@ -208,19 +208,19 @@ public partial class AudioManager
         {
 
             case "MusicVolume":
-                SetMusicVolume((float)SaveFile.ReadProperty("MusicVolume", 0.66f));
+                SetMusicVolume((float)SaveFile.ReadProperty("MusicVolume", UserSettings.defaultSlider));
                 break;
 
             case "VolumeAmbience":
-                SetAmbienceVolume((float)SaveFile.ReadProperty("VolumeAmbience", 0.66f));
+                SetAmbienceVolume((float)SaveFile.ReadProperty("VolumeAmbience", UserSettings.defaultSlider));
                 break;
 
             case "SFXVolume":
-                SetSFXVolume((float)SaveFile.ReadProperty("SFXVolume", 0.66f));
+                SetSFXVolume((float)SaveFile.ReadProperty("SFXVolume", UserSettings.defaultSlider));
                 break;
 
             case "MasterVolume":
-                SetMasterVolume((float)SaveFile.ReadProperty("MasterVolume", 0.66f));
+                SetMasterVolume((float)SaveFile.ReadProperty("MasterVolume", UserSettings.defaultSlider));
                 break;
         }
     }
@@ -228,10 +228,10 @@ public partial class AudioManager
     {
         if (bussesInitialized == false)
         {
-            SetMusicVolume((float)SaveFile.ReadProperty("MusicVolume", 0.66f));
-            SetAmbienceVolume((float)SaveFile.ReadProperty("VolumeAmbience", 0.66f));
-            SetSFXVolume((float)SaveFile.ReadProperty("SFXVolume", 0.66f));
-            SetMasterVolume((float)SaveFile.ReadProperty("MasterVolume", 0.66f));
+            SetMusicVolume((float)SaveFile.ReadProperty("MusicVolume", UserSettings.defaultSlider));
+            SetAmbienceVolume((float)SaveFile.ReadProperty("VolumeAmbience", UserSettings.defaultSlider));
+            SetSFXVolume((float)SaveFile.ReadProperty("SFXVolume", UserSettings.defaultSlider));
+            SetMasterVolume((float)SaveFile.ReadProperty("MasterVolume", UserSettings.defaultSlider));
             bussesInitialized = true;
         }
     }
