@@ -431,10 +431,10 @@ public partial class Boss : MonoBehaviour
                 Player.instance.controlsLocked = false;
             }
             this.enemy.SetSaveDataOnDeath();
-            BossFightManager staticSceneTransitionUI = BossFightManager.instance;
-            if (staticSceneTransitionUI != null)
+            BossFightManager bossFightManager = BossFightManager.instance;
+            if (bossFightManager != null)
             {
-                staticSceneTransitionUI.DefeatBoss();
+                bossFightManager.DefeatBoss();
             }
             if (!this.canDeAggro && this.fogWall != null)
             {
