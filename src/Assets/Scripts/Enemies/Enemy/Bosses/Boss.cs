@@ -385,10 +385,9 @@ public partial class Boss : MonoBehaviour
         yield return new WaitForSeconds(this.delayBeforeDrops - this.delayBeforeDeathVO);
         if (!this.spawnDropsAfterChatter)
         {
-            Enemy component = this.enemy;
-            if (component != null)
+            if (this.enemy != null)
             {
-                component.SpawnDrops();
+                this.enemy.SpawnDrops();
             }
         }
         if (this.deathVOIndex != "")
@@ -404,10 +403,9 @@ public partial class Boss : MonoBehaviour
         {
             if (this.spawnDropsAfterChatter)
             {
-                Enemy component2 = this.enemy;
-                if (component2 != null)
+                if (this.enemy != null)
                 {
-                    component2.SpawnDrops();
+                    this.enemy.SpawnDrops();
                 }
             }
             yield return new WaitForSeconds(this.delayBeforeEnablingInteract);
@@ -445,10 +443,9 @@ public partial class Boss : MonoBehaviour
         yield return new WaitForSeconds(this.delayBeforePostDeathChatter - this.delayBeforePollutionScoured);
         if (!this.spawnDropsAfterChatter)
         {
-            Enemy component3 = this.enemy;
-            if (component3 != null)
+            if (this.enemy != null)
             {
-                component3.SpawnDrops();
+                this.enemy.SpawnDrops();
             }
         }
         if (this.postDeathChatterIndex != "")
@@ -462,10 +459,9 @@ public partial class Boss : MonoBehaviour
         }
         if (this.spawnDropsAfterChatter)
         {
-            Enemy component4 = this.enemy;
-            if (component4 != null)
+            if (this.enemy != null)
             {
-                component4.SpawnDrops();
+                this.enemy.SpawnDrops();
             }
         }
         yield return new WaitForEndOfFrame();
