@@ -182,12 +182,12 @@ public partial class ProceduralLegController : MonoBehaviour
 
     public float GetAverageLegYWorldPos() {
         float t = 0;
-        ProceduralLeg[] legsLeft = this.legsLeft;
-        for(int i = 0; i < legsLeft.Length; i++)
-            t += legsLeft[i].cachedSelfTransform.position.y;
-        legsLeft = this.legsRight;
-        for(int i = 0; i < legsLeft.Length; i++)
-            t += legsLeft[i].cachedSelfTransform.position.y;
+        ProceduralLeg[] legs = this.legsLeft;
+        for(int i = 0; i < legs.Length; i++)
+            t += legs[i].cachedSelfTransform.position.y;
+        legs = this.legsRight;
+        for(int i = 0; i < legs.Length; i++)
+            t += legs[i].cachedSelfTransform.position.y;
         float div = 1f / ((this.legsLeft.Length + this.legsRight.Length));
         t *= div;
         return t;
