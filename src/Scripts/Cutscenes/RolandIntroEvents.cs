@@ -11,10 +11,10 @@ public class RolandIntroEvents : MonoBehaviour
     {
         roland.RemoveAggro();
         roland.preventAggro = true;
-        Boss doorBottle = roland.GetComponent<Boss>();
-        if (doorBottle != null)
+        Boss rolandBoss = roland.GetComponent<Boss>();
+        if (rolandBoss != null)
         {
-            doorBottle.ActivateFogWall();
+            rolandBoss.ActivateFogWall();
         }
         StartCoroutine(AggroRolandRoutine(roland));
     }
