@@ -152,8 +152,8 @@ public class PassengerButtonList : PagedButtonList {
     }
 
     public void UpdateStowawayButtons() {
-        for (int flag = 0; flag < frameArray.Count; flag++) {
-            PassengerButton f = frameArray[flag] as PassengerButton;
+        for (int i = 0; i < frameArray.Count; i++) {
+            PassengerButton f = frameArray[i] as PassengerButton;
             f?.UpdateStowawayButton();
         }
     }

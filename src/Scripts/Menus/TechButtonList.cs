@@ -52,11 +52,11 @@ public class TechButtonList : PagedButtonList {
 
     public void UpdateTechButtons() {
         int capIndex = 0;
-        for (int flag = 0; flag < frameArray.Count; flag++) {
+        for (int i = 0; i < frameArray.Count; i++) {
             while (DataLookup.adaptationCollectables[capIndex] == null)
                 capIndex++;
             AdaptationCollectable cap = DataLookup.adaptationCollectables[capIndex++];
-            TechButton f = (TechButton)frameArray[flag];
+            TechButton f = (TechButton)frameArray[i];
             f.Initialize(cap.scrapCost == -1 && f.unlocked == false
                                         ? null
                                         : cap);
