@@ -230,17 +230,17 @@ public class SaveMenu : MenuWindow
                 }
                 else if (deleteButtonImage.rectTransform.localScale.x < 0)
                 {
-                    float tttt = 0;
-                    float uuuu = 0;
+                    float elapsed = 0;
+                    float startScaleX = 0;
 
-                    if (tttt < 0.4f)
+                    if (elapsed < 0.4f)
                     {
-                        if (tttt == 0)
+                        if (elapsed == 0)
                         {
-                            uuuu = deleteButtonImage.rectTransform.localScale.x;
+                            startScaleX = deleteButtonImage.rectTransform.localScale.x;
                         }
-                        deleteButtonImage.rectTransform.localScale = Vector3.Lerp(new Vector3(uuuu, 1, 1), new Vector3(1, 1, 1), tttt * 3);
-                        tttt += Time.unscaledDeltaTime;
+                        deleteButtonImage.rectTransform.localScale = Vector3.Lerp(new Vector3(startScaleX, 1, 1), new Vector3(1, 1, 1), elapsed * 3);
+                        elapsed += Time.unscaledDeltaTime;
                     }
                     else
                     {
@@ -290,17 +290,17 @@ public class SaveMenu : MenuWindow
                 }
                 else if (deleteButtonImage.rectTransform.localScale.x < 0)
                 {
-                    float tttt = 0;
-                    float uuuu = 0;
+                    float elapsed = 0;
+                    float startScaleX = 0;
 
-                    if (tttt < 0.4f)
+                    if (elapsed < 0.4f)
                     {
-                        if (tttt == 0)
+                        if (elapsed == 0)
                         {
-                            uuuu = deleteButtonImage.rectTransform.localScale.x;
+                            startScaleX = deleteButtonImage.rectTransform.localScale.x;
                         }
-                        deleteButtonImage.rectTransform.localScale = Vector3.Lerp(new Vector3(uuuu, 1, 1), new Vector3(1, 1, 1), tttt * 3);
-                        tttt += Time.unscaledDeltaTime;
+                        deleteButtonImage.rectTransform.localScale = Vector3.Lerp(new Vector3(startScaleX, 1, 1), new Vector3(1, 1, 1), elapsed * 3);
+                        elapsed += Time.unscaledDeltaTime;
                     }
                     else
                     {
