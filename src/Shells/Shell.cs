@@ -462,9 +462,9 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
 
             if (e.damage >= stats.defStat)
             {
-                var bom = new HitEvent(Player.instance, e.contactPoint, Vector3.zero, 10);
-                bom.contactPoint = e.contactPoint;
-                Player.instance.TakeDamage(bom);
+                var recoilHit = new HitEvent(Player.instance, e.contactPoint, Vector3.zero, 10);
+                recoilHit.contactPoint = e.contactPoint;
+                Player.instance.TakeDamage(recoilHit);
             }
         }
 
@@ -660,10 +660,9 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
     {
         if(dontDisableShadowCasting == false)
         {
-            var gorp = renderers;
-            for (int i = 0; i < gorp.Length; i++)
+            foreach (var rend in renderers)
             {
-                gorp[i].shadowCastingMode = culled
+                rend.shadowCastingMode = culled
                     ? UnityEngine.Rendering.ShadowCastingMode.Off
                     : UnityEngine.Rendering.ShadowCastingMode.On;
             }
@@ -874,21 +873,21 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         {
             if(shellCanKintsugi == false)
             {
-                GameObject orgir = Instantiate(bone.gameObject);
+                GameObject looseBone = Instantiate(bone.gameObject);
 
-                orgir.GetComponent<BoingKit.BoingBones>().enabled = false;
-                orgir.GetComponent<Rigidbody>().isKinematic = false;
-                orgir.GetComponent<Rigidbody>().AddForce(transform.position.DirectionTowards(Player.instance.transform.position) * 5000, ForceMode.Acceleration);
-                orgir.GetComponent<Rigidbody>().AddTorque(Vector3.one * 5000 * UnityEngine.Random.Range(-1f, 1f), ForceMode.Acceleration);
-                orgir.transform.parent = AreaManager.instance.transform;
+                looseBone.GetComponent<BoingKit.BoingBones>().enabled = false;
+                looseBone.GetComponent<Rigidbody>().isKinematic = false;
+                looseBone.GetComponent<Rigidbody>().AddForce(transform.position.DirectionTowards(Player.instance.transform.position) * 5000, ForceMode.Acceleration);
+                looseBone.GetComponent<Rigidbody>().AddTorque(Vector3.one * 5000 * UnityEngine.Random.Range(-1f, 1f), ForceMode.Acceleration);
+                looseBone.transform.parent = AreaManager.instance.transform;
 
-                orgir.AddComponent<Fades>();
-                orgir.GetComponent<ShellGun>().spawnShellToWearOnDeath = spawnShellToWearOnDeath;
-                orgir.layer = LayerMask.NameToLayer("Default");
+                looseBone.AddComponent<Fades>();
+                looseBone.GetComponent<ShellGun>().spawnShellToWearOnDeath = spawnShellToWearOnDeath;
+                looseBone.layer = LayerMask.NameToLayer("Default");
 
-                Destroy(orgir, 15f);
+                Destroy(looseBone, 15f);
 
-                var bul = orgir.AddComponent<ProjectileEntity>();
+                var bul = looseBone.AddComponent<ProjectileEntity>();
                 bul.bulletOwner = this;
                 bul.forcedDestroyTime = 15f;
 
