@@ -274,9 +274,9 @@ public partial class PassengerManager : MonoBehaviour {
     public void RegainStowaways(string[] stowArray) {
         this.LoseAllPassengers();
         for(int i = 0; i < stowArray.Length; i++) {
-            var falbert = InventoryData.LookupItem(stowArray[i]) as StowawayCollectable;
-            falbert.is_lost = false;
-            this.SendStowawayToInv(falbert);
+            var stowaway = InventoryData.LookupItem(stowArray[i]) as StowawayCollectable;
+            stowaway.is_lost = false;
+            this.SendStowawayToInv(stowaway);
         }
 
         this.SetPassengerEffects();
