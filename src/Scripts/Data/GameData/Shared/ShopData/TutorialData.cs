@@ -59,15 +59,13 @@ public class TutorialData : ScriptableObject
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public VideoClip LoadVideo()
     {
-        VideoClip vidhehe = Resources.Load(videoClipName) as VideoClip;
-        return vidhehe;
+        return Resources.Load(videoClipName) as VideoClip;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public ResourceRequest LoadVideoAsync()
     {
-        ResourceRequest vidhehe = Resources.LoadAsync(videoClipName);
-        return vidhehe;
+        return Resources.LoadAsync(videoClipName);
     }
 
     public bool hasTutorialVideo
