@@ -329,9 +329,9 @@ public class DebugSettings : ScriptableObject
 	{
 		if (GameManager.instance != null && GameManager.instance.activeCrabfile != null)
 			GameManager.instance.activeCrabfile.hudAgentName = forcedPlatform == Platform.XB360 ? "360" : forcedPlatform.ToString().ToUpper();
-		GameManager grabfile = GameManager.instance;
+		GameManager gameManager = GameManager.instance;
 		var crab = CrabFile.current;
-		if (grabfile == null) return;
+		if (gameManager == null) return;
 		if(crab == null) return;
 
 		crab.HUDShowButtonPrompts = !forcePlatformPrompts;
