@@ -23,12 +23,12 @@ public class FMODCallbacks : MonoBehaviour
     {
 
         FMOD.Studio.EventInstance instance = new FMOD.Studio.EventInstance(timelineInfoPtr);
-        System.IntPtr affaPointer;
-        FMOD.RESULT r = instance.getUserData(out affaPointer);
+        System.IntPtr userDataPtr;
+        FMOD.RESULT r = instance.getUserData(out userDataPtr);
         if(r == FMOD.RESULT.ERR_INVALID_HANDLE || r == FMOD.RESULT.ERR_EVENT_NOTFOUND){
             return FMOD.RESULT.OK;
         }
-        GCHandle gchandle = GCHandle.FromIntPtr(affaPointer);
+        GCHandle gchandle = GCHandle.FromIntPtr(userDataPtr);
 
         FMOD.Studio.TIMELINE_MARKER_PROPERTIES parameter = (FMOD.Studio.TIMELINE_MARKER_PROPERTIES)Marshal.PtrToStructure(parameterPtr, typeof(FMOD.Studio.TIMELINE_MARKER_PROPERTIES));
         string markername = parameter.name;

@@ -422,8 +422,8 @@ public class Voltai : Enemy
             return false;
         }
 
-        Entity voltaiish = e.source;
-        if (voltaiish != null && (voltaiish is ProjectileEntity projectile && projectile.source == this || voltaiish is Shell shell && shell.startingAggressor == this))
+        Entity hitSource = e.source;
+        if (hitSource != null && (hitSource is ProjectileEntity projectile && projectile.source == this || hitSource is Shell shell && shell.startingAggressor == this))
         {
             return false;
         }
