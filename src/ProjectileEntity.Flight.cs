@@ -24,10 +24,10 @@ public partial class ProjectileEntity : Entity, ISpawned
         // The player's fork tells the player what it hit
         if (e != null && source is Player thrower)
             thrower.SpearHit(e);
-        if (e != null && hitbox != null && !hitbox.HitEntity(e))
+        if (e != null && hitbox != null && !hitbox.HasHit(e))
         {
             hitbox.ForceTriggerEnterEvent(coll);
-            if (hitbox.HitEntity(e))
+            if (hitbox.HasHit(e))
                 HitSomething(hitbox.hitEvent);
         }
 

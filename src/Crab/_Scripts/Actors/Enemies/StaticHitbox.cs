@@ -167,7 +167,7 @@ public partial class StaticHitbox : MonoBehaviour
 	public bool DEBUGTRIGGERENTER = false;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public bool HitEntity(Entity e)
+	public bool HasHit(Entity e)
 	{
 		return hitEntities.ContainsKey(e);
 	}
@@ -783,7 +783,7 @@ public partial class StaticHitbox : MonoBehaviour
 				// can't "hit" already-dead enemies, just kick or grab them
 				if (isPersistentHitbox && e.dead) return;
 
-				bool hitSuccess = !e.invulnerable && !HitEntity(e) && RegisterHit(e);
+				bool hitSuccess = !e.invulnerable && !HasHit(e) && RegisterHit(e);
 
 				if (hitSuccess && isPersistentHitbox && Time.time > e.timeOfLastPersistentHit + 1 / timeBetweenHits)
 				{
