@@ -36,7 +36,7 @@ public static class DataLookup {
     }
 
     // The play-test course's level: the scene named after it.
-    public static string LookUpSwoleRow() {
+    public static string LookUpCourseSceneName() {
         return lsd.name.Replace(" ", "");
     }
 }

@@ -165,7 +165,7 @@ public class PauseMenuManager : MenuWindowTabbed {
 
     public override void FinishClosing() {
         DataLookup.lsd.name = "Swole Row";
-        DataLookup.lsd.courseLink = DataLookup.LookUpSwoleRow();
+        DataLookup.lsd.courseLink = DataLookup.LookUpCourseSceneName();
         GameDataStorage.playTestMode = false;
         foreach (DebugEventButton dev in debugPanel.GetEventButtons())
         {
