@@ -10,18 +10,18 @@ public class DebugSettings_Loggers : ScriptableObject
 	[SerializeField, Tooltip("Add the current frame number after the timestamp in every log message.")]
 	public bool _prependFrameNumber; 
 
-	[BoxGroup("Loggers")] public Aggro defaultLogger;
-	[BoxGroup("Loggers")] public Aggro playerLogger;
-	[BoxGroup("Loggers")] public Aggro loadingLogger;
-	[BoxGroup("Loggers")] public Aggro uiLogger;
-	[BoxGroup("Loggers")] public Aggro combatLogger;
-	[BoxGroup("Loggers")] public Aggro nickLogger;
-	[BoxGroup("Loggers")] public Aggro crabfileLogger;
-	[BoxGroup("Loggers")] public Aggro audioLogger;
-	[BoxGroup("Loggers")] public Aggro localizationLogger;
-	[BoxGroup("Loggers")] public Aggro cutsceneLogger;
-	[BoxGroup("Loggers")] public Aggro combatAnalysisLogger;
-	[BoxGroup("Loggers")] public Aggro cameraLogger;
+	[BoxGroup("Loggers")] public LoggerChannel defaultLogger;
+	[BoxGroup("Loggers")] public LoggerChannel playerLogger;
+	[BoxGroup("Loggers")] public LoggerChannel loadingLogger;
+	[BoxGroup("Loggers")] public LoggerChannel uiLogger;
+	[BoxGroup("Loggers")] public LoggerChannel combatLogger;
+	[BoxGroup("Loggers")] public LoggerChannel nickLogger;
+	[BoxGroup("Loggers")] public LoggerChannel crabfileLogger;
+	[BoxGroup("Loggers")] public LoggerChannel audioLogger;
+	[BoxGroup("Loggers")] public LoggerChannel localizationLogger;
+	[BoxGroup("Loggers")] public LoggerChannel cutsceneLogger;
+	[BoxGroup("Loggers")] public LoggerChannel combatAnalysisLogger;
+	[BoxGroup("Loggers")] public LoggerChannel cameraLogger;
 
 	public void OnEnable()
 	{

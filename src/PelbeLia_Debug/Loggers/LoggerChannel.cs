@@ -4,7 +4,7 @@ namespace PelbeLia
 {
 	// A debug logger of DebugSettings_Loggers: its colour, kept as a number (0xRRGGBB) for its messages' rich-text tag
 	[System.Serializable]
-	public class Aggro
+	public class LoggerChannel
 	{
 		public Color color = Color.white;
 		public int colorNumber;
