@@ -472,11 +472,11 @@ public class Shell : InteractableEntity, ISpawned, GameManager.ICullable
         {
             if (FindObjectOfType<ShellLab>(true) != null)
             {
-                var hig = FindObjectOfType<Hig>(true);
-                if (hig != null)
+                var labKeeper = FindObjectOfType<ShellLabKeeper>(true);
+                if (labKeeper != null)
                 {
                     UIStatus.mem.TryAddShell(SHELLSTATS);
-                    hig?.AlertNewShell();
+                    labKeeper?.AlertNewShell();
                     CrabFile.current.inventoryData.AdjustAmount(SHELLSTATS.shellCollectable, 1);
                 }
             }

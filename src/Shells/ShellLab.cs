@@ -7,7 +7,7 @@ public class ShellLab : MonoBehaviour { }
 public class NIdle : MonoBehaviour { }
 
 //The shell lab's keeper, told of each new shell brought in
-public class Hig : MonoBehaviour
+public class ShellLabKeeper : MonoBehaviour
 {
     public int newShells;
 
