@@ -87,8 +87,8 @@ public class IntroCutscene : MonoBehaviour
 
             cutscene2.OnCutsceneFinish += delegate
             {
-                SceneLinker.Vis.SetVisits("LoanShark", 0);
-                SceneLinker.Vis.SetVisits("Bingus Village", 0);
+                SceneLinker.SceneVisits.SetVisits("LoanShark", 0);
+                SceneLinker.SceneVisits.SetVisits("Bingus Village", 0);
 
                 Shell newShell = Instantiate(shellPrefab, Player.instance.transform.position + Player.instance.transform.forward * 2 - Player.instance.transform.up, Player.instance.transform.rotation);
                 newShell.transform.localScale = Vector3.one * 0.007f;

@@ -32,7 +32,7 @@ public class NewCarciniaIntro : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         foreach(var scene in prerequisiteShopScenes)
         {
-            if(SceneLinker.Vis.GetVisits(scene) == 0)
+            if(SceneLinker.SceneVisits.GetVisits(scene) == 0)
             {
                 yield break;
             }
@@ -40,7 +40,7 @@ public class NewCarciniaIntro : MonoBehaviour
 
         ProgressManager.Instance.SetChoice(ProgressReaderBase.ChoiceEnum.postVhsBingusVillagePhase, 1);
         ProgressManager.Instance.SetProgress("FinishedVCR");
-        SceneLinker.Vis.SetVisits("Bingus Village", 0);
-        SceneLinker.Vis.SetVisits("LoanShark", 0);
+        SceneLinker.SceneVisits.SetVisits("Bingus Village", 0);
+        SceneLinker.SceneVisits.SetVisits("LoanShark", 0);
     }
 }

@@ -12,7 +12,7 @@ public class SceneLinker : MonoBehaviour
         public string cutsceneName;
     }
 
-    public static class Vis
+    public static class SceneVisits
     {
         static readonly Dictionary<string, int> visits = new Dictionary<string, int>();
 
@@ -50,7 +50,7 @@ public class SceneLinker : MonoBehaviour
     {
         LastLoadedSceneName = currentSceneName;
         currentSceneName = scene.name;
-        Vis.SetVisits(scene.name, Vis.GetVisits(scene.name) + 1);
+        SceneVisits.SetVisits(scene.name, SceneVisits.GetVisits(scene.name) + 1);
         OnSceneFinalised?.Invoke();
     }
 
