@@ -8,20 +8,20 @@ public class DisableOnDistance: MonoBehaviour
 
     public bool lineOfSightRequired;
 
-    public static List<DisableOnDistance.DoD> disableList = new List<DisableOnDistance.DoD>();
+    public static List<DisableOnDistance.Entry> disableList = new List<DisableOnDistance.Entry>();
 
     public float localDisableOnDistance = 0;
     public static float defaultDistance = 50;
 
-    public DoD data;
+    public Entry data;
 
-    public struct DoD
+    public struct Entry
     {
         public GameObject obj;
         public bool requireLoS;
         public float distanceForOn;
 
-        public DoD(GameObject obj, bool requireLoS, float distanceForOn)
+        public Entry(GameObject obj, bool requireLoS, float distanceForOn)
         {
             this.obj = obj;
             this.requireLoS = requireLoS;
@@ -40,7 +40,7 @@ public class DisableOnDistance: MonoBehaviour
     {
         if(this != null)  
         {
-            data = new DoD(this.gameObject, lineOfSightRequired, localDisableOnDistance);
+            data = new Entry(this.gameObject, lineOfSightRequired, localDisableOnDistance);
             disableList.Add(data);
         }
 
