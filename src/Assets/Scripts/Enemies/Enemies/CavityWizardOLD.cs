@@ -57,13 +57,13 @@ public class CavityWizardOLD : GroundedWizardOLD
 				anim.Play("ArmscrossCannonballOLD");
 			}
 			
-			yield return (object)new WaitForEndOfFrame();
-			yield return (object)new WaitUntil((Func<bool>)(() => AttackTrigger()));
+			yield return new WaitForEndOfFrame();
+			yield return new WaitUntil(() => AttackTrigger());
 			Debug.Log($"{(Object)this} AttackRoutine TRIGGER", (Object)(object)this);
 			KillAttackHitboxes();
 			
 			attackHitboxes[currentAttackIndex].SetHitboxActive(true);
-			if (currentAttackIndex == 0) yield return (object)new WaitForSeconds(hitboxActiveTime);
+			if (currentAttackIndex == 0) yield return new WaitForSeconds(hitboxActiveTime);
 			else
 			{
 				// Bite sequence
@@ -72,17 +72,17 @@ public class CavityWizardOLD : GroundedWizardOLD
 			}
 			
 			attackHitboxes[currentAttackIndex].SetHitboxActive(false);
-			yield return (object)new WaitUntil((Func<bool>)(() => anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 0.95f));
+			yield return new WaitUntil(() => anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 0.95f);
 			anim.CrossFade("Empty", 0.2f);
-			yield return (object)new WaitForSeconds(attackSpeed - 0.95f);
+			yield return new WaitForSeconds(attackSpeed - 0.95f);
 			aggroedEnemies.Remove(target);
 			if ((Object)(object)target == (Object)(object)player)
 			{
-				yield return (object)new WaitUntil((Func<bool>)(() => (Object)(object)target != (Object)null));
+				yield return new WaitUntil(() => (Object)(object)target != null);
 			}
 			else
 			{
-				yield return (object)new WaitForSeconds(actionTime);
+				yield return new WaitForSeconds(actionTime);
 			}
 		}
 		finally
