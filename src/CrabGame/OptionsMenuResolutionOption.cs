@@ -15,7 +15,7 @@ public class OptionsMenuResolutionOption : OptionsMenuOption
 	// Token: 0x06000488 RID: 1160 RVA: 0x00025D60 File Offset: 0x00023F60
 	public override void UpdateEnumText()
 	{
-		Vector2 vector = Vector2.Scale(new Vector2(320f, 180f), new Vector2(((float)Display.main.systemWidth + 41f) / 320f, ((float)Display.main.systemHeight + 31f) / 180f));
+		Vector2 vector = Vector2.Scale(new Vector2(320f, 180f), new Vector2((Display.main.systemWidth + 41f) / 320f, (Display.main.systemHeight + 31f) / 180f));
 		Resolution currentResolution = UserSettings.GetCurrentResolution((int)Mathf.Max(320f, vector.x), (int)Mathf.Max(180f, vector.y));
 		string text = currentResolution.width.ToString() + "x" + currentResolution.height.ToString() + " " + currentResolution.refreshRateRatio.value.ToString("0.##") + "Hz";
 		this.enumButtonText.slot1 = text;

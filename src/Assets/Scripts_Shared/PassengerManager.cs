@@ -180,7 +180,7 @@ public partial class PassengerManager : MonoBehaviour {
     }
 
     public IEnumerator SetupChum() {
-        int chumMax = this.activeStowaways.Count > 4 ? (int) this.chums.Count : 0;
+        int chumMax = this.activeStowaways.Count > 4 ? this.chums.Count : 0;
         int chums = Random.Range(
             chumMax,
             chumMax + 1

@@ -58,7 +58,7 @@ public class TerrainPusher : MonoBehaviour
     }
     public void OnTriggerStay(Collider coll)
     {
-        if (destroyed || coll.isTrigger || coll.gameObject.layer == (int)Layers.CHARACTER)
+        if (destroyed || coll.isTrigger || coll.gameObject.layer == Layers.CHARACTER)
             return;
 
         if (debug)

@@ -541,8 +541,8 @@ public class UserSettings
 					if(isUltrawide) 
 					{
 						// 21:9 
-						validResolutionWidths[i+1]  = (int)((float)UserSettings.resolutions[i].width * ((float)offset/100));
-						validResolutionWidths[i+1] += (int)((float)UserSettings.resolutions[i].width * ((float)scalefactor*(float)i/100));
+						validResolutionWidths[i+1]  = (int)(UserSettings.resolutions[i].width * ((float)offset/100));
+						validResolutionWidths[i+1] += (int)(UserSettings.resolutions[i].width * ((float)scalefactor*i/100));
 					} 
 					else 
 					{
@@ -557,8 +557,8 @@ public class UserSettings
 					   isUltrawide) 
 					{
 						// 21:9 
-						validResolutionWidths[i+1]  = (int)((float)UserSettings.resolutions[i].width * ((float)offset/100));
-						validResolutionWidths[i+1] += (int)((float)UserSettings.resolutions[i].width * ((float)scalefactor*(float)i/100));
+						validResolutionWidths[i+1]  = (int)(UserSettings.resolutions[i].width * ((float)offset/100));
+						validResolutionWidths[i+1] += (int)(UserSettings.resolutions[i].width * ((float)scalefactor*i/100));
 					}
 					else
 						validResolutionWidths[i+1] = UserSettings.resolutions[i].width;

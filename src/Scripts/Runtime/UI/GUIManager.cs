@@ -503,7 +503,7 @@ public partial class GUIManager : MonoBehaviour
 		waveBreakerPromptActive = active;
 
 		// LOAD/UNLOAD WATER SCENE
-		GameSceneManager.instance.SetRunOrder(GameSceneManager.currentScene, active ? 0 : (int)int.MaxValue);
+		GameSceneManager.instance.SetRunOrder(GameSceneManager.currentScene, active ? 0 : int.MaxValue);
 		// GAME PPS;
 		Settings.mainCamGlobalVol.weight = active? 0f : 1f;
 

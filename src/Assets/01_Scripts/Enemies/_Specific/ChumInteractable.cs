@@ -44,7 +44,7 @@ public class ChumInteractable : MonoBehaviour
     {
         timeStarted = 1000000000000;
 
-        if (interacted || (Player.instance != null && Player.instance.umamiMeter.umami + Player.instance.umamiMeter.reservedUmami >= (int)((float)Player.instance.umamiMeter.maxUmami * 0.999f)))
+        if (interacted || (Player.instance != null && Player.instance.umamiMeter.umami + Player.instance.umamiMeter.reservedUmami >= (int)(Player.instance.umamiMeter.maxUmami * 0.999f)))
         {
             Interact();
             return;

@@ -19,7 +19,7 @@ public class ConsortiumProjectileEntity : ProjectileEntity
 
     public void RingOfFire()
     {
-        float angleToRotate = 360f / (float)particleCount;
+        float angleToRotate = 360f / particleCount;
         for (int i = 0; i < particleCount; i++)
         {
             Vector3 dir = Quaternion.Euler(0, 999000 + i * angleToRotate, 0) * Vector3.right;

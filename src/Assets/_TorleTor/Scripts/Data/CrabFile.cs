@@ -352,7 +352,7 @@ public class CrabFile : ScriptableObject
             return 0;
         }
         if (debug) { Debug.Log(assistTable[index]); }
-        return (int)assistTable[index];
+        return assistTable[index];
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -367,7 +367,7 @@ public class CrabFile : ScriptableObject
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public int GetIntFromArray(string index, int arrIndex)
     {
-        return (int)((int[])valueTable[index])[arrIndex];
+        return ((int[])valueTable[index])[arrIndex];
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -57,7 +57,7 @@ public class AreaZone_Shallows : AreaZone {
                     StopMusic();
                 }
                 outAreaOld = outAreaTo;
-                AudioManager.SetParameter("Level_INDEX", (float)DataOf(outAreaTo).worldIndex);
+                AudioManager.SetParameter("Level_INDEX", DataOf(outAreaTo).worldIndex);
             }
         }
     }

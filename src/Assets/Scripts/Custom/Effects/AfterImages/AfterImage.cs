@@ -55,7 +55,7 @@ public class AfterImage : MonoBehaviour
         }
         else
         {
-            SetActiveFrame(t / (float)(frames.Count - 1));
+            SetActiveFrame(t / (frames.Count - 1));
         }
     }
     

@@ -58,7 +58,7 @@ public class GunkEffect : Sludge
             int count = p.entityStatusEffects.GetAllEffectsOfType(typeof(GunkEffect)).Count;
             int maxCount = count == 1 ? p.itemDatabase.gunk.maxStack - 50 : p.itemDatabase.gunk.maxStack;
 
-            return (float)count / (float)maxCount;
+            return (float)count / maxCount;
         }
     }
 
@@ -72,7 +72,7 @@ public class GunkEffect : Sludge
 
             int maxCount = count == 1 && absCount > 2 ? p.itemDatabase.gunk.maxStack - 50 : p.itemDatabase.gunk.maxStack;
 
-            return (float)count / (float)maxCount;
+            return (float)count / maxCount;
         }
     }
 }
