@@ -145,7 +145,7 @@ public partial class PassengerManager : MonoBehaviour {
     }
 
     public StowawayCollectable SetPassengerToInventory(int choice) {
-        StowawayCollectable newPassenger = this.activeStowaways[choice] as StowawayCollectable;
+        StowawayCollectable newPassenger = this.activeStowaways[choice];
         this.activeStowaways[choice] = null;
         return newPassenger;
     }

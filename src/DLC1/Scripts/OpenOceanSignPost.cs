@@ -73,7 +73,7 @@ public class OpenOceanSignPost : MonoBehaviour
     public bool PlayerSafe()
     {
         const int safetyRadius = 20;
-        return (Player.pos - (Vector3)this.pathPosition).magnitude <= safetyRadius;
+        return (Player.pos - this.pathPosition).magnitude <= safetyRadius;
     }
 
     public bool PlayerOnPath()
@@ -90,6 +90,6 @@ public class OpenOceanSignPost : MonoBehaviour
     }
     public bool PlayerInRadius()
     {
-        return (Player.pos - (Vector3)this.pathPosition).magnitude <= this.pathRadius;
+        return (Player.pos - this.pathPosition).magnitude <= this.pathRadius;
     }
 }

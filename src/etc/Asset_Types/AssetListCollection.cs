@@ -163,7 +163,7 @@ public class AssetListCollection : ScriptableObject
 
 				foreach( string column in columns )
 				{
-					if( ((CollectableItemData)shell.SHELLSTATS.shellCollectable).properties.TryGetValue( column, out float val ) )
+					if( shell.SHELLSTATS.shellCollectable.properties.TryGetValue( column, out float val ) )
 					{
 						entry.Add( val.ToString() );
 					}

@@ -116,7 +116,7 @@ public class HitEvent {
 
     public bool? poiseBreakOverride()
     {
-        return cannotPoiseBreak ? false : (bool?)null;
+        return cannotPoiseBreak ? false : null;
     }
 
     #endregion

@@ -247,7 +247,7 @@ public partial class FishingUI : MonoBehaviour
     {
         get
         {
-            Entity entity = fishedEntity as Entity;
+            Entity entity = fishedEntity;
             Enemy enemy = entity as Enemy;
 
             return enemy.stats;

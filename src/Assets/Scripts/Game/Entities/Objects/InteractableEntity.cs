@@ -201,7 +201,7 @@ public class InteractableEntity : Entity
                 {
                     if (i.tags.hashSet.Count <= 0)
                     {
-                        interactableIndicator = (Indicator)i;
+                        interactableIndicator = i;
                     }
                 });
             }

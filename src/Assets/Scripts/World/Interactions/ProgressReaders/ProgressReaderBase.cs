@@ -146,7 +146,7 @@ public class ProgressReaderBase : ReaderBase
     {
         return choice.levelEnum switch
         {
-            ChoiceEnum.ProgressType.ShallowsProgress => (Enum)choice.shallowsChoice,
+            ChoiceEnum.ProgressType.ShallowsProgress => choice.shallowsChoice,
             ChoiceEnum.ProgressType.GroveProgress => choice.groveProgress,
             ChoiceEnum.ProgressType.OpenOceanProgress => choice.openOceanProgress,
             ChoiceEnum.ProgressType.NewCarcniaProgress => choice.newCarciniaProgress,

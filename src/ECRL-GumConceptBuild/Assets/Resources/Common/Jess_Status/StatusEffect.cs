@@ -102,7 +102,7 @@ public class StatusEffect : ScriptableObject
 
     public void InstantiateParticle(Entity target, GameObject particleSystemGO)
     {
-        GameObject particleSystemInstance = UnityEngine.Object.Instantiate(particleSystemGO) as GameObject;
+        GameObject particleSystemInstance = UnityEngine.Object.Instantiate(particleSystemGO);
         particleSystemInstance.transform.parent = target.gameObject.transform;
         particleSystem = particleSystemInstance.GetComponent<ParticleSystem>();
     }
