@@ -126,7 +126,7 @@ public class Hitbox : StaticHitbox
 
     public override void OnTriggerEnter(Collider coll)
     {
-        if (coll.gameObject.layer == 10 || LayerMask.LayerToName(coll.gameObject.layer).Contains("Agro"))
+        if (coll.gameObject.layer == Hurtbox.LAYER || LayerMask.LayerToName(coll.gameObject.layer).Contains("Agro"))
         {
             //Stop also, against terrain only!
             if (coll.transform.root.gameObject.layer == LayerMask.NameToLayer("Terrain"))
