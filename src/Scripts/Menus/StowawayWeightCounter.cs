@@ -31,7 +31,7 @@ public class StowawayWeightCounter : MonoBehaviour {
             slots[i].color = i < value ? activeColor : inactiveColor;
         }
 
-        text.text = value + " / 4";
+        text.text = value + " / " + GameDataStorage.stowawayWeightMax;
     }
 
     public void FlashRed(int weight) {
