@@ -3,11 +3,8 @@ using FMODUnity;
 using Rewired;
 using UnityEngine;
 
-// Token: 0x02000058 RID: 88
 public class Menu_Blacksmith : MenuWindow
 {
-	// Token: 0x170000DA RID: 218
-	// (get) Token: 0x060003E1 RID: 993 RVA: 0x000240F4 File Offset: 0x000222F4
 	public bool isMaxxed
 	{
 		get
@@ -16,13 +13,11 @@ public class Menu_Blacksmith : MenuWindow
 		}
 	}
 
-	// Token: 0x060003E2 RID: 994 RVA: 0x00024109 File Offset: 0x00022309
 	public void BuyForkUpgrade()
 	{
 		this.blacksmith.OnUpgradePressed();
 	}
 
-	// Token: 0x060003E3 RID: 995 RVA: 0x00024116 File Offset: 0x00022316
 	public IEnumerator SuccessRoutine()
 	{
 		yield return new WaitForSecondsRealtime(0.5f);
@@ -46,14 +41,12 @@ public class Menu_Blacksmith : MenuWindow
 		yield break;
 	}
 
-	// Token: 0x060003E4 RID: 996 RVA: 0x00024125 File Offset: 0x00022325
 	public void OnEnable()
 	{
 		this.RefreshForkOption();
 		EventManager.onGameEvent?.Invoke("active_fork_change");
 	}
 
-	// Token: 0x060003E5 RID: 997 RVA: 0x00024137 File Offset: 0x00022337
 	public override MenuWindow OpenWindow()
 	{
 		if (!this.blacksmith.isHoldingUpgradeable || this.isMaxxed)
@@ -63,7 +56,6 @@ public class Menu_Blacksmith : MenuWindow
 		return base.OpenWindow();
 	}
 
-	// Token: 0x060003E6 RID: 998 RVA: 0x00024158 File Offset: 0x00022358
 	[NaughtyAttributes.Button(null, NaughtyAttributes.EButtonEnableMode.Always)]
 	public void RefreshForkOption()
 	{

@@ -3,10 +3,8 @@ using System.Collections;
 using FMODUnity;
 using UnityEngine;
 
-// Token: 0x0200005F RID: 95
 public class Menu_PassengerTraining : MenuWindow
 {
-	// Token: 0x0600040A RID: 1034 RVA: 0x0002436C File Offset: 0x0002256C
 	[NaughtyAttributes.Button("Align Button", NaughtyAttributes.EButtonEnableMode.Always)]
 	public void AlignButtonsWithData()
 	{
@@ -29,7 +27,6 @@ public class Menu_PassengerTraining : MenuWindow
 		}
 	}
 
-	// Token: 0x0600040B RID: 1035 RVA: 0x0002445C File Offset: 0x0002265C
 	public void RefreshButtonCosts()
 	{
 		PassengerTrainingButton[] array = this.buttons;
@@ -39,14 +36,12 @@ public class Menu_PassengerTraining : MenuWindow
 		}
 	}
 
-	// Token: 0x0600040C RID: 1036 RVA: 0x00024484 File Offset: 0x00022684
 	[NaughtyAttributes.Button("Find Buttons", NaughtyAttributes.EButtonEnableMode.Always)]
 	public void FindButtons()
 	{
 		this.buttons = base.GetComponentsInChildren<PassengerTrainingButton>(true);
 	}
 
-	// Token: 0x0600040D RID: 1037 RVA: 0x00024493 File Offset: 0x00022693
 	public override IEnumerator CustomOpenRoutine()
 	{
 		this.RefreshButtonCosts();
