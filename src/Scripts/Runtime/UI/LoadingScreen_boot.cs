@@ -1,12 +1,6 @@
 using System.Collections;
 using UnityEngine;
 
-public partial class LoadingScreen
-{
-    public static LoadingScreen instance;
-    public string trainStationTag = "";
-}
-
 public class TriggerSaveData : MonoBehaviour
 {
     public Vector3 trainExitPosition;

@@ -13,6 +13,8 @@ using TMPro;
 
 public partial class LoadingScreen : MonoBehaviour
 {
+    public static LoadingScreen instance;
+    public string trainStationTag = "";
     public AreaMap areaMap;
     public Animator anim;
 
