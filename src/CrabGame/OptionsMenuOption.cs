@@ -318,7 +318,7 @@ public class OptionsMenuOption : MonoBehaviour
 				break;
 			}
 			BasicMenuButton component = this.toggle.GetComponent<BasicMenuButton>();
-			Vector2 vector = new Vector2(0f, (float)(component.buttonIndex * -100));
+			Vector2 vector = new Vector2(0f, component.buttonIndex * -100);
 			if (!this.toggle.isOn)
 			{
 				vector -= new Vector2(50f, 0f);

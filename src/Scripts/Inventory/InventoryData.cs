@@ -1306,7 +1306,7 @@ public partial class InventoryData : ScriptableObject
         Player.instance.SetHeartkelpMax();
         Player.instance.SetUmamiMax();
 
-        float scaleFactor = storedPlayerHealth == 0 ? (float)Player.instance.currentSegments / 1f : (float)Player.instance.currentSegments / storedPlayerHealth;
+        float scaleFactor = storedPlayerHealth == 0 ? Player.instance.currentSegments / 1f : (float)Player.instance.currentSegments / storedPlayerHealth;
         Player.instance.ModifyAllHealth((int)Mathf.Round(scaleFactor * Player.instance.currentSegments));
     }
     

@@ -91,6 +91,6 @@ public class NPC_LoanShark : NPC
 
 	public void TakeShell()
 	{
-		shell = FindObjectOfType<Shell_Characters>(true) as Shell;
+		shell = FindObjectOfType<Shell_Characters>(true);
 	}
 }

@@ -558,10 +558,10 @@ public class HermitMimic : Crab
     public void SummonCrystalCircle(float radius)
     {
         int count = Mathf.RoundToInt((Mathf.PI * 2 * radius) / 2);
-        float degree = 360f / (float)count;
+        float degree = 360f / count;
         for (int i = 0; i < count; i++)
         {
-            float angle = (float)i * degree;
+            float angle = i * degree;
             Vector3 pos = Quaternion.AngleAxis(angle, transform.up) * transform.forward;
             pos *= 10f + radius / 2f;
             pos = transform.position + pos;

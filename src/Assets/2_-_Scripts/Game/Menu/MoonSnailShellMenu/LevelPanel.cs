@@ -325,7 +325,7 @@ public class LevelPanel : MenuWindow
         {
             if (Level.instance.Levelpos + buyArrayTotal < PlayerLevel._Max.Count)
             {
-                return (Level.instance.levelBuyMode? (10*Mathf.RoundToInt((float)refundTotal/(10.0f*2))): 0) + Mathf.RoundToInt((costScale[GetCostScaleIndex(Level.instance.Levelpos+buyArrayTotal)] / 2) * (buyArrayTotal - 1) * buyArrayTotal + costScale[GetCostScaleIndex(Level.instance.Levelpos+buyArrayTotal)] * buyArrayTotal);
+                return (Level.instance.levelBuyMode? (10*Mathf.RoundToInt(refundTotal/(10.0f*2))): 0) + Mathf.RoundToInt((costScale[GetCostScaleIndex(Level.instance.Levelpos+buyArrayTotal)] / 2) * (buyArrayTotal - 1) * buyArrayTotal + costScale[GetCostScaleIndex(Level.instance.Levelpos+buyArrayTotal)] * buyArrayTotal);
             }
             else if (Level.instance.Levelpos + buyArrayTotal == PlayerLevel._Max.Count)
             {
@@ -343,7 +343,7 @@ public class LevelPanel : MenuWindow
     }
     public int RoundCost(int num)
     {
-        return(num%20==0)? num: 20*(Mathf.FloorToInt((float)num/20f)+1);
+        return(num%20==0)? num: 20*(Mathf.FloorToInt(num/20f)+1);
     }
     [Button]
     public void PrintAllCosts()
