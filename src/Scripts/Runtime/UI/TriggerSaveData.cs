@@ -12,5 +12,3 @@ public class TriggerSaveData : MonoBehaviour
         LoadScene.playerIsOnTrain = false;
     }
 }
-
-public class AreaMap : MonoBehaviour { }

@@ -3,12 +3,6 @@ using System;
 using UnityEngine;
 using System.Runtime.CompilerServices;
 
-public class UmamiRegenEvent
-{
-    public float initialValue;
-    public float multiplier;
-}
-
 public partial class AudioAggroEvent
 {
     public enum Type

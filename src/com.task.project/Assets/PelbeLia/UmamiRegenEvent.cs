@@ -1,0 +1,5 @@
+public class UmamiRegenEvent
+{
+    public float initialValue;
+    public float multiplier;
+}
