@@ -103,34 +103,17 @@ namespace Tests
             Assert.False(player.canBeDamaged);
             Assert.True(player.rb.velocity.x > 10f, $"vx = {player.rb.velocity.x}");
 
-            Engine.Run(25);
-            Assert.False(player.inDodge);
-            Assert.True(player.canBeDamaged);
-            Engine.PressKey(KeyCode.C);
-            Engine.Run(2);
-            Engine.HoldKey(KeyCode.D, false);
-            Assert.False(player.inDodge);
-        }
-
-        // the dodge's invincibility lasts its frames (0.2 s), not the whole dodge (0.3 s).
-        [Fact]
-        public void Player_can_be_hit_again_after_the_dodges_invincibility_frames_while_still_dodging()
-        {
-            NewGround();
-            NewCamera();
-            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
-            Engine.Run(10);
-
-            Engine.HoldKey(KeyCode.D, true);
-            Engine.Run(1);
-            Engine.PressKey(KeyCode.C);
-            Engine.Run(2);
-            Assert.False(player.canBeDamaged);
-
+            // the invincibility lasts its frames (0.2 s), not the whole dodge (0.3 s)
             Engine.Run(13);
-            Engine.HoldKey(KeyCode.D, false);
             Assert.True(player.inDodge);
             Assert.True(player.canBeDamaged);
+            Engine.Run(12);
+            Assert.False(player.inDodge);
+            Assert.True(player.canBeDamaged);
+            Engine.PressKey(KeyCode.C);
+            Engine.Run(2);
+            Engine.HoldKey(KeyCode.D, false);
+            Assert.False(player.inDodge);
         }
 
         // the attack clip's events set its windows: a forced lunge carries the crab along the attack; once the
