@@ -512,12 +512,10 @@ namespace Tests
             MenuTests.ClearSingletons();
         }
 
-        // a mini-prompt zone puts the tutorial's side prompt on the HUD with its prompt text.
-        [Fact]
-        public void TutorialTriggerZone_with_a_mini_prompt_spawns_the_side_prompt()
+        // a zone around the player that puts the dodge tutorial's side prompt on the HUD; one that speaks first is gone
+        // once it is entered
+        static TutorialTriggerZone NewMiniPromptZone(GUIManager gui, string chatter)
         {
-            var player = NewPlayerAndSave();
-            var gui = NewGui();
             var dodge = NewTutorial(TutorialCollection.Tutorials.Dodge, tutorialCategory.TUTORIAL);
             dodge.copy = "";
             var collection = ScriptableObject.CreateInstance<TutorialCollection>();
@@ -535,10 +533,22 @@ namespace Tests
             var zone = zoneGo.AddComponent<TutorialTriggerZone>();
             zone.hasMiniPrompt = true;
             zone.tutorial = TutorialCollection.Tutorials.Dodge;
+            zone.chatterBeforeTutorial = chatter;
+            zone.destroyOnEnter = chatter != null;
             var box = zoneGo.AddComponent<BoxCollider>();
             box.isTrigger = true;
             box.size = Vector3.one * 4f;
             zoneGo.SetActive(true);
+            return zone;
+        }
+
+        // a mini-prompt zone puts the tutorial's side prompt on the HUD with its prompt text.
+        [Fact]
+        public void TutorialTriggerZone_with_a_mini_prompt_spawns_the_side_prompt()
+        {
+            var player = NewPlayerAndSave();
+            var gui = NewGui();
+            NewMiniPromptZone(gui, null);
             Make<SphereCollider>("Feet", player.transform);
             Engine.Run(3);
 
@@ -555,29 +565,7 @@ namespace Tests
             var player = NewPlayerAndSave();
             var gui = NewGui();
             NewDialogue(out var textBox);
-            var dodge = NewTutorial(TutorialCollection.Tutorials.Dodge, tutorialCategory.TUTORIAL);
-            dodge.copy = "";
-            var collection = ScriptableObject.CreateInstance<TutorialCollection>();
-            collection.tutorials = new[] { dodge };
-            collection.OnEnable();
-            var prefab = Engine.NewPrefab("SidePrompt");
-            var side = prefab.AddComponent<TutorialSidePrompt>();
-            side.tutorialCollection = collection;
-            prefab.AddComponent<Animator>();
-            Make<LocalizedText>("Body", prefab.transform);
-            gui.HUD.tutorialSidePromptPrefab = side;
-
-            var zoneGo = new GameObject("DodgeZone");
-            zoneGo.SetActive(false);
-            var zone = zoneGo.AddComponent<TutorialTriggerZone>();
-            zone.hasMiniPrompt = true;
-            zone.tutorial = TutorialCollection.Tutorials.Dodge;
-            zone.chatterBeforeTutorial = "DodgeChatter";
-            zone.destroyOnEnter = true;
-            var box = zoneGo.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = Vector3.one * 4f;
-            zoneGo.SetActive(true);
+            var zone = NewMiniPromptZone(gui, "DodgeChatter");
             Make<SphereCollider>("Feet", player.transform);
             Engine.Run(3);
             Assert.True(textBox.gameObject.activeSelf);
@@ -587,7 +575,7 @@ namespace Tests
 
             Assert.Single(gui.HUD.sidePrompts);
             Assert.Equal("TUT_Dodge_PROMPT", gui.HUD.sidePrompts[0].bodyText.text);
-            Assert.True(zoneGo == null);
+            Assert.True(zone == null);
         }
     }
 }
