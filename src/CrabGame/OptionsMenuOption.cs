@@ -379,8 +379,9 @@ public class OptionsMenuOption : MonoBehaviour
 
 	public void RefreshConfirmButton()
 	{
-		this.enumButton.GetComponent<BasicMenuButton>().buttonEnabled = !(((UserSettings.allEnumOptions.Length > this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex) ? UserSettings.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] : "") == UserSettings.GetEnum(this.optionIndex));
-		this.enumButton.GetComponentInChildren<LocalizedText>().slot1 = UserSettings.GetPrintableFromString((UserSettings.allEnumOptions.Length > this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex) ? UserSettings.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] : "");
+		string confirmOption = (UserSettings.allEnumOptions.Length > this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex) ? UserSettings.allEnumOptions[this.confirmButton.GetComponent<BasicMenuButton>().buttonIndex] : "";
+		this.enumButton.GetComponent<BasicMenuButton>().buttonEnabled = !(confirmOption == UserSettings.GetEnum(this.optionIndex));
+		this.enumButton.GetComponentInChildren<LocalizedText>().slot1 = UserSettings.GetPrintableFromString(confirmOption);
 		this.enumButton.GetComponentInChildren<LocalizedText>().UpdateText();
 	}
 
