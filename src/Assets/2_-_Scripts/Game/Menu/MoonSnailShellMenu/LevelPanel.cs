@@ -420,7 +420,7 @@ public class LevelPanel : MenuWindow
             {
                 if(buyArray[i]>0)
                 {
-                    for (int j = 0, n = buyArray[i]; j < n; j++)
+                    while (buyArray[i] > 0)
                     {
                         buyArray[i]--;
                         CrabFile.current.SetLevel(PlayerLevel.GetByIndex(Level.instance.Levelpos).level);
