@@ -135,18 +135,14 @@ public class MovingPlatform : MonoBehaviour
             return;
         }
 
-        if (coll.GetComponent<Hurtbox>() == null)
+        Hurtbox hurtbox = coll.GetComponent<Hurtbox>();
+        if (hurtbox == null)
         {
             return;
         }
-        if (ignoredEntities == null || !(ignoredEntities.Length > 0) || !ignoredEntities.Contains(coll.GetComponent<Hurtbox>().rootEntity))
+        if (ignoredEntities == null || !(ignoredEntities.Length > 0) || !ignoredEntities.Contains(hurtbox.rootEntity))
         {
-            if (coll.GetComponent<Hurtbox>() != null)
-            {
-                var ent = coll.GetComponent<Hurtbox>().rootEntity;
-                RemoveStandingEntity(ent);
-            }
-
+            RemoveStandingEntity(hurtbox.rootEntity);
         }
 
     }
