@@ -36,15 +36,15 @@ public class FeatherDusterManager : MonoBehaviour
     {
         while (true)
         {
-        yield return new WaitForFixedUpdate();
+            yield return new WaitForFixedUpdate();
 
-        foreach (FeatherDuster featherDuster in currentIterator)
-        {
-            featherDuster.QueueEnemiesUntilFound();
+            foreach (FeatherDuster featherDuster in currentIterator)
+            {
+                featherDuster.QueueEnemiesUntilFound();
 
-        }
+            }
 
-        yield return new WaitForFixedUpdate();
+            yield return new WaitForFixedUpdate();
         }
     }
 }
