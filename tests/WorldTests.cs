@@ -414,8 +414,8 @@ namespace Tests
             return shell;
         }
 
-        // in the MSS menu's teleport panel, the zone's tab is picked, then a shell's button, and the zone button's click
-        // moves the player to that shell.
+        // in the MSS menu's teleport panel, the zone's tab is picked, then a shell's button, whose teleport action moves
+        // the player to that shell; the zone button's click moves the player to the shell picked too.
         [Fact]
         public void TeleportPanel_moves_the_player_to_the_shell_picked_in_the_MSS_menu()
         {
@@ -436,6 +436,9 @@ namespace Tests
 
             zone.SelectZone();
             shellButton.Teleport();
+            Engine.Run(2);
+            Assert.Equal(new Vector3(30f, 0f, 12f), player.transform.position);
+            player.transform.position = Vector3.zero;
             zone.ButtonClicked();
             Engine.Run(2);
             OptionsManager.instance = null;

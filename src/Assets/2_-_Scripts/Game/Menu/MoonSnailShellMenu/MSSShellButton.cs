@@ -16,6 +16,7 @@ public class MSSShellButton : ButtonFlag
     public void Teleport()
     {
         teleportPanel.SelectZone(index);
+        teleportPanel.Teleport();
     }
 
     public void EnableShopIndicators(List<ShopDataBase> shops)
