@@ -336,6 +336,17 @@ namespace Tests
             Assert.Equal(1, unlocked);
         }
 
+        // a set hide flag hides the reader's item whatever index its show flags are read from.
+        [Fact]
+        public void CheckStatus_from_a_later_start_is_false_while_an_earlier_hide_flag_is_set()
+        {
+            SaveDataMgr.SetProgress(ProgressData.ShallowsProgress.RangoonChase, true);
+            var reader = new GameObject("Reader").AddComponent<ProgressReaderBase>();
+            var hideIf = new[] { Flag(ProgressData.ShallowsProgress.RangoonChase), Flag(ProgressData.ShallowsProgress.CrossedThreshold) };
+
+            Assert.False(reader.checkStatus(new Choice[0], hideIf, 1));
+        }
+
         [Fact]
         public void SaveBoolZone_entered_clears_its_flag_when_set_to_lock()
         {

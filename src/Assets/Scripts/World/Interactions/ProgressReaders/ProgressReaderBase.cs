@@ -123,7 +123,7 @@ public class ProgressReaderBase : ReaderBase
     // True if none of hideIf and all of showIf (from index start) are set in the active file
     public bool checkStatus(ChoiceEnum[] showIf, ChoiceEnum[] hideIf, int start)
     {
-        for (int i = start; i < hideIf.Length; i++)
+        for (int i = 0; i < hideIf.Length; i++)
             if (IsSet(hideIf[i])) return false;
         for (int i = start; i < showIf.Length; i++)
             if (!IsSet(showIf[i])) return false;
