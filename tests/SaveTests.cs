@@ -73,6 +73,21 @@ namespace Tests
             Assert.Null(gm.LoadCrabFileFromSlot(2));
         }
 
+        // choosing a save slot that holds no save yet starts the play session on a new game's file.
+        [Fact]
+        public void SetSaveSlot_on_a_slot_with_no_save_starts_the_session_on_a_new_file()
+        {
+            var before = CrabFile.current;
+            gm.mssCollection = ScriptableObject.CreateInstance<MSSCollection>();
+            gm.gameObject.AddComponent<GlobalAnimatorController>();
+
+            gm.SetSaveSlot(2);
+
+            Assert.NotSame(before, CrabFile.current);
+            Assert.True(CrabFile.current.isActive);
+            Assert.False(CrabFile.current.progressData[ProgressData.ShallowsProgress.CrossedThreshold].unlocked);
+        }
+
         [Fact]
         public void ForceSave_before_a_session_starts_writes_nothing()
         {

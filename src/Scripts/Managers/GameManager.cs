@@ -571,6 +571,11 @@ public class GameManager : MonoBehaviour
 		CrabFile file = LoadCrabFileFromSlot(saveSlot);
 
 		// Default assignment data just in case
+		if (file == null)
+		{
+			file = new CrabFile(true);
+			file.NewGameInitial();
+		}
 		SetActiveCrabfile(file);
 		SetDebugRespawn();
 
