@@ -353,6 +353,23 @@ namespace Tests
             Assert.Equal(0, Player.instance.atk);
         }
 
+        // a worn stowaway that brings chum, among more than four held, sets a chum fish swimming round the crab.
+        [Fact]
+        public void CheckFriends_with_a_chum_stowaway_worn_spawns_a_chum_fish()
+        {
+            var passengers = PassengerManager._instance;
+            var remora = Item<StowawayCollectable>("Remora");
+            remora.modList = new[] { new StowawayMod { stowawayModType = StowawayModType.HasChum, modValue = 1f } };
+            passengers.activeStowaways = new List<StowawayCollectable> { remora, null, null, null, null };
+            passengers.chums.Add(Engine.NewPrefab("Chum"));
+            passengers.spawnedFish = new GameObject[0];
+
+            passengers.CheckFriends();
+            Engine.Run(3);
+
+            Assert.Single(passengers.spawnedFish);
+        }
+
         // The start's title, with a light stowaway of attack 7 in its master list
         StowawayCollectable Limpet()
         {

@@ -172,6 +172,7 @@ public partial class PassengerManager : MonoBehaviour {
 
     public void CheckFriends() {
         List<bool> containsFriends = new List<bool>();
+        containsFriends.Add(PassengerManager.GetIndexOfEquippedStowaway(StowawayModType.HasChum) != -1);
         if(containsFriends.Contains(true)) {
             StartCoroutine(this.SetupChum());
         } else {
