@@ -226,6 +226,26 @@ namespace Tests
             Assert.True(window.windowActive);
         }
 
+        // a window that runs a dialogue closes for it and opens again once the dialogue is read.
+        [Fact]
+        public void MenuWindow_running_a_dialogue_opens_again_once_it_is_read()
+        {
+            NewGame();
+            var window = Window<MenuWindow>("Shop", GUIManager.instance.gameplayCanvas.transform);
+            window.gameObject.SetActive(true);
+            window.OpenWindow();
+            Engine.Run(3);
+
+            window.RunDialogue("ShopChatter");
+            Engine.Run(3);
+            Assert.False(window.gameObject.activeSelf);
+            Assert.True(DialogueManager.instance.dialogueIsRunning);
+            Engine.PressKey(KeyCode.Return);
+            Engine.Run(3);
+            Assert.True(window.windowActive);
+            Assert.True(window.gameObject.activeSelf);
+        }
+
         // in the level, Escape opens the pause menu on its Status tab and pauses the game, its timer run out: the
         // tutorial prompt shows the next tutorial, Escape closes it and the menu stays; Return on a technique slot opens
         // the techniques' menu, whose Escape leaves the pause menu open; the tab keys switch its tabs, the Options tab on

@@ -492,7 +492,7 @@ public class MenuWindow : MonoBehaviour {
     }
     
     public void RunDialogue(string index) {
-        StartCoroutine(RunDialogueRoutine(index));
+        GUIManager.instance.StartCoroutine(RunDialogueRoutine(index));
     }
     
     public IEnumerator RunDialogueRoutine(string index) {
