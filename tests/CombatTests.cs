@@ -298,6 +298,22 @@ namespace Tests
             Assert.True(shell == null);
         }
 
+        // an object shown only while the crab wears a shell is hidden while it wears none and shows once it puts one on.
+        [Fact]
+        public void ToggleBasedOnShell_shown_when_shelled_appears_once_the_crab_puts_on_a_shell()
+        {
+            World();
+            var shell = NewShell(new Vector3(0f, 0f, 1f));
+            var go = Inactive("ShownWhenShelled");
+            go.AddComponent<ToggleBasedOnShell>().activeWhenShelled = true;
+            go.SetActive(true);
+            Engine.Run(2);
+            Assert.False(go.activeSelf);
+
+            shell.Interact();
+            Assert.True(go.activeSelf);
+        }
+
         [Fact]
         public void Thrown_shell_flies_off_then_comes_to_rest()
         {

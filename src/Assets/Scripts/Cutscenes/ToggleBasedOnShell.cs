@@ -7,24 +7,19 @@ public class ToggleBasedOnShell : MonoBehaviour
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void Awake()
     {
+        Player.onShellChange += UpdateStatus;
         if (Player.instance.shell == null)
         {
-            gameObject.SetActive(true);
+            gameObject.SetActive(!activeWhenShelled);
             return;
         }
         else
         {
-            gameObject.SetActive(false);
+            gameObject.SetActive(activeWhenShelled);
             return;
         }
     }
 
-
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-    public void OnEnable()
-    {
-        Player.onShellChange += UpdateStatus;
-    }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void OnDestroy()
