@@ -577,5 +577,26 @@ namespace Tests
             Assert.Equal("TUT_Dodge_PROMPT", gui.HUD.sidePrompts[0].bodyText.text);
             Assert.True(zone == null);
         }
+
+        // the swarmite zone entered in a cutscene waits; entered again after it, it goes and its floor tilts to the end.
+        [Fact]
+        public void SwarmiteInteractionTriggerZone_entered_after_a_cutscene_tilts_the_floor_once_it_is_gone()
+        {
+            MenuTests.ClearSingletons();
+            var player = MenuTests.NewGame();
+            var floor = new GameObject("Floor").AddComponent<FloorTilter>();
+            var zone = new GameObject("SwarmiteZone").AddComponent<SwarmiteInteractionTriggerZone>();
+            zone.krilHead = new GameObject("Kril").AddComponent<KrilHead>();
+            player.inCutscene = true;
+            zone.EnterZone();
+            player.inCutscene = false;
+            zone.EnterZone();
+            Engine.Run(300);
+
+            Assert.True(zone == null);
+            Assert.Equal(350f, floor.transform.localEulerAngles.x, 1);
+            Assert.False(SwarmiteInteractionTriggerZone.playingInteraction);
+            MenuTests.ClearSingletons();
+        }
     }
 }

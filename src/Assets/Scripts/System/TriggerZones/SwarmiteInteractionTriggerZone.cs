@@ -51,13 +51,13 @@ public class SwarmiteInteractionTriggerZone : TriggerZone
     {
         if (!playingInteraction)
         {
-            playingInteraction = true;
             if (!Player.instance.inCutscene && Player.instance.alive &&
                 Player.instance.respawning == false)
             {
+                playingInteraction = true;
                 entered = true;
-                StartCoroutine(ForceKrilToEncampmentSpot());
-                StartCoroutine(SwarmiteInteractionRoutine());
+                GameManager.instance.StartCoroutine(ForceKrilToEncampmentSpot());
+                GameManager.instance.StartCoroutine(SwarmiteInteractionRoutine());
                 Destroy(gameObject);
             } 
         }
@@ -75,7 +75,7 @@ public class SwarmiteInteractionTriggerZone : TriggerZone
     {
         if (KrilHead.LethalHit)
         {
-            yield return StartCoroutine(WarpKrilToEncampment());
+            yield return WarpKrilToEncampment();
             playingInteraction = false;
             var part1 = Resources.Load<ParticleSystem>("VfX/NMA/NemmaEntryPS/EntryPS1").Spawn(krilWakeUpContent.transform.position,
                  krilWakeUpContent.transform.eulerAngles, null);
