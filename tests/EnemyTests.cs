@@ -358,6 +358,20 @@ namespace Tests
             Assert.Null(Object.FindObjectOfType<ProjectileEntity>());
         }
 
+        // the bleached seahorse's hop right frame pushes it to its right, its hop left frame to its left.
+        [Fact]
+        public void BleachedSeahorse_hops_to_the_side_its_hop_frame_names()
+        {
+            var seahorse = NewEnemy<BleachedSeahorse>();
+            seahorse.gameObject.SetActive(true);
+
+            seahorse.AnimationTrigger(1);
+            Assert.True(seahorse.rb.velocity.x > 0f, $"v = {seahorse.rb.velocity}");
+            seahorse.rb.velocity = Vector3.zero;
+            seahorse.AnimationTrigger(2);
+            Assert.True(seahorse.rb.velocity.x < 0f, $"v = {seahorse.rb.velocity}");
+        }
+
         // The Praya Dubia boss's summon frame calls in its eight crabs one a second; its raise frame opens it to hits.
         [Fact]
         public void PrayaDubia_summons_its_crabs_on_its_spawn_frame_and_raises_on_its_raise_frame()

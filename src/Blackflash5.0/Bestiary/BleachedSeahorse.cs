@@ -26,10 +26,10 @@ public class BleachedSeahorse : Crab {
             PhysicsJump(transform.forward * hopForce);
         }
         else if (index == 1){
-            PhysicsJump(-transform.right * hopForce);
+            PhysicsJump(transform.right * hopForce);
         }
         else if (index == 2){
-            PhysicsJump(transform.right * hopForce);
+            PhysicsJump(-transform.right * hopForce);
         }
         else {
             Debug.LogError($"No AnimationTrigger @ {index}.", this);
