@@ -372,6 +372,23 @@ namespace Tests
             Assert.True(seahorse.rb.velocity.x < 0f, $"v = {seahorse.rb.velocity}");
         }
 
+        // Pagurus hiding turns off the hurtbox of the point the player holds on by; revealed again, it turns it back on.
+        [Fact]
+        public void Pagurus_grab_point_is_off_while_it_hides_and_on_once_revealed()
+        {
+            var pagurus = NewEnemy<Pagurus>();
+            pagurus.grabPoint = new GameObject("GrabPoint").transform;
+            pagurus.grabPoint.SetParent(pagurus.transform);
+            var hurtbox = pagurus.grabPoint.gameObject.AddComponent<Hurtbox>();
+            pagurus.gameObject.SetActive(true);
+            pagurus.aggro = true;
+
+            pagurus.Hide();
+            Assert.False(hurtbox.hurtboxActive);
+            pagurus.Reveal(pagurus.transform.position);
+            Assert.True(hurtbox.hurtboxActive);
+        }
+
         // The Praya Dubia boss's summon frame calls in its eight crabs one a second; its raise frame opens it to hits.
         [Fact]
         public void PrayaDubia_summons_its_crabs_on_its_spawn_frame_and_raises_on_its_raise_frame()

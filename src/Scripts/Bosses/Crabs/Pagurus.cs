@@ -85,8 +85,8 @@ public class Pagurus : Crab
         }
 
         EnableEntityColliders();
-        grabPoint.GetComponent<Hurtbox>()?.hurtboxActive = !hidden;
         hidden = false;
+        grabPoint.GetComponent<Hurtbox>()?.hurtboxActive = !hidden;
 
 
     }
@@ -94,9 +94,9 @@ public class Pagurus : Crab
     public void Hide()
     {
         DisableEntityColliders();
-        grabPoint.GetComponent<Hurtbox>()?.hurtboxActive = !hidden;
-
         hidden = true;
+
+        grabPoint.GetComponent<Hurtbox>()?.hurtboxActive = !hidden;
     }
 
     public override bool aggro
