@@ -495,6 +495,26 @@ namespace Tests
             Assert.False(phase1.enabled);
         }
 
+        // a once-only progress flag on a state is set when the enemy enters that state, after other states before it.
+        [Fact]
+        public void SetProgressBoolOnEntry_set_once_sets_its_flag_when_its_state_is_entered_after_another()
+        {
+            GameManager.instance.activeCrabfile = ScriptableObject.CreateInstance<CrabFile>();
+            GameManager.instance.activeCrabfile.NewGameInitial();
+            var e = NewEnemy<Enemy>();
+            var idle = AddState<AIState>(e, "Idle");
+            var seen = AddState<AIState>(e, "Seen");
+            var set = seen.gameObject.AddComponent<SetProgressBoolOnEntry>();
+            set.progressChoice = new ProgressReaderBase.ChoiceEnum { shallowsChoice = ProgressData.ShallowsProgress.RangoonChase };
+            set.setOnce = true;
+            e.p_startingState = idle;
+            e.gameObject.SetActive(true);
+            Engine.Run(3);
+
+            e.TransitionStates(idle, seen);
+            Assert.True(SaveDataMgr.data[ProgressData.ShallowsProgress.RangoonChase].unlocked);
+        }
+
         // aggro starts the boss fight (the fog wall rises, the boss is an active boss); its defeat ends the fight,
         // lowers the fog wall and sets its story progress.
         [Fact]

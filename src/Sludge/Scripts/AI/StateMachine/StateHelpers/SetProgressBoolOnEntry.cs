@@ -21,7 +21,7 @@ public class SetProgressBoolOnEntry : AIStateHelper
 
     public void TestStateEntered(AIState newState)
     {
-        if (setOnce)
+        if (setOnce && newState == state)
         {
             state.enemy.onAIStateEntered.RemoveListener(TestStateEntered);
         }
