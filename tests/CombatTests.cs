@@ -177,15 +177,10 @@ namespace Tests
             Assert.Equal(blocking ? Player.PlayerState.Normal : Player.PlayerState.Dead, player.pState);
         }
 
-        // Voltai's unplug hit carries the cold: the crab it hits is frozen, walking slowed, until it thaws.
-        [Fact]
-        public void Voltai_unplug_hit_freezes_the_player_until_it_thaws()
+        // An inactive Voltai of health 10 at the given spot, its body's hitbox a claw
+        static Voltai InactiveVoltai(Vector3 at)
         {
-            var player = World();
-            player.gameObject.AddComponent<EntityStatusEffects>();
-            player.gameObject.AddComponent<Animator>();
-            var go = Inactive("Voltai", null, new Vector3(0f, 0f, 1.8f));
-            go.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            var go = Inactive("Voltai", null, at);
             go.AddComponent<NavMeshAgent>();
             var voltai = go.AddComponent<Voltai>();
             voltai.stats = ScriptableObject.CreateInstance<EnemyStats>();
@@ -195,6 +190,19 @@ namespace Tests
             voltai.plugConductors = new VoltaiPlug[0];
             voltai.entityCanvas = Inactive("Canvas", go.transform);
             voltai.heart = go.transform;
+            return voltai;
+        }
+
+        // Voltai's unplug hit carries the cold: the crab it hits is frozen, walking slowed, until it thaws.
+        [Fact]
+        public void Voltai_unplug_hit_freezes_the_player_until_it_thaws()
+        {
+            var player = World();
+            player.gameObject.AddComponent<EntityStatusEffects>();
+            player.gameObject.AddComponent<Animator>();
+            var voltai = InactiveVoltai(new Vector3(0f, 0f, 1.8f));
+            var go = voltai.gameObject;
+            go.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
             voltai.pluggedAppliance = Inactive("Appliance").AddComponent<VoltaiAppliance>();
             voltai.pluggedAppliance.plug = Inactive("Plug").AddComponent<VoltaiPlug>();
             go.SetActive(true);
@@ -208,6 +216,30 @@ namespace Tests
             Engine.Run(200);
             Assert.False(player.Shocked);
             Assert.Equal(1f, player.moveTimeScale);
+        }
+
+        // Voltai emerging throws out its shells and bursts once: the crab by the burst takes one hit, however many shells.
+        [Fact]
+        public void Voltai_emerging_with_several_shells_bursts_once_on_the_player()
+        {
+            var player = World();
+            var voltai = InactiveVoltai(new Vector3(0f, 0f, 20f));
+            var go = voltai.gameObject;
+            voltai.spawnShellSpot = go.transform;
+            voltai.shellExplosionPosition = player.transform;
+            var shell = NewShell(new Vector3(0f, 0f, 40f));
+            shell.gameObject.AddComponent<Animator>();
+            voltai.shellsThatCanSpawn = new[] { shell, shell };
+            voltai.spawnShellAmount = new Vector2(3f, 3f);
+            voltai.spawnShellRadius = voltai.spawnShellVelocity = new Vector2(5f, 5f);
+            voltai.spawnShellExplosionRadius = 3f;
+            voltai.shootGoopSounds = voltai.emergeBurstSounds = new[] { "" };
+            go.SetActive(true);
+            Engine.Run(2);
+
+            voltai.SpawnShellsOnEmerge();
+            Engine.Run(60);
+            Assert.Equal(8.5f, player.health);
         }
 
         [Fact]

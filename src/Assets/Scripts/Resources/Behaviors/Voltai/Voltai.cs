@@ -260,31 +260,31 @@ public class Voltai : Enemy
             shell.transform.localScale = Vector3.one;
 
             shell.GetComponent<Animator>().SetTrigger("happyShort");
-
-            DOVirtual.DelayedCall(0.5f, () =>
-            {
-                AudioManager.PlayOneShot(emergeBurstSounds[UnityEngine.Random.Range(0, emergeBurstSounds.Length)], shellExplosionPosition.position);
-                Collider[] colliders = Physics.OverlapSphere(shellExplosionPosition.position, spawnShellExplosionRadius);
-
-                foreach (Collider collider in colliders)
-                {
-                    Entity entity = collider.GetComponent<Entity>();
-
-                    if (entity == null || Shell.allShells.Contains(entity as Shell))
-                    {
-                        continue;
-                    }
-
-                    float mult = adjustEffectsBasedOnBane ? 1 + coldBaneMultiplier : 1;
-
-                    entity.RegisterHitEvent(new HitEvent(entity, entity.transform.position, (entity.transform.position - shellExplosionPosition.position).normalized, 1.5f * mult) { source = this });
-                    if (entity.statusEffects != null)
-                    {
-                        entity.statusEffects.AddStatusEffect(new Freeze(2.5f * mult, 0.1f));
-                    }
-                }
-            });
         }
+
+        DOVirtual.DelayedCall(0.5f, () =>
+        {
+            AudioManager.PlayOneShot(emergeBurstSounds[UnityEngine.Random.Range(0, emergeBurstSounds.Length)], shellExplosionPosition.position);
+            Collider[] colliders = Physics.OverlapSphere(shellExplosionPosition.position, spawnShellExplosionRadius);
+
+            foreach (Collider collider in colliders)
+            {
+                Entity entity = collider.GetComponent<Entity>();
+
+                if (entity == null || Shell.allShells.Contains(entity as Shell))
+                {
+                    continue;
+                }
+
+                float mult = adjustEffectsBasedOnBane ? 1 + coldBaneMultiplier : 1;
+
+                entity.RegisterHitEvent(new HitEvent(entity, entity.transform.position, (entity.transform.position - shellExplosionPosition.position).normalized, 1.5f * mult) { source = this });
+                if (entity.statusEffects != null)
+                {
+                    entity.statusEffects.AddStatusEffect(new Freeze(2.5f * mult, 0.1f));
+                }
+            }
+        });
 
         DOVirtual.DelayedCall(2, () =>
         {
