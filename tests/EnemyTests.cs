@@ -389,6 +389,40 @@ namespace Tests
             Assert.True(hurtbox.hurtboxActive);
         }
 
+        // the silence brand crab's beam aims at the player standing still, while the crab's own agent moves sideways.
+        [Fact]
+        public void SilenceBrandCrab_moving_aims_its_beam_at_the_player_standing_still()
+        {
+            NewPlayer(new Vector3(0, 0, 10));
+            new GameObject("Formation").AddComponent<NavmeshFormation>();
+            var crab = NewEnemy<SilenceBrandCrab>();
+            Transform Part(string name)
+            {
+                var t = new GameObject(name).transform;
+                t.SetParent(crab.transform);
+                return t;
+            }
+            crab.laserRaycastTransform = new GameObject("Laser").transform;
+            crab.beamAimTransform = Part("BeamAim");
+            crab.beamAimForwardTransform = Part("BeamAimForward");
+            crab.armAimTransform = Part("ArmAim");
+            crab.leftEye = Part("LeftEye");
+            crab.rightEye = Part("RightEye");
+            crab.beamL = Part("BeamL");
+            crab.beamR = Part("BeamR");
+            crab.beamL.gameObject.AddComponent<Beam>();
+            crab.beamR.gameObject.AddComponent<Beam>();
+            crab.state = Character.CHARACTERSTATE.Rattled;
+            crab.gameObject.SetActive(true);
+            crab.agent.acceleration = 0f;
+            crab.agent.velocity = new Vector3(6f, 0f, 0f);
+            Engine.Run(60);
+
+            var toPlayer = Player.instance.transform.position - crab.beamAimTransform.position;
+            toPlayer.y = 0f;
+            Assert.True(Vector3.Angle(crab.beamAimTransform.forward, toPlayer) < 5f, $"aim {crab.beamAimTransform.forward}");
+        }
+
         // The Praya Dubia boss's summon frame calls in its eight crabs one a second; its raise frame opens it to hits.
         [Fact]
         public void PrayaDubia_summons_its_crabs_on_its_spawn_frame_and_raises_on_its_raise_frame()

@@ -85,7 +85,7 @@ public class SilenceBrandCrab : Crab
     {
         if (currentlySpearable)
         {
-            Vector3 velocity = agent.velocity;
+            Vector3 velocity = Player.instance.velocity;
             Ray ray = new Ray(laserRaycastTransform.position, laserRaycastTransform.forward);
             Vector3 point = ray.GetPoint(4f);
             NavMeshHit hit;
@@ -96,7 +96,7 @@ public class SilenceBrandCrab : Crab
                 animator.SetFloat(AnimParam.WalkingT, 0);
             }
             
-            Vector3 to = Player.instance.transform.position + (velocity / Time.deltaTime) * 0.2f;
+            Vector3 to = Player.instance.transform.position + velocity * 0.2f;
             to = new Vector3(to.x, beamAimTransform.position.y, to.z);
             Vector3 from = new Vector3(beamAimForwardTransform.forward.x, 0, beamAimForwardTransform.forward.z);
             to -= beamAimTransform.position;
