@@ -263,6 +263,20 @@ namespace Tests
             Assert.Null(player.spearTech.currentSpearTarget);
         }
 
+        // the area scan takes only what lies within the cone of the aim, not a grapple point beside the player.
+        [Fact]
+        public void Player_does_not_target_a_grapple_point_beside_it_by_area_scan()
+        {
+            NewCamera();
+            var player = NewPlayer(new Vector3(0f, 1.5f, 0f));
+            player.rb.isKinematic = true;
+            NewGrapplePoint(new Vector3(10f, 2f, 0f));
+            Engine.HoldKey(KeyCode.Tab, true);
+            Engine.Run(3);
+            Engine.HoldKey(KeyCode.Tab, false);
+            Assert.Null(player.spearTech.currentSpearTarget);
+        }
+
         // a grapple point flies back up to its start on the reel and can't be aimed at until it is there.
         [Fact]
         public void GrapplePoint_cannot_be_targeted_while_it_flies_back_to_its_start()

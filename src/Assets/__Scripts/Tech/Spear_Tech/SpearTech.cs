@@ -274,7 +274,7 @@ public partial class SpearTech
     [System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public bool IsWithinTargetableRegion(Entity targetable, Vector3 targetableSpearPoint, Vector3 playerPosition, Vector3 cameraPosition, Vector3 cameraForward)
     {
-        player.spearHandVisual.LookAt(targetableSpearPoint);
+        player.spearHandVisual.LookAt(cameraPosition);
         Vector3 spearHandForward = player.spearHandVisual.forward;
         Debug.DrawRay(playerPosition, spearHandForward * 5.0f, Color.yellow,5.0f);
 
