@@ -643,7 +643,7 @@ public class UserSettings
 
     public static void SetVSync()
     {
-        int vSyncChoice = SettingsOptionsStruct.aspectRatio.GetCurrentIndex();
+        int vSyncChoice = SettingsOptionsStruct.frameRateCap.GetCurrentIndex();
 
         if (UserSettings.validResolutionWidths == null || UserSettings.validResolutionHeights == null)
             return;
