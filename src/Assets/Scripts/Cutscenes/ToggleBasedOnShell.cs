@@ -8,16 +8,7 @@ public class ToggleBasedOnShell : MonoBehaviour
     public void Awake()
     {
         Player.onShellChange += UpdateStatus;
-        if (Player.instance.shell == null)
-        {
-            gameObject.SetActive(!activeWhenShelled);
-            return;
-        }
-        else
-        {
-            gameObject.SetActive(activeWhenShelled);
-            return;
-        }
+        UpdateStatus(Player.instance.shell);
     }
 
 
